@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Xml;
+using System.Windows.Media.Animation;
+using System.Windows.Automation;
+using System.Windows.Threading;
+using System.Xml.Serialization;
+using System.Windows.Documents;
+
+namespace Autodesk.Inventor.UiaModel
+{
+    public class FrameWndLayoutResult : ValidationResult
+    {
+        /// <summary>
+        /// Single shared instance; Reset clears it between cases.
+        /// </summary>
+        public static FrameWndLayoutResult x { get; private set; } = new FrameWndLayoutResult();
+
+        public List<XmlResult> Layout = new List<XmlResult>();
+
+        public static void Reset()
+        {
+            x.Layout.Clear();
+        }
+
+        public static bool IsEmpty
+        {
+            get
+            {
+                // True when no layout results have been added since the last Reset.
+                return x.Layout.Count == 0;
+            }
+        }
+
+        public override void Serialize(XmlWriter writer)
+        {
+            writer.WriteStartElement("FrameWndLayoutResult");
+            foreach (XmlResult result in Layout)
+            {
+                result.Serialize(writer);
+            }
+            writer.WriteEndElement();
+        }
+    }
+}

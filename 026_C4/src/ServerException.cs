@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Exception type carrying no message or extra data.
+/// </summary>
+internal class ServerException : Exception
+{
+    public ServerException()
+    {
+    }
+}

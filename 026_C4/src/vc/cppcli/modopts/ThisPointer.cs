@@ -1,0 +1,8 @@
+using System.Security.AccessControl;
+
+namespace vc.cppcli.modopts
+{
+    class ThisPointer
+    {
+    }
+}

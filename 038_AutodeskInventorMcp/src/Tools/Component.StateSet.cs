@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using System.Text.Json.Serialization;
+
+namespace Autodesk.Inventor.Mcp.Tools;
+
+/// <summary>
+/// Batch result for set-component-state.
+/// Returns counts and detailed results for each occurrence.
+/// </summary>
+public class SetComponentState
+{
+    /// <summary>Total number of occurrences requested</summary>
+    [JsonPropertyName("totalRequested")]
+    public int TotalRequested { get; set; }
+
+    /// <summary>Number of occurrences successfully modified</summary>
+    [JsonIgnore]
+    public int SuccessCount { get; set; }
+
+    /// <summary>Number of occurrences that failed</summary>
+    [JsonIgnore]
+    public int FailureCount { get; set; }
+
+    /// <summary>Detailed results for each occurrence</summary>
+    [JsonIgnore]
+    public List<ComponentModification> Results { get; set; } = [];
+}

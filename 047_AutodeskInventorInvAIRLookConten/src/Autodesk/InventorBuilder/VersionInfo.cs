@@ -1,0 +1,56 @@
+namespace Autodesk.InventorBuilder
+{
+    /// <summary>
+    /// Constants are compiled into every caller, so a changed value takes effect only after
+    /// dependent assemblies are rebuilt.
+    /// </summary>
+    internal static class VersionInfo
+    {
+        /// <summary>
+        /// The four dotted parts must each fit in 16 bits for use as an assembly version; 33400
+        /// does.
+        /// </summary>
+        public const string AssemblyVersion = "31.20.33400.0000";
+        public const string ProductVersionYear = "2027";
+        public const string ProductVersionNumberMajor = "31";
+
+        public const string CopyRightFrom1996 = "Copyright © 1996-2026 Autodesk, Inc.";
+        public const string CopyRightFrom1997 = "Copyright © 1997-2026 Autodesk, Inc.";
+        public const string CopyRightFrom1998 = "Copyright © 1998-2026 Autodesk, Inc.";
+        public const string CopyRightFrom1999 = "Copyright © 1999-2026 Autodesk, Inc.";
+        public const string CopyRightFrom2000 = "Copyright © 2000-2026 Autodesk, Inc.";
+        public const string CopyRightFrom2001 = "Copyright © 2001-2026 Autodesk, Inc.";
+        public const string CopyRightFrom2002 = "Copyright © 2002-2026 Autodesk, Inc.";
+        public const string CopyRightFrom2003 = "Copyright © 2003-2026 Autodesk, Inc.";
+        public const string CopyRightFrom2004 = "Copyright © 2004-2026 Autodesk, Inc.";
+        public const string CopyRightFrom2005 = "Copyright © 2005-2026 Autodesk, Inc.";
+        public const string CopyRightFrom2006 = "Copyright © 2006-2026 Autodesk, Inc.";
+        public const string CopyRightFrom2007 = "Copyright © 2007-2026 Autodesk, Inc.";
+        public const string CopyRightFrom2008 = "Copyright © 2008-2026 Autodesk, Inc.";
+        public const string CopyRightFrom2009 = "Copyright © 2009-2026 Autodesk, Inc.";
+        public const string CopyRightFrom2010 = "Copyright © 2010-2026 Autodesk, Inc.";
+        public const string CopyRightFrom2011 = "Copyright © 2011-2026 Autodesk, Inc.";
+        public const string CopyRightFrom2012 = "Copyright © 2012-2026 Autodesk, Inc.";
+        public const string CopyRightFrom2013 = "Copyright © 2013-2026 Autodesk, Inc.";
+        public const string CopyRightFrom2014 = "Copyright © 2014-2026 Autodesk, Inc.";
+        public const string CopyRightFrom2015 = "Copyright © 2015-2026 Autodesk, Inc.";
+        public const string CopyRightFrom2016 = "Copyright © 2016-2026 Autodesk, Inc.";
+        public const string CopyRightFrom2017 = "Copyright © 2017-2026 Autodesk, Inc.";
+        /// <summary>
+        /// From 2018 on, every constant holds the same single-year notice instead of a range, so
+        /// the From year no longer appears in the text.
+        /// </summary>
+        public const string CopyRightFrom2018 = "Copyright © 2026 Autodesk, Inc.";
+        public const string CopyRightFrom2019 = "Copyright © 2026 Autodesk, Inc.";
+        public const string CopyRightFrom2020 = "Copyright © 2026 Autodesk, Inc.";
+        public const string CopyRightFrom2021 = "Copyright © 2026 Autodesk, Inc.";
+        public const string CopyRightFrom2022 = "Copyright © 2026 Autodesk, Inc.";
+        public const string CopyRightFrom2023 = "Copyright © 2026 Autodesk, Inc.";
+        public const string CopyRightFrom2024 = "Copyright © 2026 Autodesk, Inc.";
+        public const string CopyRightFrom2025 = "Copyright © 2026 Autodesk, Inc.";
+        /// <summary>
+        /// When the year changes, every constant in this class has to be updated together.
+        /// </summary>
+        public const string CopyRightFrom2026 = "Copyright © 2026 Autodesk, Inc.";
+    }
+}

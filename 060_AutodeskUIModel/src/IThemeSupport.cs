@@ -1,0 +1,7 @@
+namespace Autodesk.UIModel
+{
+    public interface IThemeSupport
+    {
+        UIMColorTheme Theme { get;}
+    }
+}

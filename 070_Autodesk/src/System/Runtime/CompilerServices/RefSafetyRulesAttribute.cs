@@ -1,0 +1,16 @@
+using System;
+
+namespace System.Runtime.CompilerServices
+{
+    [AttributeUsage(AttributeTargets.Module, AllowMultiple = false, Inherited = false)]
+    internal sealed partial class RefSafetyRulesAttribute : Attribute
+    {
+        /// <summary>
+        /// Takes the ref safety rules version; allowed once per module.
+        /// </summary>
+        public RefSafetyRulesAttribute(int version)
+        {
+            this.Version = version;
+        }
+    }
+}
