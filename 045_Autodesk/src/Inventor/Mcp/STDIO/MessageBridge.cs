@@ -230,7 +230,7 @@ namespace Autodesk.Inventor.Mcp.STDIO
 
             // A faulted or cancelled task cannot supply a result, so the pipe state decides the
             // outcome instead.
-            return completed.IsCompletedSuccessfully ? completed.Result : _ClassifyBrokenPipe();
+            return completed.Status == TaskStatus.RanToCompletion ? completed.Result : _ClassifyBrokenPipe();
         }
 
         // CONSOLE -> INVENTOR

@@ -13,10 +13,8 @@ namespace Autodesk.Inventor.Assistant.COM.STDIO {
 
         public const string STDOUT = "STDOUT";
 
-        // CurrentUserOnly restricts the pipe's DACL to the current user, so other local users cannot
-        // connect to — and thereby take over — the add-in's STDOUT pipe.
-        public const PipeOptions McpPipeOptions = PipeOptions.CurrentUserOnly
-                                                | PipeOptions.Asynchronous;
+        // net48 has no PipeOptions.CurrentUserOnly; the pipes are opened asynchronous only.
+        public const PipeOptions McpPipeOptions = PipeOptions.Asynchronous;
 
         /// <summary>
         /// Example: ("Inventor", 4321, STDIN) gives "{INVENTOR_CLSID}_Inventor_2027_4321_STDIN".

@@ -1,0 +1,60 @@
+// Stand-in for the CAD host program: finds the ApplicationAddInServer classes in a folder and activates them.
+namespace Host
+{
+    using System;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+    using System.Reflection;
+    using Inventor;
+
+    public static class AddInLoader
+    {
+        public static List<ApplicationAddInServer> ActivateAll(Application application, string folder, TextWriter output)
+        {
+            var addIns = new List<ApplicationAddInServer>();
+            foreach (string file in Directory.GetFiles(folder, "*.dll").OrderBy(f => f, StringComparer.Ordinal))
+            {
+                foreach (Type type in AddInTypes(file))
+                {
+                    try
+                    {
+                        var addIn = (ApplicationAddInServer)Activator.CreateInstance(type);
+                        addIn.Activate(new AddInSiteObject(application), true);
+                        addIns.Add(addIn);
+                        output.WriteLine("activated " + type.FullName + " from " + Path.GetFileName(file));
+                    }
+                    catch (Exception ex)
+                    {
+                        Exception cause = ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex;
+                        output.WriteLine("failed to activate " + type.FullName + ": " + cause.GetType().Name + ": " + cause.Message);
+                    }
+                }
+            }
+            if (addIns.Count == 0)
+            {
+                output.WriteLine("no add-ins found in " + folder);
+            }
+            return addIns;
+        }
+
+        private static IEnumerable<Type> AddInTypes(string file)
+        {
+            Type[] types;
+            try
+            {
+                types = Assembly.LoadFrom(file).GetTypes();
+            }
+            catch (ReflectionTypeLoadException ex)
+            {
+                types = ex.Types.Where(t => t != null).ToArray();
+            }
+            catch (BadImageFormatException)
+            {
+                return Enumerable.Empty<Type>();
+            }
+            return types.Where(t => t.IsClass && !t.IsAbstract && typeof(ApplicationAddInServer).IsAssignableFrom(t)
+                                    && t.GetConstructor(Type.EmptyTypes) != null);
+        }
+    }
+}

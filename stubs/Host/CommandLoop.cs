@@ -1,0 +1,100 @@
+// Stand-in for the CAD host program: the typed commands, one a line.
+namespace Host
+{
+    using System;
+    using System.Collections.Generic;
+    using System.IO;
+    using Inventor;
+
+    public class CommandLoop
+    {
+        private readonly ApplicationObject m_application;
+        private readonly List<ApplicationAddInServer> m_addIns;
+        private readonly TextWriter m_output;
+
+        public CommandLoop(ApplicationObject application, List<ApplicationAddInServer> addIns, TextWriter output)
+        {
+            m_application = application;
+            m_addIns = addIns;
+            m_output = output;
+        }
+
+        public void Run(TextReader input)
+        {
+            string line;
+            while ((line = input.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#"))
+                {
+                    continue;
+                }
+                if (line == "quit")
+                {
+                    return;
+                }
+                try
+                {
+                    Execute(line);
+                }
+                catch (Exception ex)
+                {
+                    m_output.WriteLine("error: " + ex.Message);
+                }
+            }
+        }
+
+        private void Execute(string line)
+        {
+            int space = line.IndexOf(' ');
+            string verb = space < 0 ? line : line.Substring(0, space);
+            string argument = space < 0 ? "" : line.Substring(space + 1).Trim();
+            switch (verb)
+            {
+                case "addins":
+                    m_addIns.ForEach(a => m_output.WriteLine(a.GetType().FullName));
+                    m_output.WriteLine(m_addIns.Count + " add-in(s)");
+                    break;
+                case "commands":
+                    foreach (ControlDefinition definition in m_application.CommandManager.ControlDefinitions)
+                    {
+                        m_output.WriteLine(definition.InternalName + "\t" + definition.DisplayName);
+                    }
+                    m_output.WriteLine(m_application.CommandManager.ControlDefinitions.Count + " command(s)");
+                    break;
+                case "run":
+                    var button = (ButtonDefinitionObject)m_application.CommandManager.ControlDefinitions[argument];
+                    button.Execute(m_application.TransientObjects.CreateNameValueMap());
+                    m_output.WriteLine("ran " + argument);
+                    break;
+                case "new":
+                    Document created = m_application.Documents.Add(DocumentKind(argument));
+                    m_output.WriteLine("new " + created.DisplayName);
+                    break;
+                case "open":
+                    Document opened = m_application.Documents.Open(argument);
+                    m_output.WriteLine("opened " + opened.DisplayName + " (" + opened.DocumentType + ")");
+                    break;
+                case "save":
+                    Document active = m_application.ActiveDocument ?? throw new InvalidOperationException("no document is open");
+                    active.SaveAs(argument, false);
+                    m_output.WriteLine("saved " + active.DisplayName + " to " + active.FullFileName);
+                    break;
+                default:
+                    m_output.WriteLine("unknown command: " + verb);
+                    break;
+            }
+        }
+
+        private static DocumentTypeEnum DocumentKind(string kind)
+        {
+            switch (kind)
+            {
+                case "part": return DocumentTypeEnum.kPartDocumentObject;
+                case "assembly": return DocumentTypeEnum.kAssemblyDocumentObject;
+                case "drawing": return DocumentTypeEnum.kDrawingDocumentObject;
+                default: throw new ArgumentException("new takes part, assembly or drawing");
+            }
+        }
+    }
+}

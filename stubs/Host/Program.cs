@@ -1,0 +1,25 @@
+// Stand-in for the CAD host program: it creates the Application, activates every add-in server found in
+// its own folder (bin/), then takes the typed commands of shared/DESIGN.md on stdin until quit or end of input.
+namespace Host
+{
+    using System;
+    using System.Collections.Generic;
+    using Inventor;
+
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            var application = new ApplicationObject();
+            string folder = args.Length > 0 ? args[0] : AppDomain.CurrentDomain.BaseDirectory;
+            List<ApplicationAddInServer> addIns = AddInLoader.ActivateAll(application, folder, Console.Out);
+            new CommandLoop(application, addIns, Console.Out).Run(Console.In);
+            foreach (ApplicationAddInServer addIn in addIns)
+            {
+                addIn.Deactivate();
+                Console.WriteLine("deactivated " + addIn.GetType().FullName);
+            }
+            return 0;
+        }
+    }
+}

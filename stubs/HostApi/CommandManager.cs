@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: the host's commands.
+namespace Inventor
+{
+    public interface CommandManager
+    {
+        ControlDefinitions ControlDefinitions { get; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the CAD host's API: a command that the host's UI can show.
+namespace Inventor
+{
+    public interface ControlDefinition
+    {
+        string InternalName { get; }
+        string DisplayName { get; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the CAD host's API: a document (part, assembly, drawing); no geometry.
+namespace Inventor
+{
+    public interface Document
+    {
+        DocumentTypeEnum DocumentType { get; }
+        string DisplayName { get; }
+        string FullFileName { get; }
+        PropertySets PropertySets { get; }
+        void Save();
+        void SaveAs(string FileName, bool SaveCopyAs);
+        void Close(bool SkipSave = false);
+    }
+}

@@ -1,0 +1,73 @@
+// Stand-in for the CAD host's API: a document with property sets, saved and read as the stand-in's own plain XML.
+namespace Inventor
+{
+    using System;
+    using System.IO;
+    using System.Linq;
+    using System.Xml.Linq;
+
+    public class DocumentObject : Document
+    {
+        private readonly DocumentsObject m_documents;
+        private readonly PropertySetsObject m_propertySets;
+        private string m_untitledName;
+
+        internal DocumentObject(DocumentsObject documents, DocumentTypeEnum type, string untitledName)
+        {
+            m_documents = documents;
+            DocumentType = type;
+            m_untitledName = untitledName;
+            m_propertySets = new PropertySetsObject();
+            m_propertySets.AddDefaults(untitledName);
+        }
+
+        public DocumentTypeEnum DocumentType { get; }
+        public string FullFileName { get; private set; } = "";
+        public string DisplayName => FullFileName.Length == 0 ? m_untitledName : Path.GetFileName(FullFileName);
+        public PropertySets PropertySets => m_propertySets;
+
+        public void Save()
+        {
+            if (FullFileName.Length == 0)
+            {
+                throw new InvalidOperationException(DisplayName + " has no file name yet: use SaveAs.");
+            }
+            Write(FullFileName);
+        }
+
+        public void SaveAs(string FileName, bool SaveCopyAs)
+        {
+            string fullName = Path.GetFullPath(FileName);
+            Write(fullName);
+            if (!SaveCopyAs)
+            {
+                FullFileName = fullName;
+            }
+        }
+
+        public void Close(bool SkipSave = false)
+        {
+            m_documents.Closed(this);
+        }
+
+        internal static DocumentObject Load(DocumentsObject documents, string fullName)
+        {
+            XElement root = XDocument.Load(fullName).Root;
+            if (root == null || root.Name != "Document")
+            {
+                throw new InvalidDataException(fullName + " is not a document of the host stand-in.");
+            }
+            var type = (DocumentTypeEnum)Enum.Parse(typeof(DocumentTypeEnum), (string)root.Attribute("type"));
+            var document = new DocumentObject(documents, type, Path.GetFileNameWithoutExtension(fullName));
+            document.m_propertySets.ReadFrom(root.Elements("PropertySet"));
+            document.FullFileName = fullName;
+            return document;
+        }
+
+        private void Write(string fullName)
+        {
+            var root = new XElement("Document", new XAttribute("type", DocumentType), m_propertySets.ToXml());
+            new XDocument(root).Save(fullName);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the CAD host's API: the open documents.
+namespace Inventor
+{
+    public interface Documents : System.Collections.IEnumerable
+    {
+        int Count { get; }
+        Document Add(DocumentTypeEnum DocumentType, string TemplateFileName = "", bool CreateVisible = true);
+        Document Open(string FullDocumentName, bool OpenVisible = true);
+    }
+}

@@ -1,0 +1,64 @@
+// Stand-in for the CAD host's API: the open documents, created empty or read from the stand-in's XML files.
+namespace Inventor
+{
+    using System;
+    using System.Collections;
+    using System.Collections.Generic;
+    using System.IO;
+
+    public class DocumentsObject : Documents
+    {
+        private readonly ApplicationObject m_application;
+        private readonly List<DocumentObject> m_documents = new List<DocumentObject>();
+        private readonly Dictionary<DocumentTypeEnum, int> m_untitledCounts = new Dictionary<DocumentTypeEnum, int>();
+
+        public DocumentsObject(ApplicationObject application)
+        {
+            m_application = application;
+        }
+
+        public int Count => m_documents.Count;
+
+        public Document Add(DocumentTypeEnum DocumentType, string TemplateFileName = "", bool CreateVisible = true)
+        {
+            m_untitledCounts.TryGetValue(DocumentType, out int count);
+            m_untitledCounts[DocumentType] = ++count;
+            string baseName = DocumentType.ToString().Substring(1).Replace("DocumentObject", "");
+            return Track(new DocumentObject(this, DocumentType, baseName + count));
+        }
+
+        public Document Open(string FullDocumentName, bool OpenVisible = true)
+        {
+            string fullName = Path.GetFullPath(FullDocumentName);
+            foreach (DocumentObject open in m_documents)
+            {
+                if (string.Equals(open.FullFileName, fullName, StringComparison.OrdinalIgnoreCase))
+                {
+                    return Track(open);
+                }
+            }
+            return Track(DocumentObject.Load(this, fullName));
+        }
+
+        public IEnumerator GetEnumerator() => m_documents.GetEnumerator();
+
+        internal void Closed(DocumentObject document)
+        {
+            m_documents.Remove(document);
+            if (m_application.ActiveDocument == document)
+            {
+                m_application.ActiveDocument = m_documents.Count > 0 ? m_documents[m_documents.Count - 1] : null;
+            }
+        }
+
+        private Document Track(DocumentObject document)
+        {
+            if (!m_documents.Contains(document))
+            {
+                m_documents.Add(document);
+            }
+            m_application.ActiveDocument = document;
+            return document;
+        }
+    }
+}

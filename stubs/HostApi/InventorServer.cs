@@ -1,0 +1,10 @@
+// Stand-in for the CAD host's API: the server-side view of the application.
+namespace Inventor
+{
+    public interface InventorServer
+    {
+        bool SilentOperation { get; set; }
+        SoftwareVersion SoftwareVersion { get; }
+        Documents Documents { get; }
+    }
+}

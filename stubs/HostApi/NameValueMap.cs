@@ -1,0 +1,11 @@
+// Stand-in for the CAD host's API: an ordered, one-based map of names to values.
+namespace Inventor
+{
+    public interface NameValueMap
+    {
+        int Count { get; }
+        string get_Name(int Index);
+        object get_Value(string Name);
+        void Add(string Name, object Value);
+    }
+}

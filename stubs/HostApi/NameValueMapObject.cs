@@ -1,0 +1,29 @@
+// Stand-in for the CAD host's API: a one-based list of name/value pairs.
+namespace Inventor
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class NameValueMapObject : NameValueMap
+    {
+        private readonly List<KeyValuePair<string, object>> m_entries = new List<KeyValuePair<string, object>>();
+
+        public int Count => m_entries.Count;
+
+        public string get_Name(int Index) => m_entries[Index - 1].Key;
+
+        public object get_Value(string Name)
+        {
+            foreach (var entry in m_entries)
+            {
+                if (entry.Key == Name)
+                {
+                    return entry.Value;
+                }
+            }
+            throw new ArgumentException("No entry named " + Name);
+        }
+
+        public void Add(string Name, object Value) => m_entries.Add(new KeyValuePair<string, object>(Name, Value));
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the CAD host's API: one document property.
+namespace Inventor
+{
+    public interface Property
+    {
+        string Name { get; }
+        object Value { get; set; }
+    }
+}

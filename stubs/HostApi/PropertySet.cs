@@ -1,0 +1,9 @@
+// Stand-in for the CAD host's API: one named set of document properties.
+namespace Inventor
+{
+    public interface PropertySet : System.Collections.IEnumerable
+    {
+        string Name { get; }
+        int Count { get; }
+    }
+}

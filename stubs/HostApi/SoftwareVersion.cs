@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: the running host's version.
+namespace Inventor
+{
+    public interface SoftwareVersion
+    {
+        string DisplayVersion { get; }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the CAD host's API: the version that the stand-in reports.
+namespace Inventor
+{
+    public class SoftwareVersionObject : SoftwareVersion
+    {
+        public SoftwareVersionObject(string displayVersion)
+        {
+            DisplayVersion = displayVersion;
+        }
+
+        public string DisplayVersion { get; }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: the factory of free-standing helper objects.
+namespace Inventor
+{
+    public interface TransientObjects
+    {
+        NameValueMap CreateNameValueMap();
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: makes the helper objects that callers ask for.
+namespace Inventor
+{
+    public class TransientObjectsObject : TransientObjects
+    {
+        public NameValueMap CreateNameValueMap() => new NameValueMapObject();
+    }
+}
