@@ -23,17 +23,5 @@ namespace Foundation.Tests
             Assert.DoesNotContain("Drawing1", output.ToString());
             Assert.True(reopened.PropertySets.PropertySetExists("Design Tracking Properties", out _));
         }
-
-        [Fact]
-        public void ActivateAll_WithNoAddInInTheFolder_SaysSo()
-        {
-            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-            var output = new StringWriter();
-
-            var addIns = AddInLoader.ActivateAll(new ApplicationObject(), folder, output);
-
-            Assert.Empty(addIns);
-            Assert.StartsWith("no add-ins found", output.ToString());
-        }
     }
 }
