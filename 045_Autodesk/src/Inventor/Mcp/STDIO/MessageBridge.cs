@@ -88,8 +88,8 @@ namespace Autodesk.Inventor.Mcp.STDIO
         {
             // Created once and kept, so bytes buffered past the handshake line are not lost: the
             // relay loop reads from this same reader.
-            _ReaderFromInv = new StreamReader(_PipeStreamFromInv!, encoding: null, detectEncodingFromByteOrderMarks: true,
-                bufferSize: -1, leaveOpen: true);
+            _ReaderFromInv = new StreamReader(_PipeStreamFromInv!, encoding: System.Text.Encoding.UTF8, detectEncodingFromByteOrderMarks: true,
+                bufferSize: 1024, leaveOpen: true);
 
             string? line;
             try
@@ -239,7 +239,7 @@ namespace Autodesk.Inventor.Mcp.STDIO
             try
             {
                 // leaveOpen: the pipe stream itself is disposed by the bridge.
-                using var writerToInv = new StreamWriter(_PipeStreamToInv!, encoding: null, bufferSize: -1,
+                using var writerToInv = new StreamWriter(_PipeStreamToInv!, encoding: new System.Text.UTF8Encoding(false), bufferSize: 1024,
                     leaveOpen: true);
                 writerToInv.AutoFlush = true;
 
