@@ -391,14 +391,13 @@ namespace STEPStepper
                                         //The read has can still be skipped here, as the parameter needn't be parsed again in ParseEntity
                                         readHead += typedParameter.Length;
                                         // Returns early because readHead has already been advanced
-                                        // by the full typed text. If nothing matched, the match
-                                        // length of 0 adds nothing below and the loop does not
-                                        // advance.
+                                        // by the full typed text. If nothing matched at readHead,
+                                        // nothing is added below and the loop does not advance.
                                         break;
                                     }
                                 }
                             }
-                            readHead += match.Length;
+                            if (match.Success && match.Index == readHead) readHead += match.Length;
                         }
                         break;
 
