@@ -1,4 +1,3 @@
-using Autodesk.Inventor.Interop;
 using System.IO;
 using System;
 using System.Collections.Generic;

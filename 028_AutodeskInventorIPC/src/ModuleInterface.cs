@@ -1,5 +1,3 @@
-using Autodesk.Inventor.Interop;
-
 namespace Autodesk.Inventor.IPC
 {
   /// <summary>

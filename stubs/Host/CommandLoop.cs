@@ -11,6 +11,7 @@ namespace Host
         private readonly ApplicationObject m_application;
         private readonly List<ApplicationAddInServer> m_addIns;
         private readonly TextWriter m_output;
+        private readonly IpcTerms m_terms = new IpcTerms();
 
         public CommandLoop(ApplicationObject application, List<ApplicationAddInServer> addIns, TextWriter output)
         {
@@ -79,6 +80,9 @@ namespace Host
                     Document active = m_application.ActiveDocument ?? throw new InvalidOperationException("no document is open");
                     active.SaveAs(argument, false);
                     m_output.WriteLine("saved " + active.DisplayName + " to " + active.FullFileName);
+                    break;
+                case "send":
+                    m_terms.Send(argument, m_output);
                     break;
                 default:
                     m_output.WriteLine("unknown command: " + verb);
