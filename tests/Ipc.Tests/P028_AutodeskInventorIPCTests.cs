@@ -169,7 +169,6 @@ namespace Ipc.Tests
             IMessageChannel input = CommTermFactory.Create("ADPManager", native);
 
             Assert.Equal(ADPEnableState.eEnabled, ADPUtility.EnableState);
-            Assert.Equal(ADPEnableState.Enabled, ADPUtility.EnableState);
             ADPUtility.SendADPComponentFacet("Clicked", new Dictionary<string, string> { { "Link", "Help" } });
             Assert.Single(native.Messages);
 
