@@ -66,12 +66,9 @@ namespace Autodesk.LorsaLio
         {
             if (Automation == null)
             {
-                // The class id is passed to COM activation so the automation client is created
-                // without a compile-time coclass reference.
-                Type autoType = Type.GetTypeFromCLSID(new Guid("FF48DBA4-60EF-4201-AA87-54103EEF594E"));
-                // The "as" cast leaves Automation null if the created object does not expose
-                // IUIAutomation, and every helper below then dereferences it.
-                Automation = (Activator.CreateInstance(autoType) as UIAutomationClient.IUIAutomation);
+                // The coclass activates the same class id; COM activation by a bare class id
+                // aborts the runtime where no COM is (mono).
+                Automation = new UIAutomationClient.CUIAutomation();
             }
 
         }

@@ -1,0 +1,8 @@
+// Stand-in for the UI Automation client: walks the element tree of a view.
+namespace UIAutomationClient
+{
+    public interface IUIAutomationTreeWalker
+    {
+        IUIAutomationElement GetParentElement(IUIAutomationElement element);
+    }
+}
