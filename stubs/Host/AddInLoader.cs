@@ -53,6 +53,11 @@ namespace Host
             {
                 return Enumerable.Empty<Type>();
             }
+            catch (Exception ex)
+            {
+                Console.WriteLine("could not read " + Path.GetFileName(file) + ": " + ex.Message);
+                return Enumerable.Empty<Type>();
+            }
             return types.Where(t => t.IsClass && !t.IsAbstract && typeof(ApplicationAddInServer).IsAssignableFrom(t)
                                     && t.GetConstructor(Type.EmptyTypes) != null);
         }
