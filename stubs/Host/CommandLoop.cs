@@ -11,12 +11,14 @@ namespace Host
         private readonly ApplicationObject m_application;
         private readonly List<ApplicationAddInServer> m_addIns;
         private readonly TextWriter m_output;
+        private readonly StartPage m_startPage;
 
         public CommandLoop(ApplicationObject application, List<ApplicationAddInServer> addIns, TextWriter output)
         {
             m_application = application;
             m_addIns = addIns;
             m_output = output;
+            m_startPage = new StartPage(application, output);
         }
 
         public void Run(TextReader input)
@@ -79,6 +81,9 @@ namespace Host
                     Document active = m_application.ActiveDocument ?? throw new InvalidOperationException("no document is open");
                     active.SaveAs(argument, false);
                     m_output.WriteLine("saved " + active.DisplayName + " to " + active.FullFileName);
+                    break;
+                case "start-page":
+                    m_startPage.Execute(argument);
                     break;
                 default:
                     m_output.WriteLine("unknown command: " + verb);

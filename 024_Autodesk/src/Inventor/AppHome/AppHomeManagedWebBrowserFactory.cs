@@ -298,7 +298,7 @@ namespace Autodesk.Inventor.AppHome
             if (strOAuth2Token == string.Empty)
                 return strAnalyticsId;
 
-            string strAuthUrl = "https://developer.api.autodesk.com/identity/v1/users/@me/analytics";
+            string strAuthUrl = Environment.GetEnvironmentVariable("APPHOME_ANALYTICS_URL") ?? "https://developer.api.autodesk.com/identity/v1/users/@me/analytics";
             var request = new HttpRequestMessage()
             {
                 RequestUri = new Uri(strAuthUrl),

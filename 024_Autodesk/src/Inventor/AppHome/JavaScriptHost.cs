@@ -47,7 +47,8 @@ namespace Autodesk.Inventor.AppHome
 
             // The call blocks the browser thread until the host has handled the command on the
             // dispatcher thread.
-            Dispatcher.Invoke((Action)(() => { m_inventorHost.OnCommandCall(id, jsonArgs); } ));
+            Action call = () => { m_inventorHost.OnCommandCall(id, jsonArgs); };
+            if (Dispatcher.CheckAccess()) call(); else Dispatcher.Invoke(DispatcherPriority.Send, call);
         }
 
         // Command with an argument (default parameter is the JSON null)
@@ -261,11 +262,12 @@ namespace Autodesk.Inventor.AppHome
 
             // br is assigned inside the invoked delegate. This works because Invoke is
             // synchronous.
-            Dispatcher.Invoke((Action)(() =>
+            Action query = () =>
             { 
                 // A null result from the host throws here, on the dispatcher thread.
                 br = m_inventorHost.OnQueryCall(id, jsonArgs).ToString(); 
-            }));
+            };
+            if (Dispatcher.CheckAccess()) query(); else Dispatcher.Invoke(DispatcherPriority.Send, query);
             
             return br;
         }
