@@ -12,12 +12,14 @@ namespace Host
         private readonly List<ApplicationAddInServer> m_addIns;
         private readonly TextWriter m_output;
         private readonly IpcTerms m_terms = new IpcTerms();
+        private readonly StartPage m_startPage;
 
         public CommandLoop(ApplicationObject application, List<ApplicationAddInServer> addIns, TextWriter output)
         {
             m_application = application;
             m_addIns = addIns;
             m_output = output;
+            m_startPage = new StartPage(application, output);
         }
 
         public void Run(TextReader input)
@@ -83,6 +85,9 @@ namespace Host
                     break;
                 case "send":
                     m_terms.Send(argument, m_output);
+                    break;
+                case "start-page":
+                    m_startPage.Execute(argument);
                     break;
                 default:
                     m_output.WriteLine("unknown command: " + verb);
