@@ -366,7 +366,7 @@ namespace WindowsApplication1
 			// Keeps everything up to and including the last backslash. For example,
 			// "C:\Designs\Pump" gives "C:\Designs\", and with a new name of "Valve" the label
 			// shows "C:\Designs\Valve". A path with no backslash gives an empty parent.
-			sPath = sPath.Substring(0, sPath.LastIndexOf(@"\") + 1);
+			sPath = sPath.Substring(0, sPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1);
 
 			lblNewDesignPath.Text = sPath + txtNewName.Text;
 
@@ -429,13 +429,13 @@ namespace WindowsApplication1
 				sExistingPath = txtDirectoryPath.Text;
 				// The last path segment is the existing design name, for example "Pump" from
 				// "C:\Designs\Pump".
-				sExistingDesignName = sExistingPath.Substring(sExistingPath.LastIndexOf(@"\") + 1);
+				sExistingDesignName = sExistingPath.Substring(sExistingPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1);
 
 				string sNewDesignName;
 				sNewDesignName = txtNewName.Text;
 
 				string sPathToProjectFolder;
-				sPathToProjectFolder = sExistingPath.Substring(0, sExistingPath.LastIndexOf(@"\") + 1);
+				sPathToProjectFolder = sExistingPath.Substring(0, sExistingPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1);
 
 
 				string sSearchPattern;
@@ -517,7 +517,7 @@ namespace WindowsApplication1
 					if (!(string.Compare(txtPrependDesignName.Text, "", false) == 0))
 					{
 						Int32 iPathLength;
-						iPathLength = sNewFileName.LastIndexOf(@"\") + 1;
+						iPathLength = sNewFileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1;
 						sNewFileName = sNewFileName.Substring(0, iPathLength) + txtPrependDesignName.Text + "_" + sNewFileName.Substring(iPathLength, (sNewFileName.Length - (iPathLength)));
 					}
 
@@ -556,16 +556,16 @@ namespace WindowsApplication1
 						if (!(string.Compare(txtPrependDesignName.Text, "", false) == 0))
 						{
 							Int32 iPathLength;
-							iPathLength = sNewFileName.LastIndexOf(@"\") + 1;
+							iPathLength = sNewFileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1;
 							sNewFileName = sNewFileName.Substring(0, iPathLength) + txtPrependDesignName.Text + "_" + sNewFileName.Substring(iPathLength, (sNewFileName.Length - (iPathLength)));
 						}
 
 						// Ensure different assemblies are placed in new project file folder.
-						if (!(System.IO.Directory.Exists(sNewFileName.Substring(0, sNewFileName.LastIndexOf(@"\") + 1))))
+						if (!(System.IO.Directory.Exists(sNewFileName.Substring(0, sNewFileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1))))
 						{
 							try
 							{
-								System.IO.Directory.CreateDirectory(sNewFileName.Substring(0, sNewFileName.LastIndexOf(@"\") + 1));
+								System.IO.Directory.CreateDirectory(sNewFileName.Substring(0, sNewFileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1));
 							}
 							catch (Exception ex)
 							{
@@ -667,7 +667,7 @@ namespace WindowsApplication1
 			if (!(string.Compare(txtPrependDesignName.Text, "", false) == 0))
 			{
 				Int32 iPathLength;
-				iPathLength = sNewOLEFileName.LastIndexOf(@"\") + 1;
+				iPathLength = sNewOLEFileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1;
 				sNewOLEFileName = sNewOLEFileName.Substring(0, iPathLength) + txtPrependDesignName.Text + "_" + sNewOLEFileName.Substring(iPathLength, (sNewOLEFileName.Length - (iPathLength)));
 			}
 

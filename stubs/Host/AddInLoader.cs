@@ -13,7 +13,8 @@ namespace Host
         public static List<ApplicationAddInServer> ActivateAll(Application application, string folder, TextWriter output)
         {
             var addIns = new List<ApplicationAddInServer>();
-            foreach (string file in Directory.GetFiles(folder, "*.dll").OrderBy(f => f, StringComparer.Ordinal))
+            foreach (string file in Directory.GetFiles(folder, "*.dll").OrderBy(f => f, StringComparer.Ordinal)
+                         .Concat(InventorRegistration.Utils.RegisteredAssemblies(folder)).Distinct(StringComparer.OrdinalIgnoreCase))
             {
                 foreach (Type type in AddInTypes(file))
                 {

@@ -80,11 +80,23 @@ namespace Host
                     active.SaveAs(argument, false);
                     m_output.WriteLine("saved " + active.DisplayName + " to " + active.FullFileName);
                     break;
+                case "place":
+                    ActiveDocumentObject().AddReference(argument);
+                    m_output.WriteLine("placed " + Path.GetFileName(argument) + " in " + m_application.ActiveDocument.DisplayName);
+                    break;
+                case "link":
+                    string extension = Path.GetExtension(argument).ToLowerInvariant();
+                    ActiveDocumentObject().AddLinkedFile(argument, extension == ".xls" || extension == ".xlsx" ? FileTypeEnum.kExcelFileType : FileTypeEnum.kUnknownFileType);
+                    m_output.WriteLine("linked " + Path.GetFileName(argument) + " to " + m_application.ActiveDocument.DisplayName);
+                    break;
                 default:
                     m_output.WriteLine("unknown command: " + verb);
                     break;
             }
         }
+
+        private DocumentObject ActiveDocumentObject() =>
+            (DocumentObject)m_application.ActiveDocument ?? throw new InvalidOperationException("no document is open");
 
         private static DocumentTypeEnum DocumentKind(string kind)
         {

@@ -6,7 +6,7 @@ namespace Inventor
     using System.Linq;
     using System.Xml.Linq;
 
-    public class DocumentObject : Document
+    public partial class DocumentObject : Document
     {
         private readonly DocumentsObject m_documents;
         private readonly PropertySetsObject m_propertySets;
@@ -60,13 +60,14 @@ namespace Inventor
             var type = (DocumentTypeEnum)Enum.Parse(typeof(DocumentTypeEnum), (string)root.Attribute("type"));
             var document = new DocumentObject(documents, type, Path.GetFileNameWithoutExtension(fullName));
             document.m_propertySets.ReadFrom(root.Elements("PropertySet"));
+            document.ReadReferences(root);
             document.FullFileName = fullName;
             return document;
         }
 
         private void Write(string fullName)
         {
-            var root = new XElement("Document", new XAttribute("type", DocumentType), m_propertySets.ToXml());
+            var root = new XElement("Document", new XAttribute("type", DocumentType), m_propertySets.ToXml(), ReferencesToXml());
             new XDocument(root).Save(fullName);
         }
     }

@@ -17,6 +17,8 @@ namespace Inventor
             m_application = application;
         }
 
+        internal ApplicationObject Application => m_application;
+
         public int Count => m_documents.Count;
 
         public Document Add(DocumentTypeEnum DocumentType, string TemplateFileName = "", bool CreateVisible = true)

@@ -4,5 +4,8 @@ namespace Inventor
     public interface SoftwareVersion
     {
         string DisplayVersion { get; }
+        string DisplayName { get; }
+        int Major { get; }
+        int Minor { get; }
     }
 }

@@ -9,5 +9,8 @@ namespace Inventor
         }
 
         public string DisplayVersion { get; }
+        public string DisplayName => DisplayVersion;
+        public int Major => int.Parse(DisplayVersion.Split('.')[0]);
+        public int Minor => DisplayVersion.Contains(".") ? int.Parse(DisplayVersion.Split('.')[1]) : 0;
     }
 }

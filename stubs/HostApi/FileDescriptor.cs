@@ -1,0 +1,20 @@
+// Stand-in for the CAD host's API: where a reference of a document points; it can be pointed at another file.
+namespace Inventor
+{
+    using System.IO;
+
+    public class FileDescriptor
+    {
+        private readonly ReferencedOLEFileDescriptor m_reference;
+
+        internal FileDescriptor(ReferencedOLEFileDescriptor reference)
+        {
+            m_reference = reference;
+        }
+
+        public void ReplaceReference(string FullFileName)
+        {
+            m_reference.FullFileName = Path.GetFullPath(FullFileName);
+        }
+    }
+}
