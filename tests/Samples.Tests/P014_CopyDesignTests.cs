@@ -19,12 +19,13 @@ namespace Samples.Tests
             string design = Path.Combine(root, "Pump");
             Directory.CreateDirectory(design);
             File.WriteAllText(Path.Combine(design, "Pump-Data.xlsx"), "Flow,Head\n10,5\n");
+            File.WriteAllText(Path.Combine(design, "Pump-Notes.txt"), "notes");
             File.WriteAllText(Path.Combine(design, "Foreign.dwg"), "not a drawing of the host");
             string F(string name) => Path.Combine(design, name);
             string session = string.Join("\n",
                 "new part", "save " + F("Pump-Shaft.ipt"),
                 "new part", "link " + F("Pump-Data.xlsx"), "save " + F("Pump-Housing.ipt"),
-                "new assembly", "place " + F("Pump-Shaft.ipt"), "place " + F("Pump-Housing.ipt"), "link " + F("Pump-Data.xlsx"), "save " + F("Pump.iam"),
+                "new assembly", "place " + F("Pump-Shaft.ipt"), "place " + F("Pump-Housing.ipt"), "link " + F("Pump-Data.xlsx"), "link " + F("Pump-Notes.txt"), "save " + F("Pump.iam"),
                 "new drawing", "place " + F("Pump.iam"), "save " + F("Pump.idw"), "quit");
             new CommandLoop(new ApplicationObject(), new List<ApplicationAddInServer>(), new StringWriter()).Run(new StringReader(session));
             return design;
@@ -70,9 +71,34 @@ namespace Samples.Tests
             XElement assembly = XDocument.Load(Path.Combine(copy, "Valve_Valve.iam")).Root;
             Assert.Equal(new[] { Path.Combine(copy, "Valve_Valve-Shaft.ipt"), Path.Combine(copy, "Valve_Valve-Housing.ipt") },
                 assembly.Elements("Reference").Select(r => (string)r.Attribute("file")));
-            Assert.Equal(Path.Combine(copy, "Valve_Valve-Data.xlsx"), (string)assembly.Element("LinkedFile").Attribute("file"));
+            Assert.Equal(new[] { Path.Combine(copy, "Valve_Valve-Data.xlsx"), Path.Combine(existing, "Pump-Notes.txt") },
+                assembly.Elements("LinkedFile").Select(l => (string)l.Attribute("file")));
             Assert.Equal(Path.Combine(existing, "Pump-Data.xlsx"),
                 (string)XDocument.Load(Path.Combine(existing, "Pump.iam")).Root.Element("LinkedFile").Attribute("file"));
+        }
+    
+        [Fact]
+        public void CopyDesign_PrefixUnticked_KeepsTheRenamedFileNames()
+        {
+            string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            string existing = MakeDesign(root);
+
+            List<string> messages = CopyDesign(existing, "Valve", false);
+
+            Assert.Equal(new[] { "Finished copying design." }, messages);
+            Assert.Equal(new[] { "Valve-Data.xlsx", "Valve-Housing.ipt", "Valve-Shaft.ipt", "Valve.iam", "Valve.idw" },
+                Directory.GetFiles(Path.Combine(root, "Valve")).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
+        }
+
+        [Fact]
+        public void CopyDesign_ExistingDesignMissing_SaysSoAndCopiesNothing()
+        {
+            string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+
+            List<string> messages = CopyDesign(Path.Combine(root, "Pump"), "Valve", true);
+
+            Assert.Equal(new[] { "The specified path to the existing design does not exist." }, messages);
+            Assert.False(Directory.Exists(Path.Combine(root, "Valve")));
         }
     }
 }

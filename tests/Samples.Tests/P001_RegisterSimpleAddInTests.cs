@@ -1,0 +1,59 @@
+namespace Samples.Tests
+{
+    using System.Collections.Generic;
+    using System.Diagnostics;
+    using System.IO;
+    using Host;
+    using Inventor;
+    using Xunit;
+
+    /// <summary>Stands for SimpleAddIn.dll: a copy of this test assembly is registered under that name.</summary>
+    public class SampleAddInServer : ApplicationAddInServer
+    {
+        public void Activate(ApplicationAddInSite AddInSiteObject, bool FirstTime) { }
+        public void Deactivate() { }
+        public void ExecuteCommand(int CommandID) { }
+        public object Automation => null;
+    }
+
+    public class P001_RegisterSimpleAddInTests
+    {
+        private static int Run(string exe, string arguments)
+        {
+            using (Process process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + arguments) { UseShellExecute = false }))
+            {
+                process.WaitForExit();
+                return process.ExitCode;
+            }
+        }
+
+        private static string HostFinds(string hostFolder)
+        {
+            var output = new StringWriter();
+            List<ApplicationAddInServer> addIns = AddInLoader.ActivateAll(new ApplicationObject(), hostFolder, output);
+            addIns.ForEach(a => a.Deactivate());
+            return output.ToString();
+        }
+
+        [Fact]
+        public void RegisterThenUnregister_TheHostFindsTheAddInOnlyWhileRegistered()
+        {
+            string install = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            string hostFolder = Directory.CreateDirectory(Path.Combine(install, "host")).FullName;
+            string self = new System.Uri(typeof(SampleAddInServer).Assembly.CodeBase).LocalPath;
+            string bin = Path.GetDirectoryName(self);
+            File.Copy(Path.Combine(bin, "RegisterSimpleAddIn.exe"), Path.Combine(install, "RegisterSimpleAddIn.exe"));
+            File.Copy(Path.Combine(bin, "InventorRegistration.dll"), Path.Combine(install, "InventorRegistration.dll"));
+            File.Copy(self, Path.Combine(install, "SimpleAddIn.dll"));
+            string exe = Path.Combine(install, "RegisterSimpleAddIn.exe");
+
+            Assert.Equal(0, Run(exe, ""));
+            string registered = HostFinds(hostFolder);
+            Assert.Equal(0, Run(exe, "/u"));
+            string unregistered = HostFinds(hostFolder);
+
+            Assert.Contains("activated Samples.Tests.SampleAddInServer from SimpleAddIn.dll", registered);
+            Assert.Contains("no add-ins found", unregistered);
+        }
+    }
+}
