@@ -363,9 +363,9 @@ namespace WindowsApplication1
 		private void UpdateNewProjectName()
 		{
 			string sPath = txtDirectoryPath.Text;
-			// Keeps everything up to and including the last backslash. For example,
+			// Keeps everything up to and including the last path separator. For example,
 			// "C:\Designs\Pump" gives "C:\Designs\", and with a new name of "Valve" the label
-			// shows "C:\Designs\Valve". A path with no backslash gives an empty parent.
+			// shows "C:\Designs\Valve". A path with no separator gives an empty parent.
 			sPath = sPath.Substring(0, sPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1);
 
 			lblNewDesignPath.Text = sPath + txtNewName.Text;
@@ -511,7 +511,7 @@ namespace WindowsApplication1
 					// "C:\Designs\Valve\Valve.idw".
 					sNewFileName = sNewFileName.Replace(sExistingDesignName, sNewDesignName);
 
-					// A non-empty prefix goes after the last backslash, joined with "_". For
+					// A non-empty prefix goes after the last path separator, joined with "_". For
 					// example, prefix "V2" turns "C:\Designs\Valve\Valve.idw" into
 					// "C:\Designs\Valve\V2_Valve.idw". An empty box means no prefix.
 					if (!(string.Compare(txtPrependDesignName.Text, "", false) == 0))
