@@ -11,6 +11,8 @@ namespace Autodesk.Inventor.UiaModel
         Started,
         Delta,
         Completed,
+        // The player's spelling of Delta.
+        Updated = Delta,
     }
 
     /// <summary>

@@ -17,6 +17,12 @@ namespace Autodesk.Inventor.UiaModel
     {
         Select,
         Deselect,
+        // The player's spellings: Ordinary, Click and LEFT select, RemoveFrom deselects.
+        Ordinary = Select,
+        Click = Select,
+        LEFT = Select,
+        RemoveFrom = Deselect,
+        AddTo = 2,
     }
 
     /// <summary>

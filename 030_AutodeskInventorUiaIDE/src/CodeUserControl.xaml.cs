@@ -14,6 +14,8 @@ namespace Autodesk.Inventor.UiaIDE
         public CodeUserControl()
         {
             InitializeComponent();
+            // The list binds to CodeLines of the loaded script.
+            DataContext = Script.x;
         }
 
         internal ICodeParser CodeParser { get; set; }

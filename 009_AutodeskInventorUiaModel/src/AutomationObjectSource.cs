@@ -1,0 +1,68 @@
+namespace Autodesk.Inventor.UiaModel
+{
+    /// <summary>
+    /// Which kind of UI an action was recorded on; the player picks its replayer by it. The number
+    /// of a source is passed to the host over IPC, so each value below is fixed and must not change.
+    /// Undetermined is 0: the default, which is never written to a case (a grouped action gets it
+    /// and takes the group's source back on FlatAll).
+    /// </summary>
+    public enum AutomationObjectSource
+    {
+        Undetermined = 0,
+        AdUIWindows = 1,
+        AppHome = 2,
+        Browser = 3,
+        Button = 4,
+        CCE = 5,
+        CCEditor = 6,
+        ChildFrameOrView = 7,
+        ComboBox = 8,
+        ContextMenu = 9,
+        ContextTabRibbon = 10,
+        Dialog = 11,
+        DockPane = 12,
+        DockableWindowRibbon = 13,
+        DockableWindowRibbonContextMenu = 14,
+        DocumentTab = 15,
+        DragDrop = 16,
+        FrameWnd = 17,
+        Group = 18,
+        HUD = 19,
+        Keyboard = 20,
+        KeyboardInput = 21,
+        MFGInteropPanel = 22,
+        MSUIAutomation = 23,
+        ManipulationAction = 24,
+        MarkingMenu = 25,
+        MaterialUI = 26,
+        MiniToolbar = 27,
+        NavigationBar = 28,
+        Platform = 29,
+        Prompter = 30,
+        PropertyPanel = 31,
+        ProteinDialog = 32,
+        Qt = 33,
+        QtControl = 34,
+        Ribbon = 35,
+        RibbonButton = 36,
+        RibbonComboBox = 37,
+        RibbonInfoCenter = 38,
+        RibbonTab = 39,
+        SceneView = 40,
+        SendMsg = 41,
+        Skip = 42,
+        TaskDialog = 43,
+        UIAElement = 44,
+        UiaGroup = 45,
+        Utility = 46,
+        ViewCubeAction = 47,
+        WPF = 48,
+        WPFWindowAction = 49,
+        Win32 = 50,
+        WinForm = 51,
+        WinFormClientAction = 52,
+        WinFormPopupAction = 53,
+        WpfPopupMenu = 54,
+        WpfProgress = 55,
+    }
+}

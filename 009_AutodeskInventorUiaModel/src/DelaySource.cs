@@ -1,0 +1,9 @@
+namespace Autodesk.Inventor.UiaModel
+{
+    /// <summary>
+    /// Where the delay of an ActionDelay came from.
+    /// </summary>
+    public enum DelaySource
+    {
+    }
+}
