@@ -1,18 +1,20 @@
 namespace UiaTools.Tests
 {
+    using System;
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.IO;
     using System.Linq;
+    using System.Reflection;
     using System.Windows.Input;
+    using System.Xaml;
     using System.Xml;
     using Autodesk.Inventor.UiaModel;
     using Xunit;
 
     /// <summary>
     /// The recorded-case model as the player (048) loads and runs it. Mouse groups (MouseActions,
-    /// MouseActionEx) hold a PresentationCore type and do not load under mono; a case is loaded by
-    /// WPF's XamlReader, so here it is built from objects the way that reader builds it.
+    /// MouseActionEx) hold a PresentationCore type and do not load under mono.
     /// </summary>
     public class P009_AutodeskInventorUiaModelTests
     {
@@ -34,33 +36,48 @@ namespace UiaTools.Tests
             }
         }
 
-        [Fact]
-        public void CaseBuiltAsTheXamlReaderBuildsItKeepsItsSettingsActionsAndValidations()
+        /// <summary>
+        /// The XAML rules that WPF's XamlReader applies come from System.Xaml, which mono has; its
+        /// schema context lists every type of an assembly to find one, and two of 009 do not load
+        /// here, so clr-namespace names are looked up directly.
+        /// </summary>
+        sealed class ClrNamespaceContext : XamlSchemaContext
         {
-            // Sample.uic: the attributes go through the property types' converters, children into Actions.
-            var theCase = new UiaCase { BuildNumber = "33400" };
-            theCase.Settings = (UiaCaseSetting)TypeDescriptor.GetConverter(typeof(UiaCaseSetting)).ConvertFromInvariantString("UndoSteps=1;DelayMs=250");
-            var invoke = new UserActionInvoke { AutomationId = "PartExtrudeCmd", Name = "Extrude", UISource = AutomationObjectSource.RibbonButton };
-            var edits = new EditValueChanges { AutomationId = "Edit_Distance", Name = "Distance", ItemUISource = AutomationObjectSource.PropertyPanel };
-            edits.Actions.Add(new UserActionValue { NewValue = "1" });
-            edits.Actions.Add(new UserActionValue { NewValue = "10 mm" });
-            var validation = new ElementValidation { AutomationId = "Extrusion1" };
-            validation.ElementPath.Add(new PathIdentifier { Type = UiaElementPathIdentifierType.Name, Value = "Extrusion1" });
-            theCase.Actions.Add(invoke);
-            theCase.Actions.Add(edits);
-            theCase.Actions.Add(new KeyboardAction { Message = Win32MessageEnum.WM_KEYDOWN, Key = Win32VirtualKey.VK_RETURN });
-            theCase.Actions.Add(validation);
+            public ClrNamespaceContext() : base(new[] { typeof(UiaCase).Assembly, typeof(XamlType).Assembly })
+            {
+            }
 
-            Assert.Equal(250, theCase.Settings["DelayMs"]);
+            protected override XamlType GetXamlType(string xamlNamespace, string name, params XamlType[] typeArguments)
+            {
+                var parts = xamlNamespace.Replace("clr-namespace:", "").Split(new[] { ";assembly=" }, StringSplitOptions.None);
+                var type = parts.Length == 2 ? Assembly.Load(parts[1]).GetType(parts[0] + "." + name) : null;
+                return type != null ? GetXamlType(type) : base.GetXamlType(xamlNamespace, name, typeArguments);
+            }
+        }
+
+        [Fact]
+        public void CaseFileLoadsAsXamlIntoItsActionsValidationsAndSettings()
+        {
+            var file = Path.Combine(Path.GetDirectoryName(new Uri(typeof(P009_AutodeskInventorUiaModelTests).Assembly.CodeBase).LocalPath), "Data", "Sample.uic");
+            UiaCase theCase;
+            using (var reader = XmlReader.Create(file))
+            {
+                theCase = (UiaCase)XamlServices.Load(new XamlXmlReader(reader, new ClrNamespaceContext()));
+            }
+
+            Assert.Equal(("33400", 250), (theCase.BuildNumber, theCase.Settings["DelayMs"]));
             Assert.Equal("UndoSteps=1;DelayMs=250", TypeDescriptor.GetConverter(typeof(UiaCaseSetting)).ConvertToInvariantString(theCase.Settings));
-            Assert.Equal(Consts.TESTCASE_AUTOMATIONID, theCase.AutomationId);
-            Assert.Equal(AutomationObjectSource.Platform, theCase.UISource);
-            Assert.False(theCase.ShouldSerializeAutomationId());
-            Assert.Equal(AutomationObjectSource.UIAElement, validation.UISource);
-            Assert.Equal("Name=Extrusion1\\", validation.ElementPath.ToString());
+            Assert.Equal((Consts.TESTCASE_AUTOMATIONID, AutomationObjectSource.Platform), (theCase.AutomationId, theCase.UISource));
+            Assert.Equal(new[] { typeof(UserActionInvoke), typeof(EditValueChanges), typeof(KeyboardAction), typeof(ElementValidation) }, theCase.Actions.Select(x => x.GetType()));
+            Assert.Equal(AutomationObjectSource.RibbonButton, theCase.Actions[0].UISource);
+            Assert.Equal((Win32MessageEnum.WM_KEYDOWN, Win32VirtualKey.VK_RETURN), (((KeyboardAction)theCase.Actions[2]).Message, ((KeyboardAction)theCase.Actions[2]).Key));
+            var validation = (ElementValidation)theCase.Actions[3];
+            Assert.Equal((AutomationObjectSource.UIAElement, "Name=Extrusion1\\"), (validation.UISource, validation.ElementPath.ToString()));
 
             // The player flattens a group before replay: each item takes the group's element back.
+            var edits = (EditValueChanges)theCase.Actions[1];
             edits.FlatAll(null);
+            Assert.Equal(new[] { "1", "10 mm" }, edits.Actions.Cast<UserActionValue>().Select(x => x.NewValue));
             Assert.All(edits.Actions, x => Assert.Equal(("Edit_Distance", AutomationObjectSource.PropertyPanel), (x.AutomationId, x.UISource)));
         }
 
