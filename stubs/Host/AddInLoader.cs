@@ -59,8 +59,21 @@ namespace Host
                 Console.WriteLine("could not read " + Path.GetFileName(file) + ": " + ex.Message);
                 return Enumerable.Empty<Type>();
             }
-            return types.Where(t => t.IsClass && !t.IsAbstract && typeof(ApplicationAddInServer).IsAssignableFrom(t)
-                                    && t.GetConstructor(Type.EmptyTypes) != null);
+            return types.Where(t => IsAddInServer(t)).ToList();
+        }
+
+        // A type whose fields name an assembly that is not here (WPF under mono) can't be asked; it is no add-in.
+        private static bool IsAddInServer(Type t)
+        {
+            try
+            {
+                return t.IsClass && !t.IsAbstract && typeof(ApplicationAddInServer).IsAssignableFrom(t)
+                       && t.GetConstructor(Type.EmptyTypes) != null;
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
     }
 }
