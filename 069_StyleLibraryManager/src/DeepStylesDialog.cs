@@ -507,6 +507,36 @@ namespace StyleLibraryManager
             }
         }
 
+        private void MyBase_HelpRequested(object sender, HelpEventArgs hlpevent)
+        {
+            HelpButton_Click(sender, hlpevent);
+            hlpevent.Handled = true;
+        }
+
+        private void HelpButton_Click(object sender, EventArgs e)
+        {
+            string helpFileName = Utilities.HelpFileName;
+            string theTopic = HelpPage;
+            Utilities.DisplayHelpTopic(ref helpFileName, ref theTopic);
+        }
+
+        /// <summary>
+        /// Sorts the rows by the clicked column; a second click on the same column reverses the order.
+        /// </summary>
+        private void DeepStylesListView_ColumnClick(object sender, ColumnClickEventArgs e)
+        {
+            if (e.Column == lastColumnSorted)
+            {
+                columnSortOrder = columnSortOrder == FileListSortOrder.Ascending ? FileListSortOrder.Descending : FileListSortOrder.Ascending;
+            }
+            else
+            {
+                lastColumnSorted = e.Column;
+                columnSortOrder = FileListSortOrder.Ascending;
+            }
+            DeepStylesListView.ListViewItemSorter = new ListViewItemComparer(e.Column, columnSortOrder == FileListSortOrder.Ascending);
+        }
+
         private static string SafeLoadString(string strName, [Optional, DefaultParameterValue("")] string item0, [Optional, DefaultParameterValue("")] string item1, [Optional, DefaultParameterValue("")] string item2)
         {
             // The static property is copied into a local because the utility takes every argument

@@ -52,6 +52,19 @@ namespace StyleLibraryManager
             }
         }
 
+        private void MyBase_HelpRequested(object sender, HelpEventArgs hlpevent)
+        {
+            HelpButton_Click(sender, hlpevent);
+            hlpevent.Handled = true;
+        }
+
+        private void HelpButton_Click(object sender, EventArgs e)
+        {
+            string helpFileName = Utilities.HelpFileName;
+            string theTopic = HelpPage;
+            Utilities.DisplayHelpTopic(ref helpFileName, ref theTopic);
+        }
+
         private static string SafeLoadString(ref string strName, [Optional, DefaultParameterValue("")] ref string item0, [Optional, DefaultParameterValue("")] ref string item1, [Optional, DefaultParameterValue("")] ref string item2)
         {
             ResourceManager resourceManager = StyleManager.StyleResources;
