@@ -131,16 +131,23 @@ namespace Style.Tests
             Assert.Equal(new[] { "Only B" }, Names(2));
         }
 
-        [Fact]
-        public void CopyWithDependentStyle_DialogListsItAndBothArriveAndStayInTheTarget()
+        /// <summary>Opens A (Dim A uses Title) and B (another Title) and selects Dim A.</summary>
+        private (string a, string b) OpenDimA(string bTextStyles)
         {
             string a = Library("A", ("Text Styles.xml", Styles(TextA)), ("Dimension Styles.xml", Styles(DimA)));
-            string b = Library("B", ("Text Styles.xml", Styles(TextB)));
+            string b = bTextStyles == null ? Library("B") : Library("B", ("Text Styles.xml", Styles(bTextStyles)));
             Start();
             Open(1, a);
             Open(2, b);
             Collection("DimensionStyles");
             Select(1, "Dim A");
+            return (a, b);
+        }
+
+        [Fact]
+        public void CopyWithDependentStyle_DialogListsItAndBothArriveAndStayInTheTarget()
+        {
+            (string a, string b) = OpenDimA(TextB);
             Assert.True(Ctl<Button>("Copy1To2Button").Enabled);
             string[] listed = null;
             Answer<DeepStylesDialog>(dialog =>
@@ -171,13 +178,7 @@ namespace Style.Tests
         [Fact]
         public void CopyAnsweredNo_KeepsTheTargetsOwnDependentStyle()
         {
-            string a = Library("A", ("Text Styles.xml", Styles(TextA)), ("Dimension Styles.xml", Styles(DimA)));
-            string b = Library("B", ("Text Styles.xml", Styles(TextB)));
-            Start();
-            Open(1, a);
-            Open(2, b);
-            Collection("DimensionStyles");
-            Select(1, "Dim A");
+            OpenDimA(TextB);
             Answer<DeepStylesDialog>(dialog => Member<Button>(dialog, "DeepStylesOkBtn").PerformClick());
             Handler("Copy1To2Button_Click");
 
@@ -190,13 +191,7 @@ namespace Style.Tests
         [Fact]
         public void CopyWithMissingDependentStyle_BringsItWithoutAsking()
         {
-            string a = Library("A", ("Text Styles.xml", Styles(TextA)), ("Dimension Styles.xml", Styles(DimA)));
-            string b = Library("B");
-            Start();
-            Open(1, a);
-            Open(2, b);
-            Collection("DimensionStyles");
-            Select(1, "Dim A");
+            OpenDimA(null);
             Handler("Copy1To2Button_Click");
 
             Assert.Equal(new[] { "Dim A" }, Names(2));
