@@ -386,6 +386,13 @@ namespace Autodesk.iLogic.Interfaces
         /// <summary>
         ///Save to XML.</summary>
         All,
+
+        /// <summary>
+        ///The names that callers use for the same options.</summary>
+        NoParameters = None,
+        KeyParameters = KeysOnly,
+        AllParameters = All,
+        kAll = All,
     }
 
     /// <summary>
@@ -449,6 +456,10 @@ namespace Autodesk.iLogic.Interfaces
         Error,
         
         Fatal,
+
+        /// <summary>
+        ///The name that callers use for None.</summary>
+        Off = None,
     }
 
     /// <summary>
@@ -674,6 +685,14 @@ namespace Autodesk.iLogic.Interfaces
         /// <summary>
         ///Another VB rule.</summary>
         OtherVbRule,
+
+        /// <summary>
+        ///The names that the rule compiler uses for the same sources: the rule itself (None
+        ///where no external source is named), an external source file, another VB rule.</summary>
+        None = Main,
+        Local = Main,
+        ExternalSource = ExternalFile,
+        ExternalRule = OtherVbRule,
     }
 
     /// <summary>

@@ -50,6 +50,8 @@ namespace Inventor
             m_documents.Closed(this);
         }
 
+        public Parameters Parameters { get; } = new ParametersObject();
+
         internal static DocumentObject Load(DocumentsObject documents, string fullName)
         {
             XElement root = XDocument.Load(fullName).Root;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Autodesk.iLogic.Interfaces;
+using DllReferenceTrust = Autodesk.iLogic.Interfaces.DllReferenceClassification;
 namespace Autodesk.iLogic.Exec.Security
 {
 	/// <summary>

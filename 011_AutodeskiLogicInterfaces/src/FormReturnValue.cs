@@ -1,0 +1,9 @@
+namespace Autodesk.iLogic.Interfaces
+{
+    /// <summary>
+    /// What showing an iLogic form gives back to the rule.
+    /// </summary>
+    public interface FormReturnValue
+    {
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the CAD host's API: a document's parameters, found by name.
+namespace Inventor
+{
+    using System.Runtime.CompilerServices;
+
+    public interface Parameters : System.Collections.IEnumerable
+    {
+        int Count { get; }
+
+        [IndexerName("Item")]
+        Parameter this[object Index] { get; }
+    }
+}
