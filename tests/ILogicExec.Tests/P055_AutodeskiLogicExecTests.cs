@@ -40,10 +40,13 @@ namespace ILogicExec.Tests
             Assert.Equal(1.0, host.Document.Parameters["Length"].Value);
         }
 
-        [Fact]
-        public void ErrorInAnExternalRule_KeepsItsOwnLineAndName()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ErrorInAnExternalRule_KeepsItsOwnLineAndName(bool forDebugging)
         {
             var host = NewHost(1.0);
+            host.CompileForDebugging = forDebugging;
             host.ExternalRuleNames.Add("Helpers");
             host.ExternalRules["Helpers"] = "Public Module Helpers\n  Public Function Twice(x As Double) As Double\n    Return x *\n  End Function\nEnd Module";
 

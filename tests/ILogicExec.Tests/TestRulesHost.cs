@@ -30,7 +30,7 @@ namespace ILogicExec.Tests
         public IList<string> ExternalRuleNames { get; } = new List<string>();
         public IList<string> ResourceFileNames { get; } = new List<string>();
         public Dictionary<string, string> ExternalRules { get; } = new Dictionary<string, string>();
-        public bool CompileForDebugging => false;
+        public bool CompileForDebugging { get; set; }
         public bool ShowCompilerErrors => false;
         public bool Approve { get; set; }
         public ICollection<string> ItemsToApprove { get; private set; }
