@@ -9,5 +9,6 @@ namespace Inventor
         Document ActiveDocument { get; }
         CommandManager CommandManager { get; }
         TransientObjects TransientObjects { get; }
+        string LanguageCode { get; }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: the in-memory application behind Application and InventorServer.
 namespace Inventor
 {
-    public class ApplicationObject : Application, InventorServer
+    public class ApplicationObject : Application, InventorServerObject
     {
         private readonly DocumentsObject m_documents;
 
@@ -19,5 +19,8 @@ namespace Inventor
         public Document ActiveDocument { get; internal set; }
         public CommandManager CommandManager { get; }
         public TransientObjects TransientObjects { get; }
+        public LanguageTools LanguageTools { get; } = new LanguageToolsObject();
+        public int Locale => 1033;
+        public string LanguageCode => "en-US";
     }
 }

@@ -6,6 +6,11 @@ namespace Inventor
         DocumentTypeEnum DocumentType { get; }
         string DisplayName { get; }
         string FullFileName { get; }
+        string ModelStateName { get; }
+        UnitsOfMeasure UnitsOfMeasure { get; }
+        bool Dirty { get; }
+        bool RequiresUpdate { get; }
+        void Update();
         PropertySets PropertySets { get; }
         void Save();
         void SaveAs(string FileName, bool SaveCopyAs);

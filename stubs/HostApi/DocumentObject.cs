@@ -25,6 +25,28 @@ namespace Inventor
         public string FullFileName { get; private set; } = "";
         public string DisplayName => FullFileName.Length == 0 ? m_untitledName : Path.GetFileName(FullFileName);
         public PropertySets PropertySets => m_propertySets;
+        public virtual string ModelStateName => "";
+        public UnitsOfMeasure UnitsOfMeasure { get; } = new UnitsOfMeasureObject();
+        public bool Dirty { get; set; }
+        public bool RequiresUpdate { get; set; }
+
+        public void Update()
+        {
+            RequiresUpdate = false;
+        }
+
+        /// <summary>
+        /// Parts and assemblies are made with their model states; other documents are plain.
+        /// </summary>
+        internal static DocumentObject Create(DocumentsObject documents, DocumentTypeEnum type, string untitledName)
+        {
+            switch (type)
+            {
+                case DocumentTypeEnum.kPartDocumentObject: return new PartDocumentObject(documents, untitledName);
+                case DocumentTypeEnum.kAssemblyDocumentObject: return new AssemblyDocumentObject(documents, untitledName);
+                default: return new DocumentObject(documents, type, untitledName);
+            }
+        }
 
         public void Save()
         {
@@ -58,7 +80,7 @@ namespace Inventor
                 throw new InvalidDataException(fullName + " is not a document of the host stand-in.");
             }
             var type = (DocumentTypeEnum)Enum.Parse(typeof(DocumentTypeEnum), (string)root.Attribute("type"));
-            var document = new DocumentObject(documents, type, Path.GetFileNameWithoutExtension(fullName));
+            var document = Create(documents, type, Path.GetFileNameWithoutExtension(fullName));
             document.m_propertySets.ReadFrom(root.Elements("PropertySet"));
             document.FullFileName = fullName;
             return document;

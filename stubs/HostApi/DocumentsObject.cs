@@ -24,7 +24,7 @@ namespace Inventor
             m_untitledCounts.TryGetValue(DocumentType, out int count);
             m_untitledCounts[DocumentType] = ++count;
             string baseName = DocumentType.ToString().Substring(1).Replace("DocumentObject", "");
-            return Track(new DocumentObject(this, DocumentType, baseName + count));
+            return Track(DocumentObject.Create(this, DocumentType, baseName + count));
         }
 
         public Document Open(string FullDocumentName, bool OpenVisible = true)

@@ -6,5 +6,7 @@ namespace Inventor
         bool SilentOperation { get; set; }
         SoftwareVersion SoftwareVersion { get; }
         Documents Documents { get; }
+        LanguageTools LanguageTools { get; }
+        int Locale { get; }
     }
 }

@@ -5,5 +5,8 @@ namespace Inventor
     {
         kEditActiveMember = 0,
         kEditAllMembers = 1,
+        kModelStateEdit = 57601,
+        kAllModelStates = 57602,
+        kModelStatesInEdit = 57603,
     }
 }

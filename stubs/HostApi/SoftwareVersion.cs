@@ -4,5 +4,6 @@ namespace Inventor
     public interface SoftwareVersion
     {
         string DisplayVersion { get; }
+        int Major { get; }
     }
 }

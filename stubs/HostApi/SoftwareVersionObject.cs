@@ -9,5 +9,10 @@ namespace Inventor
         }
 
         public string DisplayVersion { get; }
+
+        /// <summary>
+        /// The major release: the release year less 1996 (2027 is 31).
+        /// </summary>
+        public int Major => int.Parse(DisplayVersion.Split('.')[0]) - 1996;
     }
 }

@@ -25,11 +25,11 @@ namespace Autodesk.iLogic.UiBuilderCore.Utilities
 			ICollection<string> formNames = storage.FormNames;
 
 			// Stored forms with no matching button on the launcher page are deleted.
-			foreach (string oldFormName in formNames.Except(buttonNames))
+			foreach (string oldFormName in formNames.Except(buttonNames, buttonNames.Comparer))
 				storage.DeleteFormSpecification(oldFormName);
 
 			// Each button with no stored form gets a new empty form of that name.
-			foreach (string newFormName in buttonNames.Except(formNames))
+			foreach (string newFormName in buttonNames.Except(formNames, buttonNames.Comparer))
 			{
 				FormSpecification newFormSpec = new FormSpecification(newFormName);
 				storage.SaveFormSpecification(newFormSpec);

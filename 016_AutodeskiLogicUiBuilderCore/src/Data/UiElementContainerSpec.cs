@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+
+namespace Autodesk.iLogic.UiBuilderCore.Data
+{
+	/// <summary>
+	/// An element that holds other elements (forms, groups, tabs, rows, picture folders).
+	/// </summary>
+	[Serializable]
+	public abstract class UiElementContainerSpec : UiElementSpec
+	{
+		public List<UiElementSpec> Items
+		{ get; set; }
+
+		protected UiElementContainerSpec()
+		{
+			Items = new List<UiElementSpec>();
+		}
+
+		/// <summary>
+		/// The items are copied too, so the copy and its source share none.
+		/// </summary>
+		protected UiElementContainerSpec(UiElementContainerSpec source)
+			: base(source)
+		{
+			Items = new List<UiElementSpec>();
+			foreach (UiElementSpec item in source.Items)
+				Items.Add(item.Copy());
+		}
+
+		public override bool RenameParameter(string oldName, string newName)
+		{
+			bool changed = false;
+			foreach (UiElementSpec item in Items)
+				changed |= item.RenameParameter(oldName, newName);
+			return changed;
+		}
+
+		public override bool RenameRule(string oldName, string newName)
+		{
+			bool changed = false;
+			foreach (UiElementSpec item in Items)
+				changed |= item.RenameRule(oldName, newName);
+			return changed;
+		}
+
+		/// <summary>
+		/// True if a rule button anywhere inside applies the form values.
+		/// </summary>
+		public bool HasRuleButtonWithApply
+		{
+			get
+			{
+				foreach (UiElementSpec item in Items)
+				{
+					if ((item is iLogicRuleControlSpec ruleButton) && ruleButton.IsApplyButton)
+						return true;
+					if ((item is UiElementContainerSpec container) && container.HasRuleButtonWithApply)
+						return true;
+				}
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// Collects the form buttons found anywhere inside (when buttons is not null) and their names.
+		/// </summary>
+		public void GetFormButtonNames(ICollection<FormButtonControlSpec> buttons, HashSet<string> names)
+		{
+			foreach (UiElementSpec item in Items)
+			{
+				if (item is FormButtonControlSpec formButton)
+				{
+					buttons?.Add(formButton);
+					names.Add(formButton.Name);
+				}
+				else if (item is UiElementContainerSpec container)
+					container.GetFormButtonNames(buttons, names);
+			}
+		}
+	}
+}

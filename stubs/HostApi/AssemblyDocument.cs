@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: an assembly document and its component definition.
+namespace Inventor
+{
+    public interface AssemblyDocument : Document
+    {
+        AssemblyComponentDefinition ComponentDefinition { get; }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the CAD host's API: the definition behind a document or a component occurrence.
+namespace Inventor
+{
+    public interface ComponentDefinition
+    {
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: a 4x4 transformation in database units (rows and columns from 1).
+namespace Inventor
+{
+    public interface Matrix
+    {
+        double get_Cell(int Row, int Column);
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the CAD host's API: one model state of a document.
+namespace Inventor
+{
+    public interface ModelState
+    {
+        string Name { get; }
+        ModelStateTypeEnum ModelStateType { get; }
+        void Activate();
+    }
+}

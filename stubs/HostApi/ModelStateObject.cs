@@ -1,0 +1,19 @@
+// Stand-in for the CAD host's API: one model state; Activate makes it the active state of its document.
+namespace Inventor
+{
+    public class ModelStateObject : ModelState
+    {
+        private readonly ModelStatesObject m_owner;
+
+        internal ModelStateObject(ModelStatesObject owner, string name, ModelStateTypeEnum type)
+        {
+            m_owner = owner;
+            Name = name;
+            ModelStateType = type;
+        }
+
+        public string Name { get; }
+        public ModelStateTypeEnum ModelStateType { get; }
+        public void Activate() => m_owner.ActiveModelState = this;
+    }
+}

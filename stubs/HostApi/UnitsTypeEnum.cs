@@ -1,0 +1,13 @@
+// Stand-in for the CAD host's API: the length units (database length is the centimetre).
+namespace Inventor
+{
+    public enum UnitsTypeEnum
+    {
+        kDatabaseLengthUnits = 11277,
+        kCentimeterLengthUnits = 11268,
+        kMillimeterLengthUnits = 11269,
+        kMeterLengthUnits = 11270,
+        kInchLengthUnits = 11272,
+        kFootLengthUnits = 11273,
+    }
+}
