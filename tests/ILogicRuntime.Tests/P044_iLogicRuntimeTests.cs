@@ -60,6 +60,23 @@ namespace ILogicRuntime.Tests
             Assert.False(LmiMath.EqualWithinTolerance(1.0, 1.01, 0.001));
         }
 
+        [Fact]
+        public void InputDialogsGoToTheHostsHooksWithThePromptAsTitle()
+        {
+            string seenTitle = null;
+            Autodesk.iLogic.Interfaces.RunDialogHost.InputRadioBox = (prompt, b1, b2, choose1, title) => { seenTitle = title; return !choose1; };
+            try
+            {
+                Assert.True(RunDialogs.InputRadioBox("Long or short?", "Long", "Short", false));
+                Assert.Equal("Long or short?", seenTitle);
+                Assert.Throws<ArgumentException>(() => RunDialogs.InputRadioBox("Which?", "Same", "Same"));
+            }
+            finally
+            {
+                Autodesk.iLogic.Interfaces.RunDialogHost.InputRadioBox = null;
+            }
+        }
+
         private static readonly ApplicationObject App = new ApplicationObject();
 
         private static void SetActive(Document doc, string name)
