@@ -23,9 +23,25 @@ namespace Autodesk.iLogic.UiBuilderCore.Data
 		protected UiElementContainerSpec(UiElementContainerSpec source)
 			: base(source)
 		{
-			Items = new List<UiElementSpec>();
-			foreach (UiElementSpec item in source.Items)
-				Items.Add(item.Copy());
+			Items = CopyItems(source.Items);
+		}
+
+		/// <summary>
+		/// For a container without an override of its own: its items are copied too.
+		/// </summary>
+		public override UiElementSpec Copy()
+		{
+			var copy = (UiElementContainerSpec)base.Copy();
+			copy.Items = CopyItems(Items);
+			return copy;
+		}
+
+		private static List<UiElementSpec> CopyItems(List<UiElementSpec> items)
+		{
+			var copies = new List<UiElementSpec>();
+			foreach (UiElementSpec item in items)
+				copies.Add(item.Copy());
+			return copies;
 		}
 
 		public override bool RenameParameter(string oldName, string newName)
@@ -56,6 +72,22 @@ namespace Autodesk.iLogic.UiBuilderCore.Data
 					if ((item is iLogicRuleControlSpec ruleButton) && ruleButton.IsApplyButton)
 						return true;
 					if ((item is UiElementContainerSpec container) && container.HasRuleButtonWithApply)
+						return true;
+				}
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// True if an iProperty control stands anywhere inside.
+		/// </summary>
+		public bool HasPropertyControls
+		{
+			get
+			{
+				foreach (UiElementSpec item in Items)
+				{
+					if ((item is iPropertyControlSpec) || ((item is UiElementContainerSpec container) && container.HasPropertyControls))
 						return true;
 				}
 				return false;

@@ -44,12 +44,14 @@ namespace Autodesk.iLogic.UiBuilderCore.Data
 		}
 
 		/// <summary>
-		/// Types without an override of their own (the column container, the simple and multi-value
-		/// parameter controls) are copied member by member.
+		/// Types without an override of their own (the column container) are copied member by
+		/// member, with their own size constraints.
 		/// </summary>
 		public virtual UiElementSpec Copy()
 		{
-			return (UiElementSpec)MemberwiseClone();
+			var copy = (UiElementSpec)MemberwiseClone();
+			copy.SizeConstraints = new SizeConstraints(SizeConstraints);
+			return copy;
 		}
 
 		[XmlIgnore]
