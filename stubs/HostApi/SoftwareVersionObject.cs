@@ -10,7 +10,11 @@ namespace Inventor
 
         public string DisplayVersion { get; }
         public string DisplayName => DisplayVersion;
-        public int Major => int.Parse(DisplayVersion.Split('.')[0]);
+
+        /// <summary>
+        /// The major release: the release year less 1996 (2027 is 31).
+        /// </summary>
+        public int Major => int.Parse(DisplayVersion.Split('.')[0]) - 1996;
         public int Minor => DisplayVersion.Contains(".") ? int.Parse(DisplayVersion.Split('.')[1]) : 0;
     }
 }
