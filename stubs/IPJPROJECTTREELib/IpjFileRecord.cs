@@ -1,0 +1,7 @@
+// Stand-in for IPJPROJECTTREELib: the IpjFileRecord type that the wrapper passes through; no member of it is called.
+namespace IPJPROJECTTREELib
+{
+    public interface IpjFileRecord
+    {
+    }
+}
