@@ -5,7 +5,8 @@ namespace SentimentSDK.EngagementConfigurationService
     /// </summary>
     internal class Endpoints
     {
-        private const string autodeskUrl = "https://developer.api.autodesk.com/egmtconf/v1/";
+        // The setting SENTIMENTSDK_CONFIGURATION_URL (environment) points the service elsewhere.
+        private static string autodeskUrl => System.Environment.GetEnvironmentVariable("SENTIMENTSDK_CONFIGURATION_URL") ?? "https://developer.api.autodesk.com/egmtconf/v1/";
         private const string productIdEP = "Product";
         private const string configurationEP = "Configuration";
 

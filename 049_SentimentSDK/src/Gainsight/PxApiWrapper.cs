@@ -15,7 +15,8 @@ namespace SentimentSDK.Gainsight
     internal class PxApiWrapper
     {
         private Dictionary<string, string>? productInfo;
-        private const string gainsightUrl = "https://esp.aptrinsic.com/rte/v1/";
+        // The setting SENTIMENTSDK_ENGAGEMENT_URL (environment) points the service elsewhere.
+        private static string gainsightUrl => Environment.GetEnvironmentVariable("SENTIMENTSDK_ENGAGEMENT_URL") ?? "https://esp.aptrinsic.com/rte/v1/";
         public bool IsInitialized { get; private set; } 
 
         public bool HasEngagement { get; private set; }
