@@ -97,7 +97,8 @@ namespace AppManager
 
                 //make a web request to check for updates
                 byte[] PostData = Encoding.UTF8.GetBytes(RequestXml.ToString());
-                HttpWebRequest WebRequest = (HttpWebRequest)HttpWebRequest.Create(new Uri("http://apps.store.example/apps/v1/updates"));
+                // The setting APPMANAGER_STORE_URL (environment) points the update check at another store.
+                HttpWebRequest WebRequest = (HttpWebRequest)HttpWebRequest.Create(new Uri(Environment.GetEnvironmentVariable("APPMANAGER_STORE_URL") ?? "http://apps.store.example/apps/v1/updates"));
                 WebRequest.Method = "POST";
                 WebRequest.ContentType = "application/xml;charset=UTF-8";
                 // 10000 ms, that is 10 seconds.
