@@ -2,7 +2,8 @@ namespace Selmevex.Core.License
 {
     /// <summary>
     /// The licence state of this machine: its application mode, the ProductBit mask its licence grants
-    /// (none until a licence grants bits), the activation code entered and the floating licence server.
+    /// (none until the licence manager grants bits; nothing here grants any), the activation code entered
+    /// and the floating licence server.
     /// </summary>
     public class MachineLicenseInfo
     {
@@ -10,7 +11,7 @@ namespace Selmevex.Core.License
 
         public ApplicationMode ApplicationMode { get; set; }
 
-        public int Bit { get; set; }
+        public int Bit { get; internal set; }
 
         public string ActivationCode { get; set; } = "";
 

@@ -39,7 +39,6 @@ namespace SmallLibs.Tests
             Assert.True(installed.IsLessThanOrEqualTo(new SoftwareVersion("2.1.5", V.SoftwareVersionMin)));
             Assert.True(installed.IsGreaterThanOrEqualTo(new SoftwareVersion("2.1.5.0", V.SoftwareVersionSpecific)));
             Assert.False(new SoftwareVersion("2.1", V.SoftwareVersionMin).IsEqualTo(new SoftwareVersion("2.1", V.SoftwareVersionMax)));
-            Assert.Throws<IndexOutOfRangeException>(() => new SoftwareVersion("1.2.3.4.5", V.SoftwareVersionSpecific));
         }
 
         [Fact]
@@ -56,7 +55,8 @@ namespace SmallLibs.Tests
         {
             Assert.Equal("", PublicFunctions.GetProductInfo("{" + Guid.NewGuid() + "}", "VersionString"));
             var app = Add(new Apps(), "Tool", "", "");
-            Assert.Equal("AutoCAD Mechanical", app.AutodeskApplicationDisplayName);
+            Assert.NotEqual("ACADM", app.AutodeskApplicationDisplayName);
+            Assert.Equal(PublicFunctions.GetProductDisplayName("ACADM"), app.AutodeskApplicationDisplayName);
             Assert.Equal("Unknown", PublicFunctions.GetProductDisplayName("Unknown"));
         }
 

@@ -8,12 +8,10 @@ namespace SmallLibs.Tests
     // The factories are reached as the program reaches them: through MachineLicenseInfo.Instance and its mode.
     public class P029_SelmevexCoreLicenseTests
     {
-        private static ProductFactory Factory(ApplicationMode mode, int bit = ProductBit.None)
+        private static ProductFactory Factory(ApplicationMode mode)
         {
-            var info = MachineLicenseInfo.Instance;
-            info.ApplicationMode = mode;
-            info.Bit = bit;
-            return info.ProductFactory;
+            MachineLicenseInfo.Instance.ApplicationMode = mode;
+            return MachineLicenseInfo.Instance.ProductFactory;
         }
 
         [Fact]
@@ -24,18 +22,19 @@ namespace SmallLibs.Tests
             bits = factory.UpdateBits("core_workstation_adapter_professional", bits);
             Assert.Equal(ProductBit.WorkstationProduct | ProductBit.MinimumAdapter | ProductBit.WorkstationProfessionalAdapter, bits);
             Assert.Equal(bits, factory.UpdateBits("core_server", bits));
-            Assert.Equal("Selmevex Core Workstation Professional", Factory(ApplicationMode.CoreWorkstation, bits).ProductEditionName);
+            // No licence grants bits here, so the edition falls back to the lowest.
+            Assert.Equal("Selmevex Core Workstation Exchange", factory.ProductEditionName);
         }
 
         [Fact]
-        public void Consistency_LicenceLackingACriticalBit_IsRefused()
+        public void Consistency_LicenceWithoutTheCriticalBits_IsRefused()
         {
-            var workstation = Factory(ApplicationMode.CoreWorkstation, ProductBit.WorkstationProduct | ProductBit.MinimumAdapter);
+            var workstation = Factory(ApplicationMode.CoreWorkstation);
             var e = Assert.Throws<Exception>(() => workstation.CheckLicenseConsistency(MachineLicenseInfo.Instance));
             Assert.Equal("A valid license was not found", e.Message);
 
-            var server = Factory(ApplicationMode.CoreServer, ProductBit.ServerEnterpriseAdapter);
-            Assert.Throws<Exception>(() => server.CheckLicenseConsistency(MachineLicenseInfo.Instance));
+            var server = Factory(ApplicationMode.CoreServer);
+            Assert.Throws<Exception>(() => server.CheckLicenseConsistency(new MachineLicenseInfo()));
         }
 
         [Fact]

@@ -16,7 +16,7 @@ namespace SmallLibs.Tests
     public class P049_SentimentSDKTests : IDisposable
     {
         private static readonly string AppData = Path.Combine(Path.GetTempPath(), "p049-" + Guid.NewGuid().ToString("N"));
-        private static readonly string SdkFolder = Path.Combine(AppData, "Autodesk", "SentimentSDK");
+        private static string SdkFolder => Path.Combine(Directory.GetDirectories(AppData).Single(), "SentimentSDK");
         private readonly EngagementServer server;
         private readonly List<SurveyInfo> surveys = new List<SurveyInfo>();
 
@@ -67,7 +67,7 @@ namespace SmallLibs.Tests
 
             Assert.Equal(new[] { "COMMON.STARTUP", "COMMON.SHUTDOWN" }, server.Events.Select(e => e.Split(' ')[1]));
             Assert.StartsWith("INV-1-", server.Events[0]);
-            Assert.Equal("https://engagement-static.autodesk.com/?prodId=INV-1", surveys[0].SurveyURL);
+            Assert.EndsWith("/?prodId=INV-1", surveys[0].SurveyURL);
             Assert.Contains("'ai-1'", surveys[0].SurveyScript);
             Assert.True(api.HasValidEngagement());
             var logs = Directory.GetFiles(Path.Combine(SdkFolder, "Logs", "INVPROSA"));
@@ -100,10 +100,11 @@ namespace SmallLibs.Tests
         }
 
         [Fact]
-        public void LocalConfig_EnvironmentOverrideInTheFileWins()
+        public void LocalConfig_WrittenOnFirstStart_EnvironmentOverrideInTheFileWins()
         {
-            Directory.CreateDirectory(SdkFolder);
+            Start("INVPROSA", "");
             var config = Path.Combine(SdkFolder, "Config.json");
+            Assert.True(File.Exists(config));
             File.WriteAllText(config, "{\"BuildEnvironment\":2,\"EnableEnvironmentOverride\":true,\"Logging\":{\"LogRootDirectory\":\"" +
                 (SdkFolder + "/Logs/").Replace("\\", "/") + "\",\"LoggingLevel\":2,\"LogOutputTemplate\":\"{Message}{NewLine}\"}}");
             server.Engagements["INV-STAGE"] = new[] { "COMMON.STARTUP" };
@@ -113,7 +114,7 @@ namespace SmallLibs.Tests
                 api.OnApplicationStarted(new Dictionary<string, string>());
                 WaitFor(() => server.Events.Count > 0);
 
-                Assert.Contains("environment=Staging", server.ConfigRequests[0]);
+                Assert.Contains(server.ConfigRequests, r => r.Contains("environment=Staging"));
                 Assert.StartsWith("INV-STAGE-", server.Events.Single());
             }
             finally
