@@ -5,5 +5,11 @@ namespace Inventor
     {
         string Name { get; }
         object Value { get; set; }
+        string Units { get; }
+        ParameterTypeEnum ParameterType { get; }
+        string Expression { get; set; }
+        bool IsKey { get; set; }
+        bool ExposedAsProperty { get; set; }
+        string Comment { get; set; }
     }
 }

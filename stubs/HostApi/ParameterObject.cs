@@ -11,5 +11,11 @@ namespace Inventor
 
         public string Name { get; }
         public object Value { get; set; }
+        public string Units { get; internal set; } = "mm";
+        public ParameterTypeEnum ParameterType { get; internal set; } = ParameterTypeEnum.kUserParameter;
+        public string Expression { get => System.Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture) + " " + Units; set => Value = double.Parse(value.Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture); }
+        public bool IsKey { get; set; }
+        public bool ExposedAsProperty { get; set; }
+        public string Comment { get; set; } = "";
     }
 }
