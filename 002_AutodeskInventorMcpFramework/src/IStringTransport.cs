@@ -10,7 +10,14 @@ public enum ETxnStatus
     /// </summary>
     SUCCEEDED = 0,
     SUCCEEDED_0 = 1,
-    FAILED = -1
+    FAILED = -1,
+    // Aborted by the work itself: rolled back like FAILED, kept apart from it.
+    ABORTED = 1,
+
+    // The names the tools return: each ends the transaction as the one it stands for.
+    None = SUCCEEDED, Commit = SUCCEEDED, Success = SUCCEEDED, Successful = SUCCEEDED, kSuccess = SUCCEEDED, StatusSuccess = SUCCEEDED,
+    Fail = FAILED, Failed = FAILED, kFailure = FAILED, Status = FAILED,
+    Abort = ABORTED, Rollback = ABORTED, Cancel = ABORTED, Cancelled = ABORTED, kCancelled = ABORTED, StatusCancelled = ABORTED,
 }
 
 /// <summary>

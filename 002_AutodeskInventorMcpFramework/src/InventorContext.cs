@@ -49,12 +49,12 @@ public sealed class InventorContext
     public static void Invoke(Action<Application> callback)
     {
         // Dispatcher.Invoke blocks the caller until the callback has run on the main thread.
-        _InventorDispatcher.Invoke(() => callback(_inventorApplication));
+        _Invoke(() => callback(_inventorApplication));
     }
 
     public static void InvokeTransaction(Func<Application, ETxnStatus> callback, string txnDisplayName)
     {
-        _InventorDispatcher.Invoke(() =>
+        _Invoke(() =>
             {
                 // Start transaction
                 TransactionManager txnMgr = _inventorApplication.TransactionManager;
@@ -85,7 +85,7 @@ public sealed class InventorContext
 
     public static TResult Invoke<TResult>(Func<Application, TResult> callback)
     {
-        return _InventorDispatcher.Invoke(() =>
+        return _Invoke(() =>
         {
             return callback(_inventorApplication);
         });
@@ -93,7 +93,7 @@ public sealed class InventorContext
 
     public static TResult InvokeTransaction<TResult>(Func<Application, (ETxnStatus status, TResult result)> callback, string txnDisplayName)
     {
-        return _InventorDispatcher.Invoke(() =>
+        return _Invoke(() =>
         {
             // Start transaction
             TransactionManager txnMgr = _inventorApplication.TransactionManager;
@@ -142,6 +142,30 @@ public sealed class InventorContext
                 onComplete?.Invoke();
             }
         }));
+    }
+
+    // Dispatcher.Invoke is not implemented on mono: the work runs at once on the main thread, and from
+    // any other thread it is queued to the main thread while the caller waits, its exception rethrown.
+    private static void _Invoke(Action work) => _Invoke<object>(() => { work(); return null; });
+
+    private static TResult _Invoke<TResult>(Func<TResult> work)
+    {
+        if (_InventorDispatcher.CheckAccess())
+        {
+            return work();
+        }
+        TResult result = default;
+        System.Runtime.ExceptionServices.ExceptionDispatchInfo error = null;
+        using var done = new System.Threading.ManualResetEventSlim();
+        _InventorDispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Send, new Action(() =>
+        {
+            try { result = work(); }
+            catch (Exception ex) { error = System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex); }
+            finally { done.Set(); }
+        }));
+        done.Wait();
+        error?.Throw();
+        return result;
     }
 
     private static void _EndTransaction(ETxnStatus status, Transaction txn)

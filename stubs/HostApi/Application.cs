@@ -6,7 +6,15 @@ namespace Inventor
         bool SilentOperation { get; set; }
         SoftwareVersion SoftwareVersion { get; }
         Documents Documents { get; }
-        Document ActiveDocument { get; }
+        _Document ActiveDocument { get; }
+        Document ActiveEditDocument { get; }
+        TransactionManager TransactionManager { get; }
+        Views Views { get; }
+        FileOptions FileOptions { get; }
+        FileManager FileManager { get; }
+        bool LoggedIn { get; }
+        int Locale { get; }
+        void WriteCIPWaypoint(string Waypoint);
         CommandManager CommandManager { get; }
         TransientObjects TransientObjects { get; }
     }

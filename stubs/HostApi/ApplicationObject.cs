@@ -16,7 +16,19 @@ namespace Inventor
         public bool SilentOperation { get; set; }
         public SoftwareVersion SoftwareVersion { get; }
         public Documents Documents => m_documents;
-        public Document ActiveDocument { get; internal set; }
+        public _Document ActiveDocument { get; internal set; }
+        // The stand-in edits no document in place, so the edited document is the active one.
+        public Document ActiveEditDocument => ActiveDocument;
+        public TransactionManager TransactionManager { get; } = new TransactionManagerObject();
+        public Views Views => new ViewsObject(m_documents);
+        public FileOptions FileOptions { get; } = new FileOptionsObject();
+        public FileManager FileManager { get; } = new FileManagerObject();
+        // The stand-in has no account sign-in service: nobody is signed in (only a test's own call sets it).
+        public bool LoggedIn { get; set; }
+        public int Locale => 1033;
+        // Usage waypoints are kept here and sent nowhere.
+        public System.Collections.Generic.List<string> Waypoints { get; } = new System.Collections.Generic.List<string>();
+        public void WriteCIPWaypoint(string Waypoint) => Waypoints.Add(Waypoint);
         public CommandManager CommandManager { get; }
         public TransientObjects TransientObjects { get; }
     }

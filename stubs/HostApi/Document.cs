@@ -10,5 +10,6 @@ namespace Inventor
         void Save();
         void SaveAs(string FileName, bool SaveCopyAs);
         void Close(bool SkipSave = false);
+        void Activate();
     }
 }

@@ -6,7 +6,7 @@ namespace Inventor
     using System.Linq;
     using System.Xml.Linq;
 
-    public class DocumentObject : Document
+    public class DocumentObject : _Document
     {
         private readonly DocumentsObject m_documents;
         private readonly PropertySetsObject m_propertySets;
@@ -44,6 +44,8 @@ namespace Inventor
                 FullFileName = fullName;
             }
         }
+
+        public void Activate() => m_documents.Activated(this);
 
         public void Close(bool SkipSave = false)
         {

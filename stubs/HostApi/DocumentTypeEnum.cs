@@ -8,5 +8,6 @@ namespace Inventor
         kAssemblyDocumentObject = 12291,
         kDrawingDocumentObject = 12292,
         kPresentationDocumentObject = 12293,
+        kDesignElementDocumentObject = 12294,
     }
 }

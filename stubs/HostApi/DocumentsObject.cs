@@ -40,7 +40,14 @@ namespace Inventor
             return Track(DocumentObject.Load(this, fullName));
         }
 
+        // The stand-in resolves no references, so the options change nothing; every open document is visible.
+        public _Document OpenWithOptions(string FullDocumentName, NameValueMap Options, bool OpenVisible = true) => (_Document)Open(FullDocumentName, OpenVisible);
+
+        public IEnumerable VisibleDocuments => m_documents;
+
         public IEnumerator GetEnumerator() => m_documents.GetEnumerator();
+
+        internal void Activated(DocumentObject document) => Track(document);
 
         internal void Closed(DocumentObject document)
         {

@@ -34,6 +34,9 @@ public enum McpCallOrigin
     /// <summary>The public MCP server.</summary>
     PublicAgent = 1,
 
+    /// <summary>The public MCP endpoint forwarding a scripted caller's request: the public MCP server.</summary>
+    CallerScripted = PublicAgent,
+
     /// <summary>The private MCP server.</summary>
     PrivateAgent = 2,
 

@@ -1,5 +1,4 @@
 using System.Reflection;
-using System.Runtime.Loader;
 
 namespace Autodesk.Inventor.McpFramework.Ext;
 
@@ -30,8 +29,8 @@ internal class ExtensionDefinition
             if (string.IsNullOrEmpty(assemblyPath))
                 return false;
 
-            // Load into the same load context as this assembly.
-            Assembly loadedAssembly = AssemblyLoadContext.GetLoadContext(Assembly.GetExecutingAssembly()).LoadFromAssemblyPath(assemblyPath);
+            // Load by file, into the load-from context.
+            Assembly loadedAssembly = Assembly.LoadFrom(assemblyPath);
             if (loadedAssembly != null)
             {
                 // Create the extension initializer instance

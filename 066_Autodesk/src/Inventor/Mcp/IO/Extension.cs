@@ -143,13 +143,13 @@ namespace Autodesk.Inventor.Mcp.IO
                     Utility.BuildPipeNameFromCurrentProcess(Utility.STDIN),
                     PipeDirection.In,
                     1,
-                    PipeTransmissionMode.Message,
+                    PipeTransmissionMode.Byte,
                     Utility.McpPipeOptions);
                 outPipe = new NamedPipeServerStream(
                     Utility.BuildPipeNameFromCurrentProcess(Utility.STDOUT),
                     PipeDirection.Out,
                     1,
-                    PipeTransmissionMode.Message,
+                    PipeTransmissionMode.Byte,
                     Utility.McpPipeOptions);
             }
             catch (Exception exception)
@@ -173,7 +173,7 @@ namespace Autodesk.Inventor.Mcp.IO
             {
                 try
                 {
-                    if (!t.IsCompletedSuccessfully)
+                    if (t.Status != TaskStatus.RanToCompletion)
                     {
                         LoggerService.Trace(
                             nameof(IOMcpServer),
@@ -208,7 +208,7 @@ namespace Autodesk.Inventor.Mcp.IO
             _Router = router;
             // leaveOpen is true so disposing the writer does not close the pipe; the pipe is
             // disposed separately in _TearDown. AutoFlush pushes each line out at once.
-            _Writer = new StreamWriter(outPipe, null, -1, true) { AutoFlush = true };
+            _Writer = new StreamWriter(outPipe, new System.Text.UTF8Encoding(false), 1024, true) { AutoFlush = true };
 
             // The session's first outbound message is the sign-in state.
             _Writer.WriteLine(A360SignInGate.IsSignedIn() ? "SIGNED_IN" : "NOT_SIGNED_IN");
@@ -227,7 +227,7 @@ namespace Autodesk.Inventor.Mcp.IO
         {
             try
             {
-                using (var reader = new StreamReader(inPipe, null, true, -1, true))
+                using (var reader = new StreamReader(inPipe, System.Text.Encoding.UTF8, true, 1024, true))
                 {
                     while (!_IsQuitting && inPipe.IsConnected && outPipe.IsConnected)
                     {

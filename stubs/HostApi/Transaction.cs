@@ -1,0 +1,10 @@
+// Stand-in for the CAD host's API: one undoable transaction, ended (committed) or aborted (rolled back).
+namespace Inventor
+{
+    public interface Transaction
+    {
+        string DisplayName { get; }
+        void End();
+        void Abort();
+    }
+}

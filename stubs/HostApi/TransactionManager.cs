@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: starts the undoable transactions that group changes to a document.
+namespace Inventor
+{
+    public interface TransactionManager
+    {
+        Transaction StartTransaction(_Document Document, string DisplayName);
+    }
+}

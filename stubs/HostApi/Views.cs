@@ -1,0 +1,7 @@
+// Stand-in for the CAD host's API: the open views.
+namespace Inventor
+{
+    public interface Views : System.Collections.IEnumerable
+    {
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: one member row of an iAssembly table.
+namespace Inventor
+{
+    public interface iAssemblyTableRow
+    {
+        string MemberName { get; }
+    }
+}
