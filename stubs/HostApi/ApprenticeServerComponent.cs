@@ -8,7 +8,7 @@ namespace Inventor
         private readonly ApplicationObject m_host = new ApplicationObject();
 
         public SoftwareVersion SoftwareVersion => m_host.SoftwareVersion;
-        public FileManager FileManager { get; } = new FileManager();
+        public FileManager FileManager { get; } = new FileManagerObject();
         public FileSaveAs FileSaveAs => new FileSaveAs();
 
         public ApprenticeServerDocument Open(string FullFileName) =>

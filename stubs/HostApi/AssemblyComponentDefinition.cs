@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: the definition of a assembly with its model states.
+// Stand-in for the CAD host's API: the definition of an assembly with its model states and iAssembly members.
 namespace Inventor
 {
     public interface AssemblyComponentDefinition : ComponentDefinition
@@ -7,5 +7,7 @@ namespace Inventor
         bool IsModelStateMember { get; }
         ModelStates ModelStates { get; }
         Document FactoryDocument { get; }
+        bool IsiAssemblyFactory { get; }
+        iAssemblyFactory iAssemblyFactory { get; }
     }
 }

@@ -15,5 +15,9 @@ namespace Inventor
         public bool IsModelStateMember => false;
         public ModelStates ModelStates => m_modelStates;
         public Document FactoryDocument { get; }
+        public bool IsiPartFactory => false;
+        public iPartFactory iPartFactory => null;
+        public bool IsiAssemblyFactory => false;
+        public iAssemblyFactory iAssemblyFactory => null;
     }
 }

@@ -16,5 +16,6 @@ namespace Inventor
         void SaveAs(string FileName, bool SaveCopyAs);
         void Close(bool SkipSave = false);
         Parameters Parameters { get; }
+        void Activate();
     }
 }

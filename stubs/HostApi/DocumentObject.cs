@@ -6,7 +6,7 @@ namespace Inventor
     using System.Linq;
     using System.Xml.Linq;
 
-    public partial class DocumentObject : Document
+    public partial class DocumentObject : _Document
     {
         private readonly DocumentsObject m_documents;
         private readonly PropertySetsObject m_propertySets;
@@ -66,6 +66,8 @@ namespace Inventor
                 FullFileName = fullName;
             }
         }
+
+        public void Activate() => m_documents.Activated(this);
 
         public void Close(bool SkipSave = false)
         {

@@ -8,5 +8,6 @@ namespace Inventor
         ModelState ActiveModelState { get; }
         MemberEditScopeEnum MemberEditScope { get; set; }
         ObjectCollection ModelStatesInEdit { get; set; }
+        ModelState this[object Index] { get; }
     }
 }

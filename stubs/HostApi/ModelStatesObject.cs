@@ -39,6 +39,11 @@ namespace Inventor
             return state;
         }
 
+        /// <summary>By one-based index or by name.</summary>
+        public ModelState this[object Index] =>
+            Index is int i ? m_states[i - 1] : m_states.Find(s => s.Name == (string)Index)
+                ?? throw new System.ArgumentException("No model state named " + Index);
+
         public IEnumerator GetEnumerator() => m_states.GetEnumerator();
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: the definition of a part with its model states.
+// Stand-in for the CAD host's API: the definition of a part with its model states and iPart members.
 namespace Inventor
 {
     public interface PartComponentDefinition : ComponentDefinition
@@ -7,5 +7,7 @@ namespace Inventor
         bool IsModelStateMember { get; }
         ModelStates ModelStates { get; }
         Document FactoryDocument { get; }
+        bool IsiPartFactory { get; }
+        iPartFactory iPartFactory { get; }
     }
 }
