@@ -164,10 +164,10 @@ namespace Drawing_Resource_Transfer_Wizard
             PictureBoxSummary.Image = PictureBoxWelcome.Image;
             // The same image is shared by four picture boxes. UniformPictureBox then gives each of
             // them the same fixed bounds.
-            UniformPictureBox(ref PictureBoxWelcome);
-            UniformPictureBox(ref PictureBoxOptions);
-            UniformPictureBox(ref PictureBoxComplete);
-            UniformPictureBox(ref PictureBoxSummary);
+            UniformPictureBox(PictureBoxWelcome);
+            UniformPictureBox(PictureBoxOptions);
+            UniformPictureBox(PictureBoxComplete);
+            UniformPictureBox(PictureBoxSummary);
 
             ToolTip1.SetToolTip(ButtonSource, WizardResources.GetString("IDS_TOOLTIP_OPEN_SOURCE_DRAWING"));
             ToolTip1.SetToolTip(ButtonAddFiles, WizardResources.GetString("IDS_TOOLTIP_ADD_DRAWINGS"));
@@ -385,7 +385,7 @@ namespace Drawing_Resource_Transfer_Wizard
             return result;
         }
 
-        private void UniformPictureBox(ref PictureBox PicBox)
+        private void UniformPictureBox(PictureBox PicBox)
         {
             PicBox.Size = new Size(135, 320);
             PicBox.Left = 2;

@@ -765,7 +765,7 @@ namespace Drawing_Resource_Transfer_Wizard
             ProcessEvents();
 
             {
-                TextBox TempText = TextBoxProgress;
+                System.Windows.Forms.TextBox TempText = TextBoxProgress;
                 log = new DRTransferWizardLogFile(ref TempText);
                 TextBoxProgress = TempText;
 

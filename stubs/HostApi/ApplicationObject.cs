@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: the in-memory application behind Application and InventorServer.
 namespace Inventor
 {
-    public class ApplicationObject : Application, InventorServer
+    public class ApplicationObject : Application, InventorServer, InventorServerObject
     {
         private readonly DocumentsObject m_documents;
 

@@ -50,6 +50,16 @@ namespace Inventor
             m_documents.Closed(this);
         }
 
+        internal static DocumentObject Create(DocumentsObject documents, DocumentTypeEnum type, string untitledName) =>
+            type == DocumentTypeEnum.kDrawingDocumentObject
+                ? new DrawingDocumentObject(documents, untitledName)
+                : new DocumentObject(documents, type, untitledName);
+
+        // What a kind of document keeps beyond its property sets (a drawing: its resources).
+        protected virtual void ReadMore(XElement root) { }
+
+        protected virtual void WriteMore(XElement root) { }
+
         internal static DocumentObject Load(DocumentsObject documents, string fullName)
         {
             XElement root = XDocument.Load(fullName).Root;
@@ -58,8 +68,9 @@ namespace Inventor
                 throw new InvalidDataException(fullName + " is not a document of the host stand-in.");
             }
             var type = (DocumentTypeEnum)Enum.Parse(typeof(DocumentTypeEnum), (string)root.Attribute("type"));
-            var document = new DocumentObject(documents, type, Path.GetFileNameWithoutExtension(fullName));
+            var document = Create(documents, type, Path.GetFileNameWithoutExtension(fullName));
             document.m_propertySets.ReadFrom(root.Elements("PropertySet"));
+            document.ReadMore(root);
             document.FullFileName = fullName;
             return document;
         }
@@ -67,6 +78,7 @@ namespace Inventor
         private void Write(string fullName)
         {
             var root = new XElement("Document", new XAttribute("type", DocumentType), m_propertySets.ToXml());
+            WriteMore(root);
             new XDocument(root).Save(fullName);
         }
     }

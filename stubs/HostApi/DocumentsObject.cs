@@ -19,12 +19,14 @@ namespace Inventor
 
         public int Count => m_documents.Count;
 
+        internal ApplicationObject Application => m_application;
+
         public Document Add(DocumentTypeEnum DocumentType, string TemplateFileName = "", bool CreateVisible = true)
         {
             m_untitledCounts.TryGetValue(DocumentType, out int count);
             m_untitledCounts[DocumentType] = ++count;
             string baseName = DocumentType.ToString().Substring(1).Replace("DocumentObject", "");
-            return Track(new DocumentObject(this, DocumentType, baseName + count));
+            return Track(DocumentObject.Create(this, DocumentType, baseName + count));
         }
 
         public Document Open(string FullDocumentName, bool OpenVisible = true)

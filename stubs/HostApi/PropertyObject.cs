@@ -11,5 +11,6 @@ namespace Inventor
 
         public string Name { get; }
         public object Value { get; set; }
+        internal int PropId { get; set; }
     }
 }

@@ -5,5 +5,7 @@ namespace Inventor
     {
         string Name { get; }
         int Count { get; }
+        Property get_ItemByPropId(int PropId);
+        Property Add(object PropValue, string Name = "", object PropId = null);
     }
 }

@@ -4,6 +4,7 @@ namespace Inventor
     public interface PropertySets : System.Collections.IEnumerable
     {
         int Count { get; }
+        PropertySet this[object Index] { get; }
         bool PropertySetExists(string PropertySetName, out object PropertySet);
     }
 }

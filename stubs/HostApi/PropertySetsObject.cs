@@ -13,6 +13,12 @@ namespace Inventor
 
         public int Count => m_sets.Count;
 
+        // By 1-based position, by name or by the set's internal name (its format id).
+        public PropertySet this[object Index] =>
+            (Index is int position ? m_sets.ElementAtOrDefault(position - 1)
+                : m_sets.FirstOrDefault(s => s.Name == (string)Index || PropertySetInternalNames.Of(s.Name) == (string)Index))
+            ?? throw new ArgumentException("No property set " + Index + ".");
+
         public bool PropertySetExists(string PropertySetName, out object PropertySet)
         {
             PropertySet = m_sets.FirstOrDefault(s => s.Name == PropertySetName);

@@ -4,5 +4,7 @@ namespace Inventor
     public interface SoftwareVersion
     {
         string DisplayVersion { get; }
+        int Major { get; }
+        int Minor { get; }
     }
 }

@@ -1,0 +1,7 @@
+// Stand-in for the CAD host's API: a drawing's border definitions.
+namespace Inventor
+{
+    public interface BorderDefinitions : System.Collections.IEnumerable
+    {
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the CAD host's API: a drawing with its resources (borders, title blocks, sketched symbols).
+namespace Inventor
+{
+    public interface DrawingDocument : _DrawingDocument
+    {
+        BorderDefinitions BorderDefinitions { get; }
+        TitleBlockDefinitions TitleBlockDefinitions { get; }
+        SketchedSymbolDefinitions SketchedSymbolDefinitions { get; }
+        SoftwareVersion SoftwareVersionSaved { get; }
+    }
+}

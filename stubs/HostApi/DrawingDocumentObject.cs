@@ -1,0 +1,50 @@
+// Stand-in for the CAD host's API: a drawing document whose borders, title blocks and sketched symbols are kept in
+// its XML (<Border name=".." default="true">, <TitleBlock>, <SketchedSymbol>, each with <TextBox>/<Image> elements),
+// together with the version of the host that saved it.
+namespace Inventor
+{
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Xml.Linq;
+
+    public class DrawingDocumentObject : DocumentObject, DrawingDocument
+    {
+        private static readonly string[] s_kinds = { "Border", "TitleBlock", "SketchedSymbol" };
+        private readonly DocumentsObject m_documents;
+        private readonly Dictionary<string, DrawingListObject<DrawingResourceObject>> m_resources =
+            s_kinds.ToDictionary(k => k, k => new DrawingListObject<DrawingResourceObject>());
+
+        internal DrawingDocumentObject(DocumentsObject documents, string untitledName)
+            : base(documents, DocumentTypeEnum.kDrawingDocumentObject, untitledName)
+        {
+            m_documents = documents;
+            SoftwareVersionSaved = documents.Application.SoftwareVersion;
+        }
+
+        public BorderDefinitions BorderDefinitions => m_resources["Border"];
+        public TitleBlockDefinitions TitleBlockDefinitions => m_resources["TitleBlock"];
+        public SketchedSymbolDefinitions SketchedSymbolDefinitions => m_resources["SketchedSymbol"];
+        public SoftwareVersion SoftwareVersionSaved { get; private set; }
+
+        internal List<DrawingResourceObject> ListOf(string kind) => m_resources[kind].Items;
+
+        protected override void ReadMore(XElement root)
+        {
+            string savedIn = (string)root.Attribute("savedIn");
+            if (savedIn != null)
+            {
+                SoftwareVersionSaved = new SoftwareVersionObject(savedIn);
+            }
+            foreach (string kind in s_kinds)
+            {
+                ListOf(kind).AddRange(root.Elements(kind).Select(DrawingResourceObject.FromXml));
+            }
+        }
+
+        protected override void WriteMore(XElement root)
+        {
+            SoftwareVersionSaved = m_documents.Application.SoftwareVersion;
+            root.Add(new XAttribute("savedIn", SoftwareVersionSaved.DisplayVersion), s_kinds.SelectMany(k => ListOf(k).Select(r => r.ToXml())));
+        }
+    }
+}

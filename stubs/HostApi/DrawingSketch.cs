@@ -1,0 +1,9 @@
+// Stand-in for the CAD host's API: the sketch behind a drawing resource (its text boxes and images; no geometry).
+namespace Inventor
+{
+    public interface DrawingSketch
+    {
+        TextBoxes TextBoxes { get; }
+        SketchImages SketchImages { get; }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: a text box of a sketch with its formatted text.
+namespace Inventor
+{
+    public interface TextBox
+    {
+        string FormattedText { get; }
+    }
+}
