@@ -59,7 +59,7 @@ namespace Drawing_Resource_Transfer_Wizard
         public bool IsInventorFile(ref string FileName)
         {
             string ext = Path.GetExtension(FileName).ToLowerInvariant();
-            return ext == ".idw" || (ext == ".dwg" && IsInventorDWG(FileName));
+            return ext == ".idw" || (ext == ".dwg" && Appr.FileManager.IsInventorDWG(FileName));
         }
 
         /// <summary>
@@ -68,11 +68,11 @@ namespace Drawing_Resource_Transfer_Wizard
         /// </summary>
         public CheckResult CheckDrawing(ref string FileName)
         {
-            if (string.Equals(Path.GetExtension(FileName), ".dwg", StringComparison.OrdinalIgnoreCase) && !IsInventorDWG(FileName))
+            if (string.Equals(Path.GetExtension(FileName), ".dwg", StringComparison.OrdinalIgnoreCase) && !Appr.FileManager.IsInventorDWG(FileName))
             {
                 return CheckResult.eNotInventorDWG;
             }
-            Document doc;
+            ApprenticeServerDocument doc;
             try
             {
                 doc = Appr.Open(FileName);
@@ -87,7 +87,7 @@ namespace Drawing_Resource_Transfer_Wizard
                 {
                     return CheckResult.eNotDrawingDocument;
                 }
-                if (((DrawingDocument)doc).SoftwareVersionSaved.Major > Appr.SoftwareVersion.Major)
+                if (doc.SoftwareVersionCreated.Major > Appr.SoftwareVersion.Major)
                 {
                     return CheckResult.eUnsupportedVersion;
                 }
@@ -99,7 +99,7 @@ namespace Drawing_Resource_Transfer_Wizard
             }
             finally
             {
-                doc.Close(true);
+                doc.Close();
             }
         }
 
@@ -110,7 +110,7 @@ namespace Drawing_Resource_Transfer_Wizard
         {
             try
             {
-                Document doc = Appr.Open(FileName);
+                ApprenticeServerDocument doc = Appr.Open(FileName);
                 try
                 {
                     Pic = (stdole.IPictureDisp)doc.PropertySets[SummaryPropSetId].get_ItemByPropId(SummaryThumbnailPropId).Value;
@@ -118,7 +118,7 @@ namespace Drawing_Resource_Transfer_Wizard
                 }
                 finally
                 {
-                    doc.Close(true);
+                    doc.Close();
                 }
             }
             catch (Exception)
@@ -135,19 +135,6 @@ namespace Drawing_Resource_Transfer_Wizard
         public void Close()
         {
             Appr?.Close();
-        }
-
-        private bool IsInventorDWG(string FileName)
-        {
-            try
-            {
-                Appr.Open(FileName).Close(true);
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
         }
     }
 }

@@ -11,12 +11,15 @@ namespace Host
         private readonly ApplicationObject m_application;
         private readonly List<ApplicationAddInServer> m_addIns;
         private readonly TextWriter m_output;
+        private readonly IpcTerms m_terms = new IpcTerms();
+        private readonly StartPage m_startPage;
 
         public CommandLoop(ApplicationObject application, List<ApplicationAddInServer> addIns, TextWriter output)
         {
             m_application = application;
             m_addIns = addIns;
             m_output = output;
+            m_startPage = new StartPage(application, output);
         }
 
         public void Run(TextReader input)
@@ -80,11 +83,29 @@ namespace Host
                     active.SaveAs(argument, false);
                     m_output.WriteLine("saved " + active.DisplayName + " to " + active.FullFileName);
                     break;
+                case "send":
+                    m_terms.Send(argument, m_output);
+                    break;
+                case "start-page":
+                    m_startPage.Execute(argument);
+                    break;
+                case "place":
+                    ActiveDocumentObject().AddReference(argument);
+                    m_output.WriteLine("placed " + Path.GetFileName(argument) + " in " + m_application.ActiveDocument.DisplayName);
+                    break;
+                case "link":
+                    string extension = Path.GetExtension(argument).ToLowerInvariant();
+                    ActiveDocumentObject().AddLinkedFile(argument, extension == ".xls" || extension == ".xlsx" ? FileTypeEnum.kExcelFileType : FileTypeEnum.kUnknownFileType);
+                    m_output.WriteLine("linked " + Path.GetFileName(argument) + " to " + m_application.ActiveDocument.DisplayName);
+                    break;
                 default:
                     m_output.WriteLine("unknown command: " + verb);
                     break;
             }
         }
+
+        private DocumentObject ActiveDocumentObject() =>
+            (DocumentObject)m_application.ActiveDocument ?? throw new InvalidOperationException("no document is open");
 
         private static DocumentTypeEnum DocumentKind(string kind)
         {

@@ -1,22 +1,25 @@
-// Stand-in for the CAD host's API: the apprentice server, which reads documents without the host's UI;
-// here it opens the stand-in's XML documents in its own in-memory server.
+// Stand-in for the CAD host's API: the apprentice server, the host's document reader for standalone tools; it opens the stand-in's XML documents.
 namespace Inventor
 {
     using System.Linq;
 
     public class ApprenticeServerComponent
     {
-        private readonly ApplicationObject m_server = new ApplicationObject();
+        private readonly ApplicationObject m_host = new ApplicationObject();
 
-        public SoftwareVersion SoftwareVersion => m_server.SoftwareVersion;
+        public SoftwareVersion SoftwareVersion => m_host.SoftwareVersion;
+        public FileManager FileManager { get; } = new FileManager();
+        public FileSaveAs FileSaveAs => new FileSaveAs();
 
-        public Document Open(string FullDocumentName) => m_server.Documents.Open(FullDocumentName, false);
+        public ApprenticeServerDocument Open(string FullFileName) =>
+            new ApprenticeServerDocument(this, (DocumentObject)m_host.Documents.Open(FullFileName));
 
+        /// <summary>Closes every document that the server has open; the server stays usable.</summary>
         public void Close()
         {
-            foreach (Document document in m_server.Documents.Cast<Document>().ToList())
+            foreach (DocumentObject document in m_host.Documents.Cast<DocumentObject>().ToList())
             {
-                document.Close(true);
+                document.Close();
             }
         }
     }

@@ -6,7 +6,7 @@ namespace Inventor
     using System.Linq;
     using System.Xml.Linq;
 
-    public class DocumentObject : Document
+    public partial class DocumentObject : Document
     {
         private readonly DocumentsObject m_documents;
         private readonly PropertySetsObject m_propertySets;
@@ -55,7 +55,7 @@ namespace Inventor
                 ? new DrawingDocumentObject(documents, untitledName)
                 : new DocumentObject(documents, type, untitledName);
 
-        // What a kind of document keeps beyond its property sets (a drawing: its resources).
+        // What a kind of document keeps beyond its property sets and references (a drawing: its resources).
         protected virtual void ReadMore(XElement root) { }
 
         protected virtual void WriteMore(XElement root) { }
@@ -70,6 +70,7 @@ namespace Inventor
             var type = (DocumentTypeEnum)Enum.Parse(typeof(DocumentTypeEnum), (string)root.Attribute("type"));
             var document = Create(documents, type, Path.GetFileNameWithoutExtension(fullName));
             document.m_propertySets.ReadFrom(root.Elements("PropertySet"));
+            document.ReadReferences(root);
             document.ReadMore(root);
             document.FullFileName = fullName;
             return document;
@@ -77,7 +78,7 @@ namespace Inventor
 
         private void Write(string fullName)
         {
-            var root = new XElement("Document", new XAttribute("type", DocumentType), m_propertySets.ToXml());
+            var root = new XElement("Document", new XAttribute("type", DocumentType), m_propertySets.ToXml(), ReferencesToXml());
             WriteMore(root);
             new XDocument(root).Save(fullName);
         }

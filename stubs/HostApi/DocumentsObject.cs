@@ -17,9 +17,9 @@ namespace Inventor
             m_application = application;
         }
 
-        public int Count => m_documents.Count;
-
         internal ApplicationObject Application => m_application;
+
+        public int Count => m_documents.Count;
 
         public Document Add(DocumentTypeEnum DocumentType, string TemplateFileName = "", bool CreateVisible = true)
         {

@@ -6,6 +6,5 @@ namespace Inventor
         BorderDefinitions BorderDefinitions { get; }
         TitleBlockDefinitions TitleBlockDefinitions { get; }
         SketchedSymbolDefinitions SketchedSymbolDefinitions { get; }
-        SoftwareVersion SoftwareVersionSaved { get; }
     }
 }

@@ -1,8 +1,22 @@
-// Stand-in for the CAD host's API: the file that a document or image refers to.
+// Stand-in for the CAD host's API: where a reference of a document or a sketch image points; it can be pointed at another file.
 namespace Inventor
 {
-    public interface FileDescriptor
+    using System.IO;
+
+    public class FileDescriptor
     {
-        string FullFileName { get; }
+        private readonly ReferencedOLEFileDescriptor m_reference;
+
+        internal FileDescriptor(ReferencedOLEFileDescriptor reference)
+        {
+            m_reference = reference;
+        }
+
+        public string FullFileName => m_reference.FullFileName;
+
+        public void ReplaceReference(string FullFileName)
+        {
+            m_reference.FullFileName = Path.GetFullPath(FullFileName);
+        }
     }
 }

@@ -5,7 +5,7 @@ namespace Inventor
     {
         public SketchImageObject(string fullFileName, bool linkedToFile)
         {
-            ReferencedFileDescriptor = new FileDescriptorObject(fullFileName);
+            ReferencedFileDescriptor = new ReferencedOLEFileDescriptor(fullFileName, FileTypeEnum.kUnknownFileType).FileDescriptor;
             LinkedToFile = linkedToFile;
         }
 

@@ -4,6 +4,7 @@ namespace Inventor
     public interface SoftwareVersion
     {
         string DisplayVersion { get; }
+        string DisplayName { get; }
         int Major { get; }
         int Minor { get; }
     }

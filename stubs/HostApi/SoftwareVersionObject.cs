@@ -9,9 +9,9 @@ namespace Inventor
         }
 
         public string DisplayVersion { get; }
-
-        // The major number follows the release year (2027 is 31), the minor is the update after the dot.
-        public int Major => int.Parse(DisplayVersion.Split('.')[0]) - 1996;
+        public string DisplayName => DisplayVersion;
+        // A release year counts from 1996 (2027 is major 31), as the host numbers its releases.
+        public int Major => int.Parse(DisplayVersion.Split('.')[0]) is int first && first >= 2008 ? first - 1996 : first;
         public int Minor => DisplayVersion.Contains(".") ? int.Parse(DisplayVersion.Split('.')[1]) : 0;
     }
 }

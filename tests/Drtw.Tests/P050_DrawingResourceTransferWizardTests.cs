@@ -84,7 +84,7 @@ namespace Drtw.Tests
             string readOnly = Drawing("readonly.idw");
             File.SetAttributes(readOnly, FileAttributes.ReadOnly);
             string newer = Drawing("newer.idw");
-            File.WriteAllText(newer, File.ReadAllText(newer).Replace("savedIn=\"2027.2\"", "savedIn=\"2031.0\""));
+            File.WriteAllText(newer, File.ReadAllText(newer).Replace("created=\"2027.2\"", "created=\"2031.0\""));
             string part = Path.Combine(m_dir, "part.idw");
             var app = new Inventor.ApplicationObject();
             app.Documents.Add(Inventor.DocumentTypeEnum.kPartDocumentObject).SaveAs(part, false);
@@ -96,7 +96,7 @@ namespace Drtw.Tests
             string canNotWrite = "The file is read-only or locked: it cannot be opened for writing.", readOnlyReason = "The file is read-only.";
             Assert.Single(m_dialogs);
             Assert.Contains(m_dialogs[0], new[] { canNotWrite, readOnlyReason }.Select(reason =>
-                "Skipped Files: readonly.idw - " + reason + "; newer.idw - The file was saved by a newer release.; part.idw - The file is not a drawing.; source.idw - The file is the source drawing."));
+                "Skipped Files: readonly.idw - " + reason + "; newer.idw - The file was made by a newer release.; part.idw - The file is not a drawing.; source.idw - The file is the source drawing."));
             File.SetAttributes(readOnly, FileAttributes.Normal);
         }
 
