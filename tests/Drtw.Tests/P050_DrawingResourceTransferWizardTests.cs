@@ -29,6 +29,8 @@ namespace Drtw.Tests
         private readonly List<string> m_dialogs = new List<string>();
         private readonly WinForms.Timer m_answer = new WinForms.Timer { Interval = 50 };
         private readonly DRTransferWizard m_wizard;
+        private bool m_pause;
+        private bool m_resumed;
 
         public P050_DrawingResourceTransferWizardTests()
         {
@@ -74,6 +76,23 @@ namespace Drtw.Tests
 
             Assert.Equal(new[] { "Drawing Resources: Borders, Title Blocks, Sketched Symbols", "Borders: ", "Title Blocks: ISO Title", "Sketched Symbols: " }, Tree());
             Assert.Equal(new[] { "Skipped Resources: Logo - The linked image " + missing + " is missing." }, m_dialogs);
+        }
+
+        [Fact]
+        public void NextNeedsACheckedResourceAndACategoryChecksItsResources()
+        {
+            OpenSource(Drawing("source.idw", Res("Border", "Frame A3"), Res("Border", "Frame A4"), Res("TitleBlock", "ISO Title")));
+            var categories = Get<WinForms.TreeView>("TreeViewDrwRes").Nodes[0].Nodes;
+
+            categories[0].Checked = false;
+            Assert.All(categories[0].Nodes.Cast<WinForms.TreeNode>(), n => Assert.False(n.Checked));
+            Assert.True(Get<WinForms.Button>("NextButton").Enabled);
+            categories[1].Nodes[0].Checked = false;
+            Assert.False(categories[1].Checked);
+            Assert.False(Get<WinForms.Button>("NextButton").Enabled);
+            categories[0].Nodes[1].Checked = true;
+            Assert.True(categories[0].Checked);
+            Assert.True(Get<WinForms.Button>("NextButton").Enabled);
         }
 
         [Fact]
@@ -138,6 +157,21 @@ namespace Drtw.Tests
             Assert.Equal("All resources were copied.", Get<WinForms.Label>("LabelProcessCompleted").Text);
         }
 
+        [Fact]
+        public void PauseHoldsTheCopyUntilResume()
+        {
+            OpenSource(Drawing("source.idw", Res("Border", "Frame A3"), Res("TitleBlock", "ISO Title")));
+            string target = Drawing("target.idw");
+            AddTargets(target);
+            m_pause = true;
+
+            string log = Copy(replaceExisting: false);
+
+            Assert.True(m_resumed);
+            Assert.Equal(new[] { "Border Frame A3: ", "TitleBlock ISO Title: " }, Saved(target));
+            Assert.Contains("Copy ISO Title to " + target + ": OK", log);
+        }
+
         // --- the wizard's pages, driven through its buttons
 
         private void OpenSource(string file)
@@ -173,6 +207,16 @@ namespace Drtw.Tests
         {
             foreach (WinForms.Form form in WinForms.Application.OpenForms.Cast<WinForms.Form>().ToList())
             {
+                if (form == m_wizard && m_pause && Get<WinForms.Label>("LabelStatus").Text == "Paused" && Get<WinForms.Button>("NextButton").Enabled)
+                {
+                    m_pause = false;
+                    m_resumed = true;
+                    Get<WinForms.Button>("NextButton").PerformClick();
+                }
+                if (form is ThreadDlg && m_pause && form.Visible)
+                {
+                    ((WinForms.Button)form.GetType().GetField("PauseButton", Member).GetValue(form)).PerformClick();
+                }
                 if (form == m_wizard || form is ThreadDlg || !form.Visible)
                 {
                     continue;
