@@ -164,6 +164,15 @@ namespace Drtw.Tests
             string target = Drawing("target.idw");
             AddTargets(target);
             m_pause = true;
+            // Pause as soon as the pause window is up and the log moves on; Resume comes from AnswerDialogs.
+            Get<WinForms.TextBox>("TextBoxProgress").TextChanged += (sender, e) =>
+            {
+                var pauseWindow = WinForms.Application.OpenForms.OfType<ThreadDlg>().FirstOrDefault(f => f.Visible);
+                if (m_pause && pauseWindow != null)
+                {
+                    ((WinForms.Button)typeof(ThreadDlg).GetField("PauseButton", Member).GetValue(pauseWindow)).PerformClick();
+                }
+            };
 
             string log = Copy(replaceExisting: false);
 
@@ -212,10 +221,6 @@ namespace Drtw.Tests
                     m_pause = false;
                     m_resumed = true;
                     Get<WinForms.Button>("NextButton").PerformClick();
-                }
-                if (form is ThreadDlg && m_pause && form.Visible)
-                {
-                    ((WinForms.Button)form.GetType().GetField("PauseButton", Member).GetValue(form)).PerformClick();
                 }
                 if (form == m_wizard || form is ThreadDlg || !form.Visible)
                 {
