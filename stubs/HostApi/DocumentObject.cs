@@ -25,6 +25,29 @@ namespace Inventor
         public string FullFileName { get; private set; } = "";
         public string DisplayName => FullFileName.Length == 0 ? m_untitledName : Path.GetFileName(FullFileName);
         public PropertySets PropertySets => m_propertySets;
+        public virtual string ModelStateName => "";
+        public UnitsOfMeasure UnitsOfMeasure { get; } = new UnitsOfMeasureObject();
+        public bool Dirty { get; set; }
+        public bool RequiresUpdate { get; set; }
+
+        public void Update()
+        {
+            RequiresUpdate = false;
+        }
+
+        /// <summary>
+        /// Parts and assemblies are made with their model states, drawings with their resources; other documents are plain.
+        /// </summary>
+        internal static DocumentObject Create(DocumentsObject documents, DocumentTypeEnum type, string untitledName)
+        {
+            switch (type)
+            {
+                case DocumentTypeEnum.kPartDocumentObject: return new PartDocumentObject(documents, untitledName);
+                case DocumentTypeEnum.kAssemblyDocumentObject: return new AssemblyDocumentObject(documents, untitledName);
+                case DocumentTypeEnum.kDrawingDocumentObject: return new DrawingDocumentObject(documents, untitledName);
+                default: return new DocumentObject(documents, type, untitledName);
+            }
+        }
 
         public void Save()
         {
@@ -50,15 +73,12 @@ namespace Inventor
             m_documents.Closed(this);
         }
 
-        internal static DocumentObject Create(DocumentsObject documents, DocumentTypeEnum type, string untitledName) =>
-            type == DocumentTypeEnum.kDrawingDocumentObject
-                ? new DrawingDocumentObject(documents, untitledName)
-                : new DocumentObject(documents, type, untitledName);
-
         // What a kind of document keeps beyond its property sets and references (a drawing: its resources).
         protected virtual void ReadMore(XElement root) { }
 
         protected virtual void WriteMore(XElement root) { }
+
+        public Parameters Parameters { get; } = new ParametersObject();
 
         internal static DocumentObject Load(DocumentsObject documents, string fullName)
         {

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: the host's server as the standalone tools receive it from the server loader.
+// Stand-in for the CAD host's API: the server object that rule code is handed.
 namespace Inventor
 {
     public interface InventorServerObject : InventorServer

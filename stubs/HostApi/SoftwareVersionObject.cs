@@ -10,8 +10,11 @@ namespace Inventor
 
         public string DisplayVersion { get; }
         public string DisplayName => DisplayVersion;
-        // A release year counts from 1996 (2027 is major 31), as the host numbers its releases.
-        public int Major => int.Parse(DisplayVersion.Split('.')[0]) is int first && first >= 2008 ? first - 1996 : first;
+
+        /// <summary>
+        /// The major release: the release year less 1996 (2027 is 31).
+        /// </summary>
+        public int Major => int.Parse(DisplayVersion.Split('.')[0]) - 1996;
         public int Minor => DisplayVersion.Contains(".") ? int.Parse(DisplayVersion.Split('.')[1]) : 0;
     }
 }
