@@ -17,6 +17,8 @@ namespace Inventor
 
         public string DisplayName => Document.DisplayName;
         public string FullFileName => Document.FullFileName;
+        public DocumentTypeEnum DocumentType => Document.DocumentType;
+        public PropertySets PropertySets => Document.PropertySets;
         public SoftwareVersion SoftwareVersionCreated => new SoftwareVersionObject(Document.CreatedVersion);
         public ReferencedOLEFileDescriptors ReferencedOLEFileDescriptors => new ReferencedOLEFileDescriptors(Document.LinkedFiles);
 

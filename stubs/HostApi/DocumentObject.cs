@@ -36,7 +36,7 @@ namespace Inventor
         }
 
         /// <summary>
-        /// Parts and assemblies are made with their model states; other documents are plain.
+        /// Parts and assemblies are made with their model states, drawings with their resources; other documents are plain.
         /// </summary>
         internal static DocumentObject Create(DocumentsObject documents, DocumentTypeEnum type, string untitledName)
         {
@@ -44,6 +44,7 @@ namespace Inventor
             {
                 case DocumentTypeEnum.kPartDocumentObject: return new PartDocumentObject(documents, untitledName);
                 case DocumentTypeEnum.kAssemblyDocumentObject: return new AssemblyDocumentObject(documents, untitledName);
+                case DocumentTypeEnum.kDrawingDocumentObject: return new DrawingDocumentObject(documents, untitledName);
                 default: return new DocumentObject(documents, type, untitledName);
             }
         }
@@ -74,6 +75,11 @@ namespace Inventor
             m_documents.Closed(this);
         }
 
+        // What a kind of document keeps beyond its property sets and references (a drawing: its resources).
+        protected virtual void ReadMore(XElement root) { }
+
+        protected virtual void WriteMore(XElement root) { }
+
         public Parameters Parameters { get; } = new ParametersObject();
 
         internal static DocumentObject Load(DocumentsObject documents, string fullName)
@@ -87,6 +93,7 @@ namespace Inventor
             var document = Create(documents, type, Path.GetFileNameWithoutExtension(fullName));
             document.m_propertySets.ReadFrom(root.Elements("PropertySet"));
             document.ReadReferences(root);
+            document.ReadMore(root);
             document.FullFileName = fullName;
             return document;
         }
@@ -94,6 +101,7 @@ namespace Inventor
         private void Write(string fullName)
         {
             var root = new XElement("Document", new XAttribute("type", DocumentType), m_propertySets.ToXml(), ReferencesToXml());
+            WriteMore(root);
             new XDocument(root).Save(fullName);
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: where a reference of a document points; it can be pointed at another file.
+// Stand-in for the CAD host's API: where a reference of a document or a sketch image points; it can be pointed at another file.
 namespace Inventor
 {
     using System.IO;
@@ -11,6 +11,8 @@ namespace Inventor
         {
             m_reference = reference;
         }
+
+        public string FullFileName => m_reference.FullFileName;
 
         public void ReplaceReference(string FullFileName)
         {
