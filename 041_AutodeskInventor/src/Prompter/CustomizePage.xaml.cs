@@ -374,12 +374,12 @@ namespace Autodesk.Inventor.Prompter
                 _TimerStartSearch.Start();
             }
             // Keystrokes while the timer runs only move this timestamp.
-            _LastSearchInputTick = Environment.TickCount64;
+            _LastSearchInputTick = Environment.TickCount;
         }
 
         private void _TimerStartSearch_Tick(object sender, EventArgs e)
         {
-            if (Environment.TickCount64 - _LastSearchInputTick > 500)
+            if (Environment.TickCount - _LastSearchInputTick > 500)
             {
                 // The timer stops after one search, and the next keystroke builds a new one.
                 _StopSearchTimer();
