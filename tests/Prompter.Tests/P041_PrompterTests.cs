@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Autodesk.Inventor.Prompter;
+using Autodesk.Inventor.TaskDialog;
 using Xunit;
 
 namespace Prompter.Tests
@@ -169,6 +170,17 @@ namespace Prompter.Tests
             Assert.Equal("UpdateReferences", Migrate("promptupdaterefs"));
             Assert.Null(Migrate("UpdateReferences"));
             Assert.Null(Migrate(""));
+        }
+    
+        [Fact]
+        public void TaskDialogButtonSetsReadFromNames()
+        {
+            // How a task dialog's CommonButtons attribute is read (task dialogs themselves hold WPF images).
+            var converter = System.ComponentModel.TypeDescriptor.GetConverter(typeof(ECommonButton));
+            Assert.Equal(ECommonButton.YES | ECommonButton.CANCEL,
+                converter.ConvertFromInvariantString("yes|Cancel"));
+            Assert.Equal("OK|CLOSE", converter.ConvertToInvariantString(ECommonButton.OK | ECommonButton.CLOSE));
+            Assert.ThrowsAny<ArgumentException>(() => converter.ConvertFromInvariantString("YES|MAYBE"));
         }
     }
 }
