@@ -561,7 +561,7 @@ namespace Autodesk.UIModel
                 }
                 if (dir != null)
                 {
-                    UIMKeyboardNavigationController targetController = panel.KeyboardNavigationListener;
+                    UIMCmdPanel.IKeyboardNavigationListener targetController = panel.KeyboardNavigationListener;
                     if (targetController != null)
                     {
                         // The key is consumed only when the listener accepts the move; otherwise

@@ -5,7 +5,6 @@ using System.Windows.Automation;
 using System.Windows.Automation.Peers;
 using System.Windows.Automation.Provider;
 using System.Windows.Controls;
-using Autodesk.UIModel.Automation;
 using Autodesk.UIModel.Preset;
 using Autodesk.UiaSupport;
 

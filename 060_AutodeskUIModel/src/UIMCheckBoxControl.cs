@@ -4,7 +4,6 @@ using System.Windows.Automation;
 using System.Windows.Automation.Peers;
 using System.Windows.Automation.Provider;
 using System.CodeDom.Compiler;
-using Autodesk.UIModel.Automation;
 using Autodesk.UiaSupport;
 
 namespace Autodesk.UIModel

@@ -56,6 +56,11 @@ namespace Autodesk.UIModel
         }
 
 
+        void SetValue(string key, object? value)
+        {
+            _ResourceDictionary[key] = value;
+        }
+
         readonly ResourceDictionary _ResourceDictionary;
 
 

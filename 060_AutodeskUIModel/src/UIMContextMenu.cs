@@ -123,7 +123,7 @@ namespace Autodesk.UIModel
             }
 
             // Runs even when no command target is found; CmdPanel is used without a null check.
-            Util.ADPUtil.PP_RecordContextMenu(this.CmdPanel.FindByItem(this), item);
+            Util.ADPUtil.PP_RecordContextMenu(CmdPanel.FindByItem(this), item);
         }
 
         #endregion // Public Methods

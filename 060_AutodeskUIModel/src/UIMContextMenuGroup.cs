@@ -31,7 +31,7 @@ namespace Autodesk.UIModel
             if (target != null && this.Parent is UIMCmdPanel)
             {
                 target.fire_NotifyEvent(EUIMNotifyCode.ContextMenuItemSelected, null, item, null);
-                Util.ADPUtil.PP_RecordContextMenu(this.CmdPanel.FindByItem(this), item);
+                Util.ADPUtil.PP_RecordContextMenu(CmdPanel.FindByItem(this), item);
             }
             else
             {

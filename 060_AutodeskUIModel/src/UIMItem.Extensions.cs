@@ -104,7 +104,7 @@ namespace Autodesk.UIModel
             {
                 UIMItem item = queue.Dequeue();
 
-                PresetDefinition pd = UIMPreset.GetDefinition(item);
+                PresetDefinition pd = Preset.UIMPreset.GetDefinition(item);
 
                 // A definition is only built once per item; after SetDefinition the next scan
                 // finds it through GetDefinition and skips this branch.
@@ -125,7 +125,7 @@ namespace Autodesk.UIModel
                             pd.PersistKey = item.PersistKey;
                         }
 
-                        UIMPreset.SetDefinition(item, pd);
+                        Preset.UIMPreset.SetDefinition(item, pd);
                     }
                 }
 
@@ -190,7 +190,7 @@ namespace Autodesk.UIModel
         /// <returns>Preset Key</returns>
         public static string FindPresetKey(this UIMCmdPanel panel)
         {
-            PresetDefinition pd = UIMPreset.GetDefinition(panel);
+            PresetDefinition pd = Preset.UIMPreset.GetDefinition(panel);
             if (pd == null)
             {
                 return null;
@@ -250,7 +250,7 @@ namespace Autodesk.UIModel
             {
                 if (uiObject is T)
                 {
-                    return (T)uiObject;
+                    return (T)(UIMItem)uiObject;
                 }
 
                 uiObject = uiObject.Parent;

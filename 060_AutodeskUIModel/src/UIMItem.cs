@@ -1,5 +1,4 @@
 using Autodesk.UIModel.Events;
-using Autodesk.UIModel.Factories;
 using Autodesk.UIModel.Preset;
 using Autodesk.UIModel.Util;
 using System;
@@ -805,7 +804,7 @@ namespace Autodesk.UIModel
 
                 if (!c)
                 {
-                    var def = UIMPreset.GetDefinition(this);
+                    var def = Preset.UIMPreset.GetDefinition(this);
                     if (def != null)
                     {
                         c = (VisibilityPropertyName == prop || def.PropertyName == prop) ? true : false;

@@ -312,6 +312,16 @@ namespace Autodesk.UIModel
             return index >= 0 && index < ColumnDefinition.DataItems.Count;
         }
 
+        /// <summary>
+        /// The list's notifications go on to its root panel, so its subscribers are the root's.
+        /// </summary>
+        public event EventHandler<UIMNotifyEventArgs> NotifyEvent
+        {
+            add { var root = this.GetRoot(); if (root != null) root.NotifyEvent += value; }
+            remove { var root = this.GetRoot(); if (root != null) root.NotifyEvent -= value; }
+        }
+        public Boolean EnableRoutingUnhandledKeyboardMessages => this.GetRoot()?.EnableRoutingUnhandledKeyboardMessages ?? false;
+
         public Boolean fire_NotifyEvent(EUIMNotifyCode code, UIMItem item, UIMItem cmdItem = null, UIMNotifyEventOutputBase output = null)
         {
             // While the view is busy, for example inside SetCellText, every notification is

@@ -13,9 +13,7 @@ using System.Windows.Automation.Peers;
 using Autodesk.UIModel.FloatingRvec;
 using Autodesk.UIModel.Events;
 using Autodesk.UiaSupport;
-using Autodesk.UIModel.Helper;
 using Autodesk.UIModel.Util;
-using Autodesk.UIModel.Recording.Proxies.Events;
 
 namespace Autodesk.UIModel
 {

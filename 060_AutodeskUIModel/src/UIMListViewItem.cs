@@ -119,22 +119,22 @@ namespace Autodesk.UIModel
         /// <summary>
         /// <see cref="ISearchContentProvider.YieldWeakContent"/>.
         /// </summary>
-        IEnumerable<string> ISearchContentProvider.YieldWeakContent()
+        public IEnumerable<string> YieldWeakContent()
         {
             // add item names as weak item
             foreach (var item in DataItems)
             {
                 // Item names feed search as weak content; empty names are skipped so they never
                 // match.
-                if (string.IsNullOrEmpty(item.ItemName) == false)
-                    yield return item.ItemName;
+                if (string.IsNullOrEmpty(item.Id) == false)
+                    yield return item.Id;
             }
         }
 
         /// <summary>
         /// <see cref="ISearchContentProvider.YieldStrongContent"/>.
         /// </summary>
-        IEnumerable<string> ISearchContentProvider.YieldStrongContent()
+        public IEnumerable<string> YieldStrongContent()
         {
             //add texts as strong content
             foreach (var item in DataItems)

@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using Autodesk.UIModel.Events;
 using Autodesk.UiaSupport;
 using Autodesk.UIModel.Util;
-using Autodesk.UIModel.Recording.Proxies.Events;
 
 namespace Autodesk.UIModel
 {

@@ -6,7 +6,6 @@ using System.Windows.Automation.Peers;
 using System.Windows.Automation.Provider;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Autodesk.UIModel.Automation;
 using Autodesk.UIModel.Preset;
 using Autodesk.UiaSupport;
 

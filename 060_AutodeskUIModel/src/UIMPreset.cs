@@ -203,7 +203,7 @@ namespace Autodesk.UIModel
                 {
                     return;
                 }
-                UIMItem root = UIMItem_Extensions.GetRoot(this);
+                UIMCmdPanel root = UIMItem_Extensions.GetRoot(this);
                 // The properties are applied before the dirty flag is cleared. Otherwise the
                 // values the preset has just set would mark it dirty again.
                 UIModel_Extensions.ApplyPresetToProperties(root, selectedPreset);

@@ -1,6 +1,5 @@
 using Autodesk.UIModel.Events;
 using Autodesk.UIModel.Preset;
-using Autodesk.WPF.Framework;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -378,6 +378,49 @@ namespace Autodesk.UIModel
             }
         }
 
+        /// <summary>
+        /// While the parameters editor is open, Up/Down move its selection, Enter/Tab take the
+        /// selected parameter and Escape closes it; otherwise Enter is reported to the host and
+        /// the navigation keys move the focus.
+        /// </summary>
+        private async void RvecControl_PreviewKeyDown(Object sender, KeyEventArgs e)
+        {
+            if (_IsParametersEditorOpen)
+            {
+                switch (e.Key)
+                {
+                    case Key.Up:
+                        _ParameterEditorSelectPrev();
+                        e.Handled = true;
+                        return;
+                    case Key.Down:
+                        _ParameterEditorSelectNext();
+                        e.Handled = true;
+                        return;
+                    case Key.Enter:
+                    case Key.Tab:
+                        e.Handled = true;
+                        await _ParameterSelectedStr();
+                        _HideParametersEditor();
+                        return;
+                    case Key.Escape:
+                        e.Handled = true;
+                        _HideParametersEditor();
+                        return;
+                }
+            }
+            if (e.Key == Key.Enter)
+            {
+                _OnEnterKeyDown();
+                return;
+            }
+            FocusNavigationDirection? direction = GetKeyboardNavigation(e);
+            if (direction != null && Keyboard.FocusedElement is UIElement focused)
+            {
+                e.Handled = focused.MoveFocus(new TraversalRequest(direction.Value));
+            }
+        }
+
         private void _OnEnterKeyDown()
         {
             UIMRvec item = DataContext as UIMRvec;

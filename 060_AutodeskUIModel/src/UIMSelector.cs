@@ -9,12 +9,9 @@ using System.Windows.Markup;
 using System.Windows.Threading;
 
 using Autodesk.UIModel.Events;
-using Autodesk.UIModel.Interfaces;
 using Autodesk.UIModel.Preset;
 
 using System.Threading.Tasks;
-using Autodesk.UIModel.Search;
-using Autodesk.UIModel.Utilities;
 
 
 
@@ -584,6 +581,8 @@ namespace Autodesk.UIModel
 
         public virtual void OnAutoCompleteAccepted(bool bFromEnterKey)
         { }
+
+        bool IAutoCompleteProvider.UseTokenizedAutoComplete() => false;
 
         /// <summary>
         /// Prepares to synchronize SelectedIndex and Value since they are multi-directional binding together

@@ -22,6 +22,16 @@ namespace Autodesk.UIModel
         }
         public UIMCmdPanel Owner { get; set; }        
 
+        /// <summary>
+        /// The toolbar's notifications go up to its Owner, so its subscribers are the owner's.
+        /// </summary>
+        public event System.EventHandler<UIMNotifyEventArgs> NotifyEvent
+        {
+            add { if (Owner != null) Owner.NotifyEvent += value; }
+            remove { if (Owner != null) Owner.NotifyEvent -= value; }
+        }
+        public bool EnableRoutingUnhandledKeyboardMessages => Owner != null && Owner.EnableRoutingUnhandledKeyboardMessages;
+
         public Orientation Orientation{set;get;} = Orientation.Vertical;//朝向，横向或者纵向
     }
 

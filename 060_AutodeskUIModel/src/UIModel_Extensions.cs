@@ -1549,7 +1549,7 @@ namespace Autodesk.UIModel
 
         public static void ExpandErrorExpander(this UIMCmdPanel uiPanel)
         {
-            uiPanel.ForEach(x => { if (x is UIMExpander expander && expander.ErrorState != UIMItem.UIMErrorState.DisplayNormal) { expander.IsExpanded = true; } });
+            uiPanel.ForEach(x => { if (x is UIMExpander expander && expander.ErrorState != UIMItem.UIMErrorState.Normal) { expander.IsExpanded = true; } });
         }
 
         #region  UIM List API

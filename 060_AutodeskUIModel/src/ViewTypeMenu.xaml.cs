@@ -4,7 +4,6 @@ using System.Windows.Controls;
 namespace Autodesk.UIModel
 {
     using System.Windows.Automation.Peers;
-    using Autodesk.UIAutomation;
 
     /// <summary>
     /// Interaction logic for ViewTypeMenu.xaml

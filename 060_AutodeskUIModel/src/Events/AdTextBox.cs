@@ -170,7 +170,7 @@ namespace Autodesk.UIModel.Events
                     tb._UnregisterPasteBinding();
                     break;
                 case EPasteFileMode.Single:
-                case EPasteFileMode.Mutiple:
+                case EPasteFileMode.Multiple:
                     tb._RegisterPasteBinding();
                     break;
             }

@@ -16,6 +16,6 @@ namespace Autodesk.UIModel.Events
         void OnAutoCompleteAccepted(bool bFromEnterKey);
 
         // autocompletion list with multiple tokens seperated by commas. For instance project settings search paths.
-        public bool UseTokenizedAutoComplete() => false;
+        bool UseTokenizedAutoComplete();
     }
 }

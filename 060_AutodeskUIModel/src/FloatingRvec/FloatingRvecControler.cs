@@ -8,7 +8,6 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Threading;
 
-using Autodesk.UIModel.UIRvecPopUp;
 using Autodesk.UIModel.Events;
 using Autodesk.UIModel.UIMBinding;
 using System.Windows.Media.Effects;
@@ -27,6 +26,8 @@ namespace Autodesk.UIModel.FloatingRvec
         FloatingRvecWindow _Window = null;
         UIMRvecControl _ParentControl = null;
         public UIMRvecControl ParentControl { get { return _ParentControl; } }
+        public static FloatingRvecControler Instance => x;
+
         public static FloatingRvecControler x { get { return _X; } }      
 
         /// <summary>

@@ -21,6 +21,8 @@ namespace Autodesk.UIModel.HUD
             _X = new HUDController();
         }
 
+        public static HUDController Instance => x;
+
         public static HUDController x
         {
             get { return _X; }

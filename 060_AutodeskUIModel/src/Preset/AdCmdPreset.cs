@@ -283,7 +283,7 @@ namespace Autodesk.UIModel.Preset
                     foreach (PresetItem item in _PresetItems)
                     {
                         // Only eUsed counts. A preset with no used item is treated as empty.
-                        if (item.Status == PresetItem.EStatus.eUsed)
+                        if (item.Status == PresetItem.ItemStatus.Valid)
                         {
                             return true;
                         }

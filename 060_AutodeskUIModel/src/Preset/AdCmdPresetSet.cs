@@ -8,7 +8,6 @@ using System.Windows.Data;
 using System.Xml;
 using Autodesk.UIModel.Util;
 using System.Collections.ObjectModel;
-using AdUIM;
 
 namespace Autodesk.UIModel.Preset
 {
@@ -108,6 +107,10 @@ namespace Autodesk.UIModel.Preset
             eOnce,
             eAlways,
             eBeforeApply,
+            // Names that callers use.
+            eNone = eNever,
+            eDisabled = eNever,
+            OnApply = eBeforeApply,
         }
 
         public static string MRUPresetName => Module.PresetResource["MRUPresetName"] as string;

@@ -7,6 +7,8 @@ namespace Autodesk.UIModel.Preset
     public class AdPresetsManager
     {
         private static AdPresetsManager _X;
+        public static AdPresetsManager Instance => x;
+
         public  static AdPresetsManager x { get { return _X; } }
 
         /// <summary>

@@ -90,7 +90,7 @@ namespace Autodesk.UIModel.Preset
                 return true;
             }
 
-            if (item.Status != PresetItem.EValueReadStatus.eValid)
+            if (item.Status != PresetItem.ItemStatus.Valid)
             {
                 return true;
             }
@@ -107,7 +107,7 @@ namespace Autodesk.UIModel.Preset
                 return true;
             }
 
-            if(item.Status != PresetItem.EValueReadStatus.eValid)
+            if(item.Status != PresetItem.ItemStatus.Valid)
             {
                 return true;
             }

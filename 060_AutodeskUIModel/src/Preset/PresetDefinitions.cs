@@ -249,11 +249,11 @@ namespace Autodesk.UIModel.Preset
             var control = _Item as UIMRvec;
             var preset = item as PresetItem_RVEC;
             // Save no preset state
-            if (_Item.State != UIMItem.EState.eStateReady && item.IsNoPreset)
+            if (_Item.GetErrorState() != UIMItem.UIMErrorState.Normal && item.IsNoPreset)
             {
                 return;
             }
-            if (control.IsValueDriven || control.State != UIMItem.EState.eStateReady)
+            if (control.IsValueDriven || control.State != UIMItem.UIMErrorState.Normal)
             {
                 // A driven or not-ready value is stored as null, and applying a null value later
                 // does nothing.
@@ -288,7 +288,7 @@ namespace Autodesk.UIModel.Preset
                 return true;
             }
 
-            if (item.Status != PresetItem.EValueReadStatus.eValid)
+            if (item.Status != PresetItem.ItemStatus.Valid)
             {
                 return true;
             }

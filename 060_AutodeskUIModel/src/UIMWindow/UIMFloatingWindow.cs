@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Input;
-using Autodesk.UIModel.UIMControls;
 
 namespace Autodesk.UIModel.UIMWindow
 {

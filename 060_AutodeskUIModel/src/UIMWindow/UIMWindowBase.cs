@@ -12,7 +12,7 @@ namespace Autodesk.UIModel.UIMWindow
         /// <summary>
         /// Throws until InitializeBase has created the helper.
         /// </summary>
-        public nint Handle
+        public IntPtr Handle
         {
             get
             {

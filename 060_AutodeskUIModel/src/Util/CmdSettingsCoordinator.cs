@@ -48,6 +48,8 @@ namespace Autodesk.UIModel.Util
         /// The Synchronized getter lets only one thread run it at a time, so the instance is
         /// created once.
         /// </summary>
+        public static CmdSettingsCoordinator Instance => x;
+
         public static CmdSettingsCoordinator x
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
