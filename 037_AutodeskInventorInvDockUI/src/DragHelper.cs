@@ -2,7 +2,7 @@ using System;
 
 using System.Windows;
 
-using Autodesk.Inventor.IPC.Utility;
+using static Autodesk.Inventor.IPC.Utility;
 
 namespace Autodesk.Inventor.InvDockUI
 {

@@ -4,7 +4,7 @@ using System.Windows;
 
 using System.IO;
 
-using Autodesk.Inventor.IPC.Utility;
+using static Autodesk.Inventor.IPC.Utility;
 
 namespace Autodesk.Inventor.InvDockUI
 {

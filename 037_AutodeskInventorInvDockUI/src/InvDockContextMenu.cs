@@ -51,7 +51,7 @@ namespace Autodesk.Inventor.InvDockUI
                     rparent.HidePresets(cmItem.IsChecked.Value);
             }
 
-            UIMBinding.UIMItemBindings binds = UIMBinding.UIMItemBindingUtil.GetBindings(cmItem);
+            UIModel.UIMBinding.UIMItemBindings binds = UIModel.UIMBinding.UIMItemBindingUtil.GetBindings(cmItem);
             if (binds == null)
                 return;
 
@@ -61,7 +61,7 @@ namespace Autodesk.Inventor.InvDockUI
             {
                 if (x.Item.Id == cmItem.Id)
                 {
-                    string pos = UIMBinding.UIMItemBindingUtil.BindToPropertyObjectSource(x);
+                    string pos = UIModel.UIMBinding.UIMItemBindingUtil.BindToPropertyObjectSource(x);
                     if (pos != null && pos.Length > 0)
                     {
                         InvDockCommTerm.Current.OnContextMenuItemClick(hDialogHandle, cmItem.Id, pos);

@@ -14,6 +14,7 @@ namespace Host
             string folder = args.Length > 0 ? args[0] : AppDomain.CurrentDomain.BaseDirectory;
             List<ApplicationAddInServer> addIns = AddInLoader.ActivateAll(application, folder, Console.Out);
             IpcTerms.Initialize(Console.Out);
+            UiModules.Initialize(folder, Console.Out);
             new CommandLoop(application, addIns, Console.Out).Run(Console.In);
             foreach (ApplicationAddInServer addIn in addIns)
             {
