@@ -339,7 +339,7 @@ namespace Autodesk.UIModel
             return c.Find(controlId, true);
         }
 
-        public UIMBreadCrumbItem AddBreadCrumb(string id, string text, object tag)
+        public UIMBreadCrumbItem AddBreadCrumb(string id, string text, object tag = null)
         {
             return PART_BreadCrumb.CreateItem(id, text, tag);
         }

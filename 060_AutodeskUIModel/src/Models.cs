@@ -99,6 +99,7 @@ public enum UITemplate
     LabelLink = 102,
     LabelSimpleWrap = 103,
     LabelWithLargeMargin = 104,
+    TextInGroup = 105,
 
     //buttons
     ButtonIconOnly = 201,
@@ -129,6 +130,7 @@ public enum UITemplate
     /// </summary>
     CheckBoxIconOnlySmallInverse = 306,
     CheckBoxIconOnlySelectorSize = 307,//icon only checkbox, with icon size = Selector Height
+    CheckBoxInGroup = 308,
 
     //ToggleButton
     ToggleImageHeaderButton = 321,

@@ -12,6 +12,7 @@ namespace Autodesk.UIModel
         /// </summary>
         DarkTheme = 0,
         LightTheme,
+        ConsoleShaded,
     }
 }
 #endregion

@@ -51,7 +51,7 @@ namespace Autodesk.UIModel
         /// Opens at a screen point by using a zero-size placement rectangle; no placement target is
         /// set.
         /// </summary>
-        public static void ShowContextMenu(this UIMContextMenu menu, Point pos, Action closedCallback)
+        public static void ShowContextMenu(this UIMContextMenu menu, Point pos, Action closedCallback = null)
         {
             var winMenu = new UIMContextMenuControl()
             {

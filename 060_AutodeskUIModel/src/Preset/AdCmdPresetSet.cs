@@ -73,6 +73,8 @@ namespace Autodesk.UIModel.Preset
             eAdd,
             eRename,
             eSave,
+            // The callers' name.
+            Adding = eAdd,
         }
 
         public enum EPersistType
