@@ -339,7 +339,7 @@ namespace Autodesk.UIModel
             return c.Find(controlId, true);
         }
 
-        public UIMBreadCrumbItem AddBreadCrumb(string id, string text, object tag)
+        public UIMBreadCrumbItem AddBreadCrumb(string id, string text, object tag = null)
         {
             return PART_BreadCrumb.CreateItem(id, text, tag);
         }
@@ -561,7 +561,7 @@ namespace Autodesk.UIModel
                 }
                 if (dir != null)
                 {
-                    UIMKeyboardNavigationController targetController = panel.KeyboardNavigationListener;
+                    UIMCmdPanel.IKeyboardNavigationListener targetController = panel.KeyboardNavigationListener;
                     if (targetController != null)
                     {
                         // The key is consumed only when the listener accepts the move; otherwise

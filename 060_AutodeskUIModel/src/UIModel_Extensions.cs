@@ -51,7 +51,7 @@ namespace Autodesk.UIModel
         /// Opens at a screen point by using a zero-size placement rectangle; no placement target is
         /// set.
         /// </summary>
-        public static void ShowContextMenu(this UIMContextMenu menu, Point pos, Action closedCallback)
+        public static void ShowContextMenu(this UIMContextMenu menu, Point pos, Action closedCallback = null)
         {
             var winMenu = new UIMContextMenuControl()
             {
@@ -1549,7 +1549,7 @@ namespace Autodesk.UIModel
 
         public static void ExpandErrorExpander(this UIMCmdPanel uiPanel)
         {
-            uiPanel.ForEach(x => { if (x is UIMExpander expander && expander.ErrorState != UIMItem.UIMErrorState.DisplayNormal) { expander.IsExpanded = true; } });
+            uiPanel.ForEach(x => { if (x is UIMExpander expander && expander.ErrorState != UIMItem.UIMErrorState.Normal) { expander.IsExpanded = true; } });
         }
 
         #region  UIM List API
