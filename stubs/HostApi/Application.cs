@@ -10,5 +10,9 @@ namespace Inventor
         CommandManager CommandManager { get; }
         TransientObjects TransientObjects { get; }
         string LanguageCode { get; }
+        ApplicationEvents ApplicationEvents { get; }
+        ThemeManager ThemeManager { get; }
+        HelpManager HelpManager { get; }
+        void CreateFileDialog(out FileDialog Dialog);
     }
 }

@@ -4,5 +4,11 @@ namespace Inventor
     public interface ButtonDefinition : ControlDefinition
     {
         event ButtonDefinitionSink_OnExecuteEventHandler OnExecute;
+        event ButtonDefinitionSink_OnHelpEventHandler OnHelp;
+        bool Enabled { get; set; }
+        bool Pressed { get; set; }
+        object StandardIcon { get; set; }
+        object LargeIcon { get; set; }
+        ProgressiveToolTip ProgressiveToolTip { get; }
     }
 }

@@ -4,5 +4,11 @@ namespace Inventor
     public interface CommandManager
     {
         ControlDefinitions ControlDefinitions { get; }
+        CommandCategories CommandCategories { get; }
+        string ActiveCommand { get; }
+        void StopActiveCommand();
+        InteractionEvents CreateInteractionEvents();
+        int PromptMessage(object Message, int Buttons, string Title, object DefaultButton,
+            PromptMessageRestrictionsEnum Restrictions, object Strings);
     }
 }

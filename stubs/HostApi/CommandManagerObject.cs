@@ -1,8 +1,36 @@
-// Stand-in for the CAD host's API: holds the control definitions.
+// Stand-in for the CAD host's API: holds the control definitions and the running interaction.
 namespace Inventor
 {
+    using System;
+
     public class CommandManagerObject : CommandManager
     {
         public ControlDefinitions ControlDefinitions { get; } = new ControlDefinitionsObject();
+        public CommandCategories CommandCategories { get; } = new CommandCategoriesObject();
+
+        /// <summary>The interaction that runs now (one at a time, as in the host).</summary>
+        internal InteractionEventsObject ActiveInteraction { get; set; }
+
+        /// <summary>The host's prompt window: given the message, the MsgBox style bits and the title, it
+        /// returns the MsgBoxResult of the button the user pressed. The host program sets it; unset, a
+        /// prompt is an error.</summary>
+        public Func<string, int, string, int> Prompter { get; set; }
+
+        /// <summary>The host's select command runs while no other command does.</summary>
+        public string ActiveCommand => ActiveInteraction != null ? "InteractionEvents" : "AppSelectNorthwestArrowCmd";
+
+        public void StopActiveCommand() => ActiveInteraction?.Stop();
+
+        public InteractionEvents CreateInteractionEvents() => new InteractionEventsObject(this);
+
+        public int PromptMessage(object Message, int Buttons, string Title, object DefaultButton,
+            PromptMessageRestrictionsEnum Restrictions, object Strings)
+        {
+            if (Prompter == null)
+            {
+                throw new InvalidOperationException("The host has no prompt window");
+            }
+            return Prompter(Convert.ToString(Message), Buttons, Title);
+        }
     }
 }

@@ -5,5 +5,9 @@ namespace Inventor
     {
         int Count { get; }
         ControlDefinition this[object Index] { get; }
+        ButtonDefinition AddButtonDefinition(string DisplayName, string InternalName, CommandTypesEnum Classification,
+            object ClientId = null, string DescriptionText = "", string ToolTipText = "",
+            object StandardIcon = null, object LargeIcon = null,
+            ButtonDisplayEnum ButtonDisplay = ButtonDisplayEnum.kDisplayTextInLearningMode);
     }
 }

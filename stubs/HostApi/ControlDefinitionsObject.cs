@@ -18,5 +18,29 @@ namespace Inventor
               ?? throw new ArgumentException("No control definition named " + Index);
 
         public IEnumerator GetEnumerator() => Definitions.GetEnumerator();
+
+        /// <summary>A second definition under an internal name that exists is refused, as the host does.</summary>
+        public ButtonDefinition AddButtonDefinition(string DisplayName, string InternalName, CommandTypesEnum Classification,
+            object ClientId = null, string DescriptionText = "", string ToolTipText = "",
+            object StandardIcon = null, object LargeIcon = null,
+            ButtonDisplayEnum ButtonDisplay = ButtonDisplayEnum.kDisplayTextInLearningMode)
+        {
+            if (Definitions.Any(d => d.InternalName == InternalName))
+            {
+                throw new ArgumentException("A control definition named " + InternalName + " exists");
+            }
+            var button = new ButtonDefinitionObject(DisplayName, InternalName)
+            {
+                Classification = Classification,
+                ClientId = ClientId,
+                DescriptionText = DescriptionText,
+                ToolTipText = ToolTipText,
+                StandardIcon = StandardIcon,
+                LargeIcon = LargeIcon,
+                ButtonDisplay = ButtonDisplay,
+            };
+            Definitions.Add(button);
+            return button;
+        }
     }
 }

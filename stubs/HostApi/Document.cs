@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: a document (part, assembly, drawing); no geometry.
 namespace Inventor
 {
-    public interface Document
+    public interface Document : _Document
     {
         DocumentTypeEnum DocumentType { get; }
         string DisplayName { get; }

@@ -7,5 +7,6 @@ namespace Inventor
         string get_Name(int Index);
         object get_Value(string Name);
         void Add(string Name, object Value);
+        object this[object Index] { get; }
     }
 }

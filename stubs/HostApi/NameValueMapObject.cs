@@ -24,6 +24,9 @@ namespace Inventor
             throw new ArgumentException("No entry named " + Name);
         }
 
+        /// <summary>By one-based index or by name; a missing name reads as null.</summary>
+        public object this[object Index] => Index is int i ? m_entries[i - 1].Value : m_entries.Find(e => e.Key == (string)Index).Value;
+
         public void Add(string Name, object Value) => m_entries.Add(new KeyValuePair<string, object>(Name, Value));
     }
 }

@@ -527,10 +527,8 @@ namespace Autodesk.InventorAddins.Common
 
         private static HttpClient CreateHttpClient()
         {
-            var handler = new SocketsHttpHandler
-            {
-                PooledConnectionLifetime = TimeSpan.FromMinutes(2)
-            };
+            // net48 has no SocketsHttpHandler (nor its pooled-connection lifetime).
+            var handler = new HttpClientHandler();
 
             // Disposing the client also disposes the handler and its connection pool.
             var client = new HttpClient(handler, disposeHandler: true);

@@ -17,5 +17,10 @@ namespace Autodesk.iLogic.Common
         /// The host program's folder: the application base of the process.
         /// </summary>
         public static string InventorPath => AppDomain.CurrentDomain.BaseDirectory;
+
+        /// <summary>
+        /// The iLogic help: the Help folder beside the add-in, which the host's help viewer opens topics from.
+        /// </summary>
+        public static string HelpPath => Path.Combine(AddinPath, "Help");
     }
 }

@@ -1,0 +1,9 @@
+// Stand-in for the CAD host's API: the application's events that add-ins listen to.
+namespace Inventor
+{
+    public interface ApplicationEvents
+    {
+        event ApplicationEventsSink_OnCloseDocumentEventHandler OnCloseDocument;
+        event ApplicationEventsSink_OnApplicationOptionChangeEventHandler OnApplicationOptionChange;
+    }
+}

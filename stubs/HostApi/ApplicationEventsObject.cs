@@ -1,0 +1,19 @@
+// Stand-in for the CAD host's API: raises the application's events.
+namespace Inventor
+{
+    public class ApplicationEventsObject : ApplicationEvents
+    {
+        public event ApplicationEventsSink_OnCloseDocumentEventHandler OnCloseDocument;
+        public event ApplicationEventsSink_OnApplicationOptionChangeEventHandler OnApplicationOptionChange;
+
+        internal void CloseDocument(Document document, EventTimingEnum timing)
+        {
+            OnCloseDocument?.Invoke(document, document.FullFileName, timing, new NameValueMapObject(), out _);
+        }
+
+        internal void ApplicationOptionChange(EventTimingEnum timing)
+        {
+            OnApplicationOptionChange?.Invoke(timing, new NameValueMapObject(), out _);
+        }
+    }
+}

@@ -1,0 +1,44 @@
+// Stand-in for the CAD host's API: the file dialog; the host program's chooser picks the file, cancel throws as the host does.
+namespace Inventor
+{
+    using System;
+    using System.Runtime.InteropServices;
+
+    public class FileDialogObject : FileDialog, FileDialogEvents
+    {
+        private readonly Func<FileDialogObject, string> m_chooser;
+
+        internal FileDialogObject(Func<FileDialogObject, string> chooser)
+        {
+            m_chooser = chooser;
+        }
+
+        public string FileName { get; set; } = "";
+        public string Filter { get; set; } = "";
+        public int FilterIndex { get; set; } = 1;
+        public string InitialDirectory { get; set; } = "";
+        public string DialogTitle { get; set; } = "";
+        public bool OptionsEnabled { get; set; }
+        public FileDialogEvents FileDialogEvents => this;
+
+        public event FileDialogEventsSink_OnOptionsEventHandler OnOptions;
+
+        public void ShowSave()
+        {
+            string chosen = m_chooser?.Invoke(this);
+            if (string.IsNullOrEmpty(chosen))
+            {
+                throw new COMException("The user cancelled the file dialog");
+            }
+            FileName = chosen;
+        }
+
+        /// <summary>The Options button: the add-in's handler may cancel the host's own options.</summary>
+        public HandlingCodeEnum Options()
+        {
+            HandlingCodeEnum handlingCode = HandlingCodeEnum.kEventNotHandled;
+            OnOptions?.Invoke(new NameValueMapObject(), out handlingCode);
+            return handlingCode;
+        }
+    }
+}

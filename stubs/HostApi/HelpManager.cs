@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: the host's help viewer.
+namespace Inventor
+{
+    public interface HelpManager
+    {
+        void DisplayHelpTopic(string HelpFileName, string HelpTopic);
+    }
+}

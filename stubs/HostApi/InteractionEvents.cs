@@ -1,0 +1,14 @@
+// Stand-in for the CAD host's API: an add-in's interactive command, started and stopped in the host.
+namespace Inventor
+{
+    public interface InteractionEvents
+    {
+        event InteractionEventsSink_OnActivateEventHandler OnActivate;
+        event InteractionEventsSink_OnTerminateEventHandler OnTerminate;
+        event InteractionEventsSink_OnSuspendEventHandler OnSuspend;
+        event InteractionEventsSink_OnResumeEventHandler OnResume;
+        event InteractionEventsSink_OnHelpEventHandler OnHelp;
+        void Start();
+        void Stop();
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the CAD host's API: restrictions of a prompt (the callers pass it on unchanged).
+namespace Inventor
+{
+    public enum PromptMessageRestrictionsEnum
+    {
+    }
+}
