@@ -24,6 +24,7 @@ namespace Host
 
         public void Run(TextReader input)
         {
+            ((CommandManagerObject)m_application.CommandManager).Prompter = (message, buttons, title) => Prompt(input, message, buttons, title);
             string line;
             while ((line = input.ReadLine()) != null)
             {
@@ -61,12 +62,21 @@ namespace Host
                 case "commands":
                     foreach (ControlDefinition definition in m_application.CommandManager.ControlDefinitions)
                     {
-                        m_output.WriteLine(definition.InternalName + "\t" + definition.DisplayName);
+                        string details = definition is ButtonDefinitionObject listed
+                            ? "\t" + listed.DescriptionText + (listed.StandardIcon != null || listed.LargeIcon != null ? "\t(icon)" : "") + (listed.Enabled ? "" : "\t(disabled)")
+                            : "";
+                        m_output.WriteLine(definition.InternalName + "\t" + definition.DisplayName + details);
                     }
                     m_output.WriteLine(m_application.CommandManager.ControlDefinitions.Count + " command(s)");
                     break;
                 case "run":
                     var button = (ButtonDefinitionObject)m_application.CommandManager.ControlDefinitions[argument];
+                    if (!button.Enabled)
+                    {
+                        // A disabled button can't be clicked in the host.
+                        m_output.WriteLine(argument + " is disabled");
+                        break;
+                    }
                     button.Execute(m_application.TransientObjects.CreateNameValueMap());
                     m_output.WriteLine("ran " + argument);
                     break;
@@ -101,6 +111,25 @@ namespace Host
                 default:
                     m_output.WriteLine("unknown command: " + verb);
                     break;
+            }
+        }
+
+        /// <summary>The host's prompt window: shows the message with its buttons (the MsgBox style's low bits) and
+        /// takes the answer from the next input line (ok, cancel, abort, retry, ignore, yes, no).</summary>
+        private int Prompt(TextReader input, string message, int buttons, string title)
+        {
+            string[] choices = { "ok", "ok cancel", "abort retry ignore", "yes no cancel", "yes no", "retry cancel" };
+            string[] answers = { "ok", "cancel", "abort", "retry", "ignore", "yes", "no" };
+            string offered = choices[buttons & 0x7];
+            m_output.WriteLine("prompt " + title + ": " + message + " [" + offered + "]");
+            while (true)
+            {
+                string answer = (input.ReadLine() ?? throw new InvalidOperationException("no answer to the prompt")).Trim().ToLowerInvariant();
+                if (Array.IndexOf(offered.Split(' '), answer) >= 0)
+                {
+                    return Array.IndexOf(answers, answer) + 1;
+                }
+                m_output.WriteLine("answer one of: " + offered);
             }
         }
 

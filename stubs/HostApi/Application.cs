@@ -13,6 +13,7 @@ namespace Inventor
         ApplicationEvents ApplicationEvents { get; }
         ThemeManager ThemeManager { get; }
         HelpManager HelpManager { get; }
+        GeneralOptions GeneralOptions { get; }
         void CreateFileDialog(out FileDialog Dialog);
     }
 }

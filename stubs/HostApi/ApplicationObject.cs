@@ -30,6 +30,7 @@ namespace Inventor
         public ApplicationEvents ApplicationEvents => m_events;
         public ThemeManager ThemeManager { get; }
         public HelpManager HelpManager { get; } = new HelpManagerObject();
+        public GeneralOptions GeneralOptions { get; } = new GeneralOptionsObject();
 
         /// <summary>The host program's file chooser behind the file dialogs (none: every dialog is cancelled).</summary>
         public Func<FileDialogObject, string> FileChooser { get; set; }

@@ -77,14 +77,14 @@ namespace Autodesk.iLogic.CommonUI.Utility
                 var m = (MSG)o;
                 if (flags.HasFlag(Flags.WantEscEnter) && m.message == WmKeydown)
                 {
-                    if (m.wParam == VkEsc || m.wParam == VkEnter)
-                        msg.Result |= DlgcWantMessage;
+                    if ((int)m.wParam == VkEsc || (int)m.wParam == VkEnter)
+                        msg.Result = (IntPtr)((int)msg.Result | DlgcWantMessage);
                 }
                 
                 if (flags.HasFlag(Flags.WantArrows))
                 {
                     // Arrow keys are claimed for every message kind, not only key-downs.
-                    msg.Result |= DlgcWantArrows;
+                    msg.Result = (IntPtr)((int)msg.Result | DlgcWantArrows);
                 }
             }
         }

@@ -1,0 +1,9 @@
+// Stand-in for the CAD host's API: the host's general options (its UI font).
+namespace Inventor
+{
+    public interface GeneralOptions
+    {
+        string TextAppearance { get; set; }
+        float TextSize { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the CAD host's API: the general options, in memory.
+namespace Inventor
+{
+    public class GeneralOptionsObject : GeneralOptions
+    {
+        public string TextAppearance { get; set; } = "Tahoma";
+        public float TextSize { get; set; } = 8.25f;
+    }
+}
