@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Windows.Interop;
+using Autodesk.iLogic.Common.Utility;
 using Autodesk.iLogic.Common.WinAPI;
 using System.Runtime.InteropServices;
 

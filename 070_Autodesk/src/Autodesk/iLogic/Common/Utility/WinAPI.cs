@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Windows.Interop;
 
-namespace Autodesk.iLogic.Common.WinAPI
+namespace Autodesk.iLogic.Common.Utility
 {
     /// <summary>
     /// Window helpers over user32.

@@ -1,0 +1,8 @@
+// Stand-in for DevExpress WinForms (DevExpress.Utils): which settings of an appearance are in use.
+namespace DevExpress.Utils
+{
+    public class AppearanceOptions
+    {
+        public bool UseTextOptions { get; set; }
+    }
+}

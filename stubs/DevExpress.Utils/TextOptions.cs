@@ -1,0 +1,8 @@
+// Stand-in for DevExpress WinForms (DevExpress.Utils): text layout options of an appearance.
+namespace DevExpress.Utils
+{
+    public class TextOptions
+    {
+        public VertAlignment VAlignment { get; set; }
+    }
+}

@@ -1,0 +1,21 @@
+// Stand-in for DevExpress WinForms (DevExpress.XtraBars): the look and feel shared by bars and dock panels (no bars are drawn here).
+namespace DevExpress.XtraBars
+{
+    using System.ComponentModel;
+    using DevExpress.LookAndFeel;
+
+    public class BarAndDockingController : Component
+    {
+        private int m_updates;
+
+        public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
+
+        public string PaintStyleName { get; set; } = "Default";
+
+        public bool IsUpdating => m_updates > 0;
+
+        public void BeginUpdate() => m_updates++;
+
+        public void EndUpdate() => m_updates--;
+    }
+}

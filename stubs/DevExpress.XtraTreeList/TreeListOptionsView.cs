@@ -1,0 +1,27 @@
+// Stand-in for DevExpress WinForms (DevExpress.XtraTreeList): what the tree list shows.
+namespace DevExpress.XtraTreeList
+{
+    using System;
+
+    public class TreeListOptionsView
+    {
+        private bool m_showVertLines = true;
+        private bool m_showHorzLines = true;
+
+        public bool ShowIndicator { get; set; } = true;
+
+        public bool ShowVertLines
+        {
+            get => m_showVertLines;
+            set { m_showVertLines = value; Changed?.Invoke(this, EventArgs.Empty); }
+        }
+
+        public bool ShowHorzLines
+        {
+            get => m_showHorzLines;
+            set { m_showHorzLines = value; Changed?.Invoke(this, EventArgs.Empty); }
+        }
+
+        public event EventHandler Changed;
+    }
+}

@@ -1,0 +1,116 @@
+namespace Commands.Tests
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Drawing;
+    using System.Linq;
+    using System.Windows.Forms;
+    using Autodesk.iLogic.Common.Utility;
+    using Autodesk.iLogic.CommonUI.UI;
+    using Autodesk.iLogic.CommonUI.Utility;
+    using HelpManagerObject = Inventor.HelpManagerObject;
+    using Xunit;
+
+    public class ButtonsDialog : CommonModalDialog
+    {
+        public List<string> Pressed = new List<string>();
+        public Action<ButtonsDialog> OnShownDo;
+
+        public ButtonsDialog()
+        {
+            ShowApplyButton = true;
+            ShowHelpButton = true;
+            TheHelpButton.HelpTopic = "Buttons.htm";
+        }
+
+        public void Press(string name) => InvokeOnClick(name == "OK" ? OkButton : name == "Cancel" ? TheCancelButton : name == "Apply" ? (Control)ApplyButton : TheHelpButton, EventArgs.Empty);
+
+        protected override void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
+            BeginInvoke((MethodInvoker)(() => OnShownDo(this)));
+        }
+
+        protected override void OnApplyButton() => Pressed.Add("Apply");
+        protected override void OnHelpButton() => Pressed.Add("Help");
+    }
+
+    [PersistWindowState]
+    public class PlacedForm : CommonForm
+    {
+        public PlacedForm()
+        {
+            StartPosition = FormStartPosition.Manual;
+            Shown += (sender, e) => BeginInvoke((MethodInvoker)Close);
+        }
+    }
+
+    [Collection("host")]
+    public class P004_DialogTests
+    {
+        /// <summary>Looks at the first open form of type T once it is shown, then clicks one of its buttons.</summary>
+        private static void WhenShown<T>(string buttonName, Action<T> look) where T : Form
+        {
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (form == null)
+                {
+                    return;
+                }
+                timer.Stop();
+                look(form);
+                ((Button)form.Controls.Find(buttonName, true)[0]).PerformClick();
+            };
+            timer.Start();
+        }
+
+        [Fact]
+        public void CommonModalDialog_ReturnsThePressedButton_ApplyAndHelpKeepItOpen()
+        {
+            var help = new HelpManagerObject();
+            HelpButton.HelpManager = help;
+            using var dialog = new ButtonsDialog { OnShownDo = d => { d.Press("Apply"); d.Press("Help"); d.Press("OK"); } };
+
+            DialogResult ok = dialog.ShowDialog();
+            dialog.OnShownDo = d => d.Press("Cancel");
+            DialogResult cancel = dialog.ShowDialog();
+
+            Assert.Equal(DialogResult.OK, ok);
+            Assert.Equal(DialogResult.Cancel, cancel);
+            Assert.Equal(new[] { "Apply", "Help" }, dialog.Pressed);
+            Assert.Single(help.ShownTopics);
+            Assert.EndsWith("::Buttons.htm", help.ShownTopics[0]);
+        }
+
+        [Fact]
+        public void OurMessageBox_ShowsYesNoInTheThemesSkin_AndReturnsYes()
+        {
+            // ThemeState.Update, which reads the host's theme, also sets WPF brushes, which mono lacks: the light theme stays.
+            Color background = Color.Empty;
+            WhenShown<MessageDialog>("OK_button", form => background = form.BackColor);
+            DialogResult answer = OurMessageBox.Show("Replace the rule?", "Rules", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+
+            Assert.Equal(DialogResult.Yes, answer);
+            Assert.Equal(Color.FromArgb(238, 238, 238).ToArgb(), background.ToArgb());
+        }
+
+        [Fact]
+        public void FormSettings_SaveTheSizeAndPosition_AndTheNextOpenRestoresThem()
+        {
+            using (var first = new PlacedForm())
+            {
+                first.Load += (sender, e) => first.Bounds = new Rectangle(123, 77, 345, 234);
+                first.ShowDialog();
+            }
+
+            using var second = new PlacedForm();
+            Rectangle restored = Rectangle.Empty;
+            second.Shown += (sender, e) => restored = second.Bounds;
+            second.ShowDialog();
+
+            Assert.Equal(new Rectangle(123, 77, 345, 234), restored);
+        }
+    }
+}
