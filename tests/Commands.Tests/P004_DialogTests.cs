@@ -112,5 +112,44 @@ namespace Commands.Tests
 
             Assert.Equal(new Rectangle(123, 77, 345, 234), restored);
         }
+
+        [Fact]
+        public void NotEditableComboBox_RefusesAValueNotInItsItems()
+        {
+            using var combo = new NotEditableComboBox();
+            combo.Properties.Items.Add("Part");
+            combo.Properties.Items.Add("Assembly");
+
+            combo.EditValue = "Assembly";
+            combo.EditValue = "Drawing";
+
+            Assert.Equal("Assembly", combo.EditValue);
+            Assert.Equal("Assembly", combo.Text);
+        }
+
+        [Fact]
+        public void CommonFindControl_FocusesTheMatch_AndClosingKeepsIt()
+        {
+            using var form = new Form();
+            var tree = new CommonTreeList { Dock = DockStyle.Fill };
+            var rules = new DevExpress.XtraTreeList.Nodes.TreeListNode("Rules");
+            rules.Nodes.Add(new DevExpress.XtraTreeList.Nodes.TreeListNode("Rule0"));
+            rules.Nodes.Add(new DevExpress.XtraTreeList.Nodes.TreeListNode("SizeRule"));
+            tree.Nodes.Add(rules);
+            var find = new CommonFindControl(tree, null);
+            form.Controls.Add(tree);
+            form.Controls.Add(find);
+            form.Show();
+            tree.FocusedNode = rules;
+
+            find.FindEdit.Text = "size";
+            DevExpress.XtraTreeList.Nodes.TreeListNode found = tree.FocusedNode;
+            find.Close();
+
+            Assert.Equal("SizeRule", found.Text);
+            Assert.Same(found, tree.FocusedNode);
+            Assert.Equal("", find.FindEdit.Text);
+            Assert.False(find.Visible);
+        }
     }
 }

@@ -1,8 +1,6 @@
 using Autodesk.iLogic.CommonUI.Resources;
 using DevExpress.XtraBars;
-using DevExpress.XtraBars.Helpers;
 using DevExpress.XtraTreeList;
-using DevExpress.XtraTreeList.Data;
 using DevExpress.XtraTreeList.Nodes;
 using System;
 using System.ComponentModel;

@@ -1,0 +1,18 @@
+// Stand-in for DevExpress WinForms (DevExpress.Utils): the graphics that painters and measurers draw on.
+namespace DevExpress.Utils.Drawing
+{
+    using System;
+    using System.Drawing;
+
+    public class GraphicsCache : IDisposable
+    {
+        public GraphicsCache(Graphics graphics)
+        {
+            Graphics = graphics;
+        }
+
+        public Graphics Graphics { get; private set; }
+
+        public void Dispose() => Graphics = null;
+    }
+}
