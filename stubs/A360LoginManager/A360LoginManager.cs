@@ -19,8 +19,6 @@ namespace AddinNETFramework
 
         public enum AuthStatusChangeReason
         {
-            SignedIn,
-            SignedOut,
         }
 
         public static A360LoginManager GetInstance() => s_instance ??= new A360LoginManager();
@@ -30,7 +28,5 @@ namespace AddinNETFramework
         public string GetOAuth2AccessToken() => string.Empty;
 
         public void Register(string name, ILoginEventsListener listener) => m_listeners[name] = listener;
-
-        public void Unregister(string name) => m_listeners.Remove(name);
     }
 }

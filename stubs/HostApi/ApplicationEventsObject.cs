@@ -10,10 +10,5 @@ namespace Inventor
         {
             OnCloseDocument?.Invoke(document, document.FullFileName, timing, new NameValueMapObject(), out _);
         }
-
-        internal void ApplicationOptionChange(EventTimingEnum timing)
-        {
-            OnApplicationOptionChange?.Invoke(timing, new NameValueMapObject(), out _);
-        }
     }
 }

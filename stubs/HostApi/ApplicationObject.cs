@@ -15,7 +15,7 @@ namespace Inventor
             m_documents = new DocumentsObject(this);
             CommandManager = new CommandManagerObject();
             TransientObjects = new TransientObjectsObject();
-            ThemeManager = new ThemeManagerObject(m_events);
+            ThemeManager = new ThemeManagerObject();
         }
 
         public bool SilentOperation { get; set; }

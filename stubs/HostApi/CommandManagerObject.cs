@@ -9,7 +9,7 @@ namespace Inventor
         public CommandCategories CommandCategories { get; } = new CommandCategoriesObject();
 
         /// <summary>The interaction that runs now (one at a time, as in the host).</summary>
-        internal InteractionEventsObject ActiveInteraction { get; set; }
+        public InteractionEventsObject ActiveInteraction { get; internal set; }
 
         /// <summary>The host's prompt window: given the message, the MsgBox style bits and the title, it
         /// returns the MsgBoxResult of the button the user pressed. The host program sets it; unset, a

@@ -32,13 +32,5 @@ namespace Inventor
             }
             FileName = chosen;
         }
-
-        /// <summary>The Options button: the add-in's handler may cancel the host's own options.</summary>
-        public HandlingCodeEnum Options()
-        {
-            HandlingCodeEnum handlingCode = HandlingCodeEnum.kEventNotHandled;
-            OnOptions?.Invoke(new NameValueMapObject(), out handlingCode);
-            return handlingCode;
-        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: a light and a dark theme; switching tells the add-ins through the option-change event.
+// Stand-in for the CAD host's API: a light and a dark theme (the light one active) with the colours of the host's panes.
 namespace Inventor
 {
     using System;
@@ -6,31 +6,21 @@ namespace Inventor
 
     public class ThemeManagerObject : ThemeManager
     {
-        private readonly ApplicationEventsObject m_events;
         private readonly Dictionary<string, ThemeObject> m_themes = new Dictionary<string, ThemeObject>();
 
-        internal ThemeManagerObject(ApplicationEventsObject events)
+        internal ThemeManagerObject()
         {
-            m_events = events;
             Add("LightTheme", new ColorObject(245, 245, 245), new ColorObject(255, 255, 255), new ColorObject(60, 60, 60));
             Add("DarkTheme", new ColorObject(59, 68, 83), new ColorObject(46, 52, 64), new ColorObject(245, 245, 245));
             ActiveTheme = m_themes["LightTheme"];
         }
 
-        public Theme ActiveTheme { get; private set; }
+        public Theme ActiveTheme { get; }
 
         public Color GetComponentThemeColor(string ComponentName) =>
             ((ThemeObject)ActiveTheme).Colors.TryGetValue(ComponentName, out Color color)
                 ? color
                 : throw new ArgumentException("No theme colour named " + ComponentName);
-
-        /// <summary>What the host's options dialog does when the user picks another theme.</summary>
-        public void SetActiveTheme(string name)
-        {
-            m_events.ApplicationOptionChange(EventTimingEnum.kBefore);
-            ActiveTheme = m_themes[name];
-            m_events.ApplicationOptionChange(EventTimingEnum.kAfter);
-        }
 
         private void Add(string name, Color frame, Color browser, Color browserText)
         {

@@ -3,6 +3,7 @@ namespace Commands.Tests
     using System.Collections.Generic;
     using System.Drawing;
     using System.IO;
+    using System.Linq;
     using Autodesk.InventorAddins.Common;
     using Host;
     using Inventor;
@@ -114,10 +115,16 @@ namespace Commands.Tests
             Assert.Empty(PickCommand.Seen);
 
             Session("new part\nrun iLogic.Pick\n");
-            Assert.Equal("InteractionEvents", commandManager.ActiveCommand);
+            InteractionEventsObject interaction = commandManager.ActiveInteraction;
+            interaction.Suspend(true);
+            interaction.Suspend(false);
+            var howTo = new NameValueMapObject();
+            howTo.Add("HelpContext", "HowTo");
+            Assert.Equal(HandlingCodeEnum.kEventHandled, interaction.Help(howTo));
             commandManager.StopActiveCommand();
 
-            Assert.Equal(new[] { "activate", "terminate" }, PickCommand.Seen);
+            Assert.Equal(new[] { "activate", "suspend", "resume", "terminate" }, PickCommand.Seen);
+            Assert.EndsWith("::/iLogic_Overview.htm", ((HelpManagerObject)Application.HelpManager).ShownTopics.Single());
             Assert.Equal("AppSelectNorthwestArrowCmd", commandManager.ActiveCommand);
             InteractiveCommand.Deactivate();
         }
