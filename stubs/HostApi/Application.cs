@@ -18,5 +18,10 @@ namespace Inventor
         CommandManager CommandManager { get; }
         TransientObjects TransientObjects { get; }
         string LanguageCode { get; }
+        ApplicationEvents ApplicationEvents { get; }
+        ThemeManager ThemeManager { get; }
+        HelpManager HelpManager { get; }
+        GeneralOptions GeneralOptions { get; }
+        void CreateFileDialog(out FileDialog Dialog);
     }
 }

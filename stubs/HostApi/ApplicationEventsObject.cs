@@ -1,0 +1,14 @@
+// Stand-in for the CAD host's API: raises the application's events.
+namespace Inventor
+{
+    public class ApplicationEventsObject : ApplicationEvents
+    {
+        public event ApplicationEventsSink_OnCloseDocumentEventHandler OnCloseDocument;
+        public event ApplicationEventsSink_OnApplicationOptionChangeEventHandler OnApplicationOptionChange;
+
+        internal void CloseDocument(Document document, EventTimingEnum timing)
+        {
+            OnCloseDocument?.Invoke((_Document)document, document.FullFileName, timing, new NameValueMapObject(), out _);
+        }
+    }
+}
