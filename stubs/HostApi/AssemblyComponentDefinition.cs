@@ -9,5 +9,8 @@ namespace Inventor
         Document FactoryDocument { get; }
         bool IsiAssemblyFactory { get; }
         iAssemblyFactory iAssemblyFactory { get; }
+        WorkPoints WorkPoints { get; }
+        UserCoordinateSystems UserCoordinateSystems { get; }
+        ComponentOccurrences Occurrences { get; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: the definition of a part or assembly document made here: a factory once it has more states than the primary, never a member.
+// Stand-in for the CAD host's API: the definition of a part or assembly document made here: a factory once it has more states than the primary, never a member; its work points and user coordinate systems.
 namespace Inventor
 {
     public class ComponentDefinitionObject : PartComponentDefinition, AssemblyComponentDefinition
@@ -19,5 +19,12 @@ namespace Inventor
         public iPartFactory iPartFactory => null;
         public bool IsiAssemblyFactory => false;
         public iAssemblyFactory iAssemblyFactory => null;
+        public WorkPointsObject WorkPoints { get; } = new WorkPointsObject();
+        public UserCoordinateSystemsObject UserCoordinateSystems { get; } = new UserCoordinateSystemsObject();
+        public ComponentOccurrences Occurrences { get; } = new ComponentOccurrencesObject();
+        WorkPoints PartComponentDefinition.WorkPoints => WorkPoints;
+        WorkPoints AssemblyComponentDefinition.WorkPoints => WorkPoints;
+        UserCoordinateSystems PartComponentDefinition.UserCoordinateSystems => UserCoordinateSystems;
+        UserCoordinateSystems AssemblyComponentDefinition.UserCoordinateSystems => UserCoordinateSystems;
     }
 }

@@ -7,5 +7,7 @@ namespace Inventor
         bool Suppressed { get; }
         ComponentDefinition Definition { get; }
         string ActiveModelState { get; set; }
+        Matrix Transformation { get; }
+        void CreateGeometryProxy(object Geometry, out object Result);
     }
 }

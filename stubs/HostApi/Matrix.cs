@@ -4,5 +4,6 @@ namespace Inventor
     public interface Matrix
     {
         double get_Cell(int Row, int Column);
+        void TransformBy(Matrix Matrix);
     }
 }

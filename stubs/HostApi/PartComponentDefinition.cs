@@ -9,5 +9,7 @@ namespace Inventor
         Document FactoryDocument { get; }
         bool IsiPartFactory { get; }
         iPartFactory iPartFactory { get; }
+        WorkPoints WorkPoints { get; }
+        UserCoordinateSystems UserCoordinateSystems { get; }
     }
 }

@@ -135,5 +135,34 @@ namespace ILogicRuntime.Tests
             }
             Assert.Equal(MemberEditScopeEnum.kModelStateEdit, states.MemberEditScope);
         }
+
+        [Fact]
+        public void GeometryGivesAWorkPointInDocumentUnits()
+        {
+            var part = (PartDocumentObject)App.Documents.Add(DocumentTypeEnum.kPartDocumentObject);
+            part.ComponentDefinition.WorkPoints.Add("WP1", new PointObject(1.5, -2, 10));
+            var geometry = new Geometry(part, App);
+
+            var point = geometry.Point("WP1");
+            Assert.Equal(new[] { 15.0, -20.0, 100.0 }, new[] { point.X, point.Y, point.Z });
+
+            var error = Assert.Throws<ArgumentException>(() => geometry.Point("WP2"));
+            Assert.Contains("Geometry.Point", error.Message);
+        }
+
+        [Fact]
+        public void GeometryGivesAUcsMatrixTheOriginOrRefusesAnUnknownName()
+        {
+            var part = (PartDocumentObject)App.Documents.Add(DocumentTypeEnum.kPartDocumentObject);
+            part.ComponentDefinition.UserCoordinateSystems.Add("UCS1", new MatrixObject(0, -1, 0, 5, 1, 0, 0, 0, 0, 0, 1, 2.5, 0, 0, 0, 1));
+            var geometry = new Geometry(part, App);
+
+            var matrix = geometry.Matrix("UCS1");
+            Assert.Equal(new[] { -1.0, 50.0, 25.0 }, new[] { matrix.Cell(1, 2), matrix.Cell(1, 4), matrix.Cell(3, 4) });
+            Assert.Equal(1.0, geometry.Matrix("origin").Cell(1, 1));
+
+            var error = Assert.Throws<ArgumentException>(() => geometry.Matrix("UCS2"));
+            Assert.Contains(part.DisplayName, error.Message);
+        }
     }
 }

@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: the user coordinate systems of a part or assembly, by name (an unknown name throws).
+namespace Inventor
+{
+    public interface UserCoordinateSystems
+    {
+        UserCoordinateSystem this[object Index] { get; }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: a vertex of a body, at a point in database units.
+namespace Inventor
+{
+    public interface Vertex
+    {
+        Point Point { get; }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the CAD host's API: a vertex of a component, seen in the assembly's space.
+namespace Inventor
+{
+    public interface VertexProxy : Vertex
+    {
+    }
+}
