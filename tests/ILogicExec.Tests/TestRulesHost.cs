@@ -21,7 +21,6 @@ namespace ILogicExec.Tests
         internal TestRulesHost(Document document)
         {
             Document = document;
-            EnsureRuleReferences();
         }
 
         public Document Document { get; }
@@ -94,25 +93,6 @@ namespace ILogicExec.Tests
             string assemblyName = exec.CompileCodeInOtherDomain(domain, "Rule0", Glue(header, body), checkUnsafeCode, this);
             exec.ExecCodeInOtherDomain(domain, assemblyName);
             return assemblyName;
-        }
-
-        /// <summary>
-        /// The compiler references the rule runtime and types DLLs beside itself. Where the parts
-        /// that build them are not in this checkout, empty assemblies of those names stand in.
-        /// </summary>
-        private static void EnsureRuleReferences()
-        {
-            string folder = Path.GetDirectoryName(typeof(AppDomExec).Assembly.Location);
-            foreach (string name in new[] { "Autodesk.iLogic.Runtime", "Autodesk.iLogic.Types" })
-            {
-                string path = Path.Combine(folder, name + ".dll");
-                if (!File.Exists(path))
-                {
-                    VisualBasicCompilation.Create(name, null,
-                        new[] { MetadataReference.CreateFromFile(typeof(object).Assembly.Location) },
-                        new VisualBasicCompilationOptions(OutputKind.DynamicallyLinkedLibrary)).Emit(path);
-                }
-            }
         }
     }
 }
