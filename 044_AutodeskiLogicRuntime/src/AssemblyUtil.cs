@@ -20,17 +20,20 @@ namespace Autodesk.iLogic.Runtime
         private static object FindNamedEntity(Document document, ComponentArgument component, string entityName, string visibleCallerName)
         {
             if (ComponentArgument.IsContainingAssembly(component))
-                return FindWorkPoint(document is PartDocument part ? part.ComponentDefinition.WorkPoints
-                                     : (document as AssemblyDocument)?.ComponentDefinition.WorkPoints, entityName);
+                return FindWorkPoint(WorkPointsOf(ModelStateUtils.DefinitionOf(document)), entityName);
 
             var occurrence = (ComponentOccurrence)FindComponent(document, component, visibleCallerName, entityName);
-            var definition = occurrence.Definition;
-            object entity = FindWorkPoint(definition is PartComponentDefinition partDef ? partDef.WorkPoints
-                                          : (definition as AssemblyComponentDefinition)?.WorkPoints, entityName);
+            object entity = FindWorkPoint(WorkPointsOf(occurrence.Definition), entityName);
             if (entity == null)
                 return null;
             occurrence.CreateGeometryProxy(entity, out object proxy);
             return proxy;
+        }
+
+        // Only part and assembly definitions have work points.
+        private static WorkPoints WorkPointsOf(ComponentDefinition definition)
+        {
+            return (definition as PartComponentDefinition)?.WorkPoints ?? (definition as AssemblyComponentDefinition)?.WorkPoints;
         }
 
         private static WorkPoint FindWorkPoint(WorkPoints workPoints, string name)

@@ -58,7 +58,7 @@ namespace Autodesk.iLogic.Runtime
             return (definition as PartComponentDefinition)?.FactoryDocument ?? ((AssemblyComponentDefinition)definition).FactoryDocument;
         }
 
-        private static ComponentDefinition DefinitionOf(Document doc)
+        internal static ComponentDefinition DefinitionOf(Document doc)
         {
             return (ComponentDefinition)(doc as PartDocument)?.ComponentDefinition ?? (doc as AssemblyDocument)?.ComponentDefinition;
         }

@@ -16,7 +16,7 @@ namespace Host
             foreach (string file in Directory.GetFiles(folder, "*.dll").OrderBy(f => f, StringComparer.Ordinal)
                          .Concat(InventorRegistration.Utils.RegisteredAssemblies(folder)).Distinct(StringComparer.OrdinalIgnoreCase))
             {
-                foreach (Type type in AddInTypes(file))
+                foreach (Type type in AddInTypes(file, output))
                 {
                     try
                     {
@@ -39,7 +39,7 @@ namespace Host
             return addIns;
         }
 
-        private static IEnumerable<Type> AddInTypes(string file)
+        private static IEnumerable<Type> AddInTypes(string file, TextWriter output)
         {
             Type[] types;
             try
@@ -56,7 +56,7 @@ namespace Host
             }
             catch (Exception ex)
             {
-                Console.WriteLine("could not read " + Path.GetFileName(file) + ": " + ex.Message);
+                output.WriteLine("could not read " + Path.GetFileName(file) + ": " + ex.Message);
                 return Enumerable.Empty<Type>();
             }
             return types.Where(t => IsAddInServer(t)).ToList();

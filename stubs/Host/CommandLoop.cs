@@ -89,7 +89,7 @@ namespace Host
                     m_output.WriteLine("opened " + opened.DisplayName + " (" + opened.DocumentType + ")");
                     break;
                 case "save":
-                    Document active = m_application.ActiveDocument ?? throw new InvalidOperationException("no document is open");
+                    Document active = ActiveDocumentObject();
                     active.SaveAs(argument, false);
                     m_output.WriteLine("saved " + active.DisplayName + " to " + active.FullFileName);
                     break;

@@ -82,6 +82,20 @@ namespace Inventor
 
         public Parameters Parameters { get; } = new ParametersObject();
 
+        /// <summary>The root of a file that is one of the stand-in's documents, else null.</summary>
+        internal static XElement ReadRoot(string fullName)
+        {
+            try
+            {
+                XElement root = XDocument.Load(fullName).Root;
+                return root?.Name == "Document" ? root : null;
+            }
+            catch (System.Xml.XmlException)
+            {
+                return null;
+            }
+        }
+
         internal static DocumentObject Load(DocumentsObject documents, string fullName)
         {
             XElement root = XDocument.Load(fullName).Root;

@@ -2,24 +2,11 @@
 // views, so none was last active.
 namespace Inventor
 {
-    using System.Xml;
-    using System.Xml.Linq;
-
     public class FileManagerObject : FileManager
     {
         /// <summary>True when the file is a drawing that the host wrote (one of the stand-in's XML drawings).</summary>
-        public bool IsInventorDWG(string FullFileName)
-        {
-            try
-            {
-                XElement root = XDocument.Load(FullFileName).Root;
-                return root != null && root.Name == "Document" && (string)root.Attribute("type") == DocumentTypeEnum.kDrawingDocumentObject.ToString();
-            }
-            catch (XmlException)
-            {
-                return false;
-            }
-        }
+        public bool IsInventorDWG(string FullFileName) =>
+            (string)DocumentObject.ReadRoot(FullFileName)?.Attribute("type") == DocumentTypeEnum.kDrawingDocumentObject.ToString();
 
         public string GetLastActiveModelState(string FullFileName) => "";
         public string GetLastActiveDesignViewRepresentation(string FullFileName) => "";

@@ -91,17 +91,7 @@ namespace PackAndGoLib
             }
         }
 
-        private static bool IsDocument(string file)
-        {
-            try
-            {
-                return System.Xml.Linq.XDocument.Load(file).Root?.Name == "Document";
-            }
-            catch (System.Xml.XmlException)
-            {
-                return false;
-            }
-        }
+        private static bool IsDocument(string file) => DocumentObject.ReadRoot(file) != null;
 
         private static string CommonFolder(string a, string b)
         {

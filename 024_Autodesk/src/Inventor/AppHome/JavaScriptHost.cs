@@ -47,7 +47,13 @@ namespace Autodesk.Inventor.AppHome
 
             // The call blocks the browser thread until the host has handled the command on the
             // dispatcher thread.
-            Action call = () => { m_inventorHost.OnCommandCall(id, jsonArgs); };
+            OnDispatcherThread(() => { m_inventorHost.OnCommandCall(id, jsonArgs); });
+        }
+
+        // Runs the call directly when already on the dispatcher's thread, else hands it over and waits
+        // (mono's WindowsBase has no Dispatcher.Invoke(Action)).
+        private void OnDispatcherThread(Action call)
+        {
             if (Dispatcher.CheckAccess()) call(); else Dispatcher.Invoke(DispatcherPriority.Send, call);
         }
 
@@ -262,12 +268,11 @@ namespace Autodesk.Inventor.AppHome
 
             // br is assigned inside the invoked delegate. This works because Invoke is
             // synchronous.
-            Action query = () =>
+            OnDispatcherThread(() =>
             { 
                 // A null result from the host throws here, on the dispatcher thread.
                 br = m_inventorHost.OnQueryCall(id, jsonArgs).ToString(); 
-            };
-            if (Dispatcher.CheckAccess()) query(); else Dispatcher.Invoke(DispatcherPriority.Send, query);
+            });
             
             return br;
         }
