@@ -118,11 +118,21 @@ namespace Mcp.Tests
 
             private Session()
             {
-                m_toHost.Connect(1000);
-                m_fromHost.Connect(1000);
-                m_reader = new StreamReader(m_fromHost);
-                m_writer = new StreamWriter(m_toHost) { AutoFlush = true };
-                Greeting = ReadLine();
+                try
+                {
+                    m_toHost.Connect(1000);
+                    m_fromHost.Connect(1000);
+                    m_reader = new StreamReader(m_fromHost);
+                    m_writer = new StreamWriter(m_toHost) { AutoFlush = true };
+                    Greeting = ReadLine();
+                }
+                catch
+                {
+                    // A half-made session would keep the endpoint's one pipe instance taken, and every
+                    // later attempt would wait on it.
+                    Dispose();
+                    throw;
+                }
             }
 
             public string Greeting { get; }
