@@ -106,7 +106,7 @@ public static class InventorUtilities
 
             // If pUnk is still zero or the interface cast fails, the exception is caught and null
             // is returned, leaving the HRESULT already stored.
-            return (ApprenticeServerComponent)Marshal.GetTypedObjectForIUnknown(pUnk, typeof(ApprenticeServerComponent));
+            return (ApprenticeServerComponent)Marshal.GetObjectForIUnknown(pUnk);
         }
         catch (Exception)
         {

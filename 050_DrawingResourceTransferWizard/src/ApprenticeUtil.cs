@@ -81,6 +81,10 @@ namespace Drawing_Resource_Transfer_Wizard
             {
                 return CheckResult.eOpenFailed;
             }
+            if (doc == null)
+            {
+                return CheckResult.eOpenFailed;
+            }
             try
             {
                 if (doc.DocumentType != DocumentTypeEnum.kDrawingDocumentObject)

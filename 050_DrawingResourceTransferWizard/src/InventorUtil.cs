@@ -60,7 +60,7 @@ namespace Drawing_Resource_Transfer_Wizard
                     // The returned status code is ignored. A failed load shows up only as a null
                     // or invalid pointer, which the cast below turns into null or an exception.
                     LoadInventorServerOutOfProc(out var invPtr);
-                    InvApp = (Inventor.InventorServerObject)Marshal.GetTypedObjectForIUnknown(invPtr, typeof(Inventor.InventorServerObject));
+                    InvApp = (Inventor.InventorServerObject)Marshal.GetObjectForIUnknown(invPtr);
                     if (InvApp is null)
                     {
                         return false;

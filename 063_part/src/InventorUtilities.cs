@@ -59,7 +59,7 @@ public static class InventorUtilities
             m_lastError = ApprenticeServerLoader(out ptrApprenticeServer);
 
             // The unmanaged pointer is wrapped as a typed COM object for use from managed code.
-            return (ApprenticeServerComponent?)Marshal.GetTypedObjectForIUnknown(ptrApprenticeServer, typeof(ApprenticeServerComponent));
+            return (ApprenticeServerComponent?)Marshal.GetObjectForIUnknown(ptrApprenticeServer);
         }
         catch (Exception ex)
         {
@@ -102,7 +102,7 @@ public static class InventorUtilities
 
             m_lastError = PackAndGoLoader(out ptrPackAndGo);
 
-            return (PackAndGoComponent?)Marshal.GetTypedObjectForIUnknown(ptrPackAndGo, typeof(PackAndGoComponent));
+            return (PackAndGoComponent?)Marshal.GetObjectForIUnknown(ptrPackAndGo);
         }
         catch (Exception ex)
         {

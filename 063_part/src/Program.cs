@@ -84,7 +84,7 @@ class Program
         }
 
         // Set up output folder
-        string packAndGoOutputFolder = $@"{Directory.GetParent(fileName)?.FullName}\PackAndGoOutput";
+        string packAndGoOutputFolder = $"{Directory.GetParent(fileName)?.FullName}{Path.DirectorySeparatorChar}PackAndGoOutput";
         if (!Directory.Exists(packAndGoOutputFolder))
         {
             Directory.CreateDirectory(packAndGoOutputFolder);

@@ -18,6 +18,12 @@ namespace Inventor
             ThemeManager = new ThemeManagerObject();
         }
 
+        // The server loader stand-in (stubs/HostNative) creates it through mono's embedding API, which calls a constructor
+        // without parameters.
+        public ApplicationObject() : this("2027.2")
+        {
+        }
+
         public bool SilentOperation { get; set; }
         public SoftwareVersion SoftwareVersion { get; }
         public Documents Documents => m_documents;

@@ -11,8 +11,10 @@ namespace Inventor
         public FileManager FileManager { get; } = new FileManagerObject();
         public FileSaveAs FileSaveAs => new FileSaveAs();
 
-        public ApprenticeServerDocument Open(string FullFileName) =>
-            new ApprenticeServerDocument(this, (DocumentObject)m_host.Documents.Open(FullFileName));
+        /// <summary>The document of that file; null when there is no such file (the standalone tools test for null); a
+        /// name that is no path throws.</summary>
+        public ApprenticeServerDocument Open(string FullFileName) => !System.IO.File.Exists(System.IO.Path.GetFullPath(FullFileName)) ? null
+            : new ApprenticeServerDocument(this, (DocumentObject)m_host.Documents.Open(FullFileName));
 
         /// <summary>Closes every document that the server has open; the server stays usable.</summary>
         public void Close()

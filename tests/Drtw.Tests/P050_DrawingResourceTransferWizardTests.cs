@@ -14,14 +14,23 @@ namespace Drtw.Tests
 {
     /// <summary>
     /// The wizard as its Main starts it, shown and driven through its own buttons. Its modal dialogs are answered
-    /// as a user would (open the remembered source file, close the skipped-files list); the out-of-process server,
-    /// whose loader is Windows-only, is handed in as the stand-in's server; the Windows open-file dialog for the
-    /// targets is the test double in native/, which answers with the files the test picked.
+    /// as a user would (open the remembered source file, close the skipped-files list); the server and the Windows
+    /// open-file dialog for the targets are the stand-ins of stubs/HostNative, whose dialog reads the files from
+    /// standard input, where the test types them.
     /// </summary>
     public class P050_DrawingResourceTransferWizardTests : IDisposable
     {
-        [DllImport("comdlg32.dll")]
-        private static extern void PickFiles(byte[] answer, int length);
+        [DllImport("libc")]
+        private static extern int pipe(int[] fds);
+
+        [DllImport("libc")]
+        private static extern int dup2(int fd, int fd2);
+
+        [DllImport("libc")]
+        private static extern IntPtr write(int fd, byte[] buffer, IntPtr count);
+
+        [DllImport("libc")]
+        private static extern int close(int fd);
 
         private const BindingFlags Member = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         private readonly string m_dir = Path.Combine(Path.GetTempPath(), "drtw-" + Guid.NewGuid().ToString("N"));
@@ -188,17 +197,19 @@ namespace Drtw.Tests
             object registry = Get<object>("RegUtil");
             registry.GetType().GetMethod("WriteSourceFilename").Invoke(registry, new object[] { Path.GetFileName(file) });
             registry.GetType().GetMethod("WriteSourceInitialFolder").Invoke(registry, new object[] { m_dir });
-            object inventorUtil = Get<object>("InvUtil");
-            inventorUtil.GetType().GetField("InvApp", Member).SetValue(inventorUtil, new Inventor.ApplicationObject());
             Get<WinForms.Button>("NextButton").PerformClick();
         }
 
         private void AddTargets(params string[] files)
         {
-            // One file comes back as its full name, several as the folder followed by the names.
-            string answer = (files.Length == 1 ? files[0] : m_dir + "\0" + string.Join("\0", files.Select(Path.GetFileName))) + "\0";
-            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(answer);
-            PickFiles(bytes, bytes.Length);
+            // Typed on standard input: one file a line, an empty line ends.
+            int[] fds = new int[2];
+            pipe(fds);
+            dup2(fds[0], 0);
+            close(fds[0]);
+            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(string.Join("\n", files) + "\n\n");
+            write(fds[1], bytes, (IntPtr)bytes.Length);
+            close(fds[1]);
             Get<WinForms.Button>("NextButton").PerformClick();
         }
 

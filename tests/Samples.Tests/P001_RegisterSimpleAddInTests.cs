@@ -46,11 +46,21 @@ namespace Samples.Tests
             File.Copy(Path.Combine(bin, "InventorRegistration.dll"), Path.Combine(install, "InventorRegistration.dll"));
             File.Copy(self, Path.Combine(install, "SimpleAddIn.dll"));
             string exe = Path.Combine(install, "RegisterSimpleAddIn.exe");
-
-            Assert.Equal(0, Run(exe, ""));
-            string registered = HostFinds(hostFolder);
-            Assert.Equal(0, Run(exe, "/u"));
-            string unregistered = HostFinds(hostFolder);
+            // The records go under a home of the test's own (~/.config), for the tool and the host alike.
+            string config = System.Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(install, "config"));
+            string registered, unregistered;
+            try
+            {
+                Assert.Equal(0, Run(exe, ""));
+                registered = HostFinds(hostFolder);
+                Assert.Equal(0, Run(exe, "/u"));
+                unregistered = HostFinds(hostFolder);
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+            }
 
             Assert.Contains("activated Samples.Tests.SampleAddInServer from SimpleAddIn.dll", registered);
             Assert.Contains("no add-ins found", unregistered);

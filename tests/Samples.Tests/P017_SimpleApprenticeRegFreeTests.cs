@@ -3,8 +3,11 @@
 namespace Samples.Tests
 {
     using System;
+    using System.Collections.Generic;
     using System.IO;
     using System.Reflection;
+    using Host;
+    using Inventor;
     using Xunit;
 
     public class P017_SimpleApprenticeRegFreeTests
@@ -35,12 +38,21 @@ namespace Samples.Tests
         }
 
         [Fact]
-        public void Main_LoadsTheApprenticeServerFromTheFixedWindowsFolder_WhichFailsHere()
+        public void Main_PrintsADocumentsNameAndVersion_AndGoesOnAfterAFileThatIsNotThere()
         {
-            var (output, failure) = RunMain(typeof(SimpleApprenticeRegFreeVB.InventorUtilities).Assembly, "");
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            string part = Path.Combine(folder, "Bracket.ipt"), missing = Path.Combine(folder, "Missing.ipt");
+            new CommandLoop(new ApplicationObject(), new List<ApplicationAddInServer>(), new StringWriter()).Run(new StringReader("new part\nsave " + part));
 
-            Assert.Equal(@"Loading Apprentice Server from: C:\Program Files\Autodesk\Inventor 2027\Bin" + Environment.NewLine, output);
-            Assert.IsType<DllNotFoundException>(failure);
+            var (output, failure) = RunMain(typeof(SimpleApprenticeRegFreeVB.InventorUtilities).Assembly, missing + "\n" + part + "\nn\n");
+
+            Assert.Null(failure);
+            Assert.Equal(new[]
+            {
+                @"Loading Apprentice Server from: C:\Program Files\Autodesk\Inventor 2027\Bin", "Successfully loaded Apprentice Server, version: 2027.2",
+                "Inventor file to be loaded: ", "Failed to open file: " + missing,
+                "Inventor file to be loaded: ", "Display Name: Bracket.ipt", "Created in version: Major=31, Minor=2", "Continue (y/n) ?: ", "",
+            }, output.Split(new[] { Environment.NewLine }, StringSplitOptions.None));
         }
     }
 }
