@@ -54,6 +54,11 @@ namespace Host
                 writer._Write(Parse(word));
             }
             writer.Flush();
+            // A handler's failure that 028 catches is only traced: the host shows the trace's first line.
+            var traced = new StringWriter();
+            var listener = new System.Diagnostics.TextWriterTraceListener(traced);
+            System.Diagnostics.Trace.Listeners.Add(listener);
+            ModuleInterface.LastError = null;
             try
             {
                 byte[] reply = input.SendMessage(message.ToArray());
@@ -63,6 +68,15 @@ namespace Host
             {
                 output.WriteLine("failed: " + Describe(ex));
                 output.WriteLine("LastError: " + ModuleInterface.LastError);
+            }
+            finally
+            {
+                System.Diagnostics.Trace.Listeners.Remove(listener);
+                listener.Flush();
+            }
+            if (traced.GetStringBuilder().Length > 0)
+            {
+                output.WriteLine("traced: " + traced.ToString().Split('\n')[0].TrimEnd());
             }
         }
 

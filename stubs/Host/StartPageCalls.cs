@@ -1,6 +1,6 @@
 // Stand-in for the CAD host program: its handler of the start page's calls. It prints each command and query
-// that reaches it with its id and arguments, answers the session id and the product version, and declines
-// credentials and pop-ups of its own.
+// that reaches it with its id and arguments, opens the document that the page asks for, answers the session id
+// and the product version, and declines credentials and pop-ups of its own.
 namespace Host
 {
     using System;
@@ -26,6 +26,11 @@ namespace Host
             if (name == "LaunchUrlInDefaultBrowser")
             {
                 m_output.WriteLine("host opens " + jsonParameters + " in the default browser (none runs here)");
+            }
+            if (name == "OpenDocument")
+            {
+                Document opened = m_application.Documents.Open(jsonParameters);
+                m_output.WriteLine("opened " + opened.DisplayName + " (" + opened.DocumentType + ")");
             }
         }
 

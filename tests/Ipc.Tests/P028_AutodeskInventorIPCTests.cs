@@ -106,14 +106,15 @@ namespace Ipc.Tests
         }
 
         [Fact]
-        public void HostSend_CreatesTheRegisteredTermOnce_DecodesArgumentsAndPrintsTheReply()
+        public void HostSend_CreatesTheRegisteredTermOnce_DecodesArgumentsAndPrintsTheReplyOrTheFailure()
         {
             new EchoFactory().Register();
             var output = new StringWriter();
             IpcTerms.Initialize(output);
             var loop = new CommandLoop(new ApplicationObject(), new List<ApplicationAddInServer>(), output);
 
-            loop.Run(new StringReader("send EchoTerm Echo int:21 ab\nsend EchoTerm Echo int:1 c\nsend NoSuchTerm Echo\n"));
+            loop.Run(new StringReader("send EchoTerm Echo int:21 ab\nsend EchoTerm Echo int:1 c\nsend NoSuchTerm Echo\n" +
+                "send EchoTerm Nope\nsend EchoTerm Boom missing\nsend EchoTerm Boom x\n"));
 
             string text = output.ToString();
             Assert.Contains("initialized Autodesk.Inventor.IPC", text);
@@ -122,6 +123,13 @@ namespace Ipc.Tests
             Assert.Contains("reply to Echo (14 bytes): 2a 00 00 00 03 00 00 00 61 00 62 00 21 00", text);
             Assert.Contains("reply to Echo (12 bytes): 02 00 00 00 02 00 00 00 63 00 21 00", text);
             Assert.Contains("no comm term factory is registered as NoSuchTerm", text);
+            string[] lines = text.Replace("\r", "").Split('\n');
+            Assert.Contains("LastError: Can't find the message handler for: Nope", lines);
+            // A module that failed to load: an empty reply and the failure that 028 traced.
+            int boom = Array.IndexOf(lines, "reply to Boom (0 bytes)");
+            Assert.Contains("message=Boom", lines[boom + 1]);
+            Assert.Contains("exceptionType=System.IO.FileNotFoundException", lines[boom + 1]);
+            Assert.Equal("LastError: ", lines.Last(l => l.StartsWith("LastError:")));
         }
 
         [Fact]

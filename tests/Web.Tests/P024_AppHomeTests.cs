@@ -32,11 +32,14 @@ namespace Web.Tests
             m_identity.Dispose();
         }
 
-        private static string Run(params string[] startPageCommands)
+        private static string Run(params string[] startPageCommands) =>
+            Session("start-page\nstart-page " + string.Join("\nstart-page ", startPageCommands) + "\nquit\n");
+
+        private static string Session(string commands)
         {
             var output = new StringWriter();
             var loop = new CommandLoop(new ApplicationObject(), new List<ApplicationAddInServer>(), output);
-            loop.Run(new StringReader("start-page\nstart-page " + string.Join("\nstart-page ", startPageCommands) + "\nquit\n"));
+            loop.Run(new StringReader(commands));
             return output.ToString();
         }
 
@@ -50,13 +53,19 @@ namespace Web.Tests
         }
 
         [Fact]
-        public void PageCalls_ReachTheHostHandlerWithIdAndArguments_AndQueriesAnswerThePage()
+        public void PageCalls_ReachTheHostHandlerWithIdAndArguments_OpenDocumentOpensIt_AndQueriesAnswerThePage()
         {
-            string output = Run("call openDocument C:\\Work\\My Part.ipt", "call getProductInfo");
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            string part = Path.Combine(folder, "My Part.ipt"), copy = Path.Combine(folder, "Copy.ipt");
+            Session("new part\nsave " + part);
 
-            Assert.Contains("host command OpenDocument C:\\Work\\My Part.ipt", output);
+            string output = Session("start-page\nstart-page call openDocument " + part + "\nstart-page call getProductInfo\nsave " + copy);
+
+            Assert.Contains("host command OpenDocument " + part, output);
+            Assert.Contains("opened My Part.ipt (kPartDocumentObject)", output);
             Assert.Contains("host query GetProductInfo null ", output);
             Assert.Contains("page got 2027.2", output);
+            Assert.True(File.Exists(copy));
         }
 
         [Fact]
@@ -80,15 +89,16 @@ namespace Web.Tests
         }
 
         [Fact]
-        public void Login_DropsOtherScopes_RefusedTokenGivesAnEmptyId_AndOtherEnvironmentsAskNoService()
+        public void Login_DropsOtherScopes_RefusedTokenGivesAnEmptyId_OtherEnvironmentsAskNoService_AndTheDomainMayBeLeftOut()
         {
             string output = Run("login Production:tok-1:data.example:files", "login Production:tok-2:data.example",
-                "login Staging:tok-1:data.example");
+                "login Staging:tok-1:data.example", "login Production:tok-1");
 
             Assert.Contains("browser: run onLoggedIn(\"user-1:data.example\")", output);
             Assert.Contains("browser: run onLoggedIn(\":data.example\")", output);
             Assert.Contains("browser: run onLoggedIn(\"InventorDevelop00AnalyticsId=:vendor.example:cloudscopes\")", output);
-            Assert.Equal(2, m_identity.RequestCount);
+            Assert.Contains("browser: run onLoggedIn(\"user-1:\")", output);
+            Assert.Equal(3, m_identity.RequestCount);
         }
 
         [Fact]

@@ -112,15 +112,15 @@ namespace Autodesk.Inventor.AppHome
                     var splitStrings = args.Split(':');
                     if (splitStrings != null)
                     {
-                        // Args are colon-separated: environment, token, domain, then an optional
-                        // scope. Only the "cloudscopes" scope is passed on to the page.
+                        // Args are colon-separated: environment, token, then an optional domain
+                        // and scope. Only the "cloudscopes" scope is passed on to the page.
                         if (splitStrings.Length >= 2) //always expecting at least two parameters
                         {
                             string combineParam;
                             if (splitStrings[0] == "Production")
 					        {
                             string OAuthToken = splitStrings[1];
-                                string domain = splitStrings[2];
+                                string domain = splitStrings.Length > 2 ? splitStrings[2] : "";
 
                                 // GetAnalyticsId returns an empty string on any failure, so the
                                 // page may receive ":domain".
@@ -298,7 +298,7 @@ namespace Autodesk.Inventor.AppHome
             if (strOAuth2Token == string.Empty)
                 return strAnalyticsId;
 
-            string strAuthUrl = Environment.GetEnvironmentVariable("APPHOME_ANALYTICS_URL") ?? "https://developer.api.autodesk.com/identity/v1/users/@me/analytics";
+            string strAuthUrl = Environment.GetEnvironmentVariable("APPHOME_ANALYTICS_URL") is { Length: > 0 } url ? url : "https://developer.api.autodesk.com/identity/v1/users/@me/analytics";
             var request = new HttpRequestMessage()
             {
                 RequestUri = new Uri(strAuthUrl),
