@@ -928,6 +928,9 @@ namespace StyleLibraryManager
                 // until a different library is chosen on one side.
                 styleLibraryManager._styleLibrary1 = styleLibrary;
                 _styleLibrary2 = _styleLibrary1;
+                // Both boxes show that library; selecting the same one again changes no side.
+                Library1ComboBox.SelectedIndex = 0;
+                Library2ComboBox.SelectedIndex = 0;
             }
 
             if (StyleCollectionListView.Items.Count > 0)
@@ -1260,6 +1263,8 @@ namespace StyleLibraryManager
                     string name = (textBox = renameDlg.NewNameTextBox).Text;
                     canceled = StyleLibrary1.RenameStyle(ref editItem, ref name);
                     textBox.Text = name;
+                    // A refused name reopens the dialog; the status box tells why.
+                    StatusText1.Text = StyleLibrary1.StatusText;
                 }
 
                 // canceled is true only when RenameStyle returned true, and the lists are
@@ -1326,6 +1331,7 @@ namespace StyleLibraryManager
                     string name = (textBox = renameDlg.NewNameTextBox).Text;
                     canceled = StyleLibrary2.RenameStyle(ref editItem, ref name);
                     textBox.Text = name;
+                    StatusText2.Text = StyleLibrary2.StatusText;
                 }
 
                 if (canceled)

@@ -117,6 +117,9 @@ namespace Style.Tests
             string a = Library("A", ("Text Styles.xml", Styles(TextA)));
             string b = Library("B", ("Text Styles.xml", Styles(TextB)));
             Start();
+            // Both sides start on the first named library, and both boxes show it.
+            Assert.Equal(0, Ctl<ComboBox>("Library1ComboBox").SelectedIndex);
+            Assert.Equal(0, Ctl<ComboBox>("Library2ComboBox").SelectedIndex);
             Open(1, a);
             Open(2, b);
             Collection("TextStyles");
@@ -229,17 +232,29 @@ namespace Style.Tests
         }
 
         [Fact]
-        public void RenameToATakenName_IsRefused()
+        public void RenameToATakenName_IsRefused_AndTheDialogReopensWithTheReason()
         {
             string a = Library("A", ("Text Styles.xml", Styles(TextA)));
-            string path = a;
-            StyleLibrary library = StyleManager.GetStyleLibrary(ref path);
-            string name = "TextStyles";
-            Autodesk.AutodeskInventor.StyleManager.Style title = library.GetStyleCollection(ref name).Styles.First(s => s.ToString() == "Title");
-            string taken = "Note";
+            Start();
+            Open(1, a);
+            Collection("TextStyles");
+            Select(1, "Title");
+            string reason = null;
+            Answer<RenameWarningDialog>(dialog => Member<Button>(dialog, "YesButton").PerformClick());
+            Answer<RenameStyleDialog>(dialog =>
+            {
+                dialog.NewNameTextBox.Text = "Note";
+                Member<Button>(dialog, "OKButton").PerformClick();
+                Answer<RenameStyleDialog>(again =>
+                {
+                    reason = Ctl<TextBox>("StatusText1").Text;
+                    again.DialogResult = DialogResult.Cancel;
+                });
+            });
+            Handler("Rename1MenuItem_Click");
 
-            Assert.False(library.RenameStyle(ref title, ref taken));
-            Assert.Equal("Title", title.ToString());
+            Assert.Equal("Text Styles already hold a style named Note.", reason);
+            Assert.Equal(new[] { "Note", "Only A", "Title" }, Names(1));
         }
 
         [Fact]

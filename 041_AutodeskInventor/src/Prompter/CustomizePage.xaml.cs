@@ -374,12 +374,12 @@ namespace Autodesk.Inventor.Prompter
                 _TimerStartSearch.Start();
             }
             // Keystrokes while the timer runs only move this timestamp.
-            _LastSearchInputTick = Environment.TickCount;
+            _LastSearchInputTick = System.Diagnostics.Stopwatch.GetTimestamp() / (System.Diagnostics.Stopwatch.Frequency / 1000);
         }
 
         private void _TimerStartSearch_Tick(object sender, EventArgs e)
         {
-            if (Environment.TickCount - _LastSearchInputTick > 500)
+            if (System.Diagnostics.Stopwatch.GetTimestamp() / (System.Diagnostics.Stopwatch.Frequency / 1000) - _LastSearchInputTick > 500)
             {
                 // The timer stops after one search, and the next keystroke builds a new one.
                 _StopSearchTimer();
