@@ -127,8 +127,14 @@ namespace Commands.Tests
             Assert.Equal("Assembly", combo.Text);
         }
 
+        private class KeyedFindControl : CommonFindControl
+        {
+            public KeyedFindControl(CommonTreeList tree) : base(tree, null) { }
+            public void Press(Keys key) => teFind_KeyDownCore(FindEdit, new KeyEventArgs(key));
+        }
+
         [Fact]
-        public void CommonFindControl_FocusesTheMatch_AndClosingKeepsIt()
+        public void CommonFindControl_NoMatchClearsTheFocus_EscRestoresTheNodeFoundWhileFiltering_ASecondEscCloses()
         {
             using var form = new Form();
             var tree = new CommonTreeList { Dock = DockStyle.Fill };
@@ -136,7 +142,7 @@ namespace Commands.Tests
             rules.Nodes.Add(new DevExpress.XtraTreeList.Nodes.TreeListNode("Rule0"));
             rules.Nodes.Add(new DevExpress.XtraTreeList.Nodes.TreeListNode("SizeRule"));
             tree.Nodes.Add(rules);
-            var find = new CommonFindControl(tree, null);
+            var find = new KeyedFindControl(tree);
             form.Controls.Add(tree);
             form.Controls.Add(find);
             form.Show();
@@ -144,11 +150,16 @@ namespace Commands.Tests
 
             find.FindEdit.Text = "size";
             DevExpress.XtraTreeList.Nodes.TreeListNode found = tree.FocusedNode;
-            find.Close();
+            find.FindEdit.Text = "sizes";
+            DevExpress.XtraTreeList.Nodes.TreeListNode unmatched = tree.FocusedNode;
+            find.Press(Keys.Escape);
 
             Assert.Equal("SizeRule", found.Text);
-            Assert.Same(found, tree.FocusedNode);
+            Assert.Null(unmatched);
             Assert.Equal("", find.FindEdit.Text);
+            Assert.Same(found, tree.FocusedNode);
+            Assert.True(find.Visible);
+            find.Press(Keys.Escape);
             Assert.False(find.Visible);
         }
     }

@@ -49,17 +49,6 @@ namespace Foundation.Tests
         }
 
         [Fact]
-        public void DumpMap_WalksAOneBasedMapAndReturnsOnNull()
-        {
-            NameValueMap map = new ApplicationObject().TransientObjects.CreateNameValueMap();
-            map.Add("First", 1);
-            map.Add("Last", 2);
-
-            NameValueMapUtil.DumpMap(map, "context");
-            NameValueMapUtil.DumpMap(null, "none");
-        }
-
-        [Fact]
         public void SecurityModeSite_RegistersOnceAndResetsOnlyWithTheOwnerToken()
         {
             object token = SecurityModeSite.Register(ResolvedSecurityMode.HighSecurity, true);

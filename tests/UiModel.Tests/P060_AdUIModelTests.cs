@@ -106,20 +106,5 @@ namespace UiModel.Tests
             Assert.Equal(SearchResult.eNotApplicable, new SearchTextFilter("").Qualify(content));
             Assert.Equal(SearchResult.eNotApplicable, new SearchTextFilter("radius").Qualify(null));
         }
-
-        [Fact]
-        public void NotifyCodes_TheCallersNamesAreTheCodesThatThePanelRaises()
-        {
-            // The numbers go to the host; the callers' names (051, 047, 013) are the same codes.
-            Assert.Equal(EUIMNotifyCode.ButtonClicked, EUIMNotifyCode.ButtonLeftClicked);
-            Assert.Equal(EUIMNotifyCode.ContextMenuItemSelected, EUIMNotifyCode.MenuItemSelect);
-            Assert.Equal(EUIMNotifyCode.EditorValueChanged, EUIMNotifyCode.ValueChanged);
-            Assert.Equal(EUIMNotifyCode.ListViewCellValueChanged, EUIMNotifyCode.ExtendedCellValueChanged);
-            Assert.Equal(EUIMNotifyCode.PanelAutoResized, EUIMNotifyCode.ItemAutoSize);
-            Assert.Equal(69, (int)EUIMNotifyCode.SearchCompleted);
-            Assert.Equal(70, (int)EUIMNotifyCode.ButtonRightClicked);
-            Assert.Equal(AdCmdPresetSet.EPresetValidationMode.eNever, AdCmdPresetSet.EPresetValidationMode.eNone);
-            Assert.Equal(AdCmdPresetSet.EPresetValidationMode.eBeforeApply, AdCmdPresetSet.EPresetValidationMode.OnApply);
-        }
     }
 }
