@@ -1,5 +1,3 @@
-using Autodesk.Http.DevPortal;
-
 namespace Autodesk.Derivatives.Client.Entities
 {
     /// <summary>
