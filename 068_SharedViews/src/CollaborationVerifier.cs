@@ -34,6 +34,16 @@ namespace SharedViews
             eUnsupportedEnvironmentOrDocument
         }
 
+        public CollaborationVerifier(Application inventorApplication)
+        {
+            _inventorApplication = inventorApplication;
+            // The dialogs are shown from a host command, so they open on the host's UI thread.
+            _displayDialogControl = inventorApplication.CommandManager.ControlDefinitions.AddButtonDefinition(
+                Resources.SharedViews, "SharedViewsDisplayDialog", CommandTypesEnum.kQueryOnlyCmdType,
+                SharedViewsAddInServer.Instance.AddInClsidString);
+            _displayDialogControl.OnExecute += displayMessageOnUiThread;
+        }
+
         bool isSupportedEnvironment (string environmentInternalName)
         {
             // The active environment must match one of these internal names exactly and
@@ -134,7 +144,7 @@ namespace SharedViews
         {
             // False is passed as the default result, so a failure while querying the application
             // counts as unsupported.
-            return TryCatchHelper.TryCatch(() => !isInvalidDocumentType() && !isInvalidEnvironment(), defaultReturnValue: false);
+            return TryCatchHelper.TryCatch(() => !isInvalidDocumentType() && !isInvalidEnvironment(), defaultResult: false);
         }
 
         /// <summary>

@@ -110,6 +110,41 @@ namespace SharedViews
             }
         }
 
+        /// <summary>
+        /// Creates the Share command on the host's file menu, with the Create a Shared View command under it, and
+        /// follows the theme for their icons.
+        /// </summary>
+        public void AddButton()
+        {
+            try
+            {
+                IsDarkTheme = InvApp.ThemeManager.ActiveTheme.Name.Contains("Dark");
+                ControlDefinitions definitions = InvApp.CommandManager.ControlDefinitions;
+                string clientId = SharedViewsAddInServer.Instance.AddInClsidString;
+                _btnDefPublish = definitions.AddButtonDefinition(Properties.Resources.Share, CmdPublishViewShare,
+                    CommandTypesEnum.kQueryOnlyCmdType, clientId, Properties.Resources.Share, Properties.Resources.Share,
+                    PictureDispConverter.ToIPictureDisp(IsDarkTheme ? Properties.Resources.Share_16_dark : Properties.Resources.Share_16),
+                    PictureDispConverter.ToIPictureDisp(IsDarkTheme ? Properties.Resources.Share_32_dark : Properties.Resources.Share_32));
+                _btnDefCreateShare = definitions.AddButtonDefinition(Properties.Resources.ShareView, CmdCreateViewShare,
+                    CommandTypesEnum.kQueryOnlyCmdType, clientId, Properties.Resources.Resource_Create_a_Shared_View_WindowDescriptionText,
+                    Properties.Resources.Resource_Create_a_Shared_View_WindowTitleText,
+                    PictureDispConverter.ToIPictureDisp(IsDarkTheme ? Properties.Resources.Launch_icon_16_dark : Properties.Resources.Launch_icon_16),
+                    PictureDispConverter.ToIPictureDisp(IsDarkTheme ? Properties.Resources.Launch_icon_32_dark : Properties.Resources.Launch_icon_32));
+                _btnDefCreateShare_OnExecute_Delegate = ButtonDefinition_OnExecute;
+                _btnDefCreateShare.OnExecute += _btnDefCreateShare_OnExecute_Delegate;
+
+                _cmdCtrlPublish = InvApp.UserInterfaceManager.FileBrowserControls.AddButton(_btnDefPublish);
+                _cmdCtrlPublish.KeyTip = ShareFileMenuKeyTip;
+                _cmdCtrlPublish.ChildControls.AddButton(_btnDefCreateShare);
+                InvApp.ApplicationEvents.OnApplicationOptionChange += OnApplicationOptionChange;
+                Enable();
+            }
+            catch (Exception)
+            {
+                MessageBox.Show(Properties.Resources.ErrorFailedToAddMenuBtn);
+            }
+        }
+
         public void RemoveButton()
         {
             if (_btnDefCreateShare != null)

@@ -4,11 +4,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using Application = Inventor.Application;
 using ApplicationEvents = Inventor.ApplicationEvents;
-using BlockDefinition = Inventor.BlockDefinition;
 using Document = Inventor.Document;
 using Exception = System.Exception;
-using Image = Inventor.Image;
-using TimelineObject = Inventor.TimelineObject;
 using AddinNETFramework;
 
 namespace SharedViews
@@ -22,6 +19,29 @@ namespace SharedViews
         private readonly Application _inventorApp;
         private readonly ApplicationEvents _applicationEvents;
         private readonly DockableWindowsEvents _dockableWindowEvents;
+
+        public InventorEventHandler(Application inventorApp)
+        {
+            _inventorApp = inventorApp;
+            _applicationEvents = inventorApp.ApplicationEvents;
+            _dockableWindowEvents = inventorApp.UserInterfaceManager.DockableWindows.Events;
+            _applicationEvents.OnActivateDocument += OnActivateDocument;
+            _applicationEvents.OnDeactivateDocument += OnDeactivateDocument;
+            _applicationEvents.OnCloseDocument += OnCloseDocument;
+            _applicationEvents.OnApplicationOptionChange += OnApplicationOptionChange;
+            _applicationEvents.OnResizeApplicationWindow += OnResizeApplicationWindow;
+            _dockableWindowEvents.OnHelp += DockableWindowEvents_OnHelp;
+        }
+
+        public void Detach()
+        {
+            _applicationEvents.OnActivateDocument -= OnActivateDocument;
+            _applicationEvents.OnDeactivateDocument -= OnDeactivateDocument;
+            _applicationEvents.OnCloseDocument -= OnCloseDocument;
+            _applicationEvents.OnApplicationOptionChange -= OnApplicationOptionChange;
+            _applicationEvents.OnResizeApplicationWindow -= OnResizeApplicationWindow;
+            _dockableWindowEvents.OnHelp -= DockableWindowEvents_OnHelp;
+        }
 
         private void OnActivateDocument(_Document DocumentObject, EventTimingEnum BeforeOrAfter, NameValueMap Context, out HandlingCodeEnum HandlingCode)
         {

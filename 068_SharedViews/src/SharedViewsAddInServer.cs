@@ -67,6 +67,53 @@ namespace SharedViews
         public PublishViewShareCommand AppMenuItem { get; private set; }
 
         /// <summary>
+        /// Called by the host when it loads the add-in: creates the panel command and its ribbon buttons, the publish
+        /// command on the file menu, the verifier and the event handler. In offline mode (collaboration turned off
+        /// for this version) the add-in creates nothing.
+        /// </summary>
+        public void Activate(ApplicationAddInSite addInSiteObject, bool firstTime)
+        {
+            Instance = this;
+            InventorApplication = addInSiteObject.Application;
+            if (OnOfflineMode())
+            {
+                return;
+            }
+            InventorHelpManager = InventorApplication.HelpManager;
+            _ActiveTheme = InventorApplication.ColorSchemes.ApplicationFrameColor;
+            SharedViewsUi = new SharedViewsUi(this);
+            ShareVerifier = new CollaborationVerifier(InventorApplication);
+            ShowSharedViewsPanelCmdObject = new ShowSharedViewsPanelCmd(this);
+            AppMenuItem = new PublishViewShareCommand(InventorApplication);
+            AppMenuItem.AddButton();
+            _inventorEventHandler = new InventorEventHandler(InventorApplication);
+            InventorApplication.UserInterfaceManager.UserInterfaceEvents.OnResetRibbonInterface += UserInterfaceEvents_OnResetRibbonInterface;
+            BindRibbonButton();
+        }
+
+        /// <summary>
+        /// Called by the host when it unloads the add-in: closes the share windows, removes the buttons and the
+        /// panel, and stops listening to the host.
+        /// </summary>
+        public void Deactivate()
+        {
+            if (ShowSharedViewsPanelCmdObject != null)
+            {
+                terminateShareViewWindows();
+                InventorApplication.UserInterfaceManager.UserInterfaceEvents.OnResetRibbonInterface -= UserInterfaceEvents_OnResetRibbonInterface;
+                _inventorEventHandler.Detach();
+                DeleteRibbonButton();
+                ShowSharedViewsPanelCmdObject.Remove();
+                AppMenuItem.RemoveButton();
+                SharedViewsWebView.Instance.Dispose();
+            }
+            ShowSharedViewsPanelCmdObject = null;
+            AppMenuItem = null;
+            InventorApplication = null;
+            Instance = null;
+        }
+
+        /// <summary>
         /// Returns true only when the machine key for the current version has EnableCollaboration
         /// set to 0. A missing key or value counts as online.
         /// </summary>

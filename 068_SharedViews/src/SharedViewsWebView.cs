@@ -565,7 +565,7 @@ namespace SharedViews
             // A file path under common application data with a query appended. For example:
             // …/Shared Views/Error.html?scheme=light&err=TimeOut&lang=<code>. The scheme is always
             // light.
-            string path = System.Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+            string path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData);
             path += "/Autodesk/Inventor " + SharedViewsAddInServer.Instance.GetInventorVersion() + "/Shared Views/Error.html";
             path += "?scheme=light";
             path += "&err=" + error;

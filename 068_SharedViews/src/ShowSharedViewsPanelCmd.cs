@@ -1,5 +1,6 @@
 using System;
 using Inventor;
+using Application = Inventor.Application;
 using AddinNETFramework;
 using Autodesk.InventorAddins.Common;
 using Autodesk.InventorAddins;
@@ -27,6 +28,38 @@ namespace SharedViews
         public static bool IsDarkTheme { get; private set; } = false;
 
         public static bool WasDarkTheme { get; private set; } = false;
+
+        public ShowSharedViewsPanelCmd(SharedViewsAddInServer server)
+        {
+            this.server = server;
+            Application application = server.InventorApplication;
+            IsDarkTheme = application.ThemeManager.ActiveTheme.Name.Contains("Dark");
+            standardPicture = PictureDispConverter.ToIPictureDisp(IsDarkTheme
+                ? global::SharedViews.Properties.Resources.Launch_icon_16_dark
+                : global::SharedViews.Properties.Resources.Launch_icon_16);
+            largePicture = PictureDispConverter.ToIPictureDisp(IsDarkTheme
+                ? global::SharedViews.Properties.Resources.Launch_icon_32_dark
+                : global::SharedViews.Properties.Resources.Launch_icon_32);
+            definition = application.CommandManager.ControlDefinitions.AddButtonDefinition(
+                global::SharedViews.Properties.Resources.SharedViewsWithLineBreak, m_internalName,
+                CommandTypesEnum.kQueryOnlyCmdType, server.AddInClsidString,
+                global::SharedViews.Properties.Resources.SharedViews, global::SharedViews.Properties.Resources.SharedViews,
+                standardPicture, largePicture, ButtonDisplayEnum.kAlwaysDisplayText);
+            definition.OnExecute += definition_OnExecute;
+            definition.OnHelp += definition_OnHelp;
+            application.ApplicationEvents.OnApplicationOptionChange += OnApplicationOptionChange;
+        }
+
+        /// <summary>
+        /// Stops listening to the host and deletes the button definition.
+        /// </summary>
+        public void Remove()
+        {
+            server.InventorApplication.ApplicationEvents.OnApplicationOptionChange -= OnApplicationOptionChange;
+            definition.OnExecute -= definition_OnExecute;
+            definition.OnHelp -= definition_OnHelp;
+            definition.Delete();
+        }
 
         public ButtonDefinition ButtonDefinition
         {

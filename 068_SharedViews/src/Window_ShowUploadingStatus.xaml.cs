@@ -8,8 +8,6 @@ using Autodesk.InventorAddins.Common;
 using Autodesk.UIModel;
 using Autodesk.Weave.Wpf;
 using SharedViews.Properties;
-using SharedViews.SviDMModels.DMModel;
-using SharedViews.Utilities;
 
 namespace SharedViews
 {

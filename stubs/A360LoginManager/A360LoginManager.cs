@@ -21,6 +21,13 @@ namespace AddinNETFramework
         {
         }
 
+        public enum Server
+        {
+            Production,
+            Staging,
+            Development,
+        }
+
         public static A360LoginManager GetInstance() => s_instance ??= new A360LoginManager();
 
         public bool IsLoginValid() => false;
@@ -28,5 +35,22 @@ namespace AddinNETFramework
         public string GetOAuth2AccessToken() => string.Empty;
 
         public void Register(string name, ILoginEventsListener listener) => m_listeners[name] = listener;
+
+        public void Unregister(string name) => m_listeners.Remove(name);
+
+        // The production sign-in server; no staging or development server is ever answered.
+        public int GetServer() => (int)Server.Production;
+
+        public string GetUserName() => string.Empty;
+
+        public string GetUserId() => string.Empty;
+
+        public string GetUserEmail() => string.Empty;
+
+        // An interactive sign-on is a sign-in service's dialog: it never succeeds here.
+        public bool SignOn(object application) => false;
+
+        // Nobody is signed in, so there is nothing to sign the URL with.
+        public string SignUrlForBrowser(string url, bool encode) => url;
     }
 }

@@ -28,7 +28,9 @@ namespace Host
                     catch (Exception ex)
                     {
                         Exception cause = ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex;
-                        output.WriteLine("failed to activate " + type.FullName + ": " + cause.GetType().Name + ": " + cause.Message);
+                        bool wpf = cause is TypeLoadException || cause is FileNotFoundException && cause.Message.Contains("Presentation");
+                        output.WriteLine((wpf ? type.FullName + " cannot start here (WPF does not run under mono): " : "failed to activate " + type.FullName + ": ")
+                                         + cause.GetType().Name + ": " + cause.Message);
                     }
                 }
             }

@@ -7,7 +7,7 @@ namespace Inventor
         SoftwareVersion SoftwareVersion { get; }
         Documents Documents { get; }
         _Document ActiveDocument { get; }
-        Document ActiveEditDocument { get; }
+        _Document ActiveEditDocument { get; }
         TransactionManager TransactionManager { get; }
         Views Views { get; }
         FileOptions FileOptions { get; }
@@ -23,5 +23,18 @@ namespace Inventor
         HelpManager HelpManager { get; }
         GeneralOptions GeneralOptions { get; }
         void CreateFileDialog(out FileDialog Dialog);
+        UserInterfaceManager UserInterfaceManager { get; }
+        ColorSchemes ColorSchemes { get; }
+        int MainFrameHWND { get; }
+        DocumentTypeEnum ActiveDocumentType { get; }
+        bool IsIn3dPrintMode { get; }
+        View ActiveView { get; }
+        Environment ActiveEnvironment { get; }
+        WindowsSizeEnum WindowState { get; set; }
+        StatusEnum SubscriptionStatus { get; }
+        PluginLicenseManager GetPluginLicenseManager2(string PluginId, NameValueMap Options);
+        void RefreshRibbonForComparison();
+        void Login();
+        ApplicationAddIns ApplicationAddIns { get; }
     }
 }

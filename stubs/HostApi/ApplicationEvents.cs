@@ -5,5 +5,8 @@ namespace Inventor
     {
         event ApplicationEventsSink_OnCloseDocumentEventHandler OnCloseDocument;
         event ApplicationEventsSink_OnApplicationOptionChangeEventHandler OnApplicationOptionChange;
+        event ApplicationEventsSink_OnActivateDocumentEventHandler OnActivateDocument;
+        event ApplicationEventsSink_OnDeactivateDocumentEventHandler OnDeactivateDocument;
+        event ApplicationEventsSink_OnResizeApplicationWindowEventHandler OnResizeApplicationWindow;
     }
 }

@@ -5,6 +5,9 @@ namespace Inventor
     {
         public event ApplicationEventsSink_OnCloseDocumentEventHandler OnCloseDocument;
         public event ApplicationEventsSink_OnApplicationOptionChangeEventHandler OnApplicationOptionChange;
+        public event ApplicationEventsSink_OnActivateDocumentEventHandler OnActivateDocument;
+        public event ApplicationEventsSink_OnDeactivateDocumentEventHandler OnDeactivateDocument;
+        public event ApplicationEventsSink_OnResizeApplicationWindowEventHandler OnResizeApplicationWindow;
 
         internal void CloseDocument(Document document, EventTimingEnum timing)
         {

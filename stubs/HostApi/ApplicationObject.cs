@@ -23,7 +23,7 @@ namespace Inventor
         public Documents Documents => m_documents;
         public _Document ActiveDocument { get; internal set; }
         // The stand-in edits no document in place, so the edited document is the active one.
-        public Document ActiveEditDocument => ActiveDocument;
+        public _Document ActiveEditDocument => ActiveDocument;
         public TransactionManager TransactionManager { get; } = new TransactionManagerObject();
         public Views Views => new ViewsObject(m_documents);
         public FileOptions FileOptions { get; } = new FileOptionsObject();
@@ -47,5 +47,39 @@ namespace Inventor
         public Func<FileDialogObject, string> FileChooser { get; set; }
 
         public void CreateFileDialog(out FileDialog Dialog) => Dialog = new FileDialogObject(FileChooser);
+
+        public UserInterfaceManager UserInterfaceManager { get; } = new UserInterfaceManagerObject();
+        public ColorSchemes ColorSchemes { get; } = new ColorSchemesObject();
+        // The stand-in has no native main window.
+        public int MainFrameHWND => 0;
+        public DocumentTypeEnum ActiveDocumentType => ActiveDocument?.DocumentType ?? DocumentTypeEnum.kUnknownDocumentType;
+        public bool IsIn3dPrintMode => false;
+        // The active document's view; none while no document is open (the host's home screen).
+        public View ActiveView => ActiveDocument == null ? null : new ViewObject(ActiveDocument);
+        public Environment ActiveEnvironment => new EnvironmentObject(EnvironmentName(ActiveDocumentType));
+        public WindowsSizeEnum WindowState { get; set; } = WindowsSizeEnum.kNormalWindow;
+        // No licence service runs here: no subscription and no plug-in licence is ever authorized.
+        public StatusEnum SubscriptionStatus => StatusEnum.kNotAuthorizedStatus;
+        public PluginLicenseManager GetPluginLicenseManager2(string PluginId, NameValueMap Options) => new PluginLicenseManagerObject(PluginId);
+        // The stand-in's ribbon shows no "new" highlights.
+        public void RefreshRibbonForComparison()
+        {
+        }
+        // The host's sign-in dialog belongs to a sign-in service, which is not here: nobody signs in.
+        public void Login()
+        {
+        }
+        public ApplicationAddIns ApplicationAddIns { get; } = new ApplicationAddInsObject();
+
+        private static string EnvironmentName(DocumentTypeEnum documentType)
+        {
+            switch (documentType)
+            {
+                case DocumentTypeEnum.kPartDocumentObject: return "PMxPartEnvironment";
+                case DocumentTypeEnum.kAssemblyDocumentObject: return "AMxAssemblyEnvironment";
+                case DocumentTypeEnum.kDrawingDocumentObject: return "DLxDrawingEnvironment";
+                default: return "ZeroDocEnvironment";
+            }
+        }
     }
 }

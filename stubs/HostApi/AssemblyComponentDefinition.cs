@@ -12,5 +12,6 @@ namespace Inventor
         WorkPoints WorkPoints { get; }
         UserCoordinateSystems UserCoordinateSystems { get; }
         ComponentOccurrences Occurrences { get; }
+        ImportedComponents ImportedComponents { get; }
     }
 }

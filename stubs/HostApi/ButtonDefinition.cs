@@ -10,5 +10,6 @@ namespace Inventor
         object StandardIcon { get; set; }
         object LargeIcon { get; set; }
         ProgressiveToolTip ProgressiveToolTip { get; }
+        void Execute();
     }
 }

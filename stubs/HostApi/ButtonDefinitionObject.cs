@@ -21,6 +21,13 @@ namespace Inventor
         public object StandardIcon { get; set; }
         public object LargeIcon { get; set; }
         public ProgressiveToolTip ProgressiveToolTip { get; } = new ProgressiveToolTipObject();
+        public string IntroducedInVersion { get; set; } = "";
+        public string LastUpdatedVersion { get; set; } = "";
+        internal ControlDefinitionsObject Owner { get; set; }
+
+        public void Execute() => Execute(new NameValueMapObject());
+
+        public void Delete() => Owner?.Definitions.Remove(this);
 
         public event ButtonDefinitionSink_OnExecuteEventHandler OnExecute;
         public event ButtonDefinitionSink_OnHelpEventHandler OnHelp;

@@ -22,6 +22,8 @@ namespace Inventor
         public WorkPointsObject WorkPoints { get; } = new WorkPointsObject();
         public UserCoordinateSystemsObject UserCoordinateSystems { get; } = new UserCoordinateSystemsObject();
         public ComponentOccurrences Occurrences { get; } = new ComponentOccurrencesObject();
+        public ReferenceComponents ReferenceComponents { get; } = new ReferenceComponentsObject();
+        public ImportedComponents ImportedComponents { get; } = new ImportedComponentsObject();
         WorkPoints PartComponentDefinition.WorkPoints => WorkPoints;
         WorkPoints AssemblyComponentDefinition.WorkPoints => WorkPoints;
         UserCoordinateSystems PartComponentDefinition.UserCoordinateSystems => UserCoordinateSystems;

@@ -5,5 +5,9 @@ namespace Inventor
     {
         string InternalName { get; }
         string DisplayName { get; }
+        bool Enabled { get; set; }
+        string IntroducedInVersion { get; set; }
+        string LastUpdatedVersion { get; set; }
+        void Delete();
     }
 }

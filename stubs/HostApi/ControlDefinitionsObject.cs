@@ -38,6 +38,7 @@ namespace Inventor
                 StandardIcon = StandardIcon,
                 LargeIcon = LargeIcon,
                 ButtonDisplay = ButtonDisplay,
+                Owner = this,
             };
             Definitions.Add(button);
             return button;

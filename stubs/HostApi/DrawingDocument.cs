@@ -6,5 +6,7 @@ namespace Inventor
         BorderDefinitions BorderDefinitions { get; }
         TitleBlockDefinitions TitleBlockDefinitions { get; }
         SketchedSymbolDefinitions SketchedSymbolDefinitions { get; }
+        Sheets Sheets { get; }
+        void SaveAsInventorDWG(string FileName, bool SaveCopyAs);
     }
 }

@@ -20,6 +20,10 @@ namespace Inventor
         public BorderDefinitions BorderDefinitions => m_resources["Border"];
         public TitleBlockDefinitions TitleBlockDefinitions => m_resources["TitleBlock"];
         public SketchedSymbolDefinitions SketchedSymbolDefinitions => m_resources["SketchedSymbol"];
+        public Sheets Sheets { get; } = new SheetsObject();
+
+        // The stand-in writes its own format, not DWG: the drawing as it saves it, under that name.
+        public void SaveAsInventorDWG(string FileName, bool SaveCopyAs) => SaveAs(FileName, SaveCopyAs);
 
         internal List<DrawingResourceObject> ListOf(string kind) => m_resources[kind].Items;
 

@@ -5,5 +5,6 @@ namespace Inventor
     {
         string TextAppearance { get; set; }
         float TextSize { get; set; }
+        bool Show3DIndicator { get; set; }
     }
 }

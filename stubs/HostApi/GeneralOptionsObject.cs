@@ -5,5 +5,6 @@ namespace Inventor
     {
         public string TextAppearance { get; set; } = "Tahoma";
         public float TextSize { get; set; } = 8.25f;
+        public bool Show3DIndicator { get; set; } = true;
     }
 }

@@ -4,5 +4,6 @@ namespace Inventor
     public interface HelpManager
     {
         void DisplayHelpTopic(string HelpFileName, string HelpTopic);
+        void DisplayHelpContext(string HelpNamespace, int Context);
     }
 }

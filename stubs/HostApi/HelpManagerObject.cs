@@ -8,5 +8,6 @@ namespace Inventor
         public List<string> ShownTopics { get; } = new List<string>();
 
         public void DisplayHelpTopic(string HelpFileName, string HelpTopic) => ShownTopics.Add(HelpFileName + "::" + HelpTopic);
+        public void DisplayHelpContext(string HelpNamespace, int Context) => ShownTopics.Add(HelpNamespace + "::" + Context);
     }
 }

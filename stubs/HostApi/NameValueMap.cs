@@ -7,6 +7,7 @@ namespace Inventor
         string get_Name(int Index);
         object get_Value(string Name);
         void Add(string Name, object Value);
+        void set_Value(string Name, object Value);
         object this[object Index] { get; }
     }
 }

@@ -28,5 +28,19 @@ namespace Inventor
         public object this[object Index] => Index is int i ? m_entries[i - 1].Value : m_entries.Find(e => e.Key == (string)Index).Value;
 
         public void Add(string Name, object Value) => m_entries.Add(new KeyValuePair<string, object>(Name, Value));
+
+        /// <summary>Sets the entry of that name, or adds it.</summary>
+        public void set_Value(string Name, object Value)
+        {
+            int index = m_entries.FindIndex(e => e.Key == Name);
+            if (index < 0)
+            {
+                Add(Name, Value);
+            }
+            else
+            {
+                m_entries[index] = new KeyValuePair<string, object>(Name, Value);
+            }
+        }
     }
 }

@@ -8,5 +8,6 @@ namespace Inventor
         kWorkPointProxyObject,
         kVertexObject,
         kVertexProxyObject,
+        kImportedDWGComponentObject,
     }
 }

@@ -11,5 +11,6 @@ namespace Inventor
         iPartFactory iPartFactory { get; }
         WorkPoints WorkPoints { get; }
         UserCoordinateSystems UserCoordinateSystems { get; }
+        ReferenceComponents ReferenceComponents { get; }
     }
 }

@@ -30,7 +30,7 @@ namespace Inventor
         internal void AddDefaults(string title)
         {
             m_sets.Clear();
-            m_sets.Add(new PropertySetObject("Inventor Summary Information", ("Title", title), ("Author", Environment.UserName)));
+            m_sets.Add(new PropertySetObject("Inventor Summary Information", ("Title", title), ("Author", System.Environment.UserName)));
             m_sets.Add(new PropertySetObject("Inventor Document Summary Information", ("Company", "")));
             m_sets.Add(new PropertySetObject("Design Tracking Properties", ("Part Number", title), ("Description", "")));
             m_sets.Add(new PropertySetObject("Inventor User Defined Properties"));

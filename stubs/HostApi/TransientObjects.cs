@@ -4,5 +4,7 @@ namespace Inventor
     public interface TransientObjects
     {
         NameValueMap CreateNameValueMap();
+        TranslationContext CreateTranslationContext();
+        DataMedium CreateDataMedium();
     }
 }

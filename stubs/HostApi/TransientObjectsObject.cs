@@ -4,5 +4,7 @@ namespace Inventor
     public class TransientObjectsObject : TransientObjects
     {
         public NameValueMap CreateNameValueMap() => new NameValueMapObject();
+        public TranslationContext CreateTranslationContext() => new TranslationContextObject();
+        public DataMedium CreateDataMedium() => new DataMediumObject();
     }
 }

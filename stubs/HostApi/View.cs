@@ -4,5 +4,10 @@ namespace Inventor
     public interface View
     {
         Document Document { get; }
+        int Top { get; }
+        int Left { get; }
+        int Height { get; }
+        int Width { get; }
+        void SaveAsBitmapWithOptions(string FileName, int Width, int Height, NameValueMap Options);
     }
 }

@@ -9,5 +9,20 @@ namespace Inventor
         }
 
         public Document Document { get; }
+
+        // The stand-in's views are 800 by 600 at the screen's origin.
+        public int Top => 0;
+        public int Left => 0;
+        public int Height => 600;
+        public int Width => 800;
+
+        /// <summary>No renderer runs here: the picture is blank, of the size asked for.</summary>
+        public void SaveAsBitmapWithOptions(string FileName, int Width, int Height, NameValueMap Options)
+        {
+            using (var bitmap = new System.Drawing.Bitmap(Width, Height))
+            {
+                bitmap.Save(FileName, System.Drawing.Imaging.ImageFormat.Png);
+            }
+        }
     }
 }

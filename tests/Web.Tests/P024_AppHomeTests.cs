@@ -23,12 +23,12 @@ namespace Web.Tests
             m_identity = new IdentityServer("http://127.0.0.1:" + port + "/");
             m_identity.AddUser("tok-1", "user-1");
             m_identity.Start();
-            Environment.SetEnvironmentVariable("APPHOME_ANALYTICS_URL", m_identity.AnalyticsUrl);
+            System.Environment.SetEnvironmentVariable("APPHOME_ANALYTICS_URL", m_identity.AnalyticsUrl);
         }
 
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable("APPHOME_ANALYTICS_URL", null);
+            System.Environment.SetEnvironmentVariable("APPHOME_ANALYTICS_URL", null);
             m_identity.Dispose();
         }
 

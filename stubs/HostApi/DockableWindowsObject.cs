@@ -1,0 +1,30 @@
+// Stand-in for the CAD host's API: the dockable windows that add-ins created; a second window under an internal name is refused.
+namespace Inventor
+{
+    using System;
+    using System.Collections;
+    using System.Collections.Generic;
+    using System.Linq;
+
+    public class DockableWindowsObject : DockableWindows
+    {
+        private readonly List<DockableWindowObject> m_windows = new List<DockableWindowObject>();
+
+        public int Count => m_windows.Count;
+
+        public DockableWindowsEvents Events { get; } = new DockableWindowsEventsObject();
+
+        public IEnumerator GetEnumerator() => m_windows.GetEnumerator();
+
+        public DockableWindow Add(string ClientId, string InternalName, string Title)
+        {
+            if (m_windows.Any(w => w.InternalName == InternalName))
+            {
+                throw new ArgumentException("A dockable window named " + InternalName + " exists");
+            }
+            var window = new DockableWindowObject(ClientId, InternalName, Title, m_windows);
+            m_windows.Add(window);
+            return window;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the CAD host's API: a component imported from another format.
+namespace Inventor
+{
+    public interface ImportedComponent
+    {
+        ObjectTypeEnum Type { get; }
+        object Definition { get; }
+    }
+}

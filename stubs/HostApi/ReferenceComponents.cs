@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: the components a part references.
+namespace Inventor
+{
+    public interface ReferenceComponents
+    {
+        ImportedComponents ImportedComponents { get; }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: a part's referenced components (none imported).
+namespace Inventor
+{
+    public class ReferenceComponentsObject : ReferenceComponents
+    {
+        public ImportedComponents ImportedComponents { get; } = new ImportedComponentsObject();
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the CAD host's API: a ribbon panel and its controls.
+namespace Inventor
+{
+    public interface RibbonPanel
+    {
+        string InternalName { get; }
+        CommandControls CommandControls { get; }
+    }
+}

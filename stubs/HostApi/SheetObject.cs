@@ -1,0 +1,15 @@
+// Stand-in for the CAD host's API: a layout sheet; the stand-in's drawings hold no DWG blocks.
+namespace Inventor
+{
+    public class SheetObject : Sheet
+    {
+        internal SheetObject(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+        public bool IsModelSpaceSheet => false;
+        public AutoCADBlocks AutoCADBlocks { get; } = new AutoCADBlocksObject();
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: a drawing's sheets.
+namespace Inventor
+{
+    public interface Sheets : System.Collections.IEnumerable
+    {
+        int Count { get; }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: the events of the host's user interface.
+namespace Inventor
+{
+    public interface UserInterfaceEvents
+    {
+        event UserInterfaceEventsSink_OnResetRibbonInterfaceEventHandler OnResetRibbonInterface;
+    }
+}

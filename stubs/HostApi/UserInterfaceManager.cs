@@ -1,0 +1,11 @@
+// Stand-in for the CAD host's API: the host's user interface (ribbons, file menu, dockable windows).
+namespace Inventor
+{
+    public interface UserInterfaceManager
+    {
+        Ribbons Ribbons { get; }
+        CommandControls FileBrowserControls { get; }
+        DockableWindows DockableWindows { get; }
+        UserInterfaceEvents UserInterfaceEvents { get; }
+    }
+}
