@@ -1,4 +1,3 @@
-using Selmevex.Core.Framework.SceneGraph;
 using Selmevex.Core.Framework.Utility.Math;
 using System;
 
