@@ -54,6 +54,7 @@ namespace Autodesk.Inventor.InvAIRLookResources
         private GlobalCommandHandler(InvInternalCmdHandler commandHandler)
         {
             m_commandHandler = commandHandler;
+            InvFlowRibbonUtil.MessageDispatcher = commandHandler;
 
             m_Timer = new DispatcherTimer();
             m_Timer.Tick += new EventHandler(Timer_Tick);

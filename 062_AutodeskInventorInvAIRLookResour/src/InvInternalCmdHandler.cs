@@ -1,0 +1,21 @@
+namespace Autodesk.Inventor.InvAIRLookResources
+{
+    /// <summary>
+    /// The host's side of the ribbon: runs the commands that ribbon, menu and toolbar clicks name, undoes and
+    /// redoes to a transaction, and tells the host's version. The ribbon content's bridge implements it.
+    /// </summary>
+    public interface InvInternalCmdHandler
+    {
+        void PreExecuteCommand();
+
+        bool ExecuteCommand(string internalCmd, string sSubId);
+
+        void OnUndoCommandByID(int ID);
+
+        void OnRedoCommandByID(int ID);
+
+        void GetInventorVersion(out string inventorVer);
+
+        void GetProductReleaseYear(out string year);
+    }
+}

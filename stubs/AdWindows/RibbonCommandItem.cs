@@ -1,0 +1,7 @@
+// Stand-in for the ribbon control library: an item that runs a command when clicked.
+namespace Autodesk.Windows
+{
+    public class RibbonCommandItem : RibbonItem
+    {
+    }
+}
