@@ -11,7 +11,7 @@ namespace Autodesk.UIModel
         /// <summary>
         /// Internal resource.
         /// </summary>
-		public static ResourceDictionary CommonModuleResources => _LoadResourcesIfNull(ref _CommonModuleResources, @"/CyneVia;component/Resources/StringRes.xaml");
+		public static ResourceDictionary CommonModuleResources => _LoadResourcesIfNull(ref _CommonModuleResources, @"/AdUIModel;component/Resources/StringRes.xaml");
 		/// <summary>
 		/// Every property below shares the same lazy, cached load, so a dictionary costs nothing
 		/// until first use.
@@ -21,47 +21,47 @@ namespace Autodesk.UIModel
         /// <summary>
         /// Internal resource.
         /// </summary>
-		public static ResourceDictionary TemplateResources => _LoadResourcesIfNull(ref _TemplateResources, @"/CyneVia;component/Theme/Templates.xaml");
+		public static ResourceDictionary TemplateResources => _LoadResourcesIfNull(ref _TemplateResources, @"/AdUIModel;component/Theme/Templates.xaml");
 		private static ResourceDictionary _TemplateResources;
 
         /// <summary>
         /// Internal resource.
         /// </summary>
-		public static ResourceDictionary ContextMenuItemResources => _LoadResourcesIfNull(ref _ContextMenuResources, @"/CyneVia;component/Theme/ContextMenuItems.xaml");
+		public static ResourceDictionary ContextMenuItemResources => _LoadResourcesIfNull(ref _ContextMenuResources, @"/AdUIModel;component/Theme/ContextMenuItems.xaml");
 		private static ResourceDictionary _ContextMenuResources;
 
 		/// <summary>
 		/// Internal resource.
 		/// </summary>
-		public static ResourceDictionary PresetResource => _LoadResourcesIfNull(ref _PresetResource, @"/CyneVia;component/Theme/Preset.xaml");
+		public static ResourceDictionary PresetResource => _LoadResourcesIfNull(ref _PresetResource, @"/AdUIModel;component/Theme/Preset.xaml");
 		private static ResourceDictionary _PresetResource;
 
 		/// <summary>
 		/// Internal resource.
 		/// </summary>
-		public static ResourceDictionary StylesResource => _LoadResourcesIfNull(ref _StylesResource, @"/CyneVia;component/Theme/Styles.xaml");
+		public static ResourceDictionary StylesResource => _LoadResourcesIfNull(ref _StylesResource, @"/AdUIModel;component/Theme/Styles.xaml");
 		private static ResourceDictionary _StylesResource;
 
 		/// <summary>
 		/// Internal resource.
 		/// </summary>
-		public static ResourceDictionary ThemeResource => _LoadResourcesIfNull(ref _ThemeResource, @"/CyneVia;component/Theme/Generic.xaml");
+		public static ResourceDictionary ThemeResource => _LoadResourcesIfNull(ref _ThemeResource, @"/AdUIModel;component/Theme/Generic.xaml");
 		private static ResourceDictionary _ThemeResource;
 
 		/// <summary>
 		/// Internal resource.
 		/// </summary>
-		public static ResourceDictionary ListViewResource => _LoadResourcesIfNull(ref _ListViewResource, @"/CyneVia;component/Theme/ListView.xaml");
+		public static ResourceDictionary ListViewResource => _LoadResourcesIfNull(ref _ListViewResource, @"/AdUIModel;component/Theme/ListView.xaml");
 		private static ResourceDictionary _ListViewResource;
 
 
 		/// <summary>
 		/// Internal resource.
 		/// </summary>
-		public static ResourceDictionary GenericContextMenuResource => _LoadResourcesIfNull(ref _GenericContextMenuResource, @"/CyneVia;component/Theme/GenericContextMenu.xaml");
+		public static ResourceDictionary GenericContextMenuResource => _LoadResourcesIfNull(ref _GenericContextMenuResource, @"/AdUIModel;component/Theme/GenericContextMenu.xaml");
 		private static ResourceDictionary _GenericContextMenuResource;
 
-		public static ResourceDictionary ThemeMapResource => _LoadResourcesIfNull(ref _ThemeMapResources, @"/CyneVia;component/Themes/ThemeMap.xaml");
+		public static ResourceDictionary ThemeMapResource => _LoadResourcesIfNull(ref _ThemeMapResources, @"/AdUIModel;component/Themes/ThemeMap.xaml");
 		private static ResourceDictionary _ThemeMapResources;
 
 

@@ -19,7 +19,7 @@ namespace Autodesk.UIModel
 		/// Used when neither a style nor a local value sets ArrImage. Uri is immutable, so one
 		/// instance serves every button.
 		/// </summary>
-		private static readonly System.Uri _DefaultArrImage = new System.Uri(@"/CyneVia;Component/Resources/Icon/Selection_Pointer.xaml", System.UriKind.RelativeOrAbsolute);
+		private static readonly System.Uri _DefaultArrImage = new System.Uri(@"/AdUIModel;Component/Resources/Icon/Selection_Pointer.xaml", System.UriKind.RelativeOrAbsolute);
 		/// <summary>
 		/// DependencyProperty as the backing store for ArrImage.
 		/// This enables styling the property.

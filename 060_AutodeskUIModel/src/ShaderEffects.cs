@@ -8,7 +8,7 @@ namespace Autodesk.UIModel
 		public DisabledShaderEffect()
 		{
 			// The compiled shader is loaded as a component resource of this assembly.
-			var shader = new System.Uri(@"/CyneVia;component/Resources/DisabledElement.ps", System.UriKind.Relative);
+			var shader = new System.Uri(@"/AdUIModel;component/Resources/DisabledElement.ps", System.UriKind.Relative);
 			var pixelShader = new System.Windows.Media.Effects.PixelShader();
 			pixelShader.UriSource = shader;
 			PixelShader = pixelShader;

@@ -112,7 +112,7 @@ namespace Autodesk.UIModel
             }
 
             _contentLoaded = true;
-            Uri uriToLoad = new Uri("/CyneVia;component/uimbreadcrumbcontrol.xaml", UriKind.Relative);
+            Uri uriToLoad = new Uri("/AdUIModel;component/uimbreadcrumbcontrol.xaml", UriKind.Relative);
             Application.LoadComponent(this, uriToLoad);
         }
 

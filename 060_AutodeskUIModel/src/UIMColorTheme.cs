@@ -16,13 +16,13 @@ namespace Autodesk.UIModel
             {
                 DarkVisibility = Visibility.Visible;
                 LightVisibility = Visibility.Collapsed;
-                resourceLocater = new Uri("/CyneVia;component/Themes/Dark.xaml", UriKind.RelativeOrAbsolute);
+                resourceLocater = new Uri("/AdUIModel;component/Themes/Dark.xaml", UriKind.RelativeOrAbsolute);
             }
             else 
             {
                 DarkVisibility = Visibility.Collapsed;
                 LightVisibility = Visibility.Visible;
-                resourceLocater = new Uri("/CyneVia;component/Themes/Light.xaml", UriKind.RelativeOrAbsolute);
+                resourceLocater = new Uri("/AdUIModel;component/Themes/Light.xaml", UriKind.RelativeOrAbsolute);
             }
            _ResourceDictionary = (ResourceDictionary)Application.LoadComponent(resourceLocater);
         }

@@ -21,7 +21,7 @@ namespace Autodesk.UIModel
         /// type initializer throw.
         /// </summary>
         private static System.Windows.Resources.StreamResourceInfo _addCursorInfo =
-            Application.GetResourceStream(new Uri("/CyneVia;component/Resources/Cursors/cmd_select_add.cur", UriKind.Relative));
+            Application.GetResourceStream(new Uri("/AdUIModel;component/Resources/Cursors/cmd_select_add.cur", UriKind.Relative));
 
         private static Cursor _addCursor = new Cursor(_addCursorInfo.Stream);
 

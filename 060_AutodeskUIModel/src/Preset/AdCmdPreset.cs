@@ -136,7 +136,7 @@ namespace Autodesk.UIModel.Preset
             if (AdCmdPresetSet.MRUPresetName.Equals(name, StringComparison.CurrentCultureIgnoreCase))
             {
                 this.PresetId = "A9D066F2-1C7D-4E18-AEED-F7BC21143FA4";
-                this.ImageUri = new Uri("/CyneVia;component/Resources/Icon/Preset_LastUsed.xaml", UriKind.RelativeOrAbsolute);
+                this.ImageUri = new Uri("/AdUIModel;component/Resources/Icon/Preset_LastUsed.xaml", UriKind.RelativeOrAbsolute);
             }
             else if (AdCmdPresetSet.NoPresetName.Equals(name, StringComparison.CurrentCultureIgnoreCase))
             {
@@ -331,7 +331,7 @@ namespace Autodesk.UIModel.Preset
                 PresetId = node.GetProperty(PRESET_ID);
                 if (IsLastUsedPreset)
                 {
-                    ImageUri = new Uri("/CyneVia;component/Resources/Icon/Preset_LastUsed.xaml", UriKind.RelativeOrAbsolute);
+                    ImageUri = new Uri("/AdUIModel;component/Resources/Icon/Preset_LastUsed.xaml", UriKind.RelativeOrAbsolute);
                 }
                 // IsNoPreset is copied to the items again because PresetId has just changed.
                 _PresetItems.ForEach(x =>
