@@ -19,6 +19,7 @@ namespace Inventor
         TransientObjects TransientObjects { get; }
         string LanguageCode { get; }
         ApplicationEvents ApplicationEvents { get; }
+        ModelingEvents ModelingEvents { get; }
         ThemeManager ThemeManager { get; }
         HelpManager HelpManager { get; }
         GeneralOptions GeneralOptions { get; }

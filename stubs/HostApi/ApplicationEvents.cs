@@ -5,5 +5,8 @@ namespace Inventor
     {
         event ApplicationEventsSink_OnCloseDocumentEventHandler OnCloseDocument;
         event ApplicationEventsSink_OnApplicationOptionChangeEventHandler OnApplicationOptionChange;
+        event ApplicationEventsSink_OnNewDocumentEventHandler OnNewDocument;
+        event ApplicationEventsSink_OnOpenDocumentEventHandler OnOpenDocument;
+        event ApplicationEventsSink_OnSaveDocumentEventHandler OnSaveDocument;
     }
 }

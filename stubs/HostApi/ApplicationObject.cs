@@ -39,6 +39,8 @@ namespace Inventor
         public LanguageTools LanguageTools { get; } = new LanguageToolsObject();
         public string LanguageCode => "en-US";
         public ApplicationEvents ApplicationEvents => m_events;
+        public ModelingEventsObject ModelingEvents { get; } = new ModelingEventsObject();
+        ModelingEvents Application.ModelingEvents => ModelingEvents;
         public ThemeManager ThemeManager { get; }
         public HelpManager HelpManager { get; } = new HelpManagerObject();
         public GeneralOptions GeneralOptions { get; } = new GeneralOptionsObject();

@@ -16,6 +16,8 @@ namespace Inventor
         void SaveAs(string FileName, bool SaveCopyAs);
         void Close(bool SkipSave = false);
         Parameters Parameters { get; }
+        AttributeSets AttributeSets { get; }
+        DocumentsEnumerator ReferencedDocuments { get; }
         void Activate();
     }
 }

@@ -15,6 +15,10 @@ namespace Inventor
         private IDictionary<string, string> m_copyNames;
 
         internal IEnumerable<string> ReferencedFiles => m_referencedFiles;
+
+        /// <summary>The referenced documents, opened (not made active) when they are not open yet; a missing file is left out.</summary>
+        public DocumentsEnumerator ReferencedDocuments => new DocumentsEnumeratorObject(
+            m_referencedFiles.Where(File.Exists).Select(f => m_documents.FindOrOpenReferenced(f)));
         internal IList<ReferencedOLEFileDescriptor> LinkedFiles => m_linkedFiles;
         internal string CreatedVersion => m_createdVersion ?? m_documents.Application.SoftwareVersion.DisplayVersion;
 

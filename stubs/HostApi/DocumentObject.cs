@@ -1,4 +1,5 @@
-// Stand-in for the CAD host's API: a document with property sets, saved and read as the stand-in's own plain XML.
+// Stand-in for the CAD host's API: a document with property sets, parameters and attribute sets, saved and read as the
+// stand-in's own plain XML.
 namespace Inventor
 {
     using System;
@@ -19,6 +20,7 @@ namespace Inventor
             m_untitledName = untitledName;
             m_propertySets = new PropertySetsObject();
             m_propertySets.AddDefaults(untitledName);
+            m_parameters.Changed = parameter => documents.Application.ModelingEvents.ParameterChanged(this, parameter);
         }
 
         public DocumentTypeEnum DocumentType { get; }
@@ -55,16 +57,22 @@ namespace Inventor
             {
                 throw new InvalidOperationException(DisplayName + " has no file name yet: use SaveAs.");
             }
-            Write(FullFileName);
+            SaveAs(FullFileName, false);
         }
 
+        /// <summary>The application's save events come before and after (not for a copy).</summary>
         public void SaveAs(string FileName, bool SaveCopyAs)
         {
             string fullName = Path.GetFullPath(FileName);
-            Write(fullName);
             if (!SaveCopyAs)
             {
                 FullFileName = fullName;
+                m_documents.Application.Events.SaveDocument(this, EventTimingEnum.kBefore);
+            }
+            Write(fullName);
+            if (!SaveCopyAs)
+            {
+                m_documents.Application.Events.SaveDocument(this, EventTimingEnum.kAfter);
             }
         }
 
@@ -80,7 +88,10 @@ namespace Inventor
 
         protected virtual void WriteMore(XElement root) { }
 
-        public Parameters Parameters { get; } = new ParametersObject();
+        private readonly ParametersObject m_parameters = new ParametersObject();
+        private readonly AttributeSetsObject m_attributeSets = new AttributeSetsObject();
+        public Parameters Parameters => m_parameters;
+        public AttributeSets AttributeSets => m_attributeSets;
 
         /// <summary>The root of a file that is one of the stand-in's documents, else null.</summary>
         internal static XElement ReadRoot(string fullName)
@@ -106,6 +117,8 @@ namespace Inventor
             var type = (DocumentTypeEnum)Enum.Parse(typeof(DocumentTypeEnum), (string)root.Attribute("type"));
             var document = Create(documents, type, Path.GetFileNameWithoutExtension(fullName));
             document.m_propertySets.ReadFrom(root.Elements("PropertySet"));
+            document.m_parameters.ReadFrom(root.Elements("Parameter"));
+            document.m_attributeSets.ReadFrom(root.Elements("AttributeSet"));
             document.ReadReferences(root);
             document.ReadMore(root);
             document.FullFileName = fullName;
@@ -114,7 +127,8 @@ namespace Inventor
 
         private void Write(string fullName)
         {
-            var root = new XElement("Document", new XAttribute("type", DocumentType), m_propertySets.ToXml(), ReferencesToXml());
+            var root = new XElement("Document", new XAttribute("type", DocumentType), m_propertySets.ToXml(), ReferencesToXml(),
+                m_parameters.ToXml(), m_attributeSets.ToXml());
             WriteMore(root);
             new XDocument(root).Save(fullName);
         }

@@ -26,7 +26,10 @@ namespace Inventor
             m_untitledCounts.TryGetValue(DocumentType, out int count);
             m_untitledCounts[DocumentType] = ++count;
             string baseName = DocumentType.ToString().Substring(1).Replace("DocumentObject", "");
-            return Track(DocumentObject.Create(this, DocumentType, baseName + count));
+            var document = DocumentObject.Create(this, DocumentType, baseName + count);
+            Track(document);
+            m_application.Events.NewDocument(document, EventTimingEnum.kAfter);
+            return document;
         }
 
         public Document Open(string FullDocumentName, bool OpenVisible = true)
@@ -39,7 +42,10 @@ namespace Inventor
                     return Track(open);
                 }
             }
-            return Track(DocumentObject.Load(this, fullName));
+            var loaded = DocumentObject.Load(this, fullName);
+            Track(loaded);
+            m_application.Events.OpenDocument(loaded, EventTimingEnum.kAfter);
+            return loaded;
         }
 
         // The stand-in resolves no references, so the options change nothing; every open document is visible.
@@ -50,6 +56,21 @@ namespace Inventor
         public IEnumerator GetEnumerator() => m_documents.GetEnumerator();
 
         internal void Activated(DocumentObject document) => Track(document);
+
+        /// <summary>An open document of that file, else the file opened as a reference (listed, not activated).</summary>
+        internal Document FindOrOpenReferenced(string fullName)
+        {
+            foreach (DocumentObject open in m_documents)
+            {
+                if (string.Equals(open.FullFileName, Path.GetFullPath(fullName), StringComparison.OrdinalIgnoreCase))
+                {
+                    return open;
+                }
+            }
+            var referenced = DocumentObject.Load(this, Path.GetFullPath(fullName));
+            m_documents.Add(referenced);
+            return referenced;
+        }
 
         internal void Closed(DocumentObject document)
         {

@@ -1,16 +1,33 @@
-// Stand-in for the CAD host's API: one parameter with its value.
+// Stand-in for the CAD host's API: one parameter with its value (a length in centimetres, the database unit), its
+// units ("mm", "ul", "Text", "Boolean", ...) and its kind; a new value is reported to the document's parameters.
 namespace Inventor
 {
-    public class ParameterObject : Parameter
+    public class ParameterObject : Parameter, UserParameter
     {
+        private object m_value;
+
         internal ParameterObject(string name, object value)
         {
             Name = name;
-            Value = value;
+            m_value = value;
         }
 
+        internal ParametersObject Owner { get; set; }
+
         public string Name { get; }
-        public object Value { get; set; }
+        public object Value
+        {
+            get => m_value;
+            set
+            {
+                bool changed = !Equals(m_value, value);
+                m_value = value;
+                if (changed)
+                {
+                    Owner?.OnChanged(this);
+                }
+            }
+        }
         public string Units { get; internal set; } = "mm";
         public ParameterTypeEnum ParameterType { get; internal set; } = ParameterTypeEnum.kUserParameter;
         public string Expression { get => System.Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture) + " " + Units; set => Value = double.Parse(value.Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture); }

@@ -9,5 +9,7 @@ namespace Inventor
 
         [IndexerName("Item")]
         Parameter this[object Index] { get; }
+
+        UserParameters UserParameters { get; }
     }
 }

@@ -4,6 +4,7 @@ namespace Inventor
     public interface Transaction
     {
         string DisplayName { get; }
+        int Id { get; }
         void End();
         void Abort();
     }

@@ -21,6 +21,7 @@ namespace Inventor
         }
 
         public string DisplayName { get; }
+        public int Id { get; internal set; }
         public bool? Committed { get; private set; }
 
         public void End()

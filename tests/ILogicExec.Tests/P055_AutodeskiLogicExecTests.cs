@@ -1,83 +1,70 @@
 namespace ILogicExec.Tests
 {
     using System;
-    using Autodesk.iLogic.Exec.Security;
+    using System.Linq;
+    using Autodesk.iLogic.Interfaces;
+    using iLogic;
+    using iLogic.RuleStorage;
     using Inventor;
     using Xunit;
 
+    /// <summary>The rule compiler (055) as the iLogic core calls it: the core's container is its rules host.</summary>
     public class P055_AutodeskiLogicExecTests
     {
-        private static TestRulesHost NewHost(double length)
+        private static (TestAddin addin, Document doc, RuleEvalErrorList errors, RuleEvalStatus status) Run(string ruleText, params (string, string)[] otherRules)
         {
-            Document doc = new ApplicationObject().Documents.Add(DocumentTypeEnum.kPartDocumentObject);
-            ((ParametersObject)doc.Parameters).Add("Length", length);
-            return new TestRulesHost(doc);
+            var addin = new TestAddin();
+            Document doc = addin.NewPart(("Length", 1.0, "mm"));
+            var list = new DocumentRuleList(doc);
+            foreach (var (name, text) in otherRules)
+                list.AddByName(name, false).RuleText = text;
+            var rule = list.AddByName("Rule0", false);
+            rule.RuleText = ruleText;
+            var errors = new RuleEvalErrorList();
+            var status = new RuleEditAndRun(doc).RuleEvaluate(new RuleEvalContainer(rule, doc, errors));
+            return (addin, doc, errors, status);
         }
 
         [Fact]
         public void Rule_CompilesRunsAndChangesTheDocumentParameter()
         {
-            var host = NewHost(10.0);
+            var (_, doc, _, status) = Run("Length = Length * 2 + Math.Sqrt(16)");
 
-            string assemblyName = host.CompileAndRun("    doc.Parameters(\"Length\").Value = doc.Parameters(\"Length\").Value * 2 + Math.Sqrt(16)");
-
-            Assert.NotEqual("", assemblyName);
-            Assert.Equal(24.0, host.Document.Parameters["Length"].Value);
-            Assert.True(host.Finished);
+            Assert.Equal(iLogicStatus.Success, status.status);
+            Assert.Equal(2.4, (double)doc.Parameters["Length"].Value, 9);
         }
 
         [Fact]
         public void SyntaxError_ComesBackOnTheUsersLine()
         {
-            var host = NewHost(1.0);
+            var (addin, doc, errors, status) = Run("Dim a As Integer = 1\na = a + * 2\na = 3");
 
-            var ex = Assert.Throws<FormatException>(() => host.CompileAndRun("    Dim a As Integer = 1\n    a = a + * 2\n    a = 3"));
-
-            Assert.StartsWith("Error in rule: Rule0", ex.Message);
-            Assert.Contains("Error on line 2 :", ex.Message);
-            Assert.Equal(":2:BC30201", host.Errors[0]);
+            Assert.Equal(iLogicStatus.CompileError, status.status);
+            Assert.Equal(2, status.errLineNum);
+            Assert.Equal("BC30201", errors.Errors[0].ErrorNumber);
             Assert.Equal(2, AppDomain.CurrentDomain.GetData("ErrorLine"));
-            Assert.Equal(1.0, host.Document.Parameters["Length"].Value);
+            Assert.Contains("Error on line 2 :", addin.Shown.Single());
+            Assert.Equal(1.0, (double)doc.Parameters["Length"].Value);
         }
 
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void ErrorInAnExternalRule_KeepsItsOwnLineAndName(bool forDebugging)
+        [Fact]
+        public void ErrorInAnotherRule_KeepsItsOwnLineAndName()
         {
-            var host = NewHost(1.0);
-            host.CompileForDebugging = forDebugging;
-            host.ExternalRuleNames.Add("Helpers");
-            host.ExternalRules["Helpers"] = "Public Module Helpers\n  Public Function Twice(x As Double) As Double\n    Return x *\n  End Function\nEnd Module";
+            var (_, _, errors, _) = Run("AddVbRule \"Helpers\"\nLength = Twice(3)",
+                ("Helpers", "Public Module Helpers\n  Public Function Twice(x As Double) As Double\n    Return x *\n  End Function\nEnd Module"));
 
-            Assert.Throws<FormatException>(() => host.CompileAndRun("    doc.Parameters(\"Length\").Value = Twice(3)"));
-
-            Assert.Equal("OtherVbRule:Helpers:3:BC30201", host.Errors[0]);
+            var error = errors.Errors.First(e => !e.isWarning);
+            Assert.Equal((RuleSourceType.OtherVbRule, "Helpers", 3), (error.SourceType, error.SourceName, error.lineNum));
         }
 
         [Fact]
         public void MissingReference_IsReportedOnItsDirectiveLine()
         {
-            var host = NewHost(1.0);
-            host.DllNames.Add("NoSuchLibrary.dll");
+            var (addin, doc, _, status) = Run("AddReference \"NoSuchLibrary.dll\"\nLength = 3");
 
-            var ex = Assert.Throws<FormatException>(() => host.CompileAndRun("    doc.Parameters(\"Length\").Value = 3", header: "'ddReference \"NoSuchLibrary.dll\"\n"));
-
-            Assert.Contains("Error on line 1 : AddReference \"NoSuchLibrary.dll\"", ex.Message);
-            Assert.Equal(1.0, host.Document.Parameters["Length"].Value);
-        }
-
-        [Fact]
-        public void PInvokeRule_IsRefusedAndNotRun()
-        {
-            var host = NewHost(1.0);
-            string rule = "    doc.Parameters(\"Length\").Value = 5\nEnd Sub\n  Declare Function GetTickCount Lib \"kernel32\" () As Integer\n  Sub Unused()";
-
-            string assemblyName = host.CompileAndRun(rule, checkUnsafeCode: true);
-
-            Assert.Equal("", assemblyName);
-            Assert.Contains("GetTickCount", host.ItemsToApprove);
-            Assert.Equal(1.0, host.Document.Parameters["Length"].Value);
+            Assert.Equal(iLogicStatus.CompileError, status.status);
+            Assert.Contains("Error on line 1 : AddReference \"NoSuchLibrary.dll\"", addin.Shown.Single());
+            Assert.Equal(1.0, (double)doc.Parameters["Length"].Value);
         }
     }
 }

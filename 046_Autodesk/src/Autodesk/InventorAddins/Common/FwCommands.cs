@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Inventor;
+using Attribute = System.Attribute;
 
 namespace Autodesk.InventorAddins.Common
 {

@@ -1,0 +1,17 @@
+namespace iLogic
+{
+    /// <summary>
+    /// A compile's code and its errors, as the block editor shows them.
+    /// </summary>
+    public class SimplifiedCompileStatus
+    {
+        public SimplifiedCompileStatus(int status, RuleEvalErrorList errors)
+        {
+            Status = status;
+            Errors = errors;
+        }
+
+        public int Status { get; }
+        public RuleEvalErrorList Errors { get; }
+    }
+}

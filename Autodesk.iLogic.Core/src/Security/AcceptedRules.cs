@@ -1,0 +1,81 @@
+namespace Autodesk.iLogic.Core.Security
+{
+    using System;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+    using System.Xml.Linq;
+    using global::iLogic;
+    using global::iLogic.RuleStorage;
+    using Inventor;
+
+    /// <summary>
+    /// The unsafe rules that the user accepted, each bound to the id of its sources (a changed rule is asked
+    /// about again): a document's rule or the whole document in the document's attribute set
+    /// "iLogicAcceptedRules"; an external rule, its folder, or anything everywhere in a per-user XML file.
+    /// </summary>
+    public static class AcceptedRules
+    {
+        private const string SetName = "iLogicAcceptedRules";
+        private const string WholeDocument = "*";
+
+        /// <summary>The per-user file (in the user's local application data unless set).</summary>
+        public static string FileName { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "iLogic", "AcceptedRules.xml");
+
+        /// <summary>The active project is accepted as a whole (the stand-in host has no projects).</summary>
+        public static bool ActiveProjectIsAccepted => false;
+
+        public static bool IsAccepted(Document doc, ILmiRule rule, string boundSourceId)
+        {
+            var set = doc.AttributeSets.get_NameIsUsed(SetName) ? doc.AttributeSets.get_Item(SetName) : null;
+            if (set != null && (Holds(set, rule.Name, boundSourceId) || set.get_NameIsUsed(WholeDocument)))
+                return true;
+            var user = UserEntries();
+            string file = (rule as LmiRuleInFile)?.FileName;
+            return user.Contains(Entry(AcceptedScope.Everywhere, string.Empty, boundSourceId))
+                || (file != null && (user.Contains(Entry(AcceptedScope.ExternalRule, file, boundSourceId))
+                    || user.Any(e => e.StartsWith(AcceptedScope.ExternalRuleFolder + "|", StringComparison.Ordinal) && file.StartsWith(e.Split('|')[1], StringComparison.OrdinalIgnoreCase))));
+        }
+
+        public static void StoreAcceptedScope(AcceptedScope scope, Document doc, RuleReference rule, string boundSourceId)
+        {
+            switch (scope)
+            {
+                case AcceptedScope.Rule:
+                case AcceptedScope.File:
+                    var set = doc.AttributeSets.get_NameIsUsed(SetName) ? doc.AttributeSets.get_Item(SetName) : doc.AttributeSets.Add(SetName);
+                    string name = scope == AcceptedScope.File ? WholeDocument : rule.Name;
+                    if (set.get_NameIsUsed(name))
+                        set.get_Item(name).Value = boundSourceId;
+                    else
+                        set.Add(name, ValueTypeEnum.kStringType, boundSourceId);
+                    break;
+                case AcceptedScope.ExternalRule:
+                    AddUserEntry(Entry(scope, ((ExternalRuleReference)rule).FilePath, boundSourceId));
+                    break;
+                case AcceptedScope.ExternalRuleFolder:
+                    AddUserEntry(Entry(scope, Path.GetDirectoryName(((ExternalRuleReference)rule).FilePath), string.Empty));
+                    break;
+                case AcceptedScope.Everywhere:
+                    AddUserEntry(Entry(scope, string.Empty, boundSourceId));
+                    break;
+            }
+        }
+
+        private static bool Holds(AttributeSet set, string name, string id) =>
+            set.get_NameIsUsed(name) && Convert.ToString(set.get_Item(name).Value) == id;
+
+        private static string Entry(AcceptedScope scope, string path, string id) => scope + "|" + path + "|" + id;
+
+        private static HashSet<string> UserEntries() =>
+            File.Exists(FileName) ? new HashSet<string>(XDocument.Load(FileName).Root.Elements("Accepted").Select(e => e.Value)) : new HashSet<string>();
+
+        private static void AddUserEntry(string entry)
+        {
+            var entries = UserEntries();
+            entries.Add(entry);
+            Directory.CreateDirectory(Path.GetDirectoryName(FileName));
+            new XDocument(new XElement("AcceptedRules", entries.Select(e => new XElement("Accepted", e)))).Save(FileName);
+        }
+    }
+}

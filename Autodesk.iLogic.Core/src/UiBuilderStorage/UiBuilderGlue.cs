@@ -1,0 +1,9 @@
+namespace Autodesk.iLogic.Core.UiBuilderStorage
+{
+    /// <summary>
+    /// The add-in's side of the forms (the forms library is the add-in's); the core keeps it for the add-in.
+    /// </summary>
+    public interface UiBuilderGlue
+    {
+    }
+}

@@ -1,0 +1,139 @@
+namespace ILogicExec.Tests
+{
+    using System.IO;
+    using System.Linq;
+    using Autodesk.iLogic.Interfaces;
+    using iLogic;
+    using Inventor;
+    using Xunit;
+
+    /// <summary>The iLogic core's jobs, through the automation API that the add-in hands out (067 around the core's engine).</summary>
+    public class ILogicCoreTests
+    {
+        [Fact]
+        public void RuleInAPart_SurvivesSaveAndOpen_RunsByNameWithArguments_AndIsDeleted()
+        {
+            var addin = new TestAddin();
+            var api = addin.Api;
+            Document part = addin.NewPart(("Length", 1.0, "mm"));
+            api.AddRuleWithoutRunning(part, "Grow", "Length = Length + CDbl(RuleArguments(\"By\"))");
+            api.AddRuleWithoutRunning(part, "Twice", "Length = Length * 2");
+            string file = Path.Combine(TestAddin.TempFolder(), "Box.ipt");
+            part.SaveAs(file, false);
+            part.Close();
+
+            Document opened = addin.Application.Documents.Open(file);
+            var arguments = addin.Application.TransientObjects.CreateNameValueMap();
+            arguments.Add("By", 5);
+            int status = api.RunRuleWithArguments(opened, "Grow", arguments);
+
+            Assert.Equal(iLogicStatus.Success, status);
+            Assert.Equal(new[] { "Grow", "Twice" }, api.get_Rules(opened).Cast<iLogicRule>().Select(r => r.Name));
+            Assert.Equal(15.0, (double)api.get_ParamValue(opened, "Length"), 9);
+            Assert.Equal(0, api.DeleteRule(opened, "Grow"));
+            Assert.Equal(-1, api.DeleteRule(opened, "Grow"));
+            api.DeleteAllRules(opened);
+            Assert.Empty(api.get_Rules(opened).Cast<iLogicRule>());
+        }
+
+        [Fact]
+        public void RuleWithAnError_TellsItsStatusAndTheUsersLine()
+        {
+            var addin = new TestAddin();
+            Document part = addin.NewPart(("Length", 1.0, "mm"));
+            addin.Api.AddRuleWithoutRunning(part, "Broken", "Length = 2\nLength = Lenght * 2");
+
+            var compiled = addin.Api.CompileRule(part, "Broken");
+            int status = addin.Api.RunRule(part, "Broken");
+
+            Assert.StartsWith("2: ", compiled.Errors.Cast<string>().Single());
+            Assert.Equal(iLogicStatus.CompileError, status);
+            Assert.Contains("Error on line 2 :", addin.Shown.Single());
+        }
+
+        [Fact]
+        public void RuleThatUsesAParameter_RunsAgainWhenItChanges_ButNotWhenItIsOff()
+        {
+            var addin = new TestAddin();
+            Document part = addin.NewPart(("Width", 1.0, "mm"), ("Area", 0.0, "mm"));
+            addin.Api.AddRule(part, "Area", "Area = Width * 3");
+            addin.Api.AddRule(part, "Copy", "Dim w As Double = Width");
+
+            addin.Api.set_ParamValue(part, "Width", 20.0);
+            double afterChange = (double)addin.Api.get_ParamValue(part, "Area");
+            addin.Api.GetRule(part, "Area").AutomaticOnParamChange = false;
+            addin.Api.set_ParamValue(part, "Width", 30.0);
+
+            Assert.Equal(60.0, afterChange, 9);
+            Assert.Equal(60.0, (double)addin.Api.get_ParamValue(part, "Area"), 9);
+        }
+
+        [Fact]
+        public void ExternalRule_RunsFromAFileInTheOptionsFolder()
+        {
+            var addin = new TestAddin();
+            string folder = TestAddin.TempFolder();
+            File.WriteAllText(Path.Combine(folder, "Grow.iLogicVb"), "Length = 50\nSharedVariable(\"ran\") = ThisDoc.Document.DisplayName");
+            addin.ExternalRuleDirs.Add(folder);
+            Document part = addin.NewPart(("Length", 1.0, "mm"));
+
+            Assert.Equal(iLogicStatus.Success, addin.Api.RunExternalRule(part, "Grow"));
+            Assert.Equal(iLogicStatus.RuleNotFound, addin.Api.RunExternalRule(part, "Missing"));
+            Assert.Equal(50.0, (double)addin.Api.get_ParamValue(part, "Length"), 9);
+            Assert.Equal(part.DisplayName, addin.Central.SharedVariables["ran"]);
+        }
+
+        [Fact]
+        public void ParametersSavedToXml_LoadIntoAnotherDocument()
+        {
+            var addin = new TestAddin();
+            Document first = addin.NewPart(("Length", 2.5, "mm"), ("Label", 0.0, "ul"));
+            first.Parameters["Label"].Value = "Box";
+            first.Parameters["Length"].IsKey = true;
+            Document second = addin.NewPart(("Length", 1.0, "mm"));
+            string file = Path.Combine(TestAddin.TempFolder(), "params.xml");
+
+            Assert.Equal(1, addin.Api.ParametersXmlSave(first, file, XmlSaveOption.KeysOnly));
+            Assert.Equal(2, addin.Api.ParametersXmlSave(first, file, XmlSaveOption.All));
+            Assert.Equal(0, addin.Api.ParametersXmlLoad(second, file));
+            Assert.Equal(25.0, (double)addin.Api.get_ParamValue(second, "Length"), 9);
+            Assert.Equal("Box", addin.Api.get_ParamValue(second, "Label"));
+        }
+
+        [Fact]
+        public void RuleTriggeredBySave_RunsOnSave_AsTheFilterAllows()
+        {
+            var addin = new TestAddin();
+            Document part = addin.NewPart(("Saves", 0.0, "ul"));
+            addin.Api.AddRuleWithoutRunning(part, "Count", "Saves = Saves + 1");
+            var triggers = addin.Api.EventTriggers;
+            triggers.get_DocumentTriggeredRules(part)[TriggerEvent.AfterDocumentSave].Add(triggers.CreateTriggeredRule("Count", false));
+            string file = Path.Combine(TestAddin.TempFolder(), "Counted.ipt");
+
+            part.SaveAs(file, false);
+            addin.RulesOnEventsFilter = Autodesk.iLogic.Core.RulesOnEventsFilter.AllEventsDisabled;
+            part.Save();
+
+            Assert.Equal(1.0, (double)part.Parameters["Saves"].Value);
+        }
+
+        [Fact]
+        public void PInvokeRule_AsksTheAddin_RefusedItDoesNotRun_AcceptedForTheRuleItRuns()
+        {
+            var addin = new TestAddin { RuleInspectionEnabled = true };
+            Document part = addin.NewPart(("Length", 1.0, "mm"));
+            addin.Api.AddRuleWithoutRunning(part, "Native", "Sub Main()\n  Length = 5\nEnd Sub\nDeclare Function GetTickCount Lib \"kernel32\" () As Integer");
+
+            int refused = addin.Api.RunRule(part, "Native");
+            var asked = addin.Asked.Single();
+            Autodesk.iLogic.Core.Security.AcceptedRules.StoreAcceptedScope(Autodesk.iLogic.Core.Security.AcceptedScope.Rule, part, asked.Rule, asked.ContentBoundSourceCodeId);
+            int accepted = addin.Api.RunRule(part, "Native");
+
+            Assert.Equal(iLogicStatus.Refused, refused);
+            Assert.Contains(asked.UnsafeItems, i => i.Contains("GetTickCount"));
+            Assert.Equal(iLogicStatus.Success, accepted);
+            Assert.Single(addin.Asked);
+            Assert.Equal(5.0, (double)addin.Api.get_ParamValue(part, "Length"), 9);
+        }
+    }
+}
