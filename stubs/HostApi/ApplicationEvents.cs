@@ -8,5 +8,8 @@ namespace Inventor
         event ApplicationEventsSink_OnActivateDocumentEventHandler OnActivateDocument;
         event ApplicationEventsSink_OnDeactivateDocumentEventHandler OnDeactivateDocument;
         event ApplicationEventsSink_OnResizeApplicationWindowEventHandler OnResizeApplicationWindow;
+        event ApplicationEventsSink_OnNewDocumentEventHandler OnNewDocument;
+        event ApplicationEventsSink_OnOpenDocumentEventHandler OnOpenDocument;
+        event ApplicationEventsSink_OnSaveDocumentEventHandler OnSaveDocument;
     }
 }
