@@ -5,5 +5,6 @@ namespace Autodesk.iLogic.Interfaces
     /// </summary>
     public interface FormReturnValue
     {
+        FormResult Result { get; }
     }
 }
