@@ -20,5 +20,37 @@ namespace Autodesk.iLogic.UiBuilder
 		public static string FormIsReadOnly => ResourceManager.GetString("FormIsReadOnly", Culture);
 
 		public static string ConfirmDeleteForm => ResourceManager.GetString("ConfirmDeleteForm", Culture);
+
+		public static string Title => ResourceManager.GetString("Title", Culture);
+
+		public static string Forms => ResourceManager.GetString("Forms", Culture);
+
+		public static string Parameters => ResourceManager.GetString("Parameters", Culture);
+
+		public static string Rules => ResourceManager.GetString("Rules", Culture);
+
+		public static string ExternalRules => ResourceManager.GetString("ExternalRules", Culture);
+
+		public static string iProperties => ResourceManager.GetString("iProperties", Culture);
+
+		public static string Codeblocks => ResourceManager.GetString("Codeblocks", Culture);
+
+		public static string Add => ResourceManager.GetString("Add", Culture);
+
+		public static string Group => ResourceManager.GetString("Group", Culture);
+
+		public static string Tab => ResourceManager.GetString("Tab", Culture);
+
+		public static string TabGroup => ResourceManager.GetString("TabGroup", Culture);
+
+		public static string Row => ResourceManager.GetString("Row", Culture);
+
+		public static string MoveUp => ResourceManager.GetString("MoveUp", Culture);
+
+		public static string MoveDown => ResourceManager.GetString("MoveDown", Culture);
+
+		public static string Delete => ResourceManager.GetString("Delete", Culture);
+
+		public static string Preview => ResourceManager.GetString("Preview", Culture);
 	}
 }

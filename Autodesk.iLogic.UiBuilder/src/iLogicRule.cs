@@ -9,7 +9,7 @@ namespace Autodesk.iLogic.UiBuilder
 
 		public bool IsCodeblocks { get; set; }
 
-		public override string ToString() => Name;
+		public override string ToString() => IsCodeblocks ? Name + " [" + FormDesignerMessages.Codeblocks + "]" : Name;
 	}
 
 	/// <summary>

@@ -21,6 +21,7 @@ namespace ILogicForms.Tests
         {
             ["Summary"] = "Inventor Summary Information",
             ["Project"] = "Design Tracking Properties",
+            ["Status"] = "Design Tracking Properties",
             ["Custom"] = "Inventor User Defined Properties",
         };
 

@@ -160,6 +160,39 @@ namespace ILogicForms.Tests
             Assert.Equal(new[] { "show Materials (global)" }, connector.Log);
         }
 
+        [Fact]
+        public void Designer_AddsAParameterControlAndATab_ReturnsTheModifiedForm()
+        {
+            var connector = new TestConnector();
+            FormSpecification spec = SampleForm(connector);
+            connector.Parameters.Add("Width", 10.0);
+            int itemsBefore = spec.Items.Count;
+            using var designer = new ModelUiEditorDialog(connector, new FormImplementation(spec), null, false);
+            WhenShown(designer, () =>
+            {
+                var sources = Find<TreeView>(designer, "sourceTree");
+                var formTree = Find<TreeView>(designer, "formTree");
+                sources.SelectedNode = sources.Nodes.Find("Width", true).Single();
+                formTree.SelectedNode = formTree.Nodes.Find("Size", true).Single();
+                Find<Button>(designer, "addButton").PerformClick();
+                formTree.SelectedNode = formTree.Nodes.Find("Tabs", true).Single();
+                Find<Button>(designer, "tabButton").PerformClick();
+                Find<Button>(designer, "m_okButton").PerformClick();
+            });
+
+            Assert.Equal(DialogResult.OK, designer.ShowDialog());
+
+            FormSpecification modified = designer.ModifiedFormSpec.FormSpecification;
+            var size = (ControlGroupSpec)modified.Items[0];
+            var width = Assert.IsType<NumericParameterControlSpec>(size.Items.Last());
+            Assert.Equal("Width", width.ParameterName);
+            var tabs = (ControlTabGroupSpec)modified.Items[1];
+            Assert.Equal(new[] { "Options", "Document", "Tab 3" }, tabs.Items.Select(tab => tab.Name));
+            Assert.True(designer.CustomizationInvalidated);
+            Assert.Equal(2, ((ControlGroupSpec)spec.Items[0]).Items.Count);
+            Assert.Equal(itemsBefore, spec.Items.Count);
+        }
+
         private static void SendEnter(TextBox box) =>
             typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .Invoke(box, new object[] { new KeyEventArgs(Keys.Enter) });
