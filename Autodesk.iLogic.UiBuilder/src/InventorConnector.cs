@@ -12,8 +12,6 @@ namespace Autodesk.iLogic.UiBuilder
 	/// </summary>
 	public interface InventorConnector
 	{
-		bool DocumentIsOpen { get; }
-
 		// Parameters
 
 		bool ParameterExists(string paramName);
@@ -34,8 +32,6 @@ namespace Autodesk.iLogic.UiBuilder
 			IEnumerable<KeyValuePair<iPropertyIdentifier, object>> iProperties);
 
 		IList<Parameter> GetParameters(ParameterGroupEnum group);
-
-		List<string> TextParameterNames { get; }
 
 		// iProperties
 
@@ -66,7 +62,5 @@ namespace Autodesk.iLogic.UiBuilder
 		void ShowForm(string formName, bool isGlobal);
 
 		void CloseAllForms();
-
-		bool IsActiveDarkTheme();
 	}
 }

@@ -51,7 +51,8 @@ namespace Autodesk.iLogic.UiBuilder
 					break;
 			}
 			editor.Name = name;
-			editor.Enabled = !spec.ReadOnly;
+			// A control whose parameter is gone stays off.
+			editor.Enabled = !spec.ReadOnly && layout.InventorConnector.ParameterExists(name);
 			if (!(editor is CheckBox))
 				editor.Width = UiLayoutControl.EditorWidth(spec, editor);
 			layout.Bind(spec, refresh);

@@ -75,7 +75,7 @@ namespace Autodesk.iLogic.UiBuilder
 					break;
 			}
 			editor.Name = spec.PropertyName;
-			editor.Enabled = !spec.ReadOnly;
+			editor.Enabled = !spec.ReadOnly && layout.InventorConnector.PropertyExists(spec.PropertySetName, spec.PropertyName);
 			if (!(editor is CheckBox))
 				editor.Width = UiLayoutControl.EditorWidth(spec, editor);
 			layout.Bind(spec, refresh);

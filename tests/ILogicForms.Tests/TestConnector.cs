@@ -42,8 +42,6 @@ namespace ILogicForms.Tests
 
         public ParametersObject Parameters => (ParametersObject)Document.Parameters;
 
-        public bool DocumentIsOpen => true;
-
         public bool ParameterExists(string paramName) => Find(paramName) != null;
 
         private Inventor.Parameter Find(string name) => Parameters.Cast<Inventor.Parameter>().FirstOrDefault(p => p.Name == name);
@@ -97,8 +95,6 @@ namespace ILogicForms.Tests
                     : ValueLists.ContainsKey(p.Name) ? new MultiValueTextParameter() : new TextParameter()))
                     .Zip(Parameters.Cast<Inventor.Parameter>(), (ui, p) => { ui.Name = p.Name; return ui; }).ToList();
 
-        public List<string> TextParameterNames => Parameters.Cast<Inventor.Parameter>().Where(p => p.Value is string).Select(p => p.Name).ToList();
-
         public IList<iProperty> GetProperties(iPropertySetEnum set) =>
             Document.PropertySets[s_sets[set.ToString()]].Cast<Property>()
                 .Select(p => (iProperty)new TextProperty { Name = p.Name, SetName = set.ToString(), LocalizedName = PropertyLocalizedNames.GetLocalizedName(p.Name) }).ToList();
@@ -145,7 +141,5 @@ namespace ILogicForms.Tests
         public void CloseAllForms()
         {
         }
-
-        public bool IsActiveDarkTheme() => false;
     }
 }

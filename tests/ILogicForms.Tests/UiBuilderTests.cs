@@ -1,6 +1,7 @@
 namespace ILogicForms.Tests
 {
     using System;
+    using System.Collections.Generic;
     using System.Linq;
     using System.Windows.Forms;
     using Autodesk.iLogic.Interfaces;
@@ -191,6 +192,64 @@ namespace ILogicForms.Tests
             Assert.True(designer.CustomizationInvalidated);
             Assert.Equal(2, ((ControlGroupSpec)spec.Items[0]).Items.Count);
             Assert.Equal(itemsBefore, spec.Items.Count);
+        }
+
+        [Fact]
+        public void OkCancelForm_HoldsValuesUntilAnApplyingRuleButton_DropsThemOnCancel_RefusesABadExpression()
+        {
+            var connector = new TestConnector();
+            FormSpecification spec = SampleForm(connector);
+            spec.PredefinedButtons = FormPredefinedButtonsEnum.OkCancel;
+            ((iLogicRuleControlSpec)spec.Items[2]).RuleButtonBehavior = RuleButtonBehavior.ApplyValuesAndRunRule;
+            connector.RuleCode["Resize"] = () => connector.Log.Add("rule sees Length " + connector.Parameters["Length"].Value);
+            var form = new DynamicForm(new FormImplementation(spec), null, connector, false);
+            var logBeforeApply = new string[0];
+            WhenShown(form, () =>
+            {
+                var length = Find<TextBox>(form, "Length");
+                length.Text = "ten";
+                SendEnter(length);
+                length.Text = "35 mm";
+                SendEnter(length);
+                logBeforeApply = connector.Log.ToArray();
+                Find<Button>(form, "Make it long").PerformClick();
+                Find<ComboBox>(form, "Material").SelectedIndex = 1;
+                Find<Button>(form, "CancelButton").PerformClick();
+            });
+
+            form.ShowDialog();
+
+            Assert.Empty(logBeforeApply);
+            Assert.Equal(new[] { "set Length = 35 mm", "run Resize", "rule sees Length 35" }, connector.Log);
+            Assert.Equal("Steel", connector.Parameters["Material"].Value);
+            Assert.Equal(FormResult.Cancel, form.ReturnValue.Result);
+        }
+
+        [Fact]
+        public void Designer_ClosedWithoutOkAfterAChange_AsksWhetherToKeepIt()
+        {
+            var connector = new TestConnector();
+            FormSpecification spec = SampleForm(connector);
+            var answers = new Queue<DialogResult>(new[] { DialogResult.Cancel, DialogResult.Yes });
+            ModelUiEditorDialog.SaveChangesPrompter = () => answers.Dequeue();
+            using var designer = new ModelUiEditorDialog(connector, new FormImplementation(spec), null, false);
+            bool openAfterFirstAnswer = false;
+            WhenShown(designer, () =>
+            {
+                var formTree = Find<TreeView>(designer, "formTree");
+                formTree.SelectedNode = formTree.Nodes.Find("Hollow", true).Single();
+                Find<Button>(designer, "deleteButton").PerformClick();
+                Find<Button>(designer, "m_cancelButton").PerformClick();
+                openAfterFirstAnswer = designer.Visible;
+                Find<Button>(designer, "m_cancelButton").PerformClick();
+            });
+
+            DialogResult result = designer.ShowDialog();
+            ModelUiEditorDialog.SaveChangesPrompter = null;
+
+            Assert.True(openAfterFirstAnswer);
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Empty(((ControlGroupSpec)((ControlTabGroupSpec)designer.ModifiedFormSpec.FormSpecification.Items[1]).Items[0]).Items);
         }
 
         private static void SendEnter(TextBox box) =>
