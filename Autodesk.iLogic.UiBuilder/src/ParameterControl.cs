@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
@@ -72,31 +71,8 @@ namespace Autodesk.iLogic.UiBuilder
 				box.ScrollBars = ScrollBars.Vertical;
 				box.Height = box.Font.Height * text.MinimumLinesToShow + 8;
 			}
-			Color normal = box.BackColor;
-			// A new value counts when the box is left, or with Enter on a single line.
-			void Commit()
-			{
-				if (layout.Updating || box.Text == layout.GetParameterValue(name).Value)
-					return;
-				bool valid = layout.InventorConnector.ParameterExpressionIsValid(name, box.Text);
-				box.BackColor = valid ? normal : Color.MistyRose;
-				if (valid)
-					layout.ParameterValueChanged(name, box.Text);
-			}
-			box.Validated += (sender, e) => Commit();
-			box.KeyDown += (sender, e) =>
-			{
-				if (e.KeyCode == Keys.Enter && !box.Multiline)
-				{
-					Commit();
-					e.SuppressKeyPress = true;
-				}
-			};
-			refresh = () =>
-			{
-				box.Text = layout.GetParameterValue(name).Value;
-				box.BackColor = normal;
-			};
+			refresh = layout.BindTextBox(box, () => layout.GetParameterValue(name).Value,
+				text => layout.InventorConnector.ParameterExpressionIsValid(name, text), text => layout.ParameterValueChanged(name, text));
 			return box;
 		}
 

@@ -135,11 +135,5 @@ namespace Autodesk.iLogic.UiBuilder
 			tabs.Size = new Size(largest.Width + 16, largest.Height + 36);
 			return tabs;
 		}
-
-		/// <summary>
-		/// The first element of the given kind, here or below.
-		/// </summary>
-		internal T Find<T>(System.Func<T, bool> match) where T : UiElement =>
-			Descendants().OfType<T>().FirstOrDefault(match);
 	}
 }

@@ -198,6 +198,38 @@ namespace Autodesk.iLogic.UiBuilder
 		}
 
 		/// <summary>
+		/// A text box whose new text counts when it is left, or with Enter on a single line; text that
+		/// is not valid is marked and kept back. Gives what refreshes it.
+		/// </summary>
+		internal Action BindTextBox(TextBox box, Func<string> read, Func<string, bool> isValid, Action<string> commit)
+		{
+			Color normal = box.BackColor;
+			void Commit()
+			{
+				if (Updating || box.Text == read())
+					return;
+				bool valid = isValid(box.Text);
+				box.BackColor = valid ? normal : Color.MistyRose;
+				if (valid)
+					commit(box.Text);
+			}
+			box.Validated += (sender, e) => Commit();
+			box.KeyDown += (sender, e) =>
+			{
+				if (e.KeyCode == Keys.Enter && !box.Multiline)
+				{
+					Commit();
+					e.SuppressKeyPress = true;
+				}
+			};
+			return () =>
+			{
+				box.Text = read();
+				box.BackColor = normal;
+			};
+		}
+
+		/// <summary>
 		/// A control with its caption beside it or above it.
 		/// </summary>
 		internal static Control Labeled(ControlSpec spec, Control editor)

@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
 using Autodesk.iLogic.UiBuilderCore.Data;
@@ -47,30 +46,9 @@ namespace Autodesk.iLogic.UiBuilder
 				default:
 					bool numeric = spec is NumericPropertyControlSpec;
 					var box = new TextBox();
-					Color normal = box.BackColor;
-					void Commit()
-					{
-						if (layout.Updating || box.Text == Convert.ToString(read(), CultureInfo.CurrentCulture))
-							return;
-						bool valid = !numeric || double.TryParse(box.Text, NumberStyles.Float, CultureInfo.CurrentCulture, out _);
-						box.BackColor = valid ? normal : Color.MistyRose;
-						if (valid)
-							commit(numeric ? (object)double.Parse(box.Text, NumberStyles.Float, CultureInfo.CurrentCulture) : box.Text);
-					}
-					box.Validated += (sender, e) => Commit();
-					box.KeyDown += (sender, e) =>
-					{
-						if (e.KeyCode == Keys.Enter)
-						{
-							Commit();
-							e.SuppressKeyPress = true;
-						}
-					};
-					refresh = () =>
-					{
-						box.Text = Convert.ToString(read(), CultureInfo.CurrentCulture);
-						box.BackColor = normal;
-					};
+					refresh = layout.BindTextBox(box, () => Convert.ToString(read(), CultureInfo.CurrentCulture),
+						text => !numeric || double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out _),
+						text => commit(numeric ? (object)double.Parse(text, NumberStyles.Float, CultureInfo.CurrentCulture) : text));
 					editor = box;
 					break;
 			}
