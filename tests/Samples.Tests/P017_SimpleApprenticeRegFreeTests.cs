@@ -52,7 +52,7 @@ namespace Samples.Tests
                 @"Loading Apprentice Server from: C:\Program Files\Autodesk\Inventor 2027\Bin", "Successfully loaded Apprentice Server, version: 2027.2",
                 "Inventor file to be loaded: ", "Failed to open file: " + missing,
                 "Inventor file to be loaded: ", "Display Name: Bracket.ipt", "Created in version: Major=31, Minor=2", "Continue (y/n) ?: ", "",
-            }, output.Split(new[] { Environment.NewLine }, StringSplitOptions.None));
+            }, output.Split(new[] { System.Environment.NewLine }, StringSplitOptions.None));
         }
     }
 }
