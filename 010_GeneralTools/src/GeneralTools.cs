@@ -53,7 +53,7 @@ namespace GeneralTools
 			base.StartCommand();
 			if (!IsWordInstalled())
 			{
-				Interaction.MsgBox("You need to install microsoft Word first.", MsgBoxStyle.Exclamation, null);
+				Microsoft.VisualBasic.Interaction.MsgBox("You need to install microsoft Word first.", MsgBoxStyle.Exclamation, null);
 				Globals.InventorApplication.StatusBarText = "You need to install microsoft Word first.";
 				return;
 			}
@@ -89,7 +89,7 @@ namespace GeneralTools
 					return;
 				}
 			}
-			Interaction.MsgBox("Please select a text object.", MsgBoxStyle.ApplicationModal, null);
+			Microsoft.VisualBasic.Interaction.MsgBox("Please select a text object.", MsgBoxStyle.ApplicationModal, null);
 		}
 
 		private bool TextIsPreSelected()
@@ -231,7 +231,7 @@ namespace GeneralTools
 					catch (Exception ex)
 					{
 						ProjectData.SetProjectError(ex);
-						Interaction.MsgBox("Add word document to exist application failed", MsgBoxStyle.ApplicationModal, null);
+						Microsoft.VisualBasic.Interaction.MsgBox("Add word document to exist application failed", MsgBoxStyle.ApplicationModal, null);
 						ProjectData.ClearProjectError();
 						return;
 					}

@@ -7,6 +7,7 @@ using System.Windows;
 using stdole;
 using Inventor;
 using Autodesk.Electrical.SharedControl;
+using Autodesk.Electrical.SharedControl.Resources;
 using Autodesk.Electrical.AceInvAddIn.Resources;
 
 namespace Autodesk.Electrical.AceInvAddIn

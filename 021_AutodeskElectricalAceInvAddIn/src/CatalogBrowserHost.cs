@@ -51,7 +51,7 @@ namespace Autodesk.Electrical.AceInvAddIn
         /// instance.
         /// </summary>
         /// <returns>The command corresponding to drag and drop inserts.</returns>
-        public Command InsertComponentCommand
+        public InsertComponentCmd InsertComponentCommand
         {
             get { return m_insertCompCmd; }
         }

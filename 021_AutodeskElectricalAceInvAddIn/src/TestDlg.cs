@@ -32,7 +32,7 @@ namespace Autodesk.Electrical.AceInvAddIn
         public void ShowInInventor()
         {
             // Owning the form by the host main frame keeps it above the host window.
-            WindowHandleWrapper inventorWin = new WindowHandleWrapper(m_application.MainFrameHWND);
+            WindowHandleWrapper inventorWin = new WindowHandleWrapper((IntPtr)m_application.MainFrameHWND);
             this.Show(inventorWin);
         }
 

@@ -4,6 +4,7 @@ namespace Host
     using System;
     using System.Collections.Generic;
     using System.IO;
+    using System.Linq;
     using Inventor;
 
     public class CommandLoop
@@ -103,6 +104,9 @@ namespace Host
                     ActiveDocumentObject().AddReference(argument);
                     m_output.WriteLine("placed " + Path.GetFileName(argument) + " in " + m_application.ActiveDocument.DisplayName);
                     break;
+                case "select":
+                    Select(argument);
+                    break;
                 case "link":
                     string extension = Path.GetExtension(argument).ToLowerInvariant();
                     ActiveDocumentObject().AddLinkedFile(argument, extension == ".xls" || extension == ".xlsx" ? FileTypeEnum.kExcelFileType : FileTypeEnum.kUnknownFileType);
@@ -131,6 +135,29 @@ namespace Host
                 }
                 m_output.WriteLine("answer one of: " + offered);
             }
+        }
+
+        /// <summary>The user picks notes of the active drawing (`select notes [number...]`, one-based; all without numbers):
+        /// a running interaction hears of them through its select events, else they join the document's selection.</summary>
+        private void Select(string argument)
+        {
+            string[] words = argument.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0] != "notes" || !(m_application.ActiveDocument is DrawingDocumentObject drawing))
+            {
+                throw new ArgumentException("select takes notes [number...] in a drawing");
+            }
+            List<GeneralNoteObject> notes = drawing.FirstSheet.Notes;
+            var picked = words.Length == 1 ? notes.ConvertAll(n => (object)n) : words.Skip(1).Select(w => (object)notes[int.Parse(w) - 1]).ToList();
+            InteractionEventsObject interaction = ((CommandManagerObject)m_application.CommandManager).ActiveInteraction;
+            if (interaction != null)
+            {
+                interaction.SelectEvents.Select(new ObjectsEnumeratorObject(picked), m_application.ActiveView);
+            }
+            else
+            {
+                picked.ForEach(drawing.SelectSet.Select);
+            }
+            m_output.WriteLine("selected " + picked.Count + " note(s)");
         }
 
         private DocumentObject ActiveDocumentObject() =>

@@ -37,5 +37,11 @@ namespace Inventor
         void RefreshRibbonForComparison();
         void Login();
         ApplicationAddIns ApplicationAddIns { get; }
+        ChangeManager ChangeManager { get; }
+        string StatusBarText { get; set; }
+        TransientGeometry TransientGeometry { get; }
+        TransientBRep TransientBRep { get; }
+        DesignProjectManager DesignProjectManager { get; }
+        void GetAppFrameExtents(out int Left, out int Top, out int Width, out int Height);
     }
 }

@@ -3,7 +3,7 @@ namespace Inventor
 {
     using System;
 
-    public class ApplicationObject : Application, InventorServerObject
+    public partial class ApplicationObject : Application, InventorServerObject
     {
         private readonly DocumentsObject m_documents;
         private readonly ApplicationEventsObject m_events = new ApplicationEventsObject();
@@ -16,6 +16,7 @@ namespace Inventor
             CommandManager = new CommandManagerObject();
             TransientObjects = new TransientObjectsObject();
             ThemeManager = new ThemeManagerObject();
+            ((UserInterfaceManagerObject)UserInterfaceManager).Application = this;
         }
 
         // The server loader stand-in (stubs/HostNative) creates it through mono's embedding API, which calls a constructor
@@ -27,7 +28,16 @@ namespace Inventor
         public bool SilentOperation { get; set; }
         public SoftwareVersion SoftwareVersion { get; }
         public Documents Documents => m_documents;
-        public _Document ActiveDocument { get; internal set; }
+        public _Document ActiveDocument
+        {
+            get => m_activeDocument;
+            internal set
+            {
+                Environment before = ActiveEnvironment;
+                m_activeDocument = value;
+                EnvironmentChanged(before);
+            }
+        }
         // The stand-in edits no document in place, so the edited document is the active one.
         public _Document ActiveEditDocument => ActiveDocument;
         public TransactionManager TransactionManager { get; } = new TransactionManagerObject();

@@ -9,6 +9,6 @@ namespace Inventor
         void StopActiveCommand();
         InteractionEvents CreateInteractionEvents();
         int PromptMessage(object Message, int Buttons, string Title, object DefaultButton,
-            PromptMessageRestrictionsEnum Restrictions, object Strings);
+            object Restrictions, object Strings);
     }
 }

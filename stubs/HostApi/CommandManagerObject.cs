@@ -24,7 +24,7 @@ namespace Inventor
         public InteractionEvents CreateInteractionEvents() => new InteractionEventsObject(this);
 
         public int PromptMessage(object Message, int Buttons, string Title, object DefaultButton,
-            PromptMessageRestrictionsEnum Restrictions, object Strings)
+            object Restrictions, object Strings)
         {
             if (Prompter == null)
             {

@@ -9,5 +9,6 @@ namespace Inventor
         string ActiveModelState { get; set; }
         Matrix Transformation { get; }
         void CreateGeometryProxy(object Geometry, out object Result);
+        SurfaceBodies SurfaceBodies { get; }
     }
 }

@@ -5,5 +5,7 @@ namespace Inventor
 
     public interface ComponentOccurrences : IEnumerable
     {
+        ComponentOccurrence Add(string FullDocumentName, Matrix Position);
+        int Count { get; }
     }
 }

@@ -14,5 +14,8 @@ namespace Inventor
         void AddChild(System.IntPtr HWND);
         void Clear();
         void SetMinimumSize(int Height, int Width);
+        string Caption { get; set; }
+        ControlDefinition VisibilityControl { get; }
+        void Move(int Left, int Top, int Height, int Width);
     }
 }

@@ -4,7 +4,7 @@ namespace Inventor
     using System;
     using System.Collections.Generic;
 
-    public class DockableWindowObject : DockableWindow
+    public partial class DockableWindowObject : DockableWindow
     {
         private readonly List<DockableWindowObject> m_owner;
 
@@ -44,5 +44,27 @@ namespace Inventor
         }
 
         public void Delete() => m_owner.Remove(this);
+
+        public string Caption
+        {
+            get => Title;
+            set => Title = value;
+        }
+
+        /// <summary>The window's check box in the host's window list.</summary>
+        public ControlDefinition VisibilityControl => m_visibilityControl ?? (m_visibilityControl = new ButtonDefinitionObject(Title, InternalName));
+
+        private ControlDefinition m_visibilityControl;
+
+        public int Left { get; private set; }
+        public int Top { get; private set; }
+
+        public void Move(int Left, int Top, int Height, int Width)
+        {
+            this.Left = Left;
+            this.Top = Top;
+            this.Height = Height;
+            this.Width = Width;
+        }
     }
 }

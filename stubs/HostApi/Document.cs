@@ -19,5 +19,7 @@ namespace Inventor
         AttributeSets AttributeSets { get; }
         DocumentsEnumerator ReferencedDocuments { get; }
         void Activate();
+        void ReleaseReference();
+        SelectSet SelectSet { get; }
     }
 }

@@ -5,7 +5,7 @@ namespace Inventor
     {
         int Count { get; }
         Document Add(DocumentTypeEnum DocumentType, string TemplateFileName = "", bool CreateVisible = true);
-        Document Open(string FullDocumentName, bool OpenVisible = true);
+        _Document Open(string FullDocumentName, bool OpenVisible = true);
         _Document OpenWithOptions(string FullDocumentName, NameValueMap Options, bool OpenVisible = true);
         System.Collections.IEnumerable VisibleDocuments { get; }
     }

@@ -32,18 +32,26 @@ namespace Inventor
             return document;
         }
 
-        public Document Open(string FullDocumentName, bool OpenVisible = true)
+        /// <summary>A document opened without a window is listed and not made active.</summary>
+        public _Document Open(string FullDocumentName, bool OpenVisible = true)
         {
             string fullName = Path.GetFullPath(FullDocumentName);
             foreach (DocumentObject open in m_documents)
             {
                 if (string.Equals(open.FullFileName, fullName, StringComparison.OrdinalIgnoreCase))
                 {
-                    return Track(open);
+                    return OpenVisible ? (_Document)Track(open) : open;
                 }
             }
             var loaded = DocumentObject.Load(this, fullName);
-            Track(loaded);
+            if (OpenVisible)
+            {
+                Track(loaded);
+            }
+            else
+            {
+                m_documents.Add(loaded);
+            }
             m_application.Events.OpenDocument(loaded, EventTimingEnum.kAfter);
             return loaded;
         }

@@ -1,5 +1,6 @@
 // Stand-in for the CAD host's API: a drawing document whose borders, title blocks and sketched symbols are kept in
-// its XML (<Border name=".." default="true">, <TitleBlock>, <SketchedSymbol>, each with <TextBox>/<Image> elements).
+// its XML (<Border name=".." default="true">, <TitleBlock>, <SketchedSymbol>, each with <TextBox>/<Image> elements), with the
+// general notes of its sheet (<GeneralNote>).
 namespace Inventor
 {
     using System.Collections.Generic;
@@ -25,6 +26,9 @@ namespace Inventor
         // The stand-in writes its own format, not DWG: the drawing as it saves it, under that name.
         public void SaveAsInventorDWG(string FileName, bool SaveCopyAs) => SaveAs(FileName, SaveCopyAs);
 
+        /// <summary>The sheet that holds the drawing's notes.</summary>
+        public SheetObject FirstSheet => Sheets.Cast<SheetObject>().First();
+
         internal List<DrawingResourceObject> ListOf(string kind) => m_resources[kind].Items;
 
         protected override void ReadMore(XElement root)
@@ -33,11 +37,13 @@ namespace Inventor
             {
                 ListOf(kind).AddRange(root.Elements(kind).Select(DrawingResourceObject.FromXml));
             }
+            FirstSheet.Notes.AddRange(root.Elements("GeneralNote").Select(GeneralNoteObject.FromXml));
         }
 
         protected override void WriteMore(XElement root)
         {
             root.Add(s_kinds.SelectMany(k => ListOf(k).Select(r => r.ToXml())));
+            root.Add(FirstSheet.Notes.Select(n => n.ToXml()));
         }
     }
 }

@@ -11,5 +11,7 @@ namespace Inventor
         bool OptionsEnabled { get; set; }
         FileDialogEvents FileDialogEvents { get; }
         void ShowSave();
+        bool CancelError { get; set; }
+        void ShowOpen();
     }
 }

@@ -32,5 +32,21 @@ namespace Inventor
             }
             FileName = chosen;
         }
+
+        /// <summary>Whether a cancelled dialog throws (else it leaves the file name as it was).</summary>
+        public bool CancelError { get; set; } = true;
+
+        public void ShowOpen()
+        {
+            string chosen = m_chooser?.Invoke(this);
+            if (!string.IsNullOrEmpty(chosen))
+            {
+                FileName = chosen;
+            }
+            else if (CancelError)
+            {
+                throw new COMException("The user cancelled the file dialog");
+            }
+        }
     }
 }

@@ -10,5 +10,12 @@ namespace Inventor
         event InteractionEventsSink_OnHelpEventHandler OnHelp;
         void Start();
         void Stop();
+        SelectEvents SelectEvents { get; }
+        MouseEvents MouseEvents { get; }
+        TriadEvents TriadEvents { get; }
+        InteractionGraphics InteractionGraphics { get; }
+        string StatusBarText { get; set; }
+        bool InteractionDisabled { get; set; }
+        void SetCursor(CursorTypeEnum CursorType, object CursorData = null, object HotSpotX = null);
     }
 }

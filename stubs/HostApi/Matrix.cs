@@ -5,5 +5,6 @@ namespace Inventor
     {
         double get_Cell(int Row, int Column);
         void TransformBy(Matrix Matrix);
+        void SetTranslation(Vector Translation, bool SetRotationToIdentity = false);
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: a 4x4 transformation made here (identity unless cells are given, row by row).
 namespace Inventor
 {
-    public class MatrixObject : Matrix
+    public partial class MatrixObject : Matrix
     {
         private readonly double[,] m_cells = new double[4, 4];
 
@@ -12,6 +12,16 @@ namespace Inventor
         }
 
         public double get_Cell(int Row, int Column) => m_cells[Row - 1, Column - 1];
+
+        public void SetTranslation(Vector Translation, bool SetRotationToIdentity = false)
+        {
+            if (SetRotationToIdentity)
+                for (int k = 0; k < 9; k++)
+                    m_cells[k / 3, k % 3] = k % 4 == 0 ? 1.0 : 0.0;
+            m_cells[0, 3] = Translation.X;
+            m_cells[1, 3] = Translation.Y;
+            m_cells[2, 3] = Translation.Z;
+        }
 
         /// <summary>
         /// This becomes Matrix × this: the transformation of this followed by that of Matrix.

@@ -12,5 +12,7 @@ namespace Inventor
         WorkPoints WorkPoints { get; }
         UserCoordinateSystems UserCoordinateSystems { get; }
         ReferenceComponents ReferenceComponents { get; }
+        SurfaceBodies SurfaceBodies { get; }
+        AttributeSets AttributeSets { get; }
     }
 }

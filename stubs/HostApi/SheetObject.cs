@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: a layout sheet; the stand-in's drawings hold no DWG blocks.
 namespace Inventor
 {
-    public class SheetObject : Sheet
+    public partial class SheetObject : Sheet
     {
         internal SheetObject(string name)
         {
@@ -11,5 +11,6 @@ namespace Inventor
         public string Name { get; }
         public bool IsModelSpaceSheet => false;
         public AutoCADBlocks AutoCADBlocks { get; } = new AutoCADBlocksObject();
+        public System.Collections.Generic.List<GeneralNoteObject> Notes { get; } = new System.Collections.Generic.List<GeneralNoteObject>();
     }
 }

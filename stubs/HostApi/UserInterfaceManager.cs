@@ -7,5 +7,7 @@ namespace Inventor
         CommandControls FileBrowserControls { get; }
         DockableWindows DockableWindows { get; }
         UserInterfaceEvents UserInterfaceEvents { get; }
+        Environment ActiveEnvironment { get; }
+        CommandBars CommandBars { get; }
     }
 }

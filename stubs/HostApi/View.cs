@@ -9,5 +9,6 @@ namespace Inventor
         int Height { get; }
         int Width { get; }
         void SaveAsBitmapWithOptions(string FileName, int Width, int Height, NameValueMap Options);
+        void Update();
     }
 }

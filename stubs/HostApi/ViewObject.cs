@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: the view that shows one open document.
 namespace Inventor
 {
-    public class ViewObject : View
+    public partial class ViewObject : View
     {
         internal ViewObject(Document document)
         {
@@ -9,6 +9,11 @@ namespace Inventor
         }
 
         public Document Document { get; }
+
+        // Nothing is drawn here, so there is nothing to redraw.
+        public void Update()
+        {
+        }
 
         // The stand-in's views are 800 by 600 at the screen's origin.
         public int Top => 0;

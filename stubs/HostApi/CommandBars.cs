@@ -1,0 +1,9 @@
+// Stand-in for the CAD host's API: the host's toolbars and menus, by internal name.
+namespace Inventor
+{
+    public interface CommandBars : System.Collections.IEnumerable
+    {
+        int Count { get; }
+        CommandBar this[object Index] { get; }
+    }
+}

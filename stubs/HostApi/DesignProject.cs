@@ -1,0 +1,10 @@
+// Stand-in for the CAD host's API: a design project: its file and library paths.
+namespace Inventor
+{
+    public interface DesignProject
+    {
+        string Name { get; }
+        string FullFileName { get; }
+        ProjectPaths LibraryPaths { get; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the CAD host's API: a note on a drawing sheet, with its formatted text.
+namespace Inventor
+{
+    public interface DrawingNote
+    {
+        string Text { get; }
+        string FormattedText { get; set; }
+    }
+}

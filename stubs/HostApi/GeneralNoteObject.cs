@@ -1,0 +1,25 @@
+// Stand-in for the CAD host's API: a general note of a sheet, kept in the drawing's XML as
+// <GeneralNote font="..">formatted text</GeneralNote>; its text is the formatted text without the markup.
+namespace Inventor
+{
+    using System.Xml.Linq;
+
+    public class GeneralNoteObject : GeneralNote, DrawingNote
+    {
+        public GeneralNoteObject(string formattedText, string font = "Tahoma")
+        {
+            FormattedText = formattedText;
+            TextStyle = new TextStyleObject(font);
+        }
+
+        public string FormattedText { get; set; }
+        public TextStyleObject TextStyle { get; }
+
+        public string Text => XElement.Parse("<t>" + FormattedText.Replace("<Br/>", "\n") + "</t>").Value;
+
+        internal static GeneralNoteObject FromXml(XElement note) =>
+            new GeneralNoteObject((string)note, (string)note.Attribute("font") ?? "Tahoma");
+
+        internal XElement ToXml() => new XElement("GeneralNote", new XAttribute("font", TextStyle.Font), FormattedText);
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the CAD host's API: the selection of a running interaction: filters, the picked objects and the select events.
+namespace Inventor
+{
+    public interface SelectEvents
+    {
+        bool Enabled { get; set; }
+        event SelectEventsSink_OnSelectEventHandler OnSelect;
+        event SelectEventsSink_OnUnSelectEventHandler OnUnSelect;
+    }
+}

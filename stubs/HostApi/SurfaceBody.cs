@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: a body of a part (the stand-in keeps its name, no geometry).
+namespace Inventor
+{
+    public interface SurfaceBody
+    {
+        string Name { get; }
+    }
+}

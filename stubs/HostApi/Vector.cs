@@ -1,0 +1,10 @@
+// Stand-in for the CAD host's API: a vector.
+namespace Inventor
+{
+    public interface Vector
+    {
+        double X { get; }
+        double Y { get; }
+        double Z { get; }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the word processor's interop: creates the application (the word processor's COM class).
+namespace Microsoft.Office.Interop.Word
+{
+    using System.Collections.Generic;
+
+    public class ApplicationClass : Application
+    {
+        /// <summary>The texts that the proofing dialogs of this process were given, in order.</summary>
+        public static List<string> ProofedTexts { get; } = new List<string>();
+    }
+}
