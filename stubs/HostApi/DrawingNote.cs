@@ -3,7 +3,6 @@ namespace Inventor
 {
     public interface DrawingNote
     {
-        string Text { get; }
         string FormattedText { get; set; }
     }
 }

@@ -3,6 +3,5 @@ namespace Inventor
 {
     public interface GeneralNote
     {
-        string Text { get; }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the CAD host's API: a general note of a sheet, kept in the drawing's XML as
-// <GeneralNote font="..">formatted text</GeneralNote>; its text is the formatted text without the markup.
+// <GeneralNote font="..">formatted text</GeneralNote> (its markup, such as <Br/>, as elements).
 namespace Inventor
 {
     using System.Xml.Linq;
@@ -15,11 +15,10 @@ namespace Inventor
         public string FormattedText { get; set; }
         public TextStyleObject TextStyle { get; }
 
-        public string Text => XElement.Parse("<t>" + FormattedText.Replace("<Br/>", "\n") + "</t>").Value;
-
         internal static GeneralNoteObject FromXml(XElement note) =>
-            new GeneralNoteObject((string)note, (string)note.Attribute("font") ?? "Tahoma");
+            new GeneralNoteObject(string.Concat(note.Nodes()), (string)note.Attribute("font") ?? "Tahoma");
 
-        internal XElement ToXml() => new XElement("GeneralNote", new XAttribute("font", TextStyle.Font), FormattedText);
+        internal XElement ToXml() =>
+            new XElement("GeneralNote", new XAttribute("font", TextStyle.Font), XElement.Parse("<t>" + FormattedText + "</t>", LoadOptions.PreserveWhitespace).Nodes());
     }
 }

@@ -3,6 +3,5 @@ namespace Inventor
 {
     public interface LeaderNote
     {
-        string Text { get; }
     }
 }

@@ -1,0 +1,81 @@
+namespace ToolAddins.Tests
+{
+    using System;
+    using System.IO;
+    using System.Linq;
+    using GeneralTools.GeneralTools;
+    using Inventor;
+    using Microsoft.Win32;
+    using Xunit;
+    using WordApplication = Microsoft.Office.Interop.Word.ApplicationClass;
+
+    public class P010_GeneralToolsTests : IDisposable
+    {
+        private readonly string m_drawing = Path.Combine(Path.GetTempPath(), "P010-" + Guid.NewGuid().ToString("N") + ".idw");
+        private readonly ApplicationObject m_application = new ApplicationObject();
+        private readonly StandardAddInServer m_addIn = new StandardAddInServer();
+
+        public P010_GeneralToolsTests()
+        {
+            File.WriteAllText(m_drawing, "<Document type='kDrawingDocumentObject'><GeneralNote font='Arial'>Teh quick fox</GeneralNote>"
+                + "<GeneralNote>Jumps ovr<Br/>the dog</GeneralNote></Document>");
+            m_addIn.Activate(new AddInSiteObject(m_application), true);
+            WordApplication.ProofedTexts.Clear();
+        }
+
+        public void Dispose()
+        {
+            m_addIn.Deactivate();
+            File.Delete(m_drawing);
+            Registry.ClassesRoot.DeleteSubKeyTree("Word.Application", false);
+        }
+
+        private DrawingDocumentObject OpenDrawing() => (DrawingDocumentObject)m_application.Documents.Open(m_drawing);
+
+        private void ClickCheckSpell() =>
+            ((ButtonDefinitionObject)m_application.CommandManager.ControlDefinitions["GeneralTools:CheckSpell"]).Execute();
+
+        [Fact]
+        public void TheSelectedNotesGoThroughTheRegisteredWordProcessorAndStayAsTheyWere()
+        {
+            Registry.ClassesRoot.CreateSubKey("Word.Application").Close();
+            DrawingDocumentObject drawing = OpenDrawing();
+            drawing.FirstSheet.Notes.ForEach(drawing.SelectSet.Select);
+            string[] before = drawing.FirstSheet.Notes.Select(n => n.FormattedText).ToArray();
+
+            ClickCheckSpell();
+
+            // A line break goes to the word processor as a paragraph mark.
+            Assert.Equal(new[] { "Teh quick fox\r", "Jumps ovr\rthe dog\r" }, WordApplication.ProofedTexts);
+            Assert.Equal(before, drawing.FirstSheet.Notes.Select(n => n.FormattedText));
+            Assert.Null(((CommandManagerObject)m_application.CommandManager).ActiveInteraction);
+        }
+
+        [Fact]
+        public void WithoutASelectionTheNotePickedAfterwardsIsChecked()
+        {
+            Registry.ClassesRoot.CreateSubKey("Word.Application").Close();
+            DrawingDocumentObject drawing = OpenDrawing();
+
+            ClickCheckSpell();
+            InteractionEventsObject interaction = ((CommandManagerObject)m_application.CommandManager).ActiveInteraction;
+            interaction.SelectEvents.Select(new ObjectsEnumeratorObject(new object[] { drawing.FirstSheet.Notes[1] }), m_application.ActiveView);
+
+            Assert.Equal(new[] { "Jumps ovr\rthe dog\r" }, WordApplication.ProofedTexts);
+            Assert.Null(((CommandManagerObject)m_application.CommandManager).ActiveInteraction);
+        }
+
+        [Fact]
+        public void WithoutTheWordProcessorItSaysSoAndChecksNothing()
+        {
+            DrawingDocumentObject drawing = OpenDrawing();
+            drawing.FirstSheet.Notes.ForEach(drawing.SelectSet.Select);
+
+            string message = MessageBoxes.CloseFirst(ClickCheckSpell);
+
+            Assert.Equal("You need to install microsoft Word first.", message);
+            Assert.Equal(message, m_application.StatusBarText);
+            Assert.Empty(WordApplication.ProofedTexts);
+        }
+    }
+}
