@@ -17,6 +17,7 @@ namespace Inventor
         public Document FactoryDocument { get; }
         public bool IsiPartFactory => false;
         public iPartFactory iPartFactory => null;
+        public bool IsiPartMember => false;
         public bool IsiAssemblyFactory => false;
         public iAssemblyFactory iAssemblyFactory => null;
         public WorkPointsObject WorkPoints { get; } = new WorkPointsObject();

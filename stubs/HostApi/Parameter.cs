@@ -8,6 +8,7 @@ namespace Inventor
         string Units { get; }
         ParameterTypeEnum ParameterType { get; }
         string Expression { get; set; }
+        ExpressionList ExpressionList { get; }
         bool IsKey { get; set; }
         bool ExposedAsProperty { get; set; }
         string Comment { get; set; }

@@ -31,6 +31,8 @@ namespace Inventor
         public string Units { get; internal set; } = "mm";
         public ParameterTypeEnum ParameterType { get; internal set; } = ParameterTypeEnum.kUserParameter;
         public string Expression { get => System.Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture) + " " + Units; set => Value = double.Parse(value.Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture); }
+        private ExpressionListObject m_expressionList;
+        public ExpressionList ExpressionList => m_expressionList ?? (m_expressionList = new ExpressionListObject(this));
         public bool IsKey { get; set; }
         public bool ExposedAsProperty { get; set; }
         public string Comment { get; set; } = "";

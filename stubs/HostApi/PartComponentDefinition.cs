@@ -9,6 +9,7 @@ namespace Inventor
         Document FactoryDocument { get; }
         bool IsiPartFactory { get; }
         iPartFactory iPartFactory { get; }
+        bool IsiPartMember { get; }
         WorkPoints WorkPoints { get; }
         UserCoordinateSystems UserCoordinateSystems { get; }
         ReferenceComponents ReferenceComponents { get; }

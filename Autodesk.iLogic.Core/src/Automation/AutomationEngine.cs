@@ -19,6 +19,7 @@ namespace Autodesk.iLogic.Core.Automation
     public class AutomationEngine : IiLogicAutomation
     {
         private readonly iLogicCentral m_central;
+        private int m_multiValueDefaultIndex;
         private bool m_multiValueSetValue = true;
 
         public AutomationEngine(iLogicCentral central)
@@ -136,23 +137,27 @@ namespace Autodesk.iLogic.Core.Automation
             return parameter == null ? null : new ParameterForAutomation(parameter, doc);
         }
 
-        /// <summary>Whether setting a parameter's list of values also sets its value (the host keeps no lists here).</summary>
-        public void MultiValueSetValueOptions(bool doSetValue, int DefaultIndex = 0, string NumericCompare = "Close") => m_multiValueSetValue = doSetValue;
-
-        public string[] get_ParamMultiValues(Document doc, string paramName) => new[] { Convert.ToString(get_ParamValue(doc, paramName), System.Globalization.CultureInfo.InvariantCulture) };
-
-        public void set_ParamMultiValues(Document doc, string paramName, string[] value)
+        /// <summary>Whether setting a parameter's list of values also sets its value (to the list's default entry) when the value is not in the list.</summary>
+        public void MultiValueSetValueOptions(bool doSetValue, int DefaultIndex = 0, string NumericCompare = "Close")
         {
-            if (m_multiValueSetValue && value.Length > 0)
-                set_ParamValue(doc, paramName, value[0]);
+            m_multiValueSetValue = doSetValue;
+            m_multiValueDefaultIndex = DefaultIndex;
         }
 
-        public string[] get_InventorParamMultiValues(Parameter param) => new[] { Convert.ToString(param.Value, System.Globalization.CultureInfo.InvariantCulture) };
+        public string[] get_ParamMultiValues(Document doc, string paramName) =>
+            CadExpressionList.GetExpressionList(ParamUtil.FindParameter(doc, paramName) ?? throw new ArgumentException("No parameter named " + paramName));
+
+        public void set_ParamMultiValues(Document doc, string paramName, string[] value) =>
+            set_InventorParamMultiValues(ParamUtil.FindParameter(doc, paramName) ?? throw new ArgumentException("No parameter named " + paramName), value);
+
+        public string[] get_InventorParamMultiValues(Parameter param) => CadExpressionList.GetExpressionList(param);
 
         public void set_InventorParamMultiValues(Parameter param, string[] value)
         {
-            if (m_multiValueSetValue && value.Length > 0)
-                param.Value = param.Value is string ? (object)value[0] : double.Parse(value[0], System.Globalization.CultureInfo.InvariantCulture);
+            CadExpressionList.SetExpressionList(param, value);
+            string current = new CadParamWithExpression(param).ExpressionForDisplay;
+            if (m_multiValueSetValue && value.Length > 0 && Array.IndexOf(value, current) < 0)
+                new CadParamWithExpression(param).ExpressionForDisplay = value[Math.Min(Math.Max(m_multiValueDefaultIndex, 0), value.Length - 1)];
         }
 
         public bool CallingFromOutside { get => m_central.CallingFromOutside; set => m_central.CallingFromOutside = value; }

@@ -23,5 +23,8 @@ namespace Autodesk.iLogic.Core
         bool ApproveUnsafeRuleItems(RuleWithUnsafeItems rule);
 
         void RulesBrowserUpdate(Document doc, bool outOfProcess);
+
+        /// <summary>Moves the rules of a document of an older format when it opens (null: none).</summary>
+        DocumentMigrator DocumentMigrator { get; }
     }
 }

@@ -51,8 +51,8 @@ namespace Autodesk.iLogic.Core
 
         public CommonSettings CommonSettings { get; set; }
         public EventsConnector EventsConnector { get; }
-        /// <summary>The add-in's user input events (kept for the add-in's commands).</summary>
-        public object UserInput { get; set; }
+        /// <summary>The add-in's user input events: told of each rule that runs.</summary>
+        public UserInput UserInput { get; set; }
         public UiBuilderGlue UiBuilderGlue { get; set; }
 
         public CodeAssemTable CodeTable { get; }
@@ -82,6 +82,14 @@ namespace Autodesk.iLogic.Core
         public TriggeredRuleEval CurrentRuleAndTriggered { get; set; }
 
         public event EventHandler<RuleErrorWithLineNumbersEventArgs> RuleExecutionError;
+        public event EventHandler<RuleCompileErrorsEventArgs> RuleCompileErrors;
+        public event EventHandler<ExternalRuleNotFoundEventArgs> ExternalRuleNotFoundError;
+
+        internal void OnRuleCompileErrors(Document doc, ILmiRule rule, RuleEvalErrorList errors) =>
+            RuleCompileErrors?.Invoke(this, new RuleCompileErrorsEventArgs(doc, rule, errors));
+
+        internal void OnExternalRuleNotFound(Document doc, string ruleName) =>
+            ExternalRuleNotFoundError?.Invoke(this, new ExternalRuleNotFoundEventArgs(doc, ruleName));
 
         internal void OnRuleExecutionError(Document doc, ILmiRule rule, Exception ex, RuntimeExceptionLineInfo lineInfo)
         {

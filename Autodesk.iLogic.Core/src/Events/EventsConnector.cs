@@ -28,16 +28,47 @@ namespace Autodesk.iLogic.Core
 
         public ApplicationEvents ApplicationEvents { get; }
 
-        /// <summary>The add-in's own event handlers (kept for the add-in).</summary>
-        public object ExtraEvents { get; set; }
+        /// <summary>The add-in's own event handlers: connected while an open document holds rules or event rules.</summary>
+        public global::iLogic.InventorEvents.InventorEventsAggregator ExtraEvents { get; set; }
 
         internal bool RulesOnEventsEnabled { get; set; } = true;
 
-        /// <summary>True when the document holds rules or event rules (its events are worth hearing).</summary>
-        public bool VerifyDocHasiLogicObjects(Document doc) => new DocumentRuleList(doc).HasRules || new DocumentTriggers(doc).HasAnyRules;
+        private readonly System.Collections.Generic.HashSet<Document> m_docsWithiLogic = new System.Collections.Generic.HashSet<Document>();
+        private bool m_extraEventsConnected;
 
-        public void EnsureHandlersIfHasInterest(Document doc)
+        /// <summary>True when the document holds rules or event rules (its events are worth hearing); the add-in's handlers follow.</summary>
+        public bool VerifyDocHasiLogicObjects(Document doc)
         {
+            bool has = DocOfInterest.DocumentHasiLogic(doc);
+            if (has)
+                m_docsWithiLogic.Add(doc);
+            else
+                m_docsWithiLogic.Remove(doc);
+            UpdateExtraEvents();
+            return has;
+        }
+
+        /// <summary>Connects the add-in's handlers when the document (with new rules, say) holds iLogic objects.</summary>
+        public void EnsureHandlersIfHasInterest(Document doc) => VerifyDocHasiLogicObjects(doc);
+
+        private void UpdateExtraEvents()
+        {
+            bool wanted = m_docsWithiLogic.Count > 0;
+            if (ExtraEvents == null || wanted == m_extraEventsConnected)
+                return;
+            if (wanted)
+                ExtraEvents.AddHandlers();
+            else
+                ExtraEvents.RemoveHandlers();
+            m_extraEventsConnected = wanted;
+        }
+
+        /// <summary>A document of the old format has its rules moved (by the add-in's migrator) when it opens.</summary>
+        private void MigrateIfRequired(Document doc)
+        {
+            var migrator = m_central.Addin.DocumentMigrator;
+            if (migrator != null && migrator.RequiresMigration(doc))
+                migrator.MigrateDocument(doc);
         }
 
         internal void Detach()
@@ -52,15 +83,20 @@ namespace Autodesk.iLogic.Core
         private void OnNewDocument(_Document doc, EventTimingEnum timing, NameValueMap context, out HandlingCodeEnum handlingCode)
         {
             handlingCode = HandlingCodeEnum.kEventNotHandled;
-            if (timing == EventTimingEnum.kAfter)
-                RunEventRules(doc, TriggerEvent.AfterDocumentNew);
+            if (timing != EventTimingEnum.kAfter)
+                return;
+            VerifyDocHasiLogicObjects(doc);
+            RunEventRules(doc, TriggerEvent.AfterDocumentNew);
         }
 
         private void OnOpenDocument(_Document doc, string fullDocumentName, EventTimingEnum timing, NameValueMap context, out HandlingCodeEnum handlingCode)
         {
             handlingCode = HandlingCodeEnum.kEventNotHandled;
-            if (timing == EventTimingEnum.kAfter)
-                RunEventRules(doc, TriggerEvent.AfterDocumentOpen);
+            if (timing != EventTimingEnum.kAfter)
+                return;
+            MigrateIfRequired(doc);
+            VerifyDocHasiLogicObjects(doc);
+            RunEventRules(doc, TriggerEvent.AfterDocumentOpen);
         }
 
         private void OnSaveDocument(_Document doc, EventTimingEnum timing, NameValueMap context, out HandlingCodeEnum handlingCode)
@@ -73,7 +109,13 @@ namespace Autodesk.iLogic.Core
         {
             handlingCode = HandlingCodeEnum.kEventNotHandled;
             if (timing == EventTimingEnum.kBefore)
+            {
                 RunEventRules(doc, TriggerEvent.BeforeDocumentClose);
+            }
+            else if (timing == EventTimingEnum.kAfter && m_docsWithiLogic.Remove(doc))
+            {
+                UpdateExtraEvents();
+            }
         }
 
         private void OnParameterChange(_Document doc, Parameter parameter, EventTimingEnum timing, NameValueMap context, out HandlingCodeEnum handlingCode)
@@ -128,12 +170,21 @@ namespace Autodesk.iLogic.Core
             foreach (TriggeredRule triggered in (System.Collections.IEnumerable)new DocumentTriggers(doc)[triggerEvent])
             {
                 ILmiRule rule = triggered.IsExternal
-                    ? m_central.ExternalRules.FindOrAddRuleByPartialPath(triggered.RuleName, doc, m_central.InventorServerObject)
+                    ? FindExternalRule(triggered.RuleName, doc)
                     : (ILmiRule)new DocumentRuleList(doc).GetRuleByName(triggered.RuleName);
                 Run(runner, rule, doc);
             }
             foreach (string path in m_central.GlobalRulesOnEventsManager.GetRules(triggerEvent))
-                Run(runner, m_central.ExternalRules.FindOrAddRuleByPartialPath(path, doc, m_central.InventorServerObject), doc);
+                Run(runner, FindExternalRule(path, doc), doc);
+        }
+
+        /// <summary>The external rule of the path; a missing file is told (ExternalRuleNotFoundError).</summary>
+        private ILmiRule FindExternalRule(string path, Document doc)
+        {
+            var rule = m_central.ExternalRules.FindOrAddRuleByPartialPath(path, doc, m_central.InventorServerObject);
+            if (rule == null)
+                m_central.OnExternalRuleNotFound(doc, path);
+            return rule;
         }
 
         private void Run(RuleVisitorRunner runner, ILmiRule rule, Document doc)

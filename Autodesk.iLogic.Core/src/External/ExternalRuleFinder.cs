@@ -15,7 +15,7 @@ namespace iLogic
     {
         public static string DefaultExtension => iLogicCentral.Instance?.CommonSettings?.ExternalRuleDefaultExtension ?? ".iLogicVb";
 
-        private static readonly string[] RuleExtensions = { ".iLogicVb", ".vb", ".txt" };
+        private static readonly string[] RuleExtensions = Autodesk.iLogic.Core.EventsFireRules.Model.RuleFilenameUtil.RuleExtensions;
 
         private static IEnumerable<string> Folders(Document doc)
         {
@@ -50,5 +50,9 @@ namespace iLogic
         }
 
         public static bool AnyEquivalentPathExists(string ruleName, Document doc, InventorServerObject server) => FindRuleFile(ruleName, doc, server) != null;
+
+        /// <summary>Whether a rule file of the path exists with any of the rule extensions (rule.vb stands for rule.iLogicVb too).</summary>
+        public static bool AnyEquivalentPathExists(string filePath) =>
+            RuleExtensions.Any(e => File.Exists(Path.ChangeExtension(filePath, e))) || File.Exists(filePath);
     }
 }

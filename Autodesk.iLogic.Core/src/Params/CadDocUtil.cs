@@ -45,6 +45,21 @@ namespace iLogic
         public static Autodesk.iLogic.Core.InventorEvents.InventorDocType GetInventorDocType(Document doc) =>
             Autodesk.iLogic.Core.InventorEvents.InventorDocTypeUtil.FromDocument(doc);
 
+        /// <summary>An iPart: a part that is an iPart's table (factory) or one of its rows (member).</summary>
+        public static bool IsiPart(Document doc) =>
+            doc is PartDocument part && (part.ComponentDefinition.IsiPartFactory || part.ComponentDefinition.IsiPartMember);
+
+        public static bool IsiPartMember(Document doc) => doc is PartDocument part && part.ComponentDefinition.IsiPartMember;
+
+        /// <summary>An iAssembly's table (factory).</summary>
+        public static bool IsiAssembly(Document doc) => doc is AssemblyDocument assembly && assembly.ComponentDefinition.IsiAssemblyFactory;
+
+        /// <summary>A part placed from the content library (it holds the library's property set); such parts are not edited.</summary>
+        public static bool IsStandardContentCenterMember(Document doc) =>
+            doc is PartDocument && doc.PropertySets.PropertySetExists(ContentLibraryPropertySet, out _);
+
+        internal const string ContentLibraryPropertySet = "Content Library Component Properties";
+
         /// <summary>The documents that the document references (an assembly's components, a drawing's models).</summary>
         public static System.Collections.Generic.IEnumerable<Document> ReferencedDocuments(Document doc) =>
             doc.ReferencedDocuments.Cast<Document>();

@@ -39,12 +39,19 @@ namespace iLogic
             doc?.Parameters?.Cast<Parameter>().FirstOrDefault(p => p.Name == name);
 
         /// <summary>The value as a rule sees it: a length in the parameter's units, anything else as kept.</summary>
-        public static object ValueInOwnUnits(Parameter param, Document doc)
+        public static object ValueInOwnUnits(Parameter param, Document doc) => ValueInOwnUnits(param, doc, param.Value);
+
+        /// <summary>A value kept as the host keeps the parameter's (a length in database units) in the parameter's units.</summary>
+        public static object ValueInOwnUnits(Parameter param, Document doc, object value)
         {
-            if (param.Value is double dbValue && LengthUnits.TryGetValue(param.Units ?? string.Empty, out var units))
+            if (value is double dbValue && LengthUnits.TryGetValue(param.Units ?? string.Empty, out var units))
                 return doc.UnitsOfMeasure.ConvertUnits(dbValue, UnitsTypeEnum.kDatabaseLengthUnits, units);
-            return param.Value;
+            return value;
         }
+
+        /// <summary>A length in the named units in database units; null when the units are no length units.</summary>
+        public static double? LengthToDatabase(double value, string units, Document doc) =>
+            LengthUnits.TryGetValue(units ?? string.Empty, out var from) ? doc.UnitsOfMeasure.ConvertUnits(value, from, UnitsTypeEnum.kDatabaseLengthUnits) : (double?)null;
 
         /// <summary>A value given in the parameter's own units, as the host keeps it.</summary>
         public static object ValueFromOwnUnits(Parameter param, Document doc, object value)

@@ -133,7 +133,7 @@ namespace iLogic
             sb.Append("    Get\n      Return CObj(m_iLogicHost).GetParameterForRule(name)\n    End Get\n");
             sb.Append("    Set(value As Object)\n      CObj(m_iLogicHost).SetParameterFromRule(name, value)\n    End Set\n");
             sb.Append("  End Property\n");
-            foreach (string name in new[] { "ThisDoc", "iLogicVb", "RuleArguments", "SharedVariable", "ThisApplication" })
+            foreach (string name in RuleObjectsList.HostObjects)
                 sb.Append("  Private ReadOnly Property ").Append(name).Append(" As Object\n    Get\n      Return CObj(m_iLogicHost).")
                   .Append(name).Append("\n    End Get\n  End Property\n");
             return sb.ToString();

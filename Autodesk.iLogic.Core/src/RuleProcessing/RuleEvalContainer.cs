@@ -19,7 +19,7 @@ namespace iLogic
     /// same), its errors at the user's lines, its unsafe items put to the add-in; and, while it runs, the objects
     /// that rule code reaches (its parameters, ThisDoc, iLogicVb, RuleArguments, SharedVariable).
     /// </summary>
-    public class RuleEvalContainer : IRulesHost
+    public class RuleEvalContainer : RuleParamContainer, IRulesHost
     {
         private readonly RuleEvalErrorList m_errors;
         private RuleCode m_code;
@@ -33,14 +33,13 @@ namespace iLogic
         public static Func<object> CreateiLogicVault { get; set; }
 
         public RuleEvalContainer(ILmiRule rule, Document doc, RuleEvalErrorList errors)
+            : base(doc)
         {
             Rule = rule;
-            Document = doc;
             m_errors = errors ?? new RuleEvalErrorList();
         }
 
         public ILmiRule Rule { get; set; }
-        public Document Document { get; }
 
         public RuleOptions RuleFlags
         {
@@ -93,6 +92,8 @@ namespace iLogic
             }
             if (status.status == iLogicStatus.Success)
                 Central.CodeTable.Add(CodeKey, hash, m_assemblyName);
+            else if (status.status == iLogicStatus.CompileError)
+                Central.OnRuleCompileErrors(Document, Rule, m_errors);
             RuleCompileResult?.Invoke(this, new RuleCompileResultEventArgs(Document, Rule, status, m_errors));
             return status;
         }
@@ -118,6 +119,7 @@ namespace iLogic
             bool wasRunning = central.RuleIsRunning;
             central.RuleIsRunning = true;
             central.RunningRules.Add(Rule);
+            central.UserInput?.IncrementRulesRun();
             LoggerFactory.LogRuleEntry(Rule.Name, true);
             try
             {

@@ -46,19 +46,57 @@ namespace Autodesk.iLogic.Core.RuleProcessing
         public bool DoShow { get; set; } = true;
     }
 
-    public class RuleErrorWithLineNumbersEventArgs : EventArgs
+    /// <summary>A rule failed while it ran.</summary>
+    public class RuleErrorEventArgs : EventArgs
     {
-        public RuleErrorWithLineNumbersEventArgs(Document document, ILmiRule rule, Exception exception, RuntimeExceptionLineInfo lineInfo)
+        public RuleErrorEventArgs(Document document, ILmiRule rule, Exception exception)
         {
             Document = document;
             Rule = rule;
             Exception = exception;
-            LineInfo = lineInfo;
         }
 
         public Document Document { get; }
         public ILmiRule Rule { get; }
         public Exception Exception { get; }
+    }
+
+    public class RuleErrorWithLineNumbersEventArgs : RuleErrorEventArgs
+    {
+        public RuleErrorWithLineNumbersEventArgs(Document document, ILmiRule rule, Exception exception, RuntimeExceptionLineInfo lineInfo)
+            : base(document, rule, exception)
+        {
+            LineInfo = lineInfo;
+        }
+
         public RuntimeExceptionLineInfo LineInfo { get; }
+    }
+
+    /// <summary>A rule did not compile.</summary>
+    public class RuleCompileErrorsEventArgs : EventArgs
+    {
+        public RuleCompileErrorsEventArgs(Document document, ILmiRule rule, RuleEvalErrorList errorList)
+        {
+            Document = document;
+            Rule = rule;
+            ErrorList = errorList;
+        }
+
+        public Document Document { get; }
+        public ILmiRule Rule { get; }
+        public RuleEvalErrorList ErrorList { get; }
+    }
+
+    /// <summary>An event of the document was to run an external rule whose file is not found.</summary>
+    public class ExternalRuleNotFoundEventArgs : EventArgs
+    {
+        public ExternalRuleNotFoundEventArgs(Document document, string ruleName)
+        {
+            Document = document;
+            RuleName = ruleName;
+        }
+
+        public Document Document { get; }
+        public string RuleName { get; }
     }
 }

@@ -10,13 +10,14 @@ namespace Autodesk.iLogic.Core
     /// <summary>
     /// Collects the parameters that change while it is the core's current evaluation (a rule runs, values are
     /// set), then runs the document's rules that use them, each once; the rules that those runs trigger follow in
-    /// the same way. A rule that does not fire on parameter changes, a suppressed rule and the rule that made the
-    /// change are left out.
+    /// the same way, in the browser's order, or by the parameter that changed first when the document asks for the
+    /// older order (DocumentRuleOptions). A rule that does not fire on parameter changes, a suppressed rule and the
+    /// rule that made the change are left out.
     /// </summary>
     public class TriggeredRuleEval : IDisposable
     {
         private readonly Document m_doc;
-        private readonly HashSet<string> m_changed = new HashSet<string>();
+        private readonly List<string> m_changed = new List<string>();
         private readonly HashSet<string> m_ran = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
         public TriggeredRuleEval(Document doc)
@@ -26,7 +27,7 @@ namespace Autodesk.iLogic.Core
 
         internal void ParameterChanged(Document doc, Parameter parameter)
         {
-            if (doc == m_doc)
+            if (doc == m_doc && !m_changed.Contains(parameter.Name))
                 m_changed.Add(parameter.Name);
         }
 
@@ -47,6 +48,8 @@ namespace Autodesk.iLogic.Core
                     .Where(r => !r.Suppressed && !r.RuleOptions.DoNotFireOnParamChange && !m_ran.Contains(r.Name))
                     .Where(r => r.GetParamNames().Intersect(changed).Any())
                     .ToList();
+                if (!new Autodesk.iLogic.Core.RuleStorage.DocumentRuleOptions(m_doc).PreferRunningInBrowserOrder)
+                    rules = rules.OrderBy(r => changed.FindIndex(name => r.GetParamNames().Contains(name))).ToList();
                 foreach (var rule in rules)
                 {
                     m_ran.Add(rule.Name);

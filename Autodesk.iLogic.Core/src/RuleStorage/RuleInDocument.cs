@@ -8,7 +8,7 @@ namespace iLogic.RuleStorage
     /// A rule kept in a document: one attribute set of its own (name, text, options, version, the parameters it
     /// uses, its referenced assemblies), listed in order by the document's rule list (DocumentRuleList).
     /// </summary>
-    public class RuleInDocument : ILmiRule
+    public class RuleInDocument : RuleBase, ILmiRule
     {
         internal const string NameAttribute = "Name";
         private const string TextAttribute = "Text";
@@ -30,13 +30,13 @@ namespace iLogic.RuleStorage
         public Document Document { get; }
         public AttributeSet AttributeSet { get; }
 
-        public string Name
+        public override string Name
         {
             get => GetString(NameAttribute);
             set => SetValue(NameAttribute, ValueTypeEnum.kStringType, value);
         }
 
-        public string RuleText
+        public override string RuleText
         {
             get => GetString(TextAttribute);
             set => SetValue(TextAttribute, ValueTypeEnum.kStringType, value ?? string.Empty);
