@@ -17,8 +17,14 @@ namespace Inventor
             OnCloseDocument?.Invoke((_Document)document, document.FullFileName, timing, new NameValueMapObject(), out _);
         }
 
-        internal void NewDocument(Document document, EventTimingEnum timing) =>
-            OnNewDocument?.Invoke((_Document)document, timing, new NameValueMapObject(), out _);
+        /// <summary>The context names the template that the document was made from, when it was.</summary>
+        internal void NewDocument(Document document, EventTimingEnum timing, string templateFileName = null)
+        {
+            var context = new NameValueMapObject();
+            if (templateFileName != null)
+                context.Add("TemplateFileName", templateFileName);
+            OnNewDocument?.Invoke((_Document)document, timing, context, out _);
+        }
 
         internal void OpenDocument(Document document, EventTimingEnum timing) =>
             OnOpenDocument?.Invoke((_Document)document, document.FullFileName, timing, new NameValueMapObject(), out _);

@@ -6,6 +6,7 @@ namespace Inventor
         DocumentTypeEnum DocumentType { get; }
         string DisplayName { get; }
         string FullFileName { get; }
+        string InternalName { get; }
         string ModelStateName { get; }
         UnitsOfMeasure UnitsOfMeasure { get; }
         bool Dirty { get; }

@@ -26,9 +26,10 @@ namespace Inventor
             m_untitledCounts.TryGetValue(DocumentType, out int count);
             m_untitledCounts[DocumentType] = ++count;
             string baseName = DocumentType.ToString().Substring(1).Replace("DocumentObject", "");
-            var document = DocumentObject.Create(this, DocumentType, baseName + count);
+            bool fromTemplate = !string.IsNullOrEmpty(TemplateFileName) && File.Exists(TemplateFileName);
+            var document = fromTemplate ? DocumentObject.FromTemplate(this, Path.GetFullPath(TemplateFileName), baseName + count) : DocumentObject.Create(this, DocumentType, baseName + count);
             Track(document);
-            m_application.Events.NewDocument(document, EventTimingEnum.kAfter);
+            m_application.Events.NewDocument(document, EventTimingEnum.kAfter, fromTemplate ? Path.GetFullPath(TemplateFileName) : null);
             return document;
         }
 

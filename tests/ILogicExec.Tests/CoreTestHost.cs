@@ -39,7 +39,7 @@ namespace ILogicExec.Tests
 
         public void ShowException(Exception ex, RuntimeExceptionLineInfo lineInfo, string title) => Shown.Add(title + ": " + ex.Message);
         public void ShowException(Exception ex, string title) => Shown.Add(title + ": " + ex.Message);
-        public DocumentMigrator DocumentMigrator => null;
+        public DocumentMigrator DocumentMigrator { get; set; }
         public void ShowCompileErrors(string errors, string warnings, string title) => Shown.Add(errors);
 
         public bool ApproveUnsafeRuleItems(RuleWithUnsafeItems rule)

@@ -40,6 +40,7 @@ namespace Autodesk.iLogic.Core
             GlobalRulesOnEventsManager = new GlobalRulesOnEventsManager();
             EventsConnector = new EventsConnector(this);
             ExternalApi = new iLogicAutomation(new Automation.AutomationEngine(this));
+            CIP = new ParameterChangeCIP(this);
         }
 
         public static iLogicCentral Instance { get; private set; }
@@ -67,6 +68,8 @@ namespace Autodesk.iLogic.Core
         public GlobalRulesOnEventsManager GlobalRulesOnEventsManager { get; }
         public RuleParamsCache RuleParamsCache { get; } = new RuleParamsCache();
         public RuleExceptionsLog RuleExceptionsLog { get; } = new RuleExceptionsLog();
+        /// <summary>The usage record of parameters that forms change.</summary>
+        public ParameterChangeCIP CIP { get; private set; }
 
         /// <summary>The automation API that the add-in hands out (its Automation).</summary>
         public IiLogicAutomation ExternalApi { get; }

@@ -85,6 +85,7 @@ namespace Autodesk.iLogic.Core
             handlingCode = HandlingCodeEnum.kEventNotHandled;
             if (timing != EventTimingEnum.kAfter)
                 return;
+            Security.NewDocumentManager.DocumentCreated(doc, context);
             VerifyDocHasiLogicObjects(doc);
             RunEventRules(doc, TriggerEvent.AfterDocumentNew);
         }
@@ -112,9 +113,11 @@ namespace Autodesk.iLogic.Core
             {
                 RunEventRules(doc, TriggerEvent.BeforeDocumentClose);
             }
-            else if (timing == EventTimingEnum.kAfter && m_docsWithiLogic.Remove(doc))
+            else if (timing == EventTimingEnum.kAfter)
             {
-                UpdateExtraEvents();
+                Security.NewDocumentManager.Forget(doc);
+                if (m_docsWithiLogic.Remove(doc))
+                    UpdateExtraEvents();
             }
         }
 

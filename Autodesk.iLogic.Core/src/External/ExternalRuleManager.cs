@@ -59,6 +59,6 @@ namespace iLogic
         }
 
         public static string CannotFindRuleFileMessage(string caller, string rulePath) =>
-            caller + ": Cannot find the rule file \"" + rulePath + "\".";
+            string.Format(System.Globalization.CultureInfo.CurrentCulture, Autodesk.iLogic.Core.Resources.ExceptionMsgs.RunExternalRuleCannotFindTheRuleFile, caller, rulePath);
     }
 }

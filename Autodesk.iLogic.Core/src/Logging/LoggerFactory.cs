@@ -25,7 +25,7 @@ namespace Autodesk.iLogic.Core.LogWrapper
 
         public static Logger GetLogger(string name) => Factory.GetLogger(name);
 
-        private static void Configure()
+        internal static void Configure()
         {
             var config = new LoggingConfiguration(Factory);
             if (LogControl.Level != Interfaces.LogLevel.None)

@@ -29,7 +29,18 @@ namespace Autodesk.iLogic.Core
         public string Find(string key, string hash) =>
             m_entries.TryGetValue(key, out var entry) && entry.Key == hash ? entry.Value : null;
 
-        public void Add(string key, string hash, string assemblyName) => m_entries[key] = new KeyValuePair<string, string>(hash, assemblyName);
+        public void Add(string key, string hash, string assemblyName) => Add(key, hash, assemblyName, new List<string>());
+
+        /// <summary>The compiled code with the unsafe items that its security check found (and the user let load).</summary>
+        public void Add(string key, string hash, string assemblyName, IList<string> unsafeItems)
+        {
+            m_entries[key] = new KeyValuePair<string, string>(hash, assemblyName);
+            m_unsafeItems[key] = new List<string>(unsafeItems);
+        }
+
+        /// <summary>The unsafe items of the code compiled from that code, or null when that code is not compiled.</summary>
+        public IList<string> FindUnsafeItems(string key, string hash) =>
+            Find(key, hash) != null && m_unsafeItems.TryGetValue(key, out var items) ? items : null;
 
         public void Remove(ILmiRule rule) => m_entries.Remove(KeyOf(rule, null));
 
@@ -37,6 +48,8 @@ namespace Autodesk.iLogic.Core
 
         /// <summary>Every rule compiles again at its next run (after the security settings changed).</summary>
         public void MarkForRemoveAll() => m_entries.Clear();
+
+        private readonly Dictionary<string, List<string>> m_unsafeItems = new Dictionary<string, List<string>>();
 
         /// <summary>With no compiled rule left, the rules' domain is let go.</summary>
         public void UnloadIfEmpty(iLogicCentral central)

@@ -59,6 +59,7 @@ namespace iLogic
         public RuleEvalStatus CompileRule()
         {
             m_errors.Clear();
+            m_unsafeItems = new List<string>();
             m_code = new RuleCode(Rule.RuleText, Rule.RuleOptions, Document);
             string hash = m_code.Hash();
             m_assemblyName = Central.CodeTable.Find(CodeKey, hash);
@@ -91,7 +92,7 @@ namespace iLogic
                     Central.Addin.ShowCompileErrors(ex.Message, string.Empty, CompileErrorDialogTitle(CodeName));
             }
             if (status.status == iLogicStatus.Success)
-                Central.CodeTable.Add(CodeKey, hash, m_assemblyName);
+                Central.CodeTable.Add(CodeKey, hash, m_assemblyName, m_unsafeItems);
             else if (status.status == iLogicStatus.CompileError)
                 Central.OnRuleCompileErrors(Document, Rule, m_errors);
             RuleCompileResult?.Invoke(this, new RuleCompileResultEventArgs(Document, Rule, status, m_errors));
@@ -99,6 +100,11 @@ namespace iLogic
         }
 
         private bool Refused { get; set; }
+
+        private List<string> m_unsafeItems = new List<string>();
+
+        /// <summary>The key and hash of the rule's code as it would compile now (with the code table, whether it is compiled).</summary>
+        internal (string key, string hash) CurrentCode() => (CodeKey, new RuleCode(Rule.RuleText, Rule.RuleOptions, Document).Hash());
 
         private string CodeName => Rule is LmiRuleInFile file ? Path.GetFileNameWithoutExtension(file.FileName) : Rule.Name;
 
@@ -200,6 +206,7 @@ namespace iLogic
         /// <summary>A rule accepted before (by its bound source id) loads; else the add-in asks the user.</summary>
         public bool ApproveAssemblyLoad(ICollection<string> possiblyUnsafeItems, string boundSourceId)
         {
+            m_unsafeItems = possiblyUnsafeItems.ToList();
             var rule = new RuleWithUnsafeItems(Rule, Document, possiblyUnsafeItems.ToList(), boundSourceId);
             bool approved = AcceptedRules.IsAccepted(Document, Rule, boundSourceId) || Central.Addin.ApproveUnsafeRuleItems(rule);
             Refused = !approved;

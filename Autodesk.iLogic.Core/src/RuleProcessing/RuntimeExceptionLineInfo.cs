@@ -23,6 +23,9 @@ namespace Autodesk.iLogic.Core.RuleProcessing
 
         /// <summary>The user's line, 0 when the trace tells none.</summary>
         public int UserLine { get; }
+
+        /// <summary>The user's line of the innermost rule frame of the trace (the line that failed), 0 when none.</summary>
+        public int TopUserLineNumber => UserLine;
         public string AdjustedExceptionToString { get; }
     }
 }

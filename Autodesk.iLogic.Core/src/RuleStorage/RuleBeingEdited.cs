@@ -1,6 +1,7 @@
 namespace iLogic
 {
     using System;
+    using System.Linq;
 
     /// <summary>
     /// A rule open in the rule editor: its text and options as edited, kept apart from the rule until they are
@@ -19,9 +20,20 @@ namespace iLogic
             m_originalFlags = RuleOptions.Flags;
         }
 
-        public ILmiRule Rule { get; }
+        /// <summary>The rule (another rule when a read-only external rule is saved to a new file: the edits go there).</summary>
+        public ILmiRule Rule { get; set; }
         public string RuleText { get; set; }
         public RuleOptions RuleOptions { get; set; }
+
+        public bool IsExternal => Rule is LmiRuleInFile;
+
+        /// <summary>The external rule's file (null for a document's rule).</summary>
+        public string Filename => (Rule as LmiRuleInFile)?.FileName;
+
+        /// <summary>An external rule in one of the options' rule folders, which the ribbon shows as buttons with icons.</summary>
+        public bool CanHaveRibbonIcons =>
+            Filename != null && (Autodesk.iLogic.Core.iLogicCentral.Instance?.CommonSettings?.ExternalRuleDirs ?? new System.Collections.Generic.List<string>())
+                .Any(dir => ExternalParsedRuleName.IsUnderFolder(Filename, dir));
 
         /// <summary>The text or the options differ from the rule's.</summary>
         public bool RuleChanged => Changed(StringComparison.Ordinal);

@@ -4,6 +4,7 @@ namespace Autodesk.iLogic.Core.Security
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
+    using System.Text;
     using System.Xml.Linq;
     using global::iLogic;
     using global::iLogic.RuleStorage;
@@ -32,6 +33,9 @@ namespace Autodesk.iLogic.Core.Security
                 return true;
             var user = UserEntries();
             string file = (rule as LmiRuleInFile)?.FileName;
+            if (string.IsNullOrEmpty(doc.FullFileName) && NewDocumentManager.TryGetTemplateFileInfo(doc.InternalName, out var template)
+                && user.Contains(Entry(TemplateScope, template.TemplateFileName, template.ContentId)))
+                return true;
             return user.Contains(Entry(AcceptedScope.Everywhere, string.Empty, boundSourceId))
                 || (file != null && (user.Contains(Entry(AcceptedScope.ExternalRule, file, boundSourceId))
                     || user.Any(e => e.StartsWith(AcceptedScope.ExternalRuleFolder + "|", StringComparison.Ordinal) && file.StartsWith(e.Split('|')[1], StringComparison.OrdinalIgnoreCase))));
@@ -62,10 +66,35 @@ namespace Autodesk.iLogic.Core.Security
             }
         }
 
+        /// <summary>
+        /// Accepts the rules of the documents made from a template (as long as the template stays the same): the
+        /// acceptance of a rule in a new document that is not saved yet.
+        /// </summary>
+        public static void StoreTemplateFileAcceptance(TemplateFileInfo templateFileInfo) =>
+            AddUserEntry(Entry(TemplateScope, templateFileInfo.TemplateFileName, templateFileInfo.ContentId));
+
+        /// <summary>The file that keeps the hash of an accepted item of the scope (one file an item, beside the user's list).</summary>
+        public static string GetHashFilePath(AcceptedScope scope, string path) =>
+            Path.Combine(Path.GetDirectoryName(FileName), "Hashes", scope + "_" + Sha1Hex(Encoding.UTF8.GetBytes((path ?? string.Empty).ToLowerInvariant())) + ".hash");
+
+        /// <summary>The id of a file's content (its hash).</summary>
+        internal static string FileContentId(string path) => Sha1Hex(File.ReadAllBytes(path));
+
+        internal static bool HasUserEntries(AcceptedScope scope) =>
+            UserEntries().Any(e => e.StartsWith(scope + "|", StringComparison.Ordinal));
+
+        private const string TemplateScope = "Template";
+
+        private static string Sha1Hex(byte[] bytes)
+        {
+            using (var sha = System.Security.Cryptography.SHA1.Create())
+                return string.Concat(sha.ComputeHash(bytes).Select(b => b.ToString("x2", System.Globalization.CultureInfo.InvariantCulture)));
+        }
+
         private static bool Holds(AttributeSet set, string name, string id) =>
             set.get_NameIsUsed(name) && Convert.ToString(set.get_Item(name).Value) == id;
 
-        private static string Entry(AcceptedScope scope, string path, string id) => scope + "|" + path + "|" + id;
+        private static string Entry(object scope, string path, string id) => scope + "|" + path + "|" + id;
 
         private static HashSet<string> UserEntries() =>
             File.Exists(FileName) ? new HashSet<string>(XDocument.Load(FileName).Root.Elements("Accepted").Select(e => e.Value)) : new HashSet<string>();

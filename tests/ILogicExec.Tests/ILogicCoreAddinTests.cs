@@ -1,0 +1,164 @@
+namespace ILogicExec.Tests
+{
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+    using Autodesk.iLogic.Core;
+    using Autodesk.iLogic.Core.Automation;
+    using Autodesk.iLogic.Core.EventsFireRules;
+    using Autodesk.iLogic.Core.EventsFireRules.Model;
+    using Autodesk.iLogic.Core.Security;
+    using Autodesk.iLogic.Interfaces;
+    using iLogic;
+    using iLogic.InventorEvents;
+    using Inventor;
+    using Xunit;
+
+    /// <summary>The iLogic core as the add-in (032) reaches it beyond the automation API.</summary>
+    public class ILogicCoreAddinTests
+    {
+        [Fact]
+        public void EventTriggersDialogLists_SaveTheDocumentsAndTheGlobalRules_TheGlobalListIsLockedForOtherSessions()
+        {
+            var addin = new TestAddin();
+            string folder = TestAddin.TempFolder();
+            File.WriteAllText(Path.Combine(folder, "Stamp.iLogicVb"), "Stamps = Stamps + 10");
+            addin.ExternalRuleDirs.Add(folder);
+            var manager = addin.Central.GlobalRulesOnEventsManager;
+            manager.FileName = Path.Combine(folder, "Global.xml");
+            var otherSession = new GlobalRulesOnEventsManager { FileName = manager.FileName };
+            Document part = addin.NewPart(("Stamps", 0.0, "ul"), ("Saves", 0.0, "ul"));
+            addin.Api.AddRuleWithoutRunning(part, "Count", "Saves = Saves + 1");
+
+            manager.ApplyRulesMapLock(true);
+            var lists = new RulesOnEventsAllLists(part, null, manager.EnsureGlobalRules(), manager.CanModifyRulesMap(), null);
+            lists.DocumentRules[TriggerEvent.AfterDocumentSave].Add(new TriggeredRuleName("Count", false));
+            lists.GlobalRules[TriggerEvent.AfterDocumentSave].Add("Stamp");
+            lists.SaveChanges(manager);
+            bool otherMayChange = otherSession.CanModifyRulesMap().HaveWritePermission;
+            manager.ApplyRulesMapLock(false);
+            part.SaveAs(Path.Combine(folder, "Stamped.ipt"), false);
+
+            Assert.False(otherMayChange);
+            Assert.True(otherSession.CanModifyRulesMap().HaveWritePermission);
+            Assert.Equal(new[] { "Stamp" }, otherSession.GetRules(TriggerEvent.AfterDocumentSave));
+            Assert.Equal(1.0, (double)part.Parameters["Saves"].Value);
+            Assert.Equal(10.0, (double)part.Parameters["Stamps"].Value);
+        }
+
+        [Fact]
+        public void SecurityChecker_AnswersFromTheCompiledCode_UntilTheRuleChanges()
+        {
+            var addin = new TestAddin { RuleInspectionEnabled = true, Approve = true };
+            Document part = addin.NewPart(("Length", 1.0, "mm"));
+            addin.Api.AddRuleWithoutRunning(part, "Native", "Sub Main()\nEnd Sub\nDeclare Function GetTickCount Lib \"kernel32\" () As Integer");
+            var checker = new RuleSecurityCheckerImpl();
+
+            bool requiredBefore = checker.CheckRule(addin.Api.GetRule(part, "Native")).CompileRequired;
+            addin.Api.RunRule(part, "Native");
+            var afterRun = checker.CheckRule(addin.Api.GetRule(part, "Native"));
+            addin.Api.GetRule(part, "Native").Text += "\n' changed";
+
+            Assert.True(requiredBefore);
+            Assert.False(afterRun.CompileRequired);
+            Assert.Contains(afterRun.SecurityIssues, i => i.Contains("GetTickCount"));
+            Assert.True(checker.CheckRule(addin.Api.GetRule(part, "Native")).CompileRequired);
+        }
+
+        [Fact]
+        public void UnsafeRuleOfANewDocument_AcceptedForItsTemplate_RunsInTheNextDocumentMadeFromIt()
+        {
+            var addin = new TestAddin { RuleInspectionEnabled = true };
+            AcceptedRules.FileName = Path.Combine(TestAddin.TempFolder(), "Accepted.xml");
+            Document template = addin.NewPart(("Length", 1.0, "mm"));
+            addin.Api.AddRuleWithoutRunning(template, "Native", "Sub Main()\n  Length = 5\nEnd Sub\nDeclare Function GetTickCount Lib \"kernel32\" () As Integer");
+            string templateFile = Path.Combine(TestAddin.TempFolder(), "Standard.ipt");
+            template.SaveAs(templateFile, false);
+
+            Document first = addin.Application.Documents.Add(DocumentTypeEnum.kPartDocumentObject, templateFile);
+            int refused = addin.Api.RunRule(first, "Native");
+            Assert.True(NewDocumentManager.TryGetTemplateFileInfo(first.InternalName, out var info));
+            AcceptedRules.StoreTemplateFileAcceptance(info);
+            Document second = addin.Application.Documents.Add(DocumentTypeEnum.kPartDocumentObject, templateFile);
+
+            Assert.Equal(iLogicStatus.Refused, refused);
+            Assert.Equal(iLogicStatus.Success, addin.Api.RunRule(second, "Native"));
+            Assert.Single(addin.Asked);
+            Assert.Equal(5.0, (double)addin.Api.get_ParamValue(second, "Length"), 9);
+        }
+
+        [Fact]
+        public void AddinHandlers_AreConnectedWhileADocumentHoldsRules_AndOldDocumentsMigrateWhenTheyOpen()
+        {
+            var addin = new TestAddin();
+            var handlers = new Handlers();
+            addin.Central.EventsConnector.ExtraEvents = handlers;
+            addin.DocumentMigrator = new Migrator();
+            Document part = addin.NewPart(("Length", 1.0, "mm"));
+            part.AttributeSets.Add("OldRules").Add("Twice", ValueTypeEnum.kStringType, "Length = Length * 2");
+            string file = Path.Combine(TestAddin.TempFolder(), "Old.ipt");
+            part.SaveAs(file, false);
+            part.Close();
+
+            Document opened = addin.Application.Documents.Open(file);
+            bool connectedWhileOpen = handlers.Connected;
+            opened.Close();
+
+            Assert.True(connectedWhileOpen);
+            Assert.False(handlers.Connected);
+            Assert.Equal(new[] { "Twice" }, addin.Api.get_Rules(addin.Application.Documents.Open(file)).Cast<iLogicRule>().Select(r => r.Name));
+        }
+
+        [Fact]
+        public void MultiValueList_SetThroughTheApi_MovesAValueThatIsNotInTheListToItsDefault()
+        {
+            var addin = new TestAddin();
+            Document part = addin.NewPart(("Size", 7.0, "ul"));
+            addin.Api.MultiValueSetValueOptions(true, 1);
+
+            addin.Api.set_ParamMultiValues(part, "Size", new[] { "10", "20", "30" });
+
+            Assert.Equal(new[] { "10", "20", "30" }, addin.Api.get_ParamMultiValues(part, "Size"));
+            Assert.Equal(20.0, (double)addin.Api.get_ParamValue(part, "Size"), 9);
+        }
+
+        [Fact]
+        public void ReplaceInAllRules_ChangesWholeWordsInTheOtherRules()
+        {
+            var addin = new TestAddin();
+            Document part = addin.NewPart();
+            addin.Api.AddRuleWithoutRunning(part, "Edited", "Width = 1");
+            addin.Api.AddRuleWithoutRunning(part, "Other", "Width = Widths + width");
+            var replace = new RuleVisitorTextReplace("Edited", "Width", "Depth", true, true);
+
+            DocumentRuleListTraverse.VisitAllRules(part, 0, replace);
+
+            Assert.Equal(1, replace.RulesChangedCount);
+            Assert.Equal("Width = 1", addin.Api.GetRule(part, "Edited").Text);
+            Assert.Equal("Depth = Widths + width", addin.Api.GetRule(part, "Other").Text);
+        }
+
+        private sealed class Handlers : InventorEventsAggregator
+        {
+            internal bool Connected { get; private set; }
+            public void AddHandlers() => Connected = true;
+            public void RemoveHandlers() => Connected = false;
+            public void Detach() => Connected = false;
+        }
+
+        /// <summary>An old format: the rules as plain attributes of the set "OldRules".</summary>
+        private sealed class Migrator : DocumentMigrator
+        {
+            public bool RequiresMigration(Document doc) => doc.AttributeSets.get_NameIsUsed("OldRules");
+
+            public void MigrateDocument(Document document)
+            {
+                var old = document.AttributeSets.get_Item("OldRules");
+                var rules = new iLogic.RuleStorage.DocumentRuleList(document, true);
+                foreach (Attribute attribute in old)
+                    rules.AddByName(attribute.Name, false).RuleText = (string)attribute.Value;
+                old.Delete();
+            }
+        }
+    }
+}
