@@ -6,13 +6,13 @@ using System.Windows.Controls;
 using System.Windows.Media;
 
 using Autodesk.Ribbon;
-using Autodesk.Inventor.InvIPC;
+//TMPUSING using Autodesk.Inventor.InvIPC;
 using Autodesk.Windows;
 using Autodesk.Windows.ToolBars;
 using Autodesk.Ribbon.FlowRibbon;
 using Autodesk.Inventor.InvRibbonUIResources;
-using Autodesk.Inventor.InvPrompter;
-using Autodesk.Inventor.InvDialogs;
+//TMPUSING using Autodesk.Inventor.InvPrompter;
+//TMPUSING using Autodesk.Inventor.InvDialogs;
 using Autodesk.Inventor.InvAIRLookResources;
 using Autodesk.Inventor.InvAIRLookResources.Util;
 
@@ -164,8 +164,8 @@ namespace Autodesk.Inventor.InvAIRLookContent
                         // the next batch here because both lists were nulled at the end of the
                         // previous pass.
                         if (phWndList == null && strTextList == null)
-                            InvFlowRibbonUtil.MessageDispatcher.UpdateRibbonLineComboUI(strComboName, ref bUpdated,
-                             ref strTextList, ref phWndList, ref iStyle, ref iListIndex);
+                            InvFlowRibbonUtil.MessageDispatcher.UpdateRibbonLineComboUI(strComboName, out bUpdated,
+                             out strTextList, out phWndList, ref iStyle, out iListIndex);
 
                         // The handles are released for every batch, whether or not their text is
                         // counted.

@@ -910,22 +910,5 @@ namespace Autodesk.Inventor.InvAIRLookContent
                 return true;
             }
         }
-
-        private partial class ProgressiveTooltipData
-        {
-            public string Title { get; set; }
-            public string Content { get; set; }
-            public string Shortcut { get; set; }
-            public string ExpandedContent { get; set; }
-            public bool IsProgressive { get; set; }
-            public string ExpandedImageUri { get; set; }
-            public string VideoUri { get; set; }
-
-            /// <summary>
-            /// Set only by the handle-based overload. The URI-based overload sets ExpandedImageUri
-            /// instead, so at most one of the two is filled by this file.
-            /// </summary>
-            public BitmapSource ExpandedImage { get; set; }
-        }
     }
 }

@@ -1133,7 +1133,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         /// item id" instead of converting an icon handle; it must never equal IntPtr.Zero, which
         /// means "leave the image unchanged".
         /// </summary>
-        private const IntPtr CACHED_IMAGE = (IntPtr)(-1);
+        private static readonly IntPtr CACHED_IMAGE = (IntPtr)(-1);
         // Temporary items used when creating/moving commands
         private RibbonItem s_ControlUsedForCreate = null;
         private readonly Dictionary<string, ProgressiveTooltipData> s_CmdToRibbonToolTips;

@@ -10,12 +10,12 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using Adsk.ASU;
+//TMPUSING using Adsk.ASU;
 using System.Collections.Generic;
 using Autodesk.Inventor.InvRibbonUIResources;
-using Autodesk.Inventor.InvAIRLookContent.Utils;
+//TMPUSING using Autodesk.Inventor.InvAIRLookContent.Utils;
 using System.Windows.Media.Animation;
-using Autodesk.Inventor.InvAIRLookContent.Properties;
+//TMPUSING using Autodesk.Inventor.InvAIRLookContent.Properties;
 
 namespace Autodesk.Inventor.InvAIRLookContent
 {

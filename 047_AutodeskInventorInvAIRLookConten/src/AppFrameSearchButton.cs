@@ -1,8 +1,8 @@
 using System.Windows.Media;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using Autodesk.Walkman;
-using Autodesk.Internal.Commands;
+//TMPUSING using Autodesk.Walkman;
+//TMPUSING using Autodesk.Internal.Commands;
 using Autodesk.Internal.Windows;
 
 namespace Autodesk.Inventor.InvAIRLookContent

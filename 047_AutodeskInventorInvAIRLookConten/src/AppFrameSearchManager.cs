@@ -8,7 +8,7 @@ using System.Net;
 using System.Diagnostics;
 using System.ComponentModel;
 
-using Autodesk.Internal.Commands;
+//TMPUSING using Autodesk.Internal.Commands;
 using Autodesk.Internal.Windows;
 using Autodesk.Inventor.InvAIRLookResources;
 using Autodesk.Inventor.InvAIRLookResources.Util;

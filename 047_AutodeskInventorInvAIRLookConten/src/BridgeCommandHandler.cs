@@ -2,9 +2,9 @@ using System;
 using System.Windows;
 using System.Windows.Media;
 
-using Autodesk.Internal.Commands;
+//TMPUSING using Autodesk.Internal.Commands;
 using Autodesk.Windows;
-using Autodesk.Walkman;
+//TMPUSING using Autodesk.Walkman;
 
 using Autodesk.Inventor.InvAIRLookResources;
 using Autodesk.Inventor.InvAIRLookResources.Util;

@@ -2,9 +2,9 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Media3D;
-using Autodesk.Inventor.IPC.Utility;
+using static Autodesk.Inventor.IPC.Utility;
 using System.Windows.Data;
-using Autodesk.Classic;
+//TMPUSING using Autodesk.Classic;
 
 namespace Autodesk.Inventor.InvAIRLookContent
 {

@@ -6,9 +6,9 @@ using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Interop;
-using Autodesk.Classic;
+//TMPUSING using Autodesk.Classic;
 using Autodesk.Inventor.IPC;
-using Autodesk.Inventor.IPC.Utility;
+using static Autodesk.Inventor.IPC.Utility;
 using System.Transactions;
 
 namespace Autodesk.Inventor.InvAIRLookContent
@@ -459,7 +459,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
 				int left = 0, top = 0;
 				// Unlike WriteRectByGDISize, the point is converted to GDI coordinates here as
 				// well.
-				InterOper.WPFPointToGDIPoint(topLeft, ref left, ref top);
+				InterOper.WPFPointToGDIPoint(topLeft, out left, out top);
 				InterOper.WPFSizeToGDISize(size, out uint w, out uint h);
 				replies.Write(left);
 				replies.Write(top);

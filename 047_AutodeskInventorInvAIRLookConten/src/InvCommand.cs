@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Autodesk.Windows;
 using Autodesk.Inventor.InvAIRLookResources;
-using Autodesk.Inventor.InvAIRLookResources.InvFlowRibbonItemHost;
+using static Autodesk.Inventor.InvAIRLookResources.InvFlowRibbonItemHost;
 using Autodesk.Inventor.InvRibbonUIResources;
 
 namespace Autodesk.Inventor.InvAIRLookContent

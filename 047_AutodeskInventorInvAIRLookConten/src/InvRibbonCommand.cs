@@ -1,6 +1,6 @@
 using System;
 using Autodesk.Windows;
-using Autodesk.MUX.Prototype;
+//TMPUSING using Autodesk.MUX.Prototype;
 using Autodesk.Inventor.Util;
 
 

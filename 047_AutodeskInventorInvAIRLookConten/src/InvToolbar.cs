@@ -1,10 +1,10 @@
 using System;
 using System.Windows;
 using System.Windows.Media;
-using Autodesk.Private.Windows;
+//TMPUSING using Autodesk.Private.Windows;
 using Autodesk.Private.Windows.ToolBars;
 using Autodesk.Windows;
-using MUX = Autodesk.MUX.Prototype;
+//TMPUSING using MUX = Autodesk.MUX.Prototype;
 
 using Autodesk.Inventor.Util;
 

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
-using Autodesk.Private.Windows;
+//TMPUSING using Autodesk.Private.Windows;
 using Autodesk.UIModel;
-using MUX = Autodesk.MUX.Prototype;
+//TMPUSING using MUX = Autodesk.MUX.Prototype;
 
 namespace Autodesk.Inventor.InvAIRLookContent
 {

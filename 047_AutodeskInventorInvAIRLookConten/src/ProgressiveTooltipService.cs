@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 
 using Autodesk.Inventor.InvAIRLookResources;
-using Autodesk.Internal.InfoCenter.Resources;
+//TMPUSING using Autodesk.Internal.InfoCenter.Resources;
 using Autodesk.Internal.Windows;
 using Autodesk.Windows;
 

@@ -5,20 +5,20 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Threading;
 using Autodesk.Windows;
-using Autodesk.Inventor.InvRibbonUI;
+//TMPUSING using Autodesk.Inventor.InvRibbonUI;
 using System.Runtime.Serialization.Json;
 using System.Linq;
-using Autodesk.Inventor.InvBrowserMgr;
+//TMPUSING using Autodesk.Inventor.InvBrowserMgr;
 using System.Collections.Generic;
-using Autodesk.Inventor.IPC.Utility;
+using static Autodesk.Inventor.IPC.Utility;
 using Autodesk.Inventor.Prompter;
 using Autodesk.Inventor.TaskDialog;
 using Autodesk.Inventor.InvAIRLookContent.InvTutorial;
 using Autodesk.InvSettingsMigratorUI;
 using Autodesk.Inventor.InvRibbonUIResources;
 using Autodesk.Inventor.IPC;
-using Autodesk.Inventor.InvHelpSupportUI;
-using Autodesk.Inventor.Events;
+//TMPUSING using Autodesk.Inventor.InvHelpSupportUI;
+//TMPUSING using Autodesk.Inventor.Events;
 
 namespace Autodesk.Inventor.InvAIRLookContent
 {
@@ -768,7 +768,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         [MessageHandlerEx]
         void LoadPrompters(string fileName)
         {
-            ModuleInterface.LoadPrompters(fileName);
+            Prompter.ModuleInterface.LoadPrompters(fileName);
         }
 
         /// <summary>
@@ -788,7 +788,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
             uint prompterType = input.ReadUInt32(); // Autodesk.Inventor.Prompter.PrompterType
 
             int radioIndex = 0;
-            uint rcValue = ModuleInterface.ShowPrompt(parentWindow, promptId, responseId, ref radioIndex, arg1, arg2, arg3);
+            uint rcValue = Prompter.ModuleInterface.ShowPrompt(parentWindow, promptId, responseId, ref radioIndex, arg1, arg2, arg3);
             output.Write(rcValue);
             output.Write(radioIndex);
         }
@@ -802,7 +802,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
             System.IO.BinaryWriter output)
         {
             int newRadioIndex = (int)radioIndex;
-            var rcValue = ModuleInterface.ShowPrompt(parentWindow, promptId, responseId, ref newRadioIndex, arg1, arg2, arg3);
+            var rcValue = Prompter.ModuleInterface.ShowPrompt(parentWindow, promptId, responseId, ref newRadioIndex, arg1, arg2, arg3);
             output.Write(rcValue);
             output.Write(newRadioIndex);
         }
@@ -811,14 +811,14 @@ namespace Autodesk.Inventor.InvAIRLookContent
         void GetPrompterString(string promptId, string arg1, string arg2, string arg3, BinaryWriter output)
         {
             string promptMessage;
-            ModuleInterface.GetPrompterString(promptId, arg1, arg2, arg3, out promptMessage);
+            Prompter.ModuleInterface.GetPrompterString(promptId, arg1, arg2, arg3, out promptMessage);
             output._Write(promptMessage);
         }
 
         [MessageHandlerEx]
         void PrompterExists(string prompterId, BinaryWriter output)
         {
-            var exists = ModuleInterface.PrompterExists(prompterId);
+            var exists = Prompter.ModuleInterface.PrompterExists(prompterId);
             output.Write(exists);
         }
 
@@ -830,7 +830,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         {
             bool bIsOK;
             string promptId;
-            bIsOK = ModuleInterface.GetPrompterID(pos, out promptId);
+            bIsOK = Prompter.ModuleInterface.GetPrompterID(pos, out promptId);
             output.Write(bIsOK);
             output._WriteString(promptId);
         }
@@ -839,7 +839,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         void GetAllPrompterIDs(BinaryWriter output)
         {
             List<string> allPrompterIds;
-            ModuleInterface.GetAllPrompterIDs(out allPrompterIds);
+            Prompter.ModuleInterface.GetAllPrompterIDs(out allPrompterIds);
             output._Write(allPrompterIds);
         }
 
@@ -848,7 +848,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         {
             bool bIsOK;
             string title;
-            bIsOK = ModuleInterface.GetPrompterTitle(promptId, out title);
+            bIsOK = Prompter.ModuleInterface.GetPrompterTitle(promptId, out title);
             output.Write(bIsOK);
             output._WriteString(title);
         }
@@ -859,7 +859,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         {
             bool bIsOK;
             string displayed;
-            bIsOK = ModuleInterface.GetPrompterDisplayedPromptText(promptId, out displayed);
+            bIsOK = Prompter.ModuleInterface.GetPrompterDisplayedPromptText(promptId, out displayed);
             output.Write(bIsOK);
             output._WriteString(displayed);
         }
@@ -870,7 +870,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         {
             bool bIsOK;
             string promptText;
-            bIsOK = ModuleInterface.GetPrompterPromptText(promptId, out promptText);
+            bIsOK = Prompter.ModuleInterface.GetPrompterPromptText(promptId, out promptText);
             output.Write(bIsOK);
             output._WriteString(promptText);
         }
@@ -881,7 +881,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         {
             bool bIsOK;
             PrompterType type = new PrompterType();
-            bIsOK = ModuleInterface.GetPrompterButtons(promptId, ref type);
+            bIsOK = Prompter.ModuleInterface.GetPrompterButtons(promptId, out type);
             output.Write(bIsOK);
             output.Write((uint)type);
         }
@@ -892,7 +892,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         {
             bool bIsOK;
             MessageBoxImage messageBoxImage = new MessageBoxImage();
-            bIsOK = ModuleInterface.GetPrompterIcon(promptId, ref messageBoxImage);
+            bIsOK = Prompter.ModuleInterface.GetPrompterIcon(promptId, out messageBoxImage);
             output.Write(bIsOK);
             output.Write((uint)messageBoxImage);
         }
@@ -903,7 +903,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         {
             bool bIsOK;
             PrompterResponseValue responseValue = new PrompterResponseValue();
-            bIsOK = ModuleInterface.GetPrompterDefaultResponse(promptId, ref responseValue);
+            bIsOK = Prompter.ModuleInterface.GetPrompterDefaultResponse(promptId, out responseValue);
             output.Write(bIsOK);
             output.Write((uint)responseValue);
         }
@@ -914,7 +914,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         {
             bool bIsOK;
             PrompterDefaultButton prompterDefaultButton = new PrompterDefaultButton();
-            bIsOK = ModuleInterface.GetPrompterDefaultButton(promptId, ref prompterDefaultButton);
+            bIsOK = Prompter.ModuleInterface.GetPrompterDefaultButton(promptId, out prompterDefaultButton);
             output.Write(bIsOK);
             output.Write((uint)prompterDefaultButton);
         }
@@ -924,7 +924,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         void PutPrompterDefaultButton(string promptId, uint uType, BinaryWriter output)
         {
             bool bIsOK;
-            bIsOK = ModuleInterface.PutPrompterDefaultButton(promptId, (PrompterDefaultButton)uType);
+            bIsOK = Prompter.ModuleInterface.PutPrompterDefaultButton(promptId, (PrompterDefaultButton)uType);
             output.Write(bIsOK);
         }
 
@@ -934,7 +934,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         {
             bool bIsOK;
             bool isBuiltIn;
-            bIsOK = ModuleInterface.GetPrompterIsBuiltIn(promptId, out isBuiltIn);
+            bIsOK = Prompter.ModuleInterface.GetPrompterIsBuiltIn(promptId, out isBuiltIn);
             output.Write(bIsOK);
             output.Write(isBuiltIn);
         }
@@ -943,14 +943,14 @@ namespace Autodesk.Inventor.InvAIRLookContent
         [MessageHandlerEx]
         void DeleteCustomPrompter(string promptId, BinaryWriter output)
         {
-            bool bIsOK = ModuleInterface.DeleteCustomPrompter(promptId);
+            bool bIsOK = Prompter.ModuleInterface.DeleteCustomPrompter(promptId);
             output.Write(bIsOK);
         }
 
         [MessageHandlerEx]
         void GetPrompterResponseText(uint nResponseId, BinaryWriter output)
         {
-            var promptId = ModuleInterface.GetResponseText(nResponseId);
+            var promptId = Prompter.ModuleInterface.GetResponseText(nResponseId);
             output._WriteString(promptId);
         }
 
@@ -958,7 +958,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         void GetPrompterCount(BinaryWriter output)
         {
             uint count;
-            ModuleInterface.GetPrompterCount(out count);
+            Prompter.ModuleInterface.GetPrompterCount(out count);
             output.Write(count);
         }
 
@@ -967,7 +967,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         {
             bool bIsOK;
             uint promptRestrictions;
-            bIsOK = ModuleInterface.GetPrompterRestrictions(promptId, out promptRestrictions);
+            bIsOK = Prompter.ModuleInterface.GetPrompterRestrictions(promptId, out promptRestrictions);
             output.Write(bIsOK);
             output.Write(promptRestrictions);
         }
@@ -976,7 +976,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         [MessageHandlerEx]
         void SetPrompterRestrictions(string promptId, uint promptRestrictions, BinaryWriter output)
         {
-            bool bIsOK = ModuleInterface.SetPrompterRestrictions(promptId, promptRestrictions);
+            bool bIsOK = Prompter.ModuleInterface.SetPrompterRestrictions(promptId, promptRestrictions);
             output.Write(bIsOK);
         }
 
@@ -984,7 +984,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         void CreatePrompter(string prompterId, string title, uint iconId, string prompterText, string displayedPromptText, string helpTopic,
             uint buttonsMessageBoxType, uint defaultAnswer, uint prompterRestrictions, BinaryWriter output)
         {
-            bool bIsOK = ModuleInterface.CreatePrompter(prompterId, title, (MessageBoxImage)iconId, prompterText, displayedPromptText, helpTopic,
+            bool bIsOK = Prompter.ModuleInterface.CreatePrompter(prompterId, title, (MessageBoxImage)iconId, prompterText, displayedPromptText, helpTopic,
                 (PrompterType)buttonsMessageBoxType, (PrompterDefaultButton)defaultAnswer, prompterRestrictions);
             output.Write(bIsOK);
         }
@@ -994,14 +994,14 @@ namespace Autodesk.Inventor.InvAIRLookContent
         {
             var parenthWnd = new IntPtr((long)hWndParent);
             var hostWindow = InterOper.CreateHostWindow("Prompters", 0, parenthWnd);
-            ModuleInterface.CreateCustomizeUI(hostWindow);
+            Prompter.ModuleInterface.CreateCustomizeUI(hostWindow);
             output.Write(hostWindow.Handle.ToInt64());
         }
 
         [MessageHandlerEx]
         void MigrateLegacyPrompterSettingId(string legacyId, BinaryWriter output)
         {
-            string migratedId = ModuleInterface.MigrateLegacySettingId(legacyId);
+            string migratedId = Prompter.ModuleInterface.MigrateLegacySettingId(legacyId);
             output._WriteString(migratedId);
         }
         // ------ end of PrompterCustomizationUI ------
@@ -1021,7 +1021,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
                 list.Add(new IntopPrompterSetting(id, (PrompterResponseValue)defaultResponse, optionIndex));
             }
             bool enableDesignDoctorTips = input.ReadBoolean();
-            ModuleInterface.CustomizeUISet(isTabMode, list, enableDesignDoctorTips);
+            Prompter.ModuleInterface.CustomizeUISet(isTabMode, list, enableDesignDoctorTips);
         }
 
         /// <summary>
@@ -1031,7 +1031,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         [MessageHandlerEx]
         void GetPrompterCustomizationDirtySettings(BinaryWriter output)
         {
-            var settings = ModuleInterface.GetDirtyPrompterSettings();
+            var settings = Prompter.ModuleInterface.GetDirtyPrompterSettings();
             int count = settings.Count;
             output.Write(count);
             foreach (var setting in settings)
@@ -1045,7 +1045,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         [MessageHandlerEx]
         void GetPrompterCustomizationUISettings(BinaryWriter output)
         {
-            var settings = ModuleInterface.GetPrompterCustomizationUISettings();
+            var settings = Prompter.ModuleInterface.GetPrompterCustomizationUISettings();
             int count = settings.Count;
             output.Write(count);
             foreach (var setting in settings)
@@ -1059,13 +1059,13 @@ namespace Autodesk.Inventor.InvAIRLookContent
         [MessageHandlerEx]
         void PrompterCustomizeUI_DoApply(BinaryWriter output)
         {
-            ModuleInterface.CustomizeUIApply();
+            Prompter.ModuleInterface.CustomizeUIApply();
         }
 
         [MessageHandlerEx]
         void PrompterCustomizeUI_OnESC(BinaryWriter output)
         {
-            var result = ModuleInterface.CustomizeUIOnESC();
+            var result = Prompter.ModuleInterface.CustomizeUIOnESC();
             output.Write(result);
         }
 
@@ -1076,7 +1076,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         void PrompterCustomizationUIResize(uint nWidth, uint nHeight)
         {
             var size = InterOper.GDISizeToWPFSize(nWidth, nHeight);
-            ModuleInterface.CustomizeUIResize(size.Width, size.Height);
+            Prompter.ModuleInterface.CustomizeUIResize(size.Width, size.Height);
         }
 
         /// <summary>
@@ -1086,7 +1086,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         [MessageHandlerEx]
         void DestroyPrompterCustomizationUI()
         {
-            var hwndSource = ModuleInterface.DestroyCustomizeUI();
+            var hwndSource = Prompter.ModuleInterface.DestroyCustomizeUI();
             if (hwndSource != null)
             {
                 InterOper.DestroyHostWindow(hwndSource);
@@ -1096,7 +1096,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         [MessageHandlerEx]
         void GetPrompterCustomizationUIDesignDoctorSetting(BinaryWriter output)
         {
-            output.Write(ModuleInterface.GetCustomizeUIDesignDoctorSetting());
+            output.Write(Prompter.ModuleInterface.GetCustomizeUIDesignDoctorSetting());
         }
 
         // ------ TaskDialog ------
@@ -1121,7 +1121,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         [MessageHandlerEx]
         void FindTaskDialog(string strName, System.IO.BinaryWriter output)
         {
-            var taskDialog = ModuleInterface.FindTaskDialog(strName);
+            var taskDialog = Prompter.ModuleInterface.FindTaskDialog(strName);
             output.Write(taskDialog != null);
             if (taskDialog == null)
                 return;

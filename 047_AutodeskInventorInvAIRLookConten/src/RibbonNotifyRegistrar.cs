@@ -1,5 +1,5 @@
 using Autodesk.Inventor.IPC;
-using Autodesk.Inventor.IPC.Utility;
+using static Autodesk.Inventor.IPC.Utility;
 
 namespace Autodesk.Inventor.InvAIRLookContent
 {

@@ -5,7 +5,7 @@ using System.Windows.Interop;
 using System.Windows.Media;
 
 using Autodesk.Inventor.IPC;
-using Autodesk.Inventor.IPC.Utility;
+using static Autodesk.Inventor.IPC.Utility;
 
 namespace Autodesk.Inventor.InvAIRLookContent
 {

@@ -37,16 +37,4 @@ namespace Autodesk.UIModel
         public bool Valid { get; set; }
         public string Tooltip { get; set; }
     }
-
-    /// <summary>
-    /// Receiver of item notifications. fire_NotifyEvent reports whether the notification was
-    /// dispatched.
-    /// </summary>
-    public interface UIMCmdTarget : System.IDisposable
-    {
-        bool fire_NotifyEvent(EUIMNotifyCode code, UIMItem item, UIMItem cmdItem = null, UIMNotifyEventOutputBase output = null);
-        event System.EventHandler<UIMNotifyEventArgs> NotifyEvent;
-
-        bool EnableRoutingUnhandledKeyboardMessages { get; }
-    }
 }

@@ -7,6 +7,7 @@ namespace Autodesk.Windows.ToolBars
     public enum QuickAccessStandardCommands
     {
         Create = 1,
+        New = Create,
         Open = 2,
         Save = 4,
         Undo = 8,

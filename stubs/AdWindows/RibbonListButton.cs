@@ -1,8 +1,10 @@
-// Stand-in for the ribbon control library: a button with a drop-down list of items.
+// Stand-in for the ribbon control library: a button with a drop-down list of items, one of them current.
 namespace Autodesk.Windows
 {
     public class RibbonListButton : RibbonCommandItem
     {
         public RibbonItemCollection Items { get; } = new RibbonItemCollection();
+
+        public RibbonItem Current { get; set; }
     }
 }

@@ -1,6 +1,7 @@
-// Stand-in for the flow-ribbon library: a ribbon that the library knows (all ribbons, the current one), its tabs by id; it lays nothing out.
+// Stand-in for the flow-ribbon library: a ribbon that the library knows (all ribbons, the current one), its tabs by id, the ribbons' appearance; it lays nothing out.
 using System;
 using System.Collections.Generic;
+using System.Windows.Controls;
 using Autodesk.Windows;
 
 namespace Autodesk.Ribbon.FlowRibbon
@@ -8,6 +9,7 @@ namespace Autodesk.Ribbon.FlowRibbon
     public class FlowRibbonControl : RibbonControl
     {
         private static readonly List<FlowRibbonControl> s_ribbons = new List<FlowRibbonControl>();
+        private static RibbonAppearance s_appearance = RibbonAppearance.Normal;
 
         public FlowRibbonControl()
         {
@@ -35,16 +37,56 @@ namespace Autodesk.Ribbon.FlowRibbon
             }
         }
 
-        public RibbonTab FindRibbonTabById(string id)
+        public static FlowRibbonControl GetRibbonById(string id)
         {
-            foreach (RibbonTab tab in Tabs)
+            foreach (FlowRibbonControl ribbon in Ribbons())
             {
-                if (tab.Id == id)
+                if (ribbon.Id == id)
                 {
-                    return tab;
+                    return ribbon;
                 }
             }
             return null;
+        }
+
+        /// <summary>How every ribbon shows its items' texts and images.</summary>
+        public static RibbonAppearance GetRibbonAppearance()
+        {
+            return s_appearance;
+        }
+
+        public static void SetRibbonAppearance(RibbonAppearance appearance)
+        {
+            s_appearance = appearance;
+            SetNeedToReflowAllRibbons();
+        }
+
+        /// <summary>Every ribbon lays its panels out anew when next shown; the stand-in lays nothing out.</summary>
+        public static void SetNeedToReflowAllRibbons()
+        {
+        }
+
+        /// <summary>The ribbon's name as the user sees it.</summary>
+        public string VisibleName { get; set; }
+
+        // Kept as a number, so that no WPF enum is named by a field.
+        private int m_orientation;
+
+        public Orientation RibbonOrientation
+        {
+            get { return (Orientation)m_orientation; }
+            set { m_orientation = (int)value; }
+        }
+
+        public RibbonTab FindRibbonTabById(string id)
+        {
+            return FindTab(id);
+        }
+
+        /// <summary>The width that a panel may take in a container of that width: what the other panels of its tab leave it.</summary>
+        public double CalculateMaxAvailableWidthForPanel(double containerWidth, FlowRibbonPanelSource panelSource)
+        {
+            return containerWidth;
         }
 
         /// <summary>Lays the panel's items out anew to fit its width; the stand-in draws nothing, so there is nothing to lay out.</summary>

@@ -6,5 +6,11 @@ namespace Autodesk.Ribbon.FlowRibbon
     public interface IFlowRibbonExpandableParent
     {
         RibbonItemCollection ExpandableItems { get; }
+
+        FlowItem FlowItem { get; }
+
+        bool FlyoutCanExpand { get; }
+
+        bool FlyoutIsExpaned { get; }
     }
 }

@@ -5,10 +5,10 @@ namespace Autodesk.Ribbon.FlowRibbon
 {
     public interface IFlowRibbonExpandedCommandItem
     {
-        /// <summary>The stand-alone button shown for this item, null until one is made.</summary>
         RibbonItem ExpandedItem { get; set; }
 
-        /// <summary>The group item that holds this item.</summary>
         RibbonItem ParentItem { get; set; }
+
+        bool IsExpandedItem { get; }
     }
 }

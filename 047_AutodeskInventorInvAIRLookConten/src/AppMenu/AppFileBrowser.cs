@@ -9,13 +9,13 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using Autodesk.Inventor.InvAIRLookResources;
 using System.Windows.Media;
-using Autodesk.Inventor.InvAIRLookResources.Doc;
+//TMPUSING using Autodesk.Inventor.InvAIRLookResources.Doc;
 using Autodesk.Inventor.InvAIRLookResources.Util;
 using Autodesk.Inventor.InvAIRLookResources.Editions;
-using Autodesk.Private.Windows;
+//TMPUSING using Autodesk.Private.Windows;
 using Autodesk.Inventor.InvRibbonUIResources;
 using Autodesk.Inventor.Util;
-using Autodesk.Inventor.InvAIRLookContent.Doc;
+//TMPUSING using Autodesk.Inventor.InvAIRLookContent.Doc;
 
 namespace Autodesk.Inventor.InvAIRLookContent.AppMenu {
   /// <summary>

@@ -3,7 +3,7 @@ using Autodesk.Inventor.InvAIRLookResources;
 using Autodesk.Inventor.InvAIRLookContent;
 using System.Windows.Data;
 using System.Windows;
-using Autodesk.Inventor.InvAIRLookContent.Util;
+//TMPUSING using Autodesk.Inventor.InvAIRLookContent.Util;
 
 namespace Autodesk.Inventor.InvAIRLookContent.InvTutorial
 {

@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
-using Autodesk.Inventor.InvAIRLookContent.Util;
+//TMPUSING using Autodesk.Inventor.InvAIRLookContent.Util;
 using Autodesk.Inventor.InvAIRLookResources;
 using Autodesk.Ribbon.FlowRibbon;
 using Autodesk.Windows;

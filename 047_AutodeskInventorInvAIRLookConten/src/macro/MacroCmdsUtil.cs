@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autodesk.Internal;
+//TMPUSING using Autodesk.Internal;
 using Autodesk.Inventor.InvAIRLookResources;
 using Autodesk.Inventor.InvAIRLookResources.Util;
 using Autodesk.Windows;

@@ -1,0 +1,7 @@
+// One online help search hit.
+namespace Autodesk.Inventor.InvAIRLookContent
+{
+    public class AKNItem
+    {
+    }
+}

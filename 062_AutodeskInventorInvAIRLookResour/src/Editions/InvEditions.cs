@@ -1,0 +1,7 @@
+// The product edition that the ribbon shows.
+namespace Autodesk.Inventor.InvAIRLookResources.Editions
+{
+    public static class InvEditions
+    {
+    }
+}

@@ -1,0 +1,9 @@
+// The host's ribbon button.
+using Autodesk.Ribbon.FlowRibbon;
+
+namespace Autodesk.Inventor.InvAIRLookResources
+{
+    public class InvFlowRibbonButton : FlowRibbonButton
+    {
+    }
+}

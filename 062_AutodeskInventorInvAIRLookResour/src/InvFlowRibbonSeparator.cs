@@ -1,0 +1,9 @@
+// The host's separator on the ribbon.
+using Autodesk.Windows;
+
+namespace Autodesk.Inventor.InvAIRLookResources
+{
+    public class InvFlowRibbonSeparator : RibbonSeparator
+    {
+    }
+}

@@ -1,0 +1,9 @@
+// The button that shows a hidden panel.
+using Autodesk.Windows;
+
+namespace Autodesk.Inventor.InvAIRLookResources
+{
+    public class InvFlowRibbonShowPanelButton : RibbonButton
+    {
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the ribbon control library: an item found by the ribbon's command search.
+namespace Autodesk.Internal.Windows
+{
+    public class SearchResult
+    {
+        public string Id { get; set; }
+    }
+}

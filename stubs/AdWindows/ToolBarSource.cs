@@ -1,0 +1,10 @@
+// Stand-in for the ribbon control library: a toolbar's id and items.
+namespace Autodesk.Windows.ToolBars
+{
+    public class ToolBarSource
+    {
+        public string Id { get; set; }
+
+        public RibbonItemCollection Items { get; } = new RibbonItemCollection();
+    }
+}
