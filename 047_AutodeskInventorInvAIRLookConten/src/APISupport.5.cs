@@ -6,13 +6,10 @@ using System.Windows.Controls;
 using System.Windows.Media;
 
 using Autodesk.Ribbon;
-//TMPUSING using Autodesk.Inventor.InvIPC;
 using Autodesk.Windows;
 using Autodesk.Windows.ToolBars;
 using Autodesk.Ribbon.FlowRibbon;
 using Autodesk.Inventor.InvRibbonUIResources;
-//TMPUSING using Autodesk.Inventor.InvPrompter;
-//TMPUSING using Autodesk.Inventor.InvDialogs;
 using Autodesk.Inventor.InvAIRLookResources;
 using Autodesk.Inventor.InvAIRLookResources.Util;
 
@@ -525,7 +522,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         }
 
         private static bool _InsertItemToCollection(RibbonItemCollection items, RibbonItem newItem,
-            string strItemIdAfter, bool bAfter, bool itemIsSeparator)
+            string strItemIdAfter, bool bAfter, bool itemIsSeparator = false)
         {
             return InsertHelper<RibbonItem>.Insert(items, newItem, strItemIdAfter, bAfter, itemIsSeparator);
         }

@@ -10,12 +10,9 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-//TMPUSING using Adsk.ASU;
 using System.Collections.Generic;
 using Autodesk.Inventor.InvRibbonUIResources;
-//TMPUSING using Autodesk.Inventor.InvAIRLookContent.Utils;
 using System.Windows.Media.Animation;
-//TMPUSING using Autodesk.Inventor.InvAIRLookContent.Properties;
 
 namespace Autodesk.Inventor.InvAIRLookContent
 {

@@ -1,8 +1,6 @@
 using System.Windows.Media;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-//TMPUSING using Autodesk.Walkman;
-//TMPUSING using Autodesk.Internal.Commands;
 using Autodesk.Internal.Windows;
 
 namespace Autodesk.Inventor.InvAIRLookContent

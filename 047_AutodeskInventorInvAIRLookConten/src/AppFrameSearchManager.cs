@@ -8,7 +8,6 @@ using System.Net;
 using System.Diagnostics;
 using System.ComponentModel;
 
-//TMPUSING using Autodesk.Internal.Commands;
 using Autodesk.Internal.Windows;
 using Autodesk.Inventor.InvAIRLookResources;
 using Autodesk.Inventor.InvAIRLookResources.Util;
@@ -24,6 +23,17 @@ namespace Autodesk.Inventor.InvAIRLookContent
     /// </summary>
     internal class AppFrameSearchManager : IAppFrameSearchManager
     {
+        private readonly IGetCurrentQueryText _querySource;
+        private readonly ObservableCollection<Autodesk.Internal.Windows.SearchResult> _commandsResults;
+        private readonly ObservableCollection<AKNItem> _beehiveResults;
+        private string _commandsQuery;
+        private string _beehiveQuery;
+        private BackgroundWorker _bwCommandSearch;
+        private BackgroundWorker _bwAKNSearch;
+        private DispatcherTimer _dt;
+        private MonitorDelay _commandsMonitor;
+        private MonitorDelay _beehiveMonitor;
+
         public AppFrameSearchManager(IGetCurrentQueryText querySource)
         {
             _querySource = querySource;

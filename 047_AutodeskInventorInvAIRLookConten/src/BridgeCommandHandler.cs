@@ -2,9 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Media;
 
-//TMPUSING using Autodesk.Internal.Commands;
 using Autodesk.Windows;
-//TMPUSING using Autodesk.Walkman;
 
 using Autodesk.Inventor.InvAIRLookResources;
 using Autodesk.Inventor.InvAIRLookResources.Util;

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Media3D;
 using static Autodesk.Inventor.IPC.Utility;
 using System.Windows.Data;
-//TMPUSING using Autodesk.Classic;
 
 namespace Autodesk.Inventor.InvAIRLookContent
 {

@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Interop;
-//TMPUSING using Autodesk.Classic;
 using Autodesk.Inventor.IPC;
 using static Autodesk.Inventor.IPC.Utility;
 using System.Transactions;

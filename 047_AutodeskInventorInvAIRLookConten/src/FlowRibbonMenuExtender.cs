@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using System.Windows.Input;
-//TMPUSING using Autodesk.Internal;
 using Autodesk.Internal.Windows;
 using Autodesk.Ribbon.FlowRibbon;
 using Autodesk.Windows;

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Resources;
-//TMPUSING using Autodesk.Internal;
 using Autodesk.Internal.InfoCenter;
 using Autodesk.UIModel;
 using Autodesk.Windows;

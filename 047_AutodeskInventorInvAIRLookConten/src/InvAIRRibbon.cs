@@ -165,7 +165,8 @@ namespace Autodesk.Inventor.InvAIRLookContent
         Toolbar = 4,
         DocumentMenu = 5,
         ShortCutKey = 6,
-        InfoCenter = 7
+        InfoCenter = 7,
+        QATCustomizeMenu = 8
     };
 
     public delegate void delegate_SysIconColorChanged();

@@ -43,11 +43,11 @@ public class InvIntPtr : IDisposable
 		{
 			if (PType == IntPtrType.eIcon)
 			{
-				Util.InvUtil.DestroyIcon(Pointer);
+				InvAIRLookResources.Util.InvUtil.DestroyIcon(Pointer);
 			}
 			else if (PType == IntPtrType.eGdiObject)
 			{
-				Util.InvUtil.DeleteGdiObject(Pointer);
+				InvAIRLookResources.Util.InvUtil.DeleteGdiObject(Pointer);
 			}
 		}
 

@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Windows;
-//TMPUSING using Autodesk.MUX.Prototype;
 using Autodesk.Inventor.Util;
 
 

@@ -1,10 +1,8 @@
 using System;
 using System.Windows;
 using System.Windows.Media;
-//TMPUSING using Autodesk.Private.Windows;
 using Autodesk.Private.Windows.ToolBars;
 using Autodesk.Windows;
-//TMPUSING using MUX = Autodesk.MUX.Prototype;
 
 using Autodesk.Inventor.Util;
 

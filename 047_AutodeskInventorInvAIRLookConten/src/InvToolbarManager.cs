@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
-//TMPUSING using Autodesk.Private.Windows;
 using Autodesk.UIModel;
-//TMPUSING using MUX = Autodesk.MUX.Prototype;
 
 namespace Autodesk.Inventor.InvAIRLookContent
 {
@@ -15,6 +13,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         /// </summary>
         static InvToolbarManager _x = new InvToolbarManager();
         public static InvToolbarManager x { get { return _x; } }
+        public static InvToolbarManager Instance => x;
         #endregion
 
         #region Variables

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 
 using Autodesk.Inventor.InvAIRLookResources;
-//TMPUSING using Autodesk.Internal.InfoCenter.Resources;
 using Autodesk.Internal.Windows;
 using Autodesk.Windows;
 

@@ -5,10 +5,8 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Threading;
 using Autodesk.Windows;
-//TMPUSING using Autodesk.Inventor.InvRibbonUI;
 using System.Runtime.Serialization.Json;
 using System.Linq;
-//TMPUSING using Autodesk.Inventor.InvBrowserMgr;
 using System.Collections.Generic;
 using static Autodesk.Inventor.IPC.Utility;
 using Autodesk.Inventor.Prompter;
@@ -17,8 +15,6 @@ using Autodesk.Inventor.InvAIRLookContent.InvTutorial;
 using Autodesk.InvSettingsMigratorUI;
 using Autodesk.Inventor.InvRibbonUIResources;
 using Autodesk.Inventor.IPC;
-//TMPUSING using Autodesk.Inventor.InvHelpSupportUI;
-//TMPUSING using Autodesk.Inventor.Events;
 
 namespace Autodesk.Inventor.InvAIRLookContent
 {

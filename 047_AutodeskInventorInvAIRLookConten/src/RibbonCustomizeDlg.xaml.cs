@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using Autodesk.Windows;
-//TMPUSING using Autodesk.Ribbon.Extensions;
 using Autodesk.Ribbon.FlowRibbon;
 using Autodesk.Inventor.InvAIRLookResources;
 using System.Xml;
@@ -14,7 +13,6 @@ using Autodesk.Inventor.InvRibbonUIResources;
 using System.Windows;
 using System.Reflection;
 using Autodesk.Inventor.InvAIRLookContent.AppMenu;
-//TMPUSING using static Autodesk.Inventor.InvAIRLookContent.ContentUtil.RibbonMessageHandler;
 using static Autodesk.Inventor.InvAIRLookResources.Util.InvUtil;
 using System.Windows.Controls;
 using System.Windows.Interop;
@@ -213,7 +211,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
 
             string strFontFamily;
             int lFontSize;
-            DefaultFontSettings(out strFontFamily, out lFontSize);
+            ContentUtil.RibbonMessageHandler.DefaultFontSettings(out strFontFamily, out lFontSize);
 
             this.FontFamily = new System.Windows.Media.FontFamily(strFontFamily);
             // Converts points to WPF device-independent units, for example 9 pt * 96/72 = 12.

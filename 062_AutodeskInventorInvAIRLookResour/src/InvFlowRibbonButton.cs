@@ -1,9 +1,7 @@
 // The host's ribbon button.
-using Autodesk.Ribbon.FlowRibbon;
-
 namespace Autodesk.Inventor.InvAIRLookResources
 {
-    public class InvFlowRibbonButton : FlowRibbonButton
+    public class InvFlowRibbonButton : Autodesk.Ribbon.FlowRibbon.FlowRibbonButton
     {
     }
 }

@@ -1,9 +1,7 @@
 // The host's button with a list of checkable items.
-using Autodesk.Windows;
-
 namespace Autodesk.Inventor.InvAIRLookResources
 {
-    public class InvFlowRibbonChecklistButton : RibbonListButton
+    public class InvFlowRibbonChecklistButton : Autodesk.Ribbon.FlowRibbon.FlowRibbonChecklistButton
     {
     }
 }

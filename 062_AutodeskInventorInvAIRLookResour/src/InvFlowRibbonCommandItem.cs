@@ -1,9 +1,9 @@
 // The host's command item on the ribbon.
-using Autodesk.Windows;
-
 namespace Autodesk.Inventor.InvAIRLookResources
 {
-    public class InvFlowRibbonCommandItem : RibbonCommandItem
+    public class InvFlowRibbonCommandItem : Autodesk.Windows.RibbonCommandItem
     {
+        /// <summary>The item is shown in a fly-out.</summary>
+        public bool FlyoutItem { get; set; }
     }
 }

@@ -1,9 +1,10 @@
 // The host's gallery on the ribbon.
-using Autodesk.Windows;
-
 namespace Autodesk.Inventor.InvAIRLookResources
 {
-    public class InvFlowRibbonGallery : RibbonGallery
+    public class InvFlowRibbonGallery : Autodesk.Ribbon.FlowRibbon.FlowRibbonGallery
     {
+        public int FlowWidth { get; set; }
+
+        public int FlowWindowWidth { get; set; }
     }
 }

@@ -1,9 +1,9 @@
 // The host's menu item on the ribbon.
-using Autodesk.Windows;
-
 namespace Autodesk.Inventor.InvAIRLookResources
 {
-    public class InvFlowRibbonMenuItem : RibbonMenuItem
+    public class InvFlowRibbonMenuItem : Autodesk.Ribbon.FlowRibbon.FlowRibbonMenuItem
     {
+        /// <summary>Whether the user may customize the item.</summary>
+        public bool AllowCustomized { get; set; } = true;
     }
 }

@@ -1,9 +1,7 @@
 // The host's separator on the ribbon.
-using Autodesk.Windows;
-
 namespace Autodesk.Inventor.InvAIRLookResources
 {
-    public class InvFlowRibbonSeparator : RibbonSeparator
+    public class InvFlowRibbonSeparator : Autodesk.Ribbon.FlowRibbon.FlowRibbonSeparator
     {
     }
 }

@@ -5,5 +5,7 @@ namespace Autodesk.Inventor.InvAIRLookResources
 {
     public class InvFlowRibbonSplitButton : RibbonSplitButton
     {
+        /// <summary>A split button with one item shows as a plain button.</summary>
+        public bool AutoCollapseToButton { get; set; } = true;
     }
 }

@@ -17,5 +17,15 @@ namespace Autodesk.Inventor.InvAIRLookResources
         void GetInventorVersion(out string inventorVer);
 
         void GetProductReleaseYear(out string year);
+
+        bool UpdateRibbonLineComboUI(string strInternalName, out bool bNeedsUpdate, out string[] Items, out System.IntPtr[] ItemImages, ref int nLastTransfered, out int nSelectedItem);
+
+        void InitializeRibbonCombo(InvFlowRibbonComboBox combo);
+
+        bool IsCommandEnabled(string strInternalName, out bool bIsActive, out int isVisible, out string label);
+
+        bool GetConstructionEnvironmentEnabledFlag();
+
+        bool IsCommandBuildIn(string cmdInternalName);
     }
 }

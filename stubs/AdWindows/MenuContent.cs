@@ -7,6 +7,8 @@ namespace Autodesk.Windows
     {
         public RibbonItemCollection Items { get; } = new RibbonItemCollection();
 
+        public RibbonItemCollection RecentDocuments { get; } = new RibbonItemCollection();
+
         public ObservableCollection<object> OpenDocuments { get; } = new ObservableCollection<object>();
     }
 }

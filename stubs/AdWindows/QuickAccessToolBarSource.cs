@@ -37,7 +37,7 @@ namespace Autodesk.Windows.ToolBars
         }
 
         /// <summary>The standard commands that the toolbar shows, as flags of QuickAccessStandardCommands.</summary>
-        public int DefaultCommands { get; set; } = 31;
+        public QuickAccessStandardCommands DefaultCommands { get; set; } = (QuickAccessStandardCommands)31;
 
         /// <summary>The standard command items, New to Redo.</summary>
         public RibbonItemCollection StandardCommands { get; } = new RibbonItemCollection();

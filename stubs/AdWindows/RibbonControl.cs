@@ -28,6 +28,9 @@ namespace Autodesk.Windows
 
         public RibbonAutoHideMode AutoHideMode { get; set; }
 
+        /// <summary>The side a vertical ribbon is docked to.</summary>
+        public RibbonDock Dock { get; set; }
+
         public List<RibbonPanel> FloatingPanels { get; } = new List<RibbonPanel>();
 
         public RibbonTab FindTab(string id)

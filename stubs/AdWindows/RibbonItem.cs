@@ -94,5 +94,7 @@ namespace Autodesk.Windows
         public RibbonItemSize Size { get; set; }
 
         public bool Highlight { get; set; }
+
+        public bool IsToolTipEnabled { get; set; } = true;
     }
 }

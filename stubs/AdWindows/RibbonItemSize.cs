@@ -3,6 +3,7 @@ namespace Autodesk.Windows
 {
     public enum RibbonItemSize
     {
-        Standard
+        Standard,
+        Large
     }
 }

@@ -6,5 +6,13 @@ namespace Autodesk.Windows
         public RibbonItemCollection Items { get; } = new RibbonItemCollection();
 
         public RibbonItem Current { get; set; }
+
+        public event System.EventHandler<System.EventArgs> DropDownOpened;
+
+        /// <summary>Opens the list: raises DropDownOpened.</summary>
+        public virtual void OpenDropDown()
+        {
+            DropDownOpened?.Invoke(this, System.EventArgs.Empty);
+        }
     }
 }

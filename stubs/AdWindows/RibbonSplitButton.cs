@@ -11,8 +11,6 @@ namespace Autodesk.Windows
 
         public bool IsSynchronizedWithCurrentItem { get; set; } = true;
 
-        public event EventHandler DropDownOpened;
-
         public override RibbonItem Clone()
         {
             var copy = (RibbonSplitButton)base.Clone();
@@ -21,12 +19,6 @@ namespace Autodesk.Windows
             copy.IsSynchronizedWithCurrentItem = IsSynchronizedWithCurrentItem;
             copy.Items.CopyFrom(Items);
             return copy;
-        }
-
-        /// <summary>Opens the list: raises DropDownOpened.</summary>
-        public void OpenDropDown()
-        {
-            DropDownOpened?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -1,8 +1,7 @@
 // Stand-in for the ribbon control library: an item found by the ribbon's command search.
 namespace Autodesk.Internal.Windows
 {
-    public class SearchResult
+    public class SearchResult : Autodesk.Windows.RibbonItem
     {
-        public string Id { get; set; }
     }
 }

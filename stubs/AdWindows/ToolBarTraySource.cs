@@ -15,6 +15,8 @@ namespace Autodesk.Windows.ToolBars
 
         public int Band { get; }
 
+        public ToolBarTrayTheme Theme { get; } = new ToolBarTrayTheme();
+
         public ObservableCollection<ToolBarSource> Items { get; } = new ObservableCollection<ToolBarSource>();
     }
 }

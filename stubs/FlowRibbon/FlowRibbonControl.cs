@@ -90,7 +90,7 @@ namespace Autodesk.Ribbon.FlowRibbon
         }
 
         /// <summary>Lays the panel's items out anew to fit its width; the stand-in draws nothing, so there is nothing to lay out.</summary>
-        public void ReflowPanel(RibbonPanel panel, bool force)
+        public void ReflowPanel(RibbonPanel panel, bool force = false)
         {
         }
 

@@ -5,6 +5,12 @@ namespace Autodesk.Ribbon.FlowRibbon
 {
     public class FlowRibbonPanel : RibbonPanel
     {
+        /// <summary>The panel hides itself when its last visible item is hidden.</summary>
+        public bool HideIfLastVisible { get; set; }
+
+        /// <summary>Where the panel floats when it is first torn off.</summary>
+        public System.Windows.Point InitialFloatingLocation { get; set; }
+
         public static RibbonItemEnumerator GetFlowItemEnumerator(RibbonPanel panel)
         {
             return new RibbonItemEnumerator(PanelItems(panel));

@@ -92,18 +92,49 @@ namespace Autodesk.Ribbon.FlowRibbon
             NeedsReflow = true;
         }
 
-        public void MoveToSlideout(RibbonItem item)
+        public bool MoveToSlideout(RibbonItem item)
         {
-            Items.Remove(item);
+            if (!Items.Remove(item))
+            {
+                return false;
+            }
             AddSlideout();
             Items.Add(item);
             NeedsReflow = true;
+            return true;
         }
 
-        public void MoveFromSlidout(RibbonItem item)
+        public bool MoveFromSlidout(RibbonItem item)
         {
-            Items.Remove(item);
+            if (!Items.Remove(item))
+            {
+                return false;
+            }
             InsertBeforeSlideout(item);
+            return true;
+        }
+
+        /// <summary>Whether the item (or the group that holds it, given back) is in the main part of the panel.</summary>
+        public bool IsItemInMainPanel(RibbonItem item, ref IFlowRibbonExpandableParent parentOfItem, ref bool itemInSlideout)
+        {
+            RibbonItem top = item;
+            foreach (RibbonItem candidate in Items)
+            {
+                var parent = candidate as IFlowRibbonExpandableParent;
+                if (parent != null && parent.ExpandableItems.Contains(item))
+                {
+                    parentOfItem = parent;
+                    top = candidate;
+                }
+            }
+            itemInSlideout = Items.Contains(top) && !IsItemInMainPanel(top);
+            return IsItemInMainPanel(top);
+        }
+
+        public bool RemoveItem(RibbonItem item)
+        {
+            NeedsReflow = true;
+            return Items.Remove(item);
         }
 
         public bool RemoveItem(string id)
@@ -117,6 +148,12 @@ namespace Autodesk.Ribbon.FlowRibbon
         {
             item.Size = size;
             NeedsReflow = true;
+        }
+
+        /// <summary>Resizes the item to the size of that name (Standard, Large).</summary>
+        public void Resize(RibbonItem item, string size)
+        {
+            Resize(item, (RibbonItemSize)System.Enum.Parse(typeof(RibbonItemSize), size));
         }
 
         /// <summary>Remembers a button that the user resized, so that a reflow keeps its size; the item keeps its size here.</summary>

@@ -11,6 +11,6 @@ namespace Autodesk.Ribbon.FlowRibbon
 
         bool FlyoutCanExpand { get; }
 
-        bool FlyoutIsExpaned { get; }
+        bool FlyoutIsExpaned { get; set; }
     }
 }

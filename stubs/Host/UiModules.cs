@@ -14,6 +14,9 @@ namespace Host
             Tuple.Create("AdUIModel", "Autodesk.UIModel.ModuleInterface", "Initialize", new object[] { 0UL }),
             Tuple.Create("InvDockUI", "Autodesk.Inventor.InvDockUI.ModuleInterface", "Initialize", new object[0]),
             Tuple.Create("InvPopupTol", "Autodesk.Inventor.InvPopupTol.ModuleInterface", (string)null, new object[0]),
+            Tuple.Create("InvAIRLookContent", "Autodesk.Inventor.InvAIRLookContent.ModuleInterface", "Initialize", new object[0]),
+            // The host's IRibbonMessages names WPF types (Color), so no implementation of it loads here: none is handed in.
+            Tuple.Create("InventorApp", "InvAIRLookPageFactory", "CreatePage", new object[] { null, 0, 0, 0 }),
         };
 
         /// <summary>Calls each module's entry point; a module that cannot start here (no WPF under mono) is reported.</summary>

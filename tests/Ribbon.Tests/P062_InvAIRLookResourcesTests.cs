@@ -25,6 +25,11 @@ namespace Ribbon.Tests
             public void OnRedoCommandByID(int ID) { }
             public void GetInventorVersion(out string inventorVer) { inventorVer = Version; }
             public void GetProductReleaseYear(out string year) { year = Year; }
+            public bool UpdateRibbonLineComboUI(string name, out bool update, out string[] items, out IntPtr[] images, ref int last, out int selected) { update = false; items = null; images = null; selected = -1; return false; }
+            public void InitializeRibbonCombo(InvFlowRibbonComboBox combo) { }
+            public bool IsCommandEnabled(string name, out bool active, out int visible, out string label) { active = false; visible = 1; label = null; return name != "Disabled"; }
+            public bool GetConstructionEnvironmentEnabledFlag() { return false; }
+            public bool IsCommandBuildIn(string name) { return true; }
         }
 
         /// <summary>

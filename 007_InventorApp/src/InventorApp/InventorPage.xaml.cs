@@ -56,7 +56,7 @@ namespace InventorApp
 
 
                 // remove ribbons that are not among the OEM ribbon names.
-                CommonPage.RibbonMessageHandler.GetOEMRibbons(ref oemRibbonNames, ref oemRibbonXamlDataPtrs, ref oemRibbonXamlDataLengths);
+                CommonPage.RibbonMessageHandler.GetOEMRibbons(out oemRibbonNames, out oemRibbonXamlDataPtrs, out oemRibbonXamlDataLengths);
                 // The host is asked again on every property read. An empty name list keeps every
                 // ribbon.
                 if (oemRibbonNames.Length > 0)

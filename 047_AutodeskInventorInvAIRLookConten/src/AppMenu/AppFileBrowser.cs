@@ -9,13 +9,10 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using Autodesk.Inventor.InvAIRLookResources;
 using System.Windows.Media;
-//TMPUSING using Autodesk.Inventor.InvAIRLookResources.Doc;
 using Autodesk.Inventor.InvAIRLookResources.Util;
-using Autodesk.Inventor.InvAIRLookResources.Editions;
-//TMPUSING using Autodesk.Private.Windows;
 using Autodesk.Inventor.InvRibbonUIResources;
 using Autodesk.Inventor.Util;
-//TMPUSING using Autodesk.Inventor.InvAIRLookContent.Doc;
+using Autodesk.Inventor.InvAIRLookContent.Doc;
 
 namespace Autodesk.Inventor.InvAIRLookContent.AppMenu {
   /// <summary>

@@ -7,8 +7,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Markup;
 using System.Windows.Media;
 using Autodesk.Inventor.InvAIRLookContent;
-//TMPUSING using Autodesk.Inventor.InvAIRLookContent.Dockable;
-//TMPUSING using Autodesk.Inventor.InvAIRLookContent.Util;
 using Autodesk.Inventor.InvAIRLookResources;
 using Autodesk.Ribbon.FlowRibbon;
 using Autodesk.Windows;

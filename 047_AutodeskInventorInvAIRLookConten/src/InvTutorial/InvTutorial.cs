@@ -5,7 +5,8 @@ namespace Autodesk.Inventor.InvAIRLookContent.InvTutorial
     public enum PointerStyleEnum
     {
         InCanvas,
-        ModelBrowser
+        ModelBrowser,
+        SampleScreen
     }
 
     /// <summary>

@@ -3,7 +3,6 @@ using Autodesk.Inventor.InvAIRLookResources;
 using Autodesk.Inventor.InvAIRLookContent;
 using System.Windows.Data;
 using System.Windows;
-//TMPUSING using Autodesk.Inventor.InvAIRLookContent.Util;
 
 namespace Autodesk.Inventor.InvAIRLookContent.InvTutorial
 {

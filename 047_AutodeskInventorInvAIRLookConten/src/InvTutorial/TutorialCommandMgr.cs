@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
-//TMPUSING using Autodesk.Inventor.InvAIRLookContent.Util;
 using Autodesk.Inventor.InvAIRLookResources;
 using Autodesk.Ribbon.FlowRibbon;
 using Autodesk.Windows;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-//TMPUSING using Autodesk.Internal;
 using Autodesk.Inventor.InvAIRLookResources;
 using Autodesk.Inventor.InvAIRLookResources.Util;
 using Autodesk.Windows;

@@ -1,7 +1,0 @@
-// The product edition that the ribbon shows.
-namespace Autodesk.Inventor.InvAIRLookResources.Editions
-{
-    public static class InvEditions
-    {
-    }
-}

@@ -1,7 +1,0 @@
-// Stand-in for the ribbon control library: what a new command button is created with.
-namespace Autodesk.Windows
-{
-    public class RibbonCommandButtonCreationArgs
-    {
-    }
-}
