@@ -78,13 +78,6 @@ namespace Autodesk.Inventor.InvAIRLookResources
             GetOrAdd(cmdInternalName).UpdatedVersion = VersionInfo.ParseVersion(version);
         }
 
-        /// <summary>Whether a command is new (or updated) since the selected version.</summary>
-        public bool IsNewSinceSelectedVersion(string cmdInternalName)
-        {
-            CmdVersionInfo info = FindCmdVersionInfo(cmdInternalName);
-            return info != null && (VersionInfo.Compare(info.CreatedVersion, SelectedVersion) > 0 || VersionInfo.Compare(info.UpdatedVersion, SelectedVersion) > 0);
-        }
-
         /// <summary>Shows the highlights anew: the property panels refresh theirs.</summary>
         public void RefreshHighlightNew()
         {

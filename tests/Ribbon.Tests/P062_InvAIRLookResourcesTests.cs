@@ -15,7 +15,7 @@ namespace Ribbon.Tests
     public class P062_InvAIRLookResourcesTests
     {
         /// <summary>The host's command handler as the ribbon content's bridge stands for it; one for the whole run (the handler is a singleton).</summary>
-        private sealed class HostHandler : InvInternalCmdHandler
+        internal sealed class HostHandler : InvInternalCmdHandler
         {
             public string Version = "31.2";
             public string Year = "2027";
@@ -48,7 +48,7 @@ namespace Ribbon.Tests
             }
         }
 
-        private static readonly HostHandler s_handler = new HostHandler();
+        internal static readonly HostHandler s_handler = new HostHandler();
 
         static P062_InvAIRLookResourcesTests()
         {
