@@ -82,5 +82,14 @@ namespace Selmevex.Core.Component.UI.Implementation.CommonControls
             }
             return null;
         }
+
+        /// <summary>
+        /// How many tree items hold this one: 0 for a top-level item.
+        /// </summary>
+        public static int GetDepth(this TreeViewItem item)
+        {
+            var parent = ItemsControl.ItemsControlFromItemContainer(item) as TreeViewItem;
+            return parent == null ? 0 : parent.GetDepth() + 1;
+        }
     }
 }

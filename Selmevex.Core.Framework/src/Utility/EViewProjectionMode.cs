@@ -1,0 +1,8 @@
+namespace Selmevex.Core.Framework.Utility
+{
+    public enum EViewProjectionMode
+    {
+        Perspective,
+        Orthographic,
+    }
+}
