@@ -25,11 +25,8 @@ namespace Selmevex.Core.Component.UI.Interfaces.DataObjects
 
         public void Reorder(InspectionCharacteristic characteristic, InspectionCharacteristic target)
         {
-            int from = Characteristics.IndexOf(characteristic), to = Characteristics.IndexOf(target);
-            if (from < 0 || to < 0 || from == to)
-                return;
-            Characteristics.Move(from, to);
-            SelectedCharacteristic = characteristic;
+            if (ListMoves.MoveOnto(Characteristics, characteristic, target))
+                SelectedCharacteristic = characteristic;
         }
 
         private void Renumber()

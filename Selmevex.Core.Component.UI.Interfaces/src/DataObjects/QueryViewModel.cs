@@ -13,7 +13,7 @@ namespace Selmevex.Core.Component.UI.Interfaces.DataObjects
 
         public QueryViewModel()
         {
-            RenameViewQueryCommand = new DumbCommand(RenameSelectedQuery);
+            RenameViewQueryCommand = new DumbCommand(() => SelectedQuery?.CommitName());
         }
 
         public BindingList<QueryListItem> ViewQueries { get; } = new BindingList<QueryListItem>();
@@ -37,33 +37,17 @@ namespace Selmevex.Core.Component.UI.Interfaces.DataObjects
         public void RefreshSavedQueries()
         {
             foreach (var query in ViewQueries)
-                query.Name = query.SavedName;
+                query.RestoreName();
         }
 
-        /// <summary>
-        /// Moves a query to the place of the target query: after it when moved down, before it when moved up.
-        /// </summary>
+        /// <summary>Moves a query to the place of the target query (see ListMoves.MoveOnto) and selects it.</summary>
         public void Reorder(QueryListItem query, QueryListItem target)
         {
-            int from = ViewQueries.IndexOf(query), to = ViewQueries.IndexOf(target);
-            if (from < 0 || to < 0 || from == to)
-                return;
             InitializingQueryLists = true;
-            ViewQueries.RemoveAt(from);
-            ViewQueries.Insert(to, query);
+            bool moved = ListMoves.MoveOnto(ViewQueries, query, target);
             InitializingQueryLists = false;
-            SelectedQuery = query;
-        }
-
-        private void RenameSelectedQuery()
-        {
-            var query = SelectedQuery;
-            if (query == null)
-                return;
-            if (string.IsNullOrWhiteSpace(query.Name))
-                query.Name = query.SavedName;
-            else
-                query.SavedName = query.Name;
+            if (moved)
+                SelectedQuery = query;
         }
     }
 }

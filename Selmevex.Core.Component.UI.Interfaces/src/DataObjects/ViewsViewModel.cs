@@ -17,7 +17,7 @@ namespace Selmevex.Core.Component.UI.Interfaces.DataObjects
 
         public ViewsViewModel()
         {
-            RenameCommand = new DumbCommandWithParameter(item => Rename((ViewItem)item));
+            RenameCommand = new DumbCommandWithParameter(item => ((ViewItem)item).CommitName());
             ResetViewCommand = new DumbCommand(() => SelectedItem = null);
         }
 
@@ -68,32 +68,18 @@ namespace Selmevex.Core.Component.UI.Interfaces.DataObjects
         {
             Updating = true;
             foreach (var item in ViewItems)
-                item.Name = item.SavedName;
+                item.RestoreName();
             Updating = false;
         }
 
-        /// <summary>
-        /// Moves a view to the place of the target view: after it when moved down, before it when moved up. Either
-        /// may be null (a drop off the list, or other data), then nothing moves.
-        /// </summary>
+        /// <summary>Moves a view to the place of the target view (see ListMoves.MoveOnto) and selects it.</summary>
         public void Reorder(ViewItem item, ViewItem target)
         {
-            int from = ViewItems.IndexOf(item), to = ViewItems.IndexOf(target);
-            if (from < 0 || to < 0 || from == to)
-                return;
             Updating = true;
-            ViewItems.RemoveAt(from);
-            ViewItems.Insert(to, item);
+            bool moved = ListMoves.MoveOnto(ViewItems, item, target);
             Updating = false;
-            SelectedItem = item;
-        }
-
-        private void Rename(ViewItem item)
-        {
-            if (string.IsNullOrWhiteSpace(item.Name))
-                item.Name = item.SavedName;
-            else
-                item.SavedName = item.Name;
+            if (moved)
+                SelectedItem = item;
         }
 
         private void ShowView(ViewItem item)
