@@ -624,7 +624,7 @@ namespace Autodesk.iLogic.iCopy
 
 		void UpdateOtherFileRenameFlag(DevExpress.XtraTreeList.TreeList.IVirtualTreeListData node)
 		{
-			if (node is TargetFileTreeListData file && file.FileType == Data.FileType.OtherFile)
+			if (node is TargetFileTreeListData file && file.FileType == Inventor.FileTypeEnum.kUnknownFileType)
 				file.RenameFile = m_instructions.RenameOtherFiles;
 		}
 

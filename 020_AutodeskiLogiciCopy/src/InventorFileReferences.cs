@@ -119,7 +119,7 @@ namespace Autodesk.iLogic.iCopy
             foreach (Inventor.ReferencedOLEFileDescriptor desc in descs)
             {
                 // ignore OLEs to 3D geometry
-                if (desc.OLEDocumentType != Inventor.OLEDocumentTypeEnum.kOLEResource3DDocumentType)
+                if ((int)desc.OLEDocumentType != (int)Inventor.OLEDocumentTypeEnum.kOLEResource3DDocumentType)
                 {
                     yield return new ReferencedFileDescriptor(desc, GetIndexFromOLELogicalName(desc.LogicalName));
                 }

@@ -155,7 +155,7 @@ internal class MainForm : CommonForm
 		string workspace = oFileLocations.Workspace;
 		if (string.IsNullOrEmpty(workspace))
 		{
-			errorMessage = Resources.ProjectRequiresWorkspace;
+			errorMessage = Properties.Resources.ProjectRequiresWorkspace;
 			return false;
 		}
 		return true;
@@ -182,9 +182,9 @@ internal class MainForm : CommonForm
 		errorProvider1.SetError(elementHost1, errorMessage);
 		if (flag)
 		{
-			statusMessageLabel.Text = Resources.PopulatingFileLists;
+			statusMessageLabel.Text = Properties.Resources.PopulatingFileLists;
 			multiFileSelectControl.SetActiveProject(oFileLocations);
-			statusMessageLabel.Text = Resources.SelectFilesPrompt;
+			statusMessageLabel.Text = Properties.Resources.SelectFilesPrompt;
 		}
 		else
 		{
@@ -275,11 +275,11 @@ internal class MainForm : CommonForm
 		elementHost1.Enabled = !hasSelectedFiles;
 		if (hasSelectedFiles)
 		{
-			ToolTip1.SetToolTip(projectsButton, Resources.ProjectsButtonDisabledTooltip);
+			ToolTip1.SetToolTip(projectsButton, Properties.Resources.ProjectsButtonDisabledTooltip);
 		}
 		else
 		{
-			ToolTip1.SetToolTip(projectsButton, Resources.ProjectsButtonTooltip);
+			ToolTip1.SetToolTip(projectsButton, Properties.Resources.ProjectsButtonTooltip);
 		}
 	}
 
@@ -301,14 +301,14 @@ internal class MainForm : CommonForm
 			}
 			if (iCopyUtil.GetInventorFileType((FileInfo)e.FileInfo) != FileTypeEnum.kUnknownFileType)
 			{
-				statusMessageLabel.Text = Resources.UpdatingReferencedFiles;
+				statusMessageLabel.Text = Properties.Resources.UpdatingReferencedFiles;
 				_currentReferencedFiles.Add(e.FileInfo.FullName);
 				GetLinkedDocs(e.FileInfo.FullName, e.IsChecked, ref numReferencedFiles);
 			}
 		}
 		catch (Exception)
 		{
-			statusMessageLabel.Text = Resources.LinkedFilesError;
+			statusMessageLabel.Text = Properties.Resources.LinkedFilesError;
 			if (!_hasUncopyableReference)
 			{
 				throw;
@@ -339,7 +339,7 @@ internal class MainForm : CommonForm
 		string text = "";
 		if (numUserUncheckedReferencedFiles > 0)
 		{
-			text += string.Format(CultureInfo.CurrentCulture, Resources.ReferencedFilesManuallyDeselected, numUserUncheckedReferencedFiles);
+			text += string.Format(CultureInfo.CurrentCulture, Properties.Resources.ReferencedFilesManuallyDeselected, numUserUncheckedReferencedFiles);
 			text += " ";
 			statusMessageLabel.Font = new Font(statusMessageLabel.Font, FontStyle.Bold);
 		}
@@ -349,15 +349,15 @@ internal class MainForm : CommonForm
 		}
 		if (numReferencedFiles == 0)
 		{
-			text += Resources.NoFilesReferenced;
+			text += Properties.Resources.NoFilesReferenced;
 		}
 		else if (numReferencedFiles > 1)
 		{
-			text += string.Format(CultureInfo.CurrentCulture, selecting ? Resources.MultipleFilesSelected : Resources.MultipleFilesDeselected, numReferencedFiles);
+			text += string.Format(CultureInfo.CurrentCulture, selecting ? Properties.Resources.MultipleFilesSelected : Properties.Resources.MultipleFilesDeselected, numReferencedFiles);
 		}
 		else
 		{
-			text += string.Format(CultureInfo.CurrentCulture, selecting ? Resources.OneFileSelected : Resources.OneFileDeselected);
+			text += string.Format(CultureInfo.CurrentCulture, selecting ? Properties.Resources.OneFileSelected : Properties.Resources.OneFileDeselected);
 		}
 		statusMessageLabel.Text = text;
 	}
@@ -401,7 +401,7 @@ internal class MainForm : CommonForm
 				{
 					if (modelState.ModelStateType == ModelStateTypeEnum.kSubstituteModelStateType)
 					{
-						statusMessageLabel.Text = string.Format(Resources.AssemblyWithSubstituteMustBeMigrated, System.IO.Path.GetFileName(doc.FullFileName));
+						statusMessageLabel.Text = string.Format(Properties.Resources.AssemblyWithSubstituteMustBeMigrated, System.IO.Path.GetFileName(doc.FullFileName));
 						errorProvider1.SetError(multiFileSelectControl, statusMessageLabel.Text);
 						errorProvider1.SetIconPadding(multiFileSelectControl, -32);
 						_hasUncopyableReference = true;
@@ -433,7 +433,7 @@ internal class MainForm : CommonForm
 	{
 		foreach (ReferencedOLEFileDescriptor item in doc.ReferencedOLEFileDescriptors)
 		{
-			if (item.OLEDocumentType != OLEDocumentTypeEnum.kOLEDocumentEmbeddingObject && !multiFileSelectControl.IsLibraryPath(item.FullFileName) && System.IO.File.Exists(item.FullFileName) && multiFileSelectControl.SetFileSelected(new FileInfo(item.FullFileName), action))
+			if ((int)item.OLEDocumentType != (int)OLEDocumentTypeEnum.kOLEDocumentEmbeddingObject && !multiFileSelectControl.IsLibraryPath(item.FullFileName) && System.IO.File.Exists(item.FullFileName) && multiFileSelectControl.SetFileSelected(new FileInfo(item.FullFileName), action))
 			{
 				numFilesAffected++;
 			}

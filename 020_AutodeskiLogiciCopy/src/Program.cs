@@ -12,7 +12,6 @@ internal static class Program
 	private static void Main()
 	{
 		Application.EnableVisualStyles();
-		Application.SetHighDpiMode(HighDpiMode.SystemAware);
 		Application.Run(new MainForm());
 	}
 }

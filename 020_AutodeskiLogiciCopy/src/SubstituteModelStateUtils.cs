@@ -30,7 +30,7 @@ internal class SubstituteModelStateUtils
 	{
 		if (doc is PartDocument)
 		{
-			foreach (ReferencedFileDescriptor referencedFileDescriptor in doc.ReferencedFileDescriptors)
+			foreach (Inventor.ReferencedFileDescriptor referencedFileDescriptor in doc.ReferencedFileDescriptors)
 			{
 				string fullFileName = referencedFileDescriptor.FullFileName;
 				// Only the first referenced assembly is opened; its answer is returned and any

@@ -111,7 +111,7 @@ namespace Autodesk.iLogic.iCopy
             }
 
             RaiseProcessorMessage(
-                stopRequested ? ProcessorMessageType.StoppedByUser : ProcessorMessageType.ProcessFinished);
+                stopRequested ? ProcessorMessageType.Canceled : ProcessorMessageType.Finished);
 
             ThisApplication.Documents.CloseAll(true);
         }

@@ -4,5 +4,6 @@ namespace DevExpress.Utils
     public class TextOptions
     {
         public VertAlignment VAlignment { get; set; }
+        public Trimming Trimming { get; set; }
     }
 }

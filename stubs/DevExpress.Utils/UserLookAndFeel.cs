@@ -22,6 +22,9 @@ namespace DevExpress.LookAndFeel
             set { m_style = value; OnStyleChanged(); }
         }
 
+        /// <summary>Drawn as the system draws; skins are reduced to colours here, so it changes nothing.</summary>
+        public bool UseWindowsXPTheme { get; set; }
+
         public string SkinName
         {
             get => m_skinName;

@@ -6,5 +6,6 @@ namespace DevExpress.XtraEditors
     public class FormIconOptions
     {
         public SvgImage SvgImage { get; set; }
+        public bool ShowIcon { get; set; } = true;
     }
 }

@@ -5,7 +5,7 @@ namespace DevExpress.XtraEditors.Repository
     using System.Windows.Forms;
     using DevExpress.Utils;
 
-    public class RepositoryItemTextEdit
+    public class RepositoryItemTextEdit : RepositoryItem
     {
         private Padding m_maskBoxPadding;
         private string m_nullValuePrompt = "";

@@ -77,7 +77,7 @@ namespace DevExpress.XtraTreeList
         private void FocusMatch(int step)
         {
             var matches = new System.Collections.Generic.List<TreeListNode>();
-            void Collect(TreeNodeCollection nodes)
+            void Collect(TreeListNodes nodes)
             {
                 foreach (TreeListNode node in nodes)
                 {

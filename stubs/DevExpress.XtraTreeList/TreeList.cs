@@ -3,12 +3,12 @@ namespace DevExpress.XtraTreeList
 {
     using System;
     using System.Collections.Generic;
-    using System.Windows.Forms;
+        using System.Windows.Forms;
     using DevExpress.LookAndFeel;
     using DevExpress.XtraTreeList.Nodes;
     using DevExpress.XtraTreeList.ViewInfo;
 
-    public class TreeList : TreeView, ISupportLookAndFeel
+    public partial class TreeList : TreeView, ISupportLookAndFeel
     {
         private TreeListNode m_focusedNode;
         private int m_topIndex;
@@ -19,6 +19,7 @@ namespace DevExpress.XtraTreeList
             Appearance.Empty.Changed += (sender, e) => BackColor = Appearance.Empty.BackColor;
             Appearance.Row.Changed += (sender, e) => BackColor = Appearance.Row.BackColor;
             OptionsView.Changed += (sender, e) => ShowLines = OptionsView.ShowVertLines || OptionsView.ShowHorzLines;
+            OptionsView.Changed += (sender, e) => CheckBoxes = OptionsView.ShowCheckBoxes;
         }
 
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
@@ -126,11 +127,11 @@ namespace DevExpress.XtraTreeList
         private List<TreeListNode> VisibleNodes()
         {
             var visible = new List<TreeListNode>();
-            void Add(TreeNodeCollection nodes)
+            void Add(IEnumerable<TreeListNode> nodes)
             {
-                foreach (TreeNode node in nodes)
+                foreach (TreeListNode node in nodes)
                 {
-                    visible.Add((TreeListNode)node);
+                    visible.Add(node);
                     if (node.IsExpanded)
                     {
                         Add(node.Nodes);

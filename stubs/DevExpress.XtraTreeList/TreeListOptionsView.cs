@@ -10,6 +10,17 @@ namespace DevExpress.XtraTreeList
 
         public bool ShowIndicator { get; set; } = true;
 
+        /// <summary>Column headers are not drawn here; the shown columns follow the tree column in each row.</summary>
+        public bool ShowColumns { get; set; } = true;
+
+        private bool m_showCheckBoxes;
+
+        public bool ShowCheckBoxes
+        {
+            get => m_showCheckBoxes;
+            set { m_showCheckBoxes = value; Changed?.Invoke(this, EventArgs.Empty); }
+        }
+
         public bool ShowVertLines
         {
             get => m_showVertLines;

@@ -23,5 +23,7 @@ namespace Inventor
         HelpManager HelpManager { get; }
         GeneralOptions GeneralOptions { get; }
         void CreateFileDialog(out FileDialog Dialog);
+        DesignProjectManager DesignProjectManager { get; }
+        FileLocations FileLocations { get; }
     }
 }

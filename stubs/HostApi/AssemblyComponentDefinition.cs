@@ -8,6 +8,7 @@ namespace Inventor
         ModelStates ModelStates { get; }
         Document FactoryDocument { get; }
         bool IsiAssemblyFactory { get; }
+        bool IsiAssemblyMember { get; }
         iAssemblyFactory iAssemblyFactory { get; }
         WorkPoints WorkPoints { get; }
         UserCoordinateSystems UserCoordinateSystems { get; }

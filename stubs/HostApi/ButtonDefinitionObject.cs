@@ -26,6 +26,7 @@ namespace Inventor
         public event ButtonDefinitionSink_OnHelpEventHandler OnHelp;
 
         public void Execute(NameValueMap context) => OnExecute?.Invoke(context);
+        public void Execute() => Execute(new NameValueMapObject());
 
         /// <summary>F1 on the button: the add-in's handler, if any, says whether it handled it.</summary>
         public HandlingCodeEnum Help(NameValueMap context)

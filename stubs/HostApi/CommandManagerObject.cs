@@ -32,5 +32,10 @@ namespace Inventor
             }
             return Prompter(Convert.ToString(Message), Buttons, Title);
         }
+
+        /// <summary>A prompt of a kind (its icon) with a button set: the host's prompter shows it as the other form.</summary>
+        public int PromptMessage(object Message, int MessageType, string DisplayName, int ButtonType,
+            PromptMessageRestrictionsEnum Restrictions, object ExternalObject) =>
+            PromptMessage(Message, ButtonType, DisplayName, null, Restrictions, null);
     }
 }

@@ -8,7 +8,7 @@ namespace Inventor
         internal ComponentDefinitionObject(Document document, string primaryName)
         {
             FactoryDocument = document;
-            m_modelStates = new ModelStatesObject(primaryName);
+            m_modelStates = new ModelStatesObject(primaryName) { Document = document };
         }
 
         public bool IsModelStateFactory => m_modelStates.Count > 1;
@@ -16,6 +16,8 @@ namespace Inventor
         public ModelStates ModelStates => m_modelStates;
         public Document FactoryDocument { get; }
         public bool IsiPartFactory => false;
+        public bool IsiPartMember => false;
+        public bool IsiAssemblyMember => false;
         public iPartFactory iPartFactory => null;
         public bool IsiAssemblyFactory => false;
         public iAssemblyFactory iAssemblyFactory => null;

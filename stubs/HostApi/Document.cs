@@ -17,5 +17,14 @@ namespace Inventor
         void Close(bool SkipSave = false);
         Parameters Parameters { get; }
         void Activate();
+        File File { get; }
+        ReferencedFileDescriptors ReferencedFileDescriptors { get; }
+        ReferencedOLEFileDescriptors ReferencedOLEFileDescriptors { get; }
+        void ReleaseReference();
+        bool Open { get; }
+        SoftwareVersion SoftwareVersionSaved { get; }
+        AttributeSets AttributeSets { get; }
+        DocumentOwnershipEnum OwnershipType { get; }
+        PropertySets FilePropertySets { get; }
     }
 }

@@ -6,7 +6,7 @@ namespace Inventor
     using System.Collections.Generic;
     using System.IO;
 
-    public class DocumentsObject : Documents
+    public partial class DocumentsObject : Documents
     {
         private readonly ApplicationObject m_application;
         private readonly List<DocumentObject> m_documents = new List<DocumentObject>();
@@ -20,6 +20,9 @@ namespace Inventor
         internal ApplicationObject Application => m_application;
 
         public int Count => m_documents.Count;
+
+        /// <summary>An open document, from 1.</summary>
+        public Document this[int Index] => m_documents[Index - 1];
 
         public Document Add(DocumentTypeEnum DocumentType, string TemplateFileName = "", bool CreateVisible = true)
         {

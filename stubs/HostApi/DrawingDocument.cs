@@ -6,5 +6,8 @@ namespace Inventor
         BorderDefinitions BorderDefinitions { get; }
         TitleBlockDefinitions TitleBlockDefinitions { get; }
         SketchedSymbolDefinitions SketchedSymbolDefinitions { get; }
+        bool IsInventorDWG { get; }
+        bool IsModifiable { get; }
+        Sheets Sheets { get; }
     }
 }

@@ -20,6 +20,15 @@ namespace Inventor
         public BorderDefinitions BorderDefinitions => m_resources["Border"];
         public TitleBlockDefinitions TitleBlockDefinitions => m_resources["TitleBlock"];
         public SketchedSymbolDefinitions SketchedSymbolDefinitions => m_resources["SketchedSymbol"];
+        public bool IsInventorDWG => string.Equals(System.IO.Path.GetExtension(FullFileName), ".dwg", System.StringComparison.OrdinalIgnoreCase);
+        public bool IsModifiable => OwnershipType != DocumentOwnershipEnum.kReadOnlyDocumentOwnership;
+        /// <summary>The stand-in's drawings draw nothing, so they have no sheets.</summary>
+        public Sheets Sheets { get; } = new NoSheets();
+
+        private sealed class NoSheets : Sheets
+        {
+            public System.Collections.IEnumerator GetEnumerator() => System.Linq.Enumerable.Empty<Sheet>().GetEnumerator();
+        }
 
         internal List<DrawingResourceObject> ListOf(string kind) => m_resources[kind].Items;
 

@@ -6,5 +6,7 @@ namespace Inventor
         string Name { get; }
         ModelStateTypeEnum ModelStateType { get; }
         void Activate();
+        object Document { get; }
+        DocumentDescriptor SubstituteDocumentDescriptor { get; }
     }
 }

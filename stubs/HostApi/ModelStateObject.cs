@@ -15,5 +15,8 @@ namespace Inventor
         public string Name { get; }
         public ModelStateTypeEnum ModelStateType { get; }
         public void Activate() => m_owner.ActiveModelState = this;
+        public object Document => m_owner.Document;
+        /// <summary>No substitute states are made here, so no state has a substitute document.</summary>
+        public DocumentDescriptor SubstituteDocumentDescriptor => null;
     }
 }

@@ -8,6 +8,9 @@ namespace Inventor
     {
         private readonly List<ModelStateObject> m_states = new List<ModelStateObject>();
 
+        /// <summary>The document whose states these are.</summary>
+        internal object Document { get; set; }
+
         public ModelStatesObject(string primaryName)
         {
             m_states.Add(new ModelStateObject(this, primaryName, ModelStateTypeEnum.kPrimaryModelStateType));

@@ -8,6 +8,7 @@ namespace PackAndGoLib
     using System.IO;
     using System.Linq;
     using Inventor;
+    using File = System.IO.File;
 
     public class PackAndGo
     {

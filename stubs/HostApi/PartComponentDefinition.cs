@@ -8,6 +8,7 @@ namespace Inventor
         ModelStates ModelStates { get; }
         Document FactoryDocument { get; }
         bool IsiPartFactory { get; }
+        bool IsiPartMember { get; }
         iPartFactory iPartFactory { get; }
         WorkPoints WorkPoints { get; }
         UserCoordinateSystems UserCoordinateSystems { get; }

@@ -4,6 +4,7 @@ namespace Inventor
     public interface PropertySet : System.Collections.IEnumerable
     {
         string Name { get; }
+        string InternalName { get; }
         int Count { get; }
         Property get_ItemByPropId(int PropId);
         Property Add(object PropValue, string Name = "", object PropId = null);

@@ -16,6 +16,7 @@ namespace Inventor
         }
 
         public string Name { get; }
+        public string InternalName => PropertySetInternalNames.Of(Name);
         public int Count => Properties.Count;
 
         public Property get_ItemByPropId(int PropId) =>

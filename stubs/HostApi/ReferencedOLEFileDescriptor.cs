@@ -13,5 +13,13 @@ namespace Inventor
         public string FullFileName { get; internal set; }
         public FileTypeEnum OLEDocumentType { get; }
         public FileDescriptor FileDescriptor { get; }
+        public string DisplayName => System.IO.Path.GetFileName(FullFileName);
+        public ReferenceStatusEnum ReferenceStatus =>
+            System.IO.File.Exists(FullFileName) ? ReferenceStatusEnum.kUpToDateReferenceStatus : ReferenceStatusEnum.kMissingReferencedFileStatus;
+
+        /// <summary>The link's number among its document's references (from 1), then its file.</summary>
+        public string LogicalName => Index + ":" + FullFileName;
+
+        internal int Index { get; set; }
     }
 }

@@ -5,6 +5,7 @@ namespace Samples.Tests
     using System.IO;
     using Host;
     using Inventor;
+    using File = System.IO.File;
     using Xunit;
 
     /// <summary>Stands for SimpleAddIn.dll: a copy of this test assembly is registered under that name.</summary>

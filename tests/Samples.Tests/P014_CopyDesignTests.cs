@@ -10,6 +10,7 @@ namespace Samples.Tests
     using Inventor;
     using WindowsApplication1;
     using Xunit;
+    using File = System.IO.File;
 
     public class P014_CopyDesignTests
     {

@@ -57,7 +57,7 @@ namespace Autodesk.iLogic.iCopy.Controls
 			this.dataColumn.SortMode = DevExpress.XtraGrid.ColumnSortMode.Custom;
 		}
 
-		public event EventHandler<FileCheckedChangedEventArgs> FileCheckedChanged;
+		public event EventHandler<FileCheckedEventArgs> FileCheckedChanged;
 
 		public void SetRootDirectory(DirectoryInfo rootDirectory)
 		{
@@ -622,7 +622,7 @@ namespace Autodesk.iLogic.iCopy.Controls
 		{
 			// The event reports the current count of user-unchecked referenced files, not just
 			// this file's change.
-			FileCheckedChanged?.Invoke(this, new FileCheckedChangedEventArgs(file, isChecked, userChecked, this.UserUncheckedReferencedFiles.Count));
+			FileCheckedChanged?.Invoke(this, new FileCheckedEventArgs(file, isChecked, userChecked, this.UserUncheckedReferencedFiles.Count));
 		}
 
 		private void treeList1_CompareNodeValues(object sender, CompareNodeValuesEventArgs e)
@@ -756,19 +756,19 @@ namespace Autodesk.iLogic.iCopy.Controls
 		}
 	}
 
-	public class FileCheckedChangedEventArgs : EventArgs
+	public class FileCheckedEventArgs : EventArgs
 	{
-		internal FileCheckedChangedEventArgs(FileInfoEx file,
+		internal FileCheckedEventArgs(FileInfoEx file,
 			bool isChecked,
 			bool userChecked, int userUnchecked)
 		{
-			this.File = file;
+			this.FileInfo = file;
 			this.IsChecked = isChecked;
 			this.UserChecked = userChecked;
 			this.UserUncheckedReferencedFiles = userUnchecked;
 		}
 
-		public FileInfoEx File { get; private set; }
+		public FileInfoEx FileInfo { get; private set; }
 		public bool IsChecked { get; private set; }
 		public bool UserChecked { get; private set; }
 		public int UserUncheckedReferencedFiles { get; private set; }

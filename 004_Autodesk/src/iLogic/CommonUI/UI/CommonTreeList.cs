@@ -22,7 +22,7 @@ namespace Autodesk.iLogic.CommonUI.UI
 		public void SaveExpandedTreeListState()
 		{
 			m_savedExpanded.Clear();
-			ForEachNode(Nodes, node =>
+			ForEachNode(((TreeView)this).Nodes, node =>
 			{
 				if (node.IsExpanded)
 				{
@@ -37,7 +37,7 @@ namespace Autodesk.iLogic.CommonUI.UI
 			BeginUpdate();
 			try
 			{
-				ForEachNode(Nodes, node =>
+				ForEachNode(((TreeView)this).Nodes, node =>
 				{
 					if (m_savedExpanded.Contains(node))
 					{
