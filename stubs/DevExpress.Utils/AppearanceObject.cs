@@ -16,7 +16,13 @@ namespace DevExpress.Utils
 
         public Color ForeColor { get; set; } = Color.Empty;
         public Color BorderColor { get; set; } = Color.Empty;
-        public Font Font { get; set; } = System.Windows.Forms.Control.DefaultFont;
+        public Font Font { get; set; } = DefaultFont;
+
+        /// <summary>The font of every appearance that sets none (the controls' default font unless set).</summary>
+        public static Font DefaultFont { get; set; } = System.Windows.Forms.Control.DefaultFont;
+
+        /// <summary>A style added to the font where it is drawn (strikeout, bold...).</summary>
+        public FontStyle FontStyleDelta { get; set; }
         public AppearanceOptions Options { get; } = new AppearanceOptions();
         public TextOptions TextOptions { get; } = new TextOptions();
 

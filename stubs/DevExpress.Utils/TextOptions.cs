@@ -5,5 +5,7 @@ namespace DevExpress.Utils
     {
         public VertAlignment VAlignment { get; set; }
         public Trimming Trimming { get; set; }
+        public WordWrap WordWrap { get; set; }
+        public HKeyPrefix HotkeyPrefix { get; set; }
     }
 }

@@ -4,7 +4,7 @@ namespace DevExpress.LookAndFeel
     using System;
     using DevExpress.Skins;
 
-    public class UserLookAndFeel
+    public class UserLookAndFeel : ISkinProvider
     {
         private bool m_useDefaultLookAndFeel = true;
         private LookAndFeelStyle m_style = LookAndFeelStyle.Skin;

@@ -8,6 +8,18 @@ namespace DevExpress.XtraBars
     {
         private int m_updates;
 
+        public BarAndDockingController()
+        {
+        }
+
+        public BarAndDockingController(IContainer container)
+        {
+            container.Add(this);
+        }
+
+        public DevExpress.XtraBars.Docking.DockingAppearances AppearancesDocking { get; } = new DevExpress.XtraBars.Docking.DockingAppearances();
+        public BarProperties PropertiesBar { get; } = new BarProperties();
+
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
 
         public string PaintStyleName { get; set; } = "Default";

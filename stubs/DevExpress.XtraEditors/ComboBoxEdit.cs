@@ -13,6 +13,27 @@ namespace DevExpress.XtraEditors
 
         protected override RepositoryItemTextEdit CreateProperties() => new RepositoryItemComboBox();
 
+        public ComboBoxEdit()
+        {
+            Properties.Changed += (sender, e) => MaskBox.ReadOnly = Properties.ReadOnly || Properties.TextEditStyle != TextEditStyles.Standard;
+            EditValueChanged += (sender, e) => SelectedIndexChanged?.Invoke(this, System.EventArgs.Empty);
+        }
+
+        public event System.EventHandler SelectedIndexChanged;
+
+        /// <summary>The index of the value among the items (-1: none of them).</summary>
+        public int SelectedIndex
+        {
+            get => Properties.Items.IndexOf(EditValue);
+            set => EditValue = value >= 0 && value < Properties.Items.Count ? Properties.Items[value] : null;
+        }
+
+        public object SelectedItem
+        {
+            get => SelectedIndex >= 0 ? EditValue : null;
+            set => EditValue = value;
+        }
+
         /// <summary>Raised before the list drops down; cancel keeps it closed.</summary>
         public event CancelEventHandler QueryPopUp;
 

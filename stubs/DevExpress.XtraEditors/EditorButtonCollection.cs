@@ -8,6 +8,14 @@ namespace DevExpress.XtraEditors.Controls
     {
         internal event EventHandler Changed;
 
+        public void AddRange(EditorButton[] buttons)
+        {
+            foreach (EditorButton button in buttons)
+            {
+                Add(button);
+            }
+        }
+
         protected override void InsertItem(int index, EditorButton item)
         {
             base.InsertItem(index, item);

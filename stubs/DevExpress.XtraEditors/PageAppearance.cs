@@ -6,5 +6,6 @@ namespace DevExpress.XtraTab
     public class PageAppearance
     {
         public AppearanceObject PageClient { get; } = new AppearanceObject();
+        public AppearanceObject Header { get; } = new AppearanceObject();
     }
 }

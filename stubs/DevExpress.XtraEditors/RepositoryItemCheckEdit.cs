@@ -7,7 +7,18 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemCheckEdit : RepositoryItem, ISupportInitialize
     {
-        public string Caption { get; set; } = "";
+        private string m_caption = "";
+
+        public string Caption
+        {
+            get => m_caption;
+            set { m_caption = value ?? ""; CaptionChanged?.Invoke(this, EventArgs.Empty); }
+        }
+
+        internal event EventHandler CaptionChanged;
+
+        /// <summary>The editor is as wide as its caption.</summary>
+        public bool AutoWidth { get; set; }
 
         public event EventHandler CheckedChanged;
         public event MouseEventHandler MouseDown;

@@ -11,5 +11,14 @@ namespace DevExpress.XtraEditors.Repository
         }
 
         public ComboBoxItemCollection Items { get; } = new ComboBoxItemCollection();
+
+        private TextEditStyles m_textEditStyle;
+
+        /// <summary>With the text editor disabled, only the items can be chosen.</summary>
+        public TextEditStyles TextEditStyle
+        {
+            get => m_textEditStyle;
+            set { m_textEditStyle = value; OnChanged(); }
+        }
     }
 }

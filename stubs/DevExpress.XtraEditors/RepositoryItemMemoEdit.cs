@@ -7,6 +7,18 @@ namespace DevExpress.XtraEditors.Repository
     {
         private ScrollBars m_scrollBars = ScrollBars.Vertical;
 
+        private bool m_wordWrap = true;
+
+        public bool WordWrap
+        {
+            get => m_wordWrap;
+            set { m_wordWrap = value; OnChanged(); }
+        }
+
+        public event DevExpress.XtraEditors.Controls.BeforeShowMenuEventHandler BeforeShowMenu;
+
+        internal void OnBeforeShowMenu(object editor, DevExpress.XtraEditors.Controls.BeforeShowMenuEventArgs e) => BeforeShowMenu?.Invoke(editor, e);
+
         public ScrollBars ScrollBars
         {
             get => m_scrollBars;

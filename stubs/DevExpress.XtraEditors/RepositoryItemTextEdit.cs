@@ -10,8 +10,6 @@ namespace DevExpress.XtraEditors.Repository
         private Padding m_maskBoxPadding;
         private string m_nullValuePrompt = "";
 
-        public AppearanceObject Appearance { get; } = new AppearanceObject();
-
         public string NullValuePrompt
         {
             get => m_nullValuePrompt;
@@ -27,5 +25,7 @@ namespace DevExpress.XtraEditors.Repository
         internal event EventHandler Changed;
 
         internal void OnChanged() => Changed?.Invoke(this, EventArgs.Empty);
+
+        protected override void OnPropertiesChanged() => OnChanged();
     }
 }

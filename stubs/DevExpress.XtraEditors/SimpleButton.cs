@@ -22,6 +22,20 @@ namespace DevExpress.XtraEditors
 
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
 
+        public PaintStyles PaintStyle { get; set; }
+
+        private DevExpress.Utils.ToolTipController m_toolTipController;
+
+        public DevExpress.Utils.ToolTipController ToolTipController
+        {
+            get => m_toolTipController;
+            set
+            {
+                m_toolTipController = value;
+                value?.Attach(this);
+            }
+        }
+
         public AppearanceObject AppearanceHovered { get; } = new AppearanceObject();
 
         public SimpleButtonImageOptions ImageOptions { get; } = new SimpleButtonImageOptions();

@@ -32,7 +32,12 @@ namespace DevExpress.XtraEditors
             };
             MaskBox.GotFocus += (sender, e) => Invalidate();
             MaskBox.LostFocus += (sender, e) => Invalidate();
-            Properties.Changed += (sender, e) => LayoutMaskBox();
+            Properties.Changed += (sender, e) =>
+            {
+                LayoutMaskBox();
+                MaskBox.ReadOnly = Properties.ReadOnly;
+                MaskBox.ContextMenuStrip = Properties.ContextMenuStrip;
+            };
         }
 
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
@@ -46,6 +51,19 @@ namespace DevExpress.XtraEditors
         protected virtual RepositoryItemTextEdit CreateProperties() => new RepositoryItemTextEdit();
 
         public bool IsEditorActive => MaskBox.Focused;
+
+        public int SelectionStart { get => MaskBox.SelectionStart; set => MaskBox.SelectionStart = value; }
+        public int SelectionLength { get => MaskBox.SelectionLength; set => MaskBox.SelectionLength = value; }
+        public void ScrollToCaret() => MaskBox.ScrollToCaret();
+
+        /// <summary>The editor's tooltip text.</summary>
+        public string ToolTip
+        {
+            get => m_toolTip.GetToolTip(MaskBox);
+            set => m_toolTip.SetToolTip(MaskBox, value);
+        }
+
+        private readonly ToolTip m_toolTip = new ToolTip();
 
         public new BorderStyles BorderStyle
         {

@@ -14,5 +14,17 @@ namespace DevExpress.XtraEditors
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
 
         public FormIconOptions IconOptions { get; } = new FormIconOptions();
+
+        protected virtual DevExpress.Skins.XtraForm.FormPainter CreateFormBorderPainter() => new DevExpress.Skins.XtraForm.FormPainter(this, LookAndFeel);
+
+        protected override void OnHandleCreated(System.EventArgs e)
+        {
+            bool helpButton = CreateFormBorderPainter().AddsHelpButton(this);
+            if (helpButton != HelpButton)
+            {
+                HelpButton = helpButton;
+            }
+            base.OnHandleCreated(e);
+        }
     }
 }

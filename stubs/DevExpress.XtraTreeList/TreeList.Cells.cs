@@ -25,7 +25,7 @@ namespace DevExpress.XtraTreeList
         public TreeListColumnCollection Columns => m_columns ??= new TreeListColumnCollection(this);
         private TreeListColumnCollection m_columns;
 
-        public new TreeListNodes Nodes => new TreeListNodes(base.Nodes, null);
+        public new TreeListNodes Nodes => new TreeListNodes(base.Nodes, null, this);
 
         public TreeListNodesIterator NodesIterator => new TreeListNodesIterator(this);
         public TreeListOptionsBehavior OptionsBehavior { get; } = new TreeListOptionsBehavior();
@@ -185,6 +185,10 @@ namespace DevExpress.XtraTreeList
             if (check.CanCheck)
             {
                 node.CheckState = check.State;
+                if (OptionsBehavior.AllowRecursiveNodeChecking)
+                {
+                    CheckRecursively(node);
+                }
                 AfterCheckNode?.Invoke(this, new NodeEventArgs(node));
             }
             else
@@ -346,6 +350,10 @@ namespace DevExpress.XtraTreeList
 
         private int Compare(TreeListNode node, TreeListNode other, TreeListColumn column)
         {
+            if (column.SortMode == ColumnSortMode.Custom && CustomColumnSort != null)
+            {
+                return CustomCompare(node, other, column);
+            }
             if (column.SortMode == ColumnSortMode.Custom && CompareNodeValues != null)
             {
                 var e = new CompareNodeValuesEventArgs(node, other, column);
@@ -356,6 +364,19 @@ namespace DevExpress.XtraTreeList
         }
 
         private static TreeNodeCollection ChildrenOf(TreeNode node) => node.Nodes;
+
+        private static void CheckRecursively(TreeListNode node)
+        {
+            foreach (TreeListNode child in AllNodes(node.Nodes))
+            {
+                child.CheckState = node.CheckState;
+            }
+            for (TreeListNode parent = node.ParentNode; parent != null; parent = parent.ParentNode)
+            {
+                var states = parent.Nodes.Select(n => n.CheckState).Distinct().ToList();
+                parent.CheckState = states.Count == 1 ? states[0] : CheckState.Indeterminate;
+            }
+        }
 
         private static IEnumerable<TreeListNode> AllNodes(TreeListNodes nodes)
         {

@@ -18,7 +18,8 @@ namespace DevExpress.XtraTreeList
             HideSelection = false;
             Appearance.Empty.Changed += (sender, e) => BackColor = Appearance.Empty.BackColor;
             Appearance.Row.Changed += (sender, e) => BackColor = Appearance.Row.BackColor;
-            OptionsView.Changed += (sender, e) => ShowLines = OptionsView.ShowVertLines || OptionsView.ShowHorzLines;
+            OptionsView.Changed += (sender, e) => ShowLines = OptionsView.ShowTreeLines == DevExpress.Utils.DefaultBoolean.False ? false
+                : OptionsView.ShowTreeLines == DevExpress.Utils.DefaultBoolean.True || OptionsView.ShowVertLines || OptionsView.ShowHorzLines;
             OptionsView.Changed += (sender, e) => CheckBoxes = OptionsView.ShowCheckBoxes;
         }
 
@@ -69,11 +70,13 @@ namespace DevExpress.XtraTreeList
         {
             base.OnAfterSelect(e);
             SetFocused(e.Node as TreeListNode);
+            UpdateSelection(e);
         }
 
         protected override void OnAfterCollapse(TreeViewEventArgs e)
         {
             base.OnAfterCollapse(e);
+            AfterCollapse?.Invoke(this, new NodeEventArgs(e.Node as TreeListNode));
             // Collapsing the focused node's parent moves the focus to it.
             if (SelectedNode != m_focusedNode)
             {

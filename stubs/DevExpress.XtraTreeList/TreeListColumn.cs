@@ -23,6 +23,7 @@ namespace DevExpress.XtraTreeList.Columns
         public TreeListOptionsColumn OptionsColumn { get; } = new TreeListOptionsColumn();
         public AppearanceObject AppearanceCell { get; } = new AppearanceObject();
         public RepositoryItem ColumnEdit { get; set; }
+        public object Tag { get; set; }
 
         public TreeList TreeList { get; internal set; }
 

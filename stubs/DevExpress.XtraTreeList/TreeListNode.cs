@@ -92,6 +92,23 @@ namespace DevExpress.XtraTreeList.Nodes
             return columnIndex >= 0 && columnIndex < m_values.Length ? m_values[columnIndex] : null;
         }
 
+        /// <summary>Expands the node, and with expandChildren all below it.</summary>
+        public void Expand(bool expandChildren)
+        {
+            if (expandChildren) ExpandAll(); else Expand();
+        }
+
+        public bool Selected
+        {
+            get => TreeList?.Selection.Contains(this) ?? false;
+            set
+            {
+                if (value) TreeList?.Selection.Add(this); else TreeList?.Selection.Remove(this);
+            }
+        }
+
+        public void SetValue(int columnIndex, object value) => SetValue(TreeList.Columns[columnIndex], value);
+
         public void SetValue(TreeListColumn column, object value)
         {
             if (DataItem is TreeList.IVirtualTreeListData data)

@@ -10,8 +10,11 @@ namespace DevExpress.XtraTreeList.Nodes
     {
         private readonly TreeNodeCollection m_nodes;
 
-        internal TreeListNodes(TreeNodeCollection nodes, TreeListNode parent)
+        private readonly System.Windows.Forms.TreeView m_tree;
+
+        internal TreeListNodes(TreeNodeCollection nodes, TreeListNode parent, System.Windows.Forms.TreeView tree = null)
         {
+            m_tree = tree;
             m_nodes = nodes;
             ParentNode = parent;
         }
@@ -28,7 +31,12 @@ namespace DevExpress.XtraTreeList.Nodes
 
         public void Add(TreeListNode node) => m_nodes.Add(node);
 
+        /// <summary>Adds a node with a value per column.</summary>
+        public TreeListNode Add(object[] nodeData) => ((TreeList)(ParentNode?.TreeView ?? m_tree)).AppendNode(nodeData, ParentNode);
+
         public void Clear() => m_nodes.Clear();
+
+        public void Remove(TreeListNode node) => m_nodes.Remove(node);
 
         public int IndexOf(TreeListNode node) => Items.ToList().IndexOf(node);
 

@@ -13,6 +13,18 @@ namespace DevExpress.XtraTreeList
         /// <summary>Column headers are not drawn here; the shown columns follow the tree column in each row.</summary>
         public bool ShowColumns { get; set; } = true;
 
+        public bool ShowButtons { get; set; } = true;
+        public bool ShowRoot { get; set; } = true;
+        private DevExpress.Utils.DefaultBoolean m_showTreeLines = DevExpress.Utils.DefaultBoolean.Default;
+
+        public DevExpress.Utils.DefaultBoolean ShowTreeLines
+        {
+            get => m_showTreeLines;
+            set { m_showTreeLines = value; Changed?.Invoke(this, EventArgs.Empty); }
+        }
+        public LineStyle TreeLineStyle { get; set; }
+        public DrawFocusRectStyle FocusRectStyle { get; set; }
+
         private bool m_showCheckBoxes;
 
         public bool ShowCheckBoxes

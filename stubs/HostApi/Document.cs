@@ -26,5 +26,6 @@ namespace Inventor
         AttributeSets AttributeSets { get; }
         DocumentOwnershipEnum OwnershipType { get; }
         PropertySets FilePropertySets { get; }
+        Application Parent { get; }
     }
 }

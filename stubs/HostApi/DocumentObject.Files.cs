@@ -26,6 +26,7 @@ namespace Inventor
         public bool Open => true;
         public SoftwareVersion SoftwareVersionSaved => new SoftwareVersionObject(CreatedVersion);
         public PropertySets FilePropertySets => PropertySets;
+        public Application Parent => m_documents.Application;
         public AttributeSets AttributeSets { get; } = new NoAttributeSets();
 
         public DocumentOwnershipEnum OwnershipType =>

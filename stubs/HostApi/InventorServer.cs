@@ -8,5 +8,6 @@ namespace Inventor
         Documents Documents { get; }
         LanguageTools LanguageTools { get; }
         int Locale { get; }
+        DesignProjectManager DesignProjectManager { get; }
     }
 }

@@ -20,4 +20,13 @@ public partial class Button
 			stdIconIPictureDisp, largeIconIPictureDisp);
 		m_buttonDefinition.OnExecute += ButtonDefinition_OnExecute;
 	}
+
+	/// <summary>
+	/// Stops following the factory and the host's button (the add-in is going away).
+	/// </summary>
+	public void Detach()
+	{
+		m_commandFactory.CommandEnabledChanged -= m_command_CommandEnabledChanged;
+		m_buttonDefinition.OnExecute -= ButtonDefinition_OnExecute;
+	}
 }

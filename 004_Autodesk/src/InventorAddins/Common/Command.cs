@@ -180,6 +180,11 @@ public abstract class Command
 	/// Causes the command-related help documentation to be opened
 	/// in a help browser window. 
 	/// </summary>
+	/// <summary>
+	/// The command has a help topic of its own (true unless its constructor says otherwise).
+	/// </summary>
+	protected bool HasHelp { get; set; } = true;
+
 	public void ShowHelp()
 	{
 		ShowHelp(null);
@@ -192,6 +197,10 @@ public abstract class Command
 	/// <param name="parent">Parent wnidow of the help dialog.</param>
 	public void ShowHelp(Control parent)
 	{
+		if (!HasHelp)
+		{
+			return;
+		}
 		// Factory must be set, as CreateCommand does.
 		HelpUtility.ShowHelpTopic(this.ThisApplication.HelpManager,
 			iLogicDirectories.HelpPath, Factory.HelpId, parent);

@@ -26,6 +26,15 @@ namespace Autodesk.InventorAddins.Common
             m_stopActiveCommand = stopActiveCommand;
         }
 
+        /// <summary>
+        /// A command without help of its own (its dialog has its help) opens no help topic when asked.
+        /// </summary>
+        protected SimpleCommand(Inventor.Application application, bool stopActiveCommand = true, bool showHelp = true)
+            : this(application, stopActiveCommand)
+        {
+            HasHelp = showHelp;
+        }
+
         protected override void OnExecuteCommand()
         {
             if (m_stopActiveCommand)

@@ -27,6 +27,19 @@ namespace Autodesk.iLogic.CommonUI.UI
 			m_cover.BringToFront();
 		}
 
+		/// <summary>
+		/// A step of the form's building is done: the covered form is repainted so the cover stays in front.
+		/// </summary>
+		public void AdvanceProgress()
+		{
+			m_cover?.Refresh();
+		}
+
+		public void BringToFront()
+		{
+			m_cover?.BringToFront();
+		}
+
 		public void OnResizeForm()
 		{
 			if (m_cover != null)

@@ -108,7 +108,7 @@ public static class WinFormsTheme
     }
 
     [SupportedOSPlatform("windows")]
-    public static void ApplyTheme(Control control)
+    public static void ApplyTheme(this Control control)
     {
         // Apply our custom skin
         ISupportLookAndFeel? ilf = control as ISupportLookAndFeel;

@@ -11,7 +11,34 @@ namespace Autodesk.iLogic.Common
         /// <summary>
         /// The add-in's folder: the one that holds the iLogic assemblies.
         /// </summary>
-        public static string AddinPath => Path.GetDirectoryName(typeof(iLogicDirectories).Assembly.Location);
+        public static string AddinPath
+        {
+            get => s_addinPath ?? DefaultAddinPath;
+            set => s_addinPath = GetExplicitAddinPath(value);
+        }
+
+        private static string s_addinPath;
+
+        /// <summary>
+        /// The folder the add-in's assemblies are in, which is the add-in folder unless the options name another.
+        /// </summary>
+        public static string DefaultAddinPath => Path.GetDirectoryName(typeof(iLogicDirectories).Assembly.Location);
+
+        /// <summary>
+        /// The folder that a setting names (relative to the default one), or the default one for an empty setting.
+        /// </summary>
+        public static string GetExplicitAddinPath(string addinPath) =>
+            string.IsNullOrEmpty(addinPath) ? DefaultAddinPath : Path.GetFullPath(Path.Combine(DefaultAddinPath, addinPath));
+
+        /// <summary>
+        /// The folder of the add-in's own files: its assemblies' folder.
+        /// </summary>
+        public static string BinPath => DefaultAddinPath;
+
+        /// <summary>
+        /// The files in the host's language: a folder named by the host's language code beside the add-in's files.
+        /// </summary>
+        public static string GetLanguagePackPath(Inventor.Application application) => Path.Combine(BinPath, application.LanguageCode);
 
         /// <summary>
         /// The host program's folder: the application base of the process.

@@ -31,6 +31,7 @@ namespace Autodesk.iLogic.Common.Configuration
     public enum ResolvedSecurityMode
     {
         Standard,
-        HighSecurity
+        HighSecurity,
+        High = HighSecurity
     }
 }

@@ -20,5 +20,9 @@ namespace Autodesk.iLogic.Common.Resources
         public static string Yes => ResourceManager.GetString("Yes", Culture);
 
         public static string No => ResourceManager.GetString("No", Culture);
+
+        public static string Form => ResourceManager.GetString("Form", Culture);
+
+        public static string NoneInParentheses => ResourceManager.GetString("NoneInParentheses", Culture);
     }
 }

@@ -15,5 +15,11 @@ namespace Autodesk.iLogic.Common.Utility
         {
             helpManager.DisplayHelpTopic(helpPath, topic);
         }
+
+        /// <summary>Shows a topic of the iLogic help (<see cref="iLogicDirectories.HelpPath"/>).</summary>
+        public static void ShowHelpTopic(HelpManager helpManager, string topic, Control parent)
+        {
+            ShowHelpTopic(helpManager, iLogicDirectories.HelpPath, topic, parent);
+        }
     }
 }

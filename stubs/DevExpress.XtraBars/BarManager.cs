@@ -1,0 +1,69 @@
+// Stand-in for DevExpress WinForms (DevExpress.XtraBars): the bars of a form or control: each bar becomes a WinForms tool strip docked in the manager's form when the form's handle is made, with a button for each of its items.
+namespace DevExpress.XtraBars
+{
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using System.Windows.Forms;
+    using DevExpress.Utils;
+
+    public class BarManager : Component
+    {
+        private Control m_form;
+
+        public BarManager()
+        {
+        }
+
+        public BarManager(IContainer container)
+        {
+            container.Add(this);
+        }
+
+        public List<Bar> Bars { get; } = new List<Bar>();
+        public List<BarItem> Items { get; } = new List<BarItem>();
+        public List<BarDockControl> DockControls { get; } = new List<BarDockControl>();
+        public BarAndDockingController Controller { get; set; }
+        public ToolTipController ToolTipController { get; set; }
+        public int MaxItemId { get; set; }
+        public bool AllowCustomization { get; set; } = true;
+        public bool AllowQuickCustomization { get; set; } = true;
+
+        public Control Form
+        {
+            get => m_form;
+            set
+            {
+                m_form = value;
+                if (value.IsHandleCreated)
+                {
+                    CreateBars();
+                }
+                else
+                {
+                    value.HandleCreated += (sender, e) => CreateBars();
+                }
+            }
+        }
+
+        private void CreateBars()
+        {
+            foreach (Bar bar in Bars)
+            {
+                if (bar.Strip == null)
+                {
+                    bar.Strip = new ToolStrip { Dock = bar.DockStyle == BarDockStyle.Bottom ? DockStyle.Bottom : DockStyle.Top, GripStyle = ToolStripGripStyle.Hidden, Text = bar.BarName };
+                    foreach (LinkPersistInfo link in bar.LinksPersistInfo)
+                    {
+                        ToolStripItem button = link.Item.CreateToolStripItem();
+                        if (link.BeginGroup)
+                        {
+                            bar.Strip.Items.Add(new ToolStripSeparator());
+                        }
+                        bar.Strip.Items.Add(button);
+                    }
+                    m_form.Controls.Add(bar.Strip);
+                }
+            }
+        }
+    }
+}

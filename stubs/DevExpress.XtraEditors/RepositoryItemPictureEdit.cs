@@ -1,0 +1,34 @@
+// Stand-in for DevExpress WinForms (DevExpress.XtraEditors): a picture editor's settings.
+namespace DevExpress.XtraEditors.Repository
+{
+    using System;
+    using System.ComponentModel;
+    using DevExpress.Utils;
+    using DevExpress.XtraEditors.Controls;
+
+    public class RepositoryItemPictureEdit : RepositoryItem, ISupportInitialize
+    {
+        private PictureSizeMode m_sizeMode;
+
+        public PictureSizeMode SizeMode
+        {
+            get => m_sizeMode;
+            set { m_sizeMode = value; SizeModeChanged?.Invoke(this, EventArgs.Empty); }
+        }
+
+        public CameraMenuItemVisibility ShowCameraMenuItem { get; set; }
+        public bool ShowMenu { get; set; } = true;
+        public DefaultBoolean AllowZoom { get; set; }
+        public bool AllowFocused { get; set; } = true;
+
+        internal event EventHandler SizeModeChanged;
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+        }
+    }
+}

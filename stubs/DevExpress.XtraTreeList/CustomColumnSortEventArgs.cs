@@ -1,0 +1,26 @@
+// Stand-in for DevExpress WinForms (DevExpress.XtraTreeList): two sibling nodes to order by a column; Result below 0 puts the first before.
+namespace DevExpress.XtraTreeList
+{
+    using System;
+    using DevExpress.XtraTreeList.Columns;
+    using DevExpress.XtraTreeList.Nodes;
+
+    public class CustomColumnSortEventArgs : EventArgs
+    {
+        public CustomColumnSortEventArgs(TreeListNode node1, TreeListNode node2, TreeListColumn column)
+        {
+            Node1 = node1;
+            Node2 = node2;
+            Column = column;
+            Value1 = node1.GetValue(column);
+            Value2 = node2.GetValue(column);
+        }
+
+        public TreeListNode Node1 { get; }
+        public TreeListNode Node2 { get; }
+        public TreeListColumn Column { get; }
+        public object Value1 { get; }
+        public object Value2 { get; }
+        public int Result { get; set; }
+    }
+}
