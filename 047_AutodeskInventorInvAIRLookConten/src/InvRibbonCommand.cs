@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Windows;
-using Autodesk.MUX.Prototype;
 using Autodesk.Inventor.Util;
 
 

@@ -16,6 +16,8 @@ namespace Inventor
         void SaveAs(string FileName, bool SaveCopyAs);
         void Close(bool SkipSave = false);
         Parameters Parameters { get; }
+        AttributeSets AttributeSets { get; }
+        DocumentsEnumerator ReferencedDocuments { get; }
         void Activate();
         File File { get; }
         ReferencedFileDescriptors ReferencedFileDescriptors { get; }
@@ -23,7 +25,6 @@ namespace Inventor
         void ReleaseReference();
         bool Open { get; }
         SoftwareVersion SoftwareVersionSaved { get; }
-        AttributeSets AttributeSets { get; }
         DocumentOwnershipEnum OwnershipType { get; }
         PropertySets FilePropertySets { get; }
         Application Parent { get; }

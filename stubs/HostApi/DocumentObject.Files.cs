@@ -27,7 +27,6 @@ namespace Inventor
         public SoftwareVersion SoftwareVersionSaved => new SoftwareVersionObject(CreatedVersion);
         public PropertySets FilePropertySets => PropertySets;
         public Application Parent => m_documents.Application;
-        public AttributeSets AttributeSets { get; } = new NoAttributeSets();
 
         public DocumentOwnershipEnum OwnershipType =>
             FullFileName.Length > 0 && new FileInfo(FullFileName).IsReadOnly ? DocumentOwnershipEnum.kReadOnlyDocumentOwnership : 0;
@@ -39,10 +38,5 @@ namespace Inventor
 
         /// <summary>Every reference of the file, in the order that numbers them from 1.</summary>
         internal IEnumerable<string> AllReferences => ReferencedFiles.Concat(LinkedFiles.Select(l => l.FullFileName));
-
-        private sealed class NoAttributeSets : AttributeSets
-        {
-            public IEnumerator GetEnumerator() => Enumerable.Empty<AttributeSet>().GetEnumerator();
-        }
     }
 }

@@ -9,5 +9,6 @@ namespace Inventor
         bool IsInventorDWG { get; }
         bool IsModifiable { get; }
         Sheets Sheets { get; }
+        void SaveAsInventorDWG(string FileName, bool SaveCopyAs);
     }
 }

@@ -22,13 +22,10 @@ namespace Inventor
         public SketchedSymbolDefinitions SketchedSymbolDefinitions => m_resources["SketchedSymbol"];
         public bool IsInventorDWG => string.Equals(System.IO.Path.GetExtension(FullFileName), ".dwg", System.StringComparison.OrdinalIgnoreCase);
         public bool IsModifiable => OwnershipType != DocumentOwnershipEnum.kReadOnlyDocumentOwnership;
-        /// <summary>The stand-in's drawings draw nothing, so they have no sheets.</summary>
-        public Sheets Sheets { get; } = new NoSheets();
+        public Sheets Sheets { get; } = new SheetsObject();
 
-        private sealed class NoSheets : Sheets
-        {
-            public System.Collections.IEnumerator GetEnumerator() => System.Linq.Enumerable.Empty<Sheet>().GetEnumerator();
-        }
+        // The stand-in writes its own format, not DWG: the drawing as it saves it, under that name.
+        public void SaveAsInventorDWG(string FileName, bool SaveCopyAs) => SaveAs(FileName, SaveCopyAs);
 
         internal List<DrawingResourceObject> ListOf(string kind) => m_resources[kind].Items;
 

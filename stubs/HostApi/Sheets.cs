@@ -1,7 +1,8 @@
-// Stand-in for the CAD host's API: the sheets of a drawing.
+// Stand-in for the CAD host's API: a drawing's sheets.
 namespace Inventor
 {
     public interface Sheets : System.Collections.IEnumerable
     {
+        int Count { get; }
     }
 }
