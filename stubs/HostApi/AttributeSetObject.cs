@@ -37,12 +37,19 @@ namespace Inventor
             }
             var attribute = new AttributeObject(this, AttributeName, ValueType, Value);
             m_attributes.Add(attribute);
+            m_sets.Changed?.Invoke();
             return attribute;
         }
 
         public void Delete() => m_sets.Remove(this);
 
-        internal void Remove(AttributeObject attribute) => m_attributes.Remove(attribute);
+        internal void Remove(AttributeObject attribute)
+        {
+            m_attributes.Remove(attribute);
+            m_sets.Changed?.Invoke();
+        }
+
+        internal void OnChanged() => m_sets.Changed?.Invoke();
 
         public IEnumerator GetEnumerator() => m_attributes.ToList().GetEnumerator();
     }

@@ -31,10 +31,18 @@ namespace Inventor
             }
             var set = new AttributeSetObject(this, AttributeSetName);
             m_sets.Add(set);
+            Changed?.Invoke();
             return set;
         }
 
-        internal void Remove(AttributeSetObject set) => m_sets.Remove(set);
+        internal void Remove(AttributeSetObject set)
+        {
+            m_sets.Remove(set);
+            Changed?.Invoke();
+        }
+
+        /// <summary>Told of every change of the sets or their attributes (the document then needs saving).</summary>
+        internal Action Changed { get; set; }
 
         public IEnumerator GetEnumerator() => m_sets.ToList().GetEnumerator();
 
@@ -44,6 +52,8 @@ namespace Inventor
 
         internal void ReadFrom(IEnumerable<XElement> sets)
         {
+            Action changed = Changed;
+            Changed = null;
             m_sets.Clear();
             foreach (XElement element in sets)
             {
@@ -54,6 +64,7 @@ namespace Inventor
                     set.Add((string)attribute.Attribute("name"), type, Value(type, attribute.Value));
                 }
             }
+            Changed = changed;
         }
 
         private static string Text(Attribute attribute) =>

@@ -21,6 +21,7 @@ namespace Inventor
             m_propertySets = new PropertySetsObject();
             m_propertySets.AddDefaults(untitledName);
             m_parameters.Changed = parameter => documents.Application.ModelingEvents.ParameterChanged(this, parameter);
+            m_attributeSets.Changed = () => Dirty = true;
         }
 
         public DocumentTypeEnum DocumentType { get; }

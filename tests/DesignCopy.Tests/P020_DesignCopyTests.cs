@@ -74,6 +74,28 @@ namespace DesignCopy.Tests
         }
 
         [Fact]
+        public void DeleteRules_TheCopyKeepsNoRules_TheSourceKeepsThem()
+        {
+            var addin = new ILogicExec.Tests.TestAddin();
+            Document part = addin.NewPart(("Length", 1.0, "mm"));
+            addin.Api.AddRuleWithoutRunning(part, "Grow", "Length = Length * 2");
+            part.SaveAs(Path.Combine(m_workspace, "Ruled.ipt"), false);
+            part.Close();
+            var instructions = new iCopyInstructions { WorkspacePath = m_workspace, DestinationPath = Path.Combine(m_root, "Copy"), DeleteRulesInOutput = true };
+            instructions.InventorFilesToCopy.Add(Path.Combine(m_workspace, "Ruled.ipt"));
+
+            using (new iCopyController(addin.Application, addin.Api))
+            using (var processor = new iCopyProcessor(instructions))
+            {
+                processor.Process();
+            }
+
+            string Rules(string file) => string.Join(",", addin.Api.get_Rules(addin.Application.Documents.Open(file)).Cast<Autodesk.iLogic.Interfaces.iLogicRule>().Select(r => r.Name));
+            Assert.Equal("", Rules(Path.Combine(m_root, "Copy", "Ruled.ipt")));
+            Assert.Equal("Grow", Rules(Path.Combine(m_workspace, "Ruled.ipt")));
+        }
+
+        [Fact]
         public void AFileReferencedTwiceStaysCheckedUntilBothLetGo_AFolderCheckTakesItsFiles()
         {
             var selector = new FileSelector();
