@@ -19,7 +19,6 @@ namespace Inventor
         public bool IsiPartMember => false;
         public bool IsiAssemblyMember => false;
         public iPartFactory iPartFactory => null;
-        public bool IsiPartMember => false;
         public bool IsiAssemblyFactory => false;
         public iAssemblyFactory iAssemblyFactory => null;
         public WorkPointsObject WorkPoints { get; } = new WorkPointsObject();

@@ -29,7 +29,7 @@ namespace Inventor
             m_untitledCounts.TryGetValue(DocumentType, out int count);
             m_untitledCounts[DocumentType] = ++count;
             string baseName = DocumentType.ToString().Substring(1).Replace("DocumentObject", "");
-            bool fromTemplate = !string.IsNullOrEmpty(TemplateFileName) && File.Exists(TemplateFileName);
+            bool fromTemplate = !string.IsNullOrEmpty(TemplateFileName) && System.IO.File.Exists(TemplateFileName);
             var document = fromTemplate ? DocumentObject.FromTemplate(this, Path.GetFullPath(TemplateFileName), baseName + count) : DocumentObject.Create(this, DocumentType, baseName + count);
             Track(document);
             m_application.Events.NewDocument(document, EventTimingEnum.kAfter, fromTemplate ? Path.GetFullPath(TemplateFileName) : null);

@@ -10,7 +10,6 @@ namespace Inventor
         bool IsiPartFactory { get; }
         bool IsiPartMember { get; }
         iPartFactory iPartFactory { get; }
-        bool IsiPartMember { get; }
         WorkPoints WorkPoints { get; }
         UserCoordinateSystems UserCoordinateSystems { get; }
         ReferenceComponents ReferenceComponents { get; }

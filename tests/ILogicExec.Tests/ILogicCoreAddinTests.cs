@@ -12,6 +12,7 @@ namespace ILogicExec.Tests
     using iLogic;
     using iLogic.InventorEvents;
     using Inventor;
+    using File = System.IO.File;
     using Xunit;
 
     /// <summary>The iLogic core as the add-in (032) reaches it beyond the automation API.</summary>

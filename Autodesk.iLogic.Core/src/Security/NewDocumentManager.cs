@@ -3,6 +3,7 @@ namespace Autodesk.iLogic.Core.Security
     using System.Collections.Generic;
     using System.IO;
     using Inventor;
+    using File = System.IO.File;
 
     /// <summary>
     /// Which template each new document came from (the host names it in the new-document event's context as
