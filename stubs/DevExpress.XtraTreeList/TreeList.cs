@@ -3,12 +3,12 @@ namespace DevExpress.XtraTreeList
 {
     using System;
     using System.Collections.Generic;
-    using System.Windows.Forms;
+        using System.Windows.Forms;
     using DevExpress.LookAndFeel;
     using DevExpress.XtraTreeList.Nodes;
     using DevExpress.XtraTreeList.ViewInfo;
 
-    public class TreeList : TreeView, ISupportLookAndFeel
+    public partial class TreeList : TreeView, ISupportLookAndFeel
     {
         private TreeListNode m_focusedNode;
         private int m_topIndex;
@@ -18,7 +18,9 @@ namespace DevExpress.XtraTreeList
             HideSelection = false;
             Appearance.Empty.Changed += (sender, e) => BackColor = Appearance.Empty.BackColor;
             Appearance.Row.Changed += (sender, e) => BackColor = Appearance.Row.BackColor;
-            OptionsView.Changed += (sender, e) => ShowLines = OptionsView.ShowVertLines || OptionsView.ShowHorzLines;
+            OptionsView.Changed += (sender, e) => ShowLines = OptionsView.ShowTreeLines == DevExpress.Utils.DefaultBoolean.False ? false
+                : OptionsView.ShowTreeLines == DevExpress.Utils.DefaultBoolean.True || OptionsView.ShowVertLines || OptionsView.ShowHorzLines;
+            OptionsView.Changed += (sender, e) => CheckBoxes = OptionsView.ShowCheckBoxes;
         }
 
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
@@ -68,11 +70,13 @@ namespace DevExpress.XtraTreeList
         {
             base.OnAfterSelect(e);
             SetFocused(e.Node as TreeListNode);
+            UpdateSelection(e);
         }
 
         protected override void OnAfterCollapse(TreeViewEventArgs e)
         {
             base.OnAfterCollapse(e);
+            AfterCollapse?.Invoke(this, new NodeEventArgs(e.Node as TreeListNode));
             // Collapsing the focused node's parent moves the focus to it.
             if (SelectedNode != m_focusedNode)
             {
@@ -126,11 +130,11 @@ namespace DevExpress.XtraTreeList
         private List<TreeListNode> VisibleNodes()
         {
             var visible = new List<TreeListNode>();
-            void Add(TreeNodeCollection nodes)
+            void Add(IEnumerable<TreeListNode> nodes)
             {
-                foreach (TreeNode node in nodes)
+                foreach (TreeListNode node in nodes)
                 {
-                    visible.Add((TreeListNode)node);
+                    visible.Add(node);
                     if (node.IsExpanded)
                     {
                         Add(node.Nodes);

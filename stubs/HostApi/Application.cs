@@ -24,6 +24,8 @@ namespace Inventor
         HelpManager HelpManager { get; }
         GeneralOptions GeneralOptions { get; }
         void CreateFileDialog(out FileDialog Dialog);
+        DesignProjectManager DesignProjectManager { get; }
+        FileLocations FileLocations { get; }
         UserInterfaceManager UserInterfaceManager { get; }
         ColorSchemes ColorSchemes { get; }
         int MainFrameHWND { get; }
@@ -41,7 +43,6 @@ namespace Inventor
         string StatusBarText { get; set; }
         TransientGeometry TransientGeometry { get; }
         TransientBRep TransientBRep { get; }
-        DesignProjectManager DesignProjectManager { get; }
         void GetAppFrameExtents(out int Left, out int Top, out int Width, out int Height);
     }
 }

@@ -11,7 +11,6 @@ namespace Inventor
         public string StatusBarText { get; set; } = "";
         public TransientGeometry TransientGeometry { get; } = new TransientGeometryObject();
         public TransientBRep TransientBRep { get; } = new TransientBRepObject();
-        public DesignProjectManager DesignProjectManager { get; } = new DesignProjectManagerObject();
 
         // The stand-in's frame: 1024 by 768 at the screen's origin.
         public void GetAppFrameExtents(out int Left, out int Top, out int Width, out int Height)

@@ -8,7 +8,7 @@ namespace Inventor
         internal ComponentDefinitionObject(Document document, string primaryName)
         {
             FactoryDocument = document;
-            m_modelStates = new ModelStatesObject(primaryName);
+            m_modelStates = new ModelStatesObject(primaryName) { Document = document };
             ((ComponentOccurrencesObject)Occurrences).Owner = document as DocumentObject;
         }
 
@@ -17,8 +17,9 @@ namespace Inventor
         public ModelStates ModelStates => m_modelStates;
         public Document FactoryDocument { get; }
         public bool IsiPartFactory => false;
-        public iPartFactory iPartFactory => null;
         public bool IsiPartMember => false;
+        public bool IsiAssemblyMember => false;
+        public iPartFactory iPartFactory => null;
         public bool IsiAssemblyFactory => false;
         public iAssemblyFactory iAssemblyFactory => null;
         public WorkPointsObject WorkPoints { get; } = new WorkPointsObject();

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: a design project: its file and library paths.
+// Stand-in for the CAD host's API: a design project: its name, file and library paths.
 namespace Inventor
 {
     public interface DesignProject

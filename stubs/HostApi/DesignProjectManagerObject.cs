@@ -1,8 +1,15 @@
-// Stand-in for the CAD host's API: the design projects: one, "Default" (no project file, no library paths), active.
+// Stand-in for the CAD host's API: the design projects: the active one is the file locations' project file.
 namespace Inventor
 {
     public class DesignProjectManagerObject : DesignProjectManager
     {
-        public DesignProject ActiveDesignProject { get; } = new DesignProjectObject("Default", "");
+        private readonly FileLocations m_fileLocations;
+
+        internal DesignProjectManagerObject(FileLocations fileLocations)
+        {
+            m_fileLocations = fileLocations;
+        }
+
+        public DesignProject ActiveDesignProject => new DesignProjectObject(m_fileLocations.FileLocationsFile);
     }
 }

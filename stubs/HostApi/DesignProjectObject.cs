@@ -1,13 +1,13 @@
-// Stand-in for the CAD host's API: a design project: its name and file; no library paths.
+// Stand-in for the CAD host's API: a design project by its file (named after it); no library paths.
 namespace Inventor
 {
     using System.Collections;
 
     public class DesignProjectObject : DesignProject, ProjectPaths
     {
-        internal DesignProjectObject(string name, string fullFileName)
+        internal DesignProjectObject(string fullFileName)
         {
-            Name = name;
+            Name = string.IsNullOrEmpty(fullFileName) ? "Default" : System.IO.Path.GetFileNameWithoutExtension(fullFileName);
             FullFileName = fullFileName;
         }
 

@@ -20,7 +20,15 @@ namespace Inventor
         AttributeSets AttributeSets { get; }
         DocumentsEnumerator ReferencedDocuments { get; }
         void Activate();
+        File File { get; }
+        ReferencedFileDescriptors ReferencedFileDescriptors { get; }
+        ReferencedOLEFileDescriptors ReferencedOLEFileDescriptors { get; }
         void ReleaseReference();
+        bool Open { get; }
+        SoftwareVersion SoftwareVersionSaved { get; }
+        DocumentOwnershipEnum OwnershipType { get; }
+        PropertySets FilePropertySets { get; }
+        Application Parent { get; }
         SelectSet SelectSet { get; }
     }
 }

@@ -6,7 +6,7 @@ namespace Inventor
     using System.Collections.Generic;
     using System.IO;
 
-    public class DocumentsObject : Documents
+    public partial class DocumentsObject : Documents
     {
         private readonly ApplicationObject m_application;
         private readonly List<DocumentObject> m_documents = new List<DocumentObject>();
@@ -21,12 +21,15 @@ namespace Inventor
 
         public int Count => m_documents.Count;
 
+        /// <summary>An open document, from 1.</summary>
+        public Document this[int Index] => m_documents[Index - 1];
+
         public Document Add(DocumentTypeEnum DocumentType, string TemplateFileName = "", bool CreateVisible = true)
         {
             m_untitledCounts.TryGetValue(DocumentType, out int count);
             m_untitledCounts[DocumentType] = ++count;
             string baseName = DocumentType.ToString().Substring(1).Replace("DocumentObject", "");
-            bool fromTemplate = !string.IsNullOrEmpty(TemplateFileName) && File.Exists(TemplateFileName);
+            bool fromTemplate = !string.IsNullOrEmpty(TemplateFileName) && System.IO.File.Exists(TemplateFileName);
             var document = fromTemplate ? DocumentObject.FromTemplate(this, Path.GetFullPath(TemplateFileName), baseName + count) : DocumentObject.Create(this, DocumentType, baseName + count);
             Track(document);
             m_application.Events.NewDocument(document, EventTimingEnum.kAfter, fromTemplate ? Path.GetFullPath(TemplateFileName) : null);

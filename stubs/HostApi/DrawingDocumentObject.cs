@@ -21,6 +21,8 @@ namespace Inventor
         public BorderDefinitions BorderDefinitions => m_resources["Border"];
         public TitleBlockDefinitions TitleBlockDefinitions => m_resources["TitleBlock"];
         public SketchedSymbolDefinitions SketchedSymbolDefinitions => m_resources["SketchedSymbol"];
+        public bool IsInventorDWG => string.Equals(System.IO.Path.GetExtension(FullFileName), ".dwg", System.StringComparison.OrdinalIgnoreCase);
+        public bool IsModifiable => OwnershipType != DocumentOwnershipEnum.kReadOnlyDocumentOwnership;
         public Sheets Sheets { get; } = new SheetsObject();
 
         // The stand-in writes its own format, not DWG: the drawing as it saves it, under that name.

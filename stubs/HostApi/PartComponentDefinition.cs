@@ -8,8 +8,8 @@ namespace Inventor
         ModelStates ModelStates { get; }
         Document FactoryDocument { get; }
         bool IsiPartFactory { get; }
-        iPartFactory iPartFactory { get; }
         bool IsiPartMember { get; }
+        iPartFactory iPartFactory { get; }
         WorkPoints WorkPoints { get; }
         UserCoordinateSystems UserCoordinateSystems { get; }
         ReferenceComponents ReferenceComponents { get; }

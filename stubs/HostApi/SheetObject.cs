@@ -12,5 +12,8 @@ namespace Inventor
         public bool IsModelSpaceSheet => false;
         public AutoCADBlocks AutoCADBlocks { get; } = new AutoCADBlocksObject();
         public System.Collections.Generic.List<GeneralNoteObject> Notes { get; } = new System.Collections.Generic.List<GeneralNoteObject>();
+
+        /// <summary>The stand-in draws nothing: its sheets have no size.</summary>
+        public double Width => 0;
     }
 }

@@ -5,6 +5,7 @@ namespace ILogicExec.Tests
     using Autodesk.iLogic.Interfaces;
     using iLogic;
     using Inventor;
+    using File = System.IO.File;
     using Xunit;
 
     /// <summary>The iLogic core's jobs, through the automation API that the add-in hands out (067 around the core's engine).</summary>

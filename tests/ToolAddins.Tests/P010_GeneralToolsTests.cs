@@ -2,6 +2,7 @@ namespace ToolAddins.Tests
 {
     using System;
     using System.IO;
+    using File = System.IO.File;
     using System.Linq;
     using GeneralTools.GeneralTools;
     using Inventor;

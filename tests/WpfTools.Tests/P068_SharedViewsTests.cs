@@ -4,6 +4,7 @@ namespace WpfTools.Tests
     using System.Collections.Generic;
     using System.IO;
     using Inventor;
+    using File = System.IO.File;
     using SharedViews;
     using Xunit;
 

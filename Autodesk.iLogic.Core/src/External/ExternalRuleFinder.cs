@@ -5,6 +5,7 @@ namespace iLogic
     using System.Linq;
     using Autodesk.iLogic.Core;
     using Inventor;
+    using File = System.IO.File;
 
     /// <summary>
     /// Finds the files that rules name: an external rule (with or without its extension) in the options' rule

@@ -6,6 +6,7 @@ namespace iLogic
     using System.Linq;
     using Autodesk.iLogic.Core;
     using Inventor;
+    using File = System.IO.File;
 
     /// <summary>
     /// The external rules in use, one object a file; their compiled code goes when they are removed or cleared.

@@ -9,6 +9,7 @@ namespace Autodesk.iLogic.Core.Security
     using global::iLogic;
     using global::iLogic.RuleStorage;
     using Inventor;
+    using File = System.IO.File;
 
     /// <summary>
     /// The unsafe rules that the user accepted, each bound to the id of its sources (a changed rule is asked
