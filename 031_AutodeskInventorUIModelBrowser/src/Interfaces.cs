@@ -59,7 +59,9 @@ namespace Autodesk.Inventor.UIModel.Browser
         PART_Editor,  // Only shows up when 'Rename' systemic entry activated
         PART_LastStateIcon,
         PART_ToolIndicator, // right-click affordance (white box with down arrow within, as shown in UI)
-        PART_TextMargin   // Partial 'Text' area, without treatment of highlighting
+        PART_TextMargin,   // Partial 'Text' area, without treatment of highlighting
+        // No node was hit (a click on the blank area): the same value as PART_None.
+        BrowserNodeNone = PART_None
     };
 
 

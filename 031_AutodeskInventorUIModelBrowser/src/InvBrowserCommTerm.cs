@@ -1,8 +1,5 @@
-using InvRibbonUIContracts.Helpers;
-using Autodesk.Inventor.IPC.Utility;
+using static Autodesk.Inventor.IPC.Utility;
 using Autodesk.Inventor.IPC;
-using Autodesk.Inventor.IPCContract.Section;
-using Autodesk.Inventor.IPCContract.Visual;
 using System;
 using System.IO;
 using System.Windows.Input;

@@ -7,6 +7,8 @@ namespace Autodesk.Inventor.UIModel.Browser
     /// </summary>
     internal enum InvBrowserSearchResultType
     {
+        // No match: the host sends it to say that nothing was found, with no highlight ranges.
+        Nothing = 0,
         NodeName = 1,
         IProperty = 2,
         ExceptionName = 4

@@ -9,6 +9,9 @@ namespace Autodesk.Inventor.UIModel.Browser
         NoSearch = 0,
         Searching = 1,
         SearchCompleted = 2,
-        SearchCanceled = 3
+        SearchCanceled = 3,
+        // The names the browser's root uses for the end of a search.
+        Found = SearchCompleted,
+        Cancelled = SearchCanceled
     }
 }

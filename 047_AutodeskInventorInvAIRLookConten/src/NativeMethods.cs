@@ -12,10 +12,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         /// <summary>The primary screen's scale against 96 DPI.</summary>
         public static double GetDpiScale()
         {
-            using (var graphics = System.Drawing.Graphics.FromHwnd(IntPtr.Zero))
-            {
-                return graphics.DpiX / 96.0;
-            }
+            return Autodesk.Inventor.InvRibbonUIResources.UIUtil.GetScaleFactor();
         }
     }
 }

@@ -15,7 +15,7 @@ using System.Collections;
 using Autodesk.UIModel.Util;
 using System.Windows.Interop;
 using Autodesk.Inventor.IPC.ADP;
-using Autodesk.Inventor.IPC.Utility;
+using static Autodesk.Inventor.IPC.Utility;
 using Autodesk.UIModel.Preset;
 using Autodesk.UIModel.HUD;
 using System.Windows.Threading;
@@ -24,7 +24,6 @@ using Autodesk.Inventor.InvRibbonUIResources;
 using Autodesk.UIModel.UIMBinding;
 using Autodesk.UIModel.FloatingRvec;
 using System.Threading.Tasks;
-using Autodesk.Inventor.InvAIRLookResources.Style;
 using Autodesk.Inventor.InvAIRLookResources.Util;
 using BufferService = Autodesk.Inventor.IPC.BufferService_Extension;
 
@@ -339,8 +338,8 @@ namespace Autodesk.Inventor.UIModel.PropertyPanel
             // Initialize aspects of panelPresets that were deferred from CmdPanel construction
             panelPresets.Initialize(uiPanel.PresetVersion,
                                     loadResultAsync.Result,
-                                    UIMPreset.GetPresetNamingList(uiPanel),
-                                    UIMPreset.GetPresetNamingMaxSize(uiPanel),
+                                    Autodesk.UIModel.Preset.UIMPreset.GetPresetNamingList(uiPanel),
+                                    Autodesk.UIModel.Preset.UIMPreset.GetPresetNamingMaxSize(uiPanel),
                                     uiPanel.PresetValidationMode,
                                     uiPanel.DefaultSystemPresetId,
                                     uiPanel.InitialSystemPresetId,
@@ -454,13 +453,13 @@ namespace Autodesk.Inventor.UIModel.PropertyPanel
       private void _SetupCmdPanelFont(Control p)
       {
          Binding fontBinding = new Binding();
-         System.Reflection.PropertyInfo fontFamilyProperty = typeof(UIGlobal).GetProperty("AppFontFamily");
+         System.Reflection.PropertyInfo fontFamilyProperty = typeof(Autodesk.Inventor.InvAIRLookContent.UIGlobal).GetProperty("AppFontFamily");
          // The path "(0)" points at a static property, so every panel follows later changes to the
          // application font.
          fontBinding.Path = new PropertyPath("(0)", fontFamilyProperty);
          p.SetBinding(Control.FontFamilyProperty, fontBinding);
          Binding fontSizeBinding = new Binding();
-         System.Reflection.PropertyInfo fontSizeProperty = typeof(UIGlobal).GetProperty("AppFontSize");
+         System.Reflection.PropertyInfo fontSizeProperty = typeof(Autodesk.Inventor.InvAIRLookContent.UIGlobal).GetProperty("AppFontSize");
          fontSizeBinding.Path = new PropertyPath("(0)", fontSizeProperty);
          p.SetBinding(Control.FontSizeProperty, fontSizeBinding);
       }
@@ -2250,7 +2249,7 @@ namespace Autodesk.Inventor.UIModel.PropertyPanel
       {
          int rowIndex = -1;
          int columnIndex = -1;
-         DialogManager.Instance[hDialog].DlgListCtrlGetEditingCell(itemName, out rowIndex, out columnIndex);
+         DialogManager.Instance[hDialog].DlgListCtrlGetEditingCell(itemName, ref rowIndex, ref columnIndex);
 
          BufferService._Write(replies, rowIndex);
          BufferService._Write(replies, columnIndex);
@@ -2415,7 +2414,7 @@ namespace Autodesk.Inventor.UIModel.PropertyPanel
          expander.Id = itemName;
          expander.Text = expanderName;
          // Headless swaps the template; otherwise the default template is kept.
-         expander.Template = bHeadless ? UITemplate.HeadlessExpander : expander.Template;
+         expander.Template = bHeadless ? UITemplate.ExpanderHeaderless : expander.Template;
          expander.IsExpanded = bExpanded;
          expander.ToolTip = tooltip;
 
@@ -2490,7 +2489,7 @@ namespace Autodesk.Inventor.UIModel.PropertyPanel
                 {
                    presetDef.PersistKey = itemId;
                 }
-                UIMPreset.SetDefinition(retVal, presetDef);
+                Autodesk.UIModel.Preset.UIMPreset.SetDefinition(retVal, presetDef);
 
                 // Get preset definitions from panel preset set and save to it, so that it can be applied.
                 var aCmdPresetSet = AdPresetsManager.Instance.Presets.Find(DialogManager.Instance[hDialog].PresetFileName);

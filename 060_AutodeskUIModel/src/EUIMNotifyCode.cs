@@ -101,21 +101,14 @@ namespace Autodesk.UIModel
         SearchCompleted = 69,
 
         /// <summary>
-        /// Codes 70 to 81 are the notifications that only the callers name; nothing in this
+        /// Codes 74 to 78 are the notifications that only the callers name; nothing in this
         /// assembly raises them yet.
         /// </summary>
-        ButtonRightClicked = 70,
-        ExtendedCellClick = 71,
-        ImageChanged = 72,
-        TextRendered = 73,
         ListItemSelected = 74,
         ListItemDeselected = 75,
         ListItemChecked = 76,
         ListItemUnchecked = 77,
         ListItemDoubleClicked = 78,
-        ToolbarDockTop = 79,
-        ToolbarDockBottom = 80,
-        ToolbarFloating = 81,
 
         // The callers' names of the codes above.
         ButtonLeftClicked = ButtonClicked,
@@ -130,7 +123,8 @@ namespace Autodesk.UIModel
         CloseContextMenu = ContextMenuClosed,
         ContextMenuItemClicked = ContextMenuItemSelected,
         MenuItemSelect = ContextMenuItemSelected,
-        ActiveItemChanged = IsActiveChanged,
+        // The selector's selection (what the host's selector calls block while they set it).
+        ActiveItemChanged = SelectionChanged,
         RequestParameters = RVECParameters,
         BreadCrumbItemSwitch = ActivateContext,
         ItemAutoSize = PanelAutoResized,
@@ -168,5 +162,15 @@ namespace Autodesk.UIModel
         BeginSavingPreset = BeginPresetSaving,
         GetPresetNameSuggestion = SuggestPresetName,
         EndSavingPreset = EndPresetSaving,
+        // A click on a select button that its container cannot activate (the panel toggles it).
+        ButtonRightClicked = SelectButtonClicked,
+        ExtendedCellClick = ListViewCellClicked,
+        // What a check and a text set by the host raise (their blockers keep them from echoing).
+        ImageChanged = CheckBoxIsCheckedChanged,
+        TextRendered = EditChanged,
+        // The toolbar host's move: the host gets the window message of each (WM_ENTERSIZEMOVE, WM_MOVE, WM_EXITSIZEMOVE).
+        ToolbarDockTop = ToolbarStartDrag,
+        ToolbarDockBottom = ToolbarDrag,
+        ToolbarFloating = ToolbarEndDrag,
     }
 }

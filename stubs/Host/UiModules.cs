@@ -17,6 +17,8 @@ namespace Host
             Tuple.Create("InvAIRLookContent", "Autodesk.Inventor.InvAIRLookContent.ModuleInterface", "Initialize", new object[0]),
             // The host's IRibbonMessages names WPF types (Color), so no implementation of it loads here: none is handed in.
             Tuple.Create("InventorApp", "InvAIRLookPageFactory", "CreatePage", new object[] { null, 0, 0, 0 }),
+            Tuple.Create("InvUIModelBrowser", "Autodesk.Inventor.UIModel.Browser.ModuleInterface", "Initialize", new object[0]),
+            Tuple.Create("InvUIModelPropertyPanel", "Autodesk.Inventor.UIModel.PropertyPanel.InvDialogModule", "Initialize", new object[0]),
         };
 
         /// <summary>Calls each module's entry point; a module that cannot start here (no WPF under mono) is reported.</summary>

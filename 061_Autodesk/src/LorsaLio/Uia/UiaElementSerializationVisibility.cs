@@ -6,6 +6,9 @@ namespace LorsaLio.Uia
     public enum UiaElementSerializationVisibility
     {
         Hidden,
-        Visible
+        Visible,
+        // The model browser's names: a class written with no properties, a property written through its getter.
+        None = Hidden,
+        Getter = Visible
     }
 }
