@@ -20,7 +20,7 @@ namespace UiPanels.Tests
         [Fact]
         public void Start_RegistersTheBrowserTerm_WhoseTermNamesAWpfCursorAndSoDoesNotLoadUnderMono()
         {
-            string text = PanelsHost.Run("send InvBrowser CreateBrowser ulong:1");
+            string text = UiModel.Tests.HostSession.Run("send InvBrowser CreateBrowser ulong:1");
 
             Assert.Contains("initialized InvUIModelBrowser (True)", text);
             Assert.Equal("InvBrowser", CommTermFactory.Find("InvBrowser").Name);
@@ -113,7 +113,7 @@ namespace UiPanels.Tests
         [Fact]
         public void PackUris_NameBuiltResources_AndTheKeysThatTheBrowserLooksUpAreInItsTemplates()
         {
-            var entries = PanelsHost.ResourceEntries(typeof(InvBrowserEntry).Assembly);
+            var entries = BuiltResources.Entries(typeof(InvBrowserEntry).Assembly);
             string src = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "031_AutodeskInventorUIModelBrowser", "src"));
             string code = string.Concat(Directory.GetFiles(src, "*.cs").Select(File.ReadAllText));
 

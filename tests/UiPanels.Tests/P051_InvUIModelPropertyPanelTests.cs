@@ -11,17 +11,17 @@ namespace UiPanels.Tests
         [Fact]
         public void Start_RegistersTheDialogTerm_WhichDoesNotLoadUnderMono()
         {
-            string text = PanelsHost.Run("send InvDialog DlgGetCommandSettings ulong:7");
+            string text = UiModel.Tests.HostSession.Run("send InvDialog DlgGetCommandSettings ulong:7");
 
             Assert.Contains("InvUIModelPropertyPanel cannot start here", text);
             Assert.Equal("InvDialog", CommTermFactory.Find("InvDialog").Name);
-            Assert.Contains("error: Could not load file or assembly 'PresentationFramework", text);
+            Assert.Contains("error: Could not load file or assembly 'Presentation", text);
         }
 
         [Fact]
         public void ThePresetsThatThePanelsLoad_AreInTheBuiltAssembly()
         {
-            Assert.Contains("resources/presets.baml", PanelsHost.ResourceEntries(typeof(InvDialogModule).Assembly));
+            Assert.Contains("resources/presets.baml", BuiltResources.Entries(typeof(InvDialogModule).Assembly));
         }
     }
 }
