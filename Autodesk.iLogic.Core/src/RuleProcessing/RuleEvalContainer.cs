@@ -19,7 +19,7 @@ namespace iLogic
     /// same), its errors at the user's lines, its unsafe items put to the add-in; and, while it runs, the objects
     /// that rule code reaches (its parameters, ThisDoc, iLogicVb, RuleArguments, SharedVariable).
     /// </summary>
-    public class RuleEvalContainer : IRulesHost
+    public class RuleEvalContainer : RuleParamContainer, IRulesHost
     {
         private readonly RuleEvalErrorList m_errors;
         private RuleCode m_code;
@@ -33,14 +33,13 @@ namespace iLogic
         public static Func<object> CreateiLogicVault { get; set; }
 
         public RuleEvalContainer(ILmiRule rule, Document doc, RuleEvalErrorList errors)
+            : base(doc)
         {
             Rule = rule;
-            Document = doc;
             m_errors = errors ?? new RuleEvalErrorList();
         }
 
         public ILmiRule Rule { get; set; }
-        public Document Document { get; }
 
         public RuleOptions RuleFlags
         {
@@ -60,6 +59,7 @@ namespace iLogic
         public RuleEvalStatus CompileRule()
         {
             m_errors.Clear();
+            m_unsafeItems = new List<string>();
             m_code = new RuleCode(Rule.RuleText, Rule.RuleOptions, Document);
             string hash = m_code.Hash();
             m_assemblyName = Central.CodeTable.Find(CodeKey, hash);
@@ -92,12 +92,19 @@ namespace iLogic
                     Central.Addin.ShowCompileErrors(ex.Message, string.Empty, CompileErrorDialogTitle(CodeName));
             }
             if (status.status == iLogicStatus.Success)
-                Central.CodeTable.Add(CodeKey, hash, m_assemblyName);
+                Central.CodeTable.Add(CodeKey, hash, m_assemblyName, m_unsafeItems);
+            else if (status.status == iLogicStatus.CompileError)
+                Central.OnRuleCompileErrors(Document, Rule, m_errors);
             RuleCompileResult?.Invoke(this, new RuleCompileResultEventArgs(Document, Rule, status, m_errors));
             return status;
         }
 
         private bool Refused { get; set; }
+
+        private List<string> m_unsafeItems = new List<string>();
+
+        /// <summary>The key and hash of the rule's code as it would compile now (with the code table, whether it is compiled).</summary>
+        internal (string key, string hash) CurrentCode() => (CodeKey, new RuleCode(Rule.RuleText, Rule.RuleOptions, Document).Hash());
 
         private string CodeName => Rule is LmiRuleInFile file ? Path.GetFileNameWithoutExtension(file.FileName) : Rule.Name;
 
@@ -118,6 +125,7 @@ namespace iLogic
             bool wasRunning = central.RuleIsRunning;
             central.RuleIsRunning = true;
             central.RunningRules.Add(Rule);
+            central.UserInput?.IncrementRulesRun();
             LoggerFactory.LogRuleEntry(Rule.Name, true);
             try
             {
@@ -198,6 +206,7 @@ namespace iLogic
         /// <summary>A rule accepted before (by its bound source id) loads; else the add-in asks the user.</summary>
         public bool ApproveAssemblyLoad(ICollection<string> possiblyUnsafeItems, string boundSourceId)
         {
+            m_unsafeItems = possiblyUnsafeItems.ToList();
             var rule = new RuleWithUnsafeItems(Rule, Document, possiblyUnsafeItems.ToList(), boundSourceId);
             bool approved = AcceptedRules.IsAccepted(Document, Rule, boundSourceId) || Central.Addin.ApproveUnsafeRuleItems(rule);
             Refused = !approved;
