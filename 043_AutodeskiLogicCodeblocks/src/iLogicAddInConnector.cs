@@ -3,7 +3,7 @@ namespace Autodesk.iLogic.Codeblocks
     using Autodesk.iLogic.Codeblocks.Client;
     using Autodesk.iLogic.Codeblocks.RuleEditor;
     using Autodesk.iLogic.Codeblocks.Server;
-    using Inventor;
+    using global::Inventor;
     using System;
 
     /// <summary>
@@ -16,16 +16,16 @@ namespace Autodesk.iLogic.Codeblocks
         private static InventorEventHandler _inventorEventHandler = null;
         private static CompileAndRunErrorDisplayer _compileAndRunHandler = null;
 
-        internal static Inventor.Application Application {get;set;}
+        internal static global::Inventor.Application Application {get;set;}
 
         internal static Action<Exception> ShowErrorMessage {get;set;}
         internal static string ClientIdString {get;set;}
-        internal static Action<Inventor.Document, global::iLogic.ILmiRule> RunRule {get;set;}
-        internal static Func<Inventor.Document, global::iLogic.ILmiRule, global::iLogic.SimplifiedCompileStatus> CompileRule {get;set;}
+        internal static Action<global::Inventor.Document, global::iLogic.ILmiRule> RunRule {get;set;}
+        internal static Func<global::Inventor.Document, global::iLogic.ILmiRule, global::iLogic.SimplifiedCompileStatus> CompileRule {get;set;}
         internal static Action RefreshRuleBrowser {get;set;}
-        internal static Func<Inventor.ComponentOccurrence>? GetActiveComponentOccurrence { get; set; }
+        internal static Func<global::Inventor.ComponentOccurrence>? GetActiveComponentOccurrence { get; set; }
 
-        public static void SetObjects( Inventor.Application app , string clientIdString , Action<Exception> showErrorMessage , Action<Document , global::iLogic.ILmiRule> runRule , Func<Document, global::iLogic.ILmiRule, global::iLogic.SimplifiedCompileStatus> compileRule , Action refreshRuleBrowser , Func<Inventor.ComponentOccurrence> getActiveComponentOccurrence )
+        public static void SetObjects( global::Inventor.Application app , string clientIdString , Action<Exception> showErrorMessage , Action<Document , global::iLogic.ILmiRule> runRule , Func<Document, global::iLogic.ILmiRule, global::iLogic.SimplifiedCompileStatus> compileRule , Action refreshRuleBrowser , Func<global::Inventor.ComponentOccurrence> getActiveComponentOccurrence )
         {
             Application = app;
             ClientIdString = clientIdString;

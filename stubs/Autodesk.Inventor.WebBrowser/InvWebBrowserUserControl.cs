@@ -1,6 +1,7 @@
 // Stand-in for the host's managed web browser wrapper (a renderer, not rebuilt): the browser control. It renders
 // nothing; it records in its journal what is loaded, registered and run, and keeps the registered host objects
-// and handlers so that the host stand-in can play the page's part.
+// and handlers so that the host stand-in can play the page's part. A page on this machine (the loopback) is
+// fetched, and its load handlers are told the HTTP status, or the error, and the end of the load.
 namespace Autodesk.Inventor.WebBrowser
 {
     using System;
@@ -13,6 +14,8 @@ namespace Autodesk.Inventor.WebBrowser
         private readonly List<string> m_journal = new List<string>();
         private readonly Dictionary<string, object> m_hostObjects = new Dictionary<string, object>();
         private object m_hwndSource;
+        private ILoadHandlerEvents m_loadHandler;
+        private IWebBrowserLoadingEvents m_loadingHandler;
 
         public EWebBrowserImplementationType WebBrowserImplementation { get; set; }
         public bool EnableContextMenu { get; set; } = true;
@@ -59,6 +62,36 @@ namespace Autodesk.Inventor.WebBrowser
         public void Load(string url)
         {
             Record("load " + url);
+            if (!Uri.TryCreate(url, UriKind.Absolute, out Uri uri) || !uri.Scheme.StartsWith("http", StringComparison.Ordinal) || !uri.IsLoopback)
+            {
+                return;
+            }
+            try
+            {
+                var request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(uri);
+                request.Timeout = 5000;
+                int status;
+                try
+                {
+                    using (var response = (System.Net.HttpWebResponse)request.GetResponse())
+                    {
+                        status = (int)response.StatusCode;
+                    }
+                }
+                catch (System.Net.WebException e) when (e.Response is System.Net.HttpWebResponse failed)
+                {
+                    status = (int)failed.StatusCode;
+                }
+                Record("loaded " + status + " " + url);
+                m_loadHandler?.OnFrameLoadEnd(this, new InvFrameLoadEndEventArgs { Url = url, HttpStatusCode = status });
+            }
+            catch (System.Net.WebException e)
+            {
+                ErrorCodes code = e.Status == System.Net.WebExceptionStatus.Timeout ? ErrorCodes.ERR_TIMED_OUT : ErrorCodes.UNKNOWN;
+                Record("load error " + code + " " + url);
+                m_loadHandler?.OnLoadError(this, new InvLoadErrorEventArgs { FailedUrl = url, ErrorCode = code });
+            }
+            m_loadingHandler?.OnLoadingStateChanged(this, false, false, false);
         }
 
         public string BuildCustomSchemeURL(ECustomScheme scheme, string fileName, string folder)
@@ -96,11 +129,13 @@ namespace Autodesk.Inventor.WebBrowser
 
         public void RegisterLoadHandler(ILoadHandlerEvents handler)
         {
+            m_loadHandler = handler;
             Record("register load handler " + handler?.GetType().FullName);
         }
 
         public void RegisterLoadingEventsHandler(IWebBrowserLoadingEvents handler)
         {
+            m_loadingHandler = handler;
             Record("register loading handler " + handler?.GetType().FullName);
         }
 

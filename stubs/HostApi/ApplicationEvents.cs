@@ -11,5 +11,7 @@ namespace Inventor
         event ApplicationEventsSink_OnNewDocumentEventHandler OnNewDocument;
         event ApplicationEventsSink_OnOpenDocumentEventHandler OnOpenDocument;
         event ApplicationEventsSink_OnSaveDocumentEventHandler OnSaveDocument;
+        event ApplicationEventsSink_OnNewEditObjectEventHandler OnNewEditObject;
+        event ApplicationEventsSink_OnQuitEventHandler OnQuit;
     }
 }

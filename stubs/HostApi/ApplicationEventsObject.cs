@@ -11,6 +11,8 @@ namespace Inventor
         public event ApplicationEventsSink_OnNewDocumentEventHandler OnNewDocument;
         public event ApplicationEventsSink_OnOpenDocumentEventHandler OnOpenDocument;
         public event ApplicationEventsSink_OnSaveDocumentEventHandler OnSaveDocument;
+        public event ApplicationEventsSink_OnNewEditObjectEventHandler OnNewEditObject;
+        public event ApplicationEventsSink_OnQuitEventHandler OnQuit;
 
         internal void CloseDocument(Document document, EventTimingEnum timing)
         {

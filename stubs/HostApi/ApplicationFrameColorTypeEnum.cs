@@ -5,5 +5,7 @@ namespace Inventor
     {
         kDarkBlueApplicationFrameColor,
         kLightApplicationFrameColor,
+        kDarkUIAppFrameColorType = kDarkBlueApplicationFrameColor,
+        kLightUIAppFrameColorType = kLightApplicationFrameColor,
     }
 }

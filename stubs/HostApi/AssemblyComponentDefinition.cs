@@ -13,5 +13,9 @@ namespace Inventor
         UserCoordinateSystems UserCoordinateSystems { get; }
         ComponentOccurrences Occurrences { get; }
         ImportedComponents ImportedComponents { get; }
+        Features Features { get; }
+        OccurrencePatterns OccurrencePatterns { get; }
+        AssemblyConstraints Constraints { get; }
+        AssemblyJoints Joints { get; }
     }
 }

@@ -4,5 +4,6 @@ namespace Inventor
     public interface AssemblyDocument : Document
     {
         AssemblyComponentDefinition ComponentDefinition { get; }
+        Materials Materials { get; }
     }
 }

@@ -3,5 +3,6 @@ namespace Inventor
 {
     public interface ComponentDefinition
     {
+        object Document { get; }
     }
 }

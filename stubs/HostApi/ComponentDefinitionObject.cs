@@ -28,5 +28,12 @@ namespace Inventor
         WorkPoints AssemblyComponentDefinition.WorkPoints => WorkPoints;
         UserCoordinateSystems PartComponentDefinition.UserCoordinateSystems => UserCoordinateSystems;
         UserCoordinateSystems AssemblyComponentDefinition.UserCoordinateSystems => UserCoordinateSystems;
+        public object Document => FactoryDocument;
+        // The stand-in models no features, patterns, constraints or joints.
+        PartFeatures PartComponentDefinition.Features => EmptyHostCollection.Instance;
+        Features AssemblyComponentDefinition.Features => EmptyHostCollection.Instance;
+        public OccurrencePatterns OccurrencePatterns => EmptyHostCollection.Instance;
+        public AssemblyConstraints Constraints => EmptyHostCollection.Instance;
+        public AssemblyJoints Joints => EmptyHostCollection.Instance;
     }
 }

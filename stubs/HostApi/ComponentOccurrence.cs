@@ -8,6 +8,8 @@ namespace Inventor
         ComponentDefinition Definition { get; }
         string ActiveModelState { get; set; }
         Matrix Transformation { get; }
+        ComponentOccurrencesEnumerator OccurrencePath { get; }
         void CreateGeometryProxy(object Geometry, out object Result);
+        void GetReferenceKey(ref byte[] ReferenceKey, int KeyContext);
     }
 }

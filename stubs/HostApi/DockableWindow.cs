@@ -4,6 +4,7 @@ namespace Inventor
     public interface DockableWindow
     {
         string InternalName { get; }
+        string Caption { get; set; }
         bool Visible { get; set; }
         int Width { get; set; }
         DockingStateEnum DockingState { get; set; }

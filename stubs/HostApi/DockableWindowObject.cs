@@ -19,6 +19,7 @@ namespace Inventor
         public string ClientId { get; }
         public string InternalName { get; }
         public string Title { get; set; }
+        public string Caption { get => Title; set => Title = value; }
         public bool Visible { get; set; }
         public int Width { get; set; } = 300;
         public int Height { get; set; } = 300;

@@ -4,5 +4,6 @@ namespace Inventor
     public interface DockableWindowsEvents
     {
         event DockableWindowsEventsSink_OnHelpEventHandler OnHelp;
+        event DockableWindowsEventsSink_OnHideEventHandler OnHide;
     }
 }

@@ -4,6 +4,7 @@ namespace Inventor
     public class DockableWindowsEventsObject : DockableWindowsEvents
     {
         public event DockableWindowsEventsSink_OnHelpEventHandler OnHelp;
+        public event DockableWindowsEventsSink_OnHideEventHandler OnHide;
 
         /// <summary>F1 on the window: the add-in's handler, if any, says whether it handled it.</summary>
         public HandlingCodeEnum Help(DockableWindow window)
@@ -11,6 +12,13 @@ namespace Inventor
             HandlingCodeEnum handlingCode = HandlingCodeEnum.kEventNotHandled;
             OnHelp?.Invoke(window, new NameValueMapObject(), out handlingCode);
             return handlingCode;
+        }
+
+        /// <summary>The user hides the window: the handlers are told before it goes.</summary>
+        public void Hide(DockableWindow window)
+        {
+            OnHide?.Invoke(window, EventTimingEnum.kBefore, new NameValueMapObject(), out _);
+            window.Visible = false;
         }
     }
 }

@@ -18,6 +18,9 @@ namespace Inventor
         Parameters Parameters { get; }
         AttributeSets AttributeSets { get; }
         DocumentsEnumerator ReferencedDocuments { get; }
+        string SubType { get; }
+        RenderStyles RenderStyles { get; }
+        ReferencedOLEFileDescriptors ReferencedOLEFileDescriptors { get; }
         void Activate();
     }
 }

@@ -20,6 +20,7 @@ namespace Inventor
         public DocumentsEnumerator ReferencedDocuments => new DocumentsEnumeratorObject(
             m_referencedFiles.Where(File.Exists).Select(f => m_documents.FindOrOpenReferenced(f)));
         internal IList<ReferencedOLEFileDescriptor> LinkedFiles => m_linkedFiles;
+        public ReferencedOLEFileDescriptors ReferencedOLEFileDescriptors => new ReferencedOLEFileDescriptors(m_linkedFiles);
         internal string CreatedVersion => m_createdVersion ?? m_documents.Application.SoftwareVersion.DisplayVersion;
 
         /// <summary>Places a document in this one: an occurrence in an assembly, a drawn model in a drawing.</summary>

@@ -31,6 +31,9 @@ namespace Inventor
         public UnitsOfMeasure UnitsOfMeasure { get; } = new UnitsOfMeasureObject();
         public bool Dirty { get; set; }
         public bool RequiresUpdate { get; set; }
+        // The stand-in's documents are of no subtype (no sheet metal); they have no render styles.
+        public string SubType => "";
+        public RenderStyles RenderStyles => EmptyHostCollection.Instance;
 
         public void Update()
         {

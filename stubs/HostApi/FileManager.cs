@@ -4,6 +4,8 @@ namespace Inventor
     public interface FileManager
     {
         bool IsInventorDWG(string FullFileName);
+        string[] GetRevitFamilyCategories(bool Localized);
+        int[] GetRevitFamilyCategoryIds();
         string GetLastActiveModelState(string FullFileName);
         string GetLastActiveDesignViewRepresentation(string FullFileName);
     }

@@ -9,6 +9,9 @@ namespace Inventor
             (string)DocumentObject.ReadRoot(FullFileName)?.Attribute("type") == DocumentTypeEnum.kDrawingDocumentObject.ToString();
 
         public string GetLastActiveModelState(string FullFileName) => "";
+        // The stand-in knows no family categories of the other CAD program.
+        public string[] GetRevitFamilyCategories(bool Localized) => new string[0];
+        public int[] GetRevitFamilyCategoryIds() => new int[0];
         public string GetLastActiveDesignViewRepresentation(string FullFileName) => "";
     }
 }

@@ -4,6 +4,7 @@ namespace Inventor
     public enum FileTypeEnum
     {
         kUnknownFileType = 0,
-        kExcelFileType = 2,
+        // The number that the callers compare a linked spreadsheet's kind with.
+        kExcelFileType = 3331,
     }
 }

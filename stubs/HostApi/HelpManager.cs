@@ -3,6 +3,7 @@ namespace Inventor
 {
     public interface HelpManager
     {
+        HelpEvents HelpEvents { get; }
         void DisplayHelpTopic(string HelpFileName, string HelpTopic);
         void DisplayHelpContext(string HelpNamespace, int Context);
     }

@@ -6,6 +6,7 @@ namespace Inventor
     public class HelpManagerObject : HelpManager
     {
         public List<string> ShownTopics { get; } = new List<string>();
+        public HelpEvents HelpEvents { get; } = new HelpEventsObject();
 
         public void DisplayHelpTopic(string HelpFileName, string HelpTopic) => ShownTopics.Add(HelpFileName + "::" + HelpTopic);
         public void DisplayHelpContext(string HelpNamespace, int Context) => ShownTopics.Add(HelpNamespace + "::" + Context);

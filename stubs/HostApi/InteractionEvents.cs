@@ -8,6 +8,7 @@ namespace Inventor
         event InteractionEventsSink_OnSuspendEventHandler OnSuspend;
         event InteractionEventsSink_OnResumeEventHandler OnResume;
         event InteractionEventsSink_OnHelpEventHandler OnHelp;
+        SelectEvents SelectEvents { get; }
         void Start();
         void Stop();
     }

@@ -18,6 +18,7 @@ namespace Inventor
         public event InteractionEventsSink_OnHelpEventHandler OnHelp;
 
         public bool IsRunning => m_commandManager.ActiveInteraction == this;
+        public SelectEvents SelectEvents { get; } = new SelectEventsObject();
 
         public void Start()
         {

@@ -10,6 +10,8 @@ namespace Inventor
         }
 
         public ComponentDefinitionObject ComponentDefinition { get; }
+        // The stand-in keeps no material library.
+        public Materials Materials => EmptyHostCollection.Instance;
         public override string ModelStateName => ComponentDefinition.ModelStates.ActiveModelState.Name;
     }
 }

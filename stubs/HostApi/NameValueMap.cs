@@ -5,6 +5,7 @@ namespace Inventor
     {
         int Count { get; }
         string get_Name(int Index);
+        NameValueMapNames Name { get; }
         object get_Value(string Name);
         void Add(string Name, object Value);
         void set_Value(string Name, object Value);

@@ -11,6 +11,7 @@ namespace Inventor
         public int Count => m_entries.Count;
 
         public string get_Name(int Index) => m_entries[Index - 1].Key;
+        public NameValueMapNames Name => new NameValueMapNames(this);
 
         public object get_Value(string Name)
         {

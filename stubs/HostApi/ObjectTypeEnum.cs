@@ -9,5 +9,9 @@ namespace Inventor
         kVertexObject,
         kVertexProxyObject,
         kImportedDWGComponentObject,
+        kWorkPlaneObject,
+        kWorkPlaneProxyObject,
+        kWorkAxisObject,
+        kWorkAxisProxyObject,
     }
 }

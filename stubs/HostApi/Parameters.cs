@@ -11,5 +11,10 @@ namespace Inventor
         Parameter this[object Index] { get; }
 
         UserParameters UserParameters { get; }
+        ModelParameters ModelParameters { get; }
+        ReferenceParameters ReferenceParameters { get; }
+        FinishParameters FinishParameters { get; }
+        ParameterTables ParameterTables { get; }
+        DerivedParameterTables DerivedParameterTables { get; }
     }
 }

@@ -41,6 +41,12 @@ namespace Inventor
         }
 
         public UserParameters UserParameters => new UserParametersObject(this);
+        public ModelParameters ModelParameters => new ParameterKindView(m_parameters.Where(p => p.ParameterType == ParameterTypeEnum.kModelParameter).ToList<Parameter>());
+        public ReferenceParameters ReferenceParameters => new ParameterKindView(m_parameters.Where(p => p.ParameterType == ParameterTypeEnum.kReferenceParameter).ToList<Parameter>());
+        // The stand-in keeps no finish parameters and no spreadsheet or derived parameter tables.
+        public FinishParameters FinishParameters => EmptyHostCollection.Instance;
+        public ParameterTables ParameterTables => EmptyHostCollection.Instance;
+        public DerivedParameterTables DerivedParameterTables => EmptyHostCollection.Instance;
 
         /// <summary>Told of each new value (the document raises the modelling event).</summary>
         internal Action<Parameter> Changed { get; set; }

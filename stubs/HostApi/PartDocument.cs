@@ -4,5 +4,6 @@ namespace Inventor
     public interface PartDocument : Document
     {
         PartComponentDefinition ComponentDefinition { get; }
+        Materials Materials { get; }
     }
 }

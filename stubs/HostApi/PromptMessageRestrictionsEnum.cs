@@ -3,5 +3,6 @@ namespace Inventor
 {
     public enum PromptMessageRestrictionsEnum
     {
+        kAllowCancel,
     }
 }

@@ -11,6 +11,7 @@ namespace Inventor
         }
 
         public string FullFileName { get; internal set; }
+        public string DisplayName => System.IO.Path.GetFileName(FullFileName);
         public FileTypeEnum OLEDocumentType { get; }
         public FileDescriptor FileDescriptor { get; }
     }

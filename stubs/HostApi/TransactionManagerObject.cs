@@ -17,5 +17,7 @@ namespace Inventor
             CurrentTransaction = transaction;
             return transaction;
         }
+
+        public Transaction StartTransaction(Document Document, string DisplayName) => StartTransaction((_Document)Document, DisplayName);
     }
 }

@@ -7,5 +7,6 @@ namespace Inventor
         CommandControls FileBrowserControls { get; }
         DockableWindows DockableWindows { get; }
         UserInterfaceEvents UserInterfaceEvents { get; }
+        void DoEvents();
     }
 }

@@ -7,5 +7,7 @@ namespace Inventor
         public CommandControls FileBrowserControls { get; } = new CommandControlsObject();
         public DockableWindows DockableWindows { get; } = new DockableWindowsObject();
         public UserInterfaceEvents UserInterfaceEvents { get; } = new UserInterfaceEventsObject();
+        // The host's message loop: the stand-in's is the WinForms one of the calling thread.
+        public void DoEvents() => System.Windows.Forms.Application.DoEvents();
     }
 }

@@ -1,10 +1,10 @@
+using AddinNETFramework;
 using Autodesk.Inventor.WebBrowser;
 using Autodesk.iLogic.Codeblocks.Resources;
 using Autodesk.iLogic.Codeblocks.RuleEditor;
-using Autodesk.iLogic.Common.Utility.SynchronizationContextUtil;
+using static Autodesk.iLogic.Common.Utility.SynchronizationContextUtil;
 using Autodesk.iLogic.Core;
 using Autodesk.iLogic.Core.InventorEvents;
-using Autodesk.iLogic.Runtime.RuleCompiler;
 using iLogic;
 using iLogic.RuleStorage;
 using Inventor;
@@ -62,7 +62,7 @@ namespace Autodesk.iLogic.Codeblocks.Client
             IlogicBrowserRuleDataEvents.DocumentActivated += BrowserDocumentActivated;
 
             // Listen for general rule transactions to distinguish delete
-            InventorEvents.RuleTransactionEvents.GeneralRuleTransaction += OnGeneralRuleTransaction;
+            RuleTransactionEvents.GeneralRuleTransaction += OnGeneralRuleTransaction;
             iLogicCentral.Instance.TransactionEventsManager.OnDelete += OnDeleteTransaction;
 
             _ = Task.Run(() =>
@@ -84,7 +84,7 @@ namespace Autodesk.iLogic.Codeblocks.Client
             IlogicBrowserRuleDataEvents.RuleInEditor -= BrowserRuleInEditor;
             IlogicBrowserRuleDataEvents.DocumentActivated -= BrowserDocumentActivated;
 
-            InventorEvents.RuleTransactionEvents.GeneralRuleTransaction -= OnGeneralRuleTransaction;
+            RuleTransactionEvents.GeneralRuleTransaction -= OnGeneralRuleTransaction;
             iLogicCentral.Instance.TransactionEventsManager.OnDelete -= OnDeleteTransaction;
 
             CurrentRuleCache.Detach();

@@ -70,6 +70,59 @@ namespace Autodesk.iLogic.Codeblocks.Client
             _initialObject = initialObject;
         }
 
+        /// <summary>
+        /// Starts the host's selection of components: the initial object, when found, stands selected, the
+        /// select events go to this selector, and a timer follows the mouse to filter for components over a view.
+        /// </summary>
+        internal void StartSelection()
+        {
+            _interactionEvents = _invApp.CommandManager.CreateInteractionEvents();
+            _selectEvents = _interactionEvents.SelectEvents;
+            _selectEvents.OnPreSelect += OnPreSelect;
+            _selectEvents.OnSelect += OnSelect;
+            _selectEvents.OnUnSelect += OnUnSelect;
+            _interactionEvents.OnTerminate += OnTerminate;
+            _interactionEvents.Start();
+
+            _resolvedInitialObject = GetInitialObject(_initialObject);
+            if (_resolvedInitialObject != null)
+            {
+                _selectEvents.AddToSelectedEntities(_resolvedInitialObject);
+            }
+
+            _mouseTrackingTimer = new System.Windows.Forms.Timer { Interval = MOUSE_TRACKING_INTERVAL_MS };
+            _mouseTrackingTimer.Tick += OnMouseTrackingTimerTick;
+            _mouseTrackingTimer.Start();
+        }
+
+        /// <summary>
+        /// Ends the selection that the page ended: no more select events reach the page, and ending the
+        /// interaction does not tell the page again.
+        /// </summary>
+        internal void EndSelection()
+        {
+            if (_mouseTrackingTimer != null)
+            {
+                _mouseTrackingTimer.Stop();
+                _mouseTrackingTimer.Dispose();
+                _mouseTrackingTimer = null;
+            }
+            if (_selectEvents != null)
+            {
+                EnsureExitViewport();
+                _selectEvents.OnPreSelect -= OnPreSelect;
+                _selectEvents.OnSelect -= OnSelect;
+                _selectEvents.OnUnSelect -= OnUnSelect;
+                _selectEvents = null;
+            }
+            if (_interactionEvents != null)
+            {
+                _interactionEvents.OnTerminate -= OnTerminate;
+                _interactionEvents.Stop();
+                _interactionEvents = null;
+            }
+        }
+
         // Inventor preselect event, fired when upon mouse hovering. 
         private void OnPreSelect(ref object PreSelectEntity, out bool DoHighlight, ref IF.ObjectCollection MorePreSelectEntities, IF.SelectionDeviceEnum SelectionDevice, IF.Point ModelPosition, IF.Point2d ViewPosition, IF.View View)
         {

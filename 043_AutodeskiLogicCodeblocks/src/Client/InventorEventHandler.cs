@@ -14,7 +14,7 @@ namespace Autodesk.iLogic.Codeblocks.Client
     /// </summary>
     public class InventorEventHandler
     {
-        private readonly Inventor.Application _inventorApp;
+        private readonly global::Inventor.Application _inventorApp;
         private readonly ApplicationEvents _applicationEvents;
         private readonly DockableWindowsEvents _dockableWindowEvents;
         private readonly HelpEvents _helpEvents;
@@ -24,6 +24,45 @@ namespace Autodesk.iLogic.Codeblocks.Client
         /// prompts.
         /// </summary>
         private bool _applicationIsQuitting = false;
+
+        /// <summary>
+        /// Listens to the application's document, edit, quit, window and option events, to the dockable windows'
+        /// hide and help, and to the host's help, until Detach.
+        /// </summary>
+        public InventorEventHandler()
+        {
+            _inventorApp = iLogicAddInConnector.Application;
+            _applicationEvents = _inventorApp.ApplicationEvents;
+            _dockableWindowEvents = _inventorApp.UserInterfaceManager.DockableWindows.Events;
+            _helpEvents = _inventorApp.HelpManager.HelpEvents;
+
+            _applicationEvents.OnActivateDocument += OnActivateDocument;
+            _applicationEvents.OnDeactivateDocument += OnDeactivateDocument;
+            _applicationEvents.OnNewEditObject += OnNewEditObject;
+            _applicationEvents.OnSaveDocument += OnSaveDocument;
+            _applicationEvents.OnCloseDocument += OnCloseDocument;
+            _applicationEvents.OnQuit += OnQuitApplication;
+            _applicationEvents.OnResizeApplicationWindow += OnResizeApplicationWindow;
+            _applicationEvents.OnApplicationOptionChange += OnApplicationOptionChange;
+            _dockableWindowEvents.OnHide += DockableWindowEvents_OnHide;
+            _dockableWindowEvents.OnHelp += DockableWindowEvents_OnHelp;
+            _helpEvents.OnHelp += OnApplicationHelp;
+        }
+
+        public void Detach()
+        {
+            _applicationEvents.OnActivateDocument -= OnActivateDocument;
+            _applicationEvents.OnDeactivateDocument -= OnDeactivateDocument;
+            _applicationEvents.OnNewEditObject -= OnNewEditObject;
+            _applicationEvents.OnSaveDocument -= OnSaveDocument;
+            _applicationEvents.OnCloseDocument -= OnCloseDocument;
+            _applicationEvents.OnQuit -= OnQuitApplication;
+            _applicationEvents.OnResizeApplicationWindow -= OnResizeApplicationWindow;
+            _applicationEvents.OnApplicationOptionChange -= OnApplicationOptionChange;
+            _dockableWindowEvents.OnHide -= DockableWindowEvents_OnHide;
+            _dockableWindowEvents.OnHelp -= DockableWindowEvents_OnHelp;
+            _helpEvents.OnHelp -= OnApplicationHelp;
+        }
 
         private void OnActivateDocument(_Document documentObject, EventTimingEnum beforeOrAfter, NameValueMap Context, out HandlingCodeEnum HandlingCode)
         {
@@ -73,7 +112,7 @@ namespace Autodesk.iLogic.Codeblocks.Client
             // edit, while the old rule still matches its document.
             if (beforeOrAfter == EventTimingEnum.kBefore)
             {
-                var newEditDocument = editObject as Inventor.Document;
+                var newEditDocument = editObject as global::Inventor.Document;
 
                 if (CodeblocksWebView.HasInstance && newEditDocument != null)
                 {
@@ -233,12 +272,12 @@ namespace Autodesk.iLogic.Codeblocks.Client
             }
         }
 
-        private void OnResizeApplicationWindow(Inventor.Application ApplicationObject, EventTimingEnum BeforeOrAfter, NameValueMap Context, out HandlingCodeEnum HandlingCode)
+        private void OnResizeApplicationWindow(global::Inventor.Application ApplicationObject, EventTimingEnum BeforeOrAfter, NameValueMap Context, out HandlingCodeEnum HandlingCode)
         {
             HandlingCode = HandlingCodeEnum.kEventHandled;
             // Skipped while minimized, since a kShow window state is needed to lay out the docked
             // panel.
-            if (BeforeOrAfter == EventTimingEnum.kAfter && _inventorApp.WindowState == WindowStateEnum.kShow && CodeblocksWebView.HasInstance)
+            if (BeforeOrAfter == EventTimingEnum.kAfter && _inventorApp.WindowState != WindowsSizeEnum.kMinimize && CodeblocksWebView.HasInstance)
             {
                 CodeblocksWebView.Instance.UpdateCodeblocksDockableWindow();
             }

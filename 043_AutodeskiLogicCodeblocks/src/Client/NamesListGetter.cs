@@ -172,7 +172,7 @@ namespace Autodesk.iLogic.Codeblocks.Client
         {
             List<NameWithTypeCode> nameList = new List<NameWithTypeCode>();
             // Only the user-defined property set is listed; standard iProperties are not.
-            foreach (Inventor.Property prop in _doc.PropertySets["Inventor User Defined Properties"])
+            foreach (global::Inventor.Property prop in _doc.PropertySets["Inventor User Defined Properties"])
             {
                 string typeCode = GetiPropertyType(prop);
                 // Date properties are dropped because the UI builder cannot handle them.
@@ -182,7 +182,7 @@ namespace Autodesk.iLogic.Codeblocks.Client
             return nameList;
         }
 
-        private string GetiPropertyType(Inventor.Property prop)
+        private string GetiPropertyType(global::Inventor.Property prop)
         {
             var propValue = prop.Value;
             if (propValue is string)

@@ -22,10 +22,10 @@ namespace Autodesk.iLogic.Codeblocks.Client
         /// Every list is taken from the application's active edit document at call time, never from
         /// a stored document.
         /// </summary>
-        Inventor.Application _app;
+        global::Inventor.Application _app;
         ComponentSelector _currentSelector;
 
-        public OtherHostObject(Inventor.Application app)
+        public OtherHostObject(global::Inventor.Application app)
         {
             _app = app;
         }

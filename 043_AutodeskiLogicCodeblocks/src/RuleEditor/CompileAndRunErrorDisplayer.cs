@@ -149,7 +149,7 @@ namespace Autodesk.iLogic.Codeblocks.RuleEditor
                 _ruleLoadAcknowledged = false;
                 EventHandler onEventHandler = (sender, e) => _ruleLoadAcknowledged = true;
                 cbho.RuleLoadAcknowledged += onEventHandler;
-                e.EditRule( rule , 0 , bShow : true );
+                e.EditRule( rule , 0 , allowRunAfterEdit : true );
                 var app = iLogicAddInConnector.Application;
                 // Waits at most 99 rounds of about 20 ms, roughly 2 s. On timeout it goes on
                 // without the acknowledgement.

@@ -145,7 +145,7 @@ internal class CurrentRuleCache
         if (transactionForRuleSave != null)
         {
             transactionForRuleSave.End();
-            _hostObject.CallSetRuleSavedStatus(isSaved: true);
+            _hostObject.CallSetRuleSavedStatus(saved: true);
 
             // Track this transaction for later undo/redo handling
             RuleTransactionRecord record = new RuleTransactionRecord(
@@ -179,7 +179,7 @@ internal class CurrentRuleCache
             {
                 // Check if this transaction involves our current rule
                 if (existing.Document == CurrentDocument &&
-                    RuleStorage.RuleInDocumentForEqualsTest.RulesAreEqual(existing.Rule, CurrentRule))
+                    global::iLogic.RuleStorage.RuleInDocumentForEqualsTest.RulesAreEqual(existing.Rule, CurrentRule))
                 {
                     affectingRecord = existing;
                 }
@@ -211,7 +211,7 @@ internal class CurrentRuleCache
             {
                 // Check if this transaction involves our new current rule
                 if (existing.Document == CurrentDocument &&
-                    RuleStorage.RuleInDocumentForEqualsTest.RulesAreEqual(existing.Rule, newCurrentRule))
+                    global::iLogic.RuleStorage.RuleInDocumentForEqualsTest.RulesAreEqual(existing.Rule, newCurrentRule))
                 {
                     recordToRestore = existing;
                 }

@@ -80,7 +80,7 @@ internal class RuleTransactionRecordUtils
             {
                 // Uses the storage equality test instead of reference equality, so a rule object
                 // recreated after undo still matches its record.
-                if (RuleStorage.RuleInDocumentForEqualsTest.RulesAreEqual(existing.Rule, currentRule))
+                if (global::iLogic.RuleStorage.RuleInDocumentForEqualsTest.RulesAreEqual(existing.Rule, currentRule))
                 {
                     return true;
                 }

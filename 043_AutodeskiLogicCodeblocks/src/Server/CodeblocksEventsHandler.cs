@@ -1,4 +1,4 @@
-using AddinNETFramework.A360LoginManager;
+using static AddinNETFramework.A360LoginManager;
 using AddinNETFramework.InventorEventManager;
 using System;
 using System.Windows;
@@ -17,7 +17,7 @@ namespace Autodesk.iLogic.Codeblocks.Server
         {
         }
 
-        public CodeblocksEventsHandler(Inventor.Application app)
+        public CodeblocksEventsHandler(global::Inventor.Application app)
         {
             this.BInitializedWebSocketConnection = false;
         }

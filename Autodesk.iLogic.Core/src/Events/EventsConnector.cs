@@ -74,6 +74,7 @@ namespace Autodesk.iLogic.Core
             handlingCode = HandlingCodeEnum.kEventNotHandled;
             if (timing == EventTimingEnum.kBefore)
                 RunEventRules(doc, TriggerEvent.BeforeDocumentClose);
+            InventorEvents.OnCloseDocumentWrapper.Raise(doc, fullDocumentName, timing);
         }
 
         private void OnParameterChange(_Document doc, Parameter parameter, EventTimingEnum timing, NameValueMap context, out HandlingCodeEnum handlingCode)

@@ -93,7 +93,7 @@ namespace iLogic
             }
             if (status.status == iLogicStatus.Success)
                 Central.CodeTable.Add(CodeKey, hash, m_assemblyName);
-            RuleCompileResult?.Invoke(this, new RuleCompileResultEventArgs(Document, Rule, status, m_errors));
+            RuleCompileResult?.Invoke(this, new RuleCompileResultEventArgs(Document, Rule, (Autodesk.iLogic.Core.RuleProcessing.RuleCompileResult)status.status, m_errors));
             return status;
         }
 

@@ -18,7 +18,7 @@ namespace Autodesk.iLogic.Core.RuleProcessing
 
     public class RuleCompileResultEventArgs : EventArgs
     {
-        public RuleCompileResultEventArgs(Document document, ILmiRule rule, RuleEvalStatus status, RuleEvalErrorList errorList)
+        public RuleCompileResultEventArgs(Document document, ILmiRule rule, RuleCompileResult status, RuleEvalErrorList errorList)
         {
             Document = document;
             Rule = rule;
@@ -28,7 +28,7 @@ namespace Autodesk.iLogic.Core.RuleProcessing
 
         public Document Document { get; }
         public ILmiRule Rule { get; }
-        public RuleEvalStatus Status { get; }
+        public RuleCompileResult Status { get; }
         public RuleEvalErrorList ErrorList { get; }
     }
 

@@ -23,6 +23,7 @@ namespace Autodesk.iLogic.Core.RuleProcessing
 
         /// <summary>The user's line, 0 when the trace tells none.</summary>
         public int UserLine { get; }
+        public int TopUserLineNumber => UserLine;
         public string AdjustedExceptionToString { get; }
     }
 }

@@ -11,6 +11,10 @@ namespace iLogic
             Errors = errors;
         }
 
+        public SimplifiedCompileStatus(Autodesk.iLogic.Core.RuleProcessing.RuleCompileResult status, RuleEvalErrorList errors) : this((int)status, errors)
+        {
+        }
+
         public int Status { get; }
         public RuleEvalErrorList Errors { get; }
     }

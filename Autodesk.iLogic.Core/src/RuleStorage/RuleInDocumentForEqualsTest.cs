@@ -31,5 +31,9 @@ namespace iLogic.RuleStorage
             obj is RuleInDocumentForEqualsTest other ? other.Document == Document && other.m_setName == m_setName : Equals(obj as RuleInDocument);
 
         public override int GetHashCode() => (m_setName ?? string.Empty).GetHashCode();
+
+        /// <summary>Two rules are the same: the same document rule (even when read again), or the same rule object.</summary>
+        public static bool RulesAreEqual(ILmiRule rule1, ILmiRule rule2) =>
+            rule1 is RuleInDocument inDocument ? new RuleInDocumentForEqualsTest(inDocument).Equals(rule2 as RuleInDocument) : rule1 == rule2;
     }
 }

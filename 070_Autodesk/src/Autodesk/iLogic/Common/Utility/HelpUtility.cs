@@ -15,5 +15,9 @@ namespace Autodesk.iLogic.Common.Utility
         {
             helpManager.DisplayHelpTopic(helpPath, topic);
         }
+
+        /// <summary>Shows a topic of the host's own help.</summary>
+        public static void ShowHelpTopic(HelpManager helpManager, string topic, Control parent = null) =>
+            ShowHelpTopic(helpManager, string.Empty, topic, parent);
     }
 }

@@ -1,0 +1,82 @@
+namespace Autodesk.iLogic.Core.UiBuilderStorage
+{
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+    using System.Xml.Serialization;
+    using Autodesk.iLogic.UiBuilderCore.Data;
+    using Autodesk.iLogic.UiBuilderCore.Storage;
+    using Inventor;
+
+    /// <summary>
+    /// The global forms: one XML file each (the form's name, .xml) in the forms folder, the "UI" folder of the
+    /// first external rule folder of the options.
+    /// </summary>
+    public class UiFileStorage : UiStorage
+    {
+        private const string Extension = ".xml";
+        private static readonly XmlSerializer s_serializer = new XmlSerializer(typeof(FormSpecification));
+
+        public UiFileStorage(Application app)
+        {
+            var dirs = iLogicCentral.Instance?.CommonSettings?.ExternalRuleDirs;
+            DirectoryName = dirs != null && dirs.Count > 0 ? Path.Combine(dirs[0], "UI") : string.Empty;
+        }
+
+        public string DirectoryName { get; }
+
+        private string FileOf(string formName) => Path.Combine(DirectoryName, formName + Extension);
+
+        public override ICollection<string> FormNames =>
+            Directory.Exists(DirectoryName)
+                ? Directory.GetFiles(DirectoryName, "*" + Extension).Select(Path.GetFileNameWithoutExtension).OrderBy(n => n).ToList()
+                : new List<string>();
+
+        public override bool ContainsForms => FormNames.Count > 0;
+        public override bool HaveWriteAccess => DirectoryName.Length > 0;
+        public override bool FormSpecificationExists(string formName) => File.Exists(FileOf(formName));
+        public override bool IsReadOnly(string formName) => File.Exists(FileOf(formName)) && new FileInfo(FileOf(formName)).IsReadOnly;
+
+        public override FormSpecification LoadFormSpecification(string formName) =>
+            FormSpecificationExists(formName) ? FromXml(File.ReadAllText(FileOf(formName))) : null;
+
+        public override void SaveFormSpecification(FormSpecification formSpec)
+        {
+            Directory.CreateDirectory(DirectoryName);
+            File.WriteAllText(FileOf(formSpec.Name), ToXml(formSpec));
+        }
+
+        public override void DeleteFormSpecification(string formName) => File.Delete(FileOf(formName));
+
+        public override void DeleteAll()
+        {
+            foreach (string name in FormNames)
+                DeleteFormSpecification(name);
+        }
+
+        public override void Rename(string oldName, string newName)
+        {
+            FormSpecification spec = LoadFormSpecification(oldName);
+            if (spec == null)
+                return;
+            spec.Name = newName;
+            SaveFormSpecification(spec);
+            DeleteFormSpecification(oldName);
+        }
+
+        internal static string ToXml(FormSpecification spec)
+        {
+            using (var writer = new StringWriter())
+            {
+                s_serializer.Serialize(writer, spec);
+                return writer.ToString();
+            }
+        }
+
+        internal static FormSpecification FromXml(string xml)
+        {
+            using (var reader = new StringReader(xml))
+                return (FormSpecification)s_serializer.Deserialize(reader);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: a assembly constraint object, with the members that the callers read.
+namespace Inventor
+{
+    public interface AssemblyConstraint
+    {
+        string Name { get; }
+    }
+}
