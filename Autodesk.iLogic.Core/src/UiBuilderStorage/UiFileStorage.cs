@@ -10,7 +10,7 @@ namespace Autodesk.iLogic.Core.UiBuilderStorage
 
     /// <summary>
     /// The global forms: one XML file each (the form's name, .xml) in the forms folder, the "UI" folder of the
-    /// first external rule folder of the options.
+    /// first external rule folder of the options; a form added or removed is told through GlobalFormsEvents.
     /// </summary>
     public class UiFileStorage : UiStorage
     {
@@ -40,13 +40,21 @@ namespace Autodesk.iLogic.Core.UiBuilderStorage
         public override FormSpecification LoadFormSpecification(string formName) =>
             FormSpecificationExists(formName) ? FromXml(File.ReadAllText(FileOf(formName))) : null;
 
+        /// <summary>Writes the form's file; a new form changes the list of global forms (GlobalFormsEvents).</summary>
         public override void SaveFormSpecification(FormSpecification formSpec)
         {
+            bool isNew = !FormSpecificationExists(formSpec.Name);
             Directory.CreateDirectory(DirectoryName);
             File.WriteAllText(FileOf(formSpec.Name), ToXml(formSpec));
+            if (isNew)
+                GlobalFormsEvents.OnFormsListChanged(false);
         }
 
-        public override void DeleteFormSpecification(string formName) => File.Delete(FileOf(formName));
+        public override void DeleteFormSpecification(string formName)
+        {
+            File.Delete(FileOf(formName));
+            GlobalFormsEvents.OnFormRemoved(formName);
+        }
 
         public override void DeleteAll()
         {

@@ -1,12 +1,28 @@
 namespace iLogic
 {
+    using System.Linq;
     using Inventor;
 
-    /// <summary>
-    /// Finds components of an assembly.
-    /// </summary>
+    /// <summary>Assembly helpers: the document that a component shows, a component by its path of names.</summary>
     public static class CadAssemblyUtil
     {
+        /// <summary>
+        /// The open document whose definition the component shows; with factoryDocument, a model state's member
+        /// gives its factory document.
+        /// </summary>
+        public static Document DocFromComponentOccurrence(ComponentOccurrence occurrence, bool factoryDocument)
+        {
+            var definition = occurrence?.Definition;
+            var app = Autodesk.iLogic.Core.iLogicCentral.Instance?.Application;
+            if (definition == null || app == null)
+                return null;
+            Document doc = app.Documents.Cast<Document>().FirstOrDefault(d =>
+                (d as PartDocument)?.ComponentDefinition == definition || (d as AssemblyDocument)?.ComponentDefinition == definition);
+            if (factoryDocument)
+                return (definition as PartComponentDefinition)?.FactoryDocument ?? (definition as AssemblyComponentDefinition)?.FactoryDocument ?? doc;
+            return doc;
+        }
+
         /// <summary>
         /// The occurrence at the path of component names, from the assembly down through its subassemblies; null
         /// when a name is not found (or names a suppressed one, unless those are included). definitionDoc is the
