@@ -13,5 +13,6 @@ namespace Inventor
         event ApplicationEventsSink_OnSaveDocumentEventHandler OnSaveDocument;
         event ApplicationEventsSink_OnNewEditObjectEventHandler OnNewEditObject;
         event ApplicationEventsSink_OnQuitEventHandler OnQuit;
+        event ApplicationEventsSink_OnActiveProjectChangedEventHandler OnActiveProjectChanged;
     }
 }

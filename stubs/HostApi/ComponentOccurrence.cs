@@ -11,5 +11,6 @@ namespace Inventor
         ComponentOccurrencesEnumerator OccurrencePath { get; }
         void CreateGeometryProxy(object Geometry, out object Result);
         void GetReferenceKey(ref byte[] ReferenceKey, int KeyContext);
+        SurfaceBodies SurfaceBodies { get; }
     }
 }

@@ -4,7 +4,6 @@ namespace Inventor
     public interface DockableWindow
     {
         string InternalName { get; }
-        string Caption { get; set; }
         bool Visible { get; set; }
         int Width { get; set; }
         DockingStateEnum DockingState { get; set; }
@@ -15,5 +14,8 @@ namespace Inventor
         void AddChild(System.IntPtr HWND);
         void Clear();
         void SetMinimumSize(int Height, int Width);
+        string Caption { get; set; }
+        ControlDefinition VisibilityControl { get; }
+        void Move(int Left, int Top, int Height, int Width);
     }
 }

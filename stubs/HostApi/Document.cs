@@ -23,5 +23,7 @@ namespace Inventor
         RenderStyles RenderStyles { get; }
         ReferencedOLEFileDescriptors ReferencedOLEFileDescriptors { get; }
         void Activate();
+        void ReleaseReference();
+        SelectSet SelectSet { get; }
     }
 }

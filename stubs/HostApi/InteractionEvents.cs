@@ -8,8 +8,14 @@ namespace Inventor
         event InteractionEventsSink_OnSuspendEventHandler OnSuspend;
         event InteractionEventsSink_OnResumeEventHandler OnResume;
         event InteractionEventsSink_OnHelpEventHandler OnHelp;
-        SelectEvents SelectEvents { get; }
         void Start();
         void Stop();
+        SelectEvents SelectEvents { get; }
+        MouseEvents MouseEvents { get; }
+        TriadEvents TriadEvents { get; }
+        InteractionGraphics InteractionGraphics { get; }
+        string StatusBarText { get; set; }
+        bool InteractionDisabled { get; set; }
+        void SetCursor(CursorTypeEnum CursorType, object CursorData = null, object HotSpotX = null);
     }
 }

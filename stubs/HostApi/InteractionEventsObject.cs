@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: one interaction at a time; starting one terminates the one that runs.
 namespace Inventor
 {
-    public class InteractionEventsObject : InteractionEvents
+    public partial class InteractionEventsObject : InteractionEvents
     {
         private readonly CommandManagerObject m_commandManager;
         private bool m_suspended;
@@ -18,7 +18,6 @@ namespace Inventor
         public event InteractionEventsSink_OnHelpEventHandler OnHelp;
 
         public bool IsRunning => m_commandManager.ActiveInteraction == this;
-        public SelectEvents SelectEvents { get; } = new SelectEventsObject();
 
         public void Start()
         {

@@ -14,5 +14,7 @@ namespace Inventor
         UserCoordinateSystems UserCoordinateSystems { get; }
         ReferenceComponents ReferenceComponents { get; }
         PartFeatures Features { get; }
+        SurfaceBodies SurfaceBodies { get; }
+        AttributeSets AttributeSets { get; }
     }
 }

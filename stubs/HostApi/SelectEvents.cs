@@ -3,6 +3,7 @@ namespace Inventor
 {
     public interface SelectEvents
     {
+        bool Enabled { get; set; }
         event SelectEventsSink_OnPreSelectEventHandler OnPreSelect;
         event SelectEventsSink_OnSelectEventHandler OnSelect;
         event SelectEventsSink_OnUnSelectEventHandler OnUnSelect;

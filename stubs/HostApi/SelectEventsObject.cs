@@ -1,14 +1,15 @@
-// Stand-in for the CAD host's API: an interaction's selection: its filters and the selected objects; a pick (Select) or an unpick
-// (UnSelect) by the user changes the selection and tells the handlers.
+// Stand-in for the CAD host's API: the select events of an interaction, with its filters and the selected objects;
+// the host program raises them when the user picks (the picked objects join the selection) or unpicks.
 namespace Inventor
 {
-    using System.Collections;
     using System.Collections.Generic;
+    using System.Linq;
 
     public class SelectEventsObject : SelectEvents
     {
         private readonly List<object> m_selected = new List<object>();
 
+        public bool Enabled { get; set; } = true;
         public event SelectEventsSink_OnPreSelectEventHandler OnPreSelect;
         public event SelectEventsSink_OnSelectEventHandler OnSelect;
         public event SelectEventsSink_OnUnSelectEventHandler OnUnSelect;
@@ -26,37 +27,25 @@ namespace Inventor
         {
             bool highlight = false;
             ObjectCollection more = null;
-            OnPreSelect?.Invoke(ref entity, out highlight, ref more, SelectionDeviceEnum.kGraphicsWindowSelection, null, null, null);
+            OnPreSelect?.Invoke(ref entity, out highlight, ref more, SelectionDeviceEnum.kGraphicsWindowSelection, new PointObject(0, 0, 0), new Point2dObject(0, 0), null);
             return highlight;
         }
 
-        /// <summary>The user picks objects in the graphics window.</summary>
-        public void Select(params object[] entities)
+        /// <summary>The user picked these objects in the graphics window (at the origin of the active view).</summary>
+        public void Select(ObjectsEnumerator JustSelectedEntities, View View)
         {
-            m_selected.AddRange(entities);
-            OnSelect?.Invoke(new ObjectsEnumeratorObject(entities), SelectionDeviceEnum.kGraphicsWindowSelection, null, null, null);
-        }
-
-        /// <summary>The user unpicks objects.</summary>
-        public void UnSelect(params object[] entities)
-        {
-            foreach (object entity in entities)
-                m_selected.Remove(entity);
-            OnUnSelect?.Invoke(new ObjectsEnumeratorObject(entities), SelectionDeviceEnum.kGraphicsWindowSelection, null, null, null);
-        }
-
-        private sealed class ObjectsEnumeratorObject : ObjectsEnumerator
-        {
-            private readonly object[] m_items;
-
-            internal ObjectsEnumeratorObject(object[] items)
+            if (Enabled)
             {
-                m_items = items;
+                m_selected.AddRange(JustSelectedEntities.Cast<object>());
+                OnSelect?.Invoke(JustSelectedEntities, SelectionDeviceEnum.kGraphicsWindowSelection, new PointObject(0, 0, 0), new Point2dObject(0, 0), View);
             }
+        }
 
-            public int Count => m_items.Length;
-
-            public IEnumerator GetEnumerator() => m_items.GetEnumerator();
+        public void UnSelect(ObjectsEnumerator UnSelectedEntities, View View)
+        {
+            foreach (object entity in UnSelectedEntities)
+                m_selected.Remove(entity);
+            OnUnSelect?.Invoke(UnSelectedEntities, SelectionDeviceEnum.kGraphicsWindowSelection, new PointObject(0, 0, 0), new Point2dObject(0, 0), View);
         }
     }
 }

@@ -8,5 +8,7 @@ namespace Inventor
         DockableWindows DockableWindows { get; }
         UserInterfaceEvents UserInterfaceEvents { get; }
         void DoEvents();
+        Environment ActiveEnvironment { get; }
+        CommandBars CommandBars { get; }
     }
 }

@@ -192,7 +192,10 @@ namespace Codeblocks.Tests
         public void NameListsOfThePage_AnswerForTheActiveAssembly()
         {
             var app = m_fixture.Addin.Application;
+            string boltFile = Path.Combine(TestAddin.TempFolder(), "Bolt.ipt");
+            m_fixture.Addin.NewPart(("Dia", 5.0, "mm")).SaveAs(boltFile, false);
             var assembly = (AssemblyDocument)app.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject);
+            assembly.ComponentDefinition.Occurrences.Add(boltFile, app.TransientGeometry.CreateMatrix());
             assembly.Parameters.UserParameters.AddByValue("Width", 2.0, "mm");
             ((ParametersObject)assembly.Parameters).Add("d0", 1.0, "mm", ParameterTypeEnum.kModelParameter);
             new DocumentRuleList(assembly).AddByName("Size", false);
@@ -207,7 +210,9 @@ namespace Codeblocks.Tests
             Assert.Equal("[\"Size\"]", names.GetRuleNames());
             Assert.Equal("[\"Sizes\"]", names.GetFormNames());
             Assert.Contains("\"Large\"", names.GetModelStateNames());
-            Assert.Equal("[]", names.GetComponentNames());
+            Assert.Equal("[\"Bolt:1\"]", names.GetComponentNames());
+            Assert.Equal("Dia", (string)JArray.Parse(names.GetParameterNamesInComponent("[\"Bolt:1\"]"))[0]["Name"]);
+            Assert.Equal("[]", names.GetParameterNamesInComponent("[\"Nut:1\"]"));
             Assert.Equal("[\"Sizes.xlsx\"]", names.GetExcelWorkbookNames());
             Assert.Equal("[\"Sizes\",\"Prices\"]", names.GetExcelWorksheetNames("Sizes.xlsx"));
         }
