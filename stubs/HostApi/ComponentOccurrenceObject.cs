@@ -20,6 +20,12 @@ namespace Inventor
         public Matrix Transformation { get; }
         public SurfaceBodies SurfaceBodies => (m_document as PartDocument)?.ComponentDefinition.SurfaceBodies ?? new SurfaceBodiesObject();
 
+        // A top-level occurrence of an assembly made here: its path is itself.
+        public ComponentOccurrencesEnumerator OccurrencePath => new ComponentOccurrencesEnumeratorObject(this);
+
+        /// <summary>The key that finds the occurrence again: its name's bytes.</summary>
+        public void GetReferenceKey(ref byte[] ReferenceKey, int KeyContext) => ReferenceKey = System.Text.Encoding.UTF8.GetBytes(Name);
+
         public void CreateGeometryProxy(object Geometry, out object Result) =>
             throw new System.NotSupportedException("The host stand-in makes no geometry proxies.");
     }

@@ -19,10 +19,12 @@ namespace Inventor
         Parameters Parameters { get; }
         AttributeSets AttributeSets { get; }
         DocumentsEnumerator ReferencedDocuments { get; }
+        string SubType { get; }
+        RenderStyles RenderStyles { get; }
+        ReferencedOLEFileDescriptors ReferencedOLEFileDescriptors { get; }
         void Activate();
         File File { get; }
         ReferencedFileDescriptors ReferencedFileDescriptors { get; }
-        ReferencedOLEFileDescriptors ReferencedOLEFileDescriptors { get; }
         void ReleaseReference();
         bool Open { get; }
         SoftwareVersion SoftwareVersionSaved { get; }

@@ -4,7 +4,8 @@ namespace Inventor
     public enum FileTypeEnum
     {
         kUnknownFileType = 0,
-        kExcelFileType = 2,
+        // The number that the callers compare a linked spreadsheet's kind with.
+        kExcelFileType = 3331,
         kPartFileType = 3,
         kIPTFileType = 3,
         kAssemblyFileType = 4,

@@ -13,6 +13,7 @@ namespace Inventor
         WorkPoints WorkPoints { get; }
         UserCoordinateSystems UserCoordinateSystems { get; }
         ReferenceComponents ReferenceComponents { get; }
+        PartFeatures Features { get; }
         SurfaceBodies SurfaceBodies { get; }
         AttributeSets AttributeSets { get; }
     }

@@ -4,5 +4,6 @@ namespace Inventor
     public enum PromptMessageRestrictionsEnum
     {
         kNoPromptMessageRestrictions = 0,
+        kAllowCancel,
     }
 }

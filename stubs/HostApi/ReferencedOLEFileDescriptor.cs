@@ -11,9 +11,9 @@ namespace Inventor
         }
 
         public string FullFileName { get; internal set; }
+        public string DisplayName => System.IO.Path.GetFileName(FullFileName);
         public FileTypeEnum OLEDocumentType { get; }
         public FileDescriptor FileDescriptor { get; }
-        public string DisplayName => System.IO.Path.GetFileName(FullFileName);
         public ReferenceStatusEnum ReferenceStatus =>
             System.IO.File.Exists(FullFileName) ? ReferenceStatusEnum.kUpToDateReferenceStatus : ReferenceStatusEnum.kMissingReferencedFileStatus;
 

@@ -4,7 +4,13 @@ namespace Inventor
     public interface SelectEvents
     {
         bool Enabled { get; set; }
+        event SelectEventsSink_OnPreSelectEventHandler OnPreSelect;
         event SelectEventsSink_OnSelectEventHandler OnSelect;
         event SelectEventsSink_OnUnSelectEventHandler OnUnSelect;
+        ObjectsEnumerator SelectedEntities { get; }
+        void AddSelectionFilter(SelectionFilterEnum Filter);
+        void ClearSelectionFilter();
+        void AddToSelectedEntities(object Entity);
+        void RemoveFromSelectedEntities(object Entity);
     }
 }

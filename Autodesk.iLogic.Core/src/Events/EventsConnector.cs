@@ -119,6 +119,7 @@ namespace Autodesk.iLogic.Core
                 if (m_docsWithiLogic.Remove(doc))
                     UpdateExtraEvents();
             }
+            InventorEvents.OnCloseDocumentWrapper.Raise(doc, fullDocumentName, timing);
         }
 
         private void OnParameterChange(_Document doc, Parameter parameter, EventTimingEnum timing, NameValueMap context, out HandlingCodeEnum handlingCode)

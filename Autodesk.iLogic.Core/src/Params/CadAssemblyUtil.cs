@@ -3,7 +3,7 @@ namespace iLogic
     using System.Linq;
     using Inventor;
 
-    /// <summary>Assembly helpers: the document that a component shows.</summary>
+    /// <summary>Assembly helpers: the document that a component shows, a component by its path of names.</summary>
     public static class CadAssemblyUtil
     {
         /// <summary>
@@ -21,6 +21,38 @@ namespace iLogic
             if (factoryDocument)
                 return (definition as PartComponentDefinition)?.FactoryDocument ?? (definition as AssemblyComponentDefinition)?.FactoryDocument ?? doc;
             return doc;
+        }
+
+        /// <summary>
+        /// The occurrence at the path of component names, from the assembly down through its subassemblies; null
+        /// when a name is not found (or names a suppressed one, unless those are included). definitionDoc is the
+        /// document whose definition holds the occurrence.
+        /// </summary>
+        public static ComponentOccurrence FindComponentOccurrenceByPath(AssemblyComponentDefinition assemblyDef, string[] componentPath,
+            IComponentNameMatcher matcher, bool includeSuppressed, out Document definitionDoc)
+        {
+            definitionDoc = null;
+            ComponentOccurrence found = null;
+            AssemblyComponentDefinition level = assemblyDef;
+            foreach (string name in componentPath)
+            {
+                if (level == null)
+                    return null;
+                found = null;
+                foreach (ComponentOccurrence occurrence in level.Occurrences)
+                {
+                    if (matcher.Matches(occurrence, name) && (includeSuppressed || !occurrence.Suppressed))
+                    {
+                        found = occurrence;
+                        break;
+                    }
+                }
+                if (found == null)
+                    return null;
+                definitionDoc = level.Document as Document;
+                level = found.Suppressed ? null : found.Definition as AssemblyComponentDefinition;
+            }
+            return found;
         }
     }
 }

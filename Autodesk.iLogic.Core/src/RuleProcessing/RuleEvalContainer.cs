@@ -95,7 +95,7 @@ namespace iLogic
                 Central.CodeTable.Add(CodeKey, hash, m_assemblyName, m_unsafeItems);
             else if (status.status == iLogicStatus.CompileError)
                 Central.OnRuleCompileErrors(Document, Rule, m_errors);
-            RuleCompileResult?.Invoke(this, new RuleCompileResultEventArgs(Document, Rule, status, m_errors));
+            RuleCompileResult?.Invoke(this, new RuleCompileResultEventArgs(Document, Rule, (Autodesk.iLogic.Core.RuleProcessing.RuleCompileResult)status.status, m_errors));
             return status;
         }
 

@@ -17,7 +17,7 @@ namespace Autodesk.iLogic.Common.Utility
         }
 
         /// <summary>Shows a topic of the iLogic help (<see cref="iLogicDirectories.HelpPath"/>).</summary>
-        public static void ShowHelpTopic(HelpManager helpManager, string topic, Control parent)
+        public static void ShowHelpTopic(HelpManager helpManager, string topic, Control parent = null)
         {
             ShowHelpTopic(helpManager, iLogicDirectories.HelpPath, topic, parent);
         }

@@ -1,22 +1,22 @@
-using System.Threading;
-
 namespace Autodesk.iLogic.Common.Utility
 {
+    using System.Threading;
+
     /// <summary>
-    /// The context that posts work back to the calling UI thread.
+    /// The context that posts work to the add-in's main thread: the one of the first thread that asks while it
+    /// has one (the host's main thread, asked at the add-in's start); before that, the thread pool's.
     /// </summary>
     public static class SynchronizationContextUtil
     {
-        /// <summary>
-        /// The current thread's context when it is a UI thread's (one that posts to that thread); null otherwise,
-        /// since the plain context would post to the thread pool.
-        /// </summary>
+        private static SynchronizationContext s_mainContext;
+
         public static SynchronizationContext UsefulSynchronizationContext
         {
             get
             {
-                SynchronizationContext current = SynchronizationContext.Current;
-                return current == null || current.GetType() == typeof(SynchronizationContext) ? null : current;
+                if (s_mainContext == null && SynchronizationContext.Current != null)
+                    s_mainContext = SynchronizationContext.Current;
+                return s_mainContext ?? new SynchronizationContext();
             }
         }
     }
