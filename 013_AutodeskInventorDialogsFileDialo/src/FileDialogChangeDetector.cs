@@ -1,5 +1,4 @@
 using Autodesk.UIModel;
-using Autodesk.UIModel.Operations;
 using System;
 using System.Collections.Generic;
 using System.Linq;

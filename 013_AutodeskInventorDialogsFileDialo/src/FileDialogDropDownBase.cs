@@ -1,6 +1,5 @@
 using Autodesk.UIModel;
 using Autodesk.UIModel.Events;
-using Autodesk.UIModel.JobAssessment;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,6 +9,7 @@ using System.Windows.Controls;
 using System.Windows.Shapes;
 using System.Threading.Tasks;
 using Autodesk.Inventor.IPC;
+using Path = System.IO.Path;
 
 namespace Autodesk.Inventor.Dialogs.FileDialog
 {

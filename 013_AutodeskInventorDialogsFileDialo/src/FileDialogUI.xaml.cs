@@ -1,8 +1,6 @@
 using Autodesk.Inventor.Dialogs.FileDialog.Control;
 
-using Autodesk.Internal.InventorUI;
 using Autodesk.UIModel;
-using Autodesk.UIModel.Wpf.FileDialog;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -165,7 +163,7 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
 		#endregion "UIBridge"
 		#region "Color theme"
 
-		public UIMColorTheme Theme => UIMThemeManager.Instance[FileDlgTheme?.ColorThemType ?? UIModelColorThemeType.Light];
+		public UIMColorTheme Theme => UIMThemeManager.Instance[FileDlgTheme?.ColorThemType ?? UIModelColorThemeType.LightTheme];
 		internal FileDialogTheme FileDlgTheme { get; private set; }
 		#endregion "Color theme"
 

@@ -1,6 +1,9 @@
 using System;
 using System.Windows;
 
+// Themes/generic.xaml holds the default styles of the content's controls (AppFrameSearch sets its DefaultStyleKey).
+[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
+
 namespace Autodesk.Inventor.InvAIRLookContent
 {
     #region module definition

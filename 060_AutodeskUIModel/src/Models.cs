@@ -78,7 +78,9 @@ public enum UIMSelectorViewType
     FileDropdownList = 5,
     ExpandedList = 6,
     PalletIcons = 7,
-    DropdownListIconOnly = 8
+    DropdownListIconOnly = 8,
+    /// <summary>The file dialog's name for its file type box (the bottom drop-down list).</summary>
+    Detail = FileDialogBottomDropdownList
 }
 
 #endregion
