@@ -6,6 +6,7 @@ namespace Inventor
         DocumentTypeEnum DocumentType { get; }
         string DisplayName { get; }
         string FullFileName { get; }
+        string InternalName { get; }
         string ModelStateName { get; }
         UnitsOfMeasure UnitsOfMeasure { get; }
         bool Dirty { get; }
@@ -19,5 +20,7 @@ namespace Inventor
         AttributeSets AttributeSets { get; }
         DocumentsEnumerator ReferencedDocuments { get; }
         void Activate();
+        void ReleaseReference();
+        SelectSet SelectSet { get; }
     }
 }

@@ -26,24 +26,33 @@ namespace Inventor
             m_untitledCounts.TryGetValue(DocumentType, out int count);
             m_untitledCounts[DocumentType] = ++count;
             string baseName = DocumentType.ToString().Substring(1).Replace("DocumentObject", "");
-            var document = DocumentObject.Create(this, DocumentType, baseName + count);
+            bool fromTemplate = !string.IsNullOrEmpty(TemplateFileName) && File.Exists(TemplateFileName);
+            var document = fromTemplate ? DocumentObject.FromTemplate(this, Path.GetFullPath(TemplateFileName), baseName + count) : DocumentObject.Create(this, DocumentType, baseName + count);
             Track(document);
-            m_application.Events.NewDocument(document, EventTimingEnum.kAfter);
+            m_application.Events.NewDocument(document, EventTimingEnum.kAfter, fromTemplate ? Path.GetFullPath(TemplateFileName) : null);
             return document;
         }
 
-        public Document Open(string FullDocumentName, bool OpenVisible = true)
+        /// <summary>A document opened without a window is listed and not made active.</summary>
+        public _Document Open(string FullDocumentName, bool OpenVisible = true)
         {
             string fullName = Path.GetFullPath(FullDocumentName);
             foreach (DocumentObject open in m_documents)
             {
                 if (string.Equals(open.FullFileName, fullName, StringComparison.OrdinalIgnoreCase))
                 {
-                    return Track(open);
+                    return OpenVisible ? (_Document)Track(open) : open;
                 }
             }
             var loaded = DocumentObject.Load(this, fullName);
-            Track(loaded);
+            if (OpenVisible)
+            {
+                Track(loaded);
+            }
+            else
+            {
+                m_documents.Add(loaded);
+            }
             m_application.Events.OpenDocument(loaded, EventTimingEnum.kAfter);
             return loaded;
         }

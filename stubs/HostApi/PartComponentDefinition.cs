@@ -9,8 +9,11 @@ namespace Inventor
         Document FactoryDocument { get; }
         bool IsiPartFactory { get; }
         iPartFactory iPartFactory { get; }
+        bool IsiPartMember { get; }
         WorkPoints WorkPoints { get; }
         UserCoordinateSystems UserCoordinateSystems { get; }
         ReferenceComponents ReferenceComponents { get; }
+        SurfaceBodies SurfaceBodies { get; }
+        AttributeSets AttributeSets { get; }
     }
 }
