@@ -193,10 +193,10 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
             Owner.AddressHandler.IsInputingAddress = !string.Equals(Value, Owner.AddressHandler.CurrentDirectory, StringComparison.OrdinalIgnoreCase);
         }
 
-        /// <summary>An address picked from the list is gone to at once.</summary>
-        protected override void _OnSelectionChanged()
+        /// <summary>An address picked from the list is gone to when the list closes.</summary>
+        protected override void _OnDropDownClosed()
         {
-            if (SelectedItem != null)
+            if (SelectedItem != null && !string.Equals(SelectedItem.Text, Owner.AddressHandler.CurrentDirectory, StringComparison.OrdinalIgnoreCase))
             {
                 Owner.AddressHandler.TryAddress(SelectedItem.Text);
             }
