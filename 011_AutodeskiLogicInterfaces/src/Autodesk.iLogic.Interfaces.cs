@@ -393,6 +393,8 @@ namespace Autodesk.iLogic.Interfaces
         KeyParameters = KeysOnly,
         AllParameters = All,
         kAll = All,
+        ParametersWithValue = All,
+        ParametersWithValueInRules = KeysOnly,
     }
 
     /// <summary>

@@ -5,7 +5,6 @@ using Autodesk.iLogic.Common;
 using Autodesk.iLogic.CommonUI.UI;
 using Autodesk.iLogic.Common.Utility;
 using Microsoft.VisualBasic.CompilerServices;
-using Autodesk.iLogic.Common.Settings;
 using iLogic.My.Resources;
 
 namespace iLogic

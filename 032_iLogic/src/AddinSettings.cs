@@ -5,7 +5,6 @@ using iLogic.ExternalRules;
 using System.Threading;
 using Autodesk.iLogic.Core;
 using Autodesk.iLogic.Interfaces;
-using Autodesk.iLogic.Core.Interfaces;
 using Autodesk.iLogic.Common;
 using iLogic.ConfigurationOptions;
 

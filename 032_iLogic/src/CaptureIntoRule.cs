@@ -1,10 +1,9 @@
+using Autodesk.iLogic.Core.ManagedAssembly;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Autodesk.iLogic.Core.ForRuleCode;
-using Autodesk.iLogic.Core.ManagedAssembly;
-using Autodesk.iLogic.SyntaxEditor;
 using AsmConstrCapt = iLogic.CaptureCurrentState.CaptureConstraintState;
 using AsmCompoCapt = iLogic.CaptureCurrentState.CaptureComponentState;
 using DrawAnnoCapt = iLogic.ManagedDrawing.DrawingAnnotationsCapture;

@@ -1,6 +1,5 @@
 using Autodesk.iLogic.CommonUI.Utility;
 using Autodesk.iLogic.RuleEditor;
-using Autodesk.iLogic.SyntaxEditor.Wpf;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTab;
 using DevExpress.XtraTreeList;
@@ -414,8 +413,8 @@ internal partial class EditRuleDialog : ThemeableCommonForm
 		treeListCompileErrors.OptionsCustomization.AllowFilter = false;
 		treeListCompileWarnings.OptionsBehavior.Editable = false;
 		treeListCompileWarnings.OptionsCustomization.AllowFilter = false;
-		ReadOnlyTreeList_SetOptions(treeListComponents, expandableWithPlusSign: true, showImages: true);
-		ReadOnlyTreeList_SetOptions(treeListDocuments, expandableWithPlusSign: true, showImages: true);
+		ReadOnlyTreeList_SetOptions(treeListComponents, showButtons: true, showRoot: true);
+		ReadOnlyTreeList_SetOptions(treeListDocuments, showButtons: true, showRoot: true);
 		ModelTreeSetDisplayOptions(treeListComponents);
 		ModelTreeSetDisplayOptions(treeListDocuments);
 
@@ -448,7 +447,7 @@ internal partial class EditRuleDialog : ThemeableCommonForm
 		// to them; other rules see the container's parameters.
 		ParameterNameList.SetRuleParameters((CurrentRuleIsExternal() || m_currentRule.RuleOptions.IsStraightVb) ? null : m_paramsCont);
 		// The dialog opens unmodified, and the document is notified of that state straight away.
-		MarkRuleAsModified(ruleModified: false, sendDocModified: true);
+		MarkRuleAsModified(modified: false, ensureButtonState: true);
 		m_isCodeblocksRule = m_evalCont.Rule.IsCodeblocks;
 		// Block-built rules are shown read-only: every control that would change the rule text or
 		// its options is disabled, the Wizards tab is removed, and OK and Save are hidden, leaving

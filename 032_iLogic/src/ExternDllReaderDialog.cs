@@ -141,7 +141,7 @@ internal class ExternDllReaderDialog : CommonModalDialog
 		{
 			return;
 		}
-		List<NameWithReadOnlySetting>.Enumerator enumerator = m_curClasses[selectedIndex].FieldNames.GetEnumerator();
+		IEnumerator<NameWithReadOnlySetting> enumerator = m_curClasses[selectedIndex].FieldNames.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			NameWithReadOnlySetting current = enumerator.Current;

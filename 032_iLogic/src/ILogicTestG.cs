@@ -70,9 +70,9 @@ static class ILogicTestG
     public static void ParameterTypeTest(Document doc)
     {
         UnitsOfMeasure uof = doc.UnitsOfMeasure;
-        ValueTypeEnum t1 = uof.GetTypeFromString("m");
-        ValueTypeEnum t2 = uof.GetTypeFromString("zoll");
-        ValueTypeEnum t3 = uof.GetTypeFromString("pouce");
+        UnitsTypeEnum t1 = uof.GetTypeFromString("m");
+        UnitsTypeEnum t2 = uof.GetTypeFromString("zoll");
+        UnitsTypeEnum t3 = uof.GetTypeFromString("pouce");
     }
 
     /// <summary>

@@ -274,14 +274,8 @@ namespace iLogic
                     });
                     break;
 
-                case MessageBoxButtons.CancelTryContinue:
-                    comboBoxEditDefaultButtons.Properties.Items.AddRange(new object[]
-                    {
-                        new DefaultButtonData(MessageBoxDefaultButton.Button1, DialogResult.Cancel),
-                        new DefaultButtonData(MessageBoxDefaultButton.Button2, DialogResult.TryAgain),
-                        new DefaultButtonData(MessageBoxDefaultButton.Button3, DialogResult.Continue)
-                    });
-                    break;
+                // .NET Framework has no CancelTryContinue (nor TryAgain and Continue results), and the
+                // list above holds only the values of the enum, so its case goes.
             }
 
             comboBoxEditDefaultButtons.SelectedIndex = 0;

@@ -166,13 +166,6 @@ internal class NativeObjectFromBrowser
     #endregion
 
     #region Utilities
-    internal enum BrowserNodeInterest
-    {
-        NativeNotNull,
-        NativeNullButChildrenNotNull,
-        NotInteresting
-    }
-
     /// <summary>
     /// NativeNullButChildrenNotNull is returned only when every child resolves to an object of the
     /// listed kinds and at least one child exists. A finish feature decides this at once.

@@ -13,6 +13,7 @@ using iLogic.Properties;
 using iLogic.RuleStorage;
 using Inventor;
 using Microsoft.VisualBasic.CompilerServices;
+using Color = System.Drawing.Color;
 
 namespace iLogic;
 

@@ -29,7 +29,7 @@ namespace iLogic
                 (builder, expression) =>
                 {
                     if (builder.Length > 0)
-                        builder.Append(Environment.NewLine); // if not first, separate with CR/LF
+                        builder.Append(System.Environment.NewLine); // if not first, separate with CR/LF
                     return builder.Append(expression);
                 });
             ToolTip = toolTip.ToString();

@@ -4,6 +4,7 @@ using Inventor;
 using System.Windows.Forms;
 
 using Path = System.IO.Path;
+using iLogicAutoRule = Autodesk.iLogic.Interfaces.iLogicRule;
 
 namespace iLogic;
 
@@ -21,7 +22,7 @@ static class RulesSaveAndRestore
             return;
         iLogicAutomationNonCOM api = new(iLogicAddin.ExternalApi);
         IEnumerable<iLogicAutoRule> q;
-        q = from iLogicAutoRule iter in api.Rules(doc) select iter;
+        q = from iLogicAutoRule iter in api.get_Rules(doc) select iter;
 
         foreach (iLogicAutoRule rule in q)
         {
@@ -35,7 +36,7 @@ static class RulesSaveAndRestore
 
     /// <summary>
     /// Splitting on '\n' and writing each piece with WriteLine turns every line ending into
-    /// Environment.NewLine. A trailing '\n' in the rule text leaves one extra empty line at the end
+    /// System.Environment.NewLine. A trailing '\n' in the rule text leaves one extra empty line at the end
     /// of the file.
     /// </summary>
     public static void SaveRule(string fileName, iLogicAutoRule rule)
@@ -85,7 +86,7 @@ static class RulesSaveAndRestore
         // Show the FolderBrowserDialog.
         using FolderBrowserDialog folderBrowserDialog = new();
         folderBrowserDialog.Description = prompt;
-        folderBrowserDialog.RootFolder = Environment.SpecialFolder.MyComputer;
+        folderBrowserDialog.RootFolder = System.Environment.SpecialFolder.MyComputer;
         folderBrowserDialog.SelectedPath = path;
         DialogResult result = folderBrowserDialog.ShowDialog();
         return result == DialogResult.OK ? folderBrowserDialog.SelectedPath : string.Empty;

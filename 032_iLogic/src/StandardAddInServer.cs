@@ -109,11 +109,11 @@ namespace iLogic
             SettingsInitialize();
 
             bool registryValueWasMissing;
-            // The resolver reports whether the registry value was absent, and that flag is passed
-            // along with the mode when it is registered.
+            // The resolver reports whether the registry value was absent; the mode is controlled by
+            // policy when it was there.
             var securityMode = iLogic.Security.SecurityModeResolver.Resolve(out registryValueWasMissing);
             // The returned token is kept so Deactivate can reset exactly this registration.
-            m_securityModeSiteToken = SecurityModeSite.Register(securityMode, registryValueWasMissing);
+            m_securityModeSiteToken = SecurityModeSite.Register(securityMode, !registryValueWasMissing);
 
             NLogCustomizer.Initialize();
 
@@ -283,7 +283,7 @@ namespace iLogic
             m_currentUITheme = Application.ColorSchemes.ApplicationFrameColor;
 
             ThemeState.Update(Application);
-            CommonFormProperties.SetCommonWindowOwner(Application.MainFrameHWND);
+            CommonFormProperties.SetCommonWindowOwner((IntPtr)Application.MainFrameHWND);
             CommonFormProperties.SetInventorDisplayFont(Application);
             HelpButton.HelpManager = Application.HelpManager;
             PromptUtil.Application = Application;

@@ -81,7 +81,7 @@ static class TreeUtil
         // The file might be icon or cursor:
         System.Drawing.Image strangePic = 
             ButtonIconLoader.GetOneSizeImage(fileName,
-                ThemeState.IsDarkTheme, full: false);
+                ThemeState.IsDarkTheme, large: false);
         if (strangePic is not null)
         {
             return AddTreeImage(strangePic, imageCollection);

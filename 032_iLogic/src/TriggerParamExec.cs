@@ -3,7 +3,6 @@ using Autodesk.iLogic.Core;
 using Autodesk.iLogic.Core.RuleStorage;
 using Autodesk.iLogic.Runtime;
 using Inventor;
-using DocumentType = Inventor.DocumentType;
 using Parameter = Inventor.Parameter;
 
 namespace iLogic;

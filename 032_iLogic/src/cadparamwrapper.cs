@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Autodesk.iLogic.Automation;
 using Autodesk.iLogic.Core;
 using Autodesk.iLogic.Interfaces;
-using Autodesk.iLogic.Util;
 using Inventor;
 #endregion
 

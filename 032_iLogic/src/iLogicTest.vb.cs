@@ -199,7 +199,7 @@ namespace iLogic
 
                     // rules
                     var ruleOpts = new RuleOptions();
-                    var errs = new global::iLogic.RuleStorage.RuleEvalErrorList();
+                    var errs = new global::iLogic.RuleEvalErrorList();
                     global::iLogic.RuleStorage.DocumentRuleListUtil.AddRule(doc, rNamet, false, ruleText1, ruleOpts, true, errs);
                 }
                 if (i == 0)

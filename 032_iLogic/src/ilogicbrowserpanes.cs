@@ -1,7 +1,6 @@
 namespace iLogic
 {
     using Autodesk.iLogic.Core;
-    using Autodesk.iLogic.Util;
     using Inventor;
     using System;
     using System.Windows.Forms;

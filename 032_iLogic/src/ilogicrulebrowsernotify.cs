@@ -1,6 +1,5 @@
 namespace iLogic
 {
-    using Autodesk.iLogic.Dialogs;
 
     /// <summary>
     /// Static helpers that refresh the non-modal tree edit dialog; each does nothing when that

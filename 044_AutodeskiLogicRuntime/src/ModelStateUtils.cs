@@ -72,5 +72,15 @@ namespace Autodesk.iLogic.Runtime
         {
             return ((definition as PartComponentDefinition)?.IsModelStateFactory ?? (definition as AssemblyComponentDefinition)?.IsModelStateFactory) == true;
         }
+
+        /// <summary>
+        /// Whether the document is the substitute of an assembly: a part made to stand for it, shown in its substitute
+        /// model state.
+        /// </summary>
+        public static bool IsSubstituteModelStateDocument(Document doc)
+        {
+            ModelStates states = GetModelStates(doc);
+            return states != null && states.ActiveModelState?.ModelStateType == ModelStateTypeEnum.kSubstituteModelStateType;
+        }
     }
 }

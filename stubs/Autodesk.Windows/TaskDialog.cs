@@ -56,6 +56,12 @@ namespace Autodesk.Windows
             return dialog;
         }
 
+        /// <summary>
+        /// A dialog described in a XAML resource of an assembly ("Assembly;component/path"): the stand-in reads no XAML
+        /// (it has no WPF), so the dialog starts plain and the caller sets its texts and buttons.
+        /// </summary>
+        public static TaskDialog CreateFromFile(Uri resource, object resourceAssembly, IDictionary<string, string> replacements) => new TaskDialog();
+
         public int Show() => Show(IntPtr.Zero);
 
         public int Show(IntPtr owner)

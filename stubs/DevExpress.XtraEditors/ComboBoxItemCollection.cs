@@ -5,5 +5,19 @@ namespace DevExpress.XtraEditors.Controls
 
     public class ComboBoxItemCollection : Collection<object>
     {
+        public void AddRange(object[] items)
+        {
+            foreach (object item in items)
+                Add(item);
+        }
+
+        // The list is read when it drops down: there is nothing to hold back while it changes.
+        public void BeginUpdate()
+        {
+        }
+
+        public void EndUpdate()
+        {
+        }
     }
 }

@@ -7,5 +7,6 @@ namespace DevExpress.XtraEditors
     {
         public SvgImage SvgImage { get; set; }
         public bool ShowIcon { get; set; } = true;
+        public System.Drawing.Icon Icon { get; set; }
     }
 }

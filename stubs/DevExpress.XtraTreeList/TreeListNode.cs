@@ -130,5 +130,18 @@ namespace DevExpress.XtraTreeList.Nodes
         public string GetDisplayText(int column) => Convert.ToString(GetValue(column));
 
         public string GetDisplayText(TreeListColumn column) => Convert.ToString(GetValue(column));
+
+        /// <summary>A cell by column index, field name or column.</summary>
+        public object this[object columnID]
+        {
+            get => columnID is int index ? GetValue(index) : columnID is TreeListColumn column ? GetValue(column) : GetValue((string)columnID);
+            set
+            {
+                if (columnID is int index)
+                    SetValue(index, value);
+                else
+                    SetValue(columnID as TreeListColumn ?? TreeList.Columns[(string)columnID], value);
+            }
+        }
     }
 }

@@ -4,5 +4,7 @@ namespace DevExpress.XtraTreeList
     public class TreeListOptionsMenu
     {
         public bool ShowExpandCollapseItems { get; set; } = true;
+        public bool EnableColumnMenu { get; set; } = true;
+        public bool EnableNodeMenu { get; set; } = true;
     }
 }

@@ -44,5 +44,19 @@ namespace Inventor
         TransientGeometry TransientGeometry { get; }
         TransientBRep TransientBRep { get; }
         void GetAppFrameExtents(out int Left, out int Top, out int Width, out int Height);
+        object ActiveEditObject { get; }
+        ColorScheme ActiveColorScheme { get; }
+        AssemblyEvents AssemblyEvents { get; }
+        ClientOperationEvents ClientOperationEvents { get; }
+        FileAccessEvents FileAccessEvents { get; }
+        int Left { get; set; }
+        int Top { get; set; }
+        int Width { get; set; }
+        int Height { get; set; }
+        bool Visible { get; set; }
+        bool IsCIPEnabled { get; }
+        bool _IsReplayingTranscript { get; }
+        iLogicOptions iLogicOptions { get; }
+        FileUIEvents FileUIEvents { get; }
     }
 }

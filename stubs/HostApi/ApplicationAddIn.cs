@@ -6,5 +6,6 @@ namespace Inventor
         string ClassIdString { get; }
         bool Activated { get; }
         object Automation { get; }
+        string ClientId { get; }
     }
 }

@@ -14,5 +14,7 @@ namespace Inventor
         event ApplicationEventsSink_OnNewEditObjectEventHandler OnNewEditObject;
         event ApplicationEventsSink_OnQuitEventHandler OnQuit;
         event ApplicationEventsSink_OnActiveProjectChangedEventHandler OnActiveProjectChanged;
+        event ApplicationEventsSink_OnDocumentChangeEventHandler OnDocumentChange;
+        event ApplicationEventsSink_OnActivateViewEventHandler OnActivateView;
     }
 }

@@ -13,6 +13,8 @@ namespace Inventor
         public event ApplicationEventsSink_OnSaveDocumentEventHandler OnSaveDocument;
         public event ApplicationEventsSink_OnNewEditObjectEventHandler OnNewEditObject;
         public event ApplicationEventsSink_OnQuitEventHandler OnQuit;
+        public event ApplicationEventsSink_OnDocumentChangeEventHandler OnDocumentChange;
+        public event ApplicationEventsSink_OnActivateViewEventHandler OnActivateView;
 
         internal void CloseDocument(Document document, EventTimingEnum timing)
         {

@@ -7,5 +7,7 @@ namespace Inventor
         kLightApplicationFrameColor,
         kDarkUIAppFrameColorType = kDarkBlueApplicationFrameColor,
         kLightUIAppFrameColorType = kLightApplicationFrameColor,
+        kApplicationFrameColorThemeDarkBlue = kDarkBlueApplicationFrameColor,
+        kDarkApplicationFrameColorTheme = kDarkBlueApplicationFrameColor,
     }
 }

@@ -17,6 +17,8 @@ namespace Inventor
             TransientObjects = new TransientObjectsObject();
             ThemeManager = new ThemeManagerObject();
             ((UserInterfaceManagerObject)UserInterfaceManager).Application = this;
+            ((CommandManagerObject)CommandManager).Application = this;
+            ((DockableWindowsObject)UserInterfaceManager.DockableWindows).Application = this;
         }
 
         // The server loader stand-in (stubs/HostNative) creates it through mono's embedding API, which calls a constructor

@@ -18,5 +18,8 @@ namespace Inventor
         OccurrencePatterns OccurrencePatterns { get; }
         AssemblyConstraints Constraints { get; }
         AssemblyJoints Joints { get; }
+        RepresentationsManager RepresentationsManager { get; }
+        WorkPlanes WorkPlanes { get; }
+        ComponentOccurrence ActiveOccurrence { get; }
     }
 }

@@ -4,5 +4,13 @@ namespace Inventor
     public interface AssemblyConstraint
     {
         string Name { get; }
+        ObjectTypeEnum Type { get; }
+        HealthStatusEnum HealthStatus { get; }
+        bool Suppressed { get; }
+        ComponentOccurrence OccurrenceOne { get; }
+        ComponentOccurrence OccurrenceTwo { get; }
+        object Parent { get; }
+        bool ResultOfiMate { get; }
+        iMateResult iMateResult { get; }
     }
 }

@@ -5,5 +5,7 @@ namespace Inventor
     {
         AssemblyComponentDefinition ComponentDefinition { get; }
         Materials Materials { get; }
+        DocumentsEnumerator AllReferencedDocuments { get; }
+        bool IsOpenExpress { get; }
     }
 }

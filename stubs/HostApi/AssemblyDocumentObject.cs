@@ -9,5 +9,7 @@ namespace Inventor
         }
 
         AssemblyComponentDefinition AssemblyDocument.ComponentDefinition => ComponentDefinition;
+        // The stand-in opens assemblies fully.
+        public bool IsOpenExpress => false;
     }
 }

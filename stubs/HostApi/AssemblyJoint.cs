@@ -4,5 +4,7 @@ namespace Inventor
     public interface AssemblyJoint
     {
         string Name { get; }
+        bool Suppressed { get; }
+        AssemblyJointDefinition Definition { get; }
     }
 }

@@ -41,5 +41,6 @@ namespace Inventor
             OnHelp?.Invoke(context, out handlingCode);
             return handlingCode;
         }
+        public ControlDefinitionEvents ControlDefinitionEvents { get; } = new ControlDefinitionEventsObject();
     }
 }

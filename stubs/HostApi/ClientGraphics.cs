@@ -5,5 +5,7 @@ namespace Inventor
     {
         GraphicsNode AddNode(int Id);
         void Delete();
+        int Count { get; }
+        [System.Runtime.CompilerServices.IndexerName("Item")] GraphicsNode this[int Index] { get; }
     }
 }

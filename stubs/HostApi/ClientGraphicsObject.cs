@@ -12,6 +12,16 @@ namespace Inventor
             m_owner = owner;
         }
 
+        /// <summary>Client graphics of a definition (in its collection, under the client's id).</summary>
+        internal ClientGraphicsObject(ClientGraphicsCollectionObject collection, string clientId)
+        {
+            m_collection = collection;
+            ClientId = clientId;
+        }
+
+        private readonly ClientGraphicsCollectionObject m_collection;
+        public string ClientId { get; }
+
         public List<GraphicsNodeObject> Nodes { get; } = new List<GraphicsNodeObject>();
 
         public GraphicsNode AddNode(int Id)
@@ -24,7 +34,11 @@ namespace Inventor
         public void Delete()
         {
             Nodes.Clear();
-            m_owner.Deleted(this);
+            m_owner?.Deleted(this);
+            m_collection?.Items.Remove(this);
         }
+
+        public int Count => Nodes.Count;
+        public GraphicsNode this[int Index] => Nodes[Index - 1];
     }
 }

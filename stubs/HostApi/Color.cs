@@ -6,5 +6,6 @@ namespace Inventor
         byte Red { get; }
         byte Green { get; }
         byte Blue { get; }
+        double Opacity { get; set; }
     }
 }

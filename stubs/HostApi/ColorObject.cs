@@ -13,5 +13,6 @@ namespace Inventor
         public byte Red { get; }
         public byte Green { get; }
         public byte Blue { get; }
+        public double Opacity { get; set; } = 1;
     }
 }

@@ -4,5 +4,6 @@ namespace Inventor
     public interface ColorSchemes
     {
         ApplicationFrameColorTypeEnum ApplicationFrameColor { get; }
+        IconsColorTypeEnum IconsColor { get; }
     }
 }

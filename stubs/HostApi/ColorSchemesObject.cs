@@ -4,5 +4,6 @@ namespace Inventor
     public class ColorSchemesObject : ColorSchemes
     {
         public ApplicationFrameColorTypeEnum ApplicationFrameColor { get; set; } = ApplicationFrameColorTypeEnum.kLightApplicationFrameColor;
+        public IconsColorTypeEnum IconsColor { get; set; } = IconsColorTypeEnum.kIconsColorTypeCobalt;
     }
 }

@@ -5,5 +5,7 @@ namespace Inventor
     {
         ControlDefinition ControlDefinition { get; }
         void Delete();
+        bool GroupBegins { get; set; }
+        string InternalName { get; }
     }
 }

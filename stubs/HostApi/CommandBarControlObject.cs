@@ -14,5 +14,9 @@ namespace Inventor
         public ControlDefinition ControlDefinition { get; }
 
         public void Delete() => m_owner.Items.Remove(this);
+        public bool GroupBegins { get; set; }
+        public string InternalName => ControlDefinition?.InternalName ?? Popup?.InternalName;
+        /// <summary>The command bar that a popup control opens.</summary>
+        public CommandBar Popup { get; internal set; }
     }
 }

@@ -22,5 +22,14 @@ namespace Inventor
         }
 
         public IEnumerator GetEnumerator() => Items.GetEnumerator();
+
+        /// <summary>A control that opens another command bar (a submenu).</summary>
+        public CommandBarControl AddPopup(CommandBar CommandBar, object Before = null)
+        {
+            var control = new CommandBarControlObject(this, null) { Popup = CommandBar };
+            int before = System.Convert.ToInt32(Before ?? 0);
+            Items.Insert(before > 0 && before <= Items.Count ? before - 1 : Items.Count, control);
+            return control;
+        }
     }
 }

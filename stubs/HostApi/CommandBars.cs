@@ -5,5 +5,6 @@ namespace Inventor
     {
         int Count { get; }
         CommandBar this[object Index] { get; }
+        CommandBar Add(string DisplayName, string InternalName, CommandBarTypeEnum CommandBarType = CommandBarTypeEnum.kRegularCommandBar, string ClientId = "");
     }
 }

@@ -20,5 +20,15 @@ namespace Inventor
         object ObjectsEnumerator.this[int Index] => Bars[Index - 1];
 
         public IEnumerator GetEnumerator() => Bars.GetEnumerator();
+
+        /// <summary>A new command bar of an add-in; a second bar of an internal name is refused.</summary>
+        public CommandBar Add(string DisplayName, string InternalName, CommandBarTypeEnum CommandBarType = CommandBarTypeEnum.kRegularCommandBar, string ClientId = "")
+        {
+            if (Bars.Any(b => b.InternalName == InternalName))
+                throw new ArgumentException("A command bar named " + InternalName + " exists");
+            var bar = new CommandBarObject(InternalName);
+            Bars.Add(bar);
+            return bar;
+        }
     }
 }

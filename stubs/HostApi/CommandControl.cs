@@ -8,5 +8,10 @@ namespace Inventor
         string KeyTip { get; set; }
         CommandControls ChildControls { get; }
         void Delete();
+        CommandControlTypesEnum ControlType { get; }
+        string DisplayName { get; }
+        bool ShowText { get; }
+        bool UseLargeIcon { get; }
+        bool Visible { get; set; }
     }
 }

@@ -19,5 +19,8 @@ namespace Inventor
         public CommandControls ChildControls { get; } = new CommandControlsObject();
 
         public void Delete() => m_owner.Controls.Remove(this);
+        public CommandControlTypesEnum ControlType { get; internal set; } = CommandControlTypesEnum.kButtonControl;
+        public string DisplayName => ControlDefinition?.DisplayName ?? "";
+        public bool Visible { get; set; } = true;
     }
 }

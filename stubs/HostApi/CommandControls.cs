@@ -7,5 +7,7 @@ namespace Inventor
         CommandControl this[object Index] { get; }
         CommandControl AddButton(ButtonDefinition ButtonDefinition, bool UseLargeIcon = false, bool ShowText = true,
             string TargetControlInternalName = "", bool InsertBeforeTargetControl = false);
+        RibbonPanel Parent { get; }
+        CommandControl AddSplitButtonMRU(ObjectCollection ButtonDefinitions, bool UseLargeIcon = false, bool ShowText = true, string TargetControlInternalName = "", bool InsertBeforeTargetControl = false);
     }
 }

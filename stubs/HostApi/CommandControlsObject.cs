@@ -27,5 +27,20 @@ namespace Inventor
             Controls.Insert(target < 0 ? Controls.Count : InsertBeforeTargetControl ? target : target + 1, control);
             return control;
         }
+
+        /// <summary>The panel whose controls (or slide-out controls) these are.</summary>
+        public RibbonPanel Parent { get; internal set; }
+
+        /// <summary>A split button that shows the last used of the given button definitions, the first one to begin with.</summary>
+        public CommandControl AddSplitButtonMRU(ObjectCollection ButtonDefinitions, bool UseLargeIcon = false, bool ShowText = true,
+            string TargetControlInternalName = "", bool InsertBeforeTargetControl = false)
+        {
+            var definitions = ButtonDefinitions.Cast<ButtonDefinition>().ToList();
+            var control = (CommandControlObject)AddButton(definitions[0], UseLargeIcon, ShowText, TargetControlInternalName, InsertBeforeTargetControl);
+            control.ControlType = CommandControlTypesEnum.kSplitButtonMRUCommandControl;
+            foreach (ButtonDefinition definition in definitions)
+                control.ChildControls.AddButton(definition);
+            return control;
+        }
     }
 }

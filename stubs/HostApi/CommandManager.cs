@@ -12,5 +12,7 @@ namespace Inventor
             object Restrictions, object Strings);
         int PromptMessage(object Message, int MessageType, string DisplayName, int ButtonType,
             PromptMessageRestrictionsEnum Restrictions, object ExternalObject);
+        void PostPrivateEvent(PrivateEventTypeEnum EventType, object Data);
+        UserInputEvents UserInputEvents { get; }
     }
 }

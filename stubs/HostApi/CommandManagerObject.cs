@@ -37,5 +37,14 @@ namespace Inventor
         public int PromptMessage(object Message, int MessageType, string DisplayName, int ButtonType,
             PromptMessageRestrictionsEnum Restrictions, object ExternalObject) =>
             PromptMessage(Message, ButtonType, DisplayName, null, Restrictions, null);
+
+        internal ApplicationObject Application { get; set; }
+        public UserInputEventsObject UserInputEvents { get; } = new UserInputEventsObject();
+        UserInputEvents CommandManager.UserInputEvents => UserInputEvents;
+
+        /// <summary>The events that the host's commands take, in the order posted (e.g. the file that the place command places).</summary>
+        public System.Collections.Generic.List<System.Tuple<PrivateEventTypeEnum, object>> PrivateEvents { get; } = new System.Collections.Generic.List<System.Tuple<PrivateEventTypeEnum, object>>();
+
+        public void PostPrivateEvent(PrivateEventTypeEnum EventType, object Data) => PrivateEvents.Add(System.Tuple.Create(EventType, Data));
     }
 }

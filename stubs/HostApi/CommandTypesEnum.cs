@@ -8,5 +8,6 @@ namespace Inventor
         kFilePropertyEditCmdType = 4,
         kUpdateWithReferencesCmdType = 8,
         kNonShapeEditCmdType = 16,
+        kFileOperationsCmdType = 32,
     }
 }

@@ -38,5 +38,12 @@ namespace Inventor
         public OccurrencePatterns OccurrencePatterns => EmptyHostCollection.Instance;
         public AssemblyConstraints Constraints => EmptyHostCollection.Instance;
         public AssemblyJoints Joints => EmptyHostCollection.Instance;
+        public WorkPlanes WorkPlanes => EmptyHostCollection.Instance;
+        // No content center member is made here; the stand-in keeps no representations.
+        public bool IsContentMember => false;
+        public RepresentationsManager RepresentationsManager => null;
+        /// <summary>The assembly is edited at its top (no occurrence is edited in place).</summary>
+        public ComponentOccurrence ActiveOccurrence => null;
+        public ClientGraphicsCollection ClientGraphicsCollection { get; } = new ClientGraphicsCollectionObject();
     }
 }

@@ -3,7 +3,7 @@ namespace Inventor
 {
     public interface ComponentOccurrence
     {
-        string Name { get; }
+        string Name { get; set; }
         bool Suppressed { get; }
         ComponentDefinition Definition { get; }
         string ActiveModelState { get; set; }
@@ -12,5 +12,9 @@ namespace Inventor
         void CreateGeometryProxy(object Geometry, out object Result);
         void GetReferenceKey(ref byte[] ReferenceKey, int KeyContext);
         SurfaceBodies SurfaceBodies { get; }
+        bool IsPatternElement { get; }
+        bool IsAssociativelyImported { get; }
+        DocumentDescriptor ReferencedDocumentDescriptor { get; }
+        AssemblyComponentDefinition Parent { get; }
     }
 }

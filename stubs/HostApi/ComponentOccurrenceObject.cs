@@ -13,7 +13,7 @@ namespace Inventor
             Transformation = position;
         }
 
-        public string Name { get; }
+        public string Name { get; set; }
         public bool Suppressed => false;
         public ComponentDefinition Definition => (m_document as PartDocument)?.ComponentDefinition ?? (ComponentDefinition)(m_document as AssemblyDocument)?.ComponentDefinition;
         public string ActiveModelState { get; set; } = "";
@@ -28,5 +28,10 @@ namespace Inventor
 
         public void CreateGeometryProxy(object Geometry, out object Result) =>
             throw new System.NotSupportedException("The host stand-in makes no geometry proxies.");
+        // Occurrences are placed one by one (no patterns) and not imported.
+        public bool IsPatternElement => false;
+        public bool IsAssociativelyImported => false;
+        public DocumentDescriptor ReferencedDocumentDescriptor { get; internal set; }
+        public AssemblyComponentDefinition Parent { get; internal set; }
     }
 }

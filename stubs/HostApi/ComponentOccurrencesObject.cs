@@ -23,7 +23,11 @@ namespace Inventor
             Owner.AddReference(FullDocumentName);
             string name = System.IO.Path.GetFileNameWithoutExtension(FullDocumentName);
             int number = 1 + m_occurrences.Count(o => o.Name.StartsWith(name + ":"));
-            var occurrence = new ComponentOccurrenceObject(placed, name + ":" + number, Position);
+            var occurrence = new ComponentOccurrenceObject(placed, name + ":" + number, Position)
+            {
+                Parent = (Owner as AssemblyDocument)?.ComponentDefinition,
+                ReferencedDocumentDescriptor = new DocumentDescriptorObject(Owner, Owner.ReferencedFiles.Count() - 1),
+            };
             m_occurrences.Add(occurrence);
             return occurrence;
         }

@@ -10,5 +10,6 @@ namespace Inventor
         string IntroducedInVersion { get; set; }
         string LastUpdatedVersion { get; set; }
         void Delete();
+        ControlDefinitionEvents ControlDefinitionEvents { get; }
     }
 }

@@ -6,5 +6,6 @@ namespace Inventor
         string Name { get; }
         string FullFileName { get; }
         ProjectPaths LibraryPaths { get; }
+        MultiUserModeEnum ProjectType { get; }
     }
 }

@@ -4,5 +4,6 @@ namespace Inventor
     public interface DesignProjectManager
     {
         DesignProject ActiveDesignProject { get; }
+        DesignProjects DesignProjects { get; }
     }
 }

@@ -11,5 +11,6 @@ namespace Inventor
         }
 
         public DesignProject ActiveDesignProject => new DesignProjectObject(m_fileLocations.FileLocationsFile);
+        public DesignProjects DesignProjects => new DesignProjectsObject(ActiveDesignProject);
     }
 }

@@ -17,5 +17,7 @@ namespace Inventor
         public int Count => 0;
 
         public IEnumerator GetEnumerator() => new object[0].GetEnumerator();
+        // The stand-in's projects are single-user projects (no data-management server).
+        public MultiUserModeEnum ProjectType => MultiUserModeEnum.kSingleUserMode;
     }
 }

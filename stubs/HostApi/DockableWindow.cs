@@ -17,5 +17,8 @@ namespace Inventor
         string Caption { get; set; }
         ControlDefinition VisibilityControl { get; }
         void Move(int Left, int Top, int Height, int Width);
+        object Application { get; }
+        string ClientId { get; }
+        void Delete();
     }
 }

@@ -66,5 +66,6 @@ namespace Inventor
             this.Height = Height;
             this.Width = Width;
         }
+        public object Application { get; internal set; }
     }
 }

@@ -5,5 +5,6 @@ namespace Inventor
     {
         event DockableWindowsEventsSink_OnHelpEventHandler OnHelp;
         event DockableWindowsEventsSink_OnHideEventHandler OnHide;
+        event DockableWindowsEventsSink_OnShowEventHandler OnShow;
     }
 }

@@ -5,6 +5,7 @@ namespace Inventor
     {
         public event DockableWindowsEventsSink_OnHelpEventHandler OnHelp;
         public event DockableWindowsEventsSink_OnHideEventHandler OnHide;
+        public event DockableWindowsEventsSink_OnShowEventHandler OnShow;
 
         /// <summary>F1 on the window: the add-in's handler, if any, says whether it handled it.</summary>
         public HandlingCodeEnum Help(DockableWindow window)

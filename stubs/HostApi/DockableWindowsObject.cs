@@ -14,6 +14,9 @@ namespace Inventor
 
         public DockableWindowsEvents Events { get; } = new DockableWindowsEventsObject();
 
+        /// <summary>The application whose windows these are.</summary>
+        internal object Application { get; set; }
+
         public IEnumerator GetEnumerator() => m_windows.GetEnumerator();
 
         public DockableWindow Add(string ClientId, string InternalName, string Title)
@@ -22,7 +25,7 @@ namespace Inventor
             {
                 throw new ArgumentException("A dockable window named " + InternalName + " exists");
             }
-            var window = new DockableWindowObject(ClientId, InternalName, Title, m_windows);
+            var window = new DockableWindowObject(ClientId, InternalName, Title, m_windows) { Application = Application };
             m_windows.Add(window);
             return window;
         }

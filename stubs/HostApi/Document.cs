@@ -32,5 +32,20 @@ namespace Inventor
         PropertySets FilePropertySets { get; }
         Application Parent { get; }
         SelectSet SelectSet { get; }
+        BrowserPanes BrowserPanes { get; }
+        DocumentInterests DocumentInterests { get; }
+        ObjectTypeEnum Type { get; }
+        DocumentsEnumerator AllReferencedDocuments { get; }
+        CommandTypesEnum DisabledCommandTypes { get; set; }
+        bool DisplayNameOverridden { get; }
+        int FileSaveCounter { get; }
+        string FullDocumentName { get; }
+        bool IsModifiable { get; }
+        void Rebuild();
+        DocumentDescriptorsEnumerator ReferencedDocumentDescriptors { get; }
+        SoftwareVersion SoftwareVersionCreated { get; }
+        Views Views { get; }
+        AttributeManager AttributeManager { get; }
+        DocumentEvents DocumentEvents { get; }
     }
 }

@@ -5,5 +5,9 @@ namespace Inventor
     {
         string FullDocumentName { get; }
         object ReferencedDocument { get; }
+        FileDescriptor ReferencedFileDescriptor { get; }
+        bool ReferenceMissing { get; }
+        bool ReferenceSuppressed { get; }
+        ModelStateTypeEnum ReferencedModelState { get; }
     }
 }

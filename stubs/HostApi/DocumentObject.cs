@@ -22,6 +22,7 @@ namespace Inventor
             m_propertySets.AddDefaults(untitledName);
             m_parameters.Changed = parameter => documents.Application.ModelingEvents.ParameterChanged(this, parameter);
             m_attributeSets.Changed = () => Dirty = true;
+            m_parameters.Document = this;
         }
 
         public DocumentTypeEnum DocumentType { get; }
@@ -72,11 +73,14 @@ namespace Inventor
             {
                 FullFileName = fullName;
                 m_documents.Application.Events.SaveDocument(this, EventTimingEnum.kBefore);
+                DocumentEventsObject.Save(EventTimingEnum.kBefore);
             }
             Write(fullName);
             if (!SaveCopyAs)
             {
+                FileSaveCounter++;
                 m_documents.Application.Events.SaveDocument(this, EventTimingEnum.kAfter);
+                DocumentEventsObject.Save(EventTimingEnum.kAfter);
             }
         }
 
@@ -126,6 +130,7 @@ namespace Inventor
             document.ReadReferences(root);
             document.ReadMore(root);
             document.FullFileName = fullName;
+            document.FileSaveCounter = 1;
             return document;
         }
 

@@ -87,12 +87,14 @@ namespace Inventor
         internal void Closed(DocumentObject document)
         {
             m_application.Events.CloseDocument(document, EventTimingEnum.kBefore);
+            document.DocumentEventsObject.Close(EventTimingEnum.kBefore);
             m_documents.Remove(document);
             if (m_application.ActiveDocument == document)
             {
                 m_application.ActiveDocument = m_documents.Count > 0 ? m_documents[m_documents.Count - 1] : null;
             }
             m_application.Events.CloseDocument(document, EventTimingEnum.kAfter);
+            document.DocumentEventsObject.Close(EventTimingEnum.kAfter);
         }
 
         private Document Track(DocumentObject document)

@@ -5,7 +5,7 @@ namespace Inventor
     using System.Collections;
 
     public sealed class EmptyHostCollection : PartFeatures, Features, Materials, RenderStyles, OccurrencePatterns, AssemblyConstraints,
-        AssemblyJoints, SheetMetalStyles, FinishParameters, ParameterTables, DerivedParameterTables
+        AssemblyJoints, SheetMetalStyles, FinishParameters, ParameterTables, DerivedParameterTables, WorkPlanes, DrawingDimensions
     {
         public static EmptyHostCollection Instance { get; } = new EmptyHostCollection();
 

@@ -9,5 +9,6 @@ namespace Inventor
         }
 
         public string InternalName { get; }
+        public PanelBarObject PanelBar { get; } = new EnvironmentPanelBar();
     }
 }

@@ -5,5 +5,6 @@ namespace Inventor
     {
         kActivateEnvironmentState,
         kTerminateEnvironmentState,
+        kResumeEnvironmentState,
     }
 }

@@ -5,18 +5,25 @@ namespace Inventor
 
     public class FileDescriptor
     {
-        private readonly ReferencedOLEFileDescriptor m_reference;
+        private readonly System.Func<string> m_fullFileName;
+        private readonly System.Action<string> m_replace;
 
         internal FileDescriptor(ReferencedOLEFileDescriptor reference)
+            : this(() => reference.FullFileName, name => reference.FullFileName = name)
         {
-            m_reference = reference;
         }
 
-        public string FullFileName => m_reference.FullFileName;
+        internal FileDescriptor(System.Func<string> fullFileName, System.Action<string> replace)
+        {
+            m_fullFileName = fullFileName;
+            m_replace = replace;
+        }
+
+        public string FullFileName => m_fullFileName();
 
         public void ReplaceReference(string FullFileName)
         {
-            m_reference.FullFileName = Path.GetFullPath(FullFileName);
+            m_replace(Path.GetFullPath(FullFileName));
         }
     }
 }

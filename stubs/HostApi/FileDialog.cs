@@ -13,5 +13,8 @@ namespace Inventor
         void ShowSave();
         bool CancelError { get; set; }
         void ShowOpen();
+        bool InsertMode { get; set; }
+        bool MultiSelectEnabled { get; set; }
+        NameValueMap OptionValues { get; }
     }
 }

@@ -48,5 +48,9 @@ namespace Inventor
                 throw new COMException("The user cancelled the file dialog");
             }
         }
+        public bool InsertMode { get; set; }
+        public bool MultiSelectEnabled { get; set; }
+        // The stand-in's file chooser sets no open options.
+        public NameValueMap OptionValues { get; } = new NameValueMapObject();
     }
 }

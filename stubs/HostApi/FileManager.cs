@@ -8,5 +8,6 @@ namespace Inventor
         int[] GetRevitFamilyCategoryIds();
         string GetLastActiveModelState(string FullFileName);
         string GetLastActiveDesignViewRepresentation(string FullFileName);
+        string GetFullFileName(string FullDocumentName, string LevelOfDetail = "");
     }
 }

@@ -13,5 +13,12 @@ namespace Inventor
         public string[] GetRevitFamilyCategories(bool Localized) => new string[0];
         public int[] GetRevitFamilyCategoryIds() => new int[0];
         public string GetLastActiveDesignViewRepresentation(string FullFileName) => "";
+
+        /// <summary>The file of a document's full name (without the model state in angle brackets), as a full path.</summary>
+        public string GetFullFileName(string FullDocumentName, string LevelOfDetail = "")
+        {
+            int modelState = FullDocumentName.IndexOf('<');
+            return System.IO.Path.GetFullPath(modelState < 0 ? FullDocumentName : FullDocumentName.Substring(0, modelState));
+        }
     }
 }

@@ -4,7 +4,8 @@ namespace Inventor
     public interface GeneralOptions
     {
         string TextAppearance { get; set; }
-        float TextSize { get; set; }
+        int TextSize { get; set; }
         bool Show3DIndicator { get; set; }
+        bool ShowCommandPromptTooltips { get; set; }
     }
 }

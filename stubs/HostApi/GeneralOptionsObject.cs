@@ -4,7 +4,8 @@ namespace Inventor
     public class GeneralOptionsObject : GeneralOptions
     {
         public string TextAppearance { get; set; } = "Tahoma";
-        public float TextSize { get; set; } = 8.25f;
+        public int TextSize { get; set; } = 8;
         public bool Show3DIndicator { get; set; } = true;
+        public bool ShowCommandPromptTooltips { get; set; } = true;
     }
 }

@@ -7,5 +7,6 @@ namespace Inventor
         bool IsTransparentInPlaceEdit { get; set; }
         void AddSurfaceGraphics(SurfaceBody Body);
         void Delete();
+        string DisplayName { get; set; }
     }
 }

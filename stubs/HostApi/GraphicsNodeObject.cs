@@ -22,5 +22,6 @@ namespace Inventor
         public void AddSurfaceGraphics(SurfaceBody Body) => Bodies.Add(Body);
 
         public void Delete() => m_owner.Nodes.Remove(this);
+        public string DisplayName { get; set; } = "";
     }
 }

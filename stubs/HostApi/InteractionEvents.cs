@@ -17,5 +17,7 @@ namespace Inventor
         string StatusBarText { get; set; }
         bool InteractionDisabled { get; set; }
         void SetCursor(CursorTypeEnum CursorType, object CursorData = null, object HotSpotX = null);
+        KeyboardEvents KeyboardEvents { get; }
+        Document TargetDocument { get; }
     }
 }

@@ -65,5 +65,9 @@ namespace Inventor
             OnHelp?.Invoke(EventTimingEnum.kBefore, context, out handlingCode);
             return handlingCode;
         }
+
+        public KeyboardEvents KeyboardEvents { get; } = new KeyboardEventsObject();
+        /// <summary>The document that was active when the interaction was made.</summary>
+        public Document TargetDocument => m_commandManager.Application?.ActiveDocument;
     }
 }

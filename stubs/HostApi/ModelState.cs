@@ -8,5 +8,6 @@ namespace Inventor
         void Activate();
         object Document { get; }
         DocumentDescriptor SubstituteDocumentDescriptor { get; }
+        ComponentDefinition Parent { get; }
     }
 }

@@ -18,5 +18,6 @@ namespace Inventor
         public object Document => m_owner.Document;
         /// <summary>No substitute states are made here, so no state has a substitute document.</summary>
         public DocumentDescriptor SubstituteDocumentDescriptor => null;
+        public ComponentDefinition Parent => (ComponentDefinition)(Document as PartDocument)?.ComponentDefinition ?? (Document as AssemblyDocument)?.ComponentDefinition;
     }
 }

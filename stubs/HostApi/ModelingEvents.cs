@@ -4,5 +4,6 @@ namespace Inventor
     public interface ModelingEvents
     {
         event ModelingEventsSink_OnParameterChangeEventHandler OnParameterChange;
+        event ModelingEventsSink_OnDeleteEventHandler OnDelete;
     }
 }

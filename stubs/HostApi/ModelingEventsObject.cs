@@ -4,6 +4,7 @@ namespace Inventor
     public class ModelingEventsObject : ModelingEvents
     {
         public event ModelingEventsSink_OnParameterChangeEventHandler OnParameterChange;
+        public event ModelingEventsSink_OnDeleteEventHandler OnDelete;
 
         internal void ParameterChanged(Document document, Parameter parameter)
         {

@@ -9,6 +9,9 @@ namespace Inventor
         object get_Value(string Name);
         void Add(string Name, object Value);
         void set_Value(string Name, object Value);
+        [System.Runtime.CompilerServices.IndexerName("ItemByIndex")]
         object this[object Index] { get; }
+        object get_Item(object Index);
+        NameValueMapValues Value { get; }
     }
 }

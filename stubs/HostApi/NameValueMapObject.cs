@@ -12,6 +12,7 @@ namespace Inventor
 
         public string get_Name(int Index) => m_entries[Index - 1].Key;
         public NameValueMapNames Name => new NameValueMapNames(this);
+        public NameValueMapValues Value => new NameValueMapValues(this);
 
         public object get_Value(string Name)
         {
@@ -26,6 +27,7 @@ namespace Inventor
         }
 
         /// <summary>By one-based index or by name; a missing name reads as null.</summary>
+        [System.Runtime.CompilerServices.IndexerName("ItemByIndex")]
         public object this[object Index] => Index is int i ? m_entries[i - 1].Value : m_entries.Find(e => e.Key == (string)Index).Value;
 
         public void Add(string Name, object Value) => m_entries.Add(new KeyValuePair<string, object>(Name, Value));
@@ -43,5 +45,6 @@ namespace Inventor
                 m_entries[index] = new KeyValuePair<string, object>(Name, Value);
             }
         }
+        public object get_Item(object Index) => this[Index];
     }
 }

@@ -4,5 +4,8 @@ namespace Inventor
     public interface OccurrencePattern
     {
         string Name { get; }
+        ObjectTypeEnum Type { get; }
+        ComponentDefinition Parent { get; }
+        OccurrencePatternElements OccurrencePatternElements { get; }
     }
 }

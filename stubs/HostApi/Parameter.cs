@@ -12,5 +12,10 @@ namespace Inventor
         bool IsKey { get; set; }
         bool ExposedAsProperty { get; set; }
         string Comment { get; set; }
+        object Parent { get; }
+        ObjectTypeEnum Type { get; }
+        HealthStatusEnum HealthStatus { get; }
+        ObjectCollection DrivenBy { get; }
+        double _Value { get; }
     }
 }

@@ -36,5 +36,12 @@ namespace Inventor
         public bool IsKey { get; set; }
         public bool ExposedAsProperty { get; set; }
         public string Comment { get; set; } = "";
+        public object Parent => Owner?.Document;
+        public ObjectTypeEnum Type => ParameterType == ParameterTypeEnum.kModelParameter ? ObjectTypeEnum.kModelParameterObject : ObjectTypeEnum.kUserParameterObject;
+        // The stand-in's parameters are never broken; none is driven by another.
+        public HealthStatusEnum HealthStatus => HealthStatusEnum.kUpToDateHealth;
+        public ObjectCollection DrivenBy => new ObjectCollectionObject();
+        /// <summary>The value as a number.</summary>
+        public double _Value => System.Convert.ToDouble(Value, System.Globalization.CultureInfo.InvariantCulture);
     }
 }

@@ -16,5 +16,6 @@ namespace Inventor
         FinishParameters FinishParameters { get; }
         ParameterTables ParameterTables { get; }
         DerivedParameterTables DerivedParameterTables { get; }
+        object GetValueFromExpression(string Expression, object UnitsSpecifier);
     }
 }

@@ -51,6 +51,9 @@ namespace Inventor
         /// <summary>Told of each new value (the document raises the modelling event).</summary>
         internal Action<Parameter> Changed { get; set; }
 
+        /// <summary>The document whose parameters these are.</summary>
+        internal Document Document { get; set; }
+
         internal void OnChanged(Parameter parameter) => Changed?.Invoke(parameter);
 
         internal IEnumerable<XElement> ToXml() =>
@@ -71,5 +74,22 @@ namespace Inventor
         }
 
         public IEnumerator GetEnumerator() => m_parameters.GetEnumerator();
+
+        /// <summary>The value of an expression: a parameter's name, or a number with an optional length unit (given in
+        /// database units, centimetres); the units asked for are those of the result's kind and change nothing here.</summary>
+        public object GetValueFromExpression(string Expression, object UnitsSpecifier)
+        {
+            string text = Expression.Trim();
+            ParameterObject parameter = m_parameters.FirstOrDefault(p => p.Name == text);
+            if (parameter != null)
+                return parameter._Value;
+            string[] parts = text.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0 || !double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out double value))
+                throw new ArgumentException("Not a valid expression: " + Expression);
+            if (parts.Length == 1)
+                return value;
+            var units = new UnitsOfMeasureObject();
+            return units.ConvertUnits(value, units.GetTypeFromString(parts[1]), UnitsTypeEnum.kDatabaseLengthUnits);
+        }
     }
 }

@@ -16,5 +16,8 @@ namespace Inventor
         PartFeatures Features { get; }
         SurfaceBodies SurfaceBodies { get; }
         AttributeSets AttributeSets { get; }
+        WorkPlanes WorkPlanes { get; }
+        bool IsContentMember { get; }
+        ClientGraphicsCollection ClientGraphicsCollection { get; }
     }
 }

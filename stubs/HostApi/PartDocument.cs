@@ -5,5 +5,6 @@ namespace Inventor
     {
         PartComponentDefinition ComponentDefinition { get; }
         Materials Materials { get; }
+        PartEvents PartEvents { get; }
     }
 }

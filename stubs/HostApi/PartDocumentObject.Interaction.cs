@@ -7,9 +7,9 @@ namespace Inventor
     public partial class PartDocumentObject
     {
         protected override void ReadMore(XElement root) =>
-            ComponentDefinition.SurfaceBodies.Items.AddRange(root.Elements("SurfaceBody").Select(b => new SurfaceBodyObject((string)b.Attribute("name"))));
+            ComponentDefinition.SurfaceBodies.Items.AddRange(root.Elements("SurfaceBody").Select(b => SurfaceBodyObject.FromXml(b, () => Dirty = true)));
 
         protected override void WriteMore(XElement root) =>
-            root.Add(ComponentDefinition.SurfaceBodies.Items.Select(b => new XElement("SurfaceBody", new XAttribute("name", b.Name))));
+            root.Add(ComponentDefinition.SurfaceBodies.Items.Select(b => ((SurfaceBodyObject)b).ToXml()));
     }
 }

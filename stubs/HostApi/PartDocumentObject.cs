@@ -9,5 +9,8 @@ namespace Inventor
         }
 
         PartComponentDefinition PartDocument.ComponentDefinition => ComponentDefinition;
+
+        public PartEventsObject PartEvents { get; } = new PartEventsObject();
+        PartEvents PartDocument.PartEvents => PartEvents;
     }
 }

@@ -4,5 +4,9 @@ namespace Inventor
     public interface PartFeature
     {
         string Name { get; }
+        ObjectTypeEnum Type { get; }
+        bool Suppressed { get; }
+        ComponentDefinition Parent { get; }
+        ParametersEnumerator Parameters { get; }
     }
 }

@@ -5,5 +5,10 @@ namespace Inventor
     {
         kNoPromptMessageRestrictions = 0,
         kAllowCancel,
+        kSuppressMessages = 2,
+        kSupressAlerts = 4,
+        kAskQuestionFirst = 8,
+        kAcknowledgeWithNativeCancel = 16,
+        kSuppressFutureMsgs = 32,
     }
 }

@@ -5,5 +5,6 @@ namespace Inventor
     {
         string Name { get; }
         object Value { get; set; }
+        string Expression { get; }
     }
 }

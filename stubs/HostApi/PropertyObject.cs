@@ -12,5 +12,7 @@ namespace Inventor
         public string Name { get; }
         public object Value { get; set; }
         internal int PropId { get; set; }
+        // The stand-in's iProperties hold values, not expressions.
+        public string Expression => System.Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture);
     }
 }

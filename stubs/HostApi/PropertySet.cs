@@ -8,5 +8,6 @@ namespace Inventor
         int Count { get; }
         Property get_ItemByPropId(int PropId);
         Property Add(object PropValue, string Name = "", object PropId = null);
+        [System.Runtime.CompilerServices.IndexerName("Item")] Property this[object Index] { get; }
     }
 }

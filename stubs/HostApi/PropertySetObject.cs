@@ -34,5 +34,9 @@ namespace Inventor
         }
 
         public IEnumerator GetEnumerator() => Properties.GetEnumerator();
+
+        /// <summary>A property by its name (or one-based index); an unknown one is refused.</summary>
+        public Property this[object Index] =>
+            Index is int i ? Properties[i - 1] : (Property)Properties.Find(p => p.Name == (string)Index) ?? throw new System.ArgumentException("No property named " + Index);
     }
 }

@@ -4,5 +4,6 @@ namespace Inventor
     public interface Ribbon
     {
         RibbonTabs RibbonTabs { get; }
+        string InternalName { get; }
     }
 }

@@ -5,5 +5,10 @@ namespace Inventor
     {
         string InternalName { get; }
         CommandControls CommandControls { get; }
+        string DisplayName { get; }
+        CommandControls SlideoutControls { get; }
+        string SlideOutKeyTip { get; set; }
+        void Reposition(string TargetPanelInternalName, bool InsertBeforeTargetPanel);
+        void Delete();
     }
 }

@@ -5,5 +5,6 @@ namespace Inventor
     {
         int Count { get; }
         RibbonPanel this[object Index] { get; }
+        RibbonPanel Add(string DisplayName, string InternalName, string ClientId, string TargetPanelInternalName = "", bool InsertBeforeTargetPanel = false);
     }
 }

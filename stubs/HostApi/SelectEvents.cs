@@ -12,5 +12,9 @@ namespace Inventor
         void ClearSelectionFilter();
         void AddToSelectedEntities(object Entity);
         void RemoveFromSelectedEntities(object Entity);
+        bool SingleSelectEnabled { get; set; }
+        bool MouseMoveEnabled { get; set; }
+        void ResetSelections();
+        event SelectEventsSink_OnStopPreSelectEventHandler OnStopPreSelect;
     }
 }

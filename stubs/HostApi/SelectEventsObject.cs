@@ -13,6 +13,7 @@ namespace Inventor
         public event SelectEventsSink_OnPreSelectEventHandler OnPreSelect;
         public event SelectEventsSink_OnSelectEventHandler OnSelect;
         public event SelectEventsSink_OnUnSelectEventHandler OnUnSelect;
+        public event SelectEventsSink_OnStopPreSelectEventHandler OnStopPreSelect;
 
         public List<SelectionFilterEnum> Filters { get; } = new List<SelectionFilterEnum>();
         public ObjectsEnumerator SelectedEntities => new ObjectsEnumeratorObject(m_selected.ToArray());
@@ -47,5 +48,8 @@ namespace Inventor
                 m_selected.Remove(entity);
             OnUnSelect?.Invoke(UnSelectedEntities, SelectionDeviceEnum.kGraphicsWindowSelection, new PointObject(0, 0, 0), new Point2dObject(0, 0), View);
         }
+        public bool SingleSelectEnabled { get; set; }
+        public bool MouseMoveEnabled { get; set; } = true;
+        public void ResetSelections() => m_selected.Clear();
     }
 }

@@ -5,5 +5,12 @@ namespace Inventor
     {
         kAssemblyFilter,
         kPartFilter,
+        kDrawingDefaultFilter,
+        kDrawingCurveSegmentFilter,
+        kDrawingDimensionFilter,
+        kDrawingNoteFilter,
+        kDrawingBalloonFilter,
+        kDrawingCenterlineFilter,
+        kDrawingCentermarkFilter,
     }
 }

@@ -7,5 +7,7 @@ namespace Inventor
         bool IsModelSpaceSheet { get; }
         AutoCADBlocks AutoCADBlocks { get; }
         double Width { get; }
+        object Parent { get; }
+        DrawingDimensions DrawingDimensions { get; }
     }
 }

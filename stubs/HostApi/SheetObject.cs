@@ -15,5 +15,9 @@ namespace Inventor
 
         /// <summary>The stand-in draws nothing: its sheets have no size.</summary>
         public double Width => 0;
+        /// <summary>The drawing that holds the sheet.</summary>
+        public object Parent { get; internal set; }
+        // The stand-in's drawings have no dimensions.
+        public DrawingDimensions DrawingDimensions => EmptyHostCollection.Instance;
     }
 }

@@ -4,5 +4,7 @@ namespace Inventor
     public interface SurfaceBody
     {
         string Name { get; }
+        Faces Faces { get; }
+        Edges Edges { get; }
     }
 }

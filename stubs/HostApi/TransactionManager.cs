@@ -5,5 +5,7 @@ namespace Inventor
     {
         Transaction StartTransaction(_Document Document, string DisplayName);
         Transaction StartTransaction(Document Document, string DisplayName);
+        void UndoTransaction();
+        TransactionEvents TransactionEvents { get; }
     }
 }

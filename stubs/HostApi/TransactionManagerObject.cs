@@ -19,5 +19,19 @@ namespace Inventor
         }
 
         public Transaction StartTransaction(Document Document, string DisplayName) => StartTransaction((_Document)Document, DisplayName);
+
+        public TransactionEventsObject TransactionEvents { get; } = new TransactionEventsObject();
+        TransactionEvents TransactionManager.TransactionEvents => TransactionEvents;
+
+        /// <summary>The last committed transaction leaves the undo list (the stand-in keeps no earlier states to restore).</summary>
+        public void UndoTransaction()
+        {
+            if (CommittedTransactions.Count == 0)
+                return;
+            Transaction last = CommittedTransactions[CommittedTransactions.Count - 1];
+            TransactionEvents.Undo(last, EventTimingEnum.kBefore);
+            CommittedTransactions.RemoveAt(CommittedTransactions.Count - 1);
+            TransactionEvents.Undo(last, EventTimingEnum.kAfter);
+        }
     }
 }

@@ -6,5 +6,7 @@ namespace Inventor
         NameValueMap CreateNameValueMap();
         TranslationContext CreateTranslationContext();
         DataMedium CreateDataMedium();
+        ObjectCollection CreateObjectCollection(object Collection = null);
+        FileMetadata CreateFileMetadata(string FullFileName);
     }
 }

@@ -6,5 +6,15 @@ namespace Inventor
         public NameValueMap CreateNameValueMap() => new NameValueMapObject();
         public TranslationContext CreateTranslationContext() => new TranslationContextObject();
         public DataMedium CreateDataMedium() => new DataMediumObject();
+        public ObjectCollection CreateObjectCollection(object Collection = null)
+        {
+            var collection = new ObjectCollectionObject();
+            if (Collection is System.Collections.IEnumerable items)
+                foreach (object item in items)
+                    collection.Add(item);
+            return collection;
+        }
+
+        public FileMetadata CreateFileMetadata(string FullFileName) => new FileMetadataObject { FullFileName = FullFileName };
     }
 }

@@ -5,5 +5,6 @@ namespace Inventor
     {
         UnitsTypeEnum LengthUnits { get; set; }
         double ConvertUnits(double Value, UnitsTypeEnum InputUnits, UnitsTypeEnum OutputUnits);
+        UnitsTypeEnum GetTypeFromString(string UnitsString);
     }
 }

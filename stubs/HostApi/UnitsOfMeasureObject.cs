@@ -26,5 +26,18 @@ namespace Inventor
             }
             return Value * from / to;
         }
+
+        private static readonly Dictionary<string, UnitsTypeEnum> UnitsByName = new Dictionary<string, UnitsTypeEnum>
+        {
+            { "cm", UnitsTypeEnum.kCentimeterLengthUnits },
+            { "mm", UnitsTypeEnum.kMillimeterLengthUnits },
+            { "m", UnitsTypeEnum.kMeterLengthUnits },
+            { "in", UnitsTypeEnum.kInchLengthUnits },
+            { "ft", UnitsTypeEnum.kFootLengthUnits },
+        };
+
+        /// <summary>The length unit of a unit's name; another name is refused.</summary>
+        public UnitsTypeEnum GetTypeFromString(string UnitsString) =>
+            UnitsByName.TryGetValue(UnitsString.Trim(), out UnitsTypeEnum units) ? units : throw new ArgumentException("Units not known to the host stand-in: " + UnitsString);
     }
 }

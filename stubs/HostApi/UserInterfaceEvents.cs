@@ -6,5 +6,6 @@ namespace Inventor
         event UserInterfaceEventsSink_OnResetRibbonInterfaceEventHandler OnResetRibbonInterface;
         event UserInterfaceEventsSink_OnEnvironmentChangeEventHandler OnEnvironmentChange;
         event UserInterfaceEventsSink_OnResetCommandBarsEventHandler OnResetCommandBars;
+        event UserInterfaceEventsSink_OnResetEnvironmentsEventHandler OnResetEnvironments;
     }
 }

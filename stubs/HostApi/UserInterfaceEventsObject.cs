@@ -4,6 +4,7 @@ namespace Inventor
     public partial class UserInterfaceEventsObject : UserInterfaceEvents
     {
         public event UserInterfaceEventsSink_OnResetRibbonInterfaceEventHandler OnResetRibbonInterface;
+        public event UserInterfaceEventsSink_OnResetEnvironmentsEventHandler OnResetEnvironments;
 
         /// <summary>The user resets the ribbon: added controls are gone and add-ins put theirs back.</summary>
         public void ResetRibbonInterface() => OnResetRibbonInterface?.Invoke(new NameValueMapObject());

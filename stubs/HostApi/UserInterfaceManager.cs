@@ -10,5 +10,6 @@ namespace Inventor
         void DoEvents();
         Environment ActiveEnvironment { get; }
         CommandBars CommandBars { get; }
+        Environments Environments { get; }
     }
 }

@@ -6,5 +6,6 @@ namespace Inventor
         internal ApplicationObject Application { get; set; }
         public Environment ActiveEnvironment => Application.ActiveEnvironment;
         public CommandBars CommandBars { get; } = new CommandBarsObject();
+        public Environments Environments { get; } = new EnvironmentsObject();
     }
 }

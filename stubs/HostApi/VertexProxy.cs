@@ -3,5 +3,6 @@ namespace Inventor
 {
     public interface VertexProxy : Vertex
     {
+        object NativeObject { get; }
     }
 }

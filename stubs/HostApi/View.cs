@@ -6,9 +6,11 @@ namespace Inventor
         Document Document { get; }
         int Top { get; }
         int Left { get; }
-        int Height { get; }
-        int Width { get; }
+        int Height { get; set; }
+        int Width { get; set; }
+        WindowsSizeEnum WindowState { get; set; }
         void SaveAsBitmapWithOptions(string FileName, int Width, int Height, NameValueMap Options);
         void Update();
+        Camera Camera { get; }
     }
 }

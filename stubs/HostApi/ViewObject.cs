@@ -18,8 +18,9 @@ namespace Inventor
         // The stand-in's views are 800 by 600 at the screen's origin.
         public int Top => 0;
         public int Left => 0;
-        public int Height => 600;
-        public int Width => 800;
+        public int Height { get; set; } = 600;
+        public int Width { get; set; } = 800;
+        public WindowsSizeEnum WindowState { get; set; } = WindowsSizeEnum.kNormalWindow;
 
         /// <summary>No renderer runs here: the picture is blank, of the size asked for.</summary>
         public void SaveAsBitmapWithOptions(string FileName, int Width, int Height, NameValueMap Options)
@@ -29,5 +30,6 @@ namespace Inventor
                 bitmap.Save(FileName, System.Drawing.Imaging.ImageFormat.Png);
             }
         }
+        public Camera Camera => new ViewCameraObject(this);
     }
 }

@@ -7,12 +7,21 @@ namespace Inventor
     public class ViewsObject : Views
     {
         private readonly Documents m_documents;
+        // The one document whose view this is, or null for every open document's.
+        private readonly Document m_document;
 
-        internal ViewsObject(Documents documents)
+        internal ViewsObject(Documents documents, Document document = null)
         {
             m_documents = documents;
+            m_document = document;
         }
 
-        public IEnumerator GetEnumerator() => m_documents.Cast<Document>().Select(d => (View)new ViewObject(d)).GetEnumerator();
+        public IEnumerator GetEnumerator() => Items.GetEnumerator();
+
+        private System.Collections.Generic.List<View> Items =>
+            (m_document != null ? new[] { m_document } : m_documents.Cast<Document>()).Select(d => (View)new ViewObject(d)).ToList();
+
+        public int Count => Items.Count;
+        public View this[int Index] => Items[Index - 1];
     }
 }

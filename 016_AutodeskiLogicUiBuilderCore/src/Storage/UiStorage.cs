@@ -31,5 +31,27 @@ namespace Autodesk.iLogic.UiBuilderCore.Storage
 		public abstract void DeleteAll();
 
 		public abstract void Rename(string oldName, string newName);
+
+		/// <summary>The names of the stored forms (ignoring case), but the one given (a form may keep its own name).</summary>
+		public ICollection<string> UsedNames(string exceptName)
+		{
+			var names = new HashSet<string>(FormNames, System.StringComparer.OrdinalIgnoreCase);
+			names.Remove(exceptName ?? string.Empty);
+			return names;
+		}
+
+		/// <summary>Stores the form as given again, so what saving it changed (its controls' names) is undone.</summary>
+		public void ResetStateAndCustomization(FormSpecification formSpec)
+		{
+			if (FormSpecificationExists(formSpec.Name))
+				SaveFormSpecification(formSpec);
+		}
+
+		/// <summary>After a rename, the form of the old name goes.</summary>
+		public void DeleteOldFormSpecification(Autodesk.iLogic.UiBuilderCore.Utilities.NameChange nameChange)
+		{
+			if (nameChange.Changed && FormSpecificationExists(nameChange.OldName))
+				DeleteFormSpecification(nameChange.OldName);
+		}
 	}
 }

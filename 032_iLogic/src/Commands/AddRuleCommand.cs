@@ -2,10 +2,8 @@ using System;
 using System.Windows.Forms;
 using Autodesk.InventorAddins.Common;
 using Autodesk.iLogic.Core;
-using Autodesk.iLogic.Core.Interfaces;
 using Autodesk.iLogic.Core.InventorEvents;
 using iLogic;
-using iLogic.Exec;
 using iLogic.My;
 using iLogic.RuleStorage;
 
@@ -62,7 +60,7 @@ namespace iLogic.Commands
 			}
 			catch (Exception ex)
 			{
-                ShowExceptionDialogLauncher.ShowException(ex, Resources.Titles.AddiLogicRule);
+                ShowExceptionDialogLauncher.ShowException(ex, My.Resources.Titles.AddiLogicRule);
             }
 			finally
 			{
@@ -117,8 +115,8 @@ namespace iLogic.Commands
 				{
 					// the rule could not be created, so show a msg
 					MessageBox.Show(
-					    Resources.ExceptionMsgs.CouldNotCreateARule, 
-                        Resources.Titles.iLogic, 
+					    My.Resources.ExceptionMsgs.CouldNotCreateARule, 
+                        My.Resources.Titles.iLogic, 
                         MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					return false;
 				}
@@ -154,7 +152,7 @@ namespace iLogic.Commands
 			}
 			catch (Exception ex)
 			{
-				ShowExceptionDialogLauncher.ShowException(ex, Resources.Titles.AddiLogicRule);
+				ShowExceptionDialogLauncher.ShowException(ex, My.Resources.Titles.AddiLogicRule);
                 return false;
             }
 		}

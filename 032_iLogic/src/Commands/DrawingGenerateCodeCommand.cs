@@ -74,7 +74,7 @@ namespace iLogic.Commands
 			// pre-made selection is not lost.
 			ProcessEntitiesInSelectSet();
 
-			ThisApplication.StatusBarText = Resources.StringsA1.SelectEntityToCreateCode;
+			ThisApplication.StatusBarText = My.Resources.StringsA1.SelectEntityToCreateCode;
 
 			UpdateCodeDialog();
 		}
@@ -150,12 +150,12 @@ namespace iLogic.Commands
 		                // not highlighted, so it cannot be captured.
 		                if (modelEntityFinder.ModelNativeEntity is null && modelEntityFinder.AffectedByAssemblyFeature)
 		                {
-			                InteractionEvents.StatusBarText = Resources.StringsA1.ResultOfAssemblyFeature;
+			                InteractionEvents.StatusBarText = My.Resources.StringsA1.ResultOfAssemblyFeature;
 			                DoHighlight = false; // we don't want user to capture it, because we don't support it yet
 		                }
 		                else
 		                {
-			                InteractionEvents.StatusBarText = Resources.StringsA1.EntityHasNoNameTooltip;
+			                InteractionEvents.StatusBarText = My.Resources.StringsA1.EntityHasNoNameTooltip;
 		                }
 			        }
                 }
@@ -183,7 +183,7 @@ namespace iLogic.Commands
 				}
 				else // no etoName found
 				{
-					InteractionEvents.StatusBarText = Resources.StringsA1.EntityHasNoNameTooltip;
+					InteractionEvents.StatusBarText = My.Resources.StringsA1.EntityHasNoNameTooltip;
 				}
             }
 		}
@@ -191,7 +191,7 @@ namespace iLogic.Commands
 		private void OnStopPreSelect(Point ModelPosition, Point2d ViewPosition, Inventor.View View)
 		{
 			if(_savedShowCommandTooltips)
-				InteractionEvents.StatusBarText = Resources.StringsA1.SelectEntityToCreateCode;
+				InteractionEvents.StatusBarText = My.Resources.StringsA1.SelectEntityToCreateCode;
 			else
 				InteractionEvents.StatusBarText = null;
 		}

@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using Autodesk.InventorAddins.Common;
-using Autodesk.iLogic.Core.Interfaces;
 using Autodesk.iLogic.Core.InventorEvents;
 using iLogic;
 

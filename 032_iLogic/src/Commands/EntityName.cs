@@ -125,7 +125,7 @@ namespace iLogic.Commands
 			if( ! doc.IsModifiable )
 			{
 				var message = string.Format(CultureInfo.CurrentCulture,
-					Resources.ExceptionMsgs.CannotEditLibraryDocument,
+					My.Resources.ExceptionMsgs.CannotEditLibraryDocument,
 					CommandDisplayName,
 					doc.DisplayName);
 				ShowExceptionDialogLauncher.ShowException(new Exception(), CommandDisplayName, message);
@@ -137,13 +137,13 @@ namespace iLogic.Commands
 			try
 			{
 				var attSet = new EntityNameListAttributeSet(doc, ThisApplication, null);
-				attSet.SetTransactionName(Resources.StringsA1.MigrateETONames);
+				attSet.SetTransactionName(My.Resources.StringsA1.MigrateETONames);
 				var updateVizAndBrowser = attSet.MigrateETONames(showMessage: true);
 				// Labels are shown the first time names exist but label graphics do not, and the
 				// browser is then updated.
 				if(!attSet.LabelsGraphicsInitialized && attSet.GetNames().Count != 0)
 				{
-					attSet.SetTransactionName(Resources.CommandResources.ShowLabels_DisplayName);
+					attSet.SetTransactionName(My.Resources.CommandResources.ShowLabels_DisplayName);
 					attSet.ShowHideAll(visible: true);
 					updateVizAndBrowser = true;
 				}
@@ -164,7 +164,7 @@ namespace iLogic.Commands
 					updateVizAndBrowser = true;
 
 				if (updateVizAndBrowser)
-					inventorAddIn.EntityNameBrowserUpdate(updateVizAndBrowser, updateCachedVizLabels: false);
+					inventorAddIn.EntityNameBrowserUpdate(updateVizAndBrowser, false);
 			}
 			catch(Exception exception)
 			{
@@ -193,7 +193,7 @@ namespace iLogic.Commands
 			if (!doc.IsModifiable)
 			{
 				var message = string.Format(CultureInfo.CurrentCulture,
-					Resources.ExceptionMsgs.CannotEditLibraryDocument,
+					My.Resources.ExceptionMsgs.CannotEditLibraryDocument,
 					CommandDisplayName,
 					doc.DisplayName);
 				ShowExceptionDialogLauncher.ShowException(new Exception(), CommandDisplayName, message);
@@ -216,7 +216,7 @@ namespace iLogic.Commands
 					// Passing an empty string to Update removes the name.
 					attSet.Update(string.Empty, pair.Key); // Remove the name by passing an empty string.
 				}
-				inventorAddIn.EntityNameBrowserUpdate(updateVizAndBrowsers: false, updateCachedVizLabels: false);
+				inventorAddIn.EntityNameBrowserUpdate(false, false);
 			}
 			catch(Exception exception)
 			{
@@ -261,7 +261,7 @@ namespace iLogic.Commands
 					}
 					// Cached label graphics are updated here because visibility changed; the other
 					// commands pass false.
-					inventorAddIn.EntityNameBrowserUpdate(updateVizAndBrowsers: false, updateCachedVizLabels: true);
+					inventorAddIn.EntityNameBrowserUpdate(false, true);
 				}
 				catch(Exception exception)
 				{

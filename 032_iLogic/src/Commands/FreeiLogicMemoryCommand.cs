@@ -1,7 +1,6 @@
 using Autodesk.InventorAddins.Common;
 using Autodesk.iLogic.Core;
 using iLogic;
-using iLogic.Exec;
 
 namespace iLogic.Commands
 {

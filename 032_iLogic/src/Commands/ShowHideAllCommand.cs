@@ -40,7 +40,7 @@ namespace iLogic.Commands
 				attSet.SetTransactionName(this.CommandDisplayName);
 				attSet.ShowHideAll(m_show);
 				// Only the entity-name part of the browser is refreshed.
-				addin.EntityNameBrowserUpdate(false, updateEtoOnly: true);
+				addin.EntityNameBrowserUpdate(false, true);
 			}
 			catch (Exception ex)
 			{

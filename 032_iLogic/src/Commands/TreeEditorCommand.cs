@@ -18,7 +18,7 @@ namespace iLogic.Commands
 		protected override void OnExecute()
 		{
 			var addin = StandardAddInServer.Instance;
-			addin.EnsureRuleBrowser(invalidate: true);
+			addin.EnsureRuleBrowser(forceVisibility: true);
 			addin.MyUserInputEvts.EnableDialogsIfRequired(null);
 			if (addin.NonModalDlgs.DialogIsUp("TreeEdit"))
 				return;

@@ -1,6 +1,5 @@
 using Autodesk.InventorAddins.Common;
 using Inventor;
-using iLogic.Events;
 
 namespace iLogic.Commands
 {
@@ -21,7 +20,7 @@ namespace iLogic.Commands
 			if (doc == null)
 				return;
 
-			TriggerParamExec.AddOrIncrementTrigger(doc, showResult: true);
+			TriggerParamExec.AddOrIncrementTrigger(doc, doIncrement: true);
 		}
 	}
 }

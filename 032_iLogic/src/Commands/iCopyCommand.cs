@@ -41,7 +41,7 @@ namespace iLogic.Commands
 			// stops.
 			if(ThisApplication.Documents.Count > 0)
 			{
-				MessageUtil.ShowInfoMessage(Resources.StringsA1.YouMustCloseAllForDesignCopy);
+				MessageUtil.ShowInfoMessage(My.Resources.StringsA1.YouMustCloseAllForDesignCopy);
 				return;
 			}
 

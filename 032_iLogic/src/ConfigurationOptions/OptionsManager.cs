@@ -31,7 +31,7 @@ namespace iLogic.ConfigurationOptions
         internal OptionsManager(string inventorVersion, string optionsFilename, Func<T> defaultFactoryArg)
         {
             // Folders are keyed by the release year, so each release keeps its own preferences.
-            string inventorReleaseYear = InventorUtils.VersionYear.GetYear(inventorVersion);
+            string inventorReleaseYear = Autodesk.iLogic.Common.InventorUtils.VersionYear.GetYear(inventorVersion);
             defaultFactory = defaultFactoryArg;
             PersistentDataFolder dataFolder = new PersistentDataFolder(inventorReleaseYear);
             // Imports and exports default to the local folder.

@@ -2,8 +2,6 @@ using System;
 using Autodesk.iLogic.Common;
 using Autodesk.iLogic.Common.Utility;
 using Autodesk.iLogic.Core;
-using Autodesk.iLogic.Core.Common;
-using Autodesk.iLogic.Core.Properties;
 using Autodesk.iLogic.Interfaces;
 using iLogic.ExternalRules;
 using Inventor;

@@ -13,7 +13,7 @@ using DevExpress.XtraTreeList.Nodes;
 
 using Autodesk.iLogic.Interfaces;
 using Autodesk.iLogic.CommonUI.UI;
-using Autodesk.iLogic.CommonUI.Interfaces;
+using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
 
 namespace iLogic.Controls
 {

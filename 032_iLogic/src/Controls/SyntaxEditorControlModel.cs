@@ -2,7 +2,6 @@ using ActiproSoftware.Text;
 using ActiproSoftware.Text.Languages.DotNet.Reflection;
 using ActiproSoftware.Text.Languages.VB.Implementation;
 using Autodesk.iLogic.Exec;
-using iLogicInventorBase;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -5,6 +5,7 @@ using Autodesk.iLogic.CommonUI.Utility;
 using Autodesk.iLogic.Common.Utility;
 using Autodesk.iLogic.CommonUI.UI;
 using stdole;
+using Autodesk.InventorAddins.Common;
 
 namespace iLogic.CustomButtonDefinition
 {

@@ -10,6 +10,7 @@ using iLogic.ExternalRules;
 using iLogic.Resources;
 using Inventor;
 using stdole;
+using Autodesk.InventorAddins.Common;
 using File = System.IO.File;
 using Path = System.IO.Path;
 

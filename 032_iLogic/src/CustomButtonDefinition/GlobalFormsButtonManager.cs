@@ -6,11 +6,11 @@ using Autodesk.iLogic.Common.Utility;
 using Autodesk.iLogic.CommonUI.UI;
 using Autodesk.iLogic.UiBuilderCore.Storage;
 using iLogic.ExternalRules;
-using iLogic.Forms;
 using iLogic.Resources;
 using Inventor;
 using MyResources = iLogic.My.Resources;
 using stdole;
+using Autodesk.InventorAddins.Common;
 using Core = Autodesk.iLogic.Core;
 using Path = System.IO.Path;
 

@@ -3,12 +3,8 @@ using Inventor;
 using Autodesk.iLogic.Core.EventsFireRules.Model;
 using Autodesk.iLogic.Core.EventsFireRules;
 using Autodesk.iLogic.CommonUI.UI;
-using Autodesk.iLogic.Common.Change;
 using Autodesk.iLogic.CommonUI;
-using Autodesk.iLogic.Core.iLogicExecModel.Model;
 using iLogic.Security;
-using Autodesk.iLogic.CommonUI.UI.RuleBrowser;
-using Autodesk.iLogic.Core.Common;
 
 namespace iLogic.ExternalRules
 {

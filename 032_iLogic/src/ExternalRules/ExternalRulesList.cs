@@ -4,8 +4,8 @@ using Autodesk.iLogic.Core;
 using System.IO;
 using Inventor;
 using Autodesk.Windows;
-using Autodesk.iLogic.Types.ForeignTypes;
 using Autodesk.iLogic.Core.EventsFireRules;
+using File = System.IO.File;
 
 namespace iLogic.ExternalRules
 {

@@ -31,12 +31,44 @@ namespace iLogic.InventorEvents
 
         private Inventor.Document _previousEditDocument;
 
+        internal AddinApplicationEvents(Inventor.Application app)
+        {
+            m_app = app;
+            mobjApplicationEvents = app.ApplicationEvents;
+            mobjAsmEvents = app.AssemblyEvents;
+            m_transactionEvents = Autodesk.iLogic.Core.iLogicCentral.Instance.TransactionEventsManager;
+        }
+
         public void AddHandlers()
         {
+            mobjApplicationEvents.OnApplicationOptionChange += mobjApplicationEvents_OnApplicationOptionChange;
+            mobjApplicationEvents.OnDocumentChange += MobjApplicationEvents_OnDocumentChange;
+            mobjApplicationEvents.OnActivateView += mobjApplicationEvents_OnActivateView;
+            mobjApplicationEvents.OnNewEditObject += mobjApplicationEvents_OnNewEditObject;
+            mobjApplicationEvents.OnSaveDocument += MobjApplicationEvents_OnSaveDocument;
+            mobjAsmEvents.OnLoadStateChange += mobjAsmEvents_OnLoadStateChange;
+            m_transactionEvents.OnBeforeUndoRedo += transactionEvents_OnBeforeUndoRedo;
+            m_transactionEvents.OnUndo += transactionEvents_OnUndoRedo;
+            m_transactionEvents.OnRedo += transactionEvents_OnUndoRedo;
         }
 
         public void RemoveHandlers()
         {
+            mobjApplicationEvents.OnApplicationOptionChange -= mobjApplicationEvents_OnApplicationOptionChange;
+            mobjApplicationEvents.OnDocumentChange -= MobjApplicationEvents_OnDocumentChange;
+            mobjApplicationEvents.OnActivateView -= mobjApplicationEvents_OnActivateView;
+            mobjApplicationEvents.OnNewEditObject -= mobjApplicationEvents_OnNewEditObject;
+            mobjApplicationEvents.OnSaveDocument -= MobjApplicationEvents_OnSaveDocument;
+            mobjAsmEvents.OnLoadStateChange -= mobjAsmEvents_OnLoadStateChange;
+            m_transactionEvents.OnBeforeUndoRedo -= transactionEvents_OnBeforeUndoRedo;
+            m_transactionEvents.OnUndo -= transactionEvents_OnUndoRedo;
+            m_transactionEvents.OnRedo -= transactionEvents_OnUndoRedo;
+        }
+
+        public void Detach()
+        {
+            mobjApplicationEvents = null;
+            mobjAsmEvents = null;
         }
 
         private void transactionEvents_OnBeforeUndoRedo(object sender, int id)

@@ -23,7 +23,7 @@ namespace iLogic.InventorEvents
             this.m_userInputEvents = new myUserInputEvents(addin.Application);
             // Input events are connected to the shared application events from the iLogic core,
             // not to the add-in's own AddinApplicationEvents instance.
-            this.m_userInputEvents.ApplicationEvents = addin.iLogicCentral.EventsConnector.ApplicationEvents;
+            this.m_userInputEvents.ApplicationEvents = addin.iLogicCentral.EventsConnector;
             this.m_universalAssemblyEvents = new UniversalAssemblyEvents(addin.Application);
             this.m_paramEditorInputs = new ParameterEditorInputs(addin.Application);
             this.m_vaultAddinEvents = new VaultAddinEvents(addin.Application, addin.iLogicCentral);

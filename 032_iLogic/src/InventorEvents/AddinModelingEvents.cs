@@ -9,12 +9,25 @@ namespace iLogic.InventorEvents
         Inventor.Application m_app;
         private ModelingEvents mobjModelingEvents;
 
+        internal AddinModelingEvents(Inventor.Application app)
+        {
+            m_app = app;
+            mobjModelingEvents = app.ModelingEvents;
+        }
+
         public void AddHandlers()
         {
+            mobjModelingEvents.OnDelete += MobjModelingEvents_OnDelete;
         }
 
         public void RemoveHandlers()
         {
+            mobjModelingEvents.OnDelete -= MobjModelingEvents_OnDelete;
+        }
+
+        public void Detach()
+        {
+            mobjModelingEvents = null;
         }
 
         /// <summary>

@@ -51,6 +51,16 @@ namespace iLogic.InventorEvents
             HandlingCode = HandlingCodeEnum.kEventHandled;
         }
 
+        public void AddHandlers()
+        {
+            m_peEvents.OnCommandInputs += OnCommandInputs;
+        }
+
+        public void RemoveHandlers()
+        {
+            m_peEvents.OnCommandInputs -= OnCommandInputs;
+        }
+
         public void Detach()
         {
             m_peEvents = null;

@@ -104,6 +104,16 @@ namespace iLogic.InventorEvents
             documentConnector.ShowForm(formSpecification, storage);
         }
 
+        public void AddHandlers()
+        {
+            m_assemblyEvents.OnNewOccurrence += OnNewOccurrence;
+        }
+
+        public void RemoveHandlers()
+        {
+            m_assemblyEvents.OnNewOccurrence -= OnNewOccurrence;
+        }
+
         public void Detach()
         {
             m_assemblyEvents = null;

@@ -29,6 +29,22 @@ namespace iLogic.InventorEvents
             _accessEvents    = app.FileAccessEvents;
         }
 
+        public void AddHandlers()
+        {
+            _accessEvents.OnFileDirty += OnFileDirty;
+            _central.RuleCompileErrors += OnRuleCompileErrors;
+            _central.RuleExecutionError += OnRuleExecutionError;
+            _central.ExternalRuleNotFoundError += OnExternalRuleNotFoundError;
+        }
+
+        public void RemoveHandlers()
+        {
+            _accessEvents.OnFileDirty -= OnFileDirty;
+            _central.RuleCompileErrors -= OnRuleCompileErrors;
+            _central.RuleExecutionError -= OnRuleExecutionError;
+            _central.ExternalRuleNotFoundError -= OnExternalRuleNotFoundError;
+        }
+
         public void Detach()
         { }
 
@@ -133,7 +149,7 @@ namespace iLogic.InventorEvents
                 if (_affectedFilesMap.Contains(filename))
                 {
                     string msg = string.Format(iLogic.My.Resources.ExceptionMsgs.RuntimeErrorInVaultCheckInRule, e.Rule.Name);
-                    msg += Environment.NewLine;
+                    msg += System.Environment.NewLine;
                     msg += e.Exception.Message;
                     AddFileMessage(filename, msg);
                 }
@@ -276,7 +292,7 @@ namespace iLogic.InventorEvents
                     //The ability to open all for checking internal triggers, can turned off by environment variable
                     //There is no GUI for this setting, but if users experience problems with checking in and speed, 
                     //it can be turned off by setting the environment
-                    string uninteruptedOpenSetting = Environment.GetEnvironmentVariable("iLogicCheckInOpenAll");
+                    string uninteruptedOpenSetting = System.Environment.GetEnvironmentVariable("iLogicCheckInOpenAll");
                     // Unset or empty means on. Values starting with "1", or with "T" or "t", also
                     // mean on. Any other value turns it off. The result is read once per process
                     // and cached in a static field.

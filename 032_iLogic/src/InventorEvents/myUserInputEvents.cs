@@ -152,12 +152,45 @@ namespace iLogic.InventorEvents
 
         #region Callback functions for context menu
 
+        /// <summary>
+        /// The command events are heard from the start (rule runs are counted per command, silent opens followed,
+        /// print preview hides the dialogs); the naming menus, double-clicks and pre-selection only while documents
+        /// hold iLogic (AddHandlers).
+        /// </summary>
+        internal myUserInputEvents(Application app)
+        {
+            m_application = app;
+            m_iLogicCentral = iLogicCentral.Instance;
+            m_dialogsEnabled = true;
+            mobjUserInputEvents = app.CommandManager.UserInputEvents;
+            mobjUserInputEvents.OnActivateCommand += mobjUserInputEvents_OnActivateCommand;
+            mobjUserInputEvents.OnTerminateCommand += mobjUserInputEvents_OnTerminateCommand;
+            mobjUserInputEvents.OnStartCommand += mobjUserInputEvents_OnStartCommand;
+            mobjUserInputEvents.OnStopCommand += mobjUserInputEvents_OnStopCommand;
+            mobjUserInputEvents.OnContextMenu += mobjUserInputEvents_OnContextMenu;
+        }
+
+        private void RemovePermanentHandlers()
+        {
+            mobjUserInputEvents.OnActivateCommand -= mobjUserInputEvents_OnActivateCommand;
+            mobjUserInputEvents.OnTerminateCommand -= mobjUserInputEvents_OnTerminateCommand;
+            mobjUserInputEvents.OnStartCommand -= mobjUserInputEvents_OnStartCommand;
+            mobjUserInputEvents.OnStopCommand -= mobjUserInputEvents_OnStopCommand;
+            mobjUserInputEvents.OnContextMenu -= mobjUserInputEvents_OnContextMenu;
+        }
+
         public void AddHandlers()
         {
+            mobjUserInputEvents.OnLinearMarkingMenu += mobjUserInputEvents_OnLinearMarkingMenu;
+            mobjUserInputEvents.OnDoubleClick += mobjUserInputEvents_OnDoubleClick;
+            mobjUserInputEvents.OnPreSelect += mobjUserInputEvents_OnPreSelect;
         }
 
         public void RemoveHandlers()
         {
+            mobjUserInputEvents.OnLinearMarkingMenu -= mobjUserInputEvents_OnLinearMarkingMenu;
+            mobjUserInputEvents.OnDoubleClick -= mobjUserInputEvents_OnDoubleClick;
+            mobjUserInputEvents.OnPreSelect -= mobjUserInputEvents_OnPreSelect;
         }
 
         public void mobjUserInputEvents_OnLinearMarkingMenu(ObjectsEnumerator selectedEntities, SelectionDeviceEnum selectionDevice, CommandControls linearMenu, NameValueMap additionalInfo)
@@ -525,7 +558,7 @@ namespace iLogic.InventorEvents
 
         #endregion
 
-        internal myApplicationEvents ApplicationEvents { get; set; }
+        internal Autodesk.iLogic.Core.myApplicationEvents ApplicationEvents { get; set; }
 
 
         public bool WithinUpdateDuringOpen

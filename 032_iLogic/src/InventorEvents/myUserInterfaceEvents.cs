@@ -13,6 +13,28 @@ namespace iLogic.InventorEvents
 
         private StandardAddInServer m_iLogicAddin;
 
+        /// <summary>Hears the host's user interface events from the start: resets of command bars, environments and ribbons, environment changes.</summary>
+        internal myUserInterfaceEvents(StandardAddInServer addin)
+        {
+            m_iLogicAddin = addin;
+            mobjUserInterfaceEvents = addin.Application.UserInterfaceManager.UserInterfaceEvents;
+            mobjUserInterfaceEvents.OnResetCommandBars += mobjUserInterfaceEvents_OnResetCommandBars;
+            mobjUserInterfaceEvents.OnResetEnvironments += mobjUserInterfaceEvents_OnResetEnvironments;
+            mobjUserInterfaceEvents.OnEnvironmentChange += mobjUserInterfaceEvents_OnEnvironmentChange;
+            mobjUserInterfaceEvents.OnResetRibbonInterface += mobjUserInterfaceEvents_OnResetRibbonInterface;
+        }
+
+        internal void Detach()
+        {
+            if (mobjUserInterfaceEvents == null)
+                return;
+            mobjUserInterfaceEvents.OnResetCommandBars -= mobjUserInterfaceEvents_OnResetCommandBars;
+            mobjUserInterfaceEvents.OnResetEnvironments -= mobjUserInterfaceEvents_OnResetEnvironments;
+            mobjUserInterfaceEvents.OnEnvironmentChange -= mobjUserInterfaceEvents_OnEnvironmentChange;
+            mobjUserInterfaceEvents.OnResetRibbonInterface -= mobjUserInterfaceEvents_OnResetRibbonInterface;
+            mobjUserInterfaceEvents = null;
+        }
+
         #region "Event handlers an support functions"
 
         private UserInterfaceEvents mobjUserInterfaceEvents;
@@ -73,7 +95,7 @@ namespace iLogic.InventorEvents
         /// Acts only in the before phase of an environment change. Resuming the main frame
         /// environment detaches non-modal dialogs from any document.
         /// </summary>
-        private void mobjUserInterfaceEvents_OnEnvironmentChange(Inventor.Environment Environment, EnvironmentStateEnum EnvironmentState, EventTimingEnum BeforeOrAfter, NameValueMap Context, out HandlingCodeEnum HandlingCode)
+        private void mobjUserInterfaceEvents_OnEnvironmentChange(Inventor.Environment Environment, EnvironmentStateEnum EnvironmentState, EventTimingEnum BeforeOrAfter, NameValueMap Context, ref HandlingCodeEnum HandlingCode)
         {
             HandlingCode = HandlingCodeEnum.kEventNotHandled;
             if (BeforeOrAfter != EventTimingEnum.kBefore) { return; }

@@ -1,13 +1,10 @@
 using System.Linq;
 using Inventor;
-using Autodesk.iLogic.Language;
-using Autodesk.iLogic.UiInterfaces;
 using System.Windows;
 
 using Autodesk.iLogic.Common.Utility;
 using InventorApp = Inventor.Application;
 using Autodesk.iLogic.Runtime;
-using Autodesk.iLogic.Core.Variable;
 using Autodesk.iLogic.Vault;
 
 namespace iLogic.MainDialogs

@@ -5,24 +5,14 @@ using System.Windows;
 using Autodesk.Windows;
 
 using Inventor;
-using Autodesk.iLogic.Language;
-using Autodesk.iLogic.UiInterfaces;
 using Autodesk.iLogic.Common.Utility;
 using InventorApp = Inventor.Application;
 using Autodesk.iLogic.CommonUI.UI;
 using Autodesk.iLogic.UI;
-using UnfoldedFace = iLogic.SheetMetal.UnfoldFunctions.UnfoldedFace;
-using Autodesk.iLogic.Core.Interfaces.UI;
-using iLogic.Events;
-using Autodesk.iLogic.UI.Remember;
 using Autodesk.iLogic.CommonUI;
-using Autodesk.iLogic.Shared.UI.LanguageHighlighting;
 using iLogic.Resources;
 using System.Drawing.Design;
-using Autodesk.iLogic.UI.iCode;
-using Autodesk.iLogic.UI.Extensions;
 using DevExpress.LookAndFeel;
-using DevExpress.XtraBars.Ribbon;
 
 namespace iLogic.MainDialogs
 {
@@ -51,6 +41,47 @@ namespace iLogic.MainDialogs
                 }
             }
             return null;
+        }
+
+        /// <summary>
+        /// Makes the rule browser's dockable window, or takes the one that the host kept from before; F1 on its
+        /// visibility button shows the browser's help.
+        /// </summary>
+        internal static void EnsureDockableWindow(InventorApp app)
+        {
+            if (_dockableParent != null)
+            {
+                return;
+            }
+
+            UserInterfaceManager uiMgr = app.UserInterfaceManager;
+            _dockableParent = FindDockableWindow(uiMgr, DialogInternalName)
+                ?? uiMgr.DockableWindows.Add(StandardAddInServer.Instance.ClientIdString, DialogInternalName, iLogic.My.Resources.StringsA1.ProductName);
+            _dockableParent.ShowVisibilityCheckBox = true;
+            _dockableParent.SetMinimumSize(150, 150);
+            m_dockableWindowsEvents = uiMgr.DockableWindows.Events;
+            _dockWindowVisibilityBtnDef = _dockableParent.VisibilityControl as ButtonDefinition;
+            if (_dockWindowVisibilityBtnDef != null)
+            {
+                _dockWindowVisibilityBtnDef.OnHelp += IlogicBrowser_OnHelp;
+            }
+        }
+
+        /// <summary>Lets the window go when the add-in stops or its dialog closes.</summary>
+        internal static void DestroyDockableWindow()
+        {
+            if (_dockWindowVisibilityBtnDef != null)
+            {
+                _dockWindowVisibilityBtnDef.OnHelp -= IlogicBrowser_OnHelp;
+                _dockWindowVisibilityBtnDef = null;
+            }
+            m_dockableWindowsEvents = null;
+            if (_dockableParent != null)
+            {
+                _dockableParent.Clear();
+                _dockableParent.Delete();
+                _dockableParent = null;
+            }
         }
 
         internal static bool IsVisible()

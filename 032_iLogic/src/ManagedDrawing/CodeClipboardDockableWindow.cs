@@ -22,6 +22,51 @@ namespace iLogic.ManagedDrawing
             _clientId = clientId;
         }
 
+        /// <summary>
+        /// Makes the window (or finds the one made before) with the dialog that creator makes inside it; the window
+        /// shows on the next tick of the message loop.
+        /// </summary>
+        internal System.Windows.Forms.Form Create(Func<System.Windows.Forms.Form> creator)
+        {
+            Inv.DockableWindows windows = _app.UserInterfaceManager.DockableWindows;
+            foreach (Inv.DockableWindow window in windows)
+            {
+                if (IsOurWindow(window))
+                {
+                    _dockableWindow = window;
+                }
+            }
+            _dockableWindow = _dockableWindow ?? windows.Add(_clientId, InternalName, iLogic.My.Resources.CommandResources.DrawingGenerateCode_DisplayName);
+            _dockableWindowEvents = windows.Events;
+            _dockableWindowEvents.OnHelp += DockableWindowEventsOnHelp;
+
+            System.Windows.Forms.Form dialog = creator();
+            dialog.TopLevel = false;
+            _dockableWindow.Clear();
+            _dockableWindow.AddChild(dialog.Handle);
+            dialog.Visible = true;
+
+            var timer = new System.Windows.Forms.Timer { Interval = 1 };
+            timer.Tick += MakeVisibleTimerOnTick;
+            timer.Start();
+            return dialog;
+        }
+
+        /// <summary>Hides the window and stops hearing its events (the window stays for the next time).</summary>
+        internal void Close()
+        {
+            if (_dockableWindowEvents != null)
+            {
+                _dockableWindowEvents.OnHelp -= DockableWindowEventsOnHelp;
+                _dockableWindowEvents = null;
+            }
+            if (_dockableWindow != null)
+            {
+                _dockableWindow.Clear();
+                _dockableWindow.Visible = false;
+            }
+        }
+
         private void MakeVisibleTimerOnTick(object sender, EventArgs e)
         {
             // The timer is stopped on its first tick, so it shows the window only once.

@@ -1,4 +1,3 @@
-using Autodesk.FromIntent.InventorUtils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -75,6 +74,22 @@ namespace iLogic.ManagedDrawing
             {
                 this._sheet = sheet;
             }
+        }
+
+        /// <summary>
+        /// The code of the sheet's linear dimensions (those in the captured views), in the order the sheet holds them.
+        /// </summary>
+        internal string CaptureCurrentStateAnnotations()
+        {
+            var code = new System.Text.StringBuilder();
+            foreach (object dimension in _sheet.DrawingDimensions)
+            {
+                if (dimension is LinearGeneralDimension linearDimension)
+                {
+                    code.Append(CaptureCurrentState(linearDimension, code.ToString()));
+                }
+            }
+            return code.ToString();
         }
 
         /// <summary>

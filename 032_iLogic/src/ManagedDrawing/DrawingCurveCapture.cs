@@ -1,6 +1,3 @@
-using Autodesk.FromIntent.InventorRuntime;
-using Autodesk.Stingray.SimpleModel;
-using iLogic.DesignCopyDataUpdate;
 using iLogic.CaptureCurrentState;
 using iLogic.Utility;
 using System;
@@ -81,7 +78,7 @@ namespace iLogic.ManagedDrawing
                             MessageBoxIcon.Exclamation,
                             MessageBoxDefaultButton.Button2,
                             PromptMessageRestrictionsEnum.kSuppressFutureMsgs,
-                            docFileName) != DialogResult.OK)
+                            new[] { docFileName }) != DialogResult.OK)
                         {
                             // instead of failing the call let iLogic only skip capturing the current state and continue.
                             return (null, true);
@@ -95,7 +92,7 @@ namespace iLogic.ManagedDrawing
                                 MessageBoxIcon.Exclamation,
                                 MessageBoxDefaultButton.Button1,
                                 PromptMessageRestrictionsEnum.kSuppressFutureMsgs,
-                                docFileName);
+                                new[] { docFileName });
                             return (null, false);
                         }
 
@@ -113,7 +110,7 @@ namespace iLogic.ManagedDrawing
                                 MessageBoxIcon.Exclamation,
                                 MessageBoxDefaultButton.Button2,
                                 PromptMessageRestrictionsEnum.kSuppressFutureMsgs,
-                                docFileName) != DialogResult.OK)
+                                new[] { docFileName }) != DialogResult.OK)
                             {
                                 // instead of failing the call let iLogic only skip capturing the current state and continue.
                                 return (null, true);

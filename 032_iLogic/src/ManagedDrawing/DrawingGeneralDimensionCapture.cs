@@ -9,29 +9,15 @@ using System.Windows.Media;
 using InventorApp = Inventor.Application;
 
 using Autodesk.iLogic.Common.Utility;
-using Autodesk.iLogic.Core.Exceptions;
-using Autodesk.iLogic.Core.Interfaces;
-using Autodesk.iLogic.Core.Language;
-using Autodesk.iLogic.Core.Links;
-using Autodesk.iLogic.Core.ExcelTables;
-using Autodesk.iLogic.Core.Tracing;
-using Autodesk.iLogic.Core.Types;
-using Autodesk.iLogic.Core.Variable;
-using Autodesk.iLogic.Core.Codeblocks;
-using Autodesk.iLogic.Core.Extensions;
 using Autodesk.iLogic.Core;
 using Autodesk.iLogic.Vault;
 using Autodesk.iLogic.Core.Automation;
-using Autodesk.iLogic.Core.Automation.External;
 using Autodesk.iLogic.CommonUI.UI;
-using Autodesk.iLogic.Core.Interfaces.UI;
 using iLogic.Resources;
 using iLogic.CaptureCurrentState;
-using Autodesk.iLogic.Core.Ironpython;
 using Microsoft.VisualBasic;
 using System.Runtime.InteropServices.ComTypes;
 using Autodesk.iLogic.Automation;
-using Autodesk.iLogic.UiBuilder.ActionCenter;
 using System.Reflection.Emit;
 
 namespace iLogic.ManagedDrawing

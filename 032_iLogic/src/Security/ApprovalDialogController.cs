@@ -151,7 +151,7 @@ namespace iLogic.Security
 			{
 				// ignored
 			}
-			return iLogicCentral.Instance.Application.MainFrameHWND;
+			return (IntPtr)iLogicCentral.Instance.Application.MainFrameHWND;
 		}
 	}
 }

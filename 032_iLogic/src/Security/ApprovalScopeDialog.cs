@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using Autodesk.iLogic.Core.Security;
 using Autodesk.iLogic.CommonUI.UI;
-using Autodesk.iLogic.Core.Utility;
 using Autodesk.iLogic.Core;
 using Autodesk.iLogic.Common.Utility;
 

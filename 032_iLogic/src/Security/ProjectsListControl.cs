@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Windows.Forms;
-using iLogic.Util.Extensions;
 using System.Runtime.CompilerServices;
 namespace iLogic.Security
 {

@@ -5,7 +5,6 @@ using Autodesk.Windows;
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using iLogic.Util.Extensions;
 
 namespace iLogic.Security
 {

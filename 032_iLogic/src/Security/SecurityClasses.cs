@@ -8,7 +8,6 @@ using System.Windows;
 
 using Autodesk.iLogic.Core.Security;
 using Autodesk.Windows;
-using Autodesk.iLogic.Core.Utility;
 using Autodesk.iLogic.Core;
 
 using Autodesk.UiaSupport;

@@ -39,7 +39,7 @@ namespace iLogic.Security
 			base.OnLoad(e);
 
 			// The owner is set on load, where the window handle already exists.
-			if (OwnerDialog != nint.Zero)
+			if (OwnerDialog != IntPtr.Zero)
 			{
 				WinAPI.SetWindowOwner(this.Handle, OwnerDialog);
 			}

@@ -19,7 +19,9 @@ using iLogic.ExternalRules;
 using iLogic.My.Resources;
 using iLogic.RuleStorage;
 using TextAlignment = Autodesk.iLogic.UiBuilder.TextAlignment;
-using Autodesk.iLogic.CommonUI.Services;
+using iLogicRule = Autodesk.iLogic.UiBuilder.iLogicRule;
+using Autodesk.iLogic.Runtime;
+using ExceptionMsgs = Autodesk.iLogic.Core.Resources.ExceptionMsgs;
 
 namespace iLogic.UiBuilderConnect
 {
@@ -560,7 +562,7 @@ namespace iLogic.UiBuilderConnect
                 using (DynamicForm dynForm = new DynamicForm(impl, storage, this, false))
                 {
                     if (DynamicForm.ModalFormStack.Count == 0)
-                        dynForm.ShowDialog(new HwndWrapper(this.Application.MainFrameHWND));
+                        dynForm.ShowDialog(new HwndWrapper((IntPtr)this.Application.MainFrameHWND));
                     else
                     {
                         Form topForm = DynamicForm.ModalFormStack.Peek();
@@ -579,7 +581,7 @@ namespace iLogic.UiBuilderConnect
             // Set up event subscribers for the form.
             new NonModalEventsManager(this, form, formSpec.HasPropertyControls);
 
-            HwndWrapper wrapper = new HwndWrapper(this.Application.MainFrameHWND);
+            HwndWrapper wrapper = new HwndWrapper((IntPtr)this.Application.MainFrameHWND);
 
             // Centre-screen is turned into an explicit position centred on the Inventor window.
             // For example, Left 0, Width 1920 and form Width 400 give X = 0 + 960 - 200 = 760.

@@ -3,15 +3,12 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Autodesk.iLogic.Common.Resources;
 using Autodesk.iLogic.CommonUI.UI;
-using Autodesk.iLogic.Core.Interfaces;
-using Autodesk.iLogic.Core.Rule;
-using Autodesk.iLogic.Core.Variable;
 using Autodesk.iLogic.Interfaces;
-using Autodesk.iLogic.RuleStorage;
 using Autodesk.iLogic.UiBuilder;
 using Autodesk.iLogic.UiBuilderCore.Data;
 using Inventor;
 using iLogic.Resources;
+using iLogic.RuleStorage;
 
 namespace iLogic.UiBuilderConnect
 {

@@ -136,7 +136,7 @@ namespace iLogic.UiBuilderConnect
                 parentTabControl.SelectedTabPage = uiPageGlobal.TabPage;
                 // DialogResult.None means no form was added, so a launcher that was loaded only
                 // for the add is cleared.
-                if (uiPageGlobal.AddAndEditForm(formName) == System.Windows.Forms.DialogResult.None)
+                if (uiPageGlobal.AddAndEditForm(formName) == (int)System.Windows.Forms.DialogResult.None)
                 {
                     ClearTabPage(uiPageGlobal);
                 }
@@ -144,7 +144,7 @@ namespace iLogic.UiBuilderConnect
             else
             {
                 parentTabControl.SelectedTabPage = uiPageInternal.TabPage;
-                if (uiPageInternal.AddAndEditForm(formName) == System.Windows.Forms.DialogResult.None)
+                if (uiPageInternal.AddAndEditForm(formName) == (int)System.Windows.Forms.DialogResult.None)
                 {
                     ClearTabPage(uiPageInternal);
                 }

@@ -7,7 +7,6 @@ using System.Globalization;
 using System.Windows.Forms;
 
 using iLogic.Commands;
-using iLogic.Common.UiHelpers;
 using iLogic.Resources;
 using iLogic.Utility;
 

@@ -1,3 +1,4 @@
+using Inventor;
 namespace iLogic.Utility;
 
 /// <summary>

@@ -1,3 +1,4 @@
+using Inventor;
 using System.Drawing;
 
 namespace iLogic.Utility;

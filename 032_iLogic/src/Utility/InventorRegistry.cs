@@ -1,3 +1,4 @@
+using Inventor;
 using Microsoft.Win32;
 
 namespace iLogic.Utility;

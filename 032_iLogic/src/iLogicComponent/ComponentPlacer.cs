@@ -10,6 +10,10 @@ using Autodesk.iLogic.Core.UiBuilderStorage;
 using System.IO;
 using Autodesk.iLogic.Runtime;
 using iLogic.My.Resources;
+using Application = Inventor.Application;
+using File = System.IO.File;
+using View = Inventor.View;
+using FileDialog = Inventor.FileDialog;
 
 namespace iLogic.iLogicComponent
 {
@@ -141,7 +145,7 @@ namespace iLogic.iLogicComponent
                 // We specifically ignore any open Inventor Browser preview doc,
                 // which for underlying API purposes isn't "formally" open.
                 //
-                compoSrcDoc = CadDocUtil.FindOpenDoc(app, sourceFullDocumentName);
+                compoSrcDoc = CadDocUtil.FindOpenDoc((InventorServer)app, sourceFullDocumentName);
             }
 
             bool sourceAlreadyOpen = compoSrcDoc != null;

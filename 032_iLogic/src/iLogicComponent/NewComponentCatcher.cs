@@ -5,7 +5,6 @@ using Inventor;
 using Autodesk.iLogic.Common.InventorUtils;
 using iLogic.RuleStorage;
 using Autodesk.iLogic.Common.Utility;
-using Autodesk.iLogic.Common.TypeUtilities;
 
 namespace iLogic.iLogicComponent
 {
@@ -138,7 +137,7 @@ namespace iLogic.iLogicComponent
             {
                 // Delete any ourCopy.
                 //
-                DocFileUtil.CloseAndDeleteDocFiles(ourCopy, skipDeleteConfirm: true);
+                DocFileUtil.CloseAndDeleteDocFiles(ourCopy, inSameDirectory: true);
             }
             FinalRemovePendingAction();
         }

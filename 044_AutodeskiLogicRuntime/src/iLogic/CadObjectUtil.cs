@@ -27,5 +27,9 @@ namespace iLogic
                 return ObjectTypeEnum.kGenericObject;
             }
         }
+
+        /// <summary>A host object's property read late-bound by name (the host's objects share no interface for it).</summary>
+        public static object GetPropertyValue(object obj, string propertyName) =>
+            obj.GetType().InvokeMember(propertyName, BindingFlags.GetProperty, null, obj, null);
     }
 }

@@ -11,7 +11,7 @@ namespace Autodesk.iLogic.Core
     /// listed for the event in the document and in the global list, as the options' filter allows; a parameter
     /// change also runs the document's rules that use the parameter (TriggeredRuleEval).
     /// </summary>
-    public class EventsConnector
+    public class EventsConnector : myApplicationEvents
     {
         private readonly iLogicCentral m_central;
 
@@ -97,7 +97,22 @@ namespace Autodesk.iLogic.Core
                 return;
             MigrateIfRequired(doc);
             VerifyDocHasiLogicObjects(doc);
-            RunEventRules(doc, TriggerEvent.AfterDocumentOpen);
+            // While the host updates documents that it opens silently, their open rules wait for the open to end.
+            if (m_central.UserInput?.WithinUpdateDuringOpen == true)
+                m_pendingOpens.Add(doc);
+            else
+                RunEventRules(doc, TriggerEvent.AfterDocumentOpen);
+        }
+
+        private readonly System.Collections.Generic.List<Document> m_pendingOpens = new System.Collections.Generic.List<Document>();
+
+        /// <summary>Runs the open rules of the documents that opened during a silent open's update.</summary>
+        public void ProcessPendingOpens()
+        {
+            var pending = new System.Collections.Generic.List<Document>(m_pendingOpens);
+            m_pendingOpens.Clear();
+            foreach (Document doc in pending)
+                RunEventRules(doc, TriggerEvent.AfterDocumentOpen);
         }
 
         private void OnSaveDocument(_Document doc, EventTimingEnum timing, NameValueMap context, out HandlingCodeEnum handlingCode)

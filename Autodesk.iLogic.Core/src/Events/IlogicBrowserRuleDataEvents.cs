@@ -13,6 +13,15 @@ namespace Autodesk.iLogic.Core.InventorEvents
         public static event EventHandler<BrowserReloadEventArgs> BrowserReload;
         public static event EventHandler<RuleInEditorEventArgs> RuleInEditor;
         public static event EventHandler<DocumentActivatedEventArgs> DocumentActivated;
+        public static event EventHandler<RuleInBrowserEventArgs> RuleInBrowser;
+
+        /// <summary>The browser's own object of the rule (the one its tree shows), else the rule given.</summary>
+        public static ILmiRule GetRuleInBrowser(Document doc, ILmiRule rule)
+        {
+            var args = new RuleInBrowserEventArgs(doc, rule);
+            RuleInBrowser?.Invoke(null, args);
+            return (ILmiRule)args.RuleFromBrowser ?? rule;
+        }
 
         public static void OnBrowserReload(Document doc, TransactionEventArgs transactionEventArgs, bool isUndo) =>
             BrowserReload?.Invoke(null, new BrowserReloadEventArgs(doc, transactionEventArgs, isUndo));

@@ -54,5 +54,14 @@ namespace iLogic
             }
             return found;
         }
+
+        /// <summary>A pattern counts as suppressed when the components of its first element are (the rest follow it).</summary>
+        public static bool OccurrencePatternFirstIsSuppressed(OccurrencePattern pattern)
+        {
+            OccurrencePatternElements elements = pattern.OccurrencePatternElements;
+            if (elements == null || elements.Count == 0)
+                return false;
+            return elements[1].Components.Cast<ComponentOccurrence>().All(o => o.Suppressed);
+        }
     }
 }

@@ -42,6 +42,15 @@ namespace iLogic
                 doc.Update();
         }
 
+        /// <summary>Updates the document; with force, even when it does not say that it needs it.</summary>
+        public static void UpdateDoc(Document doc, Application app, bool force)
+        {
+            if (force)
+                doc.Update();
+            else
+                UpdateDoc(doc);
+        }
+
         public static Autodesk.iLogic.Core.InventorEvents.InventorDocType GetInventorDocType(Document doc) =>
             Autodesk.iLogic.Core.InventorEvents.InventorDocTypeUtil.FromDocument(doc);
 

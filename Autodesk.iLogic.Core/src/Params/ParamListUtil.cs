@@ -14,5 +14,7 @@ namespace iLogic
 
         public static ICollection<Parameter> GetDerivedParameters(DerivedParameterTables tables) =>
             tables.Cast<DerivedParameterTable>().SelectMany(t => t.DerivedParameters.Cast<Parameter>()).ToList();
+
+        public static bool HasExcelParameters(ParameterTables tables) => GetExcelParameters(tables).Count > 0;
     }
 }

@@ -35,6 +35,20 @@ namespace iLogic
 
         public static bool ParamEquationIsValid(Parameter param) => param.Value != null;
 
+        /// <summary>Whether the expression gives the parameter a value (the host evaluates it in the parameter's units).</summary>
+        public static bool ParamEquationIsValid(Parameters parameters, Parameter param, string unused, string expression)
+        {
+            try
+            {
+                parameters.GetValueFromExpression(expression, param.Units);
+                return true;
+            }
+            catch (System.ArgumentException)
+            {
+                return false;
+            }
+        }
+
         public static Parameter FindParameter(Document doc, string name) =>
             doc?.Parameters?.Cast<Parameter>().FirstOrDefault(p => p.Name == name);
 

@@ -34,6 +34,9 @@ namespace iLogic
             return (ILmiRule)new RuleStorage.DocumentRuleList(doc).GetRuleByName(SourceName) ?? rule;
         }
 
+        /// <summary>As GetRule: the core is handed in by the add-in's editor.</summary>
+        public ILmiRule GetRule(ILmiRule rule, Autodesk.iLogic.Core.iLogicCentral central, Inventor.Document doc) => GetRule(rule, doc);
+
         public override string ToString() => SourceName + ":" + lineNum + ": " + message;
     }
 }

@@ -97,6 +97,7 @@ namespace iLogic.RuleStorage
         /// <summary>Takes the rule out of the list and removes its set.</summary>
         public void Remove(RuleInDocument rule)
         {
+            Autodesk.iLogic.Core.ManagedGroupsRuleDeleteListener.RuleDeleted(Document, rule.Name);
             var names = SetNames;
             if (names.Remove(rule.AttributeSet.Name))
                 SetNames = names;

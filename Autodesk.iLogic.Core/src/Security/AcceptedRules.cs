@@ -107,5 +107,41 @@ namespace Autodesk.iLogic.Core.Security
             Directory.CreateDirectory(Path.GetDirectoryName(FileName));
             new XDocument(new XElement("AcceptedRules", entries.Select(e => new XElement("Accepted", e)))).Save(FileName);
         }
+
+        /// <summary>The per-user list's items of a scope (the security options show them).</summary>
+        public static List<AcceptedItem> GetItems(AcceptedListScope listScope)
+        {
+            string prefix = ScopeOf(listScope) + "|";
+            return UserEntries().Where(e => e.StartsWith(prefix, StringComparison.Ordinal))
+                .Select(e => e.Split('|')[1]).Distinct()
+                .Select(path => new AcceptedItem { Path = path, ReferenceFilePath = GetHashFilePath(ScopeOf(listScope), path) }).ToList();
+        }
+
+        /// <summary>The scope's items become the given ones (those gone are no longer accepted).</summary>
+        public static void SetItems(AcceptedListScope listScope, IEnumerable<AcceptedItem> items)
+        {
+            string prefix = ScopeOf(listScope) + "|";
+            var kept = new HashSet<string>(items.Select(i => i.Path), StringComparer.OrdinalIgnoreCase);
+            var entries = UserEntries();
+            entries.RemoveWhere(e => e.StartsWith(prefix, StringComparison.Ordinal) && !kept.Contains(e.Split('|')[1]));
+            foreach (string path in kept.Where(p => !entries.Any(e => e.StartsWith(prefix + p + "|", StringComparison.OrdinalIgnoreCase))))
+                entries.Add(Entry(ScopeOf(listScope), path, string.Empty));
+            Directory.CreateDirectory(Path.GetDirectoryName(FileName));
+            new XDocument(new XElement("AcceptedRules", entries.Select(e => new XElement("Accepted", e)))).Save(FileName);
+        }
+
+        private static AcceptedScope ScopeOf(AcceptedListScope listScope)
+        {
+            switch (listScope)
+            {
+                case AcceptedListScope.Rules: return AcceptedScope.Rule;
+                case AcceptedListScope.Documents: return AcceptedScope.File;
+                case AcceptedListScope.Projects: return AcceptedScope.SecurityGroup;
+                case AcceptedListScope.ExternalRules: return AcceptedScope.ExternalRule;
+                case AcceptedListScope.ExternalRuleFolders: return AcceptedScope.ExternalRuleFolder;
+                case AcceptedListScope.Global: return AcceptedScope.Everywhere;
+                default: return AcceptedScope.None;
+            }
+        }
     }
 }

@@ -73,5 +73,11 @@ namespace Autodesk.iLogic.Core.UiBuilderStorage
             set.get_Item(NameAttribute).Value = newName;
             set.get_Item(SpecAttribute).Value = UiFileStorage.ToXml(spec);
         }
+
+        public Document Document => m_doc;
+
+        /// <summary>The document's form that shows when the document is placed as a component, or null.</summary>
+        public FormSpecification FindShowOnPlaceComponentForm() =>
+            FormNames.Select(LoadFormSpecification).FirstOrDefault(f => f != null && f.ShowOnPlaceComponent);
     }
 }

@@ -87,5 +87,14 @@ namespace Autodesk.iLogic.Core.UiBuilderStorage
             using (var reader = new StringReader(xml))
                 return (FormSpecification)s_serializer.Deserialize(reader);
         }
+
+        /// <summary>Opens the forms' folder in the system's file browser (made first when it is missing).</summary>
+        public void LaunchDirectories()
+        {
+            if (DirectoryName.Length == 0)
+                return;
+            Directory.CreateDirectory(DirectoryName);
+            System.Diagnostics.Process.Start(DirectoryName);
+        }
     }
 }

@@ -4,7 +4,6 @@ using System.Windows.Media;
 using ActiproSoftware.Text.Languages.VB.Implementation;
 using iLogic;
 using iLogic.Resources;
-using Autodesk.iLogic.UI.Utility;
 using Autodesk.iLogic.CommonUI.UI;
 
 namespace Autodesk.iLogic.RuleEditor

@@ -27,7 +27,7 @@ internal class RuleContext
 
     internal string GetOtherRuleText(string otherRuleName)
     {
-        RuleStorage.DocumentRuleList rulesInDoc = new RuleStorage.DocumentRuleList(Document);
+        global::iLogic.RuleStorage.DocumentRuleList rulesInDoc = new global::iLogic.RuleStorage.DocumentRuleList(Document);
         RuleBase rule = rulesInDoc.GetRuleByName(otherRuleName);
         // Null when no rule in the document has that name.
         return rule?.RuleText;

@@ -3,7 +3,6 @@ using ActiproSoftware.Text.Languages.DotNet;
 using ActiproSoftware.Text.Parsing;
 using ActiproSoftware.Text.Parsing.Implementation;
 using Autodesk.iLogic.Common.Utility;
-using Autodesk.iLogic.RuleEditor.CodeCompletion;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -85,7 +85,7 @@ namespace Autodesk.iLogic.RuleEditor
             
             // The theme is read when this runs, so switching between light and dark needs another
             // call. Any scheme missing from the maps throws KeyNotFoundException.
-            IDictionary<string, Color> map = UI.ThemeState.IsDarkTheme ? darkMap[newScheme] : lightMap[newScheme];
+            IDictionary<string, Color> map = CommonUI.UI.ThemeState.IsDarkTheme ? darkMap[newScheme] : lightMap[newScheme];
 
             foreach (var item in map)
             {
@@ -113,7 +113,7 @@ namespace Autodesk.iLogic.RuleEditor
             // the text under it stays readable, and the scope colour is opaque.
             IHighlightingStyle highlightingStyle2 = AmbientHighlightingStyleRegistry.Instance[displayItemClassificationTypeProvider.FindScopeHighlight];
 
-            if (UI.ThemeState.IsDarkTheme)
+            if (CommonUI.UI.ThemeState.IsDarkTheme)
             {
                 highlightingStyle.Background = Color.FromArgb(200, 130, 70, 0);
                 highlightingStyle2.Background = Color.FromArgb(255, 48, 48, 48);

@@ -17,6 +17,7 @@ using Autodesk.iLogic.Interfaces;
 using Autodesk.iLogic.Runtime;
 using Autodesk.iLogic.Types;
 using Autodesk.iLogic.Vault;
+using CadDoc = Autodesk.iLogic.Core.ForRuleCode.RuleDocument;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -219,7 +220,7 @@ namespace Autodesk.iLogic.RuleEditor
             assemblyReferences.Add("System.Core");
             assemblyReferences.Add(typeof(System.Windows.Forms.DialogResult).Assembly);
             assemblyReferences.Add(typeof(Microsoft.VisualBasic.Constants).Assembly);
-            assemblyReferences.Add(typeof(Inventor.Application).Assembly);
+            assemblyReferences.Add(typeof(global::Inventor.Application).Assembly);
             assemblyReferences.Add(typeof(iLogicRule).Assembly);
             assemblyReferences.Add(typeof(CadDoc).Assembly);
             assemblyReferences.Add(typeof(DocumentUnitsPoint).Assembly);

@@ -1,4 +1,3 @@
-using Autodesk.iLogic.Language.Shared;
 using System;
 using System.Collections.Generic;
 

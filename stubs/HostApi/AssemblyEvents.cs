@@ -1,0 +1,9 @@
+// Stand-in for the CAD host's API: a assembly events object, with the members that the callers read.
+namespace Inventor
+{
+    public interface AssemblyEvents
+    {
+        event AssemblyEventsSink_OnNewOccurrenceEventHandler OnNewOccurrence;
+        event AssemblyEventsSink_OnLoadStateChangeEventHandler OnLoadStateChange;
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the CAD host's API: the host's UI environments, by internal name.
+namespace Inventor
+{
+    public interface Environments : System.Collections.IEnumerable
+    {
+        int Count { get; }
+        [System.Runtime.CompilerServices.IndexerName("Item")] Environment this[object Index] { get; }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the CAD host's API: the data sets of client graphics.
+namespace Inventor
+{
+    public interface GraphicsDataSets
+    {
+    }
+}
