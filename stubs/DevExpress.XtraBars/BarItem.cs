@@ -46,6 +46,8 @@ namespace DevExpress.XtraBars
             return Button;
         }
 
+        public void PerformClick() => OnClick();
+
         protected virtual void OnClick() => ItemClick?.Invoke(this, new ItemClickEventArgs(this));
 
         protected virtual void Update()

@@ -51,7 +51,7 @@ namespace DevExpress.XtraBars
             {
                 if (bar.Strip == null)
                 {
-                    bar.Strip = new ToolStrip { Dock = bar.DockStyle == BarDockStyle.Bottom ? DockStyle.Bottom : DockStyle.Top, GripStyle = ToolStripGripStyle.Hidden, Text = bar.BarName };
+                    bar.Strip = new Controls.DockedBarControl(bar) { Dock = bar.DockStyle == BarDockStyle.Bottom ? DockStyle.Bottom : DockStyle.Top, GripStyle = ToolStripGripStyle.Hidden, Text = bar.BarName };
                     foreach (LinkPersistInfo link in bar.LinksPersistInfo)
                     {
                         ToolStripItem button = link.Item.CreateToolStripItem();

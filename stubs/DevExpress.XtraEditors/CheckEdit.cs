@@ -14,6 +14,10 @@ namespace DevExpress.XtraEditors
 
         public RepositoryItemCheckEdit Properties { get; } = new RepositoryItemCheckEdit();
 
+        /// <summary>Checked goes to unchecked, anything else to checked (set as the check state: mono's check box tells a change of
+        /// Checked to CheckedChanged only).</summary>
+        public void Toggle() => CheckState = Checked ? CheckState.Unchecked : CheckState.Checked;
+
         /// <summary>Sized by its caption in a layout control.</summary>
         public bool AutoSizeInLayoutControl { get => AutoSize; set => AutoSize = value; }
     }

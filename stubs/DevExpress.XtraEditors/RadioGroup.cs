@@ -37,6 +37,7 @@ namespace DevExpress.XtraEditors
                     buttons[i].Checked = i == value;
                 }
                 SelectedIndexChanged?.Invoke(this, EventArgs.Empty);
+                Properties.OnSelectedIndexChanged(this);
             }
         }
 
@@ -45,6 +46,8 @@ namespace DevExpress.XtraEditors
             get => m_selectedIndex >= 0 && m_selectedIndex < Properties.Items.Count ? Properties.Items[m_selectedIndex].Value : null;
             set => SelectedIndex = Properties.Items.ToList().FindIndex(item => Equals(item.Value, value));
         }
+
+        protected override AccessibleObject CreateAccessibilityInstance() => new DevExpress.Accessibility.RoleAccessible(this, AccessibleRole.List);
 
         private void CreateButtons()
         {

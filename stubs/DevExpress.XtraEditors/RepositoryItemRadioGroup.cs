@@ -13,6 +13,11 @@ namespace DevExpress.XtraEditors.Repository
         public RadioItemVertAlignment ItemVertAlignment { get; set; }
         public Padding Padding { get; set; }
 
+        /// <summary>Raised after the group's own SelectedIndexChanged, with the group as sender.</summary>
+        public event System.EventHandler SelectedIndexChanged;
+
+        internal void OnSelectedIndexChanged(object group) => SelectedIndexChanged?.Invoke(group, System.EventArgs.Empty);
+
         public void BeginInit()
         {
         }

@@ -60,6 +60,8 @@ namespace DevExpress.XtraTab
             }
         }
 
+        protected override AccessibleObject CreateAccessibilityInstance() => new DevExpress.Accessibility.RoleAccessible(this, AccessibleRole.PageTabList);
+
         protected override void OnSelected(TabControlEventArgs e)
         {
             base.OnSelected(e);

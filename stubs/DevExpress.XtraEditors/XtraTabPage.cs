@@ -6,5 +6,15 @@ namespace DevExpress.XtraTab
     public class XtraTabPage : TabPage
     {
         public PageAppearance Appearance { get; } = new PageAppearance();
+
+        /// <summary>Selecting a page shows it in its tab control (a WinForms tab page alone would not).</summary>
+        protected override void Select(bool directed, bool forward)
+        {
+            if (Parent is TabControl tabControl)
+            {
+                tabControl.SelectedTab = this;
+            }
+            base.Select(directed, forward);
+        }
     }
 }

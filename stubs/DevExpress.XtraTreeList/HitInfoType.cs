@@ -10,5 +10,7 @@ namespace DevExpress.XtraTreeList
         StateImage,
         Row,
         Empty,
+        Column,
+        ColumnButton,
     }
 }

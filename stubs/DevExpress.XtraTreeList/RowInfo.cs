@@ -1,7 +1,10 @@
 // Stand-in for DevExpress WinForms (DevExpress.XtraTreeList): where a shown row is.
 namespace DevExpress.XtraTreeList.ViewInfo
 {
+    using System.Collections.Generic;
     using System.Drawing;
+    using System.Linq;
+    using DevExpress.XtraTreeList.Columns;
 
     public class RowInfo
     {
@@ -11,5 +14,15 @@ namespace DevExpress.XtraTreeList.ViewInfo
         }
 
         public Rectangle Bounds { get; }
+
+        public RowInfo(Rectangle bounds, List<CellInfo> cells)
+            : this(bounds)
+        {
+            Cells = cells;
+        }
+
+        public List<CellInfo> Cells { get; } = new List<CellInfo>();
+
+        public CellInfo this[TreeListColumn column] => Cells.FirstOrDefault(cell => cell.Column == column);
     }
 }

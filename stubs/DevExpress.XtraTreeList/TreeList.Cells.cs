@@ -346,6 +346,7 @@ namespace DevExpress.XtraTreeList
                 }
             }
             siblings.Insert(index, node);
+            OnNodeAdded(node);
         }
 
         private int Compare(TreeListNode node, TreeListNode other, TreeListColumn column)

@@ -35,11 +35,11 @@ namespace DevExpress.XtraTreeList.Columns
             get => m_visible;
             set
             {
-                m_visible = value;
                 if (value && m_visibleIndex < 0)
                 {
                     m_visibleIndex = TreeList?.Columns.NextVisibleIndex ?? 0;
                 }
+                m_visible = value;
                 TreeList?.OnColumnsChanged();
             }
         }

@@ -37,6 +37,14 @@ namespace DevExpress.XtraTreeList
 
         public void SelectNode(TreeListNode node) => Add(node);
 
+        /// <summary>The node becomes the only selected one.</summary>
+        public void Set(TreeListNode node)
+        {
+            m_nodes.Clear();
+            m_nodes.Add(node);
+            Changed?.Invoke(this, EventArgs.Empty);
+        }
+
         public void UnselectAll() => Clear();
 
         public void Clear()

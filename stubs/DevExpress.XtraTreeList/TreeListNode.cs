@@ -20,6 +20,9 @@ namespace DevExpress.XtraTreeList.Nodes
 
         public TreeListNode ParentNode => Parent as TreeListNode;
 
+        /// <summary>Given by the tree list when the node is added, one more than the node added before.</summary>
+        public int Id { get; internal set; } = -1;
+
         public TreeList TreeList => TreeView as TreeList ?? Owner;
 
         /// <summary>The tree list that made the node, which gives its columns before the node is placed.</summary>

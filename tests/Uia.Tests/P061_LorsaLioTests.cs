@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.LorsaLio;
 using LorsaLio.Uia;
-using Uia.TestUiaSupport;
 using Xunit;
 using UIA = interop.UIAutomationCore;
 
@@ -93,20 +92,28 @@ namespace Uia.Tests
         [Fact]
         public void Factory_creates_the_type_a_UiaSupport_assembly_maps_the_role_to()
         {
-            Assert.IsType<TestButtonAccessible>(UiaObjectAccessor.TryGetAccessible(_ok.Handle));
+            // 012 (Autodesk.DevExpressUiaSupport.dll, beside the factory) maps a push button to the button accessible.
+            int clicks = 0;
+            _ok.Click += (sender, e) => clicks++;
+            ((UIA.IInvokeProvider)Simple(ElementProxy.StaticWrap(UiaObjectAccessor.TryGetAccessible(_ok.Handle))).GetPatternProvider(10000)).Invoke();
+            Assert.Equal(1, clicks);
 
-            var label = new Label();
-            _form.Controls.Add(label);
-            var fromClassName = UiaAccessibleFactory.CreateControlAccessible(label, _root);
-            Assert.IsType<TestButtonAccessible>(fromClassName);
-            Assert.Equal(AccessibleRole.PushButton, label.AccessibleRole);
-            Assert.Same(fromClassName, UiaObjectAccessor.TryGetAccessible(label.Handle));
+            var check = new CheckBox();
+            _form.Controls.Add(check);
+            Assert.Equal("CheckEditAccessible", UiaAccessibleFactory.CreateControlAccessible(check, _root).GetType().Name);
+
+            var page = new DevExpress.XtraTab.XtraTabPage();
+            _form.Controls.Add(page);
+            var fromClassName = UiaAccessibleFactory.CreateControlAccessible(page, _root);
+            Assert.Equal("TabPageAccessible", fromClassName.GetType().Name);
+            Assert.Equal(AccessibleRole.PageTab, page.AccessibleRole);
+            Assert.Same(fromClassName, UiaObjectAccessor.TryGetAccessible(page.Handle));
 
             Assert.Null(UiaAccessibleFactory.CreateControlAccessible(new TextBox(), _root));
 
-            var item = new object();
-            Assert.Same(item, UiaAccessibleFactory.CreateVirtualItemAccessible<TestButtonAccessible>(item, _root, AccessibleRole.PushButton).VirtualItem);
-            Assert.Null(UiaAccessibleFactory.CreateVirtualItemAccessible<TestButtonAccessible>(item, _root, AccessibleRole.Text));
+            var item = new TreeNode();
+            Assert.Same(item, UiaAccessibleFactory.CreateVirtualItemAccessible<Autodesk.DevExpressUiaSupport.TreeNodeAccessible>(item, _root, AccessibleRole.OutlineItem).VirtualItem);
+            Assert.Null(UiaAccessibleFactory.CreateVirtualItemAccessible<Autodesk.DevExpressUiaSupport.TreeNodeAccessible>(item, _root, AccessibleRole.Text));
         }
 
         [Fact]

@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 using Autodesk.LorsaLio;
 using DevExpress.XtraTab;
-using UIA;
+using interop.UIAutomationCore;
 
 namespace Autodesk.DevExpressUiaSupport;
 

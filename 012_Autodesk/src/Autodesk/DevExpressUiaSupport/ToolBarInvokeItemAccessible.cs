@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using Autodesk.LorsaLio;
 using DevExpress.XtraBars;
-using UIA;
+using interop.UIAutomationCore;
 
 namespace Autodesk.DevExpressUiaSupport;
 

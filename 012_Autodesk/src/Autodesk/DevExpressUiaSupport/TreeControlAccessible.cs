@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using UIA;
+using interop.UIAutomationCore;
 using Autodesk.LorsaLio;
 using Autodesk.UiaSupport;
 using DevExpress.XtraTreeList;

@@ -393,5 +393,17 @@ namespace Autodesk.LorsaLio
                 UiaCoreProviderApi.UiaRaiseAutomationPropertyChangedEvent(ProviderFromAccessibleObject(this), property, oldValue, newValue);
             }
         }
+
+        /// <summary>
+        /// The handler of a check box's check-state change: tells listening clients the new toggle
+        /// state (unchecked, checked and indeterminate are off, on and indeterminate).
+        /// </summary>
+        protected void OnUiaToggleEvent(object sender, EventArgs e)
+        {
+            if (sender is CheckBox checkBox)
+            {
+                RaiseAutomationPropertyChangedEvent(NativeMethods.UIA_PropertyIds.UIA_ToggleToggleStatePropertyId, null, (UIA.ToggleState)checkBox.CheckState);
+            }
+        }
     }
 }

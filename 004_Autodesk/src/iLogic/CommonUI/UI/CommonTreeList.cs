@@ -11,7 +11,7 @@ namespace Autodesk.iLogic.CommonUI.UI
 	/// The tree list of iLogic's dialogs: it can keep its expanded nodes and its focused node while a
 	/// search moves through the tree, and bring them back afterwards.
 	/// </summary>
-	public class CommonTreeList : TreeList
+	public class CommonTreeList : TreeList, Autodesk.LorsaLio.ITreeControl
 	{
 		private readonly HashSet<TreeNode> m_savedExpanded = new HashSet<TreeNode>();
 		private TreeListNode m_savedFocused;
