@@ -29,7 +29,11 @@ namespace Autodesk.Inventor.UiaModel
             /// Middle is 0 and is the value left out of the XML.
             /// </summary>
             Middle = 0,
-            Left, LeftTop, Top, RightTop, Right, RightBottom, Bottom, LeftBottom
+            Left, LeftTop, Top, RightTop, Right, RightBottom, Bottom, LeftBottom,
+
+            // The player's names of the same places.
+            MiddleLeft = Left, TopLeft = LeftTop, TopCenter = Top, TopRight = RightTop,
+            MiddleRight = Right, BottomRight = RightBottom, BottomCenter = Bottom, BottomLeft = LeftBottom
         }
 
         /// <summary>

@@ -4,7 +4,8 @@ namespace Autodesk.Inventor.UiaIDE
     /// Kind of a line in the debugger. EXECUTABLE is 0, the type every line starts with: lines of a
     /// case (.uic) are connected to actions, not to typed sources, and keep it, so that the execution
     /// point can stop on them; lines of a transcript (.tf) take their type from their ScriptSource.
-    /// EndOfFile and EndOfHeader are sent to the host as numbers, so the values are fixed.
+    /// EndOfFile and EndOfHeader are sent to the host in place of a line's (one-based) number, so they
+    /// are below 1 and fixed.
     /// </summary>
     public enum ECodeLineType
     {
@@ -14,7 +15,7 @@ namespace Autodesk.Inventor.UiaIDE
         SCRIPT = 3,
         SCRIPT_BLOCK = 4,
         WORKFLOW = 5,
-        EndOfFile = 6,
-        EndOfHeader = 7,
+        EndOfFile = -1,
+        EndOfHeader = -2,
     }
 }

@@ -8,7 +8,10 @@ namespace Autodesk.Inventor.UiaIDE
     public static class ModuleInterface
     {
         #region UI Members
-        private static MainWindow _IDEWindow = null;
+        // The window is kept as an object, so that the class loads where WPF does not (the player sets DebuggerEvent
+        // before every replay).
+        private static object s_IDEWindow = null;
+        private static MainWindow _IDEWindow { get => (MainWindow)s_IDEWindow; set => s_IDEWindow = value; }
         /// <summary>
         /// Dispatcher of the host thread that called Initialize, used to read or restore its active
         /// window.

@@ -125,7 +125,7 @@ namespace Autodesk.Inventor.UiaPlayer
         public bool NextActionHasBreakpoint()
         {
             if (NextAction != null)
-                return ModuleInterface.GetCodeLineSetting(NextAction)?.HasBreakPoint == true;
+                return UiaIDE.ModuleInterface.GetCodeLineSetting(NextAction)?.HasBreakPoint == true;
             return false;
         }
 

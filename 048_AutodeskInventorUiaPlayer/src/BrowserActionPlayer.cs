@@ -12,6 +12,7 @@ using Autodesk.Inventor.UiaModel;
 using Autodesk.Inventor.UIModel.Browser;
 using UIAutomationClient;
 using win32;
+using static Autodesk.Inventor.UiaPlayer.UiaPlayer;
 
 namespace Autodesk.Inventor.UiaPlayer
 {

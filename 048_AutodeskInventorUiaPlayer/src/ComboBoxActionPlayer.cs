@@ -4,7 +4,6 @@ using Autodesk.UiaSupport;
 using UIAutomationClient;
 using win32;
 using Autodesk.Inventor.UiaModel;
-using Autodesk.Inventor.UiaPlayer.Property;
 
 namespace Autodesk.Inventor.UiaPlayer
 {

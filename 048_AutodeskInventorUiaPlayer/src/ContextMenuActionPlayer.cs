@@ -127,7 +127,7 @@ namespace Autodesk.Inventor.UiaPlayer
          }
 
          // Send the 'Esc' key for winform menu popup and Win32 menu
-         InputHelper.SimulateKeyboardInput(InputHelper.VirtualKeyShort.ESCAPE, ModifierKeys.None);
+         InputHelper.SimulateKeyboardInput(VirtualKeyShort.ESCAPE, ModifierKeys.None);
       }
    }
 }

@@ -20,7 +20,7 @@ namespace Autodesk.Inventor.UiaPlayer
             {
                 SYSTEMTIME systemTime = new SYSTEMTIME();
                 // DontShow holds the raw return code of DTM_GETSYSTEMTIME.
-                DontShow = WIN32API.SendMessage(hWnd, WindowsMessage.DTM_GETSYSTEMTIME, 0, ref systemTime);
+                DontShow = WIN32API.SendMessage(hWnd, WindowsMessage.DTM_GETSYSTEMTIME, 0, ref systemTime).ToInt32();
                 // Formatted as month/day/year with no zero padding, for example 3/7/2024.
                 Date = string.Format("{0}/{1}/{2}", systemTime.wMonth, systemTime.wDay, systemTime.wYear);
             }
@@ -30,7 +30,7 @@ namespace Autodesk.Inventor.UiaPlayer
                 {
                     // The Value pattern is tried first. The legacy IAccessible value is used only
                     // when the Value pattern is not available.
-                    IUIAutomationValuePattern valuePattern = UIAElement.GetCurrentPattern((int)PATTERNID.UIA_ValuePatternId) as IUIAutomationValuePattern;
+                    IUIAutomationValuePattern valuePattern = UIAElement.GetCurrentPattern((int)UIA_PatternIds.UIA_ValuePatternId) as IUIAutomationValuePattern;
                     if (valuePattern != null)
                     {
                         DontShow = 0;
@@ -38,7 +38,7 @@ namespace Autodesk.Inventor.UiaPlayer
                     }
                     else//legacyIAccessiblePattern
                     {
-                        IUIAutomationLegacyIAccessiblePattern legacyIAccessiblePattern = UIAElement.GetCurrentPattern((int)PATTERNID.UIA_LegacyIAccessiblePatternId) as IUIAutomationLegacyIAccessiblePattern;
+                        IUIAutomationLegacyIAccessiblePattern legacyIAccessiblePattern = UIAElement.GetCurrentPattern((int)UIA_PatternIds.UIA_LegacyIAccessiblePatternId) as IUIAutomationLegacyIAccessiblePattern;
                         if (legacyIAccessiblePattern != null)
                         {
                             // If neither pattern is available, or UIAElement is null, Date stays

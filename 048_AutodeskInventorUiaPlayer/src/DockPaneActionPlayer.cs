@@ -2,6 +2,7 @@ using System;
 using System.Windows.Threading;
 
 using Autodesk.Inventor.UiaModel;
+using static Autodesk.Inventor.UiaPlayer.UiaPlayer;
 
 namespace Autodesk.Inventor.UiaPlayer
 {

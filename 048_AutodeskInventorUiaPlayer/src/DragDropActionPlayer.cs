@@ -3,6 +3,7 @@ using System.Windows.Threading;
 using System.Xml;
 
 using Autodesk.Inventor.UiaModel;
+using static Autodesk.Inventor.UiaPlayer.UiaPlayer;
 
 namespace Autodesk.Inventor.UiaPlayer
 {

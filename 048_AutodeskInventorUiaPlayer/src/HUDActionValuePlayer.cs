@@ -1,7 +1,6 @@
 using Autodesk.Inventor.UiaModel;
 using System;
 using System.Linq;
-using Win32Api;
 using System.Xml;
 using TESTSERVERLib;
 

@@ -11,6 +11,7 @@ using LorsaLio.Uia;
 using System.Windows.Input;
 using System.Windows;
 using System.Windows.Media;
+using static Autodesk.Inventor.UiaPlayer.UiaPlayer;
 
 namespace Autodesk.Inventor.UiaPlayer
 {

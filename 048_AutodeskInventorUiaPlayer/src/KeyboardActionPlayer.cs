@@ -1,6 +1,7 @@
 using Autodesk.Inventor.UiaModel;
 using Autodesk.UiaSupport;
 using System;
+using static Autodesk.Inventor.UiaPlayer.UiaPlayer;
 
 namespace Autodesk.Inventor.UiaPlayer
 {
@@ -36,15 +37,15 @@ namespace Autodesk.Inventor.UiaPlayer
             // Key-down messages and every key-up except Escape are skipped; the key is replayed
             // once as a full press when its up message arrives, while Escape is replayed from its
             // down message, keeping it from hiding the dialog.
-            if (action.Message == Win32VirtualKeyboardMessage.WM_KEYDOWN ||
-                (action.Message == Win32VirtualKeyboardMessage.WM_KEYUP && action.Key != Win32VirtualKey.VK_ESCAPE))
+            if (action.Message == Win32MessageEnum.WM_KEYDOWN ||
+                (action.Message == Win32MessageEnum.WM_KEYUP && action.Key != Win32VirtualKey.VK_ESCAPE))
             {//We ignore down message
                 //and we handle escape's up message as a whole so that the dialog won't be hiden due to escape key
                 return;
             }
 
             // The recorded virtual key is narrowed to a short to match InputHelper's key type.
-            if (!InputHelper.SimulateKeyboardInput((InputHelper.VirtualKeyShort)((short)action.Key), action.ModifierKeys))
+            if (!InputHelper.SimulateKeyboardInput((VirtualKeyShort)((short)action.Key), action.ModifierKeys))
             {
                 throw new PlayerException("Failed to play the key input!");
             }

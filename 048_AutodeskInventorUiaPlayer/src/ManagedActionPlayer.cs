@@ -8,9 +8,6 @@ using Autodesk.Inventor.UiaModel;
 using Autodesk.Inventor.Prompter;
 using UIAutomationClient;
 using Autodesk.UiaSupport;
-using Autodesk.Inventor.UIA;
-using Autodesk.Inventor.UiaSupportInterface;
-using Autodesk.AutomationUI;
 
 namespace Autodesk.Inventor.UiaPlayer
 {
@@ -432,12 +429,14 @@ namespace Autodesk.Inventor.UiaPlayer
 
         static void _ExecuteOnInvThread(Action action)
         {
-            _InvDispatcher.Invoke(action);
+            _InvDispatcher.InvokeAndWait(action);
         }
 
         static TResult _ExecuteOnInvThread<TResult>(Func<TResult> callback)
         {
-            return _InvDispatcher.Invoke(callback);
+            TResult result = default(TResult);
+            _InvDispatcher.InvokeAndWait(() => result = callback());
+            return result;
         }
     } //end of class
 } //end of namespace

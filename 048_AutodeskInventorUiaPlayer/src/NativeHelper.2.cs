@@ -44,7 +44,8 @@ namespace Autodesk.Inventor.UiaPlayer
         SpinButtonCtrl,
         TreeView,
         DateTime,
-        UnDetermined
+        UnDetermined,
+        Window
     }
 
     internal enum RVECPosition

@@ -72,7 +72,7 @@ static class NativeHelper
     {
         // Matches on window text, not caption, and does not require a caption bar.
         return FindTopLevelDialogHWndByPred(
-            h => string.Equals(WIN32API.GetClassName(h), "#32770") && Autodesk.Inventor.UiaModel.WIN32API.GetWindowText(h) == "HUDFieldDialog",
+            h => string.Equals(WIN32API.GetClassName(h), "#32770") && WIN32API.GetWindowCaption(h) == "HUDFieldDialog",
             ApplicationType.Inventor);
     }
 

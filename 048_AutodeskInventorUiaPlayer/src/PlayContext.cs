@@ -20,6 +20,8 @@ class PlayContext
 
     public static PlayContext x => _x;
 
+    public static PlayContext Instance => _x;
+
     public static void Initialize(string testCaseFileName)
     {
         _x = new PlayContext(testCaseFileName);

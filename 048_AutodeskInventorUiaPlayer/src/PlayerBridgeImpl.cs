@@ -11,8 +11,8 @@ class PlayerBridgeImpl : PlayerBridge
     public static void Initialize()
     {
         // Only the first call installs an instance. Later calls keep the existing bridge.
-        if(ModuleInterface.PlayerBridge == null)
-            ModuleInterface.PlayerBridge = new PlayerBridgeImpl();
+        if(UiaModel.ModuleInterface.PlayerBridge == null)
+            UiaModel.ModuleInterface.PlayerBridge = new PlayerBridgeImpl();
     }
 
     public void StartPerformanceTimer(string timerName)

@@ -170,7 +170,8 @@ namespace Autodesk.Inventor.UiaPlayer
             bool newValue = action.NewValue != 0;
             // Label-less switches are recorded with the opposite sense to their data-model value,
             // so the state is flipped for them only.
-            if (item is ICheckableItem && item.Template == ItemTemplate.SWITCH_NOLABEL_TEMPLATE)
+            // The label-less switch's template is of a newer UI model: this build's UITemplate has none.
+            if (item is ICheckableItem && item.Template.ToString() == "SWITCH_NOLABEL_TEMPLATE")
             {
                 // In data model, UIMNoLabelSwitchButton is NOT inverted (On = value is True)
                 newValue = !newValue;
@@ -344,7 +345,7 @@ namespace Autodesk.Inventor.UiaPlayer
                 // full path whose file name is the name.
                 if (uas.AutomationId == uas.Name)
                     return true;
-                else if (System.IO.Path.IsPathFullyQualified(uas.AutomationId) && System.IO.Path.GetFileName(uas.AutomationId) == uas.Name) //Hull tab drop down selection uses the full path. don't ask...
+                else if (System.IO.Path.IsPathRooted(uas.AutomationId) && System.IO.Path.GetFileName(uas.AutomationId) == uas.Name) //Hull tab drop down selection uses the full path. don't ask...
                     return true;
             }
             return false;

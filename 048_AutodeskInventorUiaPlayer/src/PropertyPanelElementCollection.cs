@@ -32,7 +32,7 @@ namespace Autodesk.Inventor.UiaPlayer
             UIMCmdPanel orderedList = item as UIMCmdPanel;
             UIMToolBar toolBar = item as UIMToolBar;
             UIMHeaderGroup headerGroup = item as UIMHeaderGroup;
-            UIMPreset uimpreset = item as UIMPreset;
+            Autodesk.UIModel.UIMPreset uimpreset = item as Autodesk.UIModel.UIMPreset;
             UIMBreadCrumb breadCrumb = item as UIMBreadCrumb;
             UIMListViewItem listViewItem = item as UIMListViewItem;
             UIMCommandControlGroup commadControlGroup = item as UIMCommandControlGroup;
@@ -287,7 +287,7 @@ namespace Autodesk.Inventor.UiaPlayer
                 return;
             }
 
-            UIMPreset uimPreset = item as UIMPreset;
+            Autodesk.UIModel.UIMPreset uimPreset = item as Autodesk.UIModel.UIMPreset;
             if (uimPreset != null)
             {
                 // A preset is recorded first, then one record per preset entry, then the items of
@@ -334,7 +334,7 @@ namespace Autodesk.Inventor.UiaPlayer
             //Dump the objects in HUD window
             //Note:Do the HUD dump in children
             panel.ForEach(x => AddUIMItemAttributes(x));
-            var hudWindow = HUDController.x.HUDUI as UIModel.UIMWindow.UIMFloatingWindow;
+            var hudWindow = HUDController.x.HUDUI as Autodesk.UIModel.UIMWindow.UIMFloatingWindow;
             if (hudWindow != null && hudWindow.Visibility == System.Windows.Visibility.Visible)
             {
                 // HasFocus is set only when keyboard focus lies inside the HUD's focus scope.

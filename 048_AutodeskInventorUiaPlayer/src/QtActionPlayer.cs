@@ -1,7 +1,5 @@
 using System;
-using Autodesk.Inventor.Interop;
 using Autodesk.Inventor.UiaModel;
-using Autodesk.Inventor.UiaSend;
 using UIAutomationClient;
 
 namespace Autodesk.Inventor.UiaPlayer

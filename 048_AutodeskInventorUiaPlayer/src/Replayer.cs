@@ -9,7 +9,6 @@ using Autodesk.Inventor.Prompter;
 using Autodesk.Inventor.UiaModel;
 using Autodesk.UiaSupport;
 using UIAutomationClient;
-using Autodesk.AutomationUI;
 
 namespace Autodesk.Inventor.UiaPlayer
 {

@@ -9,7 +9,6 @@ namespace Autodesk.Inventor.UiaPlayer
     using System.Windows.Input;
 
     using Autodesk.UiaSupport;
-    using Autodesk.UiaSupport.MAA;
 
     using UIAutomationClient;
 

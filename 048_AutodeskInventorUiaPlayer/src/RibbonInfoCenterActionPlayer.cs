@@ -2,7 +2,6 @@ namespace Autodesk.Inventor.UiaPlayer
 {
     using Autodesk.Inventor.UiaModel;
     using Autodesk.UiaSupport;
-    using Autodesk.UiaSupport.MAA;
 
     using UIAutomationClient;
 

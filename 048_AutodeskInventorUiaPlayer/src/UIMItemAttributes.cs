@@ -208,7 +208,7 @@ namespace Autodesk.Inventor.UiaPlayer
 
         }
 
-        public UIMPresetAttributes(UIMPreset preset)
+        public UIMPresetAttributes(Autodesk.UIModel.UIMPreset preset)
             : base(preset)
         {
             this.IsEyeDropperVisible = preset.IsEyeDropperVisible;

@@ -93,8 +93,8 @@ namespace Autodesk.Inventor.UiaPlayer
 			if (withDebugger)
 			{
 				// the debugger is an external application
-				ModuleInterface.DebuggerEvent = new DebuggerEvent();
-				_Debugger = ModuleInterface.Debugger;
+				UiaIDE.ModuleInterface.DebuggerEvent = new DebuggerEvent();
+				_Debugger = UiaIDE.ModuleInterface.Debugger;
 				_Debugger.Initialize();
 				
 				// Load a UIA xml file and source code into IDE
@@ -102,7 +102,7 @@ namespace Autodesk.Inventor.UiaPlayer
 			}
 			else
 			{
-				ModuleInterface.DebuggerEvent = null;
+				UiaIDE.ModuleInterface.DebuggerEvent = null;
 				_Debugger = null;
 			}
 
@@ -506,7 +506,7 @@ namespace Autodesk.Inventor.UiaPlayer
 
 		private static void _NotifyPlayStart()
 		{
-			_InventorDispatcher.Invoke(new Action(() =>
+			_InventorDispatcher.InvokeAndWait(new Action(() =>
 			{
 				UiaTerm.x.PlayTranscriptFileStarted();
 			}));
@@ -525,7 +525,7 @@ namespace Autodesk.Inventor.UiaPlayer
 			{
 				if (_NotifiedPlayEnd == false)
 				{
-					_InventorDispatcher.Invoke(new Action(() =>
+					_InventorDispatcher.InvokeAndWait(new Action(() =>
 					{
 						UiaTerm.x.PlayTranscriptFileEnded();
 					}));
@@ -631,7 +631,7 @@ namespace Autodesk.Inventor.UiaPlayer
 
 			if (IsDebuggerAttached())
 			{
-				InventorDispatcher.Invoke(new Action(() =>
+				InventorDispatcher.InvokeAndWait(new Action(() =>
 				{
 					System.Windows.MessageBox.Show(str, "Replay Failed", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
 				}));
@@ -668,6 +668,8 @@ namespace Autodesk.Inventor.UiaPlayer
 			get;
 			internal set;
 		}
+
+		public static UiaTerm Instance => x;
 
 		public UiaTerm(IMessageChannel outputMessageChannel) : base(outputMessageChannel)
 		{

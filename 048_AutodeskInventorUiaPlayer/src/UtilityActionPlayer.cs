@@ -4,6 +4,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Autodesk.Inventor.UiaModel;
+using static Autodesk.Inventor.UiaPlayer.UiaPlayer;
 
 namespace Autodesk.Inventor.UiaPlayer
 {

@@ -6,7 +6,6 @@ using Autodesk.Inventor.UiaIDE;
 using Autodesk.Inventor.UiaModel;
 
 using Autodesk.UIModel;
-using Result = Autodesk.Inventor.UiaModel.Result;
 
 namespace Autodesk.Inventor.UiaPlayer
 {

@@ -2,8 +2,6 @@ using System;
 
 namespace Autodesk.Inventor.UiaPlayer
 {
-    delegate bool Win32Callback(IntPtr hwnd, IntPtr lParam);
-
     /// <summary>
     /// Win32 combo box style bits; the first three are values of one field, and the others are
     /// flags that can be combined.

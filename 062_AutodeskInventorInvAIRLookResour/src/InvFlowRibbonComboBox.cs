@@ -1,4 +1,5 @@
 // The host's combo box on the ribbon: its items come from the host, the current one is selected by index.
+using System.Linq;
 using Autodesk.Ribbon.FlowRibbon;
 
 namespace Autodesk.Inventor.InvAIRLookResources
@@ -23,6 +24,18 @@ namespace Autodesk.Inventor.InvAIRLookResources
         public void SetCurSel(int index)
         {
             Current = index >= 0 && index < Items.Count ? Items[index] : null;
+        }
+
+        /// <summary>The user picks the item of that text: it becomes the current one, and the host is told (not while it fills
+        /// the combo).</summary>
+        public void OnSelectionChanged(string name)
+        {
+            int index = Items.ToList().FindIndex(item => item.Text == name);
+            SetCurSel(index);
+            if (!IsUpdating)
+            {
+                InvFlowRibbonUtil.MessageDispatcher?.RibbonComboSelectionChanged(UID, Items.Select(item => item.Text).ToArray(), Items.Count, index, this);
+            }
         }
 
         /// <summary>Shows the label in place of a selection.</summary>

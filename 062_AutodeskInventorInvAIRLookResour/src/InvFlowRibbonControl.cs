@@ -39,6 +39,25 @@ namespace Autodesk.Inventor.InvAIRLookResources
             s_dockState = state;
         }
 
+        /// <summary>The items of that id on the tabs of every ribbon (the first that each tab's search finds).</summary>
+        public static IEnumerable<RibbonItem> FindAllRibbonItemsByID(string id, bool searchSubItems)
+        {
+            var found = new List<RibbonItem>();
+            foreach (FlowRibbonControl ribbon in Ribbons())
+            {
+                foreach (RibbonTab tab in ribbon.Tabs)
+                {
+                    RibbonPanel panel = null;
+                    RibbonItem item = tab.FindItem(id, ref panel, searchSubItems);
+                    if (item != null)
+                    {
+                        found.Add(item);
+                    }
+                }
+            }
+            return found;
+        }
+
         /// <summary>The copies of the command that the users' custom panels of every ribbon hold.</summary>
         public static IEnumerable<RibbonItem> FindAllCustomRibbonItemsByID(string id)
         {

@@ -22,6 +22,8 @@ namespace Autodesk.Inventor.InvAIRLookResources
 
         void InitializeRibbonCombo(InvFlowRibbonComboBox combo);
 
+        void RibbonComboSelectionChanged(string strUID, string[] Items, int nCount, int nSelectedItem, Autodesk.Windows.RibbonItem ComboItem);
+
         bool IsCommandEnabled(string strInternalName, out bool bIsActive, out int isVisible, out string label);
 
         bool GetConstructionEnvironmentEnabledFlag();

@@ -30,6 +30,15 @@ namespace Autodesk.Windows
 
         public string Name { get; set; }
 
+        /// <summary>The name that UI automation sees: the text unless one is set.</summary>
+        public string AutomationName
+        {
+            get { return m_automationName ?? Text; }
+            set { m_automationName = value; }
+        }
+
+        private string m_automationName;
+
         public string Description { get; set; }
 
         /// <summary>The text shown instead of Text, when set.</summary>

@@ -1,5 +1,5 @@
-// Stand-in for DevExpress WinForms (DevExpress.XtraTreeList): the tree list's nodes by id, the cells and column headers of its layout, nodes
-// brought into view, cell values set by code, and the node-added event.
+// Stand-in for DevExpress WinForms (DevExpress.XtraTreeList): the tree list's nodes by id and by shown place, the cells and column headers of
+// its layout, nodes brought into view, cell values read and set by code, and the node-added event.
 namespace DevExpress.XtraTreeList
 {
     using System.Collections.Generic;
@@ -16,6 +16,20 @@ namespace DevExpress.XtraTreeList
         public event NodeChangedEventHandler NodeChanged;
 
         public IList<TreeListColumn> VisibleColumns => Columns.Shown;
+
+        /// <summary>The stand-in shows no bands.</summary>
+        public TreeListBandCollection Bands { get; } = new TreeListBandCollection();
+
+        /// <summary>The nodes that expanded parents show, in their order.</summary>
+        public int VisibleNodesCount => VisibleNodes().Count;
+
+        public TreeListNode GetNodeByVisibleIndex(int index)
+        {
+            List<TreeListNode> visible = VisibleNodes();
+            return index >= 0 && index < visible.Count ? visible[index] : null;
+        }
+
+        public object GetRowCellValue(TreeListNode node, TreeListColumn column) => node?.GetValue(column);
 
         public TreeListNode FindNodeByID(int id) => AllNodes(Nodes).FirstOrDefault(node => node.Id == id);
 

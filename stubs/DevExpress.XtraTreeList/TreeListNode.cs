@@ -101,6 +101,8 @@ namespace DevExpress.XtraTreeList.Nodes
             if (expandChildren) ExpandAll(); else Expand();
         }
 
+        public bool Focused => TreeList != null && TreeList.FocusedNode == this;
+
         public bool Selected
         {
             get => TreeList?.Selection.Contains(this) ?? false;

@@ -107,6 +107,9 @@ namespace Host
                 case "select":
                     Select(argument);
                     break;
+                case "idle":
+                    Idle(int.Parse(argument));
+                    break;
                 case "link":
                     string extension = Path.GetExtension(argument).ToLowerInvariant();
                     ActiveDocumentObject().AddLinkedFile(argument, extension == ".xls" || extension == ".xlsx" ? FileTypeEnum.kExcelFileType : FileTypeEnum.kUnknownFileType);
@@ -116,6 +119,20 @@ namespace Host
                     m_output.WriteLine("unknown command: " + verb);
                     break;
             }
+        }
+
+        /// <summary>`idle <milliseconds>`: the main thread runs its dispatcher for that long, taking the work that a module's
+        /// threads hand to it, as the host's UI thread does between the user's commands.</summary>
+        private static void Idle(int milliseconds)
+        {
+            var dispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;
+            var frame = new System.Windows.Threading.DispatcherFrame();
+            System.Threading.ThreadPool.QueueUserWorkItem(_ =>
+            {
+                System.Threading.Thread.Sleep(milliseconds);
+                dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() => frame.Continue = false));
+            });
+            System.Windows.Threading.Dispatcher.PushFrame(frame);
         }
 
         /// <summary>The host's prompt window: shows the message with its buttons (the MsgBox style's low bits) and

@@ -19,11 +19,15 @@ namespace Host
             Tuple.Create("InventorApp", "InvAIRLookPageFactory", "CreatePage", new object[] { null, 0, 0, 0 }),
             Tuple.Create("InvUIModelBrowser", "Autodesk.Inventor.UIModel.Browser.ModuleInterface", "Initialize", new object[0]),
             Tuple.Create("InvUIModelPropertyPanel", "Autodesk.Inventor.UIModel.PropertyPanel.InvDialogModule", "Initialize", new object[0]),
+            // The UIA player: its constructor registers the comm term factory InvUia.
+            Tuple.Create("Autodesk.Inventor.UiaPlayer", "Autodesk.Inventor.UiaPlayer.ModuleInterface", (string)null, new object[0]),
         };
 
         /// <summary>Calls each module's entry point; a module that cannot start here (no WPF under mono) is reported.</summary>
         public static void Initialize(string folder, TextWriter output)
         {
+            // The modules live on the host's main thread, which has a dispatcher (see `idle`).
+            _ = System.Windows.Threading.Dispatcher.CurrentDispatcher;
             foreach (var module in s_modules)
             {
                 string file = Path.Combine(folder, module.Item1 + ".dll");

@@ -4,5 +4,11 @@ namespace UIAutomationClient
     public interface IUIAutomationTreeWalker
     {
         IUIAutomationElement GetParentElement(IUIAutomationElement element);
+
+        IUIAutomationElement GetFirstChildElement(IUIAutomationElement element);
+
+        IUIAutomationElement GetNextSiblingElement(IUIAutomationElement element);
+
+        IUIAutomationElement GetPreviousSiblingElement(IUIAutomationElement element);
     }
 }

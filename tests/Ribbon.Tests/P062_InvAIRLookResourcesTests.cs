@@ -27,6 +27,8 @@ namespace Ribbon.Tests
             public void GetProductReleaseYear(out string year) { year = Year; }
             public bool UpdateRibbonLineComboUI(string name, out bool update, out string[] items, out IntPtr[] images, ref int last, out int selected) { update = false; items = null; images = null; selected = -1; return false; }
             public void InitializeRibbonCombo(InvFlowRibbonComboBox combo) { }
+            public string ComboSelection;
+            public void RibbonComboSelectionChanged(string uid, string[] items, int count, int selected, Autodesk.Windows.RibbonItem combo) { ComboSelection = uid + ":" + selected + "/" + count; }
             public bool IsCommandEnabled(string name, out bool active, out int visible, out string label) { active = false; visible = 1; label = null; return name != "Disabled"; }
             public bool GetConstructionEnvironmentEnabledFlag() { return false; }
             public bool IsCommandBuildIn(string name) { return true; }
@@ -53,6 +55,22 @@ namespace Ribbon.Tests
         static P062_InvAIRLookResourcesTests()
         {
             GlobalCommandHandler.Initialize(s_handler);
+        }
+
+        [Fact]
+        public void RibbonCombo_ItemPickedByNameBecomesCurrent_TheHostIsToldUnlessItFillsTheCombo()
+        {
+            var combo = new InvFlowRibbonComboBox { UID = "StyleCombo" };
+            combo.Items.Add(new RibbonItem { Text = "Default" });
+            combo.Items.Add(new RibbonItem { Text = "Thin" });
+            combo.OnSelectionChanged("Thin");
+            Assert.Same(combo.Items[1], combo.Current);
+            Assert.Equal("StyleCombo:1/2", s_handler.ComboSelection);
+
+            combo.IsUpdating = true;
+            combo.OnSelectionChanged("Default");
+            Assert.Same(combo.Items[0], combo.Current);
+            Assert.Equal("StyleCombo:1/2", s_handler.ComboSelection);
         }
 
         [Fact]

@@ -1,0 +1,8 @@
+// Stand-in for the UI Automation client: the scroll item pattern of an element.
+namespace UIAutomationClient
+{
+    public interface IUIAutomationScrollItemPattern
+    {
+        void ScrollIntoView();
+    }
+}
