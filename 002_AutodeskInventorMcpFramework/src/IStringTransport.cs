@@ -11,8 +11,8 @@ public enum ETxnStatus
     SUCCEEDED = 0,
     SUCCEEDED_0 = 1,
     FAILED = -1,
-    // Aborted by the work itself: rolled back like FAILED, kept apart from it.
-    ABORTED = 1,
+    // Aborted by the work itself: rolled back like FAILED, kept apart from it and from the successes.
+    ABORTED = -2,
 
     // The names the tools return: each ends the transaction as the one it stands for.
     None = SUCCEEDED, Commit = SUCCEEDED, Success = SUCCEEDED, Successful = SUCCEEDED, kSuccess = SUCCEEDED, StatusSuccess = SUCCEEDED,

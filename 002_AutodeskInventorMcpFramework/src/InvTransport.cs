@@ -11,7 +11,7 @@ public class InvTransport : IDisposable
     /// <summary>
     /// Set by InvMcpFramework.Initialize; while it is null, notifications go nowhere.
     /// </summary>
-    internal static Func<string, string> SendMessageToUI { get; set; }
+    public static Func<string, string> SendMessageToUI { get; internal set; }
 
     public IStringTransport ActualTransport { get; set; }
 

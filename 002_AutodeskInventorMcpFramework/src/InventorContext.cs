@@ -174,10 +174,11 @@ public sealed class InventorContext
         {
             switch (status)
             {
-                // Any status other than the three listed leaves the transaction open.
+                // Any status other than the four listed leaves the transaction open.
                 default:
                     break;
                 case ETxnStatus.SUCCEEDED:
+                case ETxnStatus.SUCCEEDED_0:
                     txn.End();
                     break;
                 case ETxnStatus.FAILED:

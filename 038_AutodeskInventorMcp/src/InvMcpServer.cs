@@ -113,7 +113,7 @@ namespace Autodesk.Inventor.Mcp
       {
         tools.RegisterInvMcpServerToolsFrom(toolsCls, excluded);
       }
-      _PublicExcludedToolNames = excluded.AsReadOnly();
+      _PublicExcludedToolNames = excluded.ToList().AsReadOnly();
       return new McpServerOptions()
       {
         ToolCollection = tools

@@ -30,7 +30,7 @@ namespace Autodesk.Inventor.Mcp
     private static void _RegisterInvMcp()
     {
       // The server is created here but not started; Start and Stop run through the framework.
-      InvMcpFramework.RegisterMcpServer(Consts.INV_MCP_SERVER_NAME, (string)General["InvMcpTitleText"], new InvMcpServer(Consts.InventorToolsCollection), excludedTools: null, requiresMutate:true);
+      InvMcpFramework.RegisterMcpServer(Consts.INV_MCP_SERVER_NAME, (string)General["InvMcpTitleText"], new InvMcpServer(Consts.InventorToolsCollection), acceptCallbackFrom: null, visibleInPublicMcp: true);
     }
 
     private static void _UnregisterInvMcp()

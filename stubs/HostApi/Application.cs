@@ -23,5 +23,14 @@ namespace Inventor
         HelpManager HelpManager { get; }
         GeneralOptions GeneralOptions { get; }
         void CreateFileDialog(out FileDialog Dialog);
+        AssetLibrary ActiveAppearanceLibrary { get; set; }
+        AssetLibrary ActiveMaterialLibrary { get; set; }
+        AssetLibraries AssetLibraries { get; }
+        DesignProjectManager DesignProjectManager { get; }
+        View ActiveView { get; }
+        AssemblyEvents AssemblyEvents { get; }
+        TransientGeometry TransientGeometry { get; }
+        ApplicationAddIns ApplicationAddIns { get; }
+        iLogicOptions iLogicOptions { get; }
     }
 }

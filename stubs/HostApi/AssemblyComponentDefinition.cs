@@ -12,5 +12,16 @@ namespace Inventor
         WorkPoints WorkPoints { get; }
         UserCoordinateSystems UserCoordinateSystems { get; }
         ComponentOccurrences Occurrences { get; }
+        RepresentationsManager RepresentationsManager { get; }
+        bool IsiAssemblyMember { get; }
+        Parameters Parameters { get; }
+        BOMStructureEnum BOMStructure { get; set; }
+        BOMQuantity BOMQuantity { get; }
+        Features Features { get; }
+        WorkPlanes WorkPlanes { get; }
+        WorkAxes WorkAxes { get; }
+        AssemblyConstraints Constraints { get; }
+        AssemblyJoints Joints { get; }
+        iAssemblyMember iAssemblyMember { get; }
     }
 }

@@ -4,5 +4,12 @@ namespace Inventor
     public interface AssemblyDocument : Document
     {
         AssemblyComponentDefinition ComponentDefinition { get; }
+        AssetsEnumerator MaterialAssets { get; }
+        AssetsEnumerator AppearanceAssets { get; }
+        string ActiveAnnotationsStandard { get; set; }
+        LightingStyle ActiveLightingStyle { get; set; }
+        SketchSettings SketchSettings { get; }
+        DisplaySettings DisplaySettings { get; }
+        LightingStyles LightingStyles { get; }
     }
 }

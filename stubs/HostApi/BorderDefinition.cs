@@ -7,5 +7,6 @@ namespace Inventor
         bool IsDefault { get; }
         DrawingSketch Sketch { get; }
         BorderDefinition CopyTo(_DrawingDocument TargetDocument, bool ReplaceExisting = false);
+        ObjectTypeEnum Type { get; }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: a button command; Execute does what a click in the host does.
 namespace Inventor
 {
-    public class ButtonDefinitionObject : ButtonDefinition
+    public partial class ButtonDefinitionObject : ButtonDefinition
     {
         internal ButtonDefinitionObject(string displayName, string internalName)
         {

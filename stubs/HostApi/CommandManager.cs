@@ -10,5 +10,7 @@ namespace Inventor
         InteractionEvents CreateInteractionEvents();
         int PromptMessage(object Message, int Buttons, string Title, object DefaultButton,
             PromptMessageRestrictionsEnum Restrictions, object Strings);
+        void ClearPrivateEvents();
+        void PostPrivateEvent(PrivateEventTypeEnum EventType, object Data);
     }
 }

@@ -3,7 +3,7 @@ namespace Inventor
 {
     using System;
 
-    public class CommandManagerObject : CommandManager
+    public partial class CommandManagerObject : CommandManager
     {
         public ControlDefinitions ControlDefinitions { get; } = new ControlDefinitionsObject();
         public CommandCategories CommandCategories { get; } = new CommandCategoriesObject();

@@ -5,5 +5,6 @@ namespace Inventor
 
     public interface ComponentOccurrences : IEnumerable
     {
+        ComponentOccurrence Add(string FullDocumentName, Matrix Position);
     }
 }

@@ -4,7 +4,7 @@ namespace Inventor
     using System.Collections;
     using System.Collections.Generic;
 
-    public class ComponentOccurrencesObject : ComponentOccurrences
+    public partial class ComponentOccurrencesObject : ComponentOccurrences
     {
         private readonly List<ComponentOccurrence> m_occurrences = new List<ComponentOccurrence>();
 

@@ -5,5 +5,6 @@ namespace Inventor
     {
         string InternalName { get; }
         string DisplayName { get; }
+        void Execute2(bool Synchronous);
     }
 }

@@ -17,5 +17,12 @@ namespace Inventor
         void Close(bool SkipSave = false);
         Parameters Parameters { get; }
         void Activate();
+        SelectSet SelectSet { get; }
+        void Update2(bool AcceptErrorsAndContinue = false);
+        BrowserPanes BrowserPanes { get; }
+        string SubType { get; }
+        DocumentInterests DocumentInterests { get; }
+        ObjectTypeEnum Type { get; }
+        DocumentsEnumerator ReferencedDocuments { get; }
     }
 }

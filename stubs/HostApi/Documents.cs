@@ -8,5 +8,6 @@ namespace Inventor
         Document Open(string FullDocumentName, bool OpenVisible = true);
         _Document OpenWithOptions(string FullDocumentName, NameValueMap Options, bool OpenVisible = true);
         System.Collections.IEnumerable VisibleDocuments { get; }
+        void CloseAll(bool UnreferencedOnly = false);
     }
 }

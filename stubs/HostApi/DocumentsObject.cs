@@ -6,7 +6,7 @@ namespace Inventor
     using System.Collections.Generic;
     using System.IO;
 
-    public class DocumentsObject : Documents
+    public partial class DocumentsObject : Documents
     {
         private readonly ApplicationObject m_application;
         private readonly List<DocumentObject> m_documents = new List<DocumentObject>();

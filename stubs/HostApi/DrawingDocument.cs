@@ -6,5 +6,13 @@ namespace Inventor
         BorderDefinitions BorderDefinitions { get; }
         TitleBlockDefinitions TitleBlockDefinitions { get; }
         SketchedSymbolDefinitions SketchedSymbolDefinitions { get; }
+        Sheets Sheets { get; }
+        Sheet ActiveSheet { get; }
+        DrawingStylesManager StylesManager { get; }
+        SketchSettings SketchSettings { get; }
+        DrawingSettings DrawingSettings { get; }
+        SheetSettings SheetSettings { get; }
+        PrintManager PrintManager { get; }
+        SheetFormats SheetFormats { get; }
     }
 }

@@ -6,7 +6,7 @@ namespace Inventor
     using System.Linq;
     using System.Xml.Linq;
 
-    public class DrawingDocumentObject : DocumentObject, DrawingDocument
+    public partial class DrawingDocumentObject : DocumentObject, DrawingDocument
     {
         private static readonly string[] s_kinds = { "Border", "TitleBlock", "SketchedSymbol" };
         private readonly Dictionary<string, DrawingListObject<DrawingResourceObject>> m_resources =

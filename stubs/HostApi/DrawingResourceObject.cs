@@ -5,7 +5,7 @@ namespace Inventor
     using System;
     using System.Xml.Linq;
 
-    public class DrawingResourceObject : BorderDefinition, TitleBlockDefinition, SketchedSymbolDefinition
+    public partial class DrawingResourceObject : BorderDefinition, TitleBlockDefinition, SketchedSymbolDefinition
     {
         internal DrawingResourceObject(string kind, string name, bool isDefault, DrawingSketchObject sketch)
         {

@@ -5,5 +5,12 @@ namespace Inventor
     {
         TextBoxes TextBoxes { get; }
         SketchImages SketchImages { get; }
+        string Name { get; }
+        ObjectTypeEnum Type { get; }
+        ConstraintStatusEnum ConstraintStatus { get; }
+        SketchEntities SketchEntities { get; }
+        DimensionConstraints DimensionConstraints { get; }
+        GeometricConstraints GeometricConstraints { get; }
+        bool Visible { get; }
     }
 }

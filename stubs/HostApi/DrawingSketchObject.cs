@@ -5,7 +5,7 @@ namespace Inventor
     using System.Linq;
     using System.Xml.Linq;
 
-    public class DrawingSketchObject : DrawingSketch
+    public partial class DrawingSketchObject : DrawingSketch
     {
         private readonly DrawingListObject<TextBoxObject> m_textBoxes = new DrawingListObject<TextBoxObject>();
         private readonly DrawingListObject<SketchImageObject> m_images = new DrawingListObject<SketchImageObject>();

@@ -14,9 +14,13 @@ namespace Inventor
 
         public string FullFileName => m_reference.FullFileName;
 
+        // The stand-in does not track whether a reference is resolved.
+        public ReferenceStatusEnum ReferenceStatus => ReferenceStatusEnum.kUnknownReferenceStatus;
+
         public void ReplaceReference(string FullFileName)
         {
             m_reference.FullFileName = Path.GetFullPath(FullFileName);
         }
+        // TODO ReferenceStatusEnum ReferenceStatus { get; }
     }
 }

@@ -4,5 +4,6 @@ namespace Inventor
     public interface FileOptions
     {
         FileOpenOptions FileOpenOptions { get; }
+        string PythonExecutablePath { get; }
     }
 }

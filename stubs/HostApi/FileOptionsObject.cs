@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: the file options, held in memory.
 namespace Inventor
 {
-    public class FileOptionsObject : FileOptions, FileOpenOptions
+    public partial class FileOptionsObject : FileOptions, FileOpenOptions
     {
         public FileOpenOptions FileOpenOptions => this;
         public DefaultModelStateEnum DefaultModelStateInPart { get; set; }

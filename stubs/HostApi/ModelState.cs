@@ -3,8 +3,13 @@ namespace Inventor
 {
     public interface ModelState
     {
-        string Name { get; }
+        string Name { get; set; }
         ModelStateTypeEnum ModelStateType { get; }
         void Activate();
+        void Delete();
+        ModelStateMemberGenerationStatusEnum GenerateOnSaveStatus { get; set; }
+        bool ModelStateDelegationAssociative { get; set; }
+        ModelState DelegateModelState { get; set; }
+        object Parent { get; }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: one model state; Activate makes it the active state of its document.
 namespace Inventor
 {
-    public class ModelStateObject : ModelState
+    public partial class ModelStateObject : ModelState
     {
         private readonly ModelStatesObject m_owner;
 
@@ -12,7 +12,7 @@ namespace Inventor
             ModelStateType = type;
         }
 
-        public string Name { get; }
+        public string Name { get; set; }
         public ModelStateTypeEnum ModelStateType { get; }
         public void Activate() => m_owner.ActiveModelState = this;
     }

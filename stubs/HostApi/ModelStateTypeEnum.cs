@@ -6,5 +6,6 @@ namespace Inventor
         kPrimaryModelStateType = 0,
         kTabularModelStateType = 1,
         kModelStateTypeSubstitute = 2,
+        kSubstituteModelStateType,
     }
 }

@@ -9,5 +9,8 @@ namespace Inventor
         MemberEditScopeEnum MemberEditScope { get; set; }
         ObjectCollection ModelStatesInEdit { get; set; }
         ModelState this[object Index] { get; }
+        ModelStateTable ModelStateTable { get; }
+        ModelState Add(string Name = "", ModelState SourceModelState = null);
+        ModelStateMemberGenerationStatusEnum GenerateOnSaveStatus { get; set; }
     }
 }

@@ -8,5 +8,6 @@ namespace Inventor
         object get_Value(string Name);
         void Add(string Name, object Value);
         object this[object Index] { get; }
+        void set_Value(string Name, object Value);
     }
 }

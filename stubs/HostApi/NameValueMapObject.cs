@@ -4,7 +4,7 @@ namespace Inventor
     using System;
     using System.Collections.Generic;
 
-    public class NameValueMapObject : NameValueMap
+    public partial class NameValueMapObject : NameValueMap
     {
         private readonly List<KeyValuePair<string, object>> m_entries = new List<KeyValuePair<string, object>>();
 

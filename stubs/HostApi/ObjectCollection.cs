@@ -1,7 +1,9 @@
 // Stand-in for the CAD host's API: a collection of host objects (handed on, no member is called).
 namespace Inventor
 {
-    public interface ObjectCollection
+    public interface ObjectCollection : System.Collections.IEnumerable
     {
+        void Add(object Entity);
+        int Count { get; }
     }
 }

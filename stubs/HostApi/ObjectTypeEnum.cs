@@ -8,5 +8,16 @@ namespace Inventor
         kWorkPointProxyObject,
         kVertexObject,
         kVertexProxyObject,
+        kDocumentObject,
+        kFileObject,
+        kModelStateObject,
+        kPositionalRepObject,
+        kDesignViewRepObject,
+        kObjectInfoObject,
+        kWorkPlaneObject,
+        kWorkAxisObject,
+        kClientBrowserNodeDefinitionObject,
+        kUserCoordinateSystemObject,
+        kFileNameObject,
     }
 }

@@ -3,7 +3,7 @@ namespace Inventor
 {
     public interface Parameter
     {
-        string Name { get; }
+        string Name { get; set; }
         object Value { get; set; }
         string Units { get; }
         ParameterTypeEnum ParameterType { get; }
@@ -11,5 +11,17 @@ namespace Inventor
         bool IsKey { get; set; }
         bool ExposedAsProperty { get; set; }
         string Comment { get; set; }
+        int Precision { get; set; }
+        ModelValueTypeEnum ModelValueType { get; set; }
+        ParameterDisplayFormatEnum DisplayFormat { get; set; }
+        ActionTypeEnum DisabledActionTypes { get; set; }
+        double ModelValue { get; }
+        object DrivenBy { get; }
+        object Parent { get; }
+        ObjectsEnumerator Dependents { get; }
+        string ToleranceInfo { get; }
+        ObjectTypeEnum Type { get; }
+        HealthStatusEnum HealthStatus { get; }
+        bool InUse { get; }
     }
 }

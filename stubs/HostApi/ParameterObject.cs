@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: one parameter with its value.
 namespace Inventor
 {
-    public class ParameterObject : Parameter
+    public partial class ParameterObject : Parameter
     {
         internal ParameterObject(string name, object value)
         {
@@ -9,7 +9,7 @@ namespace Inventor
             Value = value;
         }
 
-        public string Name { get; }
+        public string Name { get; set; }
         public object Value { get; set; }
         public string Units { get; internal set; } = "mm";
         public ParameterTypeEnum ParameterType { get; internal set; } = ParameterTypeEnum.kUserParameter;

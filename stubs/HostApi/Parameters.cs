@@ -9,5 +9,19 @@ namespace Inventor
 
         [IndexerName("Item")]
         Parameter this[object Index] { get; }
+        UserParameters UserParameters { get; }
+        object GetValueFromExpression(string Expression, object UnitsSpecifier);
+        int AngularDimensionPrecision { get; set; }
+        int LinearDimensionPrecision { get; set; }
+        DimensionDisplayTypeEnum DimensionDisplayType { get; set; }
+        bool DisplayParameterAsExpression { get; set; }
+        ParameterTables ParameterTables { get; }
+        bool ExportStandardTolerances { get; }
+        CustomParameterGroups CustomParameterGroups { get; }
+        DerivedParameterTables DerivedParameterTables { get; }
+        FinishParameters FinishParameters { get; }
+        ModelParameters ModelParameters { get; }
+        ReferenceParameters ReferenceParameters { get; }
+        bool UseStandardTolerances { get; }
     }
 }

@@ -7,7 +7,7 @@ namespace Inventor
     using System.Collections.Generic;
     using System.Linq;
 
-    public class ParametersObject : Parameters
+    public partial class ParametersObject : Parameters
     {
         private readonly List<ParameterObject> m_parameters = new List<ParameterObject>();
 

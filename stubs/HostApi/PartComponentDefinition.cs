@@ -11,5 +11,20 @@ namespace Inventor
         iPartFactory iPartFactory { get; }
         WorkPoints WorkPoints { get; }
         UserCoordinateSystems UserCoordinateSystems { get; }
+        RepresentationsManager RepresentationsManager { get; }
+        bool IsiPartMember { get; }
+        Parameters Parameters { get; }
+        BOMStructureEnum BOMStructure { get; set; }
+        BOMQuantity BOMQuantity { get; }
+        SurfaceBodies SurfaceBodies { get; }
+        WorkSurfaces WorkSurfaces { get; }
+        PartFeatures Features { get; }
+        WorkPlanes WorkPlanes { get; }
+        WorkAxes WorkAxes { get; }
+        PlanarSketches Sketches { get; }
+        Sketches3D Sketches3D { get; }
+        ReferenceComponents ReferenceComponents { get; }
+        bool IsContentMember { get; }
+        iPartMember iPartMember { get; }
     }
 }

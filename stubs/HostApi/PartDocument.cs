@@ -4,5 +4,15 @@ namespace Inventor
     public interface PartDocument : Document
     {
         PartComponentDefinition ComponentDefinition { get; }
+        AssetsEnumerator MaterialAssets { get; }
+        AssetsEnumerator AppearanceAssets { get; }
+        object ActivatedObject { get; }
+        string ActiveAnnotationsStandard { get; set; }
+        LightingStyle ActiveLightingStyle { get; set; }
+        Asset ActiveMaterial { get; set; }
+        Asset ActiveAppearance { get; set; }
+        SketchSettings SketchSettings { get; }
+        DisplaySettings DisplaySettings { get; }
+        LightingStyles LightingStyles { get; }
     }
 }

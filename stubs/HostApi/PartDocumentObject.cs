@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: a part document.
 namespace Inventor
 {
-    public class PartDocumentObject : ModelDocumentObject, PartDocument
+    public partial class PartDocumentObject : ModelDocumentObject, PartDocument
     {
         internal PartDocumentObject(DocumentsObject documents, string untitledName)
             : base(documents, DocumentTypeEnum.kPartDocumentObject, untitledName)

@@ -5,5 +5,8 @@ namespace Inventor
     {
         string Name { get; }
         object Value { get; set; }
+        string DisplayName { get; }
+        int PropId { get; }
+        void Delete();
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: one property with its value.
 namespace Inventor
 {
-    public class PropertyObject : Property
+    public partial class PropertyObject : Property
     {
         internal PropertyObject(string name, object value)
         {
@@ -11,6 +11,6 @@ namespace Inventor
 
         public string Name { get; }
         public object Value { get; set; }
-        internal int PropId { get; set; }
+        public int PropId { get; internal set; }
     }
 }

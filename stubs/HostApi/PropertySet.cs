@@ -7,5 +7,8 @@ namespace Inventor
         int Count { get; }
         Property get_ItemByPropId(int PropId);
         Property Add(object PropValue, string Name = "", object PropId = null);
+        string InternalName { get; }
+        string DisplayName { get; }
+        [System.Runtime.CompilerServices.IndexerName("Item")] Property this[object Index] { get; }
     }
 }

@@ -5,7 +5,7 @@ namespace Inventor
     using System.Collections.Generic;
     using System.Linq;
 
-    public class PropertySetObject : PropertySet
+    public partial class PropertySetObject : PropertySet
     {
         internal readonly List<PropertyObject> Properties;
 

@@ -6,5 +6,6 @@ namespace Inventor
         string Name { get; }
         DrawingSketch Sketch { get; }
         SketchedSymbolDefinition CopyTo(_DrawingDocument TargetDocument, bool ReplaceExisting = false);
+        ObjectTypeEnum Type { get; }
     }
 }

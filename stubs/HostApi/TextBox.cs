@@ -4,5 +4,9 @@ namespace Inventor
     public interface TextBox
     {
         string FormattedText { get; }
+        ObjectTypeEnum Type { get; }
+        string Text { get; }
+        ContainingSketchBlock ContainingSketchBlock { get; }
+        Style Style { get; }
     }
 }

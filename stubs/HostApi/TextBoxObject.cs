@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: a text box, kept in the drawing's XML as its formatted text.
 namespace Inventor
 {
-    public class TextBoxObject : TextBox
+    public partial class TextBoxObject : TextBox
     {
         public TextBoxObject(string formattedText)
         {

@@ -5,5 +5,11 @@ namespace Inventor
     {
         UnitsTypeEnum LengthUnits { get; set; }
         double ConvertUnits(double Value, UnitsTypeEnum InputUnits, UnitsTypeEnum OutputUnits);
+        string GetStringFromType(UnitsTypeEnum UnitsType);
+        UnitsTypeEnum AngleUnits { get; set; }
+        UnitsTypeEnum MassUnits { get; set; }
+        UnitsTypeEnum TimeUnits { get; set; }
+        UnitsTypeEnum GetTypeFromString(string UnitsString);
+        string GetStringFromValue(double Value, object UnitsSpecifier);
     }
 }

@@ -9,5 +9,6 @@ namespace Inventor
         kMeterLengthUnits = 11270,
         kInchLengthUnits = 11272,
         kFootLengthUnits = 11273,
+        kBooleanUnits,
     }
 }

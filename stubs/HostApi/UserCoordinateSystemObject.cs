@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: a user coordinate system made here; its transformation is handed out as a copy.
 namespace Inventor
 {
-    public class UserCoordinateSystemObject : UserCoordinateSystem
+    public partial class UserCoordinateSystemObject : UserCoordinateSystem
     {
         private readonly Matrix m_transformation;
 

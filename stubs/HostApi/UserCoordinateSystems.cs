@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: the user coordinate systems of a part or assembly, by name (an unknown name throws).
 namespace Inventor
 {
-    public interface UserCoordinateSystems
+    public interface UserCoordinateSystems : System.Collections.IEnumerable
     {
         UserCoordinateSystem this[object Index] { get; }
     }

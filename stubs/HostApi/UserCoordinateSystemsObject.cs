@@ -3,7 +3,7 @@ namespace Inventor
 {
     using System.Collections.Generic;
 
-    public class UserCoordinateSystemsObject : UserCoordinateSystems
+    public partial class UserCoordinateSystemsObject : UserCoordinateSystems
     {
         private readonly Dictionary<string, UserCoordinateSystem> m_systems = new Dictionary<string, UserCoordinateSystem>();
 

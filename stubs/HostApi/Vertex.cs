@@ -4,5 +4,9 @@ namespace Inventor
     public interface Vertex
     {
         Point Point { get; }
+        ObjectTypeEnum Type { get; }
+        double Tolerance { get; }
+        Edges Edges { get; }
+        Faces Faces { get; }
     }
 }

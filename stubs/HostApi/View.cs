@@ -4,5 +4,6 @@ namespace Inventor
     public interface View
     {
         Document Document { get; }
+        Camera Camera { get; }
     }
 }

@@ -6,5 +6,21 @@ namespace Inventor
         string Name { get; }
         Point Point { get; }
         ObjectTypeEnum Type { get; }
+        WorkPointDefinitionEnum DefinitionType { get; }
+        bool Visible { get; }
+        bool Adaptive { get; }
+        bool Grounded { get; }
+        bool Construction { get; }
+        bool Consumed { get; }
+        bool ConsumeInputs { get; }
+        bool Exported { get; }
+        bool HasReferenceComponent { get; }
+        HealthStatusEnum HealthStatus { get; }
+        bool IsCoordinateSystemElement { get; }
+        bool IsOwnedByFeature { get; }
+        bool IsParentSketch { get; }
+        bool IsPatternElement { get; }
+        object OwnedBy { get; }
+        bool Shared { get; }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: a work point made here, at a fixed point.
 namespace Inventor
 {
-    public class WorkPointObject : WorkPoint
+    public partial class WorkPointObject : WorkPoint
     {
         internal WorkPointObject(string name, Point point)
         {

@@ -4,5 +4,6 @@ namespace Inventor
 {
     public interface _Document : Document
     {
+        SelectSet SelectSet { get; }
     }
 }

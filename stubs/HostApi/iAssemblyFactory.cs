@@ -3,7 +3,10 @@ namespace Inventor
 {
     public interface iAssemblyFactory
     {
-        System.Collections.IEnumerable TableRows { get; }
+        iAssemblyTableRows TableRows { get; }
         iAssemblyTableRow DefaultRow { get; set; }
+        MemberEditScopeEnum MemberEditScope { get; set; }
+        iAssemblyTableColumns TableColumns { get; }
+        ComponentDefinition Parent { get; }
     }
 }

@@ -4,5 +4,9 @@ namespace Inventor
     public interface iAssemblyTableRow
     {
         string MemberName { get; }
+        int Index { get; }
+        iAssemblyTableRow Copy(string MemberName = "");
+        void Delete();
+        [System.Runtime.CompilerServices.IndexerName("Item")] iAssemblyTableCell this[object Index] { get; }
     }
 }

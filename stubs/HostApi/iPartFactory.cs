@@ -3,7 +3,10 @@ namespace Inventor
 {
     public interface iPartFactory
     {
-        System.Collections.IEnumerable TableRows { get; }
+        iPartTableRows TableRows { get; }
         iPartTableRow DefaultRow { get; set; }
+        MemberEditScopeEnum MemberEditScope { get; set; }
+        iPartTableColumns TableColumns { get; }
+        object Parent { get; }
     }
 }

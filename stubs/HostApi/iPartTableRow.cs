@@ -4,5 +4,9 @@ namespace Inventor
     public interface iPartTableRow
     {
         string MemberName { get; }
+        int Index { get; }
+        iPartTableRow Copy(string MemberName = "");
+        void Delete();
+        [System.Runtime.CompilerServices.IndexerName("Item")] iPartTableCell this[object Index] { get; }
     }
 }

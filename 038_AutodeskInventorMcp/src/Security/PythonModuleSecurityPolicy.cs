@@ -19,7 +19,7 @@ internal static class PythonModuleSecurityPolicy
     /// <summary>
     /// Module names (case-insensitive) that a script may not import.
     /// </summary>
-    internal static IReadOnlySet<string> ForbiddenModules => s_policy.Value.ModuleNames;
+    internal static IReadOnlyCollection<string> ForbiddenModules => s_policy.Value.ModuleNames;
 
     /// <summary>
     /// Named regex patterns a script may not match. Each pair is a
@@ -76,10 +76,10 @@ internal static class PythonModuleSecurityPolicy
 
     private sealed class PolicyData
     {
-        internal readonly IReadOnlySet<string> ModuleNames;
+        internal readonly IReadOnlyCollection<string> ModuleNames;
         internal readonly IReadOnlyList<(string Label, Regex Pattern)> Patterns;
 
-        internal PolicyData(IReadOnlySet<string> moduleNames,
+        internal PolicyData(IReadOnlyCollection<string> moduleNames,
             IReadOnlyList<(string Label, Regex Pattern)> patterns)
         {
             ModuleNames = moduleNames;

@@ -1411,7 +1411,7 @@ Options are ignored for non-drawing documents.")]
 
             // For drawing documents, use the active sheet view; for others, use any view from the document
             // Activate the document to access its views
-            _ = DocumentUtil.ActivateDocument(document, out var wasActivated);
+            DocumentUtil.ActivateDocument(document, out var wasActivated);
             // If the document had to be activated to reach a view, it is treated like one opened
             // by this call and is closed without saving on success.
             wasOpened |= wasActivated; // Track as opened for cleanup if not initially active

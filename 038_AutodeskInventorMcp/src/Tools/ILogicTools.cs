@@ -321,7 +321,7 @@ internal sealed class ILogicTools
             // Enumerate internal rules from document
             if (wantsInternal && doc != null)
             {
-                var internalRules = ILogicExecutor.EnumerateRules(ilogic, doc, includeActiveFlagInName: false);
+                var internalRules = ILogicExecutor.EnumerateRules(ilogic, doc, includeSource: false);
                 rules.AddRange(internalRules);
             }
 
@@ -477,7 +477,7 @@ internal sealed class ILogicTools
                 var formEnumNote = default(string);
                 // The flags map location to form kinds: internal gives the document's forms, and
                 // external gives the project's Global Forms.
-                forms = ILogicExecutor.EnumerateForms(doc, includeInternal: wantsInternal, includeGlobal: wantsExternal, out formEnumNote);
+                forms = ILogicExecutor.EnumerateForms(doc, wantInternal: wantsInternal, wantExternal: wantsExternal, out formEnumNote);
                 if (formEnumNote != null)
                     formEnumSkipReason = formEnumSkipReason != null ? formEnumSkipReason + "; " + formEnumNote : formEnumNote;
             }
@@ -718,7 +718,7 @@ internal sealed class ILogicTools
                         directory,
                         extDirs,
                         defaultExt,
-                        createMissingExtension: false);
+                        resolveForCreate: false);
                     if (resolveError != null)
                         return new Result<ReadRuleResult> { Success = false, Message = resolveError };
                     filePath = resolved!;
@@ -764,7 +764,7 @@ internal sealed class ILogicTools
 
             string docName = doc.DisplayName;
 
-            var rules = ILogicExecutor.EnumerateRules(ilogic, doc, includeActiveFlagInName: false);
+            var rules = ILogicExecutor.EnumerateRules(ilogic, doc, includeSource: false);
             // The rule list is searched case-insensitively to decide whether the rule exists.
             // GetRule below then receives the caller's spelling, not the found rule's exact name.
             var foundRule = rules.Find(r => string.Equals(r.Name, rule_name, StringComparison.OrdinalIgnoreCase));
@@ -1031,7 +1031,7 @@ internal sealed class ILogicTools
                 var defaultExt = ILogicExecutor.GetDefaultExternalRuleExtension(invApp);
                 var extDirs = ILogicExecutor.GetExternalRuleDirectories(invApp);
                 var (resolved, resolveError) = ILogicToolsUtil.ResolveExternalRulePath(
-                    ruleName, directory, extDirs, defaultExt, createMissingExtension: false);
+                    ruleName, directory, extDirs, defaultExt, resolveForCreate: false);
                 if (resolveError != null)
                 {
                     res.Error = RuleError(ruleName, resolveError, checkedOnly);
@@ -1247,7 +1247,7 @@ internal sealed class ILogicTools
                         directory,
                         extDirs,
                         defaultExt,
-                        createMissingExtension: true);
+                        resolveForCreate: true);
                     if (altError != null)
                         return new Result<CreateRuleResult> { Success = false, Message = altError };
 
@@ -1495,7 +1495,7 @@ internal sealed class ILogicTools
                         directory,
                         extDirs,
                         defaultExt,
-                        createMissingExtension: false);
+                        resolveForCreate: false);
                     if (resolveError != null)
                         return new Result<EditRuleResult> { Success = false, Message = resolveError };
                     filePath = resolvedPath!;
@@ -1812,7 +1812,7 @@ internal sealed class ILogicTools
                     directory,
                     extDirs,
                     defaultExt,
-                    createMissingExtension: false);
+                    resolveForCreate: false);
                 if (resolveError != null)
                     return new Result<DeleteRuleResult> { Success = false, Message = resolveError };
                 var filePath = resolvedPath!;

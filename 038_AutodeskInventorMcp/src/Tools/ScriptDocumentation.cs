@@ -9,7 +9,6 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Text.Json;
-using InvAddIn;
 using Autodesk.Inventor.McpFramework.Utilities;
 
 namespace Autodesk.Inventor.Mcp.Tools;

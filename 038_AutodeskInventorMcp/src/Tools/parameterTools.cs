@@ -10,6 +10,7 @@ using Inventor;
 using ModelContextProtocol.Server;
 using Microsoft.Extensions.Logging;
 using Result = Autodesk.Inventor.McpFramework.Utilities.Result<System.Collections.Generic.List<Autodesk.Inventor.Mcp.Utilities.ParameterInfo>>;
+using ParameterInfo = Autodesk.Inventor.Mcp.Utilities.ParameterInfo;
 
 namespace Autodesk.Inventor.Mcp.Tools;
 

@@ -2,7 +2,6 @@ using System;
 
 using Microsoft.Extensions.Logging;
 
-using Autodesk.Inventor.McpFramework.Models;
 using Microsoft.Extensions.Logging;
 using Autodesk.Inventor.McpFramework;
 

@@ -2,7 +2,6 @@ using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using Autodesk.Inventor.McpFramework.Models;
 using Microsoft.Extensions.Logging;
 using Autodesk.Inventor.McpFramework;
 

@@ -131,7 +131,7 @@ internal static class ILogicExecutor
         {
             // Indexing Rules by document can throw for a document iLogic does not handle; that
             // gives an empty list, as does a document with no rules.
-            ruleCollection = iLogicAuto.Rules[doc];
+            ruleCollection = iLogicAuto.get_Rules(doc);
         }
         catch (Exception ex)
         {
@@ -762,7 +762,7 @@ internal static class ILogicExecutor
     public static long GetFileLength(string path)
     {
         if (string.IsNullOrEmpty(path)) return 0;
-        try { return new FileInfo(path).Length; }
+        try { return new System.IO.FileInfo(path).Length; }
         catch { return 0; }
     }
 

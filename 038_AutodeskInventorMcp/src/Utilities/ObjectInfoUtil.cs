@@ -1050,7 +1050,7 @@ public static class ObjectInfoUtil
         bool generateOnSave = false;
         // GenerateOnSave is true only for the active-generate status. Any other status, or a
         // failed read, gives false.
-        try { generateOnSave = ms.GenerateOnSaveStatus == GenerateStatusEnum.kActiveGenerateModelStateStatus; } catch { }
+        try { generateOnSave = ms.GenerateOnSaveStatus == ModelStateMemberGenerationStatusEnum.kAlwaysGenerateOnSaveModelStateMemberGenerationStatus; } catch { }
 
         string? modelStateType = null;
         try { modelStateType = ms.ModelStateType.ToString(); } catch { }
@@ -1250,7 +1250,7 @@ public static class ObjectInfoUtil
             try { occurrenceInfo.ActiveDesignViewRepresentation = occurrence.ActiveDesignViewRepresentation; } catch { }
 
             // Additional properties
-            try { occurrenceInfo.DefinitionDocumentType = occurrence?.DefinitionDocumentType; } catch { }
+            try { occurrenceInfo.DefinitionDocumentType = occurrence.DefinitionDocumentType; } catch { }
             try { occurrenceInfo.IsAssociativelyImported = occurrence.IsAssociativelyImported; } catch { }
             try { occurrenceInfo.IsiAssemblyMember = occurrence.IsiAssemblyMember; } catch { }
             try { occurrenceInfo.IsiPartMember = occurrence.IsiPartMember; } catch { }

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Runtime.InteropServices;
 
-namespace Autodesk.iLogic.Mcp.Utilities;
+namespace Autodesk.Inventor.Mcp.Utilities;
 
 /// <summary>
 /// Moves files to the Windows Recycle Bin using the Shell API.

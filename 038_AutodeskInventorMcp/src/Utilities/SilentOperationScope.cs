@@ -1,7 +1,7 @@
 using Autodesk.iLogic.Interfaces;
 using System;
 
-namespace Autodesk.iLogic.Mcp.Utilities;
+namespace Autodesk.Inventor.Mcp.Utilities;
 
 /// <summary>
 /// Suppresses iLogic's UI by enabling <see cref="IiLogicAutomation.SilentOperation"/>

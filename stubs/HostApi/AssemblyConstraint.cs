@@ -1,0 +1,14 @@
+// Stand-in for the CAD host's API: a assembly constraint object, with the members that the callers read.
+namespace Inventor
+{
+    public interface AssemblyConstraint
+    {
+        string Name { get; }
+        ObjectTypeEnum Type { get; }
+        HealthStatusEnum HealthStatus { get; }
+        bool Suppressed { get; }
+        bool Visible { get; }
+        ComponentOccurrence OccurrenceOne { get; }
+        ComponentOccurrence OccurrenceTwo { get; }
+    }
+}

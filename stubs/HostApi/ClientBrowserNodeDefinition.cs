@@ -1,0 +1,13 @@
+// Stand-in for the CAD host's API: a client browser node definition object, with the members that the callers read.
+namespace Inventor
+{
+    public interface ClientBrowserNodeDefinition
+    {
+        string Label { get; }
+        int Id { get; }
+        ObjectTypeEnum Type { get; }
+        string ToolTipText { get; }
+        bool IsReferenced { get; }
+        bool BuiltIn { get; }
+    }
+}

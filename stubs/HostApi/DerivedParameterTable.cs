@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: a derived parameter table object, with the members that the callers read.
+namespace Inventor
+{
+    public interface DerivedParameterTable
+    {
+        DocumentDescriptor ReferencedDocumentDescriptor { get; }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the CAD host's API: a occurrence pattern object, with the members that the callers read.
+namespace Inventor
+{
+    public interface OccurrencePattern
+    {
+        ObjectTypeEnum Type { get; }
+        string Name { get; }
+        HealthStatusEnum HealthStatus { get; }
+        OccurrencePatternSuppressionEnum Suppressed { get; }
+        bool Visible { get; }
+        bool IsPatternElement { get; }
+    }
+}

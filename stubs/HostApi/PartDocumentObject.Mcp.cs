@@ -1,0 +1,17 @@
+// Stand-in for the CAD host's API: what the MCP tools read and change of PartDocumentObject.
+namespace Inventor
+{
+    public partial class PartDocumentObject
+    {
+        public object ActivatedObject { get; set; }
+        public string ActiveAnnotationsStandard { get; set; }
+        public Asset ActiveAppearance { get; set; }
+        public LightingStyle ActiveLightingStyle { get; set; }
+        public Asset ActiveMaterial { get; set; }
+        public AssetsEnumerator AppearanceAssets { get; set; } = EmptyCollection.Instance;
+        public DisplaySettings DisplaySettings { get; set; }
+        public LightingStyles LightingStyles { get; set; } = EmptyCollection.Instance;
+        public AssetsEnumerator MaterialAssets { get; set; } = EmptyCollection.Instance;
+        public SketchSettings SketchSettings { get; set; }
+    }
+}

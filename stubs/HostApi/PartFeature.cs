@@ -1,0 +1,18 @@
+// Stand-in for the CAD host's API: a part feature object, with the members that the callers read.
+namespace Inventor
+{
+    public interface PartFeature
+    {
+        Asset Appearance { get; set; }
+        string Name { get; }
+        string ExtendedName { get; }
+        ObjectTypeEnum Type { get; }
+        HealthStatusEnum HealthStatus { get; }
+        bool Adaptive { get; }
+        bool Suppressed { get; }
+        bool IsOwnedByFeature { get; }
+        bool ConsumeInputs { get; }
+        bool Parent { get; }
+        bool Shared { get; }
+    }
+}

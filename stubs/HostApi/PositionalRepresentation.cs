@@ -1,0 +1,11 @@
+// Stand-in for the CAD host's API: a positional representation object, with the members that the callers read.
+namespace Inventor
+{
+    public interface PositionalRepresentation
+    {
+        void Delete();
+        string Name { get; set; }
+        object Parent { get; }
+        void Activate();
+    }
+}

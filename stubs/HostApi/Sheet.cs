@@ -1,0 +1,37 @@
+// Stand-in for the CAD host's API: a sheet object, with the members that the callers read.
+namespace Inventor
+{
+    public interface Sheet
+    {
+        string Name { get; set; }
+        void Activate();
+        void Delete(bool RetainDependentViews = false);
+        DrawingSketches Sketches { get; }
+        SketchedSymbols SketchedSymbols { get; }
+        EdgeSymbols EdgeSymbols { get; }
+        SurfaceTextureSymbols SurfaceTextureSymbols { get; }
+        TransitionSymbols TransitionSymbols { get; }
+        DrawingWeldingSymbols WeldingSymbols { get; }
+        FeatureControlFrames FeatureControlFrames { get; }
+        Balloons Balloons { get; }
+        DrawingNotes DrawingNotes { get; }
+        RevisionTables RevisionTables { get; }
+        RevisionClouds RevisionClouds { get; }
+        DrawingDimensions DrawingDimensions { get; }
+        PartsLists PartsLists { get; }
+        HoleTables HoleTables { get; }
+        DrawingViews DrawingViews { get; }
+        Border Border { get; }
+        TitleBlock TitleBlock { get; }
+        ObjectTypeEnum Type { get; }
+        PageOrientationTypeEnum Orientation { get; }
+        DrawingSheetSizeEnum Size { get; }
+        DrawingSheetStatusBits Status { get; }
+        CustomTables CustomTables { get; }
+        Centerlines Centerlines { get; }
+        Centermarks Centermarks { get; }
+        AutoCADBlocks AutoCADBlocks { get; }
+        string TextPropertySource { get; }
+        ClientViews ClientViews { get; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the CAD host's API: a sheet metal component definition object, with the members that the callers read.
+namespace Inventor
+{
+    public interface SheetMetalComponentDefinition
+    {
+        bool HasFlatPattern { get; }
+        FlatPattern FlatPattern { get; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the CAD host's API: a user parameter object, with the members that the callers read.
+namespace Inventor
+{
+    public interface UserParameter : Parameter
+    {
+        string Units { get; set; }
+        string Name { get; }
+        void Delete();
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the CAD host's API: a welds component definition object, with the members that the callers read.
+namespace Inventor
+{
+    public interface WeldsComponentDefinition
+    {
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the CAD host's API: a i logic options object, with the members that the callers read.
+namespace Inventor
+{
+    public interface iLogicOptions
+    {
+        string[] ExternalRuleDirectories { get; set; }
+        object ExternalRuleFileNames { get; set; }
+        string ExternalRuleDefaultExtension { get; }
+    }
+}
