@@ -23,8 +23,8 @@ namespace Inventor
         HelpManager HelpManager { get; }
         GeneralOptions GeneralOptions { get; }
         void CreateFileDialog(out FileDialog Dialog);
-        AssetLibrary ActiveAppearanceLibrary { get; set; }
-        AssetLibrary ActiveMaterialLibrary { get; set; }
+        AssetLibrary ActiveAppearanceLibrary { get; }
+        AssetLibrary ActiveMaterialLibrary { get; }
         AssetLibraries AssetLibraries { get; }
         DesignProjectManager DesignProjectManager { get; }
         View ActiveView { get; }

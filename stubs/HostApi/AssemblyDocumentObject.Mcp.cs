@@ -1,7 +1,8 @@
-// Stand-in for the CAD host's API: what the MCP tools read and change of AssemblyDocumentObject.
+// Stand-in for the CAD host's API: what the MCP tools read and set of an assembly: the active annotation standard and
+// lighting style as plain values; no assets, lighting styles, display or sketch settings.
 namespace Inventor
 {
-    public partial class AssemblyDocumentObject
+    public partial class AssemblyDocumentObject : _AssemblyDocument
     {
         public string ActiveAnnotationsStandard { get; set; }
         public LightingStyle ActiveLightingStyle { get; set; }

@@ -1,8 +1,8 @@
-// Stand-in for the CAD host's API: what the MCP tools read and change of ButtonDefinitionObject.
+// Stand-in for the CAD host's API: running a button's command from code (as a click does).
 namespace Inventor
 {
     public partial class ButtonDefinitionObject
     {
-        public void Execute2(bool Synchronous) => throw new System.NotSupportedException("Execute2: the host stand-in does not do this.");
+        public void Execute2(bool Synchronous) => Execute(null);
     }
 }

@@ -1,9 +1,15 @@
-// Stand-in for the CAD host's API: what the MCP tools read and change of CommandManagerObject.
+// Stand-in for the CAD host's API: the private events posted for the next command, kept in order.
 namespace Inventor
 {
     public partial class CommandManagerObject
     {
-        public void ClearPrivateEvents() => throw new System.NotSupportedException("ClearPrivateEvents: the host stand-in does not do this.");
-        public void PostPrivateEvent(PrivateEventTypeEnum EventType, object Data) => throw new System.NotSupportedException("PostPrivateEvent: the host stand-in does not do this.");
+        /// <summary>The events posted for the next command to take (e.g. the file that Place Component places).</summary>
+        public System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<PrivateEventTypeEnum, object>> PrivateEvents { get; } =
+            new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<PrivateEventTypeEnum, object>>();
+
+        public void ClearPrivateEvents() => PrivateEvents.Clear();
+
+        public void PostPrivateEvent(PrivateEventTypeEnum EventType, object Data) =>
+            PrivateEvents.Add(new System.Collections.Generic.KeyValuePair<PrivateEventTypeEnum, object>(EventType, Data));
     }
 }

@@ -1,18 +1,20 @@
-// Stand-in for the CAD host's API: what the MCP tools read and change of ComponentDefinitionObject.
+// Stand-in for the CAD host's API: what the MCP tools read of a part or assembly definition: its document's
+// parameters, its representations; features, sketches, bodies, work planes and axes, constraints are empty.
 namespace Inventor
 {
     public partial class ComponentDefinitionObject
     {
-        public object Application { get; set; }
-        public object Document { get; set; }
+        public object Application => null;
+        public object Document => FactoryDocument;
         public BOMQuantity BOMQuantity { get; set; }
         public BOMStructureEnum BOMStructure { get; set; }
         PartFeatures PartComponentDefinition.Features => EmptyCollection.Instance;
         public bool IsContentMember { get; set; }
         public bool IsiPartMember { get; set; }
-        public Parameters Parameters { get; set; }
-        public ReferenceComponents ReferenceComponents { get; set; }
-        public RepresentationsManager RepresentationsManager { get; set; }
+        public Parameters Parameters => FactoryDocument.Parameters;
+        public RepresentationsManager RepresentationsManager { get; } = new RepresentationsManagerObject();
+        // Derived, imported and shrinkwrap components are not modelled.
+        public ReferenceComponents ReferenceComponents => null;
         public PlanarSketches Sketches { get; set; } = EmptyCollection.Instance;
         public Sketches3D Sketches3D { get; set; } = EmptyCollection.Instance;
         public SurfaceBodies SurfaceBodies { get; set; } = EmptyCollection.Instance;

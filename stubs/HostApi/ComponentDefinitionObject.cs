@@ -9,6 +9,8 @@ namespace Inventor
         {
             FactoryDocument = document;
             m_modelStates = new ModelStatesObject(primaryName);
+            m_modelStates.Definition = this;
+            ((ComponentOccurrencesObject)Occurrences).Owner = this;
         }
 
         public bool IsModelStateFactory => m_modelStates.Count > 1;

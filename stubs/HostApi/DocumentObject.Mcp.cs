@@ -1,14 +1,23 @@
-// Stand-in for the CAD host's API: what the MCP tools read and change of DocumentObject.
+// Stand-in for the CAD host's API: what the MCP tools read of a document: its selection, the documents it
+// references, an update; no browser panes, no sub type or interests.
 namespace Inventor
 {
+    using System.Linq;
+
     public partial class DocumentObject
     {
-        public BrowserPanes BrowserPanes { get; set; }
-        public DocumentInterests DocumentInterests { get; set; }
-        public DocumentsEnumerator ReferencedDocuments { get; set; } = EmptyCollection.Instance;
-        public SelectSet SelectSet { get; set; }
-        public string SubType { get; set; }
-        public ObjectTypeEnum Type { get; set; }
-        public void Update2(bool AcceptErrorsAndContinue) => throw new System.NotSupportedException("Update2: the host stand-in does not do this.");
+        internal DocumentsObject Documents => m_documents;
+
+        public BrowserPanes BrowserPanes => null;
+        public DocumentInterests DocumentInterests => null;
+        public string SubType => "";
+        public ObjectTypeEnum Type => ObjectTypeEnum.kDocumentObject;
+        public SelectSet SelectSet { get; } = new SelectSetObject();
+
+        /// <summary>The open documents that this one references.</summary>
+        public DocumentsEnumerator ReferencedDocuments => new DocumentListObject(
+            m_documents.Cast<Document>().Where(d => d.FullFileName.Length > 0 && ReferencedFiles.Any(r => string.Equals(r, d.FullFileName, System.StringComparison.OrdinalIgnoreCase))));
+
+        public void Update2(bool AcceptErrorsAndContinue = false) => Update();
     }
 }

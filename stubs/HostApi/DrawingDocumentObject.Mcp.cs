@@ -1,4 +1,5 @@
-// Stand-in for the CAD host's API: what the MCP tools read and change of DrawingDocumentObject.
+// Stand-in for the CAD host's API: what the MCP tools read of a drawing: no sheets, sheet formats, styles, settings or
+// print manager (the stand-in keeps a drawing's resources only).
 namespace Inventor
 {
     public partial class DrawingDocumentObject

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: what the MCP tools read and change of DrawingResourceObject.
+// Stand-in for the CAD host's API: the object type of a drawing resource.
 namespace Inventor
 {
     public partial class DrawingResourceObject

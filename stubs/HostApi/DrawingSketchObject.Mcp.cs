@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: what the MCP tools read and change of DrawingSketchObject.
+// Stand-in for the CAD host's API: what the MCP tools read of a drawing sketch: plain values; no entities or constraints.
 namespace Inventor
 {
     public partial class DrawingSketchObject

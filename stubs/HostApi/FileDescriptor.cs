@@ -21,6 +21,5 @@ namespace Inventor
         {
             m_reference.FullFileName = Path.GetFullPath(FullFileName);
         }
-        // TODO ReferenceStatusEnum ReferenceStatus { get; }
     }
 }

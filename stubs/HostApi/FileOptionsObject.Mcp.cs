@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: what the MCP tools read and change of FileOptionsObject.
+// Stand-in for the CAD host's API: the Python interpreter that the application options name (none unless set).
 namespace Inventor
 {
     public partial class FileOptionsObject

@@ -8,6 +8,8 @@ namespace Inventor
         kWorkPointProxyObject,
         kVertexObject,
         kVertexProxyObject,
+        kComponentOccurrenceObject,
+        kDesignProjectObject,
         kDocumentObject,
         kFileObject,
         kModelStateObject,

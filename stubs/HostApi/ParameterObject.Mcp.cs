@@ -1,8 +1,22 @@
-// Stand-in for the CAD host's API: what the MCP tools read and change of ParameterObject.
+// Stand-in for the CAD host's API: what the MCP tools read and set of a parameter (precision, formats, model value
+// as plain values; no dependents); a user parameter's units can be set and it can be deleted from its document.
+// can be set and it can be deleted from its document.
 namespace Inventor
 {
-    public partial class ParameterObject
+    public partial class ParameterObject : UserParameter
     {
+        internal ParametersObject Owner;
+
+        string UserParameter.Units { get => Units; set => Units = value; }
+
+        public void Delete()
+        {
+            if (Owner == null || !Owner.Remove(this))
+            {
+                throw new System.InvalidOperationException(Name + " cannot be deleted.");
+            }
+        }
+
         public ObjectsEnumerator Dependents { get; set; } = EmptyCollection.Instance;
         public ActionTypeEnum DisabledActionTypes { get; set; }
         public ParameterDisplayFormatEnum DisplayFormat { get; set; }

@@ -1,4 +1,5 @@
-// Stand-in for the CAD host's API: what the MCP tools read and change of ParametersObject.
+// Stand-in for the CAD host's API: the parameter settings and groups that the MCP tools read (model, reference,
+// derived, finish parameters and parameter tables are empty), the user parameters, and removing one.
 namespace Inventor
 {
     public partial class ParametersObject
@@ -10,12 +11,17 @@ namespace Inventor
         public bool DisplayParameterAsExpression { get; set; }
         public bool ExportStandardTolerances { get; set; }
         public FinishParameters FinishParameters { get; set; } = EmptyCollection.Instance;
-        public object GetValueFromExpression(string Expression, object UnitsSpecifier) => throw new System.NotSupportedException("GetValueFromExpression: the host stand-in does not do this.");
+        // An expression here is a number with an optional unit (as a user parameter takes it).
+        public object GetValueFromExpression(string Expression, object UnitsSpecifier) =>
+            UserParametersObject.ParseExpression(Expression, out _);
         public int LinearDimensionPrecision { get; set; }
         public ModelParameters ModelParameters { get; set; } = EmptyCollection.Instance;
         public ParameterTables ParameterTables { get; set; } = EmptyCollection.Instance;
         public ReferenceParameters ReferenceParameters { get; set; } = EmptyCollection.Instance;
         public bool UseStandardTolerances { get; set; }
-        public UserParameters UserParameters { get; set; }
+        public UserParameters UserParameters => m_userParameters ?? (m_userParameters = new UserParametersObject(this));
+        private UserParametersObject m_userParameters;
+
+        internal bool Remove(ParameterObject parameter) => m_parameters.Remove(parameter);
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the CAD host's API: what the MCP tools read and change of PartDocumentObject.
+// Stand-in for the CAD host's API: what the MCP tools read and set of a part: the active annotation standard, material,
+// appearance and lighting style as plain values; no assets, lighting styles, display or sketch settings.
 namespace Inventor
 {
     public partial class PartDocumentObject

@@ -1,9 +1,17 @@
-// Stand-in for the CAD host's API: what the MCP tools read and change of PropertyObject.
+// Stand-in for the CAD host's API: a property's display name (its name) and deleting it from its set.
 namespace Inventor
 {
     public partial class PropertyObject
     {
-        public void Delete() => throw new System.NotSupportedException("Delete: the host stand-in does not do this.");
-        public string DisplayName { get; set; }
+        internal PropertySetObject Owner;
+
+        public void Delete()
+        {
+            if (Owner == null || !Owner.Properties.Remove(this))
+            {
+                throw new System.InvalidOperationException(Name + " cannot be deleted.");
+            }
+        }
+        public string DisplayName => Name;
     }
 }

@@ -1,16 +1,24 @@
-// Stand-in for the CAD host's API: what the MCP tools read and change of PropertySetObject.
+// Stand-in for the CAD host's API: a property set's internal name (its format id where the stand-in knows it)
+// and display name (without the "Inventor " prefix), and a property by name or position.
 namespace Inventor
 {
     using System.Linq;
 
     public partial class PropertySetObject
     {
-        public string DisplayName { get; set; }
-        public string InternalName { get; set; }
+        public string DisplayName => Name.StartsWith("Inventor ") ? Name.Substring("Inventor ".Length) : Name;
+        public string InternalName => PropertySetInternalNames.Of(Name) ?? Name;
         // By name (display name or name) or 1-based index.
-        public Property this[object Index] =>
-            Index is string name
-                ? Properties.FirstOrDefault(p => p.DisplayName == name || p.Name == name) ?? throw new System.ArgumentException("No property " + name + " in " + Name + ".")
-                : Properties[System.Convert.ToInt32(Index) - 1];
+        public Property this[object Index]
+        {
+            get
+            {
+                PropertyObject property = Index is string name
+                    ? Properties.FirstOrDefault(p => p.Name == name) ?? throw new System.ArgumentException("No property " + name + " in " + Name + ".")
+                    : Properties[System.Convert.ToInt32(Index) - 1];
+                property.Owner = this;
+                return property;
+            }
+        }
     }
 }

@@ -7,7 +7,7 @@ namespace Inventor
     using System.Linq;
     using System.Xml.Linq;
 
-    public class PropertySetsObject : PropertySets
+    public partial class PropertySetsObject : PropertySets
     {
         private readonly List<PropertySetObject> m_sets = new List<PropertySetObject>();
 

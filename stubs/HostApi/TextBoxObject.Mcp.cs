@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: what the MCP tools read and change of TextBoxObject.
+// Stand-in for the CAD host's API: what the MCP tools read of a text box: plain values; no style.
 namespace Inventor
 {
     public partial class TextBoxObject

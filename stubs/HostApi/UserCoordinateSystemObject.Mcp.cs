@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: what the MCP tools read and change of UserCoordinateSystemObject.
+// Stand-in for the CAD host's API: what the MCP tools read of a user coordinate system: plain values; no parameters.
 namespace Inventor
 {
     public partial class UserCoordinateSystemObject

@@ -1,8 +1,8 @@
-// Stand-in for the CAD host's API: what the MCP tools read and change of UserCoordinateSystemsObject.
+// Stand-in for the CAD host's API: the user coordinate systems in the order they were added.
 namespace Inventor
 {
     public partial class UserCoordinateSystemsObject
     {
-        public System.Collections.IEnumerator GetEnumerator() => throw new System.NotSupportedException("GetEnumerator: the host stand-in does not do this.");
+        public System.Collections.IEnumerator GetEnumerator() => m_systems.Values.GetEnumerator();
     }
 }

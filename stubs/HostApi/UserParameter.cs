@@ -4,7 +4,6 @@ namespace Inventor
     public interface UserParameter : Parameter
     {
         string Units { get; set; }
-        string Name { get; }
         void Delete();
     }
 }

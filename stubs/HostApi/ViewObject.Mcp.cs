@@ -1,8 +1,8 @@
-// Stand-in for the CAD host's API: what the MCP tools read and change of ViewObject.
+// Stand-in for the CAD host's API: the camera of a view.
 namespace Inventor
 {
     public partial class ViewObject
     {
-        public Camera Camera { get; set; }
+        public Camera Camera { get; } = new CameraObject();
     }
 }

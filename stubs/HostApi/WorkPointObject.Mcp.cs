@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: what the MCP tools read and change of WorkPointObject.
+// Stand-in for the CAD host's API: what the MCP tools read of a work point: plain values.
 namespace Inventor
 {
     public partial class WorkPointObject

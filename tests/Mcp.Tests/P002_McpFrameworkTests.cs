@@ -78,6 +78,10 @@ namespace Mcp.Tests
 
             Assert.Equal("kept", InventorContext.Invoke(app => Title(app).Value));
             Assert.Equal(committed, manager.CommittedTransactions.Count);
+
+            // The status numbered 1 is a success too, apart from the aborts.
+            InventorContext.InvokeTransaction(app => { Title(app).Value = "kept as well"; return ETxnStatus.SUCCEEDED_0; }, "Rename again");
+            Assert.Equal("kept as well", InventorContext.Invoke(app => Title(app).Value));
             Assert.Null(manager.CurrentTransaction);
         }
 

@@ -82,6 +82,36 @@ namespace Mcp.Tests
             }
         }
 
+        // 038's in-process server, registered as its Module registers it (visible in public), behind the endpoint.
+        [Fact]
+        public void Endpoint_SignedIn_ListsTheInProcessServersPublicTools_AndCallsOne()
+        {
+            var server = Autodesk.Inventor.Mcp.Module.CreateMcpServerUsing(new InvTransport());
+            InvMcpFramework.RegisterMcpServer("inv-mcp-in-process-server", "Host MCP Server", server, acceptCallbackFrom: null, visibleInPublicMcp: true);
+            // 015's add-in starts a registered server.
+            server.Start();
+            InventorContext.Invoke(app => ((Inventor.ParametersObject)app.Documents.Add(Inventor.DocumentTypeEnum.kPartDocumentObject).Parameters).Add("Thickness", 3.0));
+            HostThread.Application.LoggedIn = true;
+            try
+            {
+                using var session = Session.Open();
+                JsonNode list = session.Call("{\"jsonrpc\":\"2.0\",\"id\":6,\"method\":\"tools/list\"}");
+                string[] names = list["result"]["tools"].AsArray().Select(t => (string)t["name"]).ToArray();
+                Assert.Contains("get_document_parameters", names);
+                Assert.DoesNotContain("upload_file", names);
+
+                JsonNode call = session.Call("{\"jsonrpc\":\"2.0\",\"id\":7,\"method\":\"tools/call\",\"params\":{\"name\":\"get_document_parameters\",\"arguments\":{}}}");
+                JsonNode parameter = JsonNode.Parse((string)call["result"]["content"][0]["text"])["data"][0];
+                Assert.Equal("Thickness", (string)parameter["name"]);
+            }
+            finally
+            {
+                HostThread.Application.LoggedIn = false;
+                InvMcpFramework.UnregisterMcpServer("inv-mcp-in-process-server");
+                server.Stop();
+            }
+        }
+
         // 045's relay session (MessageBridge) against the endpoint: it reads the greeting and stops there.
         [Fact]
         public void Relay_ReadsTheEndpointsGreeting_AndEndsAsNotSignedIn()

@@ -1,0 +1,171 @@
+namespace Mcp.Tests
+{
+    using System;
+    using System.Linq;
+    using System.Text.Json.Nodes;
+    using Autodesk.Inventor.Mcp;
+    using Autodesk.Inventor.McpDefinition;
+    using Autodesk.Inventor.McpFramework;
+    using Inventor;
+    using Xunit;
+
+    // The in-process server as the add-in makes it (Module.CreateMcpServerUsing), its tools called through MCP
+    // on documents of the host stand-in.
+    public sealed class InProcessServer : IDisposable
+    {
+        public readonly ICustomMcpAbstraction Server;
+        private int m_id;
+
+        public InProcessServer()
+        {
+            HostThread.Start();
+            Server = Module.CreateMcpServerUsing(new InvTransport());
+            Assert.True(Server.Start());
+            Call("initialize", new JsonObject { ["protocolVersion"] = "2025-06-18", ["capabilities"] = new JsonObject(), ["clientInfo"] = new JsonObject { ["name"] = "test", ["version"] = "1" } });
+            Server.HandleMessageAsync(null, "{\"jsonrpc\":\"2.0\",\"method\":\"notifications/initialized\"}", out _).Wait();
+        }
+
+        public JsonNode Call(string method, JsonObject parameters = null)
+        {
+            string id = "t-" + ++m_id;
+            var request = new JsonObject { ["jsonrpc"] = "2.0", ["id"] = id, ["method"] = method, ["params"] = parameters ?? new JsonObject() };
+            Server.HandleMessageAsync(id, request.ToJsonString(), out string reply).Wait();
+            return JsonNode.Parse(reply);
+        }
+
+        /// <summary>A tool's answer: the structured result, else its text parsed as JSON when it is JSON.</summary>
+        public JsonNode Tool(string name, JsonObject arguments = null)
+        {
+            JsonNode result = Call("tools/call", new JsonObject { ["name"] = name, ["arguments"] = arguments ?? new JsonObject() })["result"];
+            if (result["structuredContent"] != null)
+            {
+                return result["structuredContent"];
+            }
+            string text = (string)result["content"][0]["text"];
+            return text.TrimStart().StartsWith("{") ? JsonNode.Parse(text) : JsonValue.Create(text);
+        }
+
+        public void Dispose() => Server.Stop();
+    }
+
+    public class P038_McpServerTests : IClassFixture<InProcessServer>
+    {
+        private readonly InProcessServer m_server;
+
+        public P038_McpServerTests(InProcessServer server) => m_server = server;
+
+        [Fact]
+        public void Server_ListsEveryTool_AndKeepsUploadOffThePublicEndpoint()
+        {
+            JsonNode list = m_server.Call("tools/list");
+            string[] names = list["result"]["tools"].AsArray().Select(t => (string)t["name"]).ToArray();
+            Assert.Equal(46, names.Length);
+            Assert.Contains("get_document_parameters", names);
+            Assert.Equal(new[] { "upload_file" }, ((CustomMcpBase)m_server.Server).PublicExcludedToolNames.ToArray());
+        }
+
+        // A part made in the stand-in, active, with one user parameter.
+        private static Document NewPart(string parameter, double value) => InventorContext.Invoke(app =>
+        {
+            var part = (Document)app.Documents.Add(DocumentTypeEnum.kPartDocumentObject, "", true);
+            ((ParametersObject)part.Parameters).Add(parameter, value);
+            return part;
+        });
+
+        [Fact]
+        public void ReadTools_AnswerFromTheStandInDocuments()
+        {
+            Document part = NewPart("Width", 12.5);
+            string name = part.DisplayName;
+
+            Assert.Equal(name, (string)m_server.Tool("get_document_info")["data"]["displayName"]);
+            JsonNode properties = m_server.Tool("get_document_properties", new JsonObject { ["propertyNames"] = new JsonArray("Title") });
+            Assert.Equal(name, (string)properties["data"]["results"][0]["properties"][0]["property_value"]);
+            InventorContext.Invoke(app => ((PartDocument)part).ComponentDefinition.ModelStates.Add("Long"));
+            JsonNode representations = m_server.Tool("get_representations")["data"];
+            Assert.Equal(new[] { "Primary", "Long" }, representations["modelStates"].AsArray().Select(s => (string)s["name"]).ToArray());
+            Assert.Equal("Default", (string)representations["designViewRepresentations"][0]["name"]);
+            Assert.Equal("Default", (string)m_server.Tool("get_project_info")["data"]["name"]);
+
+            Assert.True((bool)m_server.Tool("set_view", new JsonObject { ["viewType"] = "Top" })["success"]);
+            Assert.Equal(ViewOrientationTypeEnum.kTopViewOrientation, InventorContext.Invoke(app => ((CameraObject)app.ActiveView.Camera).AppliedOrientation));
+
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "p038-files-" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            try
+            {
+                System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "a.txt"), "x");
+                JsonNode files = m_server.Tool("get_files", new JsonObject { ["folderPath"] = folder });
+                Assert.Equal("a.txt", (string)files["data"]["files"][0]["fileName"]);
+            }
+            finally
+            {
+                System.IO.Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void ComponentState_ListsThePlacedOccurrencesWithTheirFlags()
+        {
+            string partFile = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "p038-bolt-" + Guid.NewGuid().ToString("N") + ".ipt");
+            InventorContext.Invoke(app =>
+            {
+                var bolt = (Document)app.Documents.Add(DocumentTypeEnum.kPartDocumentObject, "", true);
+                bolt.SaveAs(partFile, false);
+                var assembly = (AssemblyDocument)app.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject, "", true);
+                var occurrences = assembly.ComponentDefinition.Occurrences;
+                occurrences.Add(partFile, app.TransientGeometry.CreateMatrix());
+                occurrences.Add(partFile, app.TransientGeometry.CreateMatrix()).Suppress();
+            });
+            try
+            {
+                JsonNode data = m_server.Tool("get_component_state", new JsonObject { ["onlyNonDefaultStates"] = true })["data"];
+                Assert.Equal(2, (int)data["totalCount"]);
+                Assert.Equal(1, (int)data["suppressedCount"]);
+                Assert.EndsWith(":2", (string)data["components"].AsArray().Single()["occurrencePath"]);
+            }
+            finally
+            {
+                System.IO.File.Delete(partFile);
+            }
+        }
+
+        [Fact]
+        public void PythonScript_WithADeniedModule_IsRefusedBeforeAnyProcessStarts()
+        {
+            JsonNode result = m_server.Tool("execute_python_script", new JsonObject { ["script"] = "import subprocess\nsubprocess.run(['ls'])" });
+            Assert.False((bool)result["success"]);
+            Assert.Contains("import subprocess", (string)result["message"]);
+        }
+
+        [Fact]
+        public void ILogicTools_ReportTheAddInMissing()
+        {
+            JsonNode result = m_server.Tool("list_ilogic_rules_and_forms");
+            Assert.False((bool)result["success"]);
+            Assert.Contains("iLogic add-in is not installed", (string)result["message"]);
+        }
+
+        // The tool looks for the Python bindings beside the host process's main module (under mono, the mono binary):
+        // the test puts a doc index there for the call, and takes it away again.
+        [Fact]
+        public void ScriptDocumentation_LooksAnEnumUpInTheBindingsDocIndex()
+        {
+            string bindings = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName), "PythonBindings");
+            Assert.False(System.IO.Directory.Exists(bindings), bindings + " is there already");
+            string folder = System.IO.Path.Combine(bindings, "adsk", "inventor");
+            System.IO.Directory.CreateDirectory(folder);
+            try
+            {
+                System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "_docindex.json"),
+                    "{\"interfaces\":{},\"enums\":{\"DocumentTypeEnum\":{\"doc\":\"kinds\",\"members\":[{\"name\":\"kPartDocumentObject\",\"value\":12290}]}}}");
+                JsonNode result = m_server.Tool("get_script_documentation", new JsonObject { ["docType"] = "INVENTORAPI", ["query"] = "documenttypeenum" });
+                Assert.Equal("{\"enum\":\"DocumentTypeEnum\",\"doc\":\"kinds\",\"members\":[{\"name\":\"kPartDocumentObject\",\"value\":12290}]}", (string)result["data"]);
+            }
+            finally
+            {
+                System.IO.Directory.Delete(bindings, true);
+            }
+        }
+    }
+}
