@@ -7,7 +7,7 @@ namespace Inventor
         SoftwareVersion SoftwareVersion { get; }
         Documents Documents { get; }
         _Document ActiveDocument { get; }
-        Document ActiveEditDocument { get; }
+        _Document ActiveEditDocument { get; }
         TransactionManager TransactionManager { get; }
         Views Views { get; }
         FileOptions FileOptions { get; }
@@ -19,18 +19,30 @@ namespace Inventor
         TransientObjects TransientObjects { get; }
         string LanguageCode { get; }
         ApplicationEvents ApplicationEvents { get; }
+        ModelingEvents ModelingEvents { get; }
         ThemeManager ThemeManager { get; }
         HelpManager HelpManager { get; }
         GeneralOptions GeneralOptions { get; }
         void CreateFileDialog(out FileDialog Dialog);
+        UserInterfaceManager UserInterfaceManager { get; }
+        ColorSchemes ColorSchemes { get; }
+        int MainFrameHWND { get; }
+        DocumentTypeEnum ActiveDocumentType { get; }
+        bool IsIn3dPrintMode { get; }
+        View ActiveView { get; }
+        Environment ActiveEnvironment { get; }
+        WindowsSizeEnum WindowState { get; set; }
+        StatusEnum SubscriptionStatus { get; }
+        PluginLicenseManager GetPluginLicenseManager2(string PluginId, NameValueMap Options);
+        void RefreshRibbonForComparison();
+        void Login();
+        ApplicationAddIns ApplicationAddIns { get; }
         AssetLibrary ActiveAppearanceLibrary { get; }
         AssetLibrary ActiveMaterialLibrary { get; }
         AssetLibraries AssetLibraries { get; }
         DesignProjectManager DesignProjectManager { get; }
-        View ActiveView { get; }
         AssemblyEvents AssemblyEvents { get; }
         TransientGeometry TransientGeometry { get; }
-        ApplicationAddIns ApplicationAddIns { get; }
         iLogicOptions iLogicOptions { get; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: a application add in object, with the members that the callers read.
+// Stand-in for the CAD host's API: an add-in known to the host.
 namespace Inventor
 {
     public interface ApplicationAddIn

@@ -1,5 +1,4 @@
-// Stand-in for the CAD host's API: the add-ins that the application knows by class id; the stand-in knows none, so
-// a lookup by id finds nothing (null).
+// Stand-in for the CAD host's API: the add-ins that the host program activated; an unknown class id is refused.
 namespace Inventor
 {
     using System;
@@ -9,13 +8,14 @@ namespace Inventor
 
     public class ApplicationAddInsObject : ApplicationAddIns
     {
-        private readonly List<ApplicationAddIn> m_addIns = new List<ApplicationAddIn>();
+        public List<ApplicationAddIn> Items { get; } = new List<ApplicationAddIn>();
 
-        public int Count => m_addIns.Count;
+        public int Count => Items.Count;
+
+        public IEnumerator GetEnumerator() => Items.GetEnumerator();
 
         public ApplicationAddIn get_ItemById(string ClientId) =>
-            m_addIns.FirstOrDefault(a => string.Equals(a.ClassIdString, ClientId, StringComparison.OrdinalIgnoreCase));
-
-        public IEnumerator GetEnumerator() => m_addIns.GetEnumerator();
+            Items.FirstOrDefault(a => string.Equals(a.ClassIdString, ClientId, StringComparison.OrdinalIgnoreCase))
+            ?? throw new ArgumentException("No add-in " + ClientId);
     }
 }

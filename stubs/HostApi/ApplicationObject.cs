@@ -18,12 +18,18 @@ namespace Inventor
             ThemeManager = new ThemeManagerObject();
         }
 
+        // The server loader stand-in (stubs/HostNative) creates it through mono's embedding API, which calls a constructor
+        // without parameters.
+        public ApplicationObject() : this("2027.2")
+        {
+        }
+
         public bool SilentOperation { get; set; }
         public SoftwareVersion SoftwareVersion { get; }
         public Documents Documents => m_documents;
         public _Document ActiveDocument { get; internal set; }
         // The stand-in edits no document in place, so the edited document is the active one.
-        public Document ActiveEditDocument => ActiveDocument;
+        public _Document ActiveEditDocument => ActiveDocument;
         public TransactionManager TransactionManager { get; } = new TransactionManagerObject();
         public Views Views => new ViewsObject(m_documents);
         public FileOptions FileOptions { get; } = new FileOptionsObject();
@@ -39,6 +45,8 @@ namespace Inventor
         public LanguageTools LanguageTools { get; } = new LanguageToolsObject();
         public string LanguageCode => "en-US";
         public ApplicationEvents ApplicationEvents => m_events;
+        public ModelingEventsObject ModelingEvents { get; } = new ModelingEventsObject();
+        ModelingEvents Application.ModelingEvents => ModelingEvents;
         public ThemeManager ThemeManager { get; }
         public HelpManager HelpManager { get; } = new HelpManagerObject();
         public GeneralOptions GeneralOptions { get; } = new GeneralOptionsObject();
@@ -47,5 +55,39 @@ namespace Inventor
         public Func<FileDialogObject, string> FileChooser { get; set; }
 
         public void CreateFileDialog(out FileDialog Dialog) => Dialog = new FileDialogObject(FileChooser);
+
+        public UserInterfaceManager UserInterfaceManager { get; } = new UserInterfaceManagerObject();
+        public ColorSchemes ColorSchemes { get; } = new ColorSchemesObject();
+        // The stand-in has no native main window.
+        public int MainFrameHWND => 0;
+        public DocumentTypeEnum ActiveDocumentType => ActiveDocument?.DocumentType ?? DocumentTypeEnum.kUnknownDocumentType;
+        public bool IsIn3dPrintMode => false;
+        // The active document's view; none while no document is open (the host's home screen).
+        public View ActiveView => ActiveDocument == null ? null : new ViewObject(ActiveDocument);
+        public Environment ActiveEnvironment => new EnvironmentObject(EnvironmentName(ActiveDocumentType));
+        public WindowsSizeEnum WindowState { get; set; } = WindowsSizeEnum.kNormalWindow;
+        // No licence service runs here: no subscription and no plug-in licence is ever authorized.
+        public StatusEnum SubscriptionStatus => StatusEnum.kNotAuthorizedStatus;
+        public PluginLicenseManager GetPluginLicenseManager2(string PluginId, NameValueMap Options) => new PluginLicenseManagerObject(PluginId);
+        // The stand-in's ribbon shows no "new" highlights.
+        public void RefreshRibbonForComparison()
+        {
+        }
+        // The host's sign-in dialog belongs to a sign-in service, which is not here: nobody signs in.
+        public void Login()
+        {
+        }
+        public ApplicationAddIns ApplicationAddIns { get; } = new ApplicationAddInsObject();
+
+        private static string EnvironmentName(DocumentTypeEnum documentType)
+        {
+            switch (documentType)
+            {
+                case DocumentTypeEnum.kPartDocumentObject: return "PMxPartEnvironment";
+                case DocumentTypeEnum.kAssemblyDocumentObject: return "AMxAssemblyEnvironment";
+                case DocumentTypeEnum.kDrawingDocumentObject: return "DLxDrawingEnvironment";
+                default: return "ZeroDocEnvironment";
+            }
+        }
     }
 }

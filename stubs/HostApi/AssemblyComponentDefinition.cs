@@ -12,6 +12,7 @@ namespace Inventor
         WorkPoints WorkPoints { get; }
         UserCoordinateSystems UserCoordinateSystems { get; }
         ComponentOccurrences Occurrences { get; }
+        ImportedComponents ImportedComponents { get; }
         RepresentationsManager RepresentationsManager { get; }
         bool IsiAssemblyMember { get; }
         Parameters Parameters { get; }

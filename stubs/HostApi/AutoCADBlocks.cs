@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: a collection of auto cadblocks, with the members that the callers read.
+// Stand-in for the CAD host's API: the DWG blocks placed on a sheet.
 namespace Inventor
 {
     public interface AutoCADBlocks : System.Collections.IEnumerable

@@ -1,15 +1,23 @@
-// Stand-in for the CAD host's API: a view's camera: an orientation is set, then applied to the view; the stand-in
-// renders nothing, so it saves no picture.
+// Stand-in for the CAD host's API: a view's camera: an orientation is set, then applied to the document's view
+// (kept with the document); the stand-in renders nothing, so it saves no picture.
 namespace Inventor
 {
     public class CameraObject : Camera
     {
-        public ViewOrientationTypeEnum ViewOrientationType { get; set; } = ViewOrientationTypeEnum.kIsoTopRightViewOrientation;
+        private readonly DocumentObject m_document;
 
-        /// <summary>The orientation that the view shows: the one set when Apply was last called.</summary>
-        public ViewOrientationTypeEnum AppliedOrientation { get; private set; } = ViewOrientationTypeEnum.kIsoTopRightViewOrientation;
+        internal CameraObject(DocumentObject document)
+        {
+            m_document = document;
+            ViewOrientationType = document.ViewOrientation;
+        }
 
-        public void Apply() => AppliedOrientation = ViewOrientationType;
+        public ViewOrientationTypeEnum ViewOrientationType { get; set; }
+
+        /// <summary>The orientation that the document's view shows: the one set when Apply was last called.</summary>
+        public ViewOrientationTypeEnum AppliedOrientation => m_document.ViewOrientation;
+
+        public void Apply() => m_document.ViewOrientation = ViewOrientationType;
 
         public void SaveAsBitmapWithOptions(string FullFileName, int Width, int Height, NameValueMap Options) =>
             throw new System.NotSupportedException("The host stand-in renders nothing: no picture of the view can be saved.");

@@ -13,8 +13,6 @@ namespace Inventor
         public bool IsiPartMember { get; set; }
         public Parameters Parameters => FactoryDocument.Parameters;
         public RepresentationsManager RepresentationsManager { get; } = new RepresentationsManagerObject();
-        // Derived, imported and shrinkwrap components are not modelled.
-        public ReferenceComponents ReferenceComponents => null;
         public PlanarSketches Sketches { get; set; } = EmptyCollection.Instance;
         public Sketches3D Sketches3D { get; set; } = EmptyCollection.Instance;
         public SurfaceBodies SurfaceBodies { get; set; } = EmptyCollection.Instance;

@@ -5,6 +5,10 @@ namespace Inventor
     {
         string InternalName { get; }
         string DisplayName { get; }
+        bool Enabled { get; set; }
+        string IntroducedInVersion { get; set; }
+        string LastUpdatedVersion { get; set; }
+        void Delete();
         void Execute2(bool Synchronous);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: a data medium object, with the members that the callers read.
+// Stand-in for the CAD host's API: where a translator writes (a file).
 namespace Inventor
 {
     public interface DataMedium

@@ -18,7 +18,7 @@ namespace Inventor
         public ObjectTypeEnum Type => ObjectTypeEnum.kDesignProjectObject;
         public string Name { get; }
         public string FullFileName { get; }
-        public string WorkspacePath { get; } = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+        public string WorkspacePath { get; } = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
         public ProjectPaths LibraryPaths => EmptyCollection.Instance;
         public ProjectPaths WorkgroupPaths => EmptyCollection.Instance;
         public ProjectPaths FrequentlyUsedPaths => EmptyCollection.Instance;

@@ -16,6 +16,8 @@ namespace Inventor
         void SaveAs(string FileName, bool SaveCopyAs);
         void Close(bool SkipSave = false);
         Parameters Parameters { get; }
+        AttributeSets AttributeSets { get; }
+        DocumentsEnumerator ReferencedDocuments { get; }
         void Activate();
         SelectSet SelectSet { get; }
         void Update2(bool AcceptErrorsAndContinue = false);
@@ -23,6 +25,5 @@ namespace Inventor
         string SubType { get; }
         DocumentInterests DocumentInterests { get; }
         ObjectTypeEnum Type { get; }
-        DocumentsEnumerator ReferencedDocuments { get; }
     }
 }

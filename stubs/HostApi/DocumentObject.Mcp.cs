@@ -1,9 +1,7 @@
-// Stand-in for the CAD host's API: what the MCP tools read of a document: its selection, the documents it
-// references, an update; no browser panes, no sub type or interests.
+// Stand-in for the CAD host's API: what the MCP tools read of a document: its selection, its
+// view orientation, an update; no browser panes, no sub type or interests.
 namespace Inventor
 {
-    using System.Linq;
-
     public partial class DocumentObject
     {
         internal DocumentsObject Documents => m_documents;
@@ -14,9 +12,8 @@ namespace Inventor
         public ObjectTypeEnum Type => ObjectTypeEnum.kDocumentObject;
         public SelectSet SelectSet { get; } = new SelectSetObject();
 
-        /// <summary>The open documents that this one references.</summary>
-        public DocumentsEnumerator ReferencedDocuments => new DocumentListObject(
-            m_documents.Cast<Document>().Where(d => d.FullFileName.Length > 0 && ReferencedFiles.Any(r => string.Equals(r, d.FullFileName, System.StringComparison.OrdinalIgnoreCase))));
+        /// <summary>The orientation of the document's view (set through its camera).</summary>
+        internal ViewOrientationTypeEnum ViewOrientation = ViewOrientationTypeEnum.kIsoTopRightViewOrientation;
 
         public void Update2(bool AcceptErrorsAndContinue = false) => Update();
     }

@@ -7,6 +7,7 @@ namespace Inventor
         TitleBlockDefinitions TitleBlockDefinitions { get; }
         SketchedSymbolDefinitions SketchedSymbolDefinitions { get; }
         Sheets Sheets { get; }
+        void SaveAsInventorDWG(string FileName, bool SaveCopyAs);
         Sheet ActiveSheet { get; }
         DrawingStylesManager StylesManager { get; }
         SketchSettings SketchSettings { get; }

@@ -110,6 +110,10 @@ namespace Inventor
 
         iAssemblyTableRow iAssemblyTableRows.this[int Index] => throw new System.ArgumentException("The collection is empty.");
 
+        Document DocumentsEnumerator.this[int Index] => throw new System.ArgumentException("The collection is empty.");
+
+        ImportedComponent ImportedComponents.this[object Index] => throw new System.ArgumentException("The collection is empty.");
+
         public System.Collections.IEnumerator GetEnumerator() { yield break; }
     }
 }

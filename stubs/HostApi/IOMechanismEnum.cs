@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: the iomechanism values that the callers name.
+// Stand-in for the CAD host's API: how a translator reads or writes its data.
 namespace Inventor
 {
     public enum IOMechanismEnum

@@ -1,9 +1,10 @@
-// Stand-in for the CAD host's API: a imported component object, with the members that the callers read.
+// Stand-in for the CAD host's API: a component imported from another format.
 namespace Inventor
 {
     public interface ImportedComponent
     {
         ObjectTypeEnum Type { get; }
+        object Definition { get; }
         string Name { get; }
         FileDescriptor ReferencedFile { get; }
         bool SuppressLinkToFile { get; }

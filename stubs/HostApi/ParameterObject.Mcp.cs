@@ -3,10 +3,8 @@
 // can be set and it can be deleted from its document.
 namespace Inventor
 {
-    public partial class ParameterObject : UserParameter
+    public partial class ParameterObject
     {
-        internal ParametersObject Owner;
-
         string UserParameter.Units { get => Units; set => Units = value; }
 
         public void Delete()

@@ -9,6 +9,7 @@ namespace Inventor
 
         [IndexerName("Item")]
         Parameter this[object Index] { get; }
+
         UserParameters UserParameters { get; }
         object GetValueFromExpression(string Expression, object UnitsSpecifier);
         int AngularDimensionPrecision { get; set; }

@@ -19,9 +19,6 @@ namespace Inventor
         public ParameterTables ParameterTables { get; set; } = EmptyCollection.Instance;
         public ReferenceParameters ReferenceParameters { get; set; } = EmptyCollection.Instance;
         public bool UseStandardTolerances { get; set; }
-        public UserParameters UserParameters => m_userParameters ?? (m_userParameters = new UserParametersObject(this));
-        private UserParametersObject m_userParameters;
-
         internal bool Remove(ParameterObject parameter) => m_parameters.Remove(parameter);
     }
 }

@@ -11,6 +11,7 @@ namespace Inventor
         iPartFactory iPartFactory { get; }
         WorkPoints WorkPoints { get; }
         UserCoordinateSystems UserCoordinateSystems { get; }
+        ReferenceComponents ReferenceComponents { get; }
         RepresentationsManager RepresentationsManager { get; }
         bool IsiPartMember { get; }
         Parameters Parameters { get; }
@@ -23,7 +24,6 @@ namespace Inventor
         WorkAxes WorkAxes { get; }
         PlanarSketches Sketches { get; }
         Sketches3D Sketches3D { get; }
-        ReferenceComponents ReferenceComponents { get; }
         bool IsContentMember { get; }
         iPartMember iPartMember { get; }
     }

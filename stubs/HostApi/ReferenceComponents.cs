@@ -1,13 +1,12 @@
-// Stand-in for the CAD host's API: a collection of reference components, with the members that the callers read.
+// Stand-in for the CAD host's API: the components a part references.
 namespace Inventor
 {
-    public interface ReferenceComponents : System.Collections.IEnumerable
+    public interface ReferenceComponents
     {
+        ImportedComponents ImportedComponents { get; }
         DerivedPartComponents DerivedPartComponents { get; }
         DerivedAssemblyComponents DerivedAssemblyComponents { get; }
-        ImportedComponents ImportedComponents { get; }
         iFeatureComponents iFeatureComponents { get; }
         ShrinkwrapComponents ShrinkwrapComponents { get; }
-        int Count { get; }
     }
 }

@@ -1,9 +1,11 @@
-// Stand-in for the CAD host's API: a sheet object, with the members that the callers read.
+// Stand-in for the CAD host's API: a drawing sheet (a layout, or the model space of a DWG drawing).
 namespace Inventor
 {
     public interface Sheet
     {
         string Name { get; set; }
+        bool IsModelSpaceSheet { get; }
+        AutoCADBlocks AutoCADBlocks { get; }
         void Activate();
         void Delete(bool RetainDependentViews = false);
         DrawingSketches Sketches { get; }
@@ -30,7 +32,6 @@ namespace Inventor
         CustomTables CustomTables { get; }
         Centerlines Centerlines { get; }
         Centermarks Centermarks { get; }
-        AutoCADBlocks AutoCADBlocks { get; }
         string TextPropertySource { get; }
         ClientViews ClientViews { get; }
     }

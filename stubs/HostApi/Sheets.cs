@@ -1,9 +1,9 @@
-// Stand-in for the CAD host's API: a collection of sheets, with the members that the callers read.
+// Stand-in for the CAD host's API: a drawing's sheets.
 namespace Inventor
 {
     public interface Sheets : System.Collections.IEnumerable
     {
-        Sheet Add(DrawingSheetSizeEnum SheetSize, PageOrientationTypeEnum SheetOrientation, string SheetName, object Width, object Height);
         int Count { get; }
+        Sheet Add(DrawingSheetSizeEnum SheetSize, PageOrientationTypeEnum SheetOrientation, string SheetName, object Width, object Height);
     }
 }

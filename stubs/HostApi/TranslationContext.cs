@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: a translation context object, with the members that the callers read.
+// Stand-in for the CAD host's API: what a translation is for.
 namespace Inventor
 {
     public interface TranslationContext

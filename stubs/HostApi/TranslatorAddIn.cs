@@ -1,8 +1,9 @@
-// Stand-in for the CAD host's API: a translator add in object, with the members that the callers read.
+// Stand-in for the CAD host's API: an add-in that writes a document in another format.
 namespace Inventor
 {
-    public interface TranslatorAddIn
+    public interface TranslatorAddIn : ApplicationAddIn
     {
+        bool get_HasSaveCopyAsOptions(object SourceObject, TranslationContext Context, NameValueMap Options);
         void SaveCopyAs(object SourceObject, TranslationContext Context, NameValueMap Options, DataMedium TargetData);
     }
 }

@@ -19,10 +19,23 @@ namespace Inventor
         public string GetStringFromType(UnitsTypeEnum UnitsType) => Abbreviation(UnitsType);
         public string GetStringFromValue(double Value, object UnitsSpecifier) =>
             Value.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + (UnitsSpecifier is UnitsTypeEnum type ? Abbreviation(type) : UnitsSpecifier);
+        /// <summary>The length units of an abbreviation ("mm", "cm", "m", "in", "ft").</summary>
+        internal static bool TryGetLengthUnits(string abbreviation, out UnitsTypeEnum type)
+        {
+            foreach (var pair in Abbreviations)
+            {
+                if (pair.Value == abbreviation)
+                {
+                    type = pair.Key;
+                    return true;
+                }
+            }
+            type = default;
+            return false;
+        }
+
         public UnitsTypeEnum GetTypeFromString(string UnitsString) =>
-            System.Linq.Enumerable.FirstOrDefault(Abbreviations, a => a.Value == UnitsString).Value == UnitsString
-                ? System.Linq.Enumerable.First(Abbreviations, a => a.Value == UnitsString).Key
-                : throw new System.ArgumentException("Units not known to the host stand-in: " + UnitsString);
+            TryGetLengthUnits(UnitsString, out UnitsTypeEnum type) ? type : throw new System.ArgumentException("Units not known to the host stand-in: " + UnitsString);
         public UnitsTypeEnum MassUnits { get; set; }
         public UnitsTypeEnum TimeUnits { get; set; }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: a user parameter object, with the members that the callers read.
+// Stand-in for the CAD host's API: a parameter that the user made (not one of the model's).
 namespace Inventor
 {
     public interface UserParameter : Parameter

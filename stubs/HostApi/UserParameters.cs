@@ -1,11 +1,16 @@
-// Stand-in for the CAD host's API: a collection of user parameters, with the members that the callers read.
+// Stand-in for the CAD host's API: a document's user parameters, added by value with units.
 namespace Inventor
 {
+    using System.Runtime.CompilerServices;
+
     public interface UserParameters : System.Collections.IEnumerable
     {
+        int Count { get; }
+
+        [IndexerName("Item")]
+        UserParameter this[object Index] { get; }
+
         UserParameter AddByValue(string Name, object Value, object UnitsSpecifier);
         UserParameter AddByExpression(string Name, string Expression, object UnitsSpecifier);
-        [System.Runtime.CompilerServices.IndexerName("Item")] UserParameter this[object Index] { get; }
-        int Count { get; }
     }
 }

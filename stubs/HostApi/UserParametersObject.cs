@@ -1,5 +1,5 @@
-// Stand-in for the CAD host's API: the user parameters of a document, among its parameters: added by value or by
-// an expression that is a number with an optional unit (anything else is refused), found by name or 1-based index.
+// Stand-in for the CAD host's API: the user parameters among a document's parameters; added by value, or by an
+// expression that is a number with an optional unit (a length in centimetres, the database unit), anything else refused.
 namespace Inventor
 {
     using System;
@@ -18,26 +18,28 @@ namespace Inventor
             m_parameters = parameters;
         }
 
-        private IEnumerable Users => m_parameters.Cast<ParameterObject>().Where(p => p.ParameterType == ParameterTypeEnum.kUserParameter);
+        private ParameterObject[] Items => m_parameters.Cast<ParameterObject>().Where(p => p.ParameterType == ParameterTypeEnum.kUserParameter).ToArray();
 
-        public int Count => Users.Cast<object>().Count();
+        public int Count => Items.Length;
 
         public UserParameter this[object Index] =>
             Index is string name
-                ? Users.Cast<ParameterObject>().FirstOrDefault(p => p.Name == name) ?? throw new ArgumentException("No user parameter named " + name)
-                : Users.Cast<ParameterObject>().ElementAt(Convert.ToInt32(Index) - 1);
+                ? Items.FirstOrDefault(p => p.Name == name) ?? throw new ArgumentException("No user parameter named " + name)
+                : Items[Convert.ToInt32(Index) - 1];
 
-        public UserParameter AddByValue(string Name, object Value, object UnitsSpecifier) => Add(Name, Value, UnitsSpecifier);
+        public UserParameter AddByValue(string Name, object Value, object UnitsSpecifier) =>
+            (UserParameter)m_parameters.Add(Name, Value, Convert.ToString(UnitsSpecifier), ParameterTypeEnum.kUserParameter);
 
         public UserParameter AddByExpression(string Name, string Expression, object UnitsSpecifier)
         {
             double value = ParseExpression(Expression, out string unit);
-            var parameter = Add(Name, value, UnitsSpecifier);
-            if (unit != null)
+            string units = unit ?? Convert.ToString(UnitsSpecifier);
+            var length = new UnitsOfMeasureObject();
+            if (UnitsOfMeasureObject.TryGetLengthUnits(units, out UnitsTypeEnum type))
             {
-                parameter.Units = unit;
+                value = length.ConvertUnits(value, type, UnitsTypeEnum.kDatabaseLengthUnits);
             }
-            return parameter;
+            return (UserParameter)m_parameters.Add(Name, value, units, ParameterTypeEnum.kUserParameter);
         }
 
         /// <summary>The number of an expression and its unit (null when it has none); anything else is refused.</summary>
@@ -52,25 +54,6 @@ namespace Inventor
             return double.Parse(match.Groups[1].Value, CultureInfo.InvariantCulture);
         }
 
-        private ParameterObject Add(string name, object value, object unitsSpecifier)
-        {
-            if (m_parameters.Cast<Parameter>().Any(p => p.Name == name))
-            {
-                throw new ArgumentException(name + " is already a parameter.");
-            }
-            var parameter = (ParameterObject)m_parameters.Add(name, value);
-            parameter.Owner = m_parameters;
-            if (unitsSpecifier is string units)
-            {
-                parameter.Units = units;
-            }
-            else if (unitsSpecifier is UnitsTypeEnum type)
-            {
-                parameter.Units = type == UnitsTypeEnum.kBooleanUnits ? "Boolean" : UnitsOfMeasureObject.Abbreviation(type);
-            }
-            return parameter;
-        }
-
-        public IEnumerator GetEnumerator() => Users.GetEnumerator();
+        public IEnumerator GetEnumerator() => Items.GetEnumerator();
     }
 }

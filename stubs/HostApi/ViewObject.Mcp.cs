@@ -1,8 +1,8 @@
-// Stand-in for the CAD host's API: the camera of a view.
+// Stand-in for the CAD host's API: the camera of a view (its orientation is the document's).
 namespace Inventor
 {
     public partial class ViewObject
     {
-        public Camera Camera { get; } = new CameraObject();
+        public Camera Camera => new CameraObject((DocumentObject)Document);
     }
 }

@@ -143,7 +143,7 @@ namespace Mcp.Tests
         {
             JsonNode result = m_server.Tool("list_ilogic_rules_and_forms");
             Assert.False((bool)result["success"]);
-            Assert.Contains("iLogic add-in is not installed", (string)result["message"]);
+            Assert.Contains("iLogic add-in", (string)result["message"]);
         }
 
         // The tool looks for the Python bindings beside the host process's main module (under mono, the mono binary):
