@@ -29,7 +29,9 @@ namespace Mcp.Tests
         {
             string id = "t-" + ++m_id;
             var request = new JsonObject { ["jsonrpc"] = "2.0", ["id"] = id, ["method"] = method, ["params"] = parameters ?? new JsonObject() };
-            Server.HandleMessageAsync(id, request.ToJsonString(), out string reply).Wait();
+            string reply = null;
+            // A reply that never comes fails the test instead of holding up the run.
+            Assert.True(System.Threading.Tasks.Task.Run(() => Server.HandleMessageAsync(id, request.ToJsonString(), out reply).Wait()).Wait(TimeSpan.FromSeconds(60)), method + " got no reply");
             return JsonNode.Parse(reply);
         }
 
