@@ -36,7 +36,7 @@ public class ASTBaseForm : Form
             {
                 // Get active font setting.
                 string FontName = StandardAddInServer.InventorApplication.GeneralOptions.TextAppearance;
-                int FontSize = StandardAddInServer.InventorApplication.GeneralOptions.TextSize;
+                int FontSize = (int)StandardAddInServer.InventorApplication.GeneralOptions.TextSize;
 
                 // Pass font onto form.
                 this.Font = new Font(FontName, FontSize);
@@ -97,7 +97,7 @@ public class ASTBaseForm : Form
                     Preferences.CloseKey(Key);
 
                     // Set form location.
-                    this.Location = new Point(xpos, YPos);
+                    this.Location = new System.Drawing.Point(xpos, YPos);
                 }
             }
             catch

@@ -28,6 +28,14 @@ namespace AssemblyBonusTools
 
         // Helper functions
 
+        /// <summary>
+        /// The work planes of a part or assembly definition (the first three are the origin planes YZ, XZ, XY).
+        /// </summary>
+        public static WorkPlanes GetWorkPlanes(ref ComponentDefinition CompDef)
+        {
+            return CompDef is PartComponentDefinition partDef ? partDef.WorkPlanes : ((AssemblyComponentDefinition)CompDef).WorkPlanes;
+        }
+
         // Inventor will generate a filename by examining the filename and incrementing it.
         // eg. supplying "c:\temp\foo17.ipt", it'll display "c:\temp\foo18.ipt" - but Inventor
         // will also be smart enough to know if temp\foo18.ipt already exists, and make it foo19.ipt.

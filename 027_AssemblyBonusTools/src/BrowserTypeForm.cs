@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using AddInUtilsNamespace;
 using AssemblyBonusTools.My.Resources;
 using Autodesk.LorsaLio;
 using Microsoft.VisualBasic.CompilerServices;
@@ -24,9 +23,9 @@ namespace AssemblyBonusTools
         private UiaAccessibleObjectBase m_Provider;
 
         [AccessedThroughProperty("Button_HELP")]
-        private Button _Button_HELP;
+        private System.Windows.Forms.Button _Button_HELP;
 
-        internal virtual Button Button_HELP
+        internal virtual System.Windows.Forms.Button Button_HELP
         {
             get
             {
@@ -118,9 +117,9 @@ namespace AssemblyBonusTools
         }
 
         [AccessedThroughProperty("cmdApply")]
-        private Button _cmdApply;
+        private System.Windows.Forms.Button _cmdApply;
 
-        internal virtual Button cmdApply
+        internal virtual System.Windows.Forms.Button cmdApply
         {
             get
             {
@@ -145,9 +144,9 @@ namespace AssemblyBonusTools
         }
 
         [AccessedThroughProperty("cmdClose")]
-        private Button _cmdClose;
+        private System.Windows.Forms.Button _cmdClose;
 
-        internal virtual Button cmdClose
+        internal virtual System.Windows.Forms.Button cmdClose
         {
             get
             {
@@ -206,9 +205,9 @@ namespace AssemblyBonusTools
         {
             cboBrowserType = new ComboBox();
             lblBrowserType = new Label();
-            cmdApply = new Button();
-            cmdClose = new Button();
-            Button_HELP = new Button();
+            cmdApply = new System.Windows.Forms.Button();
+            cmdClose = new System.Windows.Forms.Button();
+            Button_HELP = new System.Windows.Forms.Button();
             SuspendLayout();
             // 
             // cboBrowserType
@@ -318,7 +317,7 @@ namespace AssemblyBonusTools
         private void cmdClose_Click(object sender, EventArgs e)
         {
             // Normal flow for Cancel button
-            FireInvokeEvent((Button)sender);
+            FireInvokeEvent((System.Windows.Forms.Button)sender);
             // The button's DialogResult is Cancel, which is copied to the form on click; resetting
             // it to None leaves closing to the Close call below.
             DialogResult = DialogResult.None;
@@ -332,7 +331,7 @@ namespace AssemblyBonusTools
         {
             try
             {
-                FireInvokeEvent((Button)sender);
+                FireInvokeEvent((System.Windows.Forms.Button)sender);
                 BrowserRenameApply?.Invoke();
             }
             catch (Exception ex)
@@ -365,7 +364,7 @@ namespace AssemblyBonusTools
         {
             try
             {
-                FireInvokeEvent((Button)sender);
+                FireInvokeEvent((System.Windows.Forms.Button)sender);
                 BrowserRenameHelp?.Invoke();
             }
             catch (Exception ex)
@@ -411,7 +410,7 @@ namespace AssemblyBonusTools
             base.WndProc(ref m);
         }
 
-        private void FireInvokeEvent(Button button)
+        private void FireInvokeEvent(System.Windows.Forms.Button button)
         {
             const int UIA_Invoke_InvokedEventId = 20009;
             // The event is raised unless the button is null, no UIA clients are listening and no

@@ -50,6 +50,26 @@ namespace AssemblyBonusTools {
             }
         }
 
+        /// <summary>
+        /// Makes the button definition (the icons are the add-in's images of those names) and the change definition
+        /// of the command, and handles the button's clicks.
+        /// </summary>
+        protected Button(string DisplayName, string InternalName, Inventor.CommandTypesEnum CommandType, string ClientId,
+            string Description, string Tooltip, string StandardIconName, string LargeIconName, Inventor.ButtonDisplayEnum ButtonDisplayType)
+            : base(DisplayName, InternalName, ClientId) {
+            object standardIcon = null;
+            object largeIcon = null;
+            try {
+                standardIcon = StandardIconName == null ? null : ImageToPictureConverter.Convert((System.Drawing.Image)My.Resources.Resources.ResourceManager.GetObject(StandardIconName));
+                largeIcon = LargeIconName == null ? null : ImageToPictureConverter.Convert((System.Drawing.Image)My.Resources.Resources.ResourceManager.GetObject(LargeIconName));
+            } catch (System.Exception e) {
+            }
+            m_ButtonDefinition = StandardAddInServer.InventorApplication.CommandManager.ControlDefinitions.AddButtonDefinition(DisplayName, InternalName,
+                CommandType, ClientId, Description, Tooltip, standardIcon, largeIcon, ButtonDisplayType);
+            m_ButtonDefinition.OnExecute += ButtonDefinition_OnExecute;
+            CreateChangeDefinition();
+        }
+
         protected abstract void ButtonDefinition_OnExecute(Inventor.NameValueMap context);
 
         protected virtual void Dispose(bool bDisposing) {

@@ -527,7 +527,7 @@ namespace AssemblyBonusTools
                     if (attri.IsReadOnly)
                     {
                         // saved
-                        if (Interaction.MsgBox(  string.Format(Resources.IDS_CANTSAVED, row.Cells[0].Value.ToString()), MsgBoxStyle.YesNo, null) == MsgBoxResult.Yes)
+                        if (Microsoft.VisualBasic.Interaction.MsgBox(  string.Format(Resources.IDS_CANTSAVED, row.Cells[0].Value.ToString()), MsgBoxStyle.YesNo, null) == MsgBoxResult.Yes)
                             attri.IsReadOnly = false;
                         else
                             continue;

@@ -322,9 +322,9 @@ namespace AssemblyBonusTools
         [System.Runtime.CompilerServices.AccessedThroughProperty("dgvSubAssembly")]
         private DataGridView _dgvSubAssembly;
         [System.Runtime.CompilerServices.AccessedThroughProperty("btnCancel")]
-        private Button _btnCancel;
+        private System.Windows.Forms.Button _btnCancel;
         [System.Runtime.CompilerServices.AccessedThroughProperty("btnOk")]
-        private Button _btnOk;
+        private System.Windows.Forms.Button _btnOk;
         [System.Runtime.CompilerServices.AccessedThroughProperty("gbNaming")]
         private GroupBox _gbNaming;
         [System.Runtime.CompilerServices.AccessedThroughProperty("cbSuffix")]
@@ -336,9 +336,9 @@ namespace AssemblyBonusTools
         [System.Runtime.CompilerServices.AccessedThroughProperty("txtPrefix")]
         private TextBox _txtPrefix;
         [System.Runtime.CompilerServices.AccessedThroughProperty("btnRevert")]
-        private Button _btnRevert;
+        private System.Windows.Forms.Button _btnRevert;
         [System.Runtime.CompilerServices.AccessedThroughProperty("btnApply")]
-        private Button _btnApply;
+        private System.Windows.Forms.Button _btnApply;
         [System.Runtime.CompilerServices.AccessedThroughProperty("GroupBox1")]
         private GroupBox _GroupBox1;
         [System.Runtime.CompilerServices.AccessedThroughProperty("txtLODName")]
@@ -362,7 +362,7 @@ namespace AssemblyBonusTools
         [System.Runtime.CompilerServices.AccessedThroughProperty("RemoveRowToolStripMenuItem")]
         private ToolStripMenuItem _RemoveRowToolStripMenuItem;
         [System.Runtime.CompilerServices.AccessedThroughProperty("btnHelp")]
-        private Button _btnHelp;
+        private System.Windows.Forms.Button _btnHelp;
 
         /// <summary>
         /// Each setter detaches the handlers from the old control and attaches them to the new one,
@@ -796,7 +796,7 @@ namespace AssemblyBonusTools
             }
         }
 
-        internal virtual Button btnHelp
+        internal virtual System.Windows.Forms.Button btnHelp
         {
             get
             {

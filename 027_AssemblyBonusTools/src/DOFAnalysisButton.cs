@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Microsoft.VisualBasic.CompilerServices;
 using Microsoft.VisualBasic;
 using AssemblyBonusTools.My;
+using Resources = AssemblyBonusTools.My.Resources;
 using System.Threading;
 using System.Collections;
 
@@ -307,7 +308,7 @@ namespace AssemblyBonusTools
 					// RunRequest sets this flag while ChangeProcessor.Execute runs. It is reset
 					// after the message so that a later run starts clean.
 					if (m_bErrorInRunRequest) {
-						Interaction.MsgBox(Resources.Resources.IDS_CANTPERFDOF, MsgBoxStyle.Exclamation);
+						Microsoft.VisualBasic.Interaction.MsgBox(Resources.Resources.IDS_CANTPERFDOF, MsgBoxStyle.Exclamation);
 						m_bErrorInRunRequest = false;
 					}
 				}
@@ -318,7 +319,7 @@ namespace AssemblyBonusTools
 			catch (Exception e)
 			{
 				ProjectData.SetProjectError(e);
-				Interaction.MsgBox(Resources.Resources.IDS_CANTPERFDOF, MsgBoxStyle.Exclamation);
+				Microsoft.VisualBasic.Interaction.MsgBox(Resources.Resources.IDS_CANTPERFDOF, MsgBoxStyle.Exclamation);
 				ProjectData.ClearProjectError();
 			}
 		}
@@ -441,7 +442,7 @@ namespace AssemblyBonusTools
 					catch (Exception e)
 					{
                         ProjectData.SetProjectError(e);
-						Interaction.MsgBox(Resources.Resources.IDS_ERRORBUILDCOMPO, MsgBoxStyle.ApplicationModal);
+						Microsoft.VisualBasic.Interaction.MsgBox(Resources.Resources.IDS_ERRORBUILDCOMPO, MsgBoxStyle.ApplicationModal);
 						ProjectData.ClearProjectError();
 					}
 				}
@@ -449,7 +450,7 @@ namespace AssemblyBonusTools
 			catch (Exception e)
 			{
                 ProjectData.SetProjectError(e);
-				Interaction.MsgBox(Resources.Resources.IDS_CANTREFDOF, MsgBoxStyle.Exclamation);
+				Microsoft.VisualBasic.Interaction.MsgBox(Resources.Resources.IDS_CANTREFDOF, MsgBoxStyle.Exclamation);
 				ProjectData.ClearProjectError();
 			}
             

@@ -28,9 +28,9 @@ namespace AssemblyBonusTools
 		private IContainer components;
 
 		private ListView _lsvComponents;
-		private Button _btnCancel;
-		private Button _RefreshButton;
-		private Button _Button_HELP;
+		private System.Windows.Forms.Button _btnCancel;
+		private System.Windows.Forms.Button _RefreshButton;
+		private System.Windows.Forms.Button _Button_HELP;
 
 		//NOTE: The following procedure is required by the Windows Form Designer
 		//It can be modified using the Windows Form Designer.  
@@ -196,7 +196,7 @@ namespace AssemblyBonusTools
 		internal virtual ColumnHeader clmRotation { get; set; }
 		internal virtual CheckBox Animate { get; set; }
 
-		public virtual Button btnCancel
+		public virtual System.Windows.Forms.Button btnCancel
 		{
 			get
 			{
@@ -217,7 +217,7 @@ namespace AssemblyBonusTools
 			}
 		}
 
-		public virtual Button RefreshButton
+		public virtual System.Windows.Forms.Button RefreshButton
 		{
 			get
 			{
@@ -237,7 +237,7 @@ namespace AssemblyBonusTools
 				}
 			}
 		}
-		internal virtual Button Button_HELP
+		internal virtual System.Windows.Forms.Button Button_HELP
 		{
 			get
 			{

@@ -161,7 +161,7 @@ internal class GroundAndRootForm : ASTBaseForm
     PerformLayout();
   }
 
-  internal virtual Button ButtonSelComp
+  internal virtual System.Windows.Forms.Button ButtonSelComp
   {
     get
     {
@@ -185,7 +185,7 @@ internal class GroundAndRootForm : ASTBaseForm
     }
   }
 
-  internal virtual Button ButtonOK
+  internal virtual System.Windows.Forms.Button ButtonOK
   {
     get
     {
@@ -209,7 +209,7 @@ internal class GroundAndRootForm : ASTBaseForm
     }
   }
 
-  internal virtual Button ButtonCancel
+  internal virtual System.Windows.Forms.Button ButtonCancel
   {
     get
     {
@@ -233,7 +233,7 @@ internal class GroundAndRootForm : ASTBaseForm
     }
   }
 
-  internal virtual Button ButtonApply
+  internal virtual System.Windows.Forms.Button ButtonApply
   {
     get
     {
@@ -257,7 +257,7 @@ internal class GroundAndRootForm : ASTBaseForm
     }
   }
 
-  internal virtual Button ButtonHelp
+  internal virtual System.Windows.Forms.Button ButtonHelp
   {
     get
     {
@@ -480,7 +480,7 @@ internal class GroundAndRootForm : ASTBaseForm
     // Read stored settings from perference file
     using (InventorAddInUtils.PreferenceFile tmpPrefFile = new InventorAddInUtils.PreferenceFile(true, PerferenceFileName, false))
     {
-      InventorAddInUtils.Preferences.OpenKey(tmpPrefFile.Id(), ApplicationFormName + @"\" + RegOptions, ref oRegKey);
+      InventorAddInUtils.Preferences.OpenKey(tmpPrefFile.Id(), ApplicationFormName + @"\" + RegOptions, out oRegKey);
 
       if (InventorAddInUtils.Preferences.Read(oRegKey, CheckBoxGroundStatus, ref tmpValue) == 0)
         tmpGround = tmpValue;
@@ -741,19 +741,19 @@ internal class GroundAndRootForm : ASTBaseForm
   #endregion
 
   [AccessedThroughProperty("ButtonSelComp")]
-  private Button _ButtonSelComp;
+  private System.Windows.Forms.Button _ButtonSelComp;
 
   [AccessedThroughProperty("ButtonOK")]
-  private Button _ButtonOK;
+  private System.Windows.Forms.Button _ButtonOK;
 
   [AccessedThroughProperty("ButtonCancel")]
-  private Button _ButtonCancel;
+  private System.Windows.Forms.Button _ButtonCancel;
 
   [AccessedThroughProperty("ButtonApply")]
-  private Button _ButtonApply;
+  private System.Windows.Forms.Button _ButtonApply;
 
   [AccessedThroughProperty("ButtonHelp")]
-  private Button _ButtonHelp;
+  private System.Windows.Forms.Button _ButtonHelp;
 
   [AccessedThroughProperty("Label1")]
   private Label _Label1;

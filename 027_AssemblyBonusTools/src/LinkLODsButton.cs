@@ -281,6 +281,21 @@ namespace AssemblyBonusTools
 		}	
 	}
 
+	/// <summary>
+	/// Activates the chosen model state of the edited assembly and links its components to it: each occurrence
+	/// whose document has a model state of that name shows that state.
+	/// </summary>
+	private void UpdateModelState(){
+		AssemblyDocument oDoc = (AssemblyDocument)StandardAddInServer.InventorApplication.ActiveEditObject;
+		oDoc.ComponentDefinition.ModelStates[m_strLODName].Activate();
+		foreach (ComponentOccurrence oOcc in oDoc.ComponentDefinition.Occurrences) {
+			ModelStates oStates = oOcc.Definition is PartComponentDefinition oPartDef ? oPartDef.ModelStates : ((AssemblyComponentDefinition)oOcc.Definition).ModelStates;
+			foreach (ModelState oState in oStates) {
+				if (oState.Name == m_strLODName) oOcc.ActiveModelState = m_strLODName;
+			}
+		}
+	}
+
 	protected override void CreateXMLData(){
 
 		try	{

@@ -29,13 +29,13 @@ public class LinkLODsForm : ASTBaseForm
 	private Label _Label_LinkLODs;
 
 	[AccessedThroughProperty("Button_HELP")]
-	private Button _Button_HELP;
+	private System.Windows.Forms.Button _Button_HELP;
 
 	[AccessedThroughProperty("Button_OK")]
-	private Button _Button_OK;
+	private System.Windows.Forms.Button _Button_OK;
 
 	[AccessedThroughProperty("Button_CANCEL")]
-	private Button _Button_CANCEL;
+	private System.Windows.Forms.Button _Button_CANCEL;
 
 	[AccessedThroughProperty("ListView_LinkLODs")]
 	private ListView _ListView_LinkLODs;
@@ -73,7 +73,7 @@ public class LinkLODsForm : ASTBaseForm
 		}
 	}
 
-	internal virtual Button Button_HELP
+	internal virtual System.Windows.Forms.Button Button_HELP
 	{
 		get
 		{
@@ -86,7 +86,7 @@ public class LinkLODsForm : ASTBaseForm
 			// on the current button. InitializeComponent assigns through this property, which is
 			// how the handler gets attached.
 			EventHandler value2 = Button_HELP_Click;
-			Button button = _Button_HELP;
+			System.Windows.Forms.Button button = _Button_HELP;
 			if (button != null)
 			{
 				button.Click -= value2;
@@ -100,7 +100,7 @@ public class LinkLODsForm : ASTBaseForm
 		}
 	}
 
-	internal virtual Button Button_OK
+	internal virtual System.Windows.Forms.Button Button_OK
 	{
 		get
 		{
@@ -110,7 +110,7 @@ public class LinkLODsForm : ASTBaseForm
 		set
 		{
 			EventHandler value2 = Button_OK_Click;
-			Button button = _Button_OK;
+			System.Windows.Forms.Button button = _Button_OK;
 			if (button != null)
 			{
 				button.Click -= value2;
@@ -124,7 +124,7 @@ public class LinkLODsForm : ASTBaseForm
 		}
 	}
 
-	internal virtual Button Button_CANCEL
+	internal virtual System.Windows.Forms.Button Button_CANCEL
 	{
 		get
 		{
@@ -134,7 +134,7 @@ public class LinkLODsForm : ASTBaseForm
 		set
 		{
 			EventHandler value2 = Button_CANCEL_Click;
-			Button button = _Button_CANCEL;
+			System.Windows.Forms.Button button = _Button_CANCEL;
 			if (button != null)
 			{
 				button.Click -= value2;
@@ -384,7 +384,7 @@ public class LinkLODsForm : ASTBaseForm
 	{
 		try
 		{
-			InitBaseForm(InitSaveposition: true);
+			InitBaseForm(bRestoreSize: true);
 		}
 		catch (Exception ex)
 		{

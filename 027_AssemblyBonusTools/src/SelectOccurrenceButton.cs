@@ -230,6 +230,14 @@ internal abstract class SelectOccurrenceButton : Button
     }
 
     /// <summary>
+    /// Lets the user pick an occurrence (several when the command allows it), with the command's status bar text.
+    /// </summary>
+    protected void StartSelection()
+    {
+        m_Interaction.EnableSelection(Interaction.SelectionType.SelCompOccurrence, m_StatusBarText, m_SupportMultiSelection);
+    }
+
+    /// <summary>
     /// Look for pre-selectec ComponentOccurrences, return null if no valid single selection
     /// </summary>
     protected ComponentOccurrence GetPreSelectedComponentOccurrence()

@@ -6,7 +6,7 @@ namespace Host
     using System.IO;
     using Inventor;
 
-    public class CommandLoop
+    public partial class CommandLoop
     {
         private readonly ApplicationObject m_application;
         private readonly List<ApplicationAddInServer> m_addIns;
@@ -25,8 +25,9 @@ namespace Host
         public void Run(TextReader input)
         {
             ((CommandManagerObject)m_application.CommandManager).Prompter = (message, buttons, title) => Prompt(input, message, buttons, title);
+            m_application.FileChooser = dialog => ChooseFile(input, dialog);
             string line;
-            while ((line = input.ReadLine()) != null)
+            while ((line = ReadLine(input)) != null)
             {
                 line = line.Trim();
                 if (line.Length == 0 || line.StartsWith("#"))
@@ -103,6 +104,9 @@ namespace Host
                     ActiveDocumentObject().AddReference(argument);
                     m_output.WriteLine("placed " + Path.GetFileName(argument) + " in " + m_application.ActiveDocument.DisplayName);
                     break;
+                case "select":
+                    Select(argument);
+                    break;
                 case "link":
                     string extension = Path.GetExtension(argument).ToLowerInvariant();
                     ActiveDocumentObject().AddLinkedFile(argument, extension == ".xls" || extension == ".xlsx" ? FileTypeEnum.kExcelFileType : FileTypeEnum.kUnknownFileType);
@@ -124,7 +128,7 @@ namespace Host
             m_output.WriteLine("prompt " + title + ": " + message + " [" + offered + "]");
             while (true)
             {
-                string answer = (input.ReadLine() ?? throw new InvalidOperationException("no answer to the prompt")).Trim().ToLowerInvariant();
+                string answer = (ReadLine(input) ?? throw new InvalidOperationException("no answer to the prompt")).Trim().ToLowerInvariant();
                 if (Array.IndexOf(offered.Split(' '), answer) >= 0)
                 {
                     return Array.IndexOf(answers, answer) + 1;

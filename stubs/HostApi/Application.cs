@@ -37,5 +37,14 @@ namespace Inventor
         void RefreshRibbonForComparison();
         void Login();
         ApplicationAddIns ApplicationAddIns { get; }
+        object ActiveEditObject { get; }
+        AssemblyEvents AssemblyEvents { get; }
+        string Caption { get; }
+        ChangeManager ChangeManager { get; }
+        FileLocations FileLocations { get; }
+        FileUIEvents FileUIEvents { get; }
+        RepresentationEvents RepresentationEvents { get; }
+        string StatusBarText { get; set; }
+        TransientGeometry TransientGeometry { get; }
     }
 }

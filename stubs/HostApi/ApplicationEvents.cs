@@ -11,5 +11,6 @@ namespace Inventor
         event ApplicationEventsSink_OnNewDocumentEventHandler OnNewDocument;
         event ApplicationEventsSink_OnOpenDocumentEventHandler OnOpenDocument;
         event ApplicationEventsSink_OnSaveDocumentEventHandler OnSaveDocument;
+        event ApplicationEventsSink_OnDocumentChangeEventHandler OnDocumentChange;
     }
 }

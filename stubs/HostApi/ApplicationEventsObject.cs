@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: raises the application's events (document new, open, save, close).
 namespace Inventor
 {
-    public class ApplicationEventsObject : ApplicationEvents
+    public partial class ApplicationEventsObject : ApplicationEvents
     {
         public event ApplicationEventsSink_OnCloseDocumentEventHandler OnCloseDocument;
         public event ApplicationEventsSink_OnApplicationOptionChangeEventHandler OnApplicationOptionChange;

@@ -3,7 +3,7 @@ namespace Inventor
 {
     using System;
 
-    public class ApplicationObject : Application, InventorServerObject
+    public partial class ApplicationObject : Application, InventorServerObject
     {
         private readonly DocumentsObject m_documents;
         private readonly ApplicationEventsObject m_events = new ApplicationEventsObject();
@@ -16,6 +16,7 @@ namespace Inventor
             CommandManager = new CommandManagerObject();
             TransientObjects = new TransientObjectsObject();
             ThemeManager = new ThemeManagerObject();
+            ((UserInterfaceManagerObject)UserInterfaceManager).Application = this;
         }
 
         public bool SilentOperation { get; set; }

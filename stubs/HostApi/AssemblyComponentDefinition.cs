@@ -13,5 +13,10 @@ namespace Inventor
         UserCoordinateSystems UserCoordinateSystems { get; }
         ComponentOccurrences Occurrences { get; }
         ImportedComponents ImportedComponents { get; }
+        ComponentOccurrence ActiveOccurrence { get; }
+        AssemblyConstraints Constraints { get; }
+        bool IsiAssemblyMember { get; }
+        RepresentationsManager RepresentationsManager { get; }
+        WorkPlanes WorkPlanes { get; }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the CAD host's API: an assembly document and its component definition.
 namespace Inventor
 {
-    public interface AssemblyDocument : Document
+    public interface AssemblyDocument : Document, _AssemblyDocument, _Document
     {
         AssemblyComponentDefinition ComponentDefinition { get; }
+        HighlightSet CreateHighlightSet();
+        bool IsOpenLightweight { get; }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: an assembly document.
 namespace Inventor
 {
-    public class AssemblyDocumentObject : ModelDocumentObject, AssemblyDocument
+    public partial class AssemblyDocumentObject : ModelDocumentObject, AssemblyDocument
     {
         internal AssemblyDocumentObject(DocumentsObject documents, string untitledName)
             : base(documents, DocumentTypeEnum.kAssemblyDocumentObject, untitledName)

@@ -6,5 +6,6 @@ namespace Inventor
         kAlwaysDisplayText = 1,
         kNoTextWithIcon = 2,
         kDisplayTextInLearningMode = 3,
+        kDisplayTextInToolbar = 4,
     }
 }

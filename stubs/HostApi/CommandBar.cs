@@ -4,5 +4,6 @@ namespace Inventor
     public interface CommandBar
     {
         CommandBarControls Controls { get; }
+        string InternalName { get; }
     }
 }

@@ -5,6 +5,6 @@ namespace Inventor
     {
         int Count { get; }
         CommandBarControl this[object Index] { get; }
-        CommandBarControl AddButton(ButtonDefinition ButtonDefinition);
+        CommandBarControl AddButton(ButtonDefinition ButtonDefinition, object Before = null);
     }
 }

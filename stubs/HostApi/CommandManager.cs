@@ -8,7 +8,7 @@ namespace Inventor
         string ActiveCommand { get; }
         void StopActiveCommand();
         InteractionEvents CreateInteractionEvents();
-        int PromptMessage(object Message, int Buttons, string Title, object DefaultButton,
-            PromptMessageRestrictionsEnum Restrictions, object Strings);
+        int PromptMessage(object Message, int Buttons, string Title = "", object DefaultButton = null,
+            PromptMessageRestrictionsEnum Restrictions = 0, object Strings = null);
     }
 }

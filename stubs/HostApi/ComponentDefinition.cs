@@ -3,5 +3,7 @@ namespace Inventor
 {
     public interface ComponentDefinition
     {
+        object Document { get; }
+        ObjectTypeEnum Type { get; }
     }
 }

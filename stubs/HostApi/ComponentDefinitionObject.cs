@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: the definition of a part or assembly document made here: a factory once it has more states than the primary, never a member; its work points and user coordinate systems.
 namespace Inventor
 {
-    public class ComponentDefinitionObject : PartComponentDefinition, AssemblyComponentDefinition
+    public partial class ComponentDefinitionObject : PartComponentDefinition, AssemblyComponentDefinition
     {
         private readonly ModelStatesObject m_modelStates;
 
@@ -9,6 +9,8 @@ namespace Inventor
         {
             FactoryDocument = document;
             m_modelStates = new ModelStatesObject(primaryName);
+            ((ComponentOccurrencesObject)Occurrences).Owner = this;
+            ((ReferenceComponentsObject)ReferenceComponents).Owner = this;
         }
 
         public bool IsModelStateFactory => m_modelStates.Count > 1;

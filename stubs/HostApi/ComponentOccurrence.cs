@@ -3,11 +3,30 @@ namespace Inventor
 {
     public interface ComponentOccurrence
     {
-        string Name { get; }
+        string Name { get; set; }
         bool Suppressed { get; }
         ComponentDefinition Definition { get; }
         string ActiveModelState { get; set; }
-        Matrix Transformation { get; }
+        Matrix Transformation { get; set; }
         void CreateGeometryProxy(object Geometry, out object Result);
+        bool Adaptive { get; }
+        AssemblyConstraintsEnumerator Constraints { get; }
+        DocumentTypeEnum DefinitionDocumentType { get; }
+        void Delete();
+        bool Flexible { get; }
+        void GetDegreesOfFreedom(out int TranslationDegreesCount, out ObjectsEnumerator TranslationDegreesVectors, out int RotationDegreesCount, out ObjectsEnumerator RotationDegreesVectors, out Point DOFCenter);
+        bool Grounded { get; set; }
+        bool IsAssociativelyImported { get; }
+        bool IsMirrorPatternMirroredOccurrence { get; }
+        bool IsSubstituteOccurrence { get; }
+        bool IsiAssemblyMember { get; }
+        ComponentOccurrencesEnumerator OccurrencePath { get; }
+        ComponentOccurrence ParentOccurrence { get; }
+        DocumentDescriptor ReferencedDocumentDescriptor { get; }
+        void Replace2(string FileName, bool ReplaceAll, bool SaveDocument, bool KeepAdaptivity);
+        void SetTransformWithoutConstraints(Matrix Matrix);
+        bool ShowDegreesOfFreedom { get; set; }
+        ComponentOccurrencesEnumerator SubOccurrences { get; }
+        ObjectTypeEnum Type { get; }
     }
 }

@@ -5,5 +5,9 @@ namespace Inventor
 
     public interface ComponentOccurrences : IEnumerable
     {
+        ComponentOccurrence Add(string FullDocumentName, Matrix Position);
+        int Count { get; }
+        ComponentOccurrence get_ItemByName(string Name);
+        [System.Runtime.CompilerServices.IndexerName("Item")] ComponentOccurrence this[int Index] { get; }
     }
 }

@@ -1,13 +1,13 @@
-// Stand-in for the CAD host's API: the components of an assembly made here (none are placed through the API).
+// Stand-in for the CAD host's API: the components placed in an assembly made here.
 namespace Inventor
 {
     using System.Collections;
     using System.Collections.Generic;
 
-    public class ComponentOccurrencesObject : ComponentOccurrences
+    public partial class ComponentOccurrencesObject : ComponentOccurrences
     {
         private readonly List<ComponentOccurrence> m_occurrences = new List<ComponentOccurrence>();
 
-        public IEnumerator GetEnumerator() => m_occurrences.GetEnumerator();
+        public IEnumerator GetEnumerator() => Items.GetEnumerator();
     }
 }

@@ -8,7 +8,7 @@ namespace Inventor
         string FullFileName { get; }
         string ModelStateName { get; }
         UnitsOfMeasure UnitsOfMeasure { get; }
-        bool Dirty { get; }
+        bool Dirty { get; set; }
         bool RequiresUpdate { get; }
         void Update();
         PropertySets PropertySets { get; }
@@ -19,5 +19,14 @@ namespace Inventor
         AttributeSets AttributeSets { get; }
         DocumentsEnumerator ReferencedDocuments { get; }
         void Activate();
+        BrowserPanes BrowserPanes { get; }
+        DocumentsEnumerator FindWhereUsed(string FullFileName);
+        string FullDocumentName { get; }
+        bool Open { get; }
+        void ReleaseReference();
+        SelectSet SelectSet { get; }
+        ObjectTypeEnum Type { get; }
+        Views Views { get; }
+        void Save2(bool SaveDependents = true, object DocumentsToSave = null);
     }
 }

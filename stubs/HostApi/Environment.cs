@@ -4,5 +4,6 @@ namespace Inventor
     public interface Environment
     {
         string InternalName { get; }
+        PanelBar PanelBar { get; }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: an environment known by its internal name.
 namespace Inventor
 {
-    public class EnvironmentObject : Environment
+    public partial class EnvironmentObject : Environment
     {
         public EnvironmentObject(string internalName)
         {

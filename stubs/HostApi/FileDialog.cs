@@ -11,5 +11,8 @@ namespace Inventor
         bool OptionsEnabled { get; set; }
         FileDialogEvents FileDialogEvents { get; }
         void ShowSave();
+        bool CancelError { get; set; }
+        bool MultiSelectEnabled { get; set; }
+        void ShowOpen();
     }
 }

@@ -4,7 +4,7 @@ namespace Inventor
     using System;
     using System.Runtime.InteropServices;
 
-    public class FileDialogObject : FileDialog, FileDialogEvents
+    public partial class FileDialogObject : FileDialog, FileDialogEvents
     {
         private readonly Func<FileDialogObject, string> m_chooser;
 

@@ -6,5 +6,7 @@ namespace Inventor
         bool IsInventorDWG(string FullFileName);
         string GetLastActiveModelState(string FullFileName);
         string GetLastActiveDesignViewRepresentation(string FullFileName);
+        string GetFullFileName(string FullDocumentName, string LevelOfDetailRepresentation = "");
+        string GetTemplateFile(DocumentTypeEnum DocumentType, SystemOfMeasureEnum SystemOfMeasure = SystemOfMeasureEnum.kDefaultSystemOfMeasure, DraftingStandardEnum DraftingStandard = DraftingStandardEnum.kDefault_DraftingStandard, object DocumentSubType = null);
     }
 }

@@ -2,7 +2,7 @@
 // views, so none was last active.
 namespace Inventor
 {
-    public class FileManagerObject : FileManager
+    public partial class FileManagerObject : FileManager
     {
         /// <summary>True when the file is a drawing that the host wrote (one of the stand-in's XML drawings).</summary>
         public bool IsInventorDWG(string FullFileName) =>

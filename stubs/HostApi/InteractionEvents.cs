@@ -10,5 +10,8 @@ namespace Inventor
         event InteractionEventsSink_OnHelpEventHandler OnHelp;
         void Start();
         void Stop();
+        string Name { get; set; }
+        SelectEvents SelectEvents { get; }
+        string StatusBarText { get; set; }
     }
 }

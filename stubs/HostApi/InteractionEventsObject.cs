@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: one interaction at a time; starting one terminates the one that runs.
 namespace Inventor
 {
-    public class InteractionEventsObject : InteractionEvents
+    public partial class InteractionEventsObject : InteractionEvents
     {
         private readonly CommandManagerObject m_commandManager;
         private bool m_suspended;

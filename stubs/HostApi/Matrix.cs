@@ -5,5 +5,7 @@ namespace Inventor
     {
         double get_Cell(int Row, int Column);
         void TransformBy(Matrix Matrix);
+        void SetToRotation(double Angle, Vector Axis, Point Center);
+        void SetTranslation(Vector Translation, bool ResetRotation = false);
     }
 }

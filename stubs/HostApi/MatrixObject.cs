@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: a 4x4 transformation made here (identity unless cells are given, row by row).
 namespace Inventor
 {
-    public class MatrixObject : Matrix
+    public partial class MatrixObject : Matrix
     {
         private readonly double[,] m_cells = new double[4, 4];
 

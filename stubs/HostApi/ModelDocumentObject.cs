@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: a part or assembly document, with a component definition that holds its model states.
 namespace Inventor
 {
-    public abstract class ModelDocumentObject : DocumentObject
+    public abstract partial class ModelDocumentObject : DocumentObject
     {
         internal ModelDocumentObject(DocumentsObject documents, DocumentTypeEnum type, string untitledName)
             : base(documents, type, untitledName)

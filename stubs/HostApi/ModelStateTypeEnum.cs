@@ -6,5 +6,7 @@ namespace Inventor
         kPrimaryModelStateType = 0,
         kTabularModelStateType = 1,
         kModelStateTypeSubstitute = 2,
+        kSubstituteModelStateType = kModelStateTypeSubstitute,
+        kCustomModelStateType = kTabularModelStateType,
     }
 }

@@ -9,5 +9,7 @@ namespace Inventor
         MemberEditScopeEnum MemberEditScope { get; set; }
         ObjectCollection ModelStatesInEdit { get; set; }
         ModelState this[object Index] { get; }
+        ModelState Add(string Name);
+        ModelState AddSubstitute(string SubstituteFileName, string Name);
     }
 }

@@ -4,7 +4,7 @@ namespace Inventor
     using System.Collections;
     using System.Collections.Generic;
 
-    public class ModelStatesObject : ModelStates
+    public partial class ModelStatesObject : ModelStates
     {
         private readonly List<ModelStateObject> m_states = new List<ModelStateObject>();
 

@@ -3,5 +3,6 @@ namespace Inventor
 {
     public interface ObjectCollection
     {
+        void Add(object Item);
     }
 }

@@ -12,5 +12,6 @@ namespace Inventor
         WorkPoints WorkPoints { get; }
         UserCoordinateSystems UserCoordinateSystems { get; }
         ReferenceComponents ReferenceComponents { get; }
+        WorkPlanes WorkPlanes { get; }
     }
 }

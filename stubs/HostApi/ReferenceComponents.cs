@@ -4,5 +4,7 @@ namespace Inventor
     public interface ReferenceComponents
     {
         ImportedComponents ImportedComponents { get; }
+        DerivedPartComponents DerivedPartComponents { get; }
+        DerivedAssemblyComponents DerivedAssemblyComponents { get; }
     }
 }

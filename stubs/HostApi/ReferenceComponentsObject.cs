@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: a part's referenced components (none imported).
 namespace Inventor
 {
-    public class ReferenceComponentsObject : ReferenceComponents
+    public partial class ReferenceComponentsObject : ReferenceComponents
     {
         public ImportedComponents ImportedComponents { get; } = new ImportedComponentsObject();
     }

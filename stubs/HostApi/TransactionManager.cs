@@ -4,5 +4,6 @@ namespace Inventor
     public interface TransactionManager
     {
         Transaction StartTransaction(_Document Document, string DisplayName);
+        TransactionEvents TransactionEvents { get; }
     }
 }

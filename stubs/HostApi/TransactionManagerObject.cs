@@ -4,7 +4,7 @@ namespace Inventor
 {
     using System.Collections.Generic;
 
-    public class TransactionManagerObject : TransactionManager
+    public partial class TransactionManagerObject : TransactionManager
     {
         public List<Transaction> CommittedTransactions { get; } = new List<Transaction>();
         public Transaction CurrentTransaction { get; internal set; }

@@ -6,5 +6,7 @@ namespace Inventor
         NameValueMap CreateNameValueMap();
         TranslationContext CreateTranslationContext();
         DataMedium CreateDataMedium();
+        FileMetadata CreateFileMetadata(object FullFileName = null);
+        ObjectCollection CreateObjectCollection(object Collection = null);
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: makes the helper objects that callers ask for.
 namespace Inventor
 {
-    public class TransientObjectsObject : TransientObjects
+    public partial class TransientObjectsObject : TransientObjects
     {
         public NameValueMap CreateNameValueMap() => new NameValueMapObject();
         public TranslationContext CreateTranslationContext() => new TranslationContextObject();

@@ -5,5 +5,10 @@ namespace Inventor
     {
         UnitsTypeEnum LengthUnits { get; set; }
         double ConvertUnits(double Value, UnitsTypeEnum InputUnits, UnitsTypeEnum OutputUnits);
+        int AngleDisplayPrecision { get; set; }
+        UnitsTypeEnum AngleUnits { get; set; }
+        int LengthDisplayPrecision { get; set; }
+        UnitsTypeEnum MassUnits { get; set; }
+        UnitsTypeEnum TimeUnits { get; set; }
     }
 }

@@ -4,7 +4,7 @@ namespace Inventor
     using System;
     using System.Collections.Generic;
 
-    public class UnitsOfMeasureObject : UnitsOfMeasure
+    public partial class UnitsOfMeasureObject : UnitsOfMeasure
     {
         private static readonly Dictionary<UnitsTypeEnum, double> CentimetresPerUnit = new Dictionary<UnitsTypeEnum, double>
         {

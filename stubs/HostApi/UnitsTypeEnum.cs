@@ -9,5 +9,10 @@ namespace Inventor
         kMeterLengthUnits = 11270,
         kInchLengthUnits = 11272,
         kFootLengthUnits = 11273,
+        kMicronLengthUnits = 11290,
+        kYardLengthUnits = 11291,
+        kMileLengthUnits = 11292,
+        kNauticalMileLengthUnits = 11293,
+        kMilLengthUnits = 11294,
     }
 }

@@ -4,5 +4,8 @@ namespace Inventor
     public interface UserInterfaceEvents
     {
         event UserInterfaceEventsSink_OnResetRibbonInterfaceEventHandler OnResetRibbonInterface;
+        event UserInterfaceEventsSink_OnEnvironmentChangeEventHandler OnEnvironmentChange;
+        event UserInterfaceEventsSink_OnResetCommandBarsEventHandler OnResetCommandBars;
+        event UserInterfaceEventsSink_OnResetEnvironmentsEventHandler OnResetEnvironments;
     }
 }

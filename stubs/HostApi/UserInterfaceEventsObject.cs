@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: raises the user interface's events.
 namespace Inventor
 {
-    public class UserInterfaceEventsObject : UserInterfaceEvents
+    public partial class UserInterfaceEventsObject : UserInterfaceEvents
     {
         public event UserInterfaceEventsSink_OnResetRibbonInterfaceEventHandler OnResetRibbonInterface;
 

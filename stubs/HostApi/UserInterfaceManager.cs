@@ -7,5 +7,9 @@ namespace Inventor
         CommandControls FileBrowserControls { get; }
         DockableWindows DockableWindows { get; }
         UserInterfaceEvents UserInterfaceEvents { get; }
+        Environment ActiveEnvironment { get; }
+        CommandBars CommandBars { get; }
+        Environments Environments { get; }
+        bool SceneRedrawDisabled { get; set; }
     }
 }

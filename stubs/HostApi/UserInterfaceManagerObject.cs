@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: the host's user interface, in memory.
 namespace Inventor
 {
-    public class UserInterfaceManagerObject : UserInterfaceManager
+    public partial class UserInterfaceManagerObject : UserInterfaceManager
     {
         public Ribbons Ribbons { get; } = new RibbonsObject();
         public CommandControls FileBrowserControls { get; } = new CommandControlsObject();

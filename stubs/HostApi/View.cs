@@ -9,5 +9,7 @@ namespace Inventor
         int Height { get; }
         int Width { get; }
         void SaveAsBitmapWithOptions(string FileName, int Width, int Height, NameValueMap Options);
+        Camera Camera { get; }
+        void Update();
     }
 }

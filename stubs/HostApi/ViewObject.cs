@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: the view that shows one open document.
 namespace Inventor
 {
-    public class ViewObject : View
+    public partial class ViewObject : View
     {
         internal ViewObject(Document document)
         {

@@ -3,5 +3,7 @@ namespace Inventor
 {
     public interface Views : System.Collections.IEnumerable
     {
+        int Count { get; }
+        [System.Runtime.CompilerServices.IndexerName("Item")] View this[int Index] { get; }
     }
 }

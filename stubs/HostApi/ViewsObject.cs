@@ -4,11 +4,11 @@ namespace Inventor
     using System.Collections;
     using System.Linq;
 
-    public class ViewsObject : Views
+    public partial class ViewsObject : Views
     {
-        private readonly Documents m_documents;
+        private readonly System.Collections.IEnumerable m_documents;
 
-        internal ViewsObject(Documents documents)
+        internal ViewsObject(System.Collections.IEnumerable documents)
         {
             m_documents = documents;
         }

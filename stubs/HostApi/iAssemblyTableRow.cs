@@ -4,5 +4,6 @@ namespace Inventor
     public interface iAssemblyTableRow
     {
         string MemberName { get; }
+        bool IsExcluded(object Object);
     }
 }

@@ -1,0 +1,54 @@
+// Stand-in for the CAD host program: the user's pick of an occurrence, the file dialog's answer, and the windows that
+// stay responsive while the next line is awaited.
+namespace Host
+{
+    using System;
+    using System.IO;
+    using System.Linq;
+    using System.Threading.Tasks;
+    using Inventor;
+
+    public partial class CommandLoop
+    {
+        /// <summary>
+        /// `select Sub:1/Part:1`: the user picks that occurrence of the active assembly (a path goes down through
+        /// sub-assemblies): the running command's selection takes it, else the document's select set.
+        /// </summary>
+        private void Select(string path)
+        {
+            var assembly = (AssemblyDocument)m_application.ActiveDocument ?? throw new InvalidOperationException("no document is open");
+            ComponentOccurrence occurrence = null;
+            System.Collections.IEnumerable level = assembly.ComponentDefinition.Occurrences;
+            foreach (string name in path.Split('/'))
+            {
+                occurrence = level.Cast<ComponentOccurrence>().FirstOrDefault(o => o.Name == name) ?? throw new ArgumentException("no occurrence " + name);
+                level = occurrence.SubOccurrences;
+            }
+            m_output.WriteLine((m_application.Pick(occurrence) ? "selected " : "refused ") + path);
+        }
+
+        /// <summary>The host's file dialog: shows its title, filter and proposed name and takes the file (or several,
+        /// joined by "|") from the next input line; an empty line or "cancel" cancels it.</summary>
+        private string ChooseFile(TextReader input, FileDialogObject dialog)
+        {
+            m_output.WriteLine("file dialog " + dialog.DialogTitle + " [" + dialog.Filter + "] " + dialog.FileName);
+            string answer = (ReadLine(input) ?? "").Trim();
+            return answer.Length == 0 || answer == "cancel" ? "" : string.Join("|", answer.Split('|').Select(Path.GetFullPath));
+        }
+
+        /// <summary>The next input line; while it is awaited, the add-ins' open windows take their input.</summary>
+        private static string ReadLine(TextReader input)
+        {
+            if (System.Windows.Forms.Application.OpenForms.Count == 0)
+            {
+                return input.ReadLine();
+            }
+            Task<string> line = Task.Run(() => input.ReadLine());
+            while (!line.Wait(20))
+            {
+                System.Windows.Forms.Application.DoEvents();
+            }
+            return line.Result;
+        }
+    }
+}

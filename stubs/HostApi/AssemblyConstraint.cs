@@ -1,0 +1,10 @@
+// Stand-in for the CAD host's API: a assembly constraint object, with the members that the callers read.
+namespace Inventor
+{
+    public interface AssemblyConstraint
+    {
+        HealthStatusEnum HealthStatus { get; }
+        bool Suppressed { get; set; }
+        void Delete();
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the CAD host's API: a camera object, with the members that the callers read.
+namespace Inventor
+{
+    public interface Camera
+    {
+        ViewOrientationTypeEnum ViewOrientationType { get; set; }
+        void Apply();
+    }
+}

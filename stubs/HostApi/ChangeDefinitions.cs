@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: an add-in's change definitions.
+namespace Inventor
+{
+    public interface ChangeDefinitions
+    {
+        ChangeDefinition Add(string InternalName, string DisplayName);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: what a part derives from another part.
+namespace Inventor
+{
+    public interface DerivedPartDefinition
+    {
+        string FullDocumentName { get; }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: how far an assembly is loaded.
+namespace Inventor
+{
+    public enum DocumentLoadStateEnum
+    {
+        kFullyLoadedDocumentLoadState,
+    }
+}

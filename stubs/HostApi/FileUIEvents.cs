@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: the events through which add-ins take part in the host's file dialogs.
+namespace Inventor
+{
+    public interface FileUIEvents
+    {
+        void PopulateFileMetadata(ObjectCollection FileMetadataObjects, string Formulae, NameValueMap Context, out HandlingCodeEnum HandlingCode);
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the CAD host's API: the host offers the names of files it is about to make to the add-ins that take
+// its file events; none here does, so the names stay as they are offered.
+namespace Inventor
+{
+    public class FileUIEventsObject : FileUIEvents
+    {
+        public void PopulateFileMetadata(ObjectCollection FileMetadataObjects, string Formulae, NameValueMap Context, out HandlingCodeEnum HandlingCode)
+        {
+            HandlingCode = HandlingCodeEnum.kEventNotHandled;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the CAD host's API: a list of host objects that a caller fills.
+namespace Inventor
+{
+    using System.Collections;
+    using System.Collections.Generic;
+
+    public class ObjectCollectionObject : ObjectCollection, IEnumerable
+    {
+        private readonly List<object> m_items = new List<object>();
+
+        public void Add(object Item) => m_items.Add(Item);
+
+        public IEnumerator GetEnumerator() => m_items.GetEnumerator();
+    }
+}

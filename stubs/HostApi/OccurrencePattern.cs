@@ -1,0 +1,8 @@
+// Stand-in for the CAD host's API: a occurrence pattern object, with the members that the callers read.
+namespace Inventor
+{
+    public interface OccurrencePattern
+    {
+        string Name { get; }
+    }
+}

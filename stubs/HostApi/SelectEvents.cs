@@ -1,0 +1,18 @@
+// Stand-in for the CAD host's API: the selection of a running interaction: filters, the picked objects and the select events.
+namespace Inventor
+{
+    public interface SelectEvents
+    {
+        bool Enabled { get; set; }
+        bool SingleSelectEnabled { get; set; }
+        ComponentOccurrence RestrictSelectionToOccurrence { get; set; }
+        ObjectsEnumerator SelectedEntities { get; }
+        void AddSelectionFilter(SelectionFilterEnum Filter);
+        void ClearSelectionFilter();
+        void AddToSelectedEntities(object Entity);
+        void ResetSelections();
+        event SelectEventsSink_OnPreSelectEventHandler OnPreSelect;
+        event SelectEventsSink_OnSelectEventHandler OnSelect;
+        event SelectEventsSink_OnUnSelectEventHandler OnUnSelect;
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in for the CAD host's API: the objects selected in a document (each once, in the order selected).
+namespace Inventor
+{
+    using System.Collections;
+    using System.Collections.Generic;
+
+    public class SelectSetObject : SelectSet
+    {
+        private readonly List<object> m_selected = new List<object>();
+
+        public int Count => m_selected.Count;
+
+        public void Clear() => m_selected.Clear();
+
+        public void Select(object Entity)
+        {
+            if (!m_selected.Contains(Entity))
+            {
+                m_selected.Add(Entity);
+            }
+        }
+
+        public IEnumerator GetEnumerator() => m_selected.GetEnumerator();
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the CAD host's API: a transient geometry object, with the members that the callers read.
+namespace Inventor
+{
+    public interface TransientGeometry
+    {
+        Matrix CreateMatrix();
+        Vector CreateVector(double XCoord = 0, double YCoord = 0, double ZCoord = 0);
+        Point CreatePoint(double XCoord = 0, double YCoord = 0, double ZCoord = 0);
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the CAD host's API: a vector in model space, in database units.
+namespace Inventor
+{
+    public interface Vector
+    {
+        double X { get; }
+        double Y { get; }
+        double Z { get; }
+        void ScaleBy(double Scale);
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the CAD host's API: the standard orientations of a view.
+namespace Inventor
+{
+    public enum ViewOrientationTypeEnum
+    {
+        kDefaultViewOrientation,
+        kIsoTopRightViewOrientation,
+    }
+}
