@@ -415,7 +415,7 @@ namespace AssemblyBonusTools
             const int UIA_Invoke_InvokedEventId = 20009;
             // The event is raised unless the button is null, no UIA clients are listening and no
             // provider exists, all three at once.
-            if (!((object)button is null & !UiaCoreProviderApi.UiaClientsAreListening() & m_Provider is null))
+            if (!((object)button is null | !UiaCoreProviderApi.UiaClientsAreListening() | m_Provider is null))
             {
                 var eleInfo = ElementInfoHelper.GetAutomationElementInfoFromHandle(button.Handle, Handle);
                 // Name is left empty, so the AutomationId below identifies the button.

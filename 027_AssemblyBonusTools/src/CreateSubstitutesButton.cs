@@ -308,7 +308,7 @@ namespace AssemblyBonusTools
                 name = values[4];
                 // Builds the source folder plus proposed name; an existing file there is marked
                 // red and flags a name conflict, so an overwrite can be spotted before running.
-                fileNamePos = Conversions.ToString(path).LastIndexOf("\\");
+                fileNamePos = Conversions.ToString(path).LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                 filePath = Conversions.ToString(path).Substring(0, fileNamePos + 1) + Conversions.ToString(name);
                 var fileInfo = new FileInfo(filePath);
                 if (fileInfo.Exists)
@@ -376,7 +376,7 @@ namespace AssemblyBonusTools
                             {
                                 LstDistinctAssyNames.Add(fullFileName);
                                 // Get the name of the file w/o the directory path.
-                                int lastSlashIndex = Conversions.ToString(fullFileName).LastIndexOf("\\");
+                                int lastSlashIndex = Conversions.ToString(fullFileName).LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                                 object slashSplitFileName = Conversions.ToString(fullFileName).Substring(lastSlashIndex + 1);
                                 // Assumes the file name contains a dot; LastIndexOf returns -1
                                 // without one and Substring then throws, which RefreshCommand
@@ -573,7 +573,7 @@ namespace AssemblyBonusTools
                     if (!(filePath.EndsWith(@"\") || filePath.EndsWith("/")))
                     {
                         // need the end path character
-                        filePath = filePath + @"\";
+                        filePath = filePath + System.IO.Path.DirectorySeparatorChar;
                     }
 
                     string newfileName = filePath + Conversions.ToString(row.Cells[1].Value);

@@ -1330,7 +1330,7 @@ namespace AssemblyBonusTools
                     {
                         DataGridViewRow row = dgvSubAssembly.SelectedRows[i];
                         string sFileName = Conversions.ToString(row.Cells[0].Tag);
-                        int pos = sFileName.LastIndexOf("\\");
+                        int pos = sFileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                         // Fills the cell with the source file's folder, including the trailing
                         // backslash, and makes it editable. Example: "C:\A\b.iam" gives "C:\A\".
                         row.Cells[2].Value = sFileName.Substring(0, pos + 1);
@@ -1438,7 +1438,7 @@ namespace AssemblyBonusTools
                     if (Conversions.ToInteger(row.Cells[2].Tag) == 2)
                     {
                         string sOrgFileName = Conversions.ToString(row.Cells[0].Tag);
-                        int pos = sOrgFileName.LastIndexOf("\\");
+                        int pos = sOrgFileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                         // Keeps everything up to and including the last backslash of the source
                         // path. Example: "C:\A\b.iam" with name "b_x.ipt" gives "C:\A\b_x.ipt".
                         sFileName = Conversions.ToString(sOrgFileName.Substring(0, pos + 1) + row.Cells[1].Value);
@@ -1515,7 +1515,7 @@ namespace AssemblyBonusTools
                     if (Conversions.ToInteger(row.Cells[2].Tag) == 2)
                     {
                         string sOrgFileName = Conversions.ToString(row.Cells[0].Tag);
-                        int pos = sOrgFileName.LastIndexOf("\\");
+                        int pos = sOrgFileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                         sDir = sOrgFileName.Substring(0, pos + 1);
                     }
                     else if (Conversions.ToInteger(row.Cells[2].Tag) == 1)

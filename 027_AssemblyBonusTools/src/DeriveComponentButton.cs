@@ -267,7 +267,7 @@ namespace AssemblyBonusTools
 			{
 				Inventor.Application oApp = StandardAddInServer.InventorApplication;
 				Inventor.Document activeDoc = (Inventor.Document)(oApp.ActiveEditObject);
-				if (activeDoc == null || activeDoc.Type != ObjectTypeEnum.kDocumentObject || activeDoc.DocumentType != DocumentTypeEnum.kAssemblyDocumentObject)
+				if (activeDoc == null || activeDoc.Type != ObjectTypeEnum.kAssemblyDocumentObject || activeDoc.DocumentType != DocumentTypeEnum.kAssemblyDocumentObject)
 				{
 					MessageBox.Show(My.Resources.Resources.IDS_NOASMDOC, My.Resources.Resources.IDS_ASMTOOLS, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					return;

@@ -10,7 +10,7 @@ namespace Host
     {
         public static int Main(string[] args)
         {
-            var application = new ApplicationObject();
+            var application = new ApplicationObject { MainFrameHWND = MainFrame.Create() };
             string folder = args.Length > 0 ? args[0] : AppDomain.CurrentDomain.BaseDirectory;
             List<ApplicationAddInServer> addIns = AddInLoader.ActivateAll(application, folder, Console.Out);
             IpcTerms.Initialize(Console.Out);

@@ -20,7 +20,7 @@ namespace Inventor
 
         /// <summary>
         /// The user picks an object in the graphics window: the running command's selection takes it (true when it
-        /// does); with no command selecting, it goes into the active document's select set.
+        /// does); with no command selecting, it becomes the active document's selection.
         /// </summary>
         public bool Pick(object entity)
         {
@@ -29,6 +29,7 @@ namespace Inventor
             {
                 return selectEvents.Pick(entity);
             }
+            ActiveDocument.SelectSet.Clear();
             ActiveDocument.SelectSet.Select(entity);
             return true;
         }

@@ -59,8 +59,8 @@ namespace Inventor
 
         public UserInterfaceManager UserInterfaceManager { get; } = new UserInterfaceManagerObject();
         public ColorSchemes ColorSchemes { get; } = new ColorSchemesObject();
-        // The stand-in has no native main window.
-        public int MainFrameHWND => 0;
+        // The host program's main window, when it has one (else 0).
+        public int MainFrameHWND { get; set; }
         public DocumentTypeEnum ActiveDocumentType => ActiveDocument?.DocumentType ?? DocumentTypeEnum.kUnknownDocumentType;
         public bool IsIn3dPrintMode => false;
         // The active document's view; none while no document is open (the host's home screen).

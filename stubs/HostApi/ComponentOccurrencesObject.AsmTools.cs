@@ -22,12 +22,13 @@ namespace Inventor
             {
                 if (Owner != null && Document.DocumentType == DocumentTypeEnum.kAssemblyDocumentObject)
                 {
-                    foreach (IGrouping<string, string> placed in Document.ReferencedFiles.GroupBy(f => f, StringComparer.OrdinalIgnoreCase))
+                    var placed = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
+                    foreach (string file in Document.ReferencedFiles)
                     {
-                        int missing = placed.Count() - m_occurrences.Count(o => string.Equals(((ComponentOccurrenceObject)o).File, placed.Key, StringComparison.OrdinalIgnoreCase));
-                        for (int k = 0; k < missing; k++)
+                        placed[file] = placed.TryGetValue(file, out int count) ? count + 1 : 1;
+                        if (m_occurrences.Count(o => string.Equals(((ComponentOccurrenceObject)o).File, file, StringComparison.OrdinalIgnoreCase)) < placed[file])
                         {
-                            m_occurrences.Add(new ComponentOccurrenceObject(this, placed.Key, NextName(placed.Key), new MatrixObject()));
+                            m_occurrences.Add(new ComponentOccurrenceObject(this, file, NextName(file), new MatrixObject()));
                         }
                     }
                 }

@@ -27,7 +27,7 @@ namespace Inventor
             m_untitledCounts[DocumentType] = ++count;
             string baseName = DocumentType.ToString().Substring(1).Replace("DocumentObject", "");
             var document = DocumentObject.Create(this, DocumentType, baseName + count);
-            Track(document);
+            Track(document, CreateVisible);
             m_application.Events.NewDocument(document, EventTimingEnum.kAfter);
             return document;
         }
@@ -39,11 +39,11 @@ namespace Inventor
             {
                 if (string.Equals(open.FullFileName, fullName, StringComparison.OrdinalIgnoreCase))
                 {
-                    return Track(open);
+                    return Track(open, OpenVisible);
                 }
             }
             var loaded = DocumentObject.Load(this, fullName);
-            Track(loaded);
+            Track(loaded, OpenVisible);
             m_application.Events.OpenDocument(loaded, EventTimingEnum.kAfter);
             return loaded;
         }
@@ -83,13 +83,17 @@ namespace Inventor
             m_application.Events.CloseDocument(document, EventTimingEnum.kAfter);
         }
 
-        private Document Track(DocumentObject document)
+        // A document made or opened invisibly is listed but not made active.
+        private Document Track(DocumentObject document, bool visible = true)
         {
             if (!m_documents.Contains(document))
             {
                 m_documents.Add(document);
             }
-            m_application.ActiveDocument = document;
+            if (visible)
+            {
+                m_application.ActiveDocument = document;
+            }
             return document;
         }
     }
