@@ -3,7 +3,6 @@ namespace Inventor
 {
     public interface DerivedAssemblyDefinition
     {
-        string FullDocumentName { get; }
         string ActiveDesignViewRepresentation { get; set; }
         string ActivePositionalRepresentation { get; set; }
         bool ReducedMemoryMode { get; set; }

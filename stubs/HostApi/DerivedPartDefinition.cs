@@ -3,6 +3,5 @@ namespace Inventor
 {
     public interface DerivedPartDefinition
     {
-        string FullDocumentName { get; }
     }
 }

@@ -3,6 +3,5 @@ namespace Inventor
 {
     public enum EnvironmentStateEnum
     {
-        kActivateEnvironmentState,
     }
 }

@@ -3,7 +3,6 @@ namespace Inventor
 {
     public enum ViewOrientationTypeEnum
     {
-        kDefaultViewOrientation,
         kIsoTopRightViewOrientation,
     }
 }
