@@ -37,9 +37,16 @@ internal partial class Interaction
         {
             m_SelectEvents = m_InteractionEvents.SelectEvents;
             m_SelectEvents.OnSelect += SelectEvents_OnSelect;
-            m_SelectEvents.OnPreSelect += SelectEvents_OnPreSelect;
+            m_SelectEvents.OnPreSelect += SelectEvents_OnPreSelectOut;
             m_SelectEvents.OnUnSelect += SelectEvents_OnUnSelect;
         }
+    }
+
+    // The host's handlers give their answers as out parameters; this class's handlers take them by reference.
+    private void SelectEvents_OnPreSelectOut(ref object PreSelectEntity, out bool DoHighlight, ref ObjectCollection MorePreSelectEntities, SelectionDeviceEnum SelectionDevice, Point ModelPosition, Point2d ViewPosition, Inventor.View View)
+    {
+        DoHighlight = true;
+        SelectEvents_OnPreSelect(ref PreSelectEntity, ref DoHighlight, ref MorePreSelectEntities, SelectionDevice, ModelPosition, ViewPosition, View);
     }
 
     private void InteractionEvents_OnHelpOut(EventTimingEnum beforeOrAfter, NameValueMap context, out HandlingCodeEnum handlingCode)

@@ -4,7 +4,7 @@ namespace DevExpress.LookAndFeel
     using System;
     using DevExpress.Skins;
 
-    public class UserLookAndFeel
+    public class UserLookAndFeel : ISkinProvider
     {
         private bool m_useDefaultLookAndFeel = true;
         private LookAndFeelStyle m_style = LookAndFeelStyle.Skin;
@@ -21,6 +21,9 @@ namespace DevExpress.LookAndFeel
             get => m_style;
             set { m_style = value; OnStyleChanged(); }
         }
+
+        /// <summary>Drawn as the system draws; skins are reduced to colours here, so it changes nothing.</summary>
+        public bool UseWindowsXPTheme { get; set; }
 
         public string SkinName
         {

@@ -5,12 +5,10 @@ namespace DevExpress.XtraEditors.Repository
     using System.Windows.Forms;
     using DevExpress.Utils;
 
-    public class RepositoryItemTextEdit
+    public class RepositoryItemTextEdit : RepositoryItem
     {
         private Padding m_maskBoxPadding;
         private string m_nullValuePrompt = "";
-
-        public AppearanceObject Appearance { get; } = new AppearanceObject();
 
         public string NullValuePrompt
         {
@@ -27,5 +25,7 @@ namespace DevExpress.XtraEditors.Repository
         internal event EventHandler Changed;
 
         internal void OnChanged() => Changed?.Invoke(this, EventArgs.Empty);
+
+        protected override void OnPropertiesChanged() => OnChanged();
     }
 }

@@ -14,9 +14,9 @@ namespace Host
         /// `select Sub:1/Part:1`: the user picks that occurrence of the active assembly (a path goes down through
         /// sub-assemblies): the running command's selection takes it, else the document's select set.
         /// </summary>
-        private void Select(string path)
+        private void SelectOccurrence(string path)
         {
-            var assembly = (AssemblyDocument)m_application.ActiveDocument ?? throw new InvalidOperationException("no document is open");
+            var assembly = (AssemblyDocument)m_application.ActiveDocument;
             ComponentOccurrence occurrence = null;
             System.Collections.IEnumerable level = assembly.ComponentDefinition.Occurrences;
             foreach (string name in path.Split('/'))

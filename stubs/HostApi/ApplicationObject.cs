@@ -28,7 +28,16 @@ namespace Inventor
         public bool SilentOperation { get; set; }
         public SoftwareVersion SoftwareVersion { get; }
         public Documents Documents => m_documents;
-        public _Document ActiveDocument { get; internal set; }
+        public _Document ActiveDocument
+        {
+            get => m_activeDocument;
+            internal set
+            {
+                Environment before = ActiveEnvironment;
+                m_activeDocument = value;
+                EnvironmentChanged(before);
+            }
+        }
         // The stand-in edits no document in place, so the edited document is the active one.
         public _Document ActiveEditDocument => ActiveDocument;
         public TransactionManager TransactionManager { get; } = new TransactionManagerObject();

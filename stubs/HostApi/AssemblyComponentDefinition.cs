@@ -8,14 +8,17 @@ namespace Inventor
         ModelStates ModelStates { get; }
         Document FactoryDocument { get; }
         bool IsiAssemblyFactory { get; }
+        bool IsiAssemblyMember { get; }
         iAssemblyFactory iAssemblyFactory { get; }
         WorkPoints WorkPoints { get; }
         UserCoordinateSystems UserCoordinateSystems { get; }
         ComponentOccurrences Occurrences { get; }
         ImportedComponents ImportedComponents { get; }
-        ComponentOccurrence ActiveOccurrence { get; }
+        Features Features { get; }
+        OccurrencePatterns OccurrencePatterns { get; }
         AssemblyConstraints Constraints { get; }
-        bool IsiAssemblyMember { get; }
+        AssemblyJoints Joints { get; }
+        ComponentOccurrence ActiveOccurrence { get; }
         RepresentationsManager RepresentationsManager { get; }
         WorkPlanes WorkPlanes { get; }
     }

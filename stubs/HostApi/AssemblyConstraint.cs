@@ -3,6 +3,7 @@ namespace Inventor
 {
     public interface AssemblyConstraint
     {
+        string Name { get; }
         HealthStatusEnum HealthStatus { get; }
         bool Suppressed { get; set; }
         void Delete();

@@ -4,6 +4,7 @@ namespace Inventor
     public interface AssemblyDocument : Document, _AssemblyDocument, _Document
     {
         AssemblyComponentDefinition ComponentDefinition { get; }
+        Materials Materials { get; }
         HighlightSet CreateHighlightSet();
         bool IsOpenLightweight { get; }
     }

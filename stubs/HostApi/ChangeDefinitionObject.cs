@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: a change that an add-in makes to documents, run by its change processors.
+// Stand-in for the CAD host's API: a change that an add-in makes to documents; its processors run it.
 namespace Inventor
 {
     public class ChangeDefinitionObject : ChangeDefinition
@@ -15,10 +15,8 @@ namespace Inventor
         public string InternalName { get; }
         public string DisplayName { get; }
 
-        internal ApplicationObject Application => m_owner.Manager.Application;
-
         public ChangeProcessor CreateChangeProcessor() => new ChangeProcessorObject(this);
 
-        public void Delete() => m_owner.Definitions.Remove(this);
+        public void Delete() => m_owner.Definitions.Remove(InternalName);
     }
 }

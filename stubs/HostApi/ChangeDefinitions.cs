@@ -4,5 +4,6 @@ namespace Inventor
     public interface ChangeDefinitions
     {
         ChangeDefinition Add(string InternalName, string DisplayName);
+        [System.Runtime.CompilerServices.IndexerName("Item")] ChangeDefinition this[object Index] { get; }
     }
 }

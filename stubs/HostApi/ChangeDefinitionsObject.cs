@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: an add-in's change definitions, one an internal name.
+// Stand-in for the CAD host's API: an add-in's change definitions by internal name; a second one under a name is refused.
 namespace Inventor
 {
     using System;
@@ -6,24 +6,19 @@ namespace Inventor
 
     public class ChangeDefinitionsObject : ChangeDefinitions
     {
-        internal readonly List<ChangeDefinitionObject> Definitions = new List<ChangeDefinitionObject>();
-
-        internal ChangeDefinitionsObject(ChangeManagerObject manager)
-        {
-            Manager = manager;
-        }
-
-        internal ChangeManagerObject Manager { get; }
+        internal readonly Dictionary<string, ChangeDefinitionObject> Definitions = new Dictionary<string, ChangeDefinitionObject>();
 
         public ChangeDefinition Add(string InternalName, string DisplayName)
         {
-            if (Definitions.Exists(d => d.InternalName == InternalName))
+            if (Definitions.ContainsKey(InternalName))
             {
-                throw new ArgumentException("A change definition named " + InternalName + " exists");
+                throw new ArgumentException("A change definition " + InternalName + " exists already");
             }
-            var definition = new ChangeDefinitionObject(this, InternalName, DisplayName);
-            Definitions.Add(definition);
-            return definition;
+            return Definitions[InternalName] = new ChangeDefinitionObject(this, InternalName, DisplayName);
         }
+
+        /// <summary>The definition of that internal name; none throws.</summary>
+        public ChangeDefinition this[object Index] =>
+            Definitions.TryGetValue((string)Index, out ChangeDefinitionObject definition) ? definition : throw new ArgumentException("No change definition " + Index);
     }
 }

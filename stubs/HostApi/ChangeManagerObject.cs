@@ -1,4 +1,5 @@
-// Stand-in for the CAD host's API: the change manager, with the change definitions of each add-in (by client id).
+// Stand-in for the CAD host's API: the change manager: each add-in's change definitions by client id; asking for a
+// client that has none throws.
 namespace Inventor
 {
     using System;
@@ -6,26 +7,18 @@ namespace Inventor
 
     public class ChangeManagerObject : ChangeManager
     {
-        private readonly Dictionary<string, ChangeDefinitionsObject> m_definitions = new Dictionary<string, ChangeDefinitionsObject>();
+        private readonly Dictionary<string, ChangeDefinitionsObject> m_clients = new Dictionary<string, ChangeDefinitionsObject>(StringComparer.OrdinalIgnoreCase);
 
-        internal ChangeManagerObject(ApplicationObject application)
-        {
-            Application = application;
-        }
-
-        internal ApplicationObject Application { get; }
-
-        /// <summary>An add-in that has added no change definitions yet is refused, as the host does.</summary>
         public ChangeDefinitions this[string ClientId] =>
-            m_definitions.TryGetValue(ClientId, out ChangeDefinitionsObject definitions) ? definitions : throw new ArgumentException("No change definitions for " + ClientId);
+            m_clients.TryGetValue(ClientId, out ChangeDefinitionsObject definitions) ? definitions : throw new ArgumentException("No change definitions for " + ClientId);
 
         public ChangeDefinitions Add(string ClientId)
         {
-            if (m_definitions.ContainsKey(ClientId))
+            if (m_clients.ContainsKey(ClientId))
             {
-                throw new ArgumentException("Change definitions for " + ClientId + " exist");
+                throw new ArgumentException("Change definitions for " + ClientId + " exist already");
             }
-            return m_definitions[ClientId] = new ChangeDefinitionsObject(this);
+            return m_clients[ClientId] = new ChangeDefinitionsObject();
         }
     }
 }

@@ -1,6 +1,6 @@
-// Stand-in for the CAD host's API: runs a change on a document in one transaction named after the change: OnExecute
-// makes it (a handler that throws, or reports no success, aborts the transaction), OnTerminate ends the run; a change
-// made is told to the application's document change handlers.
+// Stand-in for the CAD host's API: runs an add-in's change on a document: OnExecute makes it, then OnTerminate; Succeeded
+// says whether the handler succeeded (a handler that throws did not). The change is one transaction named after it,
+// aborted when it did not succeed; a change made is told to the application's document change handlers.
 namespace Inventor
 {
     public class ChangeProcessorObject : ChangeProcessor
@@ -16,9 +16,12 @@ namespace Inventor
         public event ChangeProcessorSink_OnTerminateEventHandler OnTerminate;
         public event ChangeProcessorSink_OnWriteToScriptEventHandler OnWriteToScript;
 
+        /// <summary>Whether the last run succeeded.</summary>
+        public bool Succeeded { get; private set; }
+
         public void Execute(Document Document)
         {
-            ApplicationObject application = m_definition.Application;
+            ApplicationObject application = ((DocumentObject)Document).Application;
             Transaction transaction = application.TransactionManager.StartTransaction((_Document)Document, m_definition.DisplayName);
             bool succeeded = true;
             try
@@ -27,20 +30,23 @@ namespace Inventor
             }
             catch
             {
-                transaction.Abort();
-                OnTerminate?.Invoke();
+                succeeded = false;
                 throw;
             }
-            if (succeeded)
+            finally
             {
-                transaction.End();
-                application.Events.DocumentChange(Document, CommandTypesEnum.kShapeEditCmdType);
+                Succeeded = succeeded;
+                if (succeeded)
+                {
+                    transaction.End();
+                    application.Events.DocumentChange(Document, CommandTypesEnum.kShapeEditCmdType);
+                }
+                else
+                {
+                    transaction.Abort();
+                }
+                OnTerminate?.Invoke();
             }
-            else
-            {
-                transaction.Abort();
-            }
-            OnTerminate?.Invoke();
         }
     }
 }

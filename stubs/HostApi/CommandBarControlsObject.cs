@@ -1,10 +1,9 @@
-// Stand-in for the CAD host's API: the controls of a toolbar; a button goes before the control at the one-based index
-// given (0 or 1: first), else last.
+// Stand-in for the CAD host's API: the controls of a toolbar, one-based; a button goes before the control of the
+// one-based index Before (0 or none: at the end).
 namespace Inventor
 {
     using System.Collections;
     using System.Collections.Generic;
-    using System.Linq;
 
     public class CommandBarControlsObject : CommandBarControls
     {
@@ -12,13 +11,13 @@ namespace Inventor
 
         public int Count => Items.Count;
 
-        public CommandBarControl this[object Index] =>
-            Index is int i ? Items[i - 1] : Items.First(c => c.ControlDefinition.InternalName == (string)Index);
+        public CommandBarControl this[object Index] => Items[(int)Index - 1];
 
         public CommandBarControl AddButton(ButtonDefinition ButtonDefinition, object Before = null)
         {
             var control = new CommandBarControlObject(this, ButtonDefinition);
-            Items.Insert(Before is int index ? System.Math.Min(System.Math.Max(index - 1, 0), Items.Count) : Items.Count, control);
+            int before = System.Convert.ToInt32(Before ?? 0);
+            Items.Insert(before > 0 && before <= Items.Count ? before - 1 : Items.Count, control);
             return control;
         }
 

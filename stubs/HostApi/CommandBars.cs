@@ -1,9 +1,10 @@
-// Stand-in for the CAD host's API: the host's toolbars (command bars), found by internal name.
+// Stand-in for the CAD host's API: the host's toolbars and menus, by internal name.
 namespace Inventor
 {
     public interface CommandBars : System.Collections.IEnumerable
     {
-        [System.Runtime.CompilerServices.IndexerName("Item")] CommandBar this[object Index] { get; }
+        int Count { get; }
+        CommandBar this[object Index] { get; }
         CommandBar Add(string DisplayName, string InternalName, CommandBarTypeEnum CommandBarType = CommandBarTypeEnum.kRegularCommandBar, object ClientId = null);
     }
 }

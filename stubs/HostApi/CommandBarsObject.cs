@@ -1,28 +1,24 @@
-// Stand-in for the CAD host's API: the toolbars that add-ins made, found by one-based index or internal name.
+// Stand-in for the CAD host's API: the host's command bars (the tools menus of parts and drawings, the assembly
+// toolbar), found by one-based index or internal name.
 namespace Inventor
 {
     using System;
     using System.Collections;
     using System.Collections.Generic;
+    using System.Linq;
 
-    public class CommandBarsObject : CommandBars
+    public partial class CommandBarsObject : CommandBars, ObjectsEnumerator
     {
-        private readonly List<CommandBarObject> m_bars = new List<CommandBarObject>();
+        internal readonly List<CommandBarObject> Bars = new[] { "PartToolsMenu", "DrawingMangerToolsMenu", "AMxAssemblyStandardCmdBar" }
+            .Select(name => new CommandBarObject(name)).ToList();
+
+        public int Count => Bars.Count;
 
         public CommandBar this[object Index] =>
-            Index is int i ? m_bars[i - 1] : m_bars.Find(b => b.InternalName == (string)Index) ?? throw new ArgumentException("No command bar named " + Index);
+            Index is int index ? Bars[index - 1] : Bars.FirstOrDefault(b => b.InternalName == (string)Index) ?? throw new ArgumentException("No command bar " + Index);
 
-        public CommandBar Add(string DisplayName, string InternalName, CommandBarTypeEnum CommandBarType = CommandBarTypeEnum.kRegularCommandBar, object ClientId = null)
-        {
-            if (m_bars.Exists(b => b.InternalName == InternalName))
-            {
-                throw new ArgumentException("A command bar named " + InternalName + " exists");
-            }
-            var bar = new CommandBarObject(DisplayName, InternalName);
-            m_bars.Add(bar);
-            return bar;
-        }
+        object ObjectsEnumerator.this[int Index] => Bars[Index - 1];
 
-        public IEnumerator GetEnumerator() => m_bars.GetEnumerator();
+        public IEnumerator GetEnumerator() => Bars.GetEnumerator();
     }
 }

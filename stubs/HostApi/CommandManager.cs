@@ -9,6 +9,8 @@ namespace Inventor
         void StopActiveCommand();
         InteractionEvents CreateInteractionEvents();
         int PromptMessage(object Message, int Buttons, string Title = "", object DefaultButton = null,
-            PromptMessageRestrictionsEnum Restrictions = 0, object Strings = null);
+            object Restrictions = null, object Strings = null);
+        int PromptMessage(object Message, int MessageType, string DisplayName, int ButtonType,
+            PromptMessageRestrictionsEnum Restrictions, object ExternalObject);
     }
 }

@@ -24,7 +24,7 @@ namespace Inventor
         public InteractionEvents CreateInteractionEvents() => new InteractionEventsObject(this);
 
         public int PromptMessage(object Message, int Buttons, string Title, object DefaultButton,
-            PromptMessageRestrictionsEnum Restrictions, object Strings)
+            object Restrictions, object Strings)
         {
             if (Prompter == null)
             {
@@ -32,5 +32,10 @@ namespace Inventor
             }
             return Prompter(Convert.ToString(Message), Buttons, Title);
         }
+
+        /// <summary>A prompt of a kind (its icon) with a button set: the host's prompter shows it as the other form.</summary>
+        public int PromptMessage(object Message, int MessageType, string DisplayName, int ButtonType,
+            PromptMessageRestrictionsEnum Restrictions, object ExternalObject) =>
+            PromptMessage(Message, ButtonType, DisplayName, null, Restrictions, null);
     }
 }

@@ -12,8 +12,6 @@ namespace Inventor
         private AssemblyConstraintsObject m_constraints;
         private RepresentationsManagerObject m_representations;
 
-        public object Document => FactoryDocument;
-
         public ObjectTypeEnum Type => FactoryDocument.DocumentType == DocumentTypeEnum.kAssemblyDocumentObject
             ? ObjectTypeEnum.kAssemblyComponentDefinitionObject : ObjectTypeEnum.kPartComponentDefinitionObject;
 
@@ -21,7 +19,6 @@ namespace Inventor
         public ComponentOccurrence ActiveOccurrence => null;
         public AssemblyConstraintsObject Constraints => m_constraints ?? (m_constraints = new AssemblyConstraintsObject(this));
         AssemblyConstraints AssemblyComponentDefinition.Constraints => Constraints;
-        public bool IsiAssemblyMember => false;
         public RepresentationsManager RepresentationsManager => m_representations ?? (m_representations = new RepresentationsManagerObject(this));
 
         internal ComponentOccurrencesObject OccurrencesObject => (ComponentOccurrencesObject)Occurrences;

@@ -7,8 +7,11 @@ namespace Inventor
         bool Suppressed { get; }
         ComponentDefinition Definition { get; }
         string ActiveModelState { get; set; }
-        Matrix Transformation { get; set; }
+        ComponentOccurrencesEnumerator OccurrencePath { get; }
         void CreateGeometryProxy(object Geometry, out object Result);
+        void GetReferenceKey(ref byte[] ReferenceKey, int KeyContext);
+        SurfaceBodies SurfaceBodies { get; }
+        Matrix Transformation { get; set; }
         bool Adaptive { get; }
         AssemblyConstraintsEnumerator Constraints { get; }
         DocumentTypeEnum DefinitionDocumentType { get; }
@@ -20,7 +23,6 @@ namespace Inventor
         bool IsMirrorPatternMirroredOccurrence { get; }
         bool IsSubstituteOccurrence { get; }
         bool IsiAssemblyMember { get; }
-        ComponentOccurrencesEnumerator OccurrencePath { get; }
         ComponentOccurrence ParentOccurrence { get; }
         DocumentDescriptor ReferencedDocumentDescriptor { get; }
         void Replace2(string FileName, bool ReplaceAll, bool SaveDocument, bool KeepAdaptivity);

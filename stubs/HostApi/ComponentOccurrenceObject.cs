@@ -1,6 +1,6 @@
 // Stand-in for the CAD host's API: a component placed in an assembly made here: its name ("<file>:<n>"), the file it
-// places (the document is opened when its definition is asked for), grounding, transform (a value: no solver moves it),
-// model state; its constraints, sub-occurrences and path; replacing its file. Degrees of freedom come from grounding
+// places (the document is opened when its definition is asked for) and its bodies, grounding, transform (a value: no
+// solver moves it), model state; its constraints, sub-occurrences and path; replacing its file. Degrees of freedom come from grounding
 // only: none when grounded, else three translations along the axes and three rotations about them.
 namespace Inventor
 {
@@ -36,7 +36,7 @@ namespace Inventor
         internal Document ReferencedDocument => Owner.Document.Referenced(File);
         public ComponentDefinition Definition => ((ModelDocumentObject)ReferencedDocument).ComponentDefinition;
         public DocumentTypeEnum DefinitionDocumentType => ReferencedDocument.DocumentType;
-        public DocumentDescriptor ReferencedDocumentDescriptor => new DocumentDescriptorObject(File);
+        public DocumentDescriptor ReferencedDocumentDescriptor => new DocumentDescriptorObject(this);
 
         public bool Adaptive => false;
         public bool Flexible => false;
@@ -45,7 +45,7 @@ namespace Inventor
         public bool IsSubstituteOccurrence => false;
         public bool IsiAssemblyMember => false;
 
-        public AssemblyConstraintsEnumerator Constraints => Owner.Owner.Constraints.Involving(this);
+        public AssemblyConstraintsEnumerator Constraints => Owner.Definition.Constraints.Involving(this);
 
         /// <summary>The occurrences of a placed assembly, as seen from this one.</summary>
         public ComponentOccurrencesEnumerator SubOccurrences
@@ -66,14 +66,19 @@ namespace Inventor
         {
             get
             {
-                var path = new ComponentOccurrencesObject();
+                var path = new List<ComponentOccurrence>();
                 for (ComponentOccurrence occurrence = this; occurrence != null; occurrence = occurrence.ParentOccurrence)
                 {
-                    path.Items.Insert(0, occurrence);
+                    path.Insert(0, occurrence);
                 }
-                return path;
+                return new ComponentOccurrencesEnumeratorObject(path.ToArray());
             }
         }
+
+        public SurfaceBodies SurfaceBodies => (ReferencedDocument as PartDocument)?.ComponentDefinition.SurfaceBodies ?? new SurfaceBodiesObject();
+
+        /// <summary>The key that finds the occurrence again: its name's bytes.</summary>
+        public void GetReferenceKey(ref byte[] ReferenceKey, int KeyContext) => ReferenceKey = System.Text.Encoding.UTF8.GetBytes(Name);
 
         public void SetTransformWithoutConstraints(Matrix Matrix) => Transformation = Matrix;
 
@@ -94,7 +99,7 @@ namespace Inventor
 
         public void Delete()
         {
-            Owner.Owner.Constraints.Remove(this);
+            Owner.Definition.Constraints.Remove(this);
             Owner.Items.Remove(this);
             Owner.Document.RemoveReference(File);
         }

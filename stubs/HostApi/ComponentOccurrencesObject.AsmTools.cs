@@ -11,9 +11,8 @@ namespace Inventor
 
     public partial class ComponentOccurrencesObject : ComponentOccurrencesEnumerator
     {
-        internal ComponentDefinitionObject Owner;
-
-        internal DocumentObject Document => (DocumentObject)Owner.FactoryDocument;
+        internal DocumentObject Document => Owner;
+        internal ComponentDefinitionObject Definition => ((ModelDocumentObject)Owner).ComponentDefinition;
 
         /// <summary>The occurrences, with one more for each placed file that has none yet.</summary>
         internal List<ComponentOccurrence> Items

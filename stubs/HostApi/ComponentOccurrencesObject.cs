@@ -3,11 +3,14 @@ namespace Inventor
 {
     using System.Collections;
     using System.Collections.Generic;
+    using System.Linq;
 
     public partial class ComponentOccurrencesObject : ComponentOccurrences
     {
         private readonly List<ComponentOccurrence> m_occurrences = new List<ComponentOccurrence>();
 
         public IEnumerator GetEnumerator() => Items.GetEnumerator();
+
+        internal DocumentObject Owner { get; set; }
     }
 }

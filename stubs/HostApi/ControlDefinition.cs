@@ -5,6 +5,7 @@ namespace Inventor
     {
         string InternalName { get; }
         string DisplayName { get; }
+        void Execute();
         bool Enabled { get; set; }
         string IntroducedInVersion { get; set; }
         string LastUpdatedVersion { get; set; }

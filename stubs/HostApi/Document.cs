@@ -6,6 +6,7 @@ namespace Inventor
         DocumentTypeEnum DocumentType { get; }
         string DisplayName { get; }
         string FullFileName { get; }
+        string InternalName { get; }
         string ModelStateName { get; }
         UnitsOfMeasure UnitsOfMeasure { get; }
         bool Dirty { get; set; }
@@ -18,13 +19,22 @@ namespace Inventor
         Parameters Parameters { get; }
         AttributeSets AttributeSets { get; }
         DocumentsEnumerator ReferencedDocuments { get; }
+        string SubType { get; }
+        RenderStyles RenderStyles { get; }
+        ReferencedOLEFileDescriptors ReferencedOLEFileDescriptors { get; }
         void Activate();
+        File File { get; }
+        ReferencedFileDescriptors ReferencedFileDescriptors { get; }
+        void ReleaseReference();
+        bool Open { get; }
+        SoftwareVersion SoftwareVersionSaved { get; }
+        DocumentOwnershipEnum OwnershipType { get; }
+        PropertySets FilePropertySets { get; }
+        Application Parent { get; }
+        SelectSet SelectSet { get; }
         BrowserPanes BrowserPanes { get; }
         DocumentsEnumerator FindWhereUsed(string FullFileName);
         string FullDocumentName { get; }
-        bool Open { get; }
-        void ReleaseReference();
-        SelectSet SelectSet { get; }
         ObjectTypeEnum Type { get; }
         Views Views { get; }
         void Save2(bool SaveDependents = true, object DocumentsToSave = null);

@@ -3,6 +3,8 @@ namespace Inventor
 {
     public interface DocumentDescriptor
     {
+        string FullDocumentName { get; }
+        object ReferencedDocument { get; }
         bool ReferenceMissing { get; }
     }
 }

@@ -1,15 +1,18 @@
-// Stand-in for the CAD host's API: the file that an occurrence places; the reference is missing when the file is gone.
+// Stand-in for the CAD host's API: the document that an occurrence places; the reference is missing when its file is
+// gone.
 namespace Inventor
 {
     public class DocumentDescriptorObject : DocumentDescriptor
     {
-        private readonly string m_file;
+        private readonly ComponentOccurrenceObject m_occurrence;
 
-        internal DocumentDescriptorObject(string file)
+        internal DocumentDescriptorObject(ComponentOccurrenceObject occurrence)
         {
-            m_file = file;
+            m_occurrence = occurrence;
         }
 
-        public bool ReferenceMissing => !System.IO.File.Exists(m_file);
+        public string FullDocumentName => m_occurrence.File;
+        public object ReferencedDocument => m_occurrence.ReferencedDocument;
+        public bool ReferenceMissing => !System.IO.File.Exists(m_occurrence.File);
     }
 }

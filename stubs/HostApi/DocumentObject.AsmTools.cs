@@ -1,5 +1,5 @@
-// Stand-in for the CAD host's API: a document's kind of object, select set, browser panes, views and open state; where
-// a file is used below it; its references taken out or swapped (an assembly's occurrences keep them).
+// Stand-in for the CAD host's API: a document's kind of object, browser panes and views; where a file is
+// used below it; a reference taken out (an assembly's occurrences keep its references).
 namespace Inventor
 {
     using System.Collections;
@@ -9,7 +9,6 @@ namespace Inventor
 
     public partial class DocumentObject
     {
-        private SelectSetObject m_selectSet;
         private BrowserPanesObject m_browserPanes;
 
         public ObjectTypeEnum Type =>
@@ -18,19 +17,11 @@ namespace Inventor
             : DocumentType == DocumentTypeEnum.kDrawingDocumentObject ? ObjectTypeEnum.kDrawingDocumentObject
             : ObjectTypeEnum.kDocumentObject;
 
-        public SelectSet SelectSet => m_selectSet ?? (m_selectSet = new SelectSetObject());
         public BrowserPanes BrowserPanes => m_browserPanes ?? (m_browserPanes = new BrowserPanesObject(this));
         public Views Views => new ViewsObject(new[] { this });
 
         // The stand-in has no model states in document names: the full document name is the file's.
         public string FullDocumentName => FullFileName;
-
-        public bool Open => ((IEnumerable)m_documents).Cast<object>().Contains(this);
-
-        // The stand-in keeps each document it opened until it is closed.
-        public void ReleaseReference()
-        {
-        }
 
         public void Save2(bool SaveDependents = true, object DocumentsToSave = null) => Save();
 

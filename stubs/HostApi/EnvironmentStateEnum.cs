@@ -3,5 +3,7 @@ namespace Inventor
 {
     public enum EnvironmentStateEnum
     {
+        kActivateEnvironmentState,
+        kTerminateEnvironmentState,
     }
 }

@@ -1,12 +1,9 @@
-// Stand-in for the CAD host's API: the open dialog: the host program's chooser picks the file (several joined by "|"
-// when the dialog allows several); cancel throws, as the save dialog does.
+// Stand-in for the CAD host's API: whether the open dialog takes several files (the host program's chooser joins
+// them by "|").
 namespace Inventor
 {
     public partial class FileDialogObject
     {
-        public bool CancelError { get; set; }
         public bool MultiSelectEnabled { get; set; }
-
-        public void ShowOpen() => ShowSave();
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: a matrix set to a rotation about an axis through a point, or its translation set.
+// Stand-in for the CAD host's API: a matrix set to a rotation about an axis through a point.
 namespace Inventor
 {
     using System;
@@ -26,17 +26,6 @@ namespace Inventor
                 m_cells[3, row] = 0;
             }
             m_cells[3, 3] = 1;
-        }
-
-        public void SetTranslation(Vector Translation, bool ResetRotation = false)
-        {
-            for (int k = 0; ResetRotation && k < 9; k++)
-            {
-                m_cells[k / 3, k % 3] = k % 4 == 0 ? 1.0 : 0.0;
-            }
-            m_cells[0, 3] = Translation.X;
-            m_cells[1, 3] = Translation.Y;
-            m_cells[2, 3] = Translation.Z;
         }
     }
 }

@@ -6,7 +6,8 @@ namespace Inventor
         kPrimaryModelStateType = 0,
         kTabularModelStateType = 1,
         kModelStateTypeSubstitute = 2,
-        kSubstituteModelStateType = kModelStateTypeSubstitute,
+        kSubstituteModelStateType = 2,
+        kSubstituteModelState = 2,
         kCustomModelStateType = kTabularModelStateType,
     }
 }

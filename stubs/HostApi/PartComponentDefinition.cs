@@ -8,10 +8,14 @@ namespace Inventor
         ModelStates ModelStates { get; }
         Document FactoryDocument { get; }
         bool IsiPartFactory { get; }
+        bool IsiPartMember { get; }
         iPartFactory iPartFactory { get; }
         WorkPoints WorkPoints { get; }
         UserCoordinateSystems UserCoordinateSystems { get; }
         ReferenceComponents ReferenceComponents { get; }
+        PartFeatures Features { get; }
+        SurfaceBodies SurfaceBodies { get; }
+        AttributeSets AttributeSets { get; }
         WorkPlanes WorkPlanes { get; }
     }
 }

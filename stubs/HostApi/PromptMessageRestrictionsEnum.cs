@@ -3,5 +3,7 @@ namespace Inventor
 {
     public enum PromptMessageRestrictionsEnum
     {
+        kNoPromptMessageRestrictions = 0,
+        kAllowCancel,
     }
 }

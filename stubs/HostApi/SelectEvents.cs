@@ -4,15 +4,16 @@ namespace Inventor
     public interface SelectEvents
     {
         bool Enabled { get; set; }
+        event SelectEventsSink_OnPreSelectEventHandler OnPreSelect;
+        event SelectEventsSink_OnSelectEventHandler OnSelect;
+        event SelectEventsSink_OnUnSelectEventHandler OnUnSelect;
         bool SingleSelectEnabled { get; set; }
         ComponentOccurrence RestrictSelectionToOccurrence { get; set; }
         ObjectsEnumerator SelectedEntities { get; }
         void AddSelectionFilter(SelectionFilterEnum Filter);
         void ClearSelectionFilter();
         void AddToSelectedEntities(object Entity);
+        void RemoveFromSelectedEntities(object Entity);
         void ResetSelections();
-        event SelectEventsSink_OnPreSelectEventHandler OnPreSelect;
-        event SelectEventsSink_OnSelectEventHandler OnSelect;
-        event SelectEventsSink_OnUnSelectEventHandler OnUnSelect;
     }
 }

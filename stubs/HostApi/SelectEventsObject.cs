@@ -1,59 +1,51 @@
-// Stand-in for the CAD host's API: the selection of a running interaction. A pick passes the filters (occurrences;
-// leaf occurrences: no sub-assemblies), then the pre-select handlers, which may refuse it; it is then selected (alone,
-// with single selection) and the select handlers are told.
+// Stand-in for the CAD host's API: the select events of an interaction, with its filters and the selected objects;
+// the host program raises them when the user picks (the picked objects join the selection) or unpicks.
 namespace Inventor
 {
     using System.Collections.Generic;
     using System.Linq;
 
-    public class SelectEventsObject : SelectEvents
+    public partial class SelectEventsObject : SelectEvents
     {
-        private readonly List<SelectionFilterEnum> m_filters = new List<SelectionFilterEnum>();
         private readonly List<object> m_selected = new List<object>();
 
         public bool Enabled { get; set; } = true;
-        public bool SingleSelectEnabled { get; set; }
-        public ComponentOccurrence RestrictSelectionToOccurrence { get; set; }
-        public ObjectsEnumerator SelectedEntities => new ObjectsEnumeratorObject(m_selected);
-
         public event SelectEventsSink_OnPreSelectEventHandler OnPreSelect;
         public event SelectEventsSink_OnSelectEventHandler OnSelect;
         public event SelectEventsSink_OnUnSelectEventHandler OnUnSelect;
 
-        public void AddSelectionFilter(SelectionFilterEnum Filter) => m_filters.Add(Filter);
-        public void ClearSelectionFilter() => m_filters.Clear();
-        public void ResetSelections() => m_selected.Clear();
+        public List<SelectionFilterEnum> Filters { get; } = new List<SelectionFilterEnum>();
+        public ObjectsEnumerator SelectedEntities => new ObjectsEnumeratorObject(m_selected.ToArray());
 
-        public void AddToSelectedEntities(object Entity)
+        public void AddSelectionFilter(SelectionFilterEnum Filter) => Filters.Add(Filter);
+        public void ClearSelectionFilter() => Filters.Clear();
+        public void AddToSelectedEntities(object Entity) => m_selected.Add(Entity);
+        public void RemoveFromSelectedEntities(object Entity) => m_selected.Remove(Entity);
+
+        /// <summary>The mouse over an object: whether the handler highlights it.</summary>
+        public bool PreSelect(object entity)
         {
-            if (!m_selected.Contains(Entity))
+            bool highlight = false;
+            ObjectCollection more = null;
+            OnPreSelect?.Invoke(ref entity, out highlight, ref more, SelectionDeviceEnum.kGraphicsWindowSelection, new PointObject(0, 0, 0), new Point2dObject(0, 0), null);
+            return highlight;
+        }
+
+        /// <summary>The user picked these objects in the graphics window (at the origin of the active view).</summary>
+        public void Select(ObjectsEnumerator JustSelectedEntities, View View)
+        {
+            if (Enabled)
             {
-                m_selected.Add(Entity);
+                m_selected.AddRange(JustSelectedEntities.Cast<object>());
+                OnSelect?.Invoke(JustSelectedEntities, SelectionDeviceEnum.kGraphicsWindowSelection, new PointObject(0, 0, 0), new Point2dObject(0, 0), View);
             }
         }
 
-        /// <summary>The user picks the object; false when the filters or a pre-select handler refuse it.</summary>
-        internal bool Pick(object entity)
+        public void UnSelect(ObjectsEnumerator UnSelectedEntities, View View)
         {
-            if (m_filters.Count > 0 && !m_filters.Any(f => entity is ComponentOccurrence occurrence
-                    && (f == SelectionFilterEnum.kAssemblyOccurrenceFilter || occurrence.DefinitionDocumentType != DocumentTypeEnum.kAssemblyDocumentObject)))
-            {
-                return false;
-            }
-            bool highlight = true;
-            ObjectCollection more = null;
-            OnPreSelect?.Invoke(ref entity, ref highlight, ref more, SelectionDeviceEnum.kGraphicsWindowSelection, null, null, null);
-            if (entity == null || !highlight)
-            {
-                return false;
-            }
-            if (SingleSelectEnabled)
-            {
-                m_selected.Clear();
-            }
-            AddToSelectedEntities(entity);
-            OnSelect?.Invoke(new ObjectsEnumeratorObject(new[] { entity }), SelectionDeviceEnum.kGraphicsWindowSelection, null, null, null);
-            return true;
+            foreach (object entity in UnSelectedEntities)
+                m_selected.Remove(entity);
+            OnUnSelect?.Invoke(UnSelectedEntities, SelectionDeviceEnum.kGraphicsWindowSelection, new PointObject(0, 0, 0), new Point2dObject(0, 0), View);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: a collection of select set, with the members that the callers read.
+// Stand-in for the CAD host's API: the objects selected in a document, one-based.
 namespace Inventor
 {
     public interface SelectSet : System.Collections.IEnumerable
@@ -6,5 +6,6 @@ namespace Inventor
         void Clear();
         void Select(object Entity);
         int Count { get; }
+        [System.Runtime.CompilerServices.IndexerName("Item")] object this[int Index] { get; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: the objects selected in a document (each once, in the order selected).
+// Stand-in for the CAD host's API: the objects selected in a document, in the order picked.
 namespace Inventor
 {
     using System.Collections;
@@ -9,6 +9,8 @@ namespace Inventor
         private readonly List<object> m_selected = new List<object>();
 
         public int Count => m_selected.Count;
+
+        public object this[int Index] => m_selected[Index - 1];
 
         public void Clear() => m_selected.Clear();
 

@@ -1,8 +1,10 @@
-// Stand-in for the CAD host's API: what a selection may pick.
+// Stand-in for the CAD host's API: what an interaction's selection may pick.
 namespace Inventor
 {
     public enum SelectionFilterEnum
     {
+        kAssemblyFilter,
+        kPartFilter,
         kAssemblyOccurrenceFilter,
         kAssemblyLeafOccurrenceFilter,
     }

@@ -6,5 +6,6 @@ namespace Inventor
         string Name { get; }
         bool IsModelSpaceSheet { get; }
         AutoCADBlocks AutoCADBlocks { get; }
+        double Width { get; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: a transient geometry object, with the members that the callers read.
+// Stand-in for the CAD host's API: makes points, vectors and matrices.
 namespace Inventor
 {
     public interface TransientGeometry

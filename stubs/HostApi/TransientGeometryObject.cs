@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: makes free-standing matrices, vectors and points (plain values).
+// Stand-in for the CAD host's API: transient geometry: identity matrices, vectors and points.
 namespace Inventor
 {
     public class TransientGeometryObject : TransientGeometry

@@ -7,6 +7,7 @@ namespace Inventor
         CommandControls FileBrowserControls { get; }
         DockableWindows DockableWindows { get; }
         UserInterfaceEvents UserInterfaceEvents { get; }
+        void DoEvents();
         Environment ActiveEnvironment { get; }
         CommandBars CommandBars { get; }
         Environments Environments { get; }

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: a vector in model space, in database units.
+// Stand-in for the CAD host's API: a vector.
 namespace Inventor
 {
     public interface Vector

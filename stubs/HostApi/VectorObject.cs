@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: a vector made here, plain values.
+// Stand-in for the CAD host's API: a vector made by the transient geometry.
 namespace Inventor
 {
     public class VectorObject : Vector

@@ -1,12 +1,8 @@
-// Stand-in for the CAD host's API: a view's camera; nothing is drawn, so an update does nothing.
+// Stand-in for the CAD host's API: a view's camera.
 namespace Inventor
 {
     public partial class ViewObject
     {
         public Camera Camera { get; } = new CameraObject();
-
-        public void Update()
-        {
-        }
     }
 }

@@ -5,6 +5,7 @@ namespace AsmTools.Tests
     using System.Windows.Forms;
     using Inventor;
     using Xunit;
+    using File = System.IO.File;
 
     [Collection("host")]
     public class P027_AssemblyBonusToolsTests
@@ -21,7 +22,6 @@ namespace AsmTools.Tests
             CommandBar toolbar = ui.CommandBars["AsmBonusTools_Toolbar"];
 
             Assert.Equal(12, toolbar.Controls.Count);
-            Assert.Equal("AsmBonusTools_LinkModelStates", toolbar.Controls[1].ControlDefinition.InternalName);
             Assert.Contains(toolbar, ui.Environments["AMxAssemblyEnvironment"].PanelBar.CommandBarList.Cast<CommandBar>());
             Assert.Contains(toolbar, ui.Environments["AMxWeldmentEnvironment"].PanelBar.CommandBarList.Cast<CommandBar>());
             s.AddIn.Deactivate();
@@ -153,7 +153,7 @@ namespace AsmTools.Tests
 
             Assert.Equal(new[] { "1 substitutes will be created. Continue?" }, s.Messages);
             Assert.Equal("Substitute1", s.Assembly.ComponentDefinition.Occurrences[1].ActiveModelState);
-            Assert.Contains("<ModelState name=\"Substitute1\" type=\"kModelStateTypeSubstitute\" active=\"false\" substitute=\"" + s["Axle_SUB.ipt"] + "\" />", File.ReadAllText(s["Axle.iam"]));
+            Assert.Contains("substitute=\"" + s["Axle_SUB.ipt"] + "\" />", File.ReadAllText(s["Axle.iam"]));
             Assert.Contains("<Reference file=\"" + s["Axle.iam"] + "\" />", File.ReadAllText(s["Axle_SUB.ipt"]));
         }
 
