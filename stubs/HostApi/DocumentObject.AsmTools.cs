@@ -2,7 +2,6 @@
 // used below it; a reference taken out (an assembly's occurrences keep its references).
 namespace Inventor
 {
-    using System.Collections;
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
