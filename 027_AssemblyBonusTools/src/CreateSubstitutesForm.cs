@@ -322,9 +322,9 @@ namespace AssemblyBonusTools
         [System.Runtime.CompilerServices.AccessedThroughProperty("dgvSubAssembly")]
         private DataGridView _dgvSubAssembly;
         [System.Runtime.CompilerServices.AccessedThroughProperty("btnCancel")]
-        private Button _btnCancel;
+        private System.Windows.Forms.Button _btnCancel;
         [System.Runtime.CompilerServices.AccessedThroughProperty("btnOk")]
-        private Button _btnOk;
+        private System.Windows.Forms.Button _btnOk;
         [System.Runtime.CompilerServices.AccessedThroughProperty("gbNaming")]
         private GroupBox _gbNaming;
         [System.Runtime.CompilerServices.AccessedThroughProperty("cbSuffix")]
@@ -336,9 +336,9 @@ namespace AssemblyBonusTools
         [System.Runtime.CompilerServices.AccessedThroughProperty("txtPrefix")]
         private TextBox _txtPrefix;
         [System.Runtime.CompilerServices.AccessedThroughProperty("btnRevert")]
-        private Button _btnRevert;
+        private System.Windows.Forms.Button _btnRevert;
         [System.Runtime.CompilerServices.AccessedThroughProperty("btnApply")]
-        private Button _btnApply;
+        private System.Windows.Forms.Button _btnApply;
         [System.Runtime.CompilerServices.AccessedThroughProperty("GroupBox1")]
         private GroupBox _GroupBox1;
         [System.Runtime.CompilerServices.AccessedThroughProperty("txtLODName")]
@@ -362,7 +362,7 @@ namespace AssemblyBonusTools
         [System.Runtime.CompilerServices.AccessedThroughProperty("RemoveRowToolStripMenuItem")]
         private ToolStripMenuItem _RemoveRowToolStripMenuItem;
         [System.Runtime.CompilerServices.AccessedThroughProperty("btnHelp")]
-        private Button _btnHelp;
+        private System.Windows.Forms.Button _btnHelp;
 
         /// <summary>
         /// Each setter detaches the handlers from the old control and attaches them to the new one,
@@ -796,7 +796,7 @@ namespace AssemblyBonusTools
             }
         }
 
-        internal virtual Button btnHelp
+        internal virtual System.Windows.Forms.Button btnHelp
         {
             get
             {
@@ -1330,7 +1330,7 @@ namespace AssemblyBonusTools
                     {
                         DataGridViewRow row = dgvSubAssembly.SelectedRows[i];
                         string sFileName = Conversions.ToString(row.Cells[0].Tag);
-                        int pos = sFileName.LastIndexOf("\\");
+                        int pos = sFileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                         // Fills the cell with the source file's folder, including the trailing
                         // backslash, and makes it editable. Example: "C:\A\b.iam" gives "C:\A\".
                         row.Cells[2].Value = sFileName.Substring(0, pos + 1);
@@ -1438,7 +1438,7 @@ namespace AssemblyBonusTools
                     if (Conversions.ToInteger(row.Cells[2].Tag) == 2)
                     {
                         string sOrgFileName = Conversions.ToString(row.Cells[0].Tag);
-                        int pos = sOrgFileName.LastIndexOf("\\");
+                        int pos = sOrgFileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                         // Keeps everything up to and including the last backslash of the source
                         // path. Example: "C:\A\b.iam" with name "b_x.ipt" gives "C:\A\b_x.ipt".
                         sFileName = Conversions.ToString(sOrgFileName.Substring(0, pos + 1) + row.Cells[1].Value);
@@ -1515,7 +1515,7 @@ namespace AssemblyBonusTools
                     if (Conversions.ToInteger(row.Cells[2].Tag) == 2)
                     {
                         string sOrgFileName = Conversions.ToString(row.Cells[0].Tag);
-                        int pos = sOrgFileName.LastIndexOf("\\");
+                        int pos = sOrgFileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                         sDir = sOrgFileName.Substring(0, pos + 1);
                     }
                     else if (Conversions.ToInteger(row.Cells[2].Tag) == 1)

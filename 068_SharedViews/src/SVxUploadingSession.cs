@@ -3,6 +3,7 @@ using Inventor;
 using System;
 using System.ComponentModel;
 using System.IO;
+using File = System.IO.File;
 using System.Text;
 using System.Windows.Data;
 

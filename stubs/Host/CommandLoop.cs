@@ -4,9 +4,10 @@ namespace Host
     using System;
     using System.Collections.Generic;
     using System.IO;
+    using System.Linq;
     using Inventor;
 
-    public class CommandLoop
+    public partial class CommandLoop
     {
         private readonly ApplicationObject m_application;
         private readonly List<ApplicationAddInServer> m_addIns;
@@ -25,8 +26,9 @@ namespace Host
         public void Run(TextReader input)
         {
             ((CommandManagerObject)m_application.CommandManager).Prompter = (message, buttons, title) => Prompt(input, message, buttons, title);
+            m_application.FileChooser = dialog => ChooseFile(input, dialog);
             string line;
-            while ((line = input.ReadLine()) != null)
+            while ((line = ReadLine(input)) != null)
             {
                 line = line.Trim();
                 if (line.Length == 0 || line.StartsWith("#"))
@@ -103,6 +105,9 @@ namespace Host
                     ActiveDocumentObject().AddReference(argument);
                     m_output.WriteLine("placed " + Path.GetFileName(argument) + " in " + m_application.ActiveDocument.DisplayName);
                     break;
+                case "select":
+                    Select(argument);
+                    break;
                 case "link":
                     string extension = Path.GetExtension(argument).ToLowerInvariant();
                     ActiveDocumentObject().AddLinkedFile(argument, extension == ".xls" || extension == ".xlsx" ? FileTypeEnum.kExcelFileType : FileTypeEnum.kUnknownFileType);
@@ -124,13 +129,41 @@ namespace Host
             m_output.WriteLine("prompt " + title + ": " + message + " [" + offered + "]");
             while (true)
             {
-                string answer = (input.ReadLine() ?? throw new InvalidOperationException("no answer to the prompt")).Trim().ToLowerInvariant();
+                string answer = (ReadLine(input) ?? throw new InvalidOperationException("no answer to the prompt")).Trim().ToLowerInvariant();
                 if (Array.IndexOf(offered.Split(' '), answer) >= 0)
                 {
                     return Array.IndexOf(answers, answer) + 1;
                 }
                 m_output.WriteLine("answer one of: " + offered);
             }
+        }
+
+        /// <summary>The user picks notes of the active drawing (`select notes [number...]`, one-based; all without numbers):
+        /// a running interaction hears of them through its select events, else they join the document's selection.</summary>
+        private void Select(string argument)
+        {
+            if (m_application.ActiveDocument is AssemblyDocument)
+            {
+                SelectOccurrence(argument);
+                return;
+            }
+            string[] words = argument.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0] != "notes" || !(m_application.ActiveDocument is DrawingDocumentObject drawing))
+            {
+                throw new ArgumentException("select takes notes [number...] in a drawing");
+            }
+            List<GeneralNoteObject> notes = drawing.FirstSheet.Notes;
+            var picked = words.Length == 1 ? notes.ConvertAll(n => (object)n) : words.Skip(1).Select(w => (object)notes[int.Parse(w) - 1]).ToList();
+            InteractionEventsObject interaction = ((CommandManagerObject)m_application.CommandManager).ActiveInteraction;
+            if (interaction != null)
+            {
+                interaction.SelectEvents.Select(new ObjectsEnumeratorObject(picked), m_application.ActiveView);
+            }
+            else
+            {
+                picked.ForEach(drawing.SelectSet.Select);
+            }
+            m_output.WriteLine("selected " + picked.Count + " note(s)");
         }
 
         private DocumentObject ActiveDocumentObject() =>

@@ -24,6 +24,8 @@ namespace Inventor
         HelpManager HelpManager { get; }
         GeneralOptions GeneralOptions { get; }
         void CreateFileDialog(out FileDialog Dialog);
+        DesignProjectManager DesignProjectManager { get; }
+        FileLocations FileLocations { get; }
         UserInterfaceManager UserInterfaceManager { get; }
         ColorSchemes ColorSchemes { get; }
         int MainFrameHWND { get; }
@@ -37,12 +39,19 @@ namespace Inventor
         void RefreshRibbonForComparison();
         void Login();
         ApplicationAddIns ApplicationAddIns { get; }
+        ChangeManager ChangeManager { get; }
+        string StatusBarText { get; set; }
+        TransientGeometry TransientGeometry { get; }
+        TransientBRep TransientBRep { get; }
+        void GetAppFrameExtents(out int Left, out int Top, out int Width, out int Height);
+        object ActiveEditObject { get; }
+        AssemblyEvents AssemblyEvents { get; }
+        string Caption { get; }
+        FileUIEvents FileUIEvents { get; }
+        RepresentationEvents RepresentationEvents { get; }
         AssetLibrary ActiveAppearanceLibrary { get; }
         AssetLibrary ActiveMaterialLibrary { get; }
         AssetLibraries AssetLibraries { get; }
-        DesignProjectManager DesignProjectManager { get; }
-        AssemblyEvents AssemblyEvents { get; }
-        TransientGeometry TransientGeometry { get; }
         iLogicOptions iLogicOptions { get; }
     }
 }

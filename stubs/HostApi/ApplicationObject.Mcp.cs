@@ -7,10 +7,6 @@ namespace Inventor
         public AssetLibrary ActiveAppearanceLibrary { get; } = new AssetLibraryObject("Appearances");
         public AssetLibrary ActiveMaterialLibrary { get; } = new AssetLibraryObject("Materials");
         public AssetLibraries AssetLibraries => EmptyCollection.Instance;
-        public DesignProjectManager DesignProjectManager { get; } = new DesignProjectManagerObject();
-        public TransientGeometry TransientGeometry { get; } = new TransientGeometryObject();
         public iLogicOptions iLogicOptions { get; } = new iLogicOptionsObject();
-        internal AssemblyEventsObject AssemblyEventsObject { get; } = new AssemblyEventsObject();
-        public AssemblyEvents AssemblyEvents => AssemblyEventsObject;
     }
 }

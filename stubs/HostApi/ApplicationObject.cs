@@ -16,6 +16,7 @@ namespace Inventor
             CommandManager = new CommandManagerObject();
             TransientObjects = new TransientObjectsObject();
             ThemeManager = new ThemeManagerObject();
+            ((UserInterfaceManagerObject)UserInterfaceManager).Application = this;
         }
 
         // The server loader stand-in (stubs/HostNative) creates it through mono's embedding API, which calls a constructor
@@ -27,7 +28,16 @@ namespace Inventor
         public bool SilentOperation { get; set; }
         public SoftwareVersion SoftwareVersion { get; }
         public Documents Documents => m_documents;
-        public _Document ActiveDocument { get; internal set; }
+        public _Document ActiveDocument
+        {
+            get => m_activeDocument;
+            internal set
+            {
+                Environment before = ActiveEnvironment;
+                m_activeDocument = value;
+                EnvironmentChanged(before);
+            }
+        }
         // The stand-in edits no document in place, so the edited document is the active one.
         public _Document ActiveEditDocument => ActiveDocument;
         public TransactionManager TransactionManager { get; } = new TransactionManagerObject();
@@ -58,8 +68,8 @@ namespace Inventor
 
         public UserInterfaceManager UserInterfaceManager { get; } = new UserInterfaceManagerObject();
         public ColorSchemes ColorSchemes { get; } = new ColorSchemesObject();
-        // The stand-in has no native main window.
-        public int MainFrameHWND => 0;
+        // The host program's main window, when it has one (else 0).
+        public int MainFrameHWND { get; set; }
         public DocumentTypeEnum ActiveDocumentType => ActiveDocument?.DocumentType ?? DocumentTypeEnum.kUnknownDocumentType;
         public bool IsIn3dPrintMode => false;
         // The active document's view; none while no document is open (the host's home screen).

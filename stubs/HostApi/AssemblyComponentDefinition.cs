@@ -8,21 +8,23 @@ namespace Inventor
         ModelStates ModelStates { get; }
         Document FactoryDocument { get; }
         bool IsiAssemblyFactory { get; }
+        bool IsiAssemblyMember { get; }
         iAssemblyFactory iAssemblyFactory { get; }
         WorkPoints WorkPoints { get; }
         UserCoordinateSystems UserCoordinateSystems { get; }
         ComponentOccurrences Occurrences { get; }
         ImportedComponents ImportedComponents { get; }
+        Features Features { get; }
+        OccurrencePatterns OccurrencePatterns { get; }
+        AssemblyConstraints Constraints { get; }
+        AssemblyJoints Joints { get; }
+        ComponentOccurrence ActiveOccurrence { get; }
         RepresentationsManager RepresentationsManager { get; }
-        bool IsiAssemblyMember { get; }
+        WorkPlanes WorkPlanes { get; }
         Parameters Parameters { get; }
         BOMStructureEnum BOMStructure { get; set; }
         BOMQuantity BOMQuantity { get; }
-        Features Features { get; }
-        WorkPlanes WorkPlanes { get; }
         WorkAxes WorkAxes { get; }
-        AssemblyConstraints Constraints { get; }
-        AssemblyJoints Joints { get; }
         iAssemblyMember iAssemblyMember { get; }
     }
 }

@@ -4,9 +4,10 @@ namespace Inventor
     public interface AssemblyConstraint
     {
         string Name { get; }
-        ObjectTypeEnum Type { get; }
         HealthStatusEnum HealthStatus { get; }
-        bool Suppressed { get; }
+        bool Suppressed { get; set; }
+        void Delete();
+        ObjectTypeEnum Type { get; }
         bool Visible { get; }
         ComponentOccurrence OccurrenceOne { get; }
         ComponentOccurrence OccurrenceTwo { get; }

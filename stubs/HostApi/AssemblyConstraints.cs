@@ -4,5 +4,6 @@ namespace Inventor
     public interface AssemblyConstraints : System.Collections.IEnumerable
     {
         int Count { get; }
+        FlushConstraint AddFlushConstraint(object EntityOne, object EntityTwo, object Offset, object BiasPointOne = null, object BiasPointTwo = null);
     }
 }

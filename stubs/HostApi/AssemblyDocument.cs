@@ -1,9 +1,12 @@
 // Stand-in for the CAD host's API: an assembly document and its component definition.
 namespace Inventor
 {
-    public interface AssemblyDocument : Document
+    public interface AssemblyDocument : Document, _AssemblyDocument, _Document
     {
         AssemblyComponentDefinition ComponentDefinition { get; }
+        Materials Materials { get; }
+        HighlightSet CreateHighlightSet();
+        bool IsOpenLightweight { get; }
         AssetsEnumerator MaterialAssets { get; }
         AssetsEnumerator AppearanceAssets { get; }
         string ActiveAnnotationsStandard { get; set; }

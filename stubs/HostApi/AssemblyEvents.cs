@@ -3,6 +3,7 @@ namespace Inventor
 {
     public interface AssemblyEvents
     {
+        event AssemblyEventsSink_OnLoadStateChangeEventHandler OnLoadStateChange;
         event AssemblyEventsSink_OnNewOccurrenceEventHandler OnNewOccurrence;
     }
 }

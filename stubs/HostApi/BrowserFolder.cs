@@ -4,5 +4,7 @@ namespace Inventor
     public interface BrowserFolder
     {
         BrowserNode BrowserNode { get; }
+        bool AllowReorder { get; }
+        string Name { get; }
     }
 }

@@ -4,5 +4,6 @@ namespace Inventor
     public interface BrowserFoldersEnumerator : System.Collections.IEnumerable
     {
         int Count { get; }
+        [System.Runtime.CompilerServices.IndexerName("Item")] BrowserFolder this[object Index] { get; }
     }
 }

@@ -3,11 +3,13 @@ namespace Inventor
 {
     public interface BrowserNode
     {
+        BrowserNodesEnumerator AllReferencedNodes(BrowserNodeDefinition BrowserNodeDefinition);
+        BrowserFoldersEnumerator BrowserFolders { get; }
+        BrowserNodeDefinition BrowserNodeDefinition { get; }
+        BrowserNodesEnumerator BrowserNodes { get; }
+        string FullPath { get; }
+        object NativeObject { get; }
         object Parent { get; }
         bool Expanded { get; set; }
-        BrowserNodesEnumerator BrowserNodes { get; }
-        BrowserNodeDefinition BrowserNodeDefinition { get; }
-        object NativeObject { get; }
-        BrowserFoldersEnumerator BrowserFolders { get; }
     }
 }

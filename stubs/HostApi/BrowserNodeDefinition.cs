@@ -4,5 +4,6 @@ namespace Inventor
     public interface BrowserNodeDefinition
     {
         string Label { get; }
+        ObjectTypeEnum Type { get; }
     }
 }

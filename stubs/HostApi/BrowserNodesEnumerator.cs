@@ -4,5 +4,6 @@ namespace Inventor
     public interface BrowserNodesEnumerator : System.Collections.IEnumerable
     {
         int Count { get; }
+        [System.Runtime.CompilerServices.IndexerName("Item")] BrowserNode this[object Index] { get; }
     }
 }

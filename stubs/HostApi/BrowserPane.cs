@@ -4,7 +4,11 @@ namespace Inventor
     public interface BrowserPane
     {
         BrowserNode TopNode { get; }
-        void Activate();
         BrowserNode GetBrowserNodeFromObject(object Object);
+        object Parent { get; }
+        void Reorder(BrowserNode TargetNode, bool Before, object ObjectsToReorder, object Reserved = null);
+        void Update();
+        void Refresh();
+        void Activate();
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the CAD host's API: a view's camera: an orientation is set, then applied to the document's view
-// (kept with the document); the stand-in renders nothing, so it saves no picture.
+// Stand-in for the CAD host's API: the camera of a view: an orientation is set, then applied to the document's view
+// (kept with the document); nothing is drawn, so it saves no picture.
 namespace Inventor
 {
     public class CameraObject : Camera

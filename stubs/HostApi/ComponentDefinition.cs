@@ -4,6 +4,7 @@ namespace Inventor
     public interface ComponentDefinition
     {
         object Document { get; }
+        ObjectTypeEnum Type { get; }
         object Application { get; }
     }
 }

@@ -8,9 +8,9 @@ namespace Inventor
         internal ComponentDefinitionObject(Document document, string primaryName)
         {
             FactoryDocument = document;
-            m_modelStates = new ModelStatesObject(primaryName);
-            m_modelStates.Definition = this;
-            ((ComponentOccurrencesObject)Occurrences).Owner = this;
+            m_modelStates = new ModelStatesObject(primaryName) { Document = document };
+            ((ComponentOccurrencesObject)Occurrences).Owner = document as DocumentObject;
+            ((ReferenceComponentsObject)ReferenceComponents).Owner = this;
         }
 
         public bool IsModelStateFactory => m_modelStates.Count > 1;
@@ -18,6 +18,8 @@ namespace Inventor
         public ModelStates ModelStates => m_modelStates;
         public Document FactoryDocument { get; }
         public bool IsiPartFactory => false;
+        public bool IsiPartMember => false;
+        public bool IsiAssemblyMember => false;
         public iPartFactory iPartFactory => null;
         public bool IsiAssemblyFactory => false;
         public iAssemblyFactory iAssemblyFactory => null;
@@ -30,5 +32,11 @@ namespace Inventor
         WorkPoints AssemblyComponentDefinition.WorkPoints => WorkPoints;
         UserCoordinateSystems PartComponentDefinition.UserCoordinateSystems => UserCoordinateSystems;
         UserCoordinateSystems AssemblyComponentDefinition.UserCoordinateSystems => UserCoordinateSystems;
+        public object Document => FactoryDocument;
+        // The stand-in models no features, patterns, constraints or joints.
+        PartFeatures PartComponentDefinition.Features => EmptyHostCollection.Instance;
+        Features AssemblyComponentDefinition.Features => EmptyHostCollection.Instance;
+        public OccurrencePatterns OccurrencePatterns => EmptyHostCollection.Instance;
+        public AssemblyJoints Joints => EmptyHostCollection.Instance;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: a derived assembly component object, with the members that the callers read.
+// Stand-in for the CAD host's API: an assembly derived into a part.
 namespace Inventor
 {
     public interface DerivedAssemblyComponent

@@ -3,6 +3,7 @@ namespace Inventor
 {
     public interface DerivedAssemblyComponents : System.Collections.IEnumerable
     {
-        int Count { get; }
+        DerivedAssemblyDefinition CreateDefinition(string FullDocumentName);
+        DerivedAssemblyComponent Add(DerivedAssemblyDefinition DerivedAssemblyDefinition);
     }
 }

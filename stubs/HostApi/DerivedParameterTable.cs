@@ -3,6 +3,7 @@ namespace Inventor
 {
     public interface DerivedParameterTable
     {
+        DerivedParameters DerivedParameters { get; }
         DocumentDescriptor ReferencedDocumentDescriptor { get; }
     }
 }

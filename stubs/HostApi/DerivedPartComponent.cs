@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: a derived part component object, with the members that the callers read.
+// Stand-in for the CAD host's API: a part derived into another part.
 namespace Inventor
 {
     public interface DerivedPartComponent

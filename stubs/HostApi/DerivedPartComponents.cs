@@ -3,6 +3,7 @@ namespace Inventor
 {
     public interface DerivedPartComponents : System.Collections.IEnumerable
     {
-        int Count { get; }
+        DerivedPartUniformScaleDef CreateUniformScaleDef(string FullDocumentName);
+        DerivedPartComponent Add(DerivedPartDefinition DerivedPartDefinition);
     }
 }

@@ -1,13 +1,13 @@
-// Stand-in for the CAD host's API: a design project object, with the members that the callers read.
+// Stand-in for the CAD host's API: a design project: its name, file and library paths.
 namespace Inventor
 {
     public interface DesignProject
     {
-        ObjectTypeEnum Type { get; }
         string Name { get; }
         string FullFileName { get; }
-        string WorkspacePath { get; }
         ProjectPaths LibraryPaths { get; }
+        ObjectTypeEnum Type { get; }
+        string WorkspacePath { get; }
         string ContentCenterPath { get; }
         string TemplatesPath { get; }
         string IncludedProject { get; }

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: a design project manager object, with the members that the callers read.
+// Stand-in for the CAD host's API: the design projects.
 namespace Inventor
 {
     public interface DesignProjectManager

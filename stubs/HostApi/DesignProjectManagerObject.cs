@@ -1,25 +1,15 @@
-// Stand-in for the CAD host's API: the design projects that the application knows: one, "Default" (no project
-// file), which is active; activating another makes that one active.
+// Stand-in for the CAD host's API: the design projects: the active one is the file locations' project file.
 namespace Inventor
 {
-    using System.Collections;
-    using System.Collections.Generic;
-
-    public class DesignProjectManagerObject : DesignProjectManager, DesignProjects
+    public partial class DesignProjectManagerObject : DesignProjectManager
     {
-        private readonly List<DesignProjectObject> m_projects = new List<DesignProjectObject>();
+        private readonly FileLocations m_fileLocations;
 
-        internal DesignProjectManagerObject()
+        internal DesignProjectManagerObject(FileLocations fileLocations)
         {
-            var project = new DesignProjectObject(this, "Default", "");
-            m_projects.Add(project);
-            ActiveDesignProject = project;
+            m_fileLocations = fileLocations;
         }
 
-        public DesignProject ActiveDesignProject { get; internal set; }
-        public DesignProjects DesignProjects => this;
-        public int Count => m_projects.Count;
-
-        public IEnumerator GetEnumerator() => m_projects.GetEnumerator();
+        public DesignProject ActiveDesignProject => new DesignProjectObject(m_fileLocations.FileLocationsFile);
     }
 }

@@ -1,52 +1,21 @@
-// Stand-in for the CAD host's API: a design project: its name and file, a workspace (the user's documents folder),
-// no library, workgroup or frequently used paths and no asset libraries; single user, unique file names.
+// Stand-in for the CAD host's API: a design project by its file (named after it); no library paths.
 namespace Inventor
 {
-    using System;
+    using System.Collections;
 
-    public class DesignProjectObject : DesignProject
+    public partial class DesignProjectObject : DesignProject, ProjectPaths
     {
-        private readonly DesignProjectManagerObject m_manager;
-
-        internal DesignProjectObject(DesignProjectManagerObject manager, string name, string fullFileName)
+        internal DesignProjectObject(string fullFileName)
         {
-            m_manager = manager;
-            Name = name;
+            Name = string.IsNullOrEmpty(fullFileName) ? "Default" : System.IO.Path.GetFileNameWithoutExtension(fullFileName);
             FullFileName = fullFileName;
         }
 
-        public ObjectTypeEnum Type => ObjectTypeEnum.kDesignProjectObject;
         public string Name { get; }
         public string FullFileName { get; }
-        public string WorkspacePath { get; } = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
-        public ProjectPaths LibraryPaths => EmptyCollection.Instance;
-        public ProjectPaths WorkgroupPaths => EmptyCollection.Instance;
-        public ProjectPaths FrequentlyUsedPaths => EmptyCollection.Instance;
-        public string ContentCenterPath => "";
-        public string TemplatesPath => "";
-        public string IncludedProject => "";
-        public StylesLibraryAccessEnum StylesLibraryAccess => default;
-        public DateTime CreationTime { get; } = DateTime.Now;
-        public string DesignDataPath => "";
-        public bool DesignDataPathOverridden => false;
-        public string PresetsPath => "";
-        public bool PresetsPathOverridden => false;
-        public bool ContentCenterPathOverridden => false;
-        public bool TemplatesPathOverridden => false;
-        public ProjectAssetLibrary ActiveAppearanceLibrary => null;
-        public ProjectAssetLibrary ActiveMaterialLibrary => null;
-        public ProjectAssetLibraries AppearanceLibraries => EmptyCollection.Instance;
-        public ProjectAssetLibraries MaterialLibraries => EmptyCollection.Instance;
-        public MultiUserModeEnum ProjectType => default;
-        public bool UsingUniqueFileNames => true;
-        public int OldVersionsToKeep => 0;
-        public string Owner => "";
-        public string ReleaseId => "";
-        public string VaultName => "";
-        public string VaultServer => "";
-        public string VaultPublishPath => "";
-        public string VaultVirtualPath => "";
+        public ProjectPaths LibraryPaths => this;
+        public int Count => 0;
 
-        public void Activate(bool SetAsDefaultProject = false) => m_manager.ActiveDesignProject = this;
+        public IEnumerator GetEnumerator() => new object[0].GetEnumerator();
     }
 }

@@ -6,9 +6,10 @@ namespace Inventor
         DocumentTypeEnum DocumentType { get; }
         string DisplayName { get; }
         string FullFileName { get; }
+        string InternalName { get; }
         string ModelStateName { get; }
         UnitsOfMeasure UnitsOfMeasure { get; }
-        bool Dirty { get; }
+        bool Dirty { get; set; }
         bool RequiresUpdate { get; }
         void Update();
         PropertySets PropertySets { get; }
@@ -18,12 +19,26 @@ namespace Inventor
         Parameters Parameters { get; }
         AttributeSets AttributeSets { get; }
         DocumentsEnumerator ReferencedDocuments { get; }
-        void Activate();
-        SelectSet SelectSet { get; }
-        void Update2(bool AcceptErrorsAndContinue = false);
-        BrowserPanes BrowserPanes { get; }
         string SubType { get; }
-        DocumentInterests DocumentInterests { get; }
+        RenderStyles RenderStyles { get; }
+        ReferencedOLEFileDescriptors ReferencedOLEFileDescriptors { get; }
+        void Activate();
+        File File { get; }
+        ReferencedFileDescriptors ReferencedFileDescriptors { get; }
+        void ReleaseReference();
+        bool Open { get; }
+        SoftwareVersion SoftwareVersionSaved { get; }
+        DocumentOwnershipEnum OwnershipType { get; }
+        PropertySets FilePropertySets { get; }
+        Application Parent { get; }
+        SelectSet SelectSet { get; }
+        BrowserPanes BrowserPanes { get; }
+        DocumentsEnumerator FindWhereUsed(string FullFileName);
+        string FullDocumentName { get; }
         ObjectTypeEnum Type { get; }
+        Views Views { get; }
+        void Save2(bool SaveDependents = true, object DocumentsToSave = null);
+        void Update2(bool AcceptErrorsAndContinue = false);
+        DocumentInterests DocumentInterests { get; }
     }
 }

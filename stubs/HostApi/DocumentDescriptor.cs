@@ -4,6 +4,8 @@ namespace Inventor
     public interface DocumentDescriptor
     {
         string FullDocumentName { get; }
+        object ReferencedDocument { get; }
+        bool ReferenceMissing { get; }
         FileDescriptor ReferencedFileDescriptor { get; }
     }
 }

@@ -4,13 +4,8 @@ namespace Inventor
 {
     public partial class DocumentObject
     {
-        internal DocumentsObject Documents => m_documents;
 
-        public BrowserPanes BrowserPanes => null;
         public DocumentInterests DocumentInterests => null;
-        public string SubType => "";
-        public ObjectTypeEnum Type => ObjectTypeEnum.kDocumentObject;
-        public SelectSet SelectSet { get; } = new SelectSetObject();
 
         /// <summary>The orientation of the document's view (set through its camera).</summary>
         internal ViewOrientationTypeEnum ViewOrientation = ViewOrientationTypeEnum.kIsoTopRightViewOrientation;

@@ -18,7 +18,7 @@ namespace Inventor
 
         /// <summary>The referenced documents, opened (not made active) when they are not open yet; a missing file is left out.</summary>
         public DocumentsEnumerator ReferencedDocuments => new DocumentsEnumeratorObject(
-            m_referencedFiles.Where(File.Exists).Select(f => m_documents.FindOrOpenReferenced(f)));
+            m_referencedFiles.Where(System.IO.File.Exists).Select(f => m_documents.FindOrOpenReferenced(f)));
         internal IList<ReferencedOLEFileDescriptor> LinkedFiles => m_linkedFiles;
         internal string CreatedVersion => m_createdVersion ?? m_documents.Application.SoftwareVersion.DisplayVersion;
 

@@ -21,29 +21,41 @@ namespace Inventor
 
         public int Count => m_documents.Count;
 
+        /// <summary>An open document, from 1.</summary>
+        public Document this[int Index] => m_documents[Index - 1];
+
         public Document Add(DocumentTypeEnum DocumentType, string TemplateFileName = "", bool CreateVisible = true)
         {
             m_untitledCounts.TryGetValue(DocumentType, out int count);
             m_untitledCounts[DocumentType] = ++count;
             string baseName = DocumentType.ToString().Substring(1).Replace("DocumentObject", "");
-            var document = DocumentObject.Create(this, DocumentType, baseName + count);
-            Track(document);
-            m_application.Events.NewDocument(document, EventTimingEnum.kAfter);
+            bool fromTemplate = !string.IsNullOrEmpty(TemplateFileName) && System.IO.File.Exists(TemplateFileName);
+            var document = fromTemplate ? DocumentObject.FromTemplate(this, Path.GetFullPath(TemplateFileName), baseName + count) : DocumentObject.Create(this, DocumentType, baseName + count);
+            Track(document, CreateVisible);
+            m_application.Events.NewDocument(document, EventTimingEnum.kAfter, fromTemplate ? Path.GetFullPath(TemplateFileName) : null);
             return document;
         }
 
-        public Document Open(string FullDocumentName, bool OpenVisible = true)
+        /// <summary>A document opened without a window is listed and not made active.</summary>
+        public _Document Open(string FullDocumentName, bool OpenVisible = true)
         {
             string fullName = Path.GetFullPath(FullDocumentName);
             foreach (DocumentObject open in m_documents)
             {
                 if (string.Equals(open.FullFileName, fullName, StringComparison.OrdinalIgnoreCase))
                 {
-                    return Track(open);
+                    return OpenVisible ? (_Document)Track(open) : open;
                 }
             }
             var loaded = DocumentObject.Load(this, fullName);
-            Track(loaded);
+            if (OpenVisible)
+            {
+                Track(loaded);
+            }
+            else
+            {
+                m_documents.Add(loaded);
+            }
             m_application.Events.OpenDocument(loaded, EventTimingEnum.kAfter);
             return loaded;
         }
@@ -83,13 +95,17 @@ namespace Inventor
             m_application.Events.CloseDocument(document, EventTimingEnum.kAfter);
         }
 
-        private Document Track(DocumentObject document)
+        // A document made or opened invisibly is listed but not made active.
+        private Document Track(DocumentObject document, bool visible = true)
         {
             if (!m_documents.Contains(document))
             {
                 m_documents.Add(document);
             }
-            m_application.ActiveDocument = document;
+            if (visible)
+            {
+                m_application.ActiveDocument = document;
+            }
             return document;
         }
     }

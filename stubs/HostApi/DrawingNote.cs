@@ -1,11 +1,11 @@
-// Stand-in for the CAD host's API: a drawing note object, with the members that the callers read.
+// Stand-in for the CAD host's API: a note on a drawing sheet, with its formatted text.
 namespace Inventor
 {
     public interface DrawingNote
     {
+        string FormattedText { get; set; }
         ObjectTypeEnum Type { get; }
         string Text { get; }
-        string FormattedText { get; }
         Color Color { get; }
         HorizontalTextAlignmentEnum HorizontalJustification { get; }
         double LineSpacing { get; }

@@ -4,7 +4,7 @@ namespace Inventor
     using System;
     using System.Runtime.InteropServices;
 
-    public class FileDialogObject : FileDialog, FileDialogEvents
+    public partial class FileDialogObject : FileDialog, FileDialogEvents
     {
         private readonly Func<FileDialogObject, string> m_chooser;
 
@@ -31,6 +31,22 @@ namespace Inventor
                 throw new COMException("The user cancelled the file dialog");
             }
             FileName = chosen;
+        }
+
+        /// <summary>Whether a cancelled dialog throws (else it leaves the file name as it was).</summary>
+        public bool CancelError { get; set; } = true;
+
+        public void ShowOpen()
+        {
+            string chosen = m_chooser?.Invoke(this);
+            if (!string.IsNullOrEmpty(chosen))
+            {
+                FileName = chosen;
+            }
+            else if (CancelError)
+            {
+                throw new COMException("The user cancelled the file dialog");
+            }
         }
     }
 }

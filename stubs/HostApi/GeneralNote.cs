@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: a general note object, with the members that the callers read.
+// Stand-in for the CAD host's API: a general note (text placed on a sheet).
 namespace Inventor
 {
     public interface GeneralNote

@@ -3,5 +3,8 @@ namespace Inventor
 {
     public enum HealthStatusEnum
     {
+        kUpToDateHealth,
+        kInconsistentHealth,
+        kInErrorHealth,
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: a leader note object, with the members that the callers read.
+// Stand-in for the CAD host's API: a note with a leader (the stand-in's drawings hold none).
 namespace Inventor
 {
     public interface LeaderNote

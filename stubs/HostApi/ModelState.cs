@@ -6,6 +6,8 @@ namespace Inventor
         string Name { get; set; }
         ModelStateTypeEnum ModelStateType { get; }
         void Activate();
+        object Document { get; }
+        DocumentDescriptor SubstituteDocumentDescriptor { get; }
         void Delete();
         ModelStateMemberGenerationStatusEnum GenerateOnSaveStatus { get; set; }
         bool ModelStateDelegationAssociative { get; set; }

@@ -9,8 +9,9 @@ namespace Inventor
         MemberEditScopeEnum MemberEditScope { get; set; }
         ObjectCollection ModelStatesInEdit { get; set; }
         ModelState this[object Index] { get; }
+        ModelState Add(string Name);
+        ModelState AddSubstitute(string SubstituteFileName, string Name);
         ModelStateTable ModelStateTable { get; }
-        ModelState Add(string Name = "", ModelState SourceModelState = null);
         ModelStateMemberGenerationStatusEnum GenerateOnSaveStatus { get; set; }
     }
 }

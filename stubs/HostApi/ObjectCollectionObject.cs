@@ -1,17 +1,17 @@
-// Stand-in for the CAD host's API: a collection of any objects, made by TransientObjects.
+// Stand-in for the CAD host's API: a list of host objects that a caller fills.
 namespace Inventor
 {
     using System.Collections;
     using System.Collections.Generic;
 
-    public class ObjectCollectionObject : ObjectCollection
+    public partial class ObjectCollectionObject : ObjectCollection, IEnumerable
     {
-        internal readonly List<object> Items = new List<object>();
+        private readonly List<object> m_items = new List<object>();
 
-        public int Count => Items.Count;
+        public int Count => m_items.Count;
 
-        public void Add(object Entity) => Items.Add(Entity);
+        public void Add(object Item) => m_items.Add(Item);
 
-        public IEnumerator GetEnumerator() => Items.GetEnumerator();
+        public IEnumerator GetEnumerator() => m_items.GetEnumerator();
     }
 }

@@ -4,5 +4,6 @@ namespace Inventor
     public interface ObjectsEnumerator : System.Collections.IEnumerable
     {
         int Count { get; }
+        [System.Runtime.CompilerServices.IndexerName("Item")] object this[int Index] { get; }
     }
 }

@@ -3,8 +3,8 @@ namespace Inventor
 {
     public interface OccurrencePattern
     {
-        ObjectTypeEnum Type { get; }
         string Name { get; }
+        ObjectTypeEnum Type { get; }
         HealthStatusEnum HealthStatus { get; }
         OccurrencePatternSuppressionEnum Suppressed { get; }
         bool Visible { get; }

@@ -15,7 +15,7 @@ namespace Inventor
             }
         }
 
-        public ObjectsEnumerator Dependents { get; set; } = EmptyCollection.Instance;
+        public ObjectsEnumerator Dependents => new ObjectsEnumeratorObject(new object[0]);
         public ActionTypeEnum DisabledActionTypes { get; set; }
         public ParameterDisplayFormatEnum DisplayFormat { get; set; }
         public object DrivenBy { get; set; }

@@ -4,5 +4,8 @@ namespace Inventor
     public interface ParameterTable
     {
         string FileName { get; }
+        bool Linked { get; }
+        TableParameters TableParameters { get; }
+        void Export(string FileName, FileFormatEnum FileFormat, object Options);
     }
 }

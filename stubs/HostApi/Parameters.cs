@@ -11,18 +11,18 @@ namespace Inventor
         Parameter this[object Index] { get; }
 
         UserParameters UserParameters { get; }
+        ModelParameters ModelParameters { get; }
+        ReferenceParameters ReferenceParameters { get; }
+        FinishParameters FinishParameters { get; }
+        ParameterTables ParameterTables { get; }
+        DerivedParameterTables DerivedParameterTables { get; }
         object GetValueFromExpression(string Expression, object UnitsSpecifier);
         int AngularDimensionPrecision { get; set; }
         int LinearDimensionPrecision { get; set; }
         DimensionDisplayTypeEnum DimensionDisplayType { get; set; }
         bool DisplayParameterAsExpression { get; set; }
-        ParameterTables ParameterTables { get; }
         bool ExportStandardTolerances { get; }
         CustomParameterGroups CustomParameterGroups { get; }
-        DerivedParameterTables DerivedParameterTables { get; }
-        FinishParameters FinishParameters { get; }
-        ModelParameters ModelParameters { get; }
-        ReferenceParameters ReferenceParameters { get; }
         bool UseStandardTolerances { get; }
     }
 }

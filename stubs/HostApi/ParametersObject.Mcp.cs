@@ -6,18 +6,13 @@ namespace Inventor
     {
         public int AngularDimensionPrecision { get; set; }
         public CustomParameterGroups CustomParameterGroups { get; set; } = EmptyCollection.Instance;
-        public DerivedParameterTables DerivedParameterTables { get; set; } = EmptyCollection.Instance;
         public DimensionDisplayTypeEnum DimensionDisplayType { get; set; }
         public bool DisplayParameterAsExpression { get; set; }
         public bool ExportStandardTolerances { get; set; }
-        public FinishParameters FinishParameters { get; set; } = EmptyCollection.Instance;
         // An expression here is a number with an optional unit (as a user parameter takes it).
         public object GetValueFromExpression(string Expression, object UnitsSpecifier) =>
             UserParametersObject.ParseExpression(Expression, out _);
         public int LinearDimensionPrecision { get; set; }
-        public ModelParameters ModelParameters { get; set; } = EmptyCollection.Instance;
-        public ParameterTables ParameterTables { get; set; } = EmptyCollection.Instance;
-        public ReferenceParameters ReferenceParameters { get; set; } = EmptyCollection.Instance;
         public bool UseStandardTolerances { get; set; }
         internal bool Remove(ParameterObject parameter) => m_parameters.Remove(parameter);
     }

@@ -8,19 +8,20 @@ namespace Inventor
         ModelStates ModelStates { get; }
         Document FactoryDocument { get; }
         bool IsiPartFactory { get; }
+        bool IsiPartMember { get; }
         iPartFactory iPartFactory { get; }
         WorkPoints WorkPoints { get; }
         UserCoordinateSystems UserCoordinateSystems { get; }
         ReferenceComponents ReferenceComponents { get; }
+        PartFeatures Features { get; }
+        SurfaceBodies SurfaceBodies { get; }
+        AttributeSets AttributeSets { get; }
+        WorkPlanes WorkPlanes { get; }
         RepresentationsManager RepresentationsManager { get; }
-        bool IsiPartMember { get; }
         Parameters Parameters { get; }
         BOMStructureEnum BOMStructure { get; set; }
         BOMQuantity BOMQuantity { get; }
-        SurfaceBodies SurfaceBodies { get; }
         WorkSurfaces WorkSurfaces { get; }
-        PartFeatures Features { get; }
-        WorkPlanes WorkPlanes { get; }
         WorkAxes WorkAxes { get; }
         PlanarSketches Sketches { get; }
         Sketches3D Sketches3D { get; }

@@ -4,6 +4,7 @@ namespace Inventor
     public interface PartDocument : Document
     {
         PartComponentDefinition ComponentDefinition { get; }
+        Materials Materials { get; }
         AssetsEnumerator MaterialAssets { get; }
         AssetsEnumerator AppearanceAssets { get; }
         object ActivatedObject { get; }

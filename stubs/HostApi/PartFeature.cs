@@ -3,8 +3,8 @@ namespace Inventor
 {
     public interface PartFeature
     {
-        Asset Appearance { get; set; }
         string Name { get; }
+        Asset Appearance { get; set; }
         string ExtendedName { get; }
         ObjectTypeEnum Type { get; }
         HealthStatusEnum HealthStatus { get; }

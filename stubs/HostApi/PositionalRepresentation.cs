@@ -3,9 +3,10 @@ namespace Inventor
 {
     public interface PositionalRepresentation
     {
-        void Delete();
+        bool Master { get; }
         string Name { get; set; }
-        object Parent { get; }
         void Activate();
+        void Delete();
+        object Parent { get; }
     }
 }

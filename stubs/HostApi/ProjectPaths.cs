@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: a collection of project paths, with the members that the callers read.
+// Stand-in for the CAD host's API: the paths of a design project.
 namespace Inventor
 {
     public interface ProjectPaths : System.Collections.IEnumerable

@@ -4,10 +4,10 @@ namespace Inventor
     public interface PropertySet : System.Collections.IEnumerable
     {
         string Name { get; }
+        string InternalName { get; }
         int Count { get; }
         Property get_ItemByPropId(int PropId);
         Property Add(object PropValue, string Name = "", object PropId = null);
-        string InternalName { get; }
         string DisplayName { get; }
         [System.Runtime.CompilerServices.IndexerName("Item")] Property this[object Index] { get; }
     }

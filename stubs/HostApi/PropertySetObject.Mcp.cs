@@ -7,7 +7,6 @@ namespace Inventor
     public partial class PropertySetObject
     {
         public string DisplayName => Name.StartsWith("Inventor ") ? Name.Substring("Inventor ".Length) : Name;
-        public string InternalName => PropertySetInternalNames.Of(Name) ?? Name;
         // By name (display name or name) or 1-based index.
         public Property this[object Index]
         {

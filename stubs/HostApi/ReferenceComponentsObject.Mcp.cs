@@ -3,8 +3,6 @@ namespace Inventor
 {
     public partial class ReferenceComponentsObject
     {
-        public DerivedPartComponents DerivedPartComponents => EmptyCollection.Instance;
-        public DerivedAssemblyComponents DerivedAssemblyComponents => EmptyCollection.Instance;
         public iFeatureComponents iFeatureComponents => EmptyCollection.Instance;
         public ShrinkwrapComponents ShrinkwrapComponents => EmptyCollection.Instance;
     }

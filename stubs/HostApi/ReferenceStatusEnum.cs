@@ -4,5 +4,7 @@ namespace Inventor
     public enum ReferenceStatusEnum
     {
         kUnknownReferenceStatus,
+        kUpToDateReferenceStatus,
+        kMissingReferencedFileStatus = 49668,
     }
 }

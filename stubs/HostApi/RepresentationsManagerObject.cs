@@ -1,21 +1,18 @@
-// Stand-in for the CAD host's API: the representations of a part or assembly: design views (first "Default")
-// and positional representations (first "Master"), each a list of names with an active one.
+// Stand-in for the CAD host's API: an assembly's positional representations: the primary one (the master) from the
+// start; activating one tells the application's representation handlers.
 namespace Inventor
 {
-    public class RepresentationsManagerObject : RepresentationsManager
+    public partial class RepresentationsManagerObject : RepresentationsManager
     {
-        private readonly RepresentationListObject m_positional;
-        private readonly RepresentationListObject m_designViews;
-
-        internal RepresentationsManagerObject()
+        internal RepresentationsManagerObject(ComponentDefinitionObject definition)
         {
-            m_positional = new RepresentationListObject(this, "Master");
-            m_designViews = new RepresentationListObject(this, "Default");
+            Definition = definition;
+            PositionalRepresentations = new PositionalRepresentationsObject(this);
+            ActivePositionalRepresentation = PositionalRepresentations[LanguageToolsObject.PrimaryModelStateName];
         }
 
-        public PositionalRepresentation ActivePositionalRepresentation => m_positional.Active;
-        public PositionalRepresentations PositionalRepresentations => m_positional;
-        public DesignViewRepresentation ActiveDesignViewRepresentation => m_designViews.Active;
-        public DesignViewRepresentations DesignViewRepresentations => m_designViews;
+        internal ComponentDefinitionObject Definition { get; }
+        public PositionalRepresentations PositionalRepresentations { get; }
+        public PositionalRepresentation ActivePositionalRepresentation { get; internal set; }
     }
 }

@@ -1,11 +1,13 @@
-// Stand-in for the CAD host's API: a collection of select set, with the members that the callers read.
+// Stand-in for the CAD host's API: the objects selected in a document, one-based.
 namespace Inventor
 {
     public interface SelectSet : System.Collections.IEnumerable
     {
-        void SelectMultiple(ObjectCollection Entities);
         void Clear();
-        void Remove(object Entity);
+        void Select(object Entity);
         int Count { get; }
+        [System.Runtime.CompilerServices.IndexerName("Item")] object this[int Index] { get; }
+        void SelectMultiple(ObjectCollection Entities);
+        void Remove(object Entity);
     }
 }

@@ -1,34 +1,24 @@
-// Stand-in for the CAD host's API: the objects selected in a document; removing one that is not selected throws.
+// Stand-in for the CAD host's API: the objects selected in a document, in the order picked.
 namespace Inventor
 {
-    using System;
     using System.Collections;
     using System.Collections.Generic;
 
-    public class SelectSetObject : SelectSet
+    public partial class SelectSetObject : SelectSet
     {
         private readonly List<object> m_selected = new List<object>();
 
         public int Count => m_selected.Count;
 
+        public object this[int Index] => m_selected[Index - 1];
+
         public void Clear() => m_selected.Clear();
 
-        public void SelectMultiple(ObjectCollection Entities)
+        public void Select(object Entity)
         {
-            foreach (object entity in Entities)
+            if (!m_selected.Contains(Entity))
             {
-                if (!m_selected.Contains(entity))
-                {
-                    m_selected.Add(entity);
-                }
-            }
-        }
-
-        public void Remove(object Entity)
-        {
-            if (!m_selected.Remove(Entity))
-            {
-                throw new ArgumentException("The object is not selected.");
+                m_selected.Add(Entity);
             }
         }
 

@@ -6,6 +6,7 @@ namespace Inventor
         string Name { get; set; }
         bool IsModelSpaceSheet { get; }
         AutoCADBlocks AutoCADBlocks { get; }
+        double Width { get; }
         void Activate();
         void Delete(bool RetainDependentViews = false);
         DrawingSketches Sketches { get; }

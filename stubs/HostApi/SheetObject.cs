@@ -11,5 +11,9 @@ namespace Inventor
         public string Name { get; set; }
         public bool IsModelSpaceSheet => false;
         public AutoCADBlocks AutoCADBlocks { get; } = new AutoCADBlocksObject();
+        public System.Collections.Generic.List<GeneralNoteObject> Notes { get; } = new System.Collections.Generic.List<GeneralNoteObject>();
+
+        /// <summary>The stand-in draws nothing: its sheets have no size.</summary>
+        public double Width => 0;
     }
 }

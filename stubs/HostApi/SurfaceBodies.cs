@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: a collection of surface bodies, with the members that the callers read.
+// Stand-in for the CAD host's API: the bodies of a part.
 namespace Inventor
 {
     public interface SurfaceBodies : System.Collections.IEnumerable

@@ -1,10 +1,10 @@
-// Stand-in for the CAD host's API: a surface body object, with the members that the callers read.
+// Stand-in for the CAD host's API: a body of a part (the stand-in keeps its name, no geometry).
 namespace Inventor
 {
     public interface SurfaceBody
     {
-        Asset Appearance { get; set; }
         string Name { get; }
+        Asset Appearance { get; set; }
         Faces Faces { get; }
         ObjectTypeEnum Type { get; }
         bool IsSolid { get; }

@@ -4,5 +4,7 @@ namespace Inventor
     public interface TransactionManager
     {
         Transaction StartTransaction(_Document Document, string DisplayName);
+        Transaction StartTransaction(Document Document, string DisplayName);
+        TransactionEvents TransactionEvents { get; }
     }
 }

@@ -6,6 +6,7 @@ namespace Inventor
         NameValueMap CreateNameValueMap();
         TranslationContext CreateTranslationContext();
         DataMedium CreateDataMedium();
+        FileMetadata CreateFileMetadata(object FullFileName = null);
         ObjectCollection CreateObjectCollection(object Collection = null);
         Color CreateColor(byte Red, byte Green, byte Blue, double Opacity = 1);
     }

@@ -4,6 +4,5 @@ namespace Inventor
     public partial class TransientObjectsObject
     {
         public Color CreateColor(byte Red, byte Green, byte Blue, double Opacity) => new ColorObject(Red, Green, Blue);
-        public ObjectCollection CreateObjectCollection(object Collection) => new ObjectCollectionObject();
     }
 }

@@ -4,7 +4,6 @@ namespace Inventor
 {
     public partial class UnitsOfMeasureObject
     {
-        public UnitsTypeEnum AngleUnits { get; set; }
         private static readonly System.Collections.Generic.Dictionary<UnitsTypeEnum, string> Abbreviations = new System.Collections.Generic.Dictionary<UnitsTypeEnum, string>
         {
             { UnitsTypeEnum.kCentimeterLengthUnits, "cm" },
@@ -36,7 +35,5 @@ namespace Inventor
 
         public UnitsTypeEnum GetTypeFromString(string UnitsString) =>
             TryGetLengthUnits(UnitsString, out UnitsTypeEnum type) ? type : throw new System.ArgumentException("Units not known to the host stand-in: " + UnitsString);
-        public UnitsTypeEnum MassUnits { get; set; }
-        public UnitsTypeEnum TimeUnits { get; set; }
     }
 }

@@ -7,5 +7,10 @@ namespace Inventor
         CommandControls FileBrowserControls { get; }
         DockableWindows DockableWindows { get; }
         UserInterfaceEvents UserInterfaceEvents { get; }
+        void DoEvents();
+        Environment ActiveEnvironment { get; }
+        CommandBars CommandBars { get; }
+        Environments Environments { get; }
+        bool SceneRedrawDisabled { get; set; }
     }
 }

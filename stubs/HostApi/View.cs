@@ -10,5 +10,6 @@ namespace Inventor
         int Width { get; }
         void SaveAsBitmapWithOptions(string FileName, int Width, int Height, NameValueMap Options);
         Camera Camera { get; }
+        void Update();
     }
 }

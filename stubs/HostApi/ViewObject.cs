@@ -10,6 +10,11 @@ namespace Inventor
 
         public Document Document { get; }
 
+        // Nothing is drawn here, so there is nothing to redraw.
+        public void Update()
+        {
+        }
+
         // The stand-in's views are 800 by 600 at the screen's origin.
         public int Top => 0;
         public int Left => 0;

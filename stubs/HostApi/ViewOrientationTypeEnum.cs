@@ -1,14 +1,14 @@
-// Stand-in for the CAD host's API: the view orientation type values that the callers name.
+// Stand-in for the CAD host's API: the standard orientations of a view.
 namespace Inventor
 {
     public enum ViewOrientationTypeEnum
     {
+        kIsoTopRightViewOrientation,
         kFrontViewOrientation,
         kBackViewOrientation,
         kLeftViewOrientation,
         kRightViewOrientation,
         kTopViewOrientation,
         kBottomViewOrientation,
-        kIsoTopRightViewOrientation,
     }
 }

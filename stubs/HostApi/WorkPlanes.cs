@@ -4,5 +4,6 @@ namespace Inventor
     public interface WorkPlanes : System.Collections.IEnumerable
     {
         int Count { get; }
+        [System.Runtime.CompilerServices.IndexerName("Item")] WorkPlane this[object Index] { get; }
     }
 }

@@ -4,6 +4,7 @@ namespace Inventor
     public interface iAssemblyTableRow
     {
         string MemberName { get; }
+        bool IsExcluded(object Object);
         int Index { get; }
         iAssemblyTableRow Copy(string MemberName = "");
         void Delete();

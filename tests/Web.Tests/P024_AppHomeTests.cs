@@ -8,6 +8,7 @@ namespace Web.Tests
     using Host;
     using IdentityService;
     using Inventor;
+    using File = System.IO.File;
     using Xunit;
 
     public class P024_AppHomeTests : IDisposable

@@ -5,6 +5,7 @@ namespace iLogic
     using System.Linq;
     using Autodesk.iLogic.Core;
     using Inventor;
+    using File = System.IO.File;
 
     /// <summary>
     /// Finds the files that rules name: an external rule (with or without its extension) in the options' rule
@@ -15,7 +16,7 @@ namespace iLogic
     {
         public static string DefaultExtension => iLogicCentral.Instance?.CommonSettings?.ExternalRuleDefaultExtension ?? ".iLogicVb";
 
-        private static readonly string[] RuleExtensions = { ".iLogicVb", ".vb", ".txt" };
+        private static readonly string[] RuleExtensions = Autodesk.iLogic.Core.EventsFireRules.Model.RuleFilenameUtil.RuleExtensions;
 
         private static IEnumerable<string> Folders(Document doc)
         {
@@ -50,5 +51,9 @@ namespace iLogic
         }
 
         public static bool AnyEquivalentPathExists(string ruleName, Document doc, InventorServerObject server) => FindRuleFile(ruleName, doc, server) != null;
+
+        /// <summary>Whether a rule file of the path exists with any of the rule extensions (rule.vb stands for rule.iLogicVb too).</summary>
+        public static bool AnyEquivalentPathExists(string filePath) =>
+            RuleExtensions.Any(e => File.Exists(Path.ChangeExtension(filePath, e))) || File.Exists(filePath);
     }
 }

@@ -6,6 +6,7 @@ namespace iLogic
     using System.Linq;
     using Autodesk.iLogic.Core;
     using Inventor;
+    using File = System.IO.File;
 
     /// <summary>
     /// The external rules in use, one object a file; their compiled code goes when they are removed or cleared.
@@ -59,6 +60,6 @@ namespace iLogic
         }
 
         public static string CannotFindRuleFileMessage(string caller, string rulePath) =>
-            caller + ": Cannot find the rule file \"" + rulePath + "\".";
+            string.Format(System.Globalization.CultureInfo.CurrentCulture, Autodesk.iLogic.Core.Resources.ExceptionMsgs.RunExternalRuleCannotFindTheRuleFile, caller, rulePath);
     }
 }

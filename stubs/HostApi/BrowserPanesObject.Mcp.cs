@@ -1,0 +1,12 @@
+// Stand-in for the CAD host's API: how many browser panes a document has and the active one (an assembly's model
+// browser; other documents have none).
+namespace Inventor
+{
+    using System.Linq;
+
+    public partial class BrowserPanesObject
+    {
+        public int Count => this.Cast<object>().Count();
+        public BrowserPane ActivePane => this.Cast<BrowserPane>().FirstOrDefault();
+    }
+}
