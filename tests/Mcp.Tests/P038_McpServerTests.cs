@@ -132,6 +132,23 @@ namespace Mcp.Tests
             }
         }
 
+        // The add-in subscribes the cache manager to the host's events: a document made afterwards is in the next list.
+        [Fact]
+        public void OpenDocumentsList_IsReadAgainOnceTheHostMakesADocument()
+        {
+            InventorContext.Invoke(app => { Autodesk.Inventor.Mcp.Utilities.CacheEventManager.Subscribe(app.ApplicationEvents); return 0; });
+            try
+            {
+                int before = (int)m_server.Tool("get_all_open_documents")["pagination"]["totalCount"];
+                NewPart("Depth", 1);
+                Assert.Equal(before + 1, (int)m_server.Tool("get_all_open_documents")["pagination"]["totalCount"]);
+            }
+            finally
+            {
+                Autodesk.Inventor.Mcp.Utilities.CacheEventManager.Unsubscribe();
+            }
+        }
+
         [Fact]
         public void PythonScript_WithADeniedModule_IsRefusedBeforeAnyProcessStarts()
         {

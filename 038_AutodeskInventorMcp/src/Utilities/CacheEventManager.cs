@@ -3,8 +3,8 @@ using Inventor;
 namespace Autodesk.Inventor.Mcp.Utilities;
 
 /// <summary>
-/// Tells the tool caches when a document changes, from the host's application events; the add-in (015)
-/// subscribes it at start and unsubscribes it at the end.
+/// Tells the tool caches when a document changes, closes, opens or is created, from the host's application events;
+/// the add-in (015) subscribes it at start and unsubscribes it at the end.
 /// </summary>
 public static class CacheEventManager
 {
@@ -21,6 +21,9 @@ public static class CacheEventManager
         Unsubscribe();
         _events = events;
         _events.OnCloseDocument += _OnCloseDocument;
+        _events.OnDocumentChange += _OnDocumentChange;
+        _events.OnOpenDocument += _OnOpenDocument;
+        _events.OnNewDocument += _OnNewDocument;
     }
 
     public static void Unsubscribe()
@@ -28,6 +31,9 @@ public static class CacheEventManager
         if (_events != null)
         {
             _events.OnCloseDocument -= _OnCloseDocument;
+            _events.OnDocumentChange -= _OnDocumentChange;
+            _events.OnOpenDocument -= _OnOpenDocument;
+            _events.OnNewDocument -= _OnNewDocument;
             _events = null;
         }
     }
@@ -38,6 +44,32 @@ public static class CacheEventManager
         if (beforeOrAfter == EventTimingEnum.kAfter)
         {
             OnDocumentChanged?.Invoke(fullDocumentName);
+        }
+    }
+
+    private static void _OnDocumentChange(_Document documentObject, EventTimingEnum beforeOrAfter, CommandTypesEnum reasonsForChange, NameValueMap context, ref HandlingCodeEnum handlingCode)
+    {
+        if (beforeOrAfter == EventTimingEnum.kAfter)
+        {
+            OnDocumentChanged?.Invoke(((Document)documentObject).FullFileName);
+        }
+    }
+
+    private static void _OnOpenDocument(_Document documentObject, string fullDocumentName, EventTimingEnum beforeOrAfter, NameValueMap context, out HandlingCodeEnum handlingCode)
+    {
+        handlingCode = HandlingCodeEnum.kEventNotHandled;
+        if (beforeOrAfter == EventTimingEnum.kAfter)
+        {
+            OnDocumentOpenedOrCreated?.Invoke(fullDocumentName);
+        }
+    }
+
+    private static void _OnNewDocument(_Document documentObject, EventTimingEnum beforeOrAfter, NameValueMap context, out HandlingCodeEnum handlingCode)
+    {
+        handlingCode = HandlingCodeEnum.kEventNotHandled;
+        if (beforeOrAfter == EventTimingEnum.kAfter)
+        {
+            OnDocumentOpenedOrCreated?.Invoke(((Document)documentObject).FullFileName);
         }
     }
 }
