@@ -8,6 +8,18 @@ namespace DevExpress.Utils
     {
         private Color m_backColor = Color.Empty;
 
+        public AppearanceObject()
+        {
+        }
+
+        public AppearanceObject(string name)
+        {
+            Name = name;
+        }
+
+        /// <summary>The name of a style the appearance stands for.</summary>
+        public string Name { get; set; } = "";
+
         public Color BackColor
         {
             get => m_backColor;
@@ -27,6 +39,35 @@ namespace DevExpress.Utils
         public TextOptions TextOptions { get; } = new TextOptions();
 
         public event EventHandler Changed;
+
+        /// <summary>Takes the colours, font and options of another appearance (its name stays).</summary>
+        public void Assign(AppearanceObject source)
+        {
+            BackColor = source.BackColor;
+            ForeColor = source.ForeColor;
+            BorderColor = source.BorderColor;
+            Font = source.Font;
+            Options.UseBackColor = source.Options.UseBackColor;
+            Options.UseForeColor = source.Options.UseForeColor;
+            Options.UseFont = source.Options.UseFont;
+            Options.UseTextOptions = source.Options.UseTextOptions;
+            TextOptions.HAlignment = source.TextOptions.HAlignment;
+            TextOptions.VAlignment = source.TextOptions.VAlignment;
+        }
+
+        public void AssignInternal(AppearanceObject source) => Assign(source);
+
+        public void DrawBackground(Graphics graphics, DevExpress.Utils.Drawing.GraphicsCache cache, Rectangle bounds)
+        {
+            using var brush = new SolidBrush(BackColor.IsEmpty ? SystemColors.Window : BackColor);
+            graphics.FillRectangle(brush, bounds);
+        }
+
+        public void DrawString(DevExpress.Utils.Drawing.GraphicsCache cache, string text, Rectangle bounds)
+        {
+            System.Windows.Forms.TextRenderer.DrawText(cache.Graphics, text, Font, bounds, ForeColor.IsEmpty ? SystemColors.InfoText : ForeColor,
+                System.Windows.Forms.TextFormatFlags.VerticalCenter | System.Windows.Forms.TextFormatFlags.WordBreak);
+        }
 
         public StringFormat GetStringFormat()
         {

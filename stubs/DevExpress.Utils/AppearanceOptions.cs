@@ -4,5 +4,8 @@ namespace DevExpress.Utils
     public class AppearanceOptions
     {
         public bool UseTextOptions { get; set; }
+        public bool UseBackColor { get; set; }
+        public bool UseForeColor { get; set; }
+        public bool UseFont { get; set; }
     }
 }

@@ -14,5 +14,10 @@ namespace DevExpress.Utils.Drawing
         public Graphics Graphics { get; private set; }
 
         public void Dispose() => Graphics = null;
+
+        public void FillRectangle(Brush brush, Rectangle rectangle) => Graphics.FillRectangle(brush, rectangle);
+
+        /// <summary>A brush of the colour (the cache keeps no brushes here: each is new).</summary>
+        public Brush GetSolidBrush(Color color) => new SolidBrush(color);
     }
 }

@@ -4,6 +4,7 @@ namespace DevExpress.Utils
     public class TextOptions
     {
         public VertAlignment VAlignment { get; set; }
+        public HorzAlignment HAlignment { get; set; }
         public Trimming Trimming { get; set; }
         public WordWrap WordWrap { get; set; }
         public HKeyPrefix HotkeyPrefix { get; set; }

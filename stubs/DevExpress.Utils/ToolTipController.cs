@@ -25,6 +25,40 @@ namespace DevExpress.Utils
 
         public event ToolTipControllerGetActiveObjectInfoEventHandler GetActiveObjectInfo;
 
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+
+        /// <summary>Draws the tooltips instead of the default text (the WinForms tooltip is then drawn by its owner).</summary>
+        public event ToolTipControllerCustomDrawEventHandler CustomDraw
+        {
+            add
+            {
+                m_customDraw += value;
+                if (!m_toolTip.OwnerDraw)
+                {
+                    m_toolTip.OwnerDraw = true;
+                    m_toolTip.Draw += DrawToolTip;
+                }
+            }
+            remove => m_customDraw -= value;
+        }
+
+        private ToolTipControllerCustomDrawEventHandler m_customDraw;
+
+        /// <summary>The fixed tooltip text of a control.</summary>
+        public void SetToolTip(Control control, string text) => m_toolTip.SetToolTip(control, text);
+
+        private void DrawToolTip(object sender, DrawToolTipEventArgs e)
+        {
+            e.DrawBackground();
+            e.DrawBorder();
+            var args = new ToolTipControllerCustomDrawEventArgs(new Drawing.GraphicsCache(e.Graphics), e.Bounds, new ToolTipControllerShowEventArgs(e.ToolTipText, Appearance));
+            m_customDraw?.Invoke(this, args);
+            if (!args.Handled)
+            {
+                e.DrawText();
+            }
+        }
+
         /// <summary>Starts asking about the control's mouse positions.</summary>
         public void Attach(Control control)
         {

@@ -36,6 +36,18 @@ namespace DevExpress.LookAndFeel
 
         public event EventHandler StyleChanged;
 
+        /// <summary>The look and feel that controls use while they use the default.</summary>
+        public static UserLookAndFeel Default { get; } = new UserLookAndFeel();
+
+        public void SetFlatStyle() => Style = LookAndFeelStyle.Flat;
+
+        public void SetStyle(LookAndFeelStyle style, bool useWindowsXPTheme, bool useDefaultLookAndFeel)
+        {
+            UseWindowsXPTheme = useWindowsXPTheme;
+            m_useDefaultLookAndFeel = useDefaultLookAndFeel;
+            Style = style;
+        }
+
         private void OnStyleChanged() => StyleChanged?.Invoke(this, EventArgs.Empty);
     }
 }

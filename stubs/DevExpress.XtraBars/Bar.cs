@@ -11,6 +11,7 @@ namespace DevExpress.XtraBars
         public int DockCol { get; set; }
         public int DockRow { get; set; }
         public BarDockStyle DockStyle { get; set; }
+        public BarCanDockStyle CanDockStyle { get; set; } = BarCanDockStyle.All;
         public List<LinkPersistInfo> LinksPersistInfo { get; } = new List<LinkPersistInfo>();
         public OptionsBar OptionsBar { get; } = new OptionsBar();
 

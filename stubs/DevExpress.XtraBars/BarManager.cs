@@ -2,6 +2,7 @@
 namespace DevExpress.XtraBars
 {
     using System.Collections.Generic;
+    using System.Linq;
     using System.ComponentModel;
     using System.Windows.Forms;
     using DevExpress.Utils;
@@ -27,6 +28,38 @@ namespace DevExpress.XtraBars
         public int MaxItemId { get; set; }
         public bool AllowCustomization { get; set; } = true;
         public bool AllowQuickCustomization { get; set; } = true;
+        public bool AllowShowToolbarsPopup { get; set; } = true;
+
+        /// <summary>The image list that items take their ImageIndex from.</summary>
+        public object Images { get; set; }
+
+        public DevExpress.XtraEditors.Repository.RepositoryItemCollection RepositoryItems { get; } = new DevExpress.XtraEditors.Repository.RepositoryItemCollection();
+
+        /// <summary>The link whose editor the user is in (null: none).</summary>
+        public BarItemLink ActiveEditItemLink { get; internal set; }
+
+        /// <summary>An item is pressed (before its click handlers run).</summary>
+        public event ItemClickEventHandler ItemPress;
+
+        private readonly List<PopupMenu> m_shownMenus = new List<PopupMenu>();
+
+        public void CloseMenus()
+        {
+            m_shownMenus.ForEach(m => m.HidePopup());
+            m_shownMenus.Clear();
+        }
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+        }
+
+        internal void RaiseItemPress(BarItem item) => ItemPress?.Invoke(this, new ItemClickEventArgs(item));
+
+        internal void MenuShown(PopupMenu menu) => m_shownMenus.Add(menu);
 
         public Control Form
         {
@@ -47,13 +80,15 @@ namespace DevExpress.XtraBars
 
         private void CreateBars()
         {
-            foreach (Bar bar in Bars)
+            // A strip docked later goes above those docked before it: the first row is docked last.
+            foreach (Bar bar in Bars.OrderByDescending(b => b.DockRow))
             {
                 if (bar.Strip == null)
                 {
                     bar.Strip = new ToolStrip { Dock = bar.DockStyle == BarDockStyle.Bottom ? DockStyle.Bottom : DockStyle.Top, GripStyle = ToolStripGripStyle.Hidden, Text = bar.BarName };
                     foreach (LinkPersistInfo link in bar.LinksPersistInfo)
                     {
+                        link.Item.Manager = this;
                         ToolStripItem button = link.Item.CreateToolStripItem();
                         if (link.BeginGroup)
                         {

@@ -24,11 +24,30 @@ namespace DevExpress.XtraEditors.Repository
 
         public BorderStyles BorderStyle { get; set; }
         public bool AllowMouseWheel { get; set; } = true;
+        public bool AutoHeight { get; set; } = true;
 
         /// <summary>A setting that the editor shows has changed.</summary>
         protected virtual void OnPropertiesChanged()
         {
         }
         public DevExpress.Utils.AppearanceObject Appearance { get; } = new DevExpress.Utils.AppearanceObject();
+
+        /// <summary>Keys pressed in an editor made from these settings.</summary>
+        public event System.Windows.Forms.KeyEventHandler KeyDown;
+
+        /// <summary>The value of an editor made from these settings is about to change.</summary>
+        public event ChangingEventHandler EditValueChanging;
+
+        internal void RaiseKeyDown(object editor, System.Windows.Forms.KeyEventArgs e) => KeyDown?.Invoke(editor, e);
+
+        internal void RaiseEditValueChanging(object editor, ChangingEventArgs e) => EditValueChanging?.Invoke(editor, e);
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+        }
     }
 }

@@ -21,6 +21,9 @@ namespace DevExpress.XtraEditors.Repository
         public DefaultBoolean AllowZoom { get; set; }
         public bool AllowFocused { get; set; } = true;
 
+        /// <summary>The text shown where there is no picture.</summary>
+        public string NullText { get; set; } = "";
+
         internal event EventHandler SizeModeChanged;
 
         public void BeginInit()

@@ -89,6 +89,7 @@ namespace DevExpress.XtraEditors
                 if (!changing.Cancel)
                 {
                     m_editValue = changing.NewValue;
+                    IsModified = true;
                 }
                 ShowText(Convert.ToString(m_editValue));
                 if (!changing.Cancel)
@@ -97,6 +98,11 @@ namespace DevExpress.XtraEditors
                 }
             }
         }
+
+        /// <summary>Whether the value changed since the editor was shown (or the flag was cleared).</summary>
+        public bool IsModified { get; set; }
+
+        public void SelectAll() => MaskBox.SelectAll();
 
         public override string Text
         {

@@ -13,6 +13,15 @@ namespace DevExpress.XtraTreeList
             Value = value;
         }
 
+        public CellValueChangedEventArgs(TreeListColumn column, TreeListNode node, object value, bool changedByUser)
+            : this(node, column, value)
+        {
+            ChangedByUser = changedByUser;
+        }
+
+        /// <summary>The user edited the cell (not the code).</summary>
+        public bool ChangedByUser { get; }
+
         public TreeListColumn Column { get; }
         public object Value { get; }
     }

@@ -14,7 +14,10 @@ namespace DevExpress.XtraTreeList
             Column = column;
             NodeValue1 = node1.GetValue(column);
             NodeValue2 = node2.GetValue(column);
+            SortOrder = column.SortOrder;
         }
+
+        public System.Windows.Forms.SortOrder SortOrder { get; }
 
         public TreeListNode Node1 { get; }
         public TreeListNode Node2 { get; }

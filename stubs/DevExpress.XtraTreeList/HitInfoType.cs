@@ -10,5 +10,9 @@ namespace DevExpress.XtraTreeList
         StateImage,
         Row,
         Empty,
+        Column,
+        ColumnEdge,
+        RowIndicator,
+        RowIndent,
     }
 }

@@ -10,6 +10,20 @@ namespace DevExpress.XtraTreeList.ViewInfo
             Bounds = bounds;
         }
 
+        internal RowInfo(DevExpress.XtraTreeList.Nodes.TreeListNode node)
+            : this(node.Bounds)
+        {
+            Node = node;
+        }
+
         public Rectangle Bounds { get; }
+
+        internal DevExpress.XtraTreeList.Nodes.TreeListNode Node { get; }
+
+        public int VisibleIndex => Node?.TreeList?.GetVisibleIndexByNode(Node) ?? -1;
+
+        /// <summary>A cell of the row (null for a hidden column).</summary>
+        public CellInfo this[DevExpress.XtraTreeList.Columns.TreeListColumn column] =>
+            Node?.TreeList != null && column.Visible ? new CellInfo(Node.TreeList.CellBounds(Node, column)) : null;
     }
 }

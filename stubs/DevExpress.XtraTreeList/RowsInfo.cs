@@ -5,6 +5,6 @@ namespace DevExpress.XtraTreeList.ViewInfo
 
     public class RowsInfo
     {
-        public RowInfo this[TreeListNode node] => node != null && node.TreeView != null && node.IsVisible ? new RowInfo(node.Bounds) : null;
+        public RowInfo this[TreeListNode node] => node != null && node.TreeView != null && node.IsVisible ? new RowInfo(node) : null;
     }
 }

@@ -51,7 +51,7 @@ namespace DevExpress.XtraTreeList
             OnColumnsChanged();
         }
 
-        /// <summary>Adds a node with a value per column (an array) under parent (null: at the top), at its sorted place.</summary>
+        /// <summary>Adds a node with a value per column (an array) under parent (null: at the top), at its sorted place (at the end during an unbound load).</summary>
         public TreeListNode AppendNode(object nodeData, TreeListNode parent)
         {
             var node = new TreeListNode(nodeData as object[] ?? new[] { nodeData }) { Owner = this };
@@ -66,9 +66,13 @@ namespace DevExpress.XtraTreeList
             BeginUpdate();
         }
 
+        /// <summary>The nodes appended during the load take their sorted places now.</summary>
         public void EndUnboundLoad()
         {
-            m_unboundLoads--;
+            if (--m_unboundLoads == 0 && SortedColumnCount > 0)
+            {
+                Sort(base.Nodes);
+            }
             EndUpdate();
         }
 
@@ -122,6 +126,7 @@ namespace DevExpress.XtraTreeList
 
         internal void OnColumnsChanged()
         {
+            UpdateHeader();
             bool drawn = Columns.Shown.Count > 1 || OptionsBehavior.AllowIndeterminateCheckState;
             DrawMode = drawn ? TreeViewDrawMode.OwnerDrawText : TreeViewDrawMode.Normal;
             CheckBoxes = OptionsView.ShowCheckBoxes;
@@ -222,16 +227,15 @@ namespace DevExpress.XtraTreeList
                 return;
             }
             IList<TreeListColumn> shown = Columns.Shown;
-            int[] lefts = ColumnLefts(shown);
-            bool selected = (e.State & TreeNodeStates.Selected) != 0;
+            bool selected = (e.State & TreeNodeStates.Selected) != 0 && OptionsSelection.EnableAppearanceFocusedRow;
+            DrawNodeImages(e.Graphics, node, e.Bounds);
             for (int i = 0; i < shown.Count; i++)
             {
                 TreeListColumn column = shown[i];
                 var appearance = new AppearanceObject { Font = Font };
                 NodeCellStyle?.Invoke(this, new GetCustomNodeCellStyleEventArgs(node, column, appearance));
-                Rectangle cell = i == 0
-                    ? new Rectangle(e.Bounds.X, e.Bounds.Y, Math.Max(1, (shown.Count > 1 ? lefts[1] : ClientSize.Width) - e.Bounds.X), e.Bounds.Height)
-                    : new Rectangle(lefts[i], e.Bounds.Y, i + 1 < shown.Count ? lefts[i + 1] - lefts[i] : ClientSize.Width - lefts[i], e.Bounds.Height);
+                Rectangle cell = CellBounds(node, column);
+                cell = new Rectangle(i == 0 ? e.Bounds.X : cell.X, e.Bounds.Y, i == 0 ? cell.Right - e.Bounds.X : cell.Width, e.Bounds.Height);
                 Color fore = selected && i == 0 ? SystemColors.HighlightText : ForeColor;
                 if (selected && i == 0)
                 {
@@ -248,9 +252,12 @@ namespace DevExpress.XtraTreeList
                 }
                 else
                 {
-                    TextFormatFlags trim = column.AppearanceCell.TextOptions.Trimming == Trimming.EllipsisPath ? TextFormatFlags.PathEllipsis : TextFormatFlags.EndEllipsis;
-                    TextRenderer.DrawText(e.Graphics, i == 0 ? node.Text : node.GetDisplayText(column), appearance.Font, cell, fore,
-                        TextFormatFlags.VerticalCenter | TextFormatFlags.NoPrefix | trim);
+                    string text = i == 0 ? node.Text : node.GetDisplayText(column);
+                    if (CellEdit(node, column) is RepositoryItemImageComboBox images)
+                    {
+                        text = images.Items.GetItem(node.GetValue(column))?.Description ?? text;
+                    }
+                    DrawCell(e.Graphics, node, column, cell, appearance, text, fore);
                 }
             }
             if (CheckBoxes && node.CheckState == CheckState.Indeterminate)
@@ -265,6 +272,11 @@ namespace DevExpress.XtraTreeList
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
+            if (e.Y < 0)
+            {
+                HeaderMouseDown(e);
+                return;
+            }
             if (!(GetNodeAt(e.Location) is TreeListNode node) || !OptionsBehavior.Editable)
             {
                 return;
@@ -286,12 +298,12 @@ namespace DevExpress.XtraTreeList
             }
         }
 
-        /// <summary>The left edge of each shown column: the tree column takes what the others leave.</summary>
+        /// <summary>The left edge of each shown column: the tree column takes what the others leave (without auto width, its own width).</summary>
         private int[] ColumnLefts(IList<TreeListColumn> shown)
         {
             var lefts = new int[shown.Count];
             int others = shown.Skip(1).Sum(c => c.Width);
-            int left = Math.Max(shown.Count > 0 ? shown[0].Width : 0, ClientSize.Width - others);
+            int left = Math.Max(shown.Count > 0 ? shown[0].Width : 0, OptionsView.AutoWidth ? ClientSize.Width - others : 0);
             for (int i = 1; i < shown.Count; i++)
             {
                 lefts[i] = left;
@@ -326,7 +338,8 @@ namespace DevExpress.XtraTreeList
         /// <summary>Puts a node among its siblings at the place that the sorted column gives (else last).</summary>
         private void Insert(TreeNodeCollection siblings, TreeListNode node)
         {
-            TreeListColumn sorted = Columns.FirstOrDefault(c => c.SortOrder != SortOrder.None);
+            // During an unbound load the nodes are appended; they are sorted when it ends.
+            TreeListColumn sorted = m_unboundLoads > 0 ? null : GetSortColumn(0);
             if (siblings.Count == 1 && !(siblings[0] is TreeListNode))
             {
                 siblings.Clear();

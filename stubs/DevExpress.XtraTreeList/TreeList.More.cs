@@ -38,7 +38,6 @@ namespace DevExpress.XtraTreeList
         public TreeListOptionsCustomization OptionsCustomization { get; } = new TreeListOptionsCustomization();
         public TreeListOptionsDragAndDrop OptionsDragAndDrop { get; } = new TreeListOptionsDragAndDrop();
         public TreeListOptionsFind OptionsFind { get; } = new TreeListOptionsFind();
-        public TreeListColumn FocusedColumn { get; set; }
         public TreeListState State { get; private set; }
         public int TreeLevelWidth { get => Indent; set => Indent = value; }
         public int FixedLineWidth { get; set; }
@@ -88,6 +87,10 @@ namespace DevExpress.XtraTreeList
 
         public TreeListHitInfo CalcHitInfo(Point point)
         {
+            if (point.Y < 0)
+            {
+                return HeaderHitInfo(point);
+            }
             var node = GetNodeAt(point) as TreeListNode;
             if (node == null)
             {
@@ -99,7 +102,7 @@ namespace DevExpress.XtraTreeList
             Rectangle bounds = node.Bounds;
             HitInfoType type = column > 0 || point.X >= bounds.Left ? HitInfoType.Cell
                 : point.X >= bounds.Left - (ImageList?.ImageSize.Width ?? 0) - 3 ? HitInfoType.SelectImage : HitInfoType.Button;
-            return new TreeListHitInfo(node, column >= 0 ? shown[column] : null, type);
+            return new TreeListHitInfo(node, column >= 0 ? shown[column] : null, type) { Bounds = column >= 0 ? CellBounds(node, shown[column]) : bounds };
         }
 
         /// <summary>Starts editing the focused node's tree-column text.</summary>
@@ -109,6 +112,11 @@ namespace DevExpress.XtraTreeList
             ShowingEditor?.Invoke(this, showing);
             if (!showing.Cancel && FocusedNode != null && OptionsBehavior.Editable)
             {
+                if (Columns.Shown.Count > 1)
+                {
+                    ShowCellEditor();
+                    return;
+                }
                 LabelEdit = true;
                 State = TreeListState.Editing;
                 FocusedNode.BeginEdit();
@@ -117,6 +125,7 @@ namespace DevExpress.XtraTreeList
 
         public void CancelCurrentEdit()
         {
+            HideCellEditor(false);
             if (State == TreeListState.Editing)
             {
                 FocusedNode?.EndEdit(true);
@@ -145,7 +154,7 @@ namespace DevExpress.XtraTreeList
                 e.CancelEdit = true;
                 node.SetValue(column, validate.Value);
             }
-            CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(node, column, validate.Value));
+            RaiseCellValueChanged(new CellValueChangedEventArgs(column, node, validate.Value, true));
         }
 
         public int GetNodeIndex(TreeListNode node) => Siblings(node).OfType<TreeListNode>().ToList().IndexOf(node);
@@ -194,7 +203,7 @@ namespace DevExpress.XtraTreeList
 
         private void Sort(TreeNodeCollection nodes)
         {
-            TreeListColumn sorted = Columns.FirstOrDefault(c => c.SortOrder != SortOrder.None);
+            TreeListColumn sorted = GetSortColumn(0);
             List<TreeListNode> items = nodes.OfType<TreeListNode>().ToList();
             if (sorted != null)
             {
@@ -251,6 +260,7 @@ namespace DevExpress.XtraTreeList
         {
             base.OnAfterExpand(e);
             AfterExpand?.Invoke(this, new NodeEventArgs(e.Node as TreeListNode));
+            RaiseNodeChanged(new NodeChangedEventArgs(e.Node as TreeListNode, NodeChangeTypeEnum.Expand));
         }
 
         protected override void OnItemDrag(ItemDragEventArgs e)

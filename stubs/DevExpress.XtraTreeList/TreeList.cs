@@ -26,7 +26,7 @@ namespace DevExpress.XtraTreeList
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public TreeListAppearanceCollection Appearance { get; } = new TreeListAppearanceCollection();
         public TreeListOptionsView OptionsView { get; } = new TreeListOptionsView();
-        public TreeListViewInfo ViewInfo { get; } = new TreeListViewInfo();
+        public TreeListViewInfo ViewInfo => m_viewInfo ??= new TreeListViewInfo(this);
 
         public object SelectImageList
         {
@@ -42,7 +42,19 @@ namespace DevExpress.XtraTreeList
             get => m_focusedNode;
             set
             {
-                SelectedNode = value;
+                if (!CanFocusNode(value))
+                {
+                    return;
+                }
+                m_focusing = true;
+                try
+                {
+                    SelectedNode = value;
+                }
+                finally
+                {
+                    m_focusing = false;
+                }
                 // Clearing the selection raises no AfterSelect.
                 SetFocused(value);
             }
@@ -77,6 +89,7 @@ namespace DevExpress.XtraTreeList
         {
             base.OnAfterCollapse(e);
             AfterCollapse?.Invoke(this, new NodeEventArgs(e.Node as TreeListNode));
+            RaiseNodeChanged(new NodeChangedEventArgs(e.Node as TreeListNode, NodeChangeTypeEnum.Collapse));
             // Collapsing the focused node's parent moves the focus to it.
             if (SelectedNode != m_focusedNode)
             {

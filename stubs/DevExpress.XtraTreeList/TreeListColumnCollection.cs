@@ -29,11 +29,63 @@ namespace DevExpress.XtraTreeList.Columns
             return column;
         }
 
+        /// <summary>Adds a column; a shown one goes to its visible index among the shown ones.</summary>
         public void Add(TreeListColumn column)
         {
             column.TreeList = m_tree;
             m_columns.Add(column);
+            if (column.Visible)
+            {
+                MoveTo(column, column.RawVisibleIndex);
+            }
             m_tree.OnColumnsChanged();
+        }
+
+        /// <summary>A new hidden column at that place of the collection.</summary>
+        public TreeListColumn Insert(int index)
+        {
+            var column = new TreeListColumn { TreeList = m_tree };
+            m_columns.Insert(Math.Max(0, Math.Min(index, m_columns.Count)), column);
+            m_tree.OnColumnsChanged();
+            return column;
+        }
+
+        public void Remove(TreeListColumn column)
+        {
+            if (m_columns.Remove(column))
+            {
+                column.TreeList = null;
+                m_tree.OnColumnsChanged();
+            }
+        }
+
+        public void RemoveAt(int index) => Remove(m_columns[index]);
+
+        public void Clear()
+        {
+            m_columns.ForEach(c => c.TreeList = null);
+            m_columns.Clear();
+            m_tree.OnColumnsChanged();
+        }
+
+        /// <summary>Puts a shown column at a place among the shown ones; those after it move along.</summary>
+        internal void MoveTo(TreeListColumn column, int index)
+        {
+            List<TreeListColumn> shown = m_columns.Where(c => c.Visible && c != column).OrderBy(c => c.RawVisibleIndex).ToList();
+            shown.Insert(Math.Max(0, Math.Min(index, shown.Count)), column);
+            for (int i = 0; i < shown.Count; i++)
+            {
+                shown[i].RawVisibleIndex = i;
+            }
+        }
+
+        /// <summary>A column stops sorting: those sorted after it move up.</summary>
+        internal void DropSortIndex(TreeListColumn column)
+        {
+            foreach (TreeListColumn other in m_columns.Where(c => c != column && c.SortIndex > column.SortIndex && column.SortIndex >= 0))
+            {
+                other.SortIndex--;
+            }
         }
 
         public void AddRange(TreeListColumn[] columns)
@@ -47,7 +99,7 @@ namespace DevExpress.XtraTreeList.Columns
         public int IndexOf(TreeListColumn column) => m_columns.IndexOf(column);
 
         /// <summary>The shown columns in their order; the first is the tree column.</summary>
-        public IList<TreeListColumn> Shown => m_columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToList();
+        public IList<TreeListColumn> Shown => m_columns.Where(c => c.Visible).OrderBy(c => c.RawVisibleIndex).ToList();
 
         internal int NextVisibleIndex => m_columns.Count(c => c.Visible);
 

@@ -16,5 +16,8 @@ namespace DevExpress.XtraTreeList
         public TreeListNode Node { get; }
         public TreeListColumn Column { get; }
         public HitInfoType HitInfoType { get; }
+
+        /// <summary>The cell's (or header's) place.</summary>
+        public System.Drawing.Rectangle Bounds { get; internal set; }
     }
 }

@@ -5,7 +5,7 @@ namespace DevExpress.XtraTreeList.Nodes
     using System.Windows.Forms;
     using DevExpress.XtraTreeList.Columns;
 
-    public class TreeListNode : TreeNode
+    public partial class TreeListNode : TreeNode
     {
         private object[] m_values;
         private CheckState m_checkState;

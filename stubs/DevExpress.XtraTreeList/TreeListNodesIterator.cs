@@ -23,7 +23,7 @@ namespace DevExpress.XtraTreeList.Nodes
                     return false;
                 }
                 operation.Execute(node);
-                if (!Visit(node.Nodes, operation))
+                if (operation.NeedsVisitChildren(node) && !Visit(node.Nodes, operation))
                 {
                     return false;
                 }

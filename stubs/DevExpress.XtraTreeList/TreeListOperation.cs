@@ -6,5 +6,8 @@ namespace DevExpress.XtraTreeList.Nodes.Operations
         public abstract void Execute(TreeListNode node);
 
         public virtual bool CanContinueIteration(TreeListNode node) => true;
+
+        /// <summary>Whether the iteration goes on into the node's children.</summary>
+        public virtual bool NeedsVisitChildren(TreeListNode node) => true;
     }
 }

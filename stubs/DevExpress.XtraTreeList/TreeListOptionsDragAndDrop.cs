@@ -5,5 +5,6 @@ namespace DevExpress.XtraTreeList
     {
         public DragNodesMode DragNodesMode { get; set; }
         public DropNodesMode DropNodesMode { get; set; }
+        public bool ExpandNodeOnDrag { get; set; } = true;
     }
 }

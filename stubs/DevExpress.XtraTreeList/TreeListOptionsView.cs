@@ -15,6 +15,15 @@ namespace DevExpress.XtraTreeList
 
         public bool ShowButtons { get; set; } = true;
         public bool ShowRoot { get; set; } = true;
+
+        /// <summary>The tree column takes the width that the other columns leave; without, each column has its own width.</summary>
+        public bool AutoWidth { get; set; } = true;
+
+        public void BeginUpdate()
+        {
+        }
+
+        public void EndUpdate() => Changed?.Invoke(this, EventArgs.Empty);
         private DevExpress.Utils.DefaultBoolean m_showTreeLines = DevExpress.Utils.DefaultBoolean.Default;
 
         public DevExpress.Utils.DefaultBoolean ShowTreeLines

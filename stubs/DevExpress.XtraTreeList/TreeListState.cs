@@ -6,5 +6,6 @@ namespace DevExpress.XtraTreeList
         Regular,
         Editing,
         NodeDragging,
+        Selection,
     }
 }

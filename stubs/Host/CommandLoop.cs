@@ -101,8 +101,19 @@ namespace Host
                     m_startPage.Execute(argument);
                     break;
                 case "place":
-                    ActiveDocumentObject().AddReference(argument);
+                    if (m_application.ActiveDocument is AssemblyDocument assembly)
+                    {
+                        // An assembly places the document as an occurrence.
+                        assembly.ComponentDefinition.Occurrences.Add(argument, m_application.TransientGeometry.CreateMatrix());
+                    }
+                    else
+                    {
+                        ActiveDocumentObject().AddReference(argument);
+                    }
                     m_output.WriteLine("placed " + Path.GetFileName(argument) + " in " + m_application.ActiveDocument.DisplayName);
+                    break;
+                case "bom":
+                    BomCommand.Run(m_application, m_output);
                     break;
                 case "select":
                     Select(argument);

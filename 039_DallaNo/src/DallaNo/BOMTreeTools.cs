@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DevExpress.Utils;
-using DevExpress.Data;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;

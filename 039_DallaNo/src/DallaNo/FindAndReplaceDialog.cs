@@ -1,6 +1,5 @@
 namespace DallaNo
 {
-	using GBCommClass;
 	using System;
 	using System.Drawing;
 	using System.ComponentModel;

@@ -9,17 +9,13 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList;
-using DevExpress.XtraTreeList.StyleFormatConditions;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Menu;
-using DevExpress.XtraTreeList.Helpers;
-using DevExpress.XtraEditors.ColorPickEditControl;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.Utils;
 using DevExpress.XtraBars;
-using DevExpress.Data;
 
 namespace DallaNo
 {

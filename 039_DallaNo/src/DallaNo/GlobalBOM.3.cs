@@ -16,7 +16,6 @@ using DevExpress.XtraBars.Localization;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using System.Data;
-using DevExpress.XtraEditors.DXErrorProvider;
 
 namespace DallaNo
 {

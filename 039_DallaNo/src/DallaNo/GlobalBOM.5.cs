@@ -13,7 +13,6 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList.Localization;
-using DevExpress.XtraTreeList.Blending;
 using DevExpress.XtraTreeList.Menu;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
@@ -693,6 +692,45 @@ namespace DallaNo
                 return;
             }
             e.ImageIndex = 1;
+        }
+
+        /// <summary>
+        /// The column menu of a view. The tree list's own clear-sort and fit-all items give way to the BOM's,
+        /// which keep the fitting of all columns in step (clearSort, bestFitAllColumnsHandler); a custom
+        /// property column can add its property to the components, a property column create or delete its
+        /// overrides. Every item's click is reported to UI Automation.
+        /// </summary>
+        private void showTreeListMenu(object sender, PopupMenuShowingEventArgs e)
+        {
+            var treeList = (TreeListBlockSelector)sender;
+            if (e.MenuType != TreeListMenuType.Column || e.Column == null)
+                return;
+
+            treeList.SetFlag(TreeListBlockSelector.Flags.inShowTreeListMenu);
+            customIPropColFieldName = e.Column.FieldName;
+            foreach (TreeListStringId replaced in new[] { TreeListStringId.MenuColumnClearSorting, TreeListStringId.MenuColumnBestFitAllColumns })
+            {
+                int index = MenuItemIndexFromTagId(e.Menu, replaced);
+                if (index >= 0)
+                    e.Menu.Items.RemoveAt(index);
+            }
+
+            e.Menu.Items.Add(new DXMenuItem(LoadStringFromResource(UiResourcesId.GlobalBOMRightClickClearSortMenuString), treeList.clearSort)
+                { Enabled = treeList.SortedColumnCount > 0, BeginGroup = true });
+            e.Menu.Items.Add(new DXMenuCheckItem(LoadStringFromResource(UiResourcesId.GlobalBOMRightClickBestFitAllColumnsMenuString), bestFitAllColumns, bestFitAllColumnsHandler));
+            if (e.Column.Tag.ToString() != "0")
+                e.Menu.Items.Add(new DXMenuItem(LoadStringFromResource(UiResourcesId.GlobalBOMRightClickAddCustomIPropertyMenuString), addCustomIProperty) { BeginGroup = true });
+            if (e.Column.FieldName.EndsWith("_field"))
+            {
+                e.Menu.Items.Add(new DXMenuItem(LoadStringFromResource(UiResourcesId.GlobalBOMRightClickCreateOverridesMenuString), addOverrideProperty) { BeginGroup = true });
+                e.Menu.Items.Add(new DXMenuItem(LoadStringFromResource(UiResourcesId.GlobalBOMRightClickDeleteOverridesMenuString), deleteOverrideProperty));
+            }
+
+            foreach (DXMenuItem item in e.Menu.Items)
+            {
+                DXMenuItem clicked = item;
+                item.Click += (s, a) => TheMenu_ItemClick(s, new DXMenuItemEventArgs(clicked));
+            }
         }
 
         private void TheMenu_ItemClick(object sender, DXMenuItemEventArgs e)

@@ -17,8 +17,6 @@ using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Menu;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList.ViewInfo;
-using DevExpress.XtraTreeList.HitInfo;
-using DevExpress.XtraTreeList.Blending;
 using DevExpress.XtraTreeList.Localization;
 
 using Autodesk.LorsaLio;

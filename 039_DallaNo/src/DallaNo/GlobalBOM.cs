@@ -13,7 +13,6 @@ using DevExpress.Skins;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
@@ -22,7 +21,6 @@ using DevExpress.Utils;
 using DevExpress.Utils.Localization;
 using DevExpress.XtraTreeList.Localization;
 using DevExpress.XtraBars.Localization;
-using DevExpress.XtraEditors.Localization;
 
 namespace DallaNo
 {

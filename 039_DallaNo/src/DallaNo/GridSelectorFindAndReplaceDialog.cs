@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Runtime;
 using System.Windows.Forms; 
 
-using System.Threading.Channels;
 
 #endregion
 

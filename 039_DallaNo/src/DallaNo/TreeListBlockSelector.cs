@@ -2492,7 +2492,7 @@ namespace DallaNo
                     if (m_GBOMForm.bestFitAllColumns)
                     {
                         // Wait for sorting to finish before BestFit
-                        bool bSorting = hit.Column.SortOrder != DevExpress.Data.ColumnSortOrder.None;
+                        bool bSorting = hit.Column.SortOrder != SortOrder.None;
 
                         if (Control.ModifierKeys == Keys.Shift)
                         {

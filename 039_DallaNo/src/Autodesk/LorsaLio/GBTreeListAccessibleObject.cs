@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using DallaNo;
-using UIA = System.Windows.Automation;
 using Autodesk.InventorBuilder;
 
 namespace Autodesk.LorsaLio

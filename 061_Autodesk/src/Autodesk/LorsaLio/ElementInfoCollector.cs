@@ -56,6 +56,12 @@ namespace Autodesk.LorsaLio
 
         // UIAControlType.UIA.NameProperty
         public string Name { get; set; }
+
+        /// <summary>Ids of the custom automation events that the dialogs raise (UI Automation's event ids).</summary>
+        public enum AutomationCustomEvent
+        {
+            MenuOpenEvent = 20003,
+        }
     }
 
     public static class ElementInfoHelper

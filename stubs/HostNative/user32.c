@@ -1,0 +1,87 @@
+// Stand-in for what the programs call of Windows' user32 to keep a window on a screen: MonitorFromPoint gives the one
+// monitor (the X display's screen), GetMonitorInfo its bounds and work area (the screen's size, read from the X server).
+// The user32 calls that mono's own support library answers (FindWindowExW, GetWindowLongA, SendMessageA, SetWindowPos)
+// are passed on to it, as mono would find them there without this library.
+#define _GNU_SOURCE
+#include <dlfcn.h>
+#include <stddef.h>
+#include <string.h>
+
+typedef struct { int left, top, right, bottom; } Rect;
+typedef struct { int x, y; } Point;
+typedef struct { int size; Rect monitor; Rect work; int flags; } MonitorInfo;
+
+#define MONITORINFOF_PRIMARY 1
+
+void *MonitorFromPoint(Point point, unsigned int flags)
+{
+    return (void *)1;
+}
+
+// The screen's size from the X server named by DISPLAY; 0 when none answers.
+static int ScreenSize(int *width, int *height)
+{
+    void *x11 = dlopen("libX11.so.6", RTLD_NOW);
+    void *(*openDisplay)(const char *) = x11 ? dlsym(x11, "XOpenDisplay") : NULL;
+    void *display = openDisplay ? openDisplay(NULL) : NULL;
+    if (display == NULL)
+    {
+        return 0;
+    }
+    int (*defaultScreen)(void *) = dlsym(x11, "XDefaultScreen");
+    int (*displayWidth)(void *, int) = dlsym(x11, "XDisplayWidth");
+    int (*displayHeight)(void *, int) = dlsym(x11, "XDisplayHeight");
+    int (*closeDisplay)(void *) = dlsym(x11, "XCloseDisplay");
+    int screen = defaultScreen(display);
+    *width = displayWidth(display, screen);
+    *height = displayHeight(display, screen);
+    closeDisplay(display);
+    return 1;
+}
+
+int GetMonitorInfoW(void *monitor, MonitorInfo *info)
+{
+    int width, height;
+    if (monitor != (void *)1 || info == NULL || !ScreenSize(&width, &height))
+    {
+        return 0;
+    }
+    Rect screen = { 0, 0, width, height };
+    info->monitor = screen;
+    info->work = screen;
+    info->flags = MONITORINFOF_PRIMARY;
+    return 1;
+}
+
+int GetMonitorInfoA(void *monitor, MonitorInfo *info) { return GetMonitorInfoW(monitor, info); }
+int GetMonitorInfo(void *monitor, MonitorInfo *info) { return GetMonitorInfoW(monitor, info); }
+
+static void *Support(const char *name)
+{
+    void *support = dlopen("libMonoSupportW.so", RTLD_NOW);
+    return support ? dlsym(support, name) : NULL;
+}
+
+void *FindWindowExW(void *parent, void *after, const void *className, const void *windowName)
+{
+    void *(*call)(void *, void *, const void *, const void *) = Support("FindWindowExW");
+    return call ? call(parent, after, className, windowName) : NULL;
+}
+
+long GetWindowLongA(void *window, int index)
+{
+    long (*call)(void *, int) = Support("GetWindowLongA");
+    return call ? call(window, index) : 0;
+}
+
+long SendMessageA(void *window, unsigned int message, void *wParam, void *lParam)
+{
+    long (*call)(void *, unsigned int, void *, void *) = Support("SendMessageA");
+    return call ? call(window, message, wParam, lParam) : 0;
+}
+
+int SetWindowPos(void *window, void *after, int x, int y, int width, int height, unsigned int flags)
+{
+    int (*call)(void *, void *, int, int, int, int, unsigned int) = Support("SetWindowPos");
+    return call ? call(window, after, x, y, width, height, flags) : 0;
+}
