@@ -54,7 +54,9 @@ namespace DevExpress.XtraBars
             }
             else
             {
-                var text = new ToolStripTextBox { Width = Width };
+                var text = new ToolStripTextBox();
+                // WinForms sizes a tool strip text box to its text box's preferred size: at least the item's width here.
+                text.TextBox.MinimumSize = new System.Drawing.Size(Width, 0);
                 text.Enter += (sender, e) => { if (Manager != null) Manager.ActiveEditItemLink = new BarItemLink(this, false); };
                 text.Leave += (sender, e) => CloseEditor();
                 text.KeyDown += (sender, e) => Edit?.RaiseKeyDown(text, e);
@@ -67,7 +69,7 @@ namespace DevExpress.XtraBars
                 };
                 m_editor = text;
             }
-            m_editor.Enabled = Enabled;
+            ShowEnabled();
             ShowValue();
             return m_editor;
         }
@@ -89,7 +91,17 @@ namespace DevExpress.XtraBars
         protected override void Update()
         {
             base.Update();
-            if (m_editor != null)
+            ShowEnabled();
+        }
+
+        /// <summary>A disabled text box is read-only (WinForms gives a disabled tool strip text box no width).</summary>
+        private void ShowEnabled()
+        {
+            if (m_editor is ToolStripTextBox text)
+            {
+                text.ReadOnly = !Enabled;
+            }
+            else if (m_editor != null)
             {
                 m_editor.Enabled = Enabled;
             }

@@ -1,4 +1,5 @@
-// Stand-in for DevExpress WinForms (DevExpress.XtraBars): an item of a bar: caption, image, hint and click; on a bar it is a WinForms tool strip button.
+// Stand-in for DevExpress WinForms (DevExpress.XtraBars): an item of a bar: caption, image, hint, state and click; on a bar it is a WinForms tool strip
+// button, in a popup menu a menu item.
 namespace DevExpress.XtraBars
 {
     using System.ComponentModel;

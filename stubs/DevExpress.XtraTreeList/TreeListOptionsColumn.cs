@@ -1,4 +1,4 @@
-// Stand-in for DevExpress WinForms (DevExpress.XtraTreeList): what the user may do with a column (only editing is enforced here).
+// Stand-in for DevExpress WinForms (DevExpress.XtraTreeList): what the user may do with a column (edit, sort, resize it, show it from the customization form).
 namespace DevExpress.XtraTreeList.Columns
 {
     public class TreeListOptionsColumn

@@ -1,4 +1,4 @@
-// Stand-in for DevExpress WinForms (DevExpress.XtraTreeList): what the user may change in the tree list's layout (columns are not customized here).
+// Stand-in for DevExpress WinForms (DevExpress.XtraTreeList): what the user may change in the tree list's layout (sorting and resizing by the headers).
 namespace DevExpress.XtraTreeList
 {
     public class TreeListOptionsCustomization

@@ -10,7 +10,7 @@ namespace DevExpress.XtraTreeList
 
         public bool ShowIndicator { get; set; } = true;
 
-        /// <summary>Column headers are not drawn here; the shown columns follow the tree column in each row.</summary>
+        /// <summary>The column headers are drawn above a tree list that fills its parent and shows several columns.</summary>
         public bool ShowColumns { get; set; } = true;
 
         public bool ShowButtons { get; set; } = true;
