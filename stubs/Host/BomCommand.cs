@@ -16,8 +16,7 @@ namespace Host
             using (var editor = new GlobalBOM(messages, 1.0, 1.0))
             {
                 messages.Editor = editor;
-                // The host stand-in has no frame window of its own to own the editor.
-                messages.Open(true, IntPtr.Zero);
+                messages.Open(true, new IntPtr(application.MainFrameHWND));
             }
             output.WriteLine("bom closed");
         }

@@ -7,7 +7,7 @@ namespace Host
     using System.Linq;
     using Inventor;
 
-    public class CommandLoop
+    public partial class CommandLoop
     {
         private readonly ApplicationObject m_application;
         private readonly List<ApplicationAddInServer> m_addIns;
@@ -26,8 +26,9 @@ namespace Host
         public void Run(TextReader input)
         {
             ((CommandManagerObject)m_application.CommandManager).Prompter = (message, buttons, title) => Prompt(input, message, buttons, title);
+            m_application.FileChooser = dialog => ChooseFile(input, dialog);
             string line;
-            while ((line = input.ReadLine()) != null)
+            while ((line = ReadLine(input)) != null)
             {
                 line = line.Trim();
                 if (line.Length == 0 || line.StartsWith("#"))
@@ -101,15 +102,7 @@ namespace Host
                     m_startPage.Execute(argument);
                     break;
                 case "place":
-                    if (m_application.ActiveDocument is AssemblyDocument assembly)
-                    {
-                        // An assembly places the document as an occurrence.
-                        assembly.ComponentDefinition.Occurrences.Add(argument, m_application.TransientGeometry.CreateMatrix());
-                    }
-                    else
-                    {
-                        ActiveDocumentObject().AddReference(argument);
-                    }
+                    ActiveDocumentObject().AddReference(argument);
                     m_output.WriteLine("placed " + Path.GetFileName(argument) + " in " + m_application.ActiveDocument.DisplayName);
                     break;
                 case "bom":
@@ -139,7 +132,7 @@ namespace Host
             m_output.WriteLine("prompt " + title + ": " + message + " [" + offered + "]");
             while (true)
             {
-                string answer = (input.ReadLine() ?? throw new InvalidOperationException("no answer to the prompt")).Trim().ToLowerInvariant();
+                string answer = (ReadLine(input) ?? throw new InvalidOperationException("no answer to the prompt")).Trim().ToLowerInvariant();
                 if (Array.IndexOf(offered.Split(' '), answer) >= 0)
                 {
                     return Array.IndexOf(answers, answer) + 1;
@@ -152,6 +145,11 @@ namespace Host
         /// a running interaction hears of them through its select events, else they join the document's selection.</summary>
         private void Select(string argument)
         {
+            if (m_application.ActiveDocument is AssemblyDocument)
+            {
+                SelectOccurrence(argument);
+                return;
+            }
             string[] words = argument.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0 || words[0] != "notes" || !(m_application.ActiveDocument is DrawingDocumentObject drawing))
             {

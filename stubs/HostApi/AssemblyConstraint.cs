@@ -4,5 +4,8 @@ namespace Inventor
     public interface AssemblyConstraint
     {
         string Name { get; }
+        HealthStatusEnum HealthStatus { get; }
+        bool Suppressed { get; set; }
+        void Delete();
     }
 }

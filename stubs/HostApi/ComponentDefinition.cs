@@ -4,5 +4,6 @@ namespace Inventor
     public interface ComponentDefinition
     {
         object Document { get; }
+        ObjectTypeEnum Type { get; }
     }
 }

@@ -10,6 +10,7 @@ namespace Inventor
             FactoryDocument = document;
             m_modelStates = new ModelStatesObject(primaryName) { Document = document };
             ((ComponentOccurrencesObject)Occurrences).Owner = document as DocumentObject;
+            ((ReferenceComponentsObject)ReferenceComponents).Owner = this;
         }
 
         public bool IsModelStateFactory => m_modelStates.Count > 1;
@@ -36,7 +37,6 @@ namespace Inventor
         PartFeatures PartComponentDefinition.Features => EmptyHostCollection.Instance;
         Features AssemblyComponentDefinition.Features => EmptyHostCollection.Instance;
         public OccurrencePatterns OccurrencePatterns => EmptyHostCollection.Instance;
-        public AssemblyConstraints Constraints => EmptyHostCollection.Instance;
         public AssemblyJoints Joints => EmptyHostCollection.Instance;
     }
 }

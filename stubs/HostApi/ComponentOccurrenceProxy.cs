@@ -3,5 +3,6 @@ namespace Inventor
 {
     public interface ComponentOccurrenceProxy : ComponentOccurrence
     {
+        ComponentOccurrence NativeObject { get; }
     }
 }

@@ -4,5 +4,6 @@ namespace Inventor
     public interface ComponentOccurrencesEnumerator : System.Collections.IEnumerable
     {
         int Count { get; }
+        [System.Runtime.CompilerServices.IndexerName("Item")] ComponentOccurrence this[int Index] { get; }
     }
 }

@@ -14,6 +14,8 @@ namespace Inventor
 
         public int Count => m_occurrences.Length;
 
+        public ComponentOccurrence this[int Index] => m_occurrences[Index - 1];
+
         public IEnumerator GetEnumerator() => m_occurrences.GetEnumerator();
     }
 }

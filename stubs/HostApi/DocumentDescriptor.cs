@@ -5,5 +5,6 @@ namespace Inventor
     {
         string FullDocumentName { get; }
         object ReferencedDocument { get; }
+        bool ReferenceMissing { get; }
     }
 }

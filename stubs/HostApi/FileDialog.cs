@@ -12,6 +12,7 @@ namespace Inventor
         FileDialogEvents FileDialogEvents { get; }
         void ShowSave();
         bool CancelError { get; set; }
+        bool MultiSelectEnabled { get; set; }
         void ShowOpen();
     }
 }

@@ -16,5 +16,6 @@ namespace Inventor
         PartFeatures Features { get; }
         SurfaceBodies SurfaceBodies { get; }
         AttributeSets AttributeSets { get; }
+        WorkPlanes WorkPlanes { get; }
     }
 }

@@ -5,5 +5,7 @@ namespace Inventor
     {
         kAssemblyFilter,
         kPartFilter,
+        kAssemblyOccurrenceFilter,
+        kAssemblyLeafOccurrenceFilter,
     }
 }

@@ -10,5 +10,7 @@ namespace Inventor
         void DoEvents();
         Environment ActiveEnvironment { get; }
         CommandBars CommandBars { get; }
+        Environments Environments { get; }
+        bool SceneRedrawDisabled { get; set; }
     }
 }

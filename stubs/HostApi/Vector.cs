@@ -6,5 +6,6 @@ namespace Inventor
         double X { get; }
         double Y { get; }
         double Z { get; }
+        void ScaleBy(double Scale);
     }
 }
