@@ -12,6 +12,17 @@ namespace DevExpress.XtraBars
 
         public BarItemLink this[int index] => m_links[index];
 
+        /// <summary>The links of the items that a designer persisted.</summary>
+        internal static BarItemLinkCollection Of(IEnumerable<LinkPersistInfo> persisted)
+        {
+            var links = new BarItemLinkCollection();
+            foreach (LinkPersistInfo info in persisted)
+            {
+                links.Add(info.Item, info.BeginGroup);
+            }
+            return links;
+        }
+
         public BarItemLink Add(BarItem item) => Add(item, false);
 
         public BarItemLink Add(BarItem item, bool beginGroup)
@@ -27,12 +38,16 @@ namespace DevExpress.XtraBars
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
-        /// <summary>The links as menu items (a separator where a group starts).</summary>
+        /// <summary>The shown links as menu items (a separator where a group starts).</summary>
         internal void AddMenuItems(System.Windows.Forms.ToolStripItemCollection items, BarManager manager)
         {
             foreach (BarItemLink link in m_links)
             {
                 link.Item.Manager ??= manager;
+                if (link.Item.Visibility == BarItemVisibility.Never)
+                {
+                    continue;
+                }
                 if (link.BeginGroup && items.Count > 0)
                 {
                     items.Add(new System.Windows.Forms.ToolStripSeparator());

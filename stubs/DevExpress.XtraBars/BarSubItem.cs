@@ -11,18 +11,7 @@ namespace DevExpress.XtraBars
         public List<LinkPersistInfo> LinksPersistInfo { get; } = new List<LinkPersistInfo>();
 
         /// <summary>The sub-menu's links (those the designer persisted first).</summary>
-        public BarItemLinkCollection ItemLinks
-        {
-            get
-            {
-                if (m_links == null)
-                {
-                    m_links = new BarItemLinkCollection();
-                    LinksPersistInfo.ForEach(info => m_links.Add(info.Item, info.BeginGroup));
-                }
-                return m_links;
-            }
-        }
+        public BarItemLinkCollection ItemLinks => m_links ??= BarItemLinkCollection.Of(LinksPersistInfo);
 
         public BarItemLink AddItem(BarItem item) => ItemLinks.Add(item);
 

@@ -24,18 +24,8 @@ namespace DevExpress.XtraBars
         public string Name { get; set; } = "";
         public List<LinkPersistInfo> LinksPersistInfo { get; } = new List<LinkPersistInfo>();
 
-        public BarItemLinkCollection ItemLinks
-        {
-            get
-            {
-                if (m_links == null)
-                {
-                    m_links = new BarItemLinkCollection();
-                    LinksPersistInfo.ForEach(info => m_links.Add(info.Item, info.BeginGroup));
-                }
-                return m_links;
-            }
-        }
+        /// <summary>The menu's links (those the designer persisted first).</summary>
+        public BarItemLinkCollection ItemLinks => m_links ??= BarItemLinkCollection.Of(LinksPersistInfo);
 
         /// <summary>The menu while it is shown.</summary>
         internal ContextMenuStrip Strip { get; private set; }
