@@ -105,6 +105,9 @@ namespace Host
                     ActiveDocumentObject().AddReference(argument);
                     m_output.WriteLine("placed " + Path.GetFileName(argument) + " in " + m_application.ActiveDocument.DisplayName);
                     break;
+                case "bom":
+                    BomCommand.Run(m_application, m_output);
+                    break;
                 case "select":
                     Select(argument);
                     break;
