@@ -13,7 +13,7 @@ namespace DevExpress.XtraBars.Controls
         public DockedBarControl(Bar bar)
         {
             Bar = bar;
-            m_links = bar.LinksPersistInfo.Select(link => new BarItemLink(link.Item)).ToList();
+            m_links = bar.LinksPersistInfo.Select(link => new BarItemLink(link.Item, link.BeginGroup)).ToList();
         }
 
         public Bar Bar { get; }

@@ -1,18 +1,23 @@
-// Stand-in for DevExpress WinForms (DevExpress.XtraTreeList): where a cell of a shown row is drawn.
+// Stand-in for DevExpress WinForms (DevExpress.XtraTreeList): where a shown cell is.
 namespace DevExpress.XtraTreeList.ViewInfo
 {
     using System.Drawing;
-    using DevExpress.XtraTreeList.Columns;
 
     public class CellInfo
     {
-        public CellInfo(TreeListColumn column, Rectangle bounds)
+        public CellInfo(Rectangle bounds)
         {
-            Column = column;
             Bounds = bounds;
         }
 
-        public TreeListColumn Column { get; }
+        public CellInfo(DevExpress.XtraTreeList.Columns.TreeListColumn column, Rectangle bounds)
+            : this(bounds)
+        {
+            Column = column;
+        }
+
         public Rectangle Bounds { get; }
+
+        public DevExpress.XtraTreeList.Columns.TreeListColumn Column { get; }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for DevExpress WinForms (DevExpress.XtraTreeList): where a column's header is (the stand-in draws no header: its height is 0).
+// Stand-in for DevExpress WinForms (DevExpress.XtraTreeList): where a column's header is (in the tree list's coordinates: the header row
+// lies just above them).
 namespace DevExpress.XtraTreeList.ViewInfo
 {
     using System.Drawing;

@@ -11,6 +11,9 @@ namespace DevExpress.XtraTreeList
         Row,
         Empty,
         Column,
+        ColumnEdge,
+        RowIndicator,
+        RowIndent,
         ColumnButton,
     }
 }

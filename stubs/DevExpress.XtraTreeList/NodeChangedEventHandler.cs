@@ -1,4 +1,4 @@
-// Stand-in for DevExpress WinForms (DevExpress.XtraTreeList): the handler of a node change.
+// Stand-in for DevExpress WinForms (DevExpress.XtraTreeList): handles a changed node.
 namespace DevExpress.XtraTreeList
 {
     public delegate void NodeChangedEventHandler(object sender, NodeChangedEventArgs e);

@@ -1,10 +1,7 @@
 // Stand-in for DevExpress WinForms (DevExpress.XtraTreeList): where a shown row is.
 namespace DevExpress.XtraTreeList.ViewInfo
 {
-    using System.Collections.Generic;
     using System.Drawing;
-    using System.Linq;
-    using DevExpress.XtraTreeList.Columns;
 
     public class RowInfo
     {
@@ -13,16 +10,24 @@ namespace DevExpress.XtraTreeList.ViewInfo
             Bounds = bounds;
         }
 
-        public Rectangle Bounds { get; }
-
-        public RowInfo(Rectangle bounds, List<CellInfo> cells)
-            : this(bounds)
+        internal RowInfo(DevExpress.XtraTreeList.Nodes.TreeListNode node)
+            : this(node.Bounds)
         {
-            Cells = cells;
+            Node = node;
         }
 
-        public List<CellInfo> Cells { get; } = new List<CellInfo>();
+        public Rectangle Bounds { get; }
 
-        public CellInfo this[TreeListColumn column] => Cells.FirstOrDefault(cell => cell.Column == column);
+        internal DevExpress.XtraTreeList.Nodes.TreeListNode Node { get; }
+
+        public int VisibleIndex => Node?.TreeList?.GetVisibleIndexByNode(Node) ?? -1;
+
+        /// <summary>The row's cells, one a shown column in their order.</summary>
+        public System.Collections.Generic.List<CellInfo> Cells =>
+            Node?.TreeList == null ? new System.Collections.Generic.List<CellInfo>() : System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(Node.TreeList.VisibleColumns, column => new CellInfo(column, Node.TreeList.CellBounds(Node, column))));
+
+        /// <summary>A cell of the row (null for a hidden column).</summary>
+        public CellInfo this[DevExpress.XtraTreeList.Columns.TreeListColumn column] =>
+            Node?.TreeList != null && column.Visible ? new CellInfo(Node.TreeList.CellBounds(Node, column)) : null;
     }
 }

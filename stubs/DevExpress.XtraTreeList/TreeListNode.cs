@@ -5,7 +5,7 @@ namespace DevExpress.XtraTreeList.Nodes
     using System.Windows.Forms;
     using DevExpress.XtraTreeList.Columns;
 
-    public class TreeListNode : TreeNode
+    public partial class TreeListNode : TreeNode
     {
         private object[] m_values;
         private CheckState m_checkState;
@@ -19,9 +19,6 @@ namespace DevExpress.XtraTreeList.Nodes
         public new TreeListNodes Nodes => new TreeListNodes(base.Nodes, this);
 
         public TreeListNode ParentNode => Parent as TreeListNode;
-
-        /// <summary>Given by the tree list when the node is added, one more than the node added before.</summary>
-        public int Id { get; internal set; } = -1;
 
         public TreeList TreeList => TreeView as TreeList ?? Owner;
 

@@ -7,7 +7,7 @@ namespace Host
     using System.Linq;
     using Inventor;
 
-    public class CommandLoop
+    public partial class CommandLoop
     {
         private readonly ApplicationObject m_application;
         private readonly List<ApplicationAddInServer> m_addIns;
@@ -26,8 +26,9 @@ namespace Host
         public void Run(TextReader input)
         {
             ((CommandManagerObject)m_application.CommandManager).Prompter = (message, buttons, title) => Prompt(input, message, buttons, title);
+            m_application.FileChooser = dialog => ChooseFile(input, dialog);
             string line;
-            while ((line = input.ReadLine()) != null)
+            while ((line = ReadLine(input)) != null)
             {
                 line = line.Trim();
                 if (line.Length == 0 || line.StartsWith("#"))
@@ -104,6 +105,9 @@ namespace Host
                     ActiveDocumentObject().AddReference(argument);
                     m_output.WriteLine("placed " + Path.GetFileName(argument) + " in " + m_application.ActiveDocument.DisplayName);
                     break;
+                case "bom":
+                    BomCommand.Run(m_application, m_output);
+                    break;
                 case "select":
                     Select(argument);
                     break;
@@ -145,7 +149,7 @@ namespace Host
             m_output.WriteLine("prompt " + title + ": " + message + " [" + offered + "]");
             while (true)
             {
-                string answer = (input.ReadLine() ?? throw new InvalidOperationException("no answer to the prompt")).Trim().ToLowerInvariant();
+                string answer = (ReadLine(input) ?? throw new InvalidOperationException("no answer to the prompt")).Trim().ToLowerInvariant();
                 if (Array.IndexOf(offered.Split(' '), answer) >= 0)
                 {
                     return Array.IndexOf(answers, answer) + 1;
@@ -158,6 +162,11 @@ namespace Host
         /// a running interaction hears of them through its select events, else they join the document's selection.</summary>
         private void Select(string argument)
         {
+            if (m_application.ActiveDocument is AssemblyDocument)
+            {
+                SelectOccurrence(argument);
+                return;
+            }
             string[] words = argument.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0 || words[0] != "notes" || !(m_application.ActiveDocument is DrawingDocumentObject drawing))
             {

@@ -44,5 +44,14 @@ namespace Inventor
         TransientGeometry TransientGeometry { get; }
         TransientBRep TransientBRep { get; }
         void GetAppFrameExtents(out int Left, out int Top, out int Width, out int Height);
+        object ActiveEditObject { get; }
+        AssemblyEvents AssemblyEvents { get; }
+        string Caption { get; }
+        FileUIEvents FileUIEvents { get; }
+        RepresentationEvents RepresentationEvents { get; }
+        AssetLibrary ActiveAppearanceLibrary { get; }
+        AssetLibrary ActiveMaterialLibrary { get; }
+        AssetLibraries AssetLibraries { get; }
+        iLogicOptions iLogicOptions { get; }
     }
 }

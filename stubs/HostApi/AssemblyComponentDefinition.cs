@@ -18,5 +18,13 @@ namespace Inventor
         OccurrencePatterns OccurrencePatterns { get; }
         AssemblyConstraints Constraints { get; }
         AssemblyJoints Joints { get; }
+        ComponentOccurrence ActiveOccurrence { get; }
+        RepresentationsManager RepresentationsManager { get; }
+        WorkPlanes WorkPlanes { get; }
+        Parameters Parameters { get; }
+        BOMStructureEnum BOMStructure { get; set; }
+        BOMQuantity BOMQuantity { get; }
+        WorkAxes WorkAxes { get; }
+        iAssemblyMember iAssemblyMember { get; }
     }
 }

@@ -4,5 +4,12 @@ namespace Inventor
     public interface AssemblyConstraint
     {
         string Name { get; }
+        HealthStatusEnum HealthStatus { get; }
+        bool Suppressed { get; set; }
+        void Delete();
+        ObjectTypeEnum Type { get; }
+        bool Visible { get; }
+        ComponentOccurrence OccurrenceOne { get; }
+        ComponentOccurrence OccurrenceTwo { get; }
     }
 }

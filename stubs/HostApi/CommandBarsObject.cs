@@ -7,7 +7,7 @@ namespace Inventor
     using System.Collections.Generic;
     using System.Linq;
 
-    public class CommandBarsObject : CommandBars, ObjectsEnumerator
+    public partial class CommandBarsObject : CommandBars, ObjectsEnumerator
     {
         internal readonly List<CommandBarObject> Bars = new[] { "PartToolsMenu", "DrawingMangerToolsMenu", "AMxAssemblyStandardCmdBar" }
             .Select(name => new CommandBarObject(name)).ToList();

@@ -7,5 +7,7 @@ namespace Inventor
     {
         ComponentOccurrence Add(string FullDocumentName, Matrix Position);
         int Count { get; }
+        ComponentOccurrence get_ItemByName(string Name);
+        [System.Runtime.CompilerServices.IndexerName("Item")] ComponentOccurrence this[int Index] { get; }
     }
 }

@@ -10,5 +10,6 @@ namespace Inventor
         string IntroducedInVersion { get; set; }
         string LastUpdatedVersion { get; set; }
         void Delete();
+        void Execute2(bool Synchronous);
     }
 }

@@ -4,5 +4,6 @@ namespace Inventor
     public interface DerivedParameterTable
     {
         DerivedParameters DerivedParameters { get; }
+        DocumentDescriptor ReferencedDocumentDescriptor { get; }
     }
 }

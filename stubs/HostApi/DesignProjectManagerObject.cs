@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: the design projects: the active one is the file locations' project file.
 namespace Inventor
 {
-    public class DesignProjectManagerObject : DesignProjectManager
+    public partial class DesignProjectManagerObject : DesignProjectManager
     {
         private readonly FileLocations m_fileLocations;
 

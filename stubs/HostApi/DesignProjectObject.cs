@@ -3,7 +3,7 @@ namespace Inventor
 {
     using System.Collections;
 
-    public class DesignProjectObject : DesignProject, ProjectPaths
+    public partial class DesignProjectObject : DesignProject, ProjectPaths
     {
         internal DesignProjectObject(string fullFileName)
         {

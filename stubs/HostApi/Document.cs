@@ -9,7 +9,7 @@ namespace Inventor
         string InternalName { get; }
         string ModelStateName { get; }
         UnitsOfMeasure UnitsOfMeasure { get; }
-        bool Dirty { get; }
+        bool Dirty { get; set; }
         bool RequiresUpdate { get; }
         void Update();
         PropertySets PropertySets { get; }
@@ -32,5 +32,13 @@ namespace Inventor
         PropertySets FilePropertySets { get; }
         Application Parent { get; }
         SelectSet SelectSet { get; }
+        BrowserPanes BrowserPanes { get; }
+        DocumentsEnumerator FindWhereUsed(string FullFileName);
+        string FullDocumentName { get; }
+        ObjectTypeEnum Type { get; }
+        Views Views { get; }
+        void Save2(bool SaveDependents = true, object DocumentsToSave = null);
+        void Update2(bool AcceptErrorsAndContinue = false);
+        DocumentInterests DocumentInterests { get; }
     }
 }

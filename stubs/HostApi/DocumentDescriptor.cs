@@ -5,5 +5,7 @@ namespace Inventor
     {
         string FullDocumentName { get; }
         object ReferencedDocument { get; }
+        bool ReferenceMissing { get; }
+        FileDescriptor ReferencedFileDescriptor { get; }
     }
 }

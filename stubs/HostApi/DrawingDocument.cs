@@ -10,5 +10,12 @@ namespace Inventor
         bool IsModifiable { get; }
         Sheets Sheets { get; }
         void SaveAsInventorDWG(string FileName, bool SaveCopyAs);
+        Sheet ActiveSheet { get; }
+        DrawingStylesManager StylesManager { get; }
+        SketchSettings SketchSettings { get; }
+        DrawingSettings DrawingSettings { get; }
+        SheetSettings SheetSettings { get; }
+        PrintManager PrintManager { get; }
+        SheetFormats SheetFormats { get; }
     }
 }

@@ -3,5 +3,6 @@ namespace Inventor
 {
     public interface GeneralNote
     {
+        string Text { get; }
     }
 }

@@ -17,5 +17,6 @@ namespace Inventor
         string StatusBarText { get; set; }
         bool InteractionDisabled { get; set; }
         void SetCursor(CursorTypeEnum CursorType, object CursorData = null, object HotSpotX = null);
+        string Name { get; set; }
     }
 }

@@ -3,5 +3,6 @@ namespace Inventor
 {
     public interface LeaderNote
     {
+        string Text { get; }
     }
 }

@@ -4,5 +4,10 @@ namespace Inventor
     public interface OccurrencePattern
     {
         string Name { get; }
+        ObjectTypeEnum Type { get; }
+        HealthStatusEnum HealthStatus { get; }
+        OccurrencePatternSuppressionEnum Suppressed { get; }
+        bool Visible { get; }
+        bool IsPatternElement { get; }
     }
 }

@@ -2,7 +2,7 @@
 // units ("mm", "ul", "Text", "Boolean", ...) and its kind; a new value is reported to the document's parameters.
 namespace Inventor
 {
-    public class ParameterObject : Parameter, UserParameter
+    public partial class ParameterObject : Parameter, UserParameter
     {
         private object m_value;
 
@@ -14,7 +14,7 @@ namespace Inventor
 
         internal ParametersObject Owner { get; set; }
 
-        public string Name { get; }
+        public string Name { get; set; }
         public object Value
         {
             get => m_value;

@@ -9,7 +9,7 @@ namespace Inventor
     using System.Linq;
     using System.Xml.Linq;
 
-    public class ParametersObject : Parameters
+    public partial class ParametersObject : Parameters
     {
         private readonly List<ParameterObject> m_parameters = new List<ParameterObject>();
 

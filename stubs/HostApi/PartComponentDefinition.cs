@@ -16,5 +16,16 @@ namespace Inventor
         PartFeatures Features { get; }
         SurfaceBodies SurfaceBodies { get; }
         AttributeSets AttributeSets { get; }
+        WorkPlanes WorkPlanes { get; }
+        RepresentationsManager RepresentationsManager { get; }
+        Parameters Parameters { get; }
+        BOMStructureEnum BOMStructure { get; set; }
+        BOMQuantity BOMQuantity { get; }
+        WorkSurfaces WorkSurfaces { get; }
+        WorkAxes WorkAxes { get; }
+        PlanarSketches Sketches { get; }
+        Sketches3D Sketches3D { get; }
+        bool IsContentMember { get; }
+        iPartMember iPartMember { get; }
     }
 }

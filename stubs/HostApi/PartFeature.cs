@@ -4,5 +4,15 @@ namespace Inventor
     public interface PartFeature
     {
         string Name { get; }
+        Asset Appearance { get; set; }
+        string ExtendedName { get; }
+        ObjectTypeEnum Type { get; }
+        HealthStatusEnum HealthStatus { get; }
+        bool Adaptive { get; }
+        bool Suppressed { get; }
+        bool IsOwnedByFeature { get; }
+        bool ConsumeInputs { get; }
+        bool Parent { get; }
+        bool Shared { get; }
     }
 }

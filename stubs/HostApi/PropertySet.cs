@@ -8,5 +8,7 @@ namespace Inventor
         int Count { get; }
         Property get_ItemByPropId(int PropId);
         Property Add(object PropValue, string Name = "", object PropId = null);
+        string DisplayName { get; }
+        [System.Runtime.CompilerServices.IndexerName("Item")] Property this[object Index] { get; }
     }
 }

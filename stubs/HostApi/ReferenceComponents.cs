@@ -4,5 +4,9 @@ namespace Inventor
     public interface ReferenceComponents
     {
         ImportedComponents ImportedComponents { get; }
+        DerivedPartComponents DerivedPartComponents { get; }
+        DerivedAssemblyComponents DerivedAssemblyComponents { get; }
+        iFeatureComponents iFeatureComponents { get; }
+        ShrinkwrapComponents ShrinkwrapComponents { get; }
     }
 }

@@ -7,10 +7,13 @@ namespace Inventor
         event SelectEventsSink_OnPreSelectEventHandler OnPreSelect;
         event SelectEventsSink_OnSelectEventHandler OnSelect;
         event SelectEventsSink_OnUnSelectEventHandler OnUnSelect;
+        bool SingleSelectEnabled { get; set; }
+        ComponentOccurrence RestrictSelectionToOccurrence { get; set; }
         ObjectsEnumerator SelectedEntities { get; }
         void AddSelectionFilter(SelectionFilterEnum Filter);
         void ClearSelectionFilter();
         void AddToSelectedEntities(object Entity);
         void RemoveFromSelectedEntities(object Entity);
+        void ResetSelections();
     }
 }

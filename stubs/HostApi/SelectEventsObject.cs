@@ -5,7 +5,7 @@ namespace Inventor
     using System.Collections.Generic;
     using System.Linq;
 
-    public class SelectEventsObject : SelectEvents
+    public partial class SelectEventsObject : SelectEvents
     {
         private readonly List<object> m_selected = new List<object>();
 

@@ -4,5 +4,7 @@ namespace Inventor
     public interface SheetMetalComponentDefinition : PartComponentDefinition
     {
         SheetMetalStyles SheetMetalStyles { get; }
+        bool HasFlatPattern { get; }
+        FlatPattern FlatPattern { get; }
     }
 }

@@ -8,7 +8,7 @@ namespace Inventor
             Name = name;
         }
 
-        public string Name { get; }
+        public string Name { get; set; }
         public bool IsModelSpaceSheet => false;
         public AutoCADBlocks AutoCADBlocks { get; } = new AutoCADBlocksObject();
         public System.Collections.Generic.List<GeneralNoteObject> Notes { get; } = new System.Collections.Generic.List<GeneralNoteObject>();

@@ -5,5 +5,6 @@ namespace Inventor
     {
         Transaction StartTransaction(_Document Document, string DisplayName);
         Transaction StartTransaction(Document Document, string DisplayName);
+        TransactionEvents TransactionEvents { get; }
     }
 }
