@@ -8,10 +8,12 @@ namespace DevExpress.XtraEditors.Controls
         public void AddRange(object[] items)
         {
             foreach (object item in items)
+            {
                 Add(item);
+            }
         }
 
-        // The list is read when it drops down: there is nothing to hold back while it changes.
+        /// <summary>Nothing is redrawn here while items change, so there is nothing to hold back.</summary>
         public void BeginUpdate()
         {
         }

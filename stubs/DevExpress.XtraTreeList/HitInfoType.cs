@@ -10,5 +10,10 @@ namespace DevExpress.XtraTreeList
         StateImage,
         Row,
         Empty,
+        Column,
+        ColumnEdge,
+        RowIndicator,
+        RowIndent,
+        ColumnButton,
     }
 }

@@ -5,7 +5,7 @@ namespace DevExpress.XtraTreeList.Nodes
     using System.Windows.Forms;
     using DevExpress.XtraTreeList.Columns;
 
-    public class TreeListNode : TreeNode
+    public partial class TreeListNode : TreeNode
     {
         private object[] m_values;
         private CheckState m_checkState;
@@ -97,6 +97,8 @@ namespace DevExpress.XtraTreeList.Nodes
         {
             if (expandChildren) ExpandAll(); else Expand();
         }
+
+        public bool Focused => TreeList != null && TreeList.FocusedNode == this;
 
         public bool Selected
         {

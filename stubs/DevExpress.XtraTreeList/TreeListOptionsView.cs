@@ -10,11 +10,20 @@ namespace DevExpress.XtraTreeList
 
         public bool ShowIndicator { get; set; } = true;
 
-        /// <summary>Column headers are not drawn here; the shown columns follow the tree column in each row.</summary>
+        /// <summary>The column headers are drawn above a tree list that fills its parent and shows several columns.</summary>
         public bool ShowColumns { get; set; } = true;
 
         public bool ShowButtons { get; set; } = true;
         public bool ShowRoot { get; set; } = true;
+
+        /// <summary>The tree column takes the width that the other columns leave; without, each column has its own width.</summary>
+        public bool AutoWidth { get; set; } = true;
+
+        public void BeginUpdate()
+        {
+        }
+
+        public void EndUpdate() => Changed?.Invoke(this, EventArgs.Empty);
         private DevExpress.Utils.DefaultBoolean m_showTreeLines = DevExpress.Utils.DefaultBoolean.Default;
 
         public DevExpress.Utils.DefaultBoolean ShowTreeLines

@@ -45,8 +45,15 @@ namespace Inventor
         TransientBRep TransientBRep { get; }
         void GetAppFrameExtents(out int Left, out int Top, out int Width, out int Height);
         object ActiveEditObject { get; }
-        ColorScheme ActiveColorScheme { get; }
         AssemblyEvents AssemblyEvents { get; }
+        string Caption { get; }
+        FileUIEvents FileUIEvents { get; }
+        RepresentationEvents RepresentationEvents { get; }
+        AssetLibrary ActiveAppearanceLibrary { get; }
+        AssetLibrary ActiveMaterialLibrary { get; }
+        AssetLibraries AssetLibraries { get; }
+        iLogicOptions iLogicOptions { get; }
+        ColorScheme ActiveColorScheme { get; }
         ClientOperationEvents ClientOperationEvents { get; }
         FileAccessEvents FileAccessEvents { get; }
         int Left { get; set; }
@@ -56,7 +63,5 @@ namespace Inventor
         bool Visible { get; set; }
         bool IsCIPEnabled { get; }
         bool _IsReplayingTranscript { get; }
-        iLogicOptions iLogicOptions { get; }
-        FileUIEvents FileUIEvents { get; }
     }
 }

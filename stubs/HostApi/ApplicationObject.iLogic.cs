@@ -1,14 +1,10 @@
-// Stand-in for the CAD host's API: what the iLogic add-in reads of the application: the edited object, the frame's
-// place and size, the colour scheme, the assembly, client operation and file access events, the iLogic options.
+// Stand-in for the CAD host's API: what the iLogic add-in reads of the application: the frame's place and size, the
+// colour scheme, the client operation and file access events.
 namespace Inventor
 {
     public partial class ApplicationObject
     {
-        // The stand-in edits documents as a whole (no sketch, sheet or flat pattern is edited in place).
-        public object ActiveEditObject => ActiveEditDocument;
         public ColorScheme ActiveColorScheme { get; } = new ColorSchemeObject("Light");
-        internal AssemblyEventsObject AssemblyEventsObject { get; } = new AssemblyEventsObject();
-        public AssemblyEvents AssemblyEvents => AssemblyEventsObject;
         public ClientOperationEventsObject ClientOperationEvents { get; } = new ClientOperationEventsObject();
         ClientOperationEvents Application.ClientOperationEvents => ClientOperationEvents;
         public FileAccessEventsObject FileAccessEvents { get; } = new FileAccessEventsObject();
@@ -23,8 +19,5 @@ namespace Inventor
         public bool IsCIPEnabled => true;
         // No recorded transcript is replayed here.
         public bool _IsReplayingTranscript => false;
-        public iLogicOptions iLogicOptions { get; } = new iLogicOptionsObject();
-        public FileUIEventsObject FileUIEvents { get; } = new FileUIEventsObject();
-        FileUIEvents Application.FileUIEvents => FileUIEvents;
     }
 }

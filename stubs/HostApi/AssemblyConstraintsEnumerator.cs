@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: a list of assembly constraints.
+// Stand-in for the CAD host's API: the constraints of an occurrence.
 namespace Inventor
 {
     public interface AssemblyConstraintsEnumerator : System.Collections.IEnumerable

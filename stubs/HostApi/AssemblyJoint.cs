@@ -4,7 +4,12 @@ namespace Inventor
     public interface AssemblyJoint
     {
         string Name { get; }
+        ObjectTypeEnum Type { get; }
+        HealthStatusEnum HealthStatus { get; }
         bool Suppressed { get; }
+        bool Visible { get; }
+        ComponentOccurrence OccurrenceOne { get; }
+        ComponentOccurrence OccurrenceTwo { get; }
         AssemblyJointDefinition Definition { get; }
     }
 }

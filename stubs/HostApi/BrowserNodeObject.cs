@@ -1,46 +1,57 @@
-// Stand-in for the CAD host's API: a browser node that stands for a host object (a document or a component); its
-// children are the components of an assembly.
+// Stand-in for the CAD host's API: a node of the model browser, showing a document or an occurrence (labelled with its
+// name); its full path is its parents' labels and its own, joined by ":".
 namespace Inventor
 {
-    using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
 
-    public class BrowserNodeObject : BrowserNode, NativeBrowserNodeDefinition, BrowserNodesEnumerator
+    public partial class BrowserNodeObject : BrowserNode
     {
-        internal BrowserNodeObject(object nativeObject, object parent)
+        private readonly BrowserPaneObject m_pane;
+
+        internal BrowserNodeObject(BrowserPaneObject pane, object native, BrowserNode parent)
         {
-            NativeObject = nativeObject;
+            m_pane = pane;
+            NativeObject = native;
             Parent = parent;
         }
 
-        public object Parent { get; }
-        public bool Expanded { get; set; }
-        public bool Visible { get; set; } = true;
         public object NativeObject { get; }
-        public BrowserNodeDefinition BrowserNodeDefinition => this;
-        public BrowserNodesEnumerator BrowserNodes => this;
-        public BrowserFoldersEnumerator BrowserFolders => null;
-        public string Label => (NativeObject as Document)?.DisplayName ?? (NativeObject as ComponentOccurrence)?.Name ?? "";
-        public ObjectTypeEnum Type => ObjectTypeEnum.kNativeBrowserNodeDefinitionObject;
-        // The stand-in draws no icons.
-        public stdole.IPictureDisp Icon => null;
-        public stdole.IPictureDisp ExpandedIcon => null;
+        public object Parent { get; }
+        public BrowserNodeDefinition BrowserNodeDefinition => new NativeBrowserNodeDefinitionObject(NativeObject);
+        public string FullPath => (Parent is BrowserNode parent ? parent.FullPath + ":" : "") + BrowserNodeDefinition.Label;
+        public BrowserFoldersEnumerator BrowserFolders => new BrowserFoldersEnumeratorObject();
 
-        private List<BrowserNodeObject> Children =>
-            ((NativeObject as AssemblyDocument)?.ComponentDefinition.Occurrences.Cast<ComponentOccurrence>() ?? Enumerable.Empty<ComponentOccurrence>())
-            .Select(o => new BrowserNodeObject(o, this)).ToList();
-
-        int BrowserNodesEnumerator.Count => Children.Count;
-        IEnumerator IEnumerable.GetEnumerator() => Children.GetEnumerator();
-        BrowserNode BrowserNodesEnumerator.this[int Index] => Children[Index - 1];
-
-        // The stand-in's nodes stand for their objects and are not deleted.
-        public void Delete()
+        public BrowserNodesEnumerator BrowserNodes
         {
+            get
+            {
+                ComponentOccurrencesEnumerator children = NativeObject is AssemblyDocumentObject assembly
+                    ? assembly.ComponentDefinition.OccurrencesObject
+                    : (NativeObject as ComponentOccurrence)?.SubOccurrences;
+                return new BrowserNodesEnumeratorObject(children?.Cast<object>().Select(o => (BrowserNode)m_pane.Node(o, this)) ?? Enumerable.Empty<BrowserNode>());
+            }
         }
 
-        internal BrowserNodeObject Find(object nativeObject) =>
-            Equals(NativeObject, nativeObject) ? this : Children.Select(c => c.Find(nativeObject)).FirstOrDefault(n => n != null);
+        /// <summary>This node and the nodes below it that show the definition's object.</summary>
+        public BrowserNodesEnumerator AllReferencedNodes(BrowserNodeDefinition BrowserNodeDefinition)
+        {
+            object native = ((NativeBrowserNodeDefinition)BrowserNodeDefinition).NativeObject;
+            var found = new List<BrowserNode>();
+            var pending = new Stack<BrowserNode>(new[] { (BrowserNode)this });
+            while (pending.Count > 0)
+            {
+                BrowserNode node = pending.Pop();
+                if (node.NativeObject == native)
+                {
+                    found.Add(node);
+                }
+                foreach (BrowserNode child in node.BrowserNodes.Cast<BrowserNode>().Reverse())
+                {
+                    pending.Push(child);
+                }
+            }
+            return new BrowserNodesEnumeratorObject(found);
+        }
     }
 }

@@ -1,27 +1,47 @@
-// Stand-in for the CAD host's API: a browser pane whose top node stands for the document; the nodes below it are its
-// components (no features: the stand-in has no geometry).
+// Stand-in for the CAD host's API: the model browser of an assembly: the document's node on top, a node under it for
+// each occurrence in the assembly's order and under each the nodes of its sub-occurrences (no folders). Reordering a
+// node moves its occurrence in the assembly.
 namespace Inventor
 {
-    public class BrowserPaneObject : BrowserPane
-    {
-        private readonly BrowserPanesObject m_owner;
+    using System.Collections.Generic;
 
-        internal BrowserPaneObject(BrowserPanesObject owner, string internalName, Document document)
+    public partial class BrowserPaneObject : BrowserPane
+    {
+        private readonly Dictionary<object, BrowserNodeObject> m_nodes = new Dictionary<object, BrowserNodeObject>();
+
+        internal BrowserPaneObject(DocumentObject document)
         {
-            m_owner = owner;
-            InternalName = internalName;
-            TopNode = new BrowserNodeObject(document, null);
+            Parent = document;
         }
 
-        public string InternalName { get; }
-        public BrowserNode TopNode { get; }
+        public object Parent { get; }
+        public BrowserNode TopNode => Node(Parent, null);
 
-        public void Activate() => m_owner.ActivePane = this;
+        public BrowserNode GetBrowserNodeFromObject(object Object) => m_nodes.TryGetValue(Object, out BrowserNodeObject node) ? node : Node(Object, TopNode);
 
-        public void Delete() => m_owner.Panes.Remove(this);
+        /// <summary>Moves the occurrence of the node to reorder before (or after) the target's, in the same assembly.</summary>
+        public void Reorder(BrowserNode TargetNode, bool Before, object ObjectsToReorder, object Reserved = null)
+        {
+            var moved = (ComponentOccurrenceObject)((BrowserNode)ObjectsToReorder).NativeObject;
+            moved.Owner.Move(moved, (ComponentOccurrence)TargetNode.NativeObject, Before);
+        }
 
-        /// <summary>The node of a host object: the top node's or one below it, else an error as in the host.</summary>
-        public BrowserNode GetBrowserNodeFromObject(object Object) =>
-            ((BrowserNodeObject)TopNode).Find(Object) ?? throw new System.ArgumentException("The object has no node in this pane");
+        // Nothing is drawn: there is nothing to bring up to date.
+        public void Update()
+        {
+        }
+
+        public void Refresh()
+        {
+        }
+
+        internal BrowserNodeObject Node(object native, BrowserNode parent)
+        {
+            if (!m_nodes.TryGetValue(native, out BrowserNodeObject node))
+            {
+                m_nodes[native] = node = new BrowserNodeObject(this, native, parent);
+            }
+            return node;
+        }
     }
 }

@@ -3,8 +3,9 @@ namespace Inventor
 {
     public interface BrowserPanes : System.Collections.IEnumerable
     {
+        [System.Runtime.CompilerServices.IndexerName("Item")] BrowserPaneObject this[object Index] { get; }
+        BrowserNodeDefinition GetNativeBrowserNodeDefinitionWithOptions(object NativeObject, NameValueMap Options);
         BrowserPane ActivePane { get; }
-        [System.Runtime.CompilerServices.IndexerName("Item")] BrowserPane this[object Index] { get; }
         int Count { get; }
         BrowserPanesEvents BrowserPanesEvents { get; }
     }

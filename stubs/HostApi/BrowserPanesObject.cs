@@ -1,33 +1,34 @@
-// Stand-in for the CAD host's API: a document's browser panes: its model browser ("PmDefault" for a part,
-// "AmBrowserArrangement" for an assembly, "DlHierarchy" for a drawing), found by one-based index or internal name.
+// Stand-in for the CAD host's API: a document's browser panes: its model browser (an assembly's "AmBrowserArrangement",
+// a part's "PmDefault", a drawing's "DlHierarchy").
 namespace Inventor
 {
     using System;
     using System.Collections;
-    using System.Collections.Generic;
-    using System.Linq;
 
-    public class BrowserPanesObject : BrowserPanes
+    public partial class BrowserPanesObject : BrowserPanes
     {
-        internal readonly List<BrowserPaneObject> Panes = new List<BrowserPaneObject>();
+        private readonly DocumentObject m_document;
+        private BrowserPaneObject m_model;
 
-        internal BrowserPanesObject(Document document)
+        internal BrowserPanesObject(DocumentObject document)
         {
-            string name = document.DocumentType == DocumentTypeEnum.kAssemblyDocumentObject ? "AmBrowserArrangement"
-                : document.DocumentType == DocumentTypeEnum.kDrawingDocumentObject ? "DlHierarchy" : "PmDefault";
-            Panes.Add(new BrowserPaneObject(this, name, document));
-            ActivePane = Panes[0];
+            m_document = document;
         }
 
-        public BrowserPane ActivePane { get; internal set; }
-        public int Count => Panes.Count;
+        /// <summary>The model browser, by its name (by the document's kind) or as the first pane.</summary>
+        public BrowserPaneObject this[object Index] =>
+            (Index is int i && i == 1) || (Index as string) == ModelBrowserName
+                ? m_model ?? (m_model = new BrowserPaneObject(m_document))
+                : throw new ArgumentException("No browser pane named " + Index);
 
-        public BrowserPane this[object Index] =>
-            Index is int i ? Panes[i - 1] : Panes.FirstOrDefault(p => p.InternalName == (string)Index) ?? throw new ArgumentException("No browser pane " + Index);
+        /// <summary>A part's "PmDefault", an assembly's "AmBrowserArrangement", a drawing's "DlHierarchy".</summary>
+        internal string ModelBrowserName =>
+            m_document is AssemblyDocumentObject ? "AmBrowserArrangement"
+            : m_document.DocumentType == DocumentTypeEnum.kDrawingDocumentObject ? "DlHierarchy" : "PmDefault";
 
-        public IEnumerator GetEnumerator() => Panes.GetEnumerator();
+        public BrowserNodeDefinition GetNativeBrowserNodeDefinitionWithOptions(object NativeObject, NameValueMap Options) =>
+            new NativeBrowserNodeDefinitionObject(NativeObject);
 
-        public BrowserPanesEventsObject BrowserPanesEvents { get; } = new BrowserPanesEventsObject();
-        BrowserPanesEvents BrowserPanes.BrowserPanesEvents => BrowserPanesEvents;
+        public IEnumerator GetEnumerator() => new[] { this[ModelBrowserName] }.GetEnumerator();
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the CAD host's API: runs an add-in's change on a document: OnExecute makes it, then OnTerminate; Succeeded
-// says whether the handler succeeded (a handler that throws did not).
+// says whether the handler succeeded (a handler that throws did not). The change is one transaction named after it,
+// aborted when it did not succeed; a change made is told to the application's document change handlers.
 namespace Inventor
 {
     public class ChangeProcessorObject : ChangeProcessor
@@ -20,6 +21,8 @@ namespace Inventor
 
         public void Execute(Document Document)
         {
+            ApplicationObject application = ((DocumentObject)Document).Application;
+            Transaction transaction = application.TransactionManager.StartTransaction((_Document)Document, m_definition.DisplayName);
             bool succeeded = true;
             try
             {
@@ -33,6 +36,15 @@ namespace Inventor
             finally
             {
                 Succeeded = succeeded;
+                if (succeeded)
+                {
+                    transaction.End();
+                    application.Events.DocumentChange(Document, CommandTypesEnum.kShapeEditCmdType);
+                }
+                else
+                {
+                    transaction.Abort();
+                }
                 OnTerminate?.Invoke();
             }
         }

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: the command bars of an environment's panel bar.
+// Stand-in for the CAD host's API: the command bars that an environment shows.
 namespace Inventor
 {
     public interface CommandBarList : System.Collections.IEnumerable

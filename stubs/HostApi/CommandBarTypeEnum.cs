@@ -3,7 +3,7 @@ namespace Inventor
 {
     public enum CommandBarTypeEnum
     {
-        kRegularCommandBar,
+        kRegularCommandBar = 1,
         kShortCutMenuCommandBar,
     }
 }

@@ -8,10 +8,11 @@ namespace Inventor
         string ActiveCommand { get; }
         void StopActiveCommand();
         InteractionEvents CreateInteractionEvents();
-        int PromptMessage(object Message, int Buttons, string Title, object DefaultButton,
-            object Restrictions, object Strings);
+        int PromptMessage(object Message, int Buttons, string Title = "", object DefaultButton = null,
+            object Restrictions = null, object Strings = null);
         int PromptMessage(object Message, int MessageType, string DisplayName, int ButtonType,
             PromptMessageRestrictionsEnum Restrictions, object ExternalObject);
+        void ClearPrivateEvents();
         void PostPrivateEvent(PrivateEventTypeEnum EventType, object Data);
         UserInputEvents UserInputEvents { get; }
     }

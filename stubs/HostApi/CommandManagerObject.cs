@@ -3,7 +3,7 @@ namespace Inventor
 {
     using System;
 
-    public class CommandManagerObject : CommandManager
+    public partial class CommandManagerObject : CommandManager
     {
         public ControlDefinitions ControlDefinitions { get; } = new ControlDefinitionsObject();
         public CommandCategories CommandCategories { get; } = new CommandCategoriesObject();
@@ -41,10 +41,5 @@ namespace Inventor
         internal ApplicationObject Application { get; set; }
         public UserInputEventsObject UserInputEvents { get; } = new UserInputEventsObject();
         UserInputEvents CommandManager.UserInputEvents => UserInputEvents;
-
-        /// <summary>The events that the host's commands take, in the order posted (e.g. the file that the place command places).</summary>
-        public System.Collections.Generic.List<System.Tuple<PrivateEventTypeEnum, object>> PrivateEvents { get; } = new System.Collections.Generic.List<System.Tuple<PrivateEventTypeEnum, object>>();
-
-        public void PostPrivateEvent(PrivateEventTypeEnum EventType, object Data) => PrivateEvents.Add(System.Tuple.Create(EventType, Data));
     }
 }

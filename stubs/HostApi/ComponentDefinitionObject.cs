@@ -10,6 +10,7 @@ namespace Inventor
             FactoryDocument = document;
             m_modelStates = new ModelStatesObject(primaryName) { Document = document };
             ((ComponentOccurrencesObject)Occurrences).Owner = document as DocumentObject;
+            ((ReferenceComponentsObject)ReferenceComponents).Owner = this;
         }
 
         public bool IsModelStateFactory => m_modelStates.Count > 1;
@@ -36,14 +37,7 @@ namespace Inventor
         PartFeatures PartComponentDefinition.Features => EmptyHostCollection.Instance;
         Features AssemblyComponentDefinition.Features => EmptyHostCollection.Instance;
         public OccurrencePatterns OccurrencePatterns => EmptyHostCollection.Instance;
-        public AssemblyConstraints Constraints => EmptyHostCollection.Instance;
         public AssemblyJoints Joints => EmptyHostCollection.Instance;
-        public WorkPlanes WorkPlanes => EmptyHostCollection.Instance;
-        // No content center member is made here; the stand-in keeps no representations.
-        public bool IsContentMember => false;
-        public RepresentationsManager RepresentationsManager => null;
-        /// <summary>The assembly is edited at its top (no occurrence is edited in place).</summary>
-        public ComponentOccurrence ActiveOccurrence => null;
         public ClientGraphicsCollection ClientGraphicsCollection { get; } = new ClientGraphicsCollectionObject();
     }
 }

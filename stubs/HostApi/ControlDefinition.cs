@@ -10,6 +10,7 @@ namespace Inventor
         string IntroducedInVersion { get; set; }
         string LastUpdatedVersion { get; set; }
         void Delete();
+        void Execute2(bool Synchronous);
         ControlDefinitionEvents ControlDefinitionEvents { get; }
     }
 }

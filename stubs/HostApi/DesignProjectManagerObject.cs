@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: the design projects: the active one is the file locations' project file.
 namespace Inventor
 {
-    public class DesignProjectManagerObject : DesignProjectManager
+    public partial class DesignProjectManagerObject : DesignProjectManager
     {
         private readonly FileLocations m_fileLocations;
 
@@ -11,6 +11,5 @@ namespace Inventor
         }
 
         public DesignProject ActiveDesignProject => new DesignProjectObject(m_fileLocations.FileLocationsFile);
-        public DesignProjects DesignProjects => new DesignProjectsObject(ActiveDesignProject);
     }
 }

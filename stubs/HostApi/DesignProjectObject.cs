@@ -3,7 +3,7 @@ namespace Inventor
 {
     using System.Collections;
 
-    public class DesignProjectObject : DesignProject, ProjectPaths
+    public partial class DesignProjectObject : DesignProject, ProjectPaths
     {
         internal DesignProjectObject(string fullFileName)
         {
@@ -17,7 +17,5 @@ namespace Inventor
         public int Count => 0;
 
         public IEnumerator GetEnumerator() => new object[0].GetEnumerator();
-        // The stand-in's projects are single-user projects (no data-management server).
-        public MultiUserModeEnum ProjectType => MultiUserModeEnum.kSingleUserMode;
     }
 }

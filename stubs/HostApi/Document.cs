@@ -9,7 +9,7 @@ namespace Inventor
         string InternalName { get; }
         string ModelStateName { get; }
         UnitsOfMeasure UnitsOfMeasure { get; }
-        bool Dirty { get; }
+        bool Dirty { get; set; }
         bool RequiresUpdate { get; }
         void Update();
         PropertySets PropertySets { get; }
@@ -33,18 +33,21 @@ namespace Inventor
         Application Parent { get; }
         SelectSet SelectSet { get; }
         BrowserPanes BrowserPanes { get; }
-        DocumentInterests DocumentInterests { get; }
+        DocumentsEnumerator FindWhereUsed(string FullFileName);
+        string FullDocumentName { get; }
         ObjectTypeEnum Type { get; }
+        Views Views { get; }
+        void Save2(bool SaveDependents = true, object DocumentsToSave = null);
+        void Update2(bool AcceptErrorsAndContinue = false);
+        DocumentInterests DocumentInterests { get; }
         DocumentsEnumerator AllReferencedDocuments { get; }
         CommandTypesEnum DisabledCommandTypes { get; set; }
         bool DisplayNameOverridden { get; }
         int FileSaveCounter { get; }
-        string FullDocumentName { get; }
         bool IsModifiable { get; }
         void Rebuild();
         DocumentDescriptorsEnumerator ReferencedDocumentDescriptors { get; }
         SoftwareVersion SoftwareVersionCreated { get; }
-        Views Views { get; }
         AttributeManager AttributeManager { get; }
         DocumentEvents DocumentEvents { get; }
     }

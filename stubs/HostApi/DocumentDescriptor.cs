@@ -5,8 +5,8 @@ namespace Inventor
     {
         string FullDocumentName { get; }
         object ReferencedDocument { get; }
-        FileDescriptor ReferencedFileDescriptor { get; }
         bool ReferenceMissing { get; }
+        FileDescriptor ReferencedFileDescriptor { get; }
         bool ReferenceSuppressed { get; }
         ModelStateTypeEnum ReferencedModelState { get; }
     }

@@ -1,8 +1,9 @@
-// Stand-in for the CAD host's API: how far a document is loaded.
+// Stand-in for the CAD host's API: how far an assembly is loaded.
 namespace Inventor
 {
     public enum DocumentLoadStateEnum
     {
+        kFullyLoadedDocumentLoadState,
         kFullyResolvedDocumentLoadState,
     }
 }

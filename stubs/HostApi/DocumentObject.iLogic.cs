@@ -1,5 +1,5 @@
-// Stand-in for the CAD host's API: what the iLogic add-in reads of a document: its browser panes, its kind, its
-// references as descriptors and all documents below it, its saves, its views; the command types it disables.
+// Stand-in for the CAD host's API: what the iLogic add-in reads of a document: its
+// references as descriptors and all documents below it, its saves; the command types it disables.
 namespace Inventor
 {
     using System.Collections.Generic;
@@ -7,28 +7,18 @@ namespace Inventor
 
     public partial class DocumentObject
     {
-        private BrowserPanesObject m_browserPanes;
-
-        public BrowserPanes BrowserPanes => m_browserPanes ??= new BrowserPanesObject(this);
-        // No add-in keeps data packages in the stand-in's documents.
-        public DocumentInterests DocumentInterests => new DocumentInterestsObject();
-        public ObjectTypeEnum Type => DocumentType == DocumentTypeEnum.kAssemblyDocumentObject ? ObjectTypeEnum.kAssemblyDocumentObject
-            : DocumentType == DocumentTypeEnum.kPartDocumentObject ? ObjectTypeEnum.kPartDocumentObject
-            : DocumentType == DocumentTypeEnum.kDrawingDocumentObject ? ObjectTypeEnum.kDrawingDocumentObject : ObjectTypeEnum.kDocumentObject;
         public CommandTypesEnum DisabledCommandTypes { get; set; }
         public bool DisplayNameOverridden => false;
         /// <summary>How often the document was saved (a document read from a file has been saved once).</summary>
         public int FileSaveCounter { get; internal set; }
-        public string FullDocumentName => FullFileName;
         // Every document of the stand-in may be changed (none is a library or read-only member).
         public bool IsModifiable => true;
         public void Rebuild() => Update();
         public SoftwareVersion SoftwareVersionCreated => new SoftwareVersionObject(CreatedVersion);
-        public Views Views => new ViewsObject(m_documents, this);
 
         /// <summary>One descriptor for each referenced file, whether it is there or not.</summary>
         public DocumentDescriptorsEnumerator ReferencedDocumentDescriptors =>
-            new DocumentDescriptorsEnumeratorObject(Enumerable.Range(0, m_referencedFiles.Count).Select(i => new DocumentDescriptorObject(this, i)));
+            new DocumentDescriptorsEnumeratorObject(Enumerable.Range(0, m_referencedFiles.Count).Select(i => new FileReferenceDescriptorObject(this, i)));
 
         internal string ReferencedFile(int index) => m_referencedFiles[index];
 

@@ -31,7 +31,7 @@ namespace Inventor
             string baseName = DocumentType.ToString().Substring(1).Replace("DocumentObject", "");
             bool fromTemplate = !string.IsNullOrEmpty(TemplateFileName) && System.IO.File.Exists(TemplateFileName);
             var document = fromTemplate ? DocumentObject.FromTemplate(this, Path.GetFullPath(TemplateFileName), baseName + count) : DocumentObject.Create(this, DocumentType, baseName + count);
-            Track(document);
+            Track(document, CreateVisible);
             m_application.Events.NewDocument(document, EventTimingEnum.kAfter, fromTemplate ? Path.GetFullPath(TemplateFileName) : null);
             return document;
         }
@@ -97,13 +97,17 @@ namespace Inventor
             document.DocumentEventsObject.Close(EventTimingEnum.kAfter);
         }
 
-        private Document Track(DocumentObject document)
+        // A document made or opened invisibly is listed but not made active.
+        private Document Track(DocumentObject document, bool visible = true)
         {
             if (!m_documents.Contains(document))
             {
                 m_documents.Add(document);
             }
-            m_application.ActiveDocument = document;
+            if (visible)
+            {
+                m_application.ActiveDocument = document;
+            }
             return document;
         }
     }

@@ -1,9 +1,12 @@
-// Stand-in for the CAD host's API: an edge of a body (no geometry: the stand-in knows its body and its attribute sets).
+// Stand-in for the CAD host's API: a edge object, with the members that the callers read.
 namespace Inventor
 {
     public interface Edge
     {
         ObjectTypeEnum Type { get; }
+        CurveTypeEnum CurveType { get; }
+        Faces Faces { get; }
+        double Tolerance { get; }
         SurfaceBody Parent { get; }
         AttributeSets AttributeSets { get; }
     }

@@ -1,11 +1,11 @@
 // Stand-in for the CAD host's API: the empty collection that the stand-in hands out for what it does not model (features, materials,
-// render styles, patterns, constraints, joints, finish parameters, parameter tables).
+// render styles, patterns, joints, finish parameters, parameter tables).
 namespace Inventor
 {
     using System.Collections;
 
-    public sealed class EmptyHostCollection : PartFeatures, Features, Materials, RenderStyles, OccurrencePatterns, AssemblyConstraints,
-        AssemblyJoints, SheetMetalStyles, FinishParameters, ParameterTables, DerivedParameterTables, WorkPlanes, DrawingDimensions
+    public sealed class EmptyHostCollection : PartFeatures, Features, Materials, RenderStyles, OccurrencePatterns,
+        AssemblyJoints, SheetMetalStyles, FinishParameters, ParameterTables, DerivedParameterTables, DrawingDimensions
     {
         public static EmptyHostCollection Instance { get; } = new EmptyHostCollection();
 

@@ -4,6 +4,6 @@ namespace Inventor
     public interface Environment
     {
         string InternalName { get; }
-        PanelBarObject PanelBar { get; }
+        PanelBar PanelBar { get; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: the host's UI environments, by internal name.
+// Stand-in for the CAD host's API: the host's environments, found by internal name.
 namespace Inventor
 {
     public interface Environments : System.Collections.IEnumerable

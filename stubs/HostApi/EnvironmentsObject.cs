@@ -1,20 +1,43 @@
-// Stand-in for the CAD host's API: the host's environments (zero document, part, sheet metal, assembly, weldment,
-// drawing), by one-based index or internal name; an unknown name gives null.
+// Stand-in for the CAD host's API: the host's environments, each known by its internal name (made when first asked;
+// the zero document, part, sheet metal, assembly, weldment and drawing environments are there from the start), or by
+// one-based index.
 namespace Inventor
 {
     using System.Collections;
     using System.Collections.Generic;
-    using System.Linq;
 
     public class EnvironmentsObject : Environments
     {
-        private readonly List<EnvironmentObject> m_environments = new[] { "ZeroDocEnvironment", "PMxPartEnvironment", "MBxSheetMetalEnvironment",
-            "AMxAssemblyEnvironment", "AMxWeldmentEnvironment", "DLxDrawingEnvironment" }.Select(name => new EnvironmentObject(name)).ToList();
+        private readonly Dictionary<string, EnvironmentObject> m_environments = new Dictionary<string, EnvironmentObject>();
+
+        public EnvironmentsObject()
+        {
+            foreach (string name in new[] { "ZeroDocEnvironment", "PMxPartEnvironment", "MBxSheetMetalEnvironment",
+                "AMxAssemblyEnvironment", "AMxWeldmentEnvironment", "DLxDrawingEnvironment" })
+            {
+                m_environments[name] = new EnvironmentObject(name);
+            }
+        }
 
         public int Count => m_environments.Count;
 
-        public Environment this[object Index] => Index is int i ? m_environments[i - 1] : m_environments.FirstOrDefault(e => e.InternalName == (string)Index);
+        public Environment this[object Index]
+        {
+            get
+            {
+                if (Index is int i)
+                {
+                    return System.Linq.Enumerable.ElementAt(m_environments.Values, i - 1);
+                }
+                string name = (string)Index;
+                if (!m_environments.TryGetValue(name, out EnvironmentObject environment))
+                {
+                    m_environments[name] = environment = new EnvironmentObject(name);
+                }
+                return environment;
+            }
+        }
 
-        public IEnumerator GetEnumerator() => m_environments.GetEnumerator();
+        public IEnumerator GetEnumerator() => m_environments.Values.GetEnumerator();
     }
 }

@@ -21,6 +21,9 @@ namespace Inventor
 
         public string FullFileName => m_fullFileName();
 
+        // The stand-in does not track whether a reference is resolved.
+        public ReferenceStatusEnum ReferenceStatus => ReferenceStatusEnum.kUnknownReferenceStatus;
+
         public void ReplaceReference(string FullFileName)
         {
             m_replace(Path.GetFullPath(FullFileName));

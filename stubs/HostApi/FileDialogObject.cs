@@ -4,7 +4,7 @@ namespace Inventor
     using System;
     using System.Runtime.InteropServices;
 
-    public class FileDialogObject : FileDialog, FileDialogEvents
+    public partial class FileDialogObject : FileDialog, FileDialogEvents
     {
         private readonly Func<FileDialogObject, string> m_chooser;
 
@@ -49,7 +49,6 @@ namespace Inventor
             }
         }
         public bool InsertMode { get; set; }
-        public bool MultiSelectEnabled { get; set; }
         // The stand-in's file chooser sets no open options.
         public NameValueMap OptionValues { get; } = new NameValueMapObject();
     }

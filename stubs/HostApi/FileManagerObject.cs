@@ -2,7 +2,7 @@
 // views, so none was last active.
 namespace Inventor
 {
-    public class FileManagerObject : FileManager
+    public partial class FileManagerObject : FileManager
     {
         /// <summary>True when the file is a drawing that the host wrote (one of the stand-in's XML drawings).</summary>
         public bool IsInventorDWG(string FullFileName) =>
@@ -13,12 +13,5 @@ namespace Inventor
         public string[] GetRevitFamilyCategories(bool Localized) => new string[0];
         public int[] GetRevitFamilyCategoryIds() => new int[0];
         public string GetLastActiveDesignViewRepresentation(string FullFileName) => "";
-
-        /// <summary>The file of a document's full name (without the model state in angle brackets), as a full path.</summary>
-        public string GetFullFileName(string FullDocumentName, string LevelOfDetail = "")
-        {
-            int modelState = FullDocumentName.IndexOf('<');
-            return System.IO.Path.GetFullPath(modelState < 0 ? FullDocumentName : FullDocumentName.Substring(0, modelState));
-        }
     }
 }

@@ -1,10 +1,11 @@
-// Stand-in for the CAD host's API: what the host's file access events tell of a file.
+// Stand-in for the CAD host's API: the name of a file that the host offers to other add-ins before it makes it.
 namespace Inventor
 {
     public interface FileMetadata
     {
-        object Document { get; set; }
         string DisplayName { get; set; }
         string FullFileName { get; set; }
+        string FileName { get; set; }
+        object Document { get; set; }
     }
 }

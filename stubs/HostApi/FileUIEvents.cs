@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: the events of the host's file dialogs (the names of the files that a command writes).
+// Stand-in for the CAD host's API: the events through which add-ins take part in the host's file dialogs.
 namespace Inventor
 {
     public interface FileUIEvents

@@ -1,4 +1,5 @@
-// Stand-in for the CAD host's API: asks the add-ins that name files (OnPopulateFileMetadata) for the names of the files a command writes; without one the names stay as given.
+// Stand-in for the CAD host's API: the host offers the names of files it is about to make to the add-ins that take
+// its file events (OnPopulateFileMetadata); without one the names stay as they are offered.
 namespace Inventor
 {
     public class FileUIEventsObject : FileUIEvents

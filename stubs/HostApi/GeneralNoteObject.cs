@@ -4,7 +4,7 @@ namespace Inventor
 {
     using System.Xml.Linq;
 
-    public class GeneralNoteObject : GeneralNote, DrawingNote
+    public partial class GeneralNoteObject : GeneralNote, DrawingNote
     {
         public GeneralNoteObject(string formattedText, string font = "Tahoma")
         {

@@ -4,6 +4,8 @@ namespace Inventor
     public enum HealthStatusEnum
     {
         kUpToDateHealth,
+        kInconsistentHealth,
+        kInErrorHealth,
         kDeletedHealth,
     }
 }

@@ -5,5 +5,11 @@ namespace Inventor
     {
         ObjectTypeEnum Type { get; }
         object Definition { get; }
+        string Name { get; }
+        FileDescriptor ReferencedFile { get; }
+        bool SuppressLinkToFile { get; }
+        bool LinkedToFile { get; }
+        bool IsEmbedded { get; }
+        HealthStatusEnum HealthStatus { get; }
     }
 }

@@ -4,5 +4,6 @@ namespace Inventor
     public enum LevelOfDetailEnum
     {
         kSubstituteLevelOfDetail,
+        kMasterLevelOfDetail,
     }
 }

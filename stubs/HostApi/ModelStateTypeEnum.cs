@@ -8,5 +8,6 @@ namespace Inventor
         kModelStateTypeSubstitute = 2,
         kSubstituteModelStateType = 2,
         kSubstituteModelState = 2,
+        kCustomModelStateType = kTabularModelStateType,
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: the definition of a browser node that stands for a host object.
+// Stand-in for the CAD host's API: the definition of a browser node that shows a host object.
 namespace Inventor
 {
     public interface NativeBrowserNodeDefinition : BrowserNodeDefinition

@@ -3,7 +3,7 @@ namespace Inventor
 {
     public interface ObjectCollection : System.Collections.IEnumerable
     {
-        void Add(object Entity);
+        void Add(object Item);
         int Count { get; }
     }
 }

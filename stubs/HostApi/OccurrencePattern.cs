@@ -5,6 +5,10 @@ namespace Inventor
     {
         string Name { get; }
         ObjectTypeEnum Type { get; }
+        HealthStatusEnum HealthStatus { get; }
+        OccurrencePatternSuppressionEnum Suppressed { get; }
+        bool Visible { get; }
+        bool IsPatternElement { get; }
         ComponentDefinition Parent { get; }
         OccurrencePatternElements OccurrencePatternElements { get; }
     }

@@ -1,8 +1,8 @@
-// Stand-in for the CAD host's API: an environment's panel bar with its command bars.
+// Stand-in for the CAD host's API: the panel bar of an environment, with the toolbars it shows.
 namespace Inventor
 {
-    public interface PanelBarObject
+    public class PanelBarObject : PanelBar
     {
-        CommandBarList CommandBarList { get; }
+        public CommandBarList CommandBarList { get; } = new CommandBarListObject();
     }
 }

@@ -2,7 +2,7 @@
 // units ("mm", "ul", "Text", "Boolean", ...) and its kind; a new value is reported to the document's parameters.
 namespace Inventor
 {
-    public class ParameterObject : Parameter, UserParameter
+    public partial class ParameterObject : Parameter, UserParameter
     {
         private object m_value;
 
@@ -14,7 +14,7 @@ namespace Inventor
 
         internal ParametersObject Owner { get; set; }
 
-        public string Name { get; }
+        public string Name { get; set; }
         public object Value
         {
             get => m_value;
@@ -36,10 +36,7 @@ namespace Inventor
         public bool IsKey { get; set; }
         public bool ExposedAsProperty { get; set; }
         public string Comment { get; set; } = "";
-        public object Parent => Owner?.Document;
-        public ObjectTypeEnum Type => ParameterType == ParameterTypeEnum.kModelParameter ? ObjectTypeEnum.kModelParameterObject : ObjectTypeEnum.kUserParameterObject;
-        // The stand-in's parameters are never broken; none is driven by another.
-        public HealthStatusEnum HealthStatus => HealthStatusEnum.kUpToDateHealth;
+        // None of the stand-in's parameters is driven by another.
         public ObjectCollection DrivenBy => new ObjectCollectionObject();
         /// <summary>The value as a number.</summary>
         public double _Value => System.Convert.ToDouble(Value, System.Globalization.CultureInfo.InvariantCulture);

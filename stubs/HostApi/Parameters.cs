@@ -17,5 +17,12 @@ namespace Inventor
         ParameterTables ParameterTables { get; }
         DerivedParameterTables DerivedParameterTables { get; }
         object GetValueFromExpression(string Expression, object UnitsSpecifier);
+        int AngularDimensionPrecision { get; set; }
+        int LinearDimensionPrecision { get; set; }
+        DimensionDisplayTypeEnum DimensionDisplayType { get; set; }
+        bool DisplayParameterAsExpression { get; set; }
+        bool ExportStandardTolerances { get; }
+        CustomParameterGroups CustomParameterGroups { get; }
+        bool UseStandardTolerances { get; }
     }
 }

@@ -9,7 +9,7 @@ namespace Inventor
     using System.Linq;
     using System.Xml.Linq;
 
-    public class ParametersObject : Parameters
+    public partial class ParametersObject : Parameters
     {
         private readonly List<ParameterObject> m_parameters = new List<ParameterObject>();
 
@@ -75,21 +75,5 @@ namespace Inventor
 
         public IEnumerator GetEnumerator() => m_parameters.GetEnumerator();
 
-        /// <summary>The value of an expression: a parameter's name, or a number with an optional length unit (given in
-        /// database units, centimetres); the units asked for are those of the result's kind and change nothing here.</summary>
-        public object GetValueFromExpression(string Expression, object UnitsSpecifier)
-        {
-            string text = Expression.Trim();
-            ParameterObject parameter = m_parameters.FirstOrDefault(p => p.Name == text);
-            if (parameter != null)
-                return parameter._Value;
-            string[] parts = text.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
-            if (parts.Length == 0 || !double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out double value))
-                throw new ArgumentException("Not a valid expression: " + Expression);
-            if (parts.Length == 1)
-                return value;
-            var units = new UnitsOfMeasureObject();
-            return units.ConvertUnits(value, units.GetTypeFromString(parts[1]), UnitsTypeEnum.kDatabaseLengthUnits);
-        }
     }
 }

@@ -5,6 +5,16 @@ namespace Inventor
     {
         PartComponentDefinition ComponentDefinition { get; }
         Materials Materials { get; }
+        AssetsEnumerator MaterialAssets { get; }
+        AssetsEnumerator AppearanceAssets { get; }
+        object ActivatedObject { get; }
+        string ActiveAnnotationsStandard { get; set; }
+        LightingStyle ActiveLightingStyle { get; set; }
+        Asset ActiveMaterial { get; set; }
+        Asset ActiveAppearance { get; set; }
+        SketchSettings SketchSettings { get; }
+        DisplaySettings DisplaySettings { get; }
+        LightingStyles LightingStyles { get; }
         PartEvents PartEvents { get; }
     }
 }

@@ -3,10 +3,10 @@ namespace Inventor
 {
     public interface PositionalRepresentation
     {
-        void Delete();
-        string Name { get; set; }
-        object Parent { get; }
-        void Activate();
         bool Master { get; }
+        string Name { get; set; }
+        void Activate();
+        void Delete();
+        object Parent { get; }
     }
 }

@@ -5,6 +5,9 @@ namespace Inventor
     {
         string Name { get; }
         object Value { get; set; }
+        string DisplayName { get; }
+        int PropId { get; }
+        void Delete();
         string Expression { get; }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: one property with its value.
 namespace Inventor
 {
-    public class PropertyObject : Property
+    public partial class PropertyObject : Property
     {
         internal PropertyObject(string name, object value)
         {
@@ -11,8 +11,6 @@ namespace Inventor
 
         public string Name { get; }
         public object Value { get; set; }
-        internal int PropId { get; set; }
-        // The stand-in's iProperties hold values, not expressions.
-        public string Expression => System.Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture);
+        public int PropId { get; internal set; }
     }
 }

@@ -7,14 +7,15 @@ namespace Inventor
         event SelectEventsSink_OnPreSelectEventHandler OnPreSelect;
         event SelectEventsSink_OnSelectEventHandler OnSelect;
         event SelectEventsSink_OnUnSelectEventHandler OnUnSelect;
+        ComponentOccurrence RestrictSelectionToOccurrence { get; set; }
         ObjectsEnumerator SelectedEntities { get; }
         void AddSelectionFilter(SelectionFilterEnum Filter);
         void ClearSelectionFilter();
         void AddToSelectedEntities(object Entity);
         void RemoveFromSelectedEntities(object Entity);
+        void ResetSelections();
         bool SingleSelectEnabled { get; set; }
         bool MouseMoveEnabled { get; set; }
-        void ResetSelections();
         event SelectEventsSink_OnStopPreSelectEventHandler OnStopPreSelect;
     }
 }

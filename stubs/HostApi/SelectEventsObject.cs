@@ -5,7 +5,7 @@ namespace Inventor
     using System.Collections.Generic;
     using System.Linq;
 
-    public class SelectEventsObject : SelectEvents
+    public partial class SelectEventsObject : SelectEvents
     {
         private readonly List<object> m_selected = new List<object>();
 
@@ -48,8 +48,6 @@ namespace Inventor
                 m_selected.Remove(entity);
             OnUnSelect?.Invoke(UnSelectedEntities, SelectionDeviceEnum.kGraphicsWindowSelection, new PointObject(0, 0, 0), new Point2dObject(0, 0), View);
         }
-        public bool SingleSelectEnabled { get; set; }
         public bool MouseMoveEnabled { get; set; } = true;
-        public void ResetSelections() => m_selected.Clear();
     }
 }

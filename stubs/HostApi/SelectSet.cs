@@ -7,5 +7,7 @@ namespace Inventor
         void Select(object Entity);
         int Count { get; }
         [System.Runtime.CompilerServices.IndexerName("Item")] object this[int Index] { get; }
+        void SelectMultiple(ObjectCollection Entities);
+        void Remove(object Entity);
     }
 }

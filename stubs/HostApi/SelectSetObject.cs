@@ -4,7 +4,7 @@ namespace Inventor
     using System.Collections;
     using System.Collections.Generic;
 
-    public class SelectSetObject : SelectSet
+    public partial class SelectSetObject : SelectSet
     {
         private readonly List<object> m_selected = new List<object>();
 

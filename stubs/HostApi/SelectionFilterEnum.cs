@@ -5,6 +5,8 @@ namespace Inventor
     {
         kAssemblyFilter,
         kPartFilter,
+        kAssemblyOccurrenceFilter,
+        kAssemblyLeafOccurrenceFilter,
         kDrawingDefaultFilter,
         kDrawingCurveSegmentFilter,
         kDrawingDimensionFilter,

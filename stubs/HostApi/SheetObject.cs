@@ -8,7 +8,7 @@ namespace Inventor
             Name = name;
         }
 
-        public string Name { get; }
+        public string Name { get; set; }
         public bool IsModelSpaceSheet => false;
         public AutoCADBlocks AutoCADBlocks { get; } = new AutoCADBlocksObject();
         public System.Collections.Generic.List<GeneralNoteObject> Notes { get; } = new System.Collections.Generic.List<GeneralNoteObject>();
@@ -17,7 +17,5 @@ namespace Inventor
         public double Width => 0;
         /// <summary>The drawing that holds the sheet.</summary>
         public object Parent { get; internal set; }
-        // The stand-in's drawings have no dimensions.
-        public DrawingDimensions DrawingDimensions => EmptyHostCollection.Instance;
     }
 }

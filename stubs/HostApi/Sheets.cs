@@ -4,5 +4,6 @@ namespace Inventor
     public interface Sheets : System.Collections.IEnumerable
     {
         int Count { get; }
+        Sheet Add(DrawingSheetSizeEnum SheetSize, PageOrientationTypeEnum SheetOrientation, string SheetName, object Width, object Height);
     }
 }

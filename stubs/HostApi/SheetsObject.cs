@@ -4,7 +4,7 @@ namespace Inventor
     using System.Collections;
     using System.Collections.Generic;
 
-    public class SheetsObject : Sheets
+    public partial class SheetsObject : Sheets
     {
         private readonly List<Sheet> m_sheets = new List<Sheet> { new SheetObject("Sheet:1") };
 

@@ -4,7 +4,11 @@ namespace Inventor
     public interface SurfaceBody
     {
         string Name { get; }
+        Asset Appearance { get; set; }
         Faces Faces { get; }
+        ObjectTypeEnum Type { get; }
+        bool IsSolid { get; }
+        bool Visible { get; }
         Edges Edges { get; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: the events of the host's transactions (undo, redo, commit).
+// Stand-in for the CAD host's API: the events of the host's transactions (undo, redo).
 namespace Inventor
 {
     public interface TransactionEvents

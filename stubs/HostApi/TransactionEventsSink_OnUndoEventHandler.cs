@@ -1,5 +1,5 @@
-// Stand-in for the CAD host's API: the handler of the transaction events event OnUndo.
+// Stand-in for the CAD host's API: the handler told before and after a transaction is undone.
 namespace Inventor
 {
-    public delegate void TransactionEventsSink_OnUndoEventHandler(Transaction TransactionObject, NameValueMap Context, EventTimingEnum BeforeOrAfter, out HandlingCodeEnum HandlingCode);
+    public delegate void TransactionEventsSink_OnUndoEventHandler(Transaction TransactionObject, NameValueMap Context, EventTimingEnum BeforeOrAfter, ref HandlingCodeEnum HandlingCode);
 }

@@ -4,7 +4,7 @@ namespace Inventor
 {
     using System.Collections.Generic;
 
-    public class TransactionManagerObject : TransactionManager
+    public partial class TransactionManagerObject : TransactionManager
     {
         public List<Transaction> CommittedTransactions { get; } = new List<Transaction>();
         public Transaction CurrentTransaction { get; internal set; }
@@ -20,8 +20,6 @@ namespace Inventor
 
         public Transaction StartTransaction(Document Document, string DisplayName) => StartTransaction((_Document)Document, DisplayName);
 
-        public TransactionEventsObject TransactionEvents { get; } = new TransactionEventsObject();
-        TransactionEvents TransactionManager.TransactionEvents => TransactionEvents;
 
         /// <summary>The last committed transaction leaves the undo list (the stand-in keeps no earlier states to restore).</summary>
         public void UndoTransaction()
@@ -29,9 +27,9 @@ namespace Inventor
             if (CommittedTransactions.Count == 0)
                 return;
             Transaction last = CommittedTransactions[CommittedTransactions.Count - 1];
-            TransactionEvents.Undo(last, EventTimingEnum.kBefore);
+            ((TransactionEventsObject)TransactionEvents).Undo(last, EventTimingEnum.kBefore);
             CommittedTransactions.RemoveAt(CommittedTransactions.Count - 1);
-            TransactionEvents.Undo(last, EventTimingEnum.kAfter);
+            ((TransactionEventsObject)TransactionEvents).Undo(last, EventTimingEnum.kAfter);
         }
     }
 }

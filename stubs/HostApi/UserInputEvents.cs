@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: the user's input events (commands started, context menus, selection, double clicks).
+// Stand-in for the CAD host's API: the events of the user's input.
 namespace Inventor
 {
     public interface UserInputEvents

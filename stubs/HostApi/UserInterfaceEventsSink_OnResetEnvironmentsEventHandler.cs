@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's API: the handler of the user interface events event OnResetEnvironments.
+// Stand-in for the CAD host's API: the environments were reset.
 namespace Inventor
 {
     public delegate void UserInterfaceEventsSink_OnResetEnvironmentsEventHandler(ObjectsEnumerator Environments, NameValueMap Context);

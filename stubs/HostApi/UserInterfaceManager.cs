@@ -11,5 +11,6 @@ namespace Inventor
         Environment ActiveEnvironment { get; }
         CommandBars CommandBars { get; }
         Environments Environments { get; }
+        bool SceneRedrawDisabled { get; set; }
     }
 }

@@ -3,5 +3,7 @@ namespace Inventor
 {
     public interface UserParameter : Parameter
     {
+        string Units { get; set; }
+        void Delete();
     }
 }

@@ -11,5 +11,6 @@ namespace Inventor
         UserParameter this[object Index] { get; }
 
         UserParameter AddByValue(string Name, object Value, object UnitsSpecifier);
+        UserParameter AddByExpression(string Name, string Expression, object UnitsSpecifier);
     }
 }

@@ -1,12 +1,16 @@
-// Stand-in for the CAD host's API: the user parameters among a document's parameters.
+// Stand-in for the CAD host's API: the user parameters among a document's parameters; added by value, or by an
+// expression that is a number with an optional unit (a length in centimetres, the database unit), anything else refused.
 namespace Inventor
 {
     using System;
     using System.Collections;
+    using System.Globalization;
     using System.Linq;
+    using System.Text.RegularExpressions;
 
     public class UserParametersObject : UserParameters
     {
+        private static readonly Regex NumberWithUnit = new Regex(@"^\s*([-+]?(?:\d+\.?\d*|\.\d+)(?:[eE][-+]?\d+)?)\s*([A-Za-z_]\w*)?\s*$");
         private readonly ParametersObject m_parameters;
 
         internal UserParametersObject(ParametersObject parameters)
@@ -25,6 +29,30 @@ namespace Inventor
 
         public UserParameter AddByValue(string Name, object Value, object UnitsSpecifier) =>
             (UserParameter)m_parameters.Add(Name, Value, Convert.ToString(UnitsSpecifier), ParameterTypeEnum.kUserParameter);
+
+        public UserParameter AddByExpression(string Name, string Expression, object UnitsSpecifier)
+        {
+            double value = ParseExpression(Expression, out string unit);
+            string units = unit ?? Convert.ToString(UnitsSpecifier);
+            var length = new UnitsOfMeasureObject();
+            if (UnitsOfMeasureObject.TryGetLengthUnits(units, out UnitsTypeEnum type))
+            {
+                value = length.ConvertUnits(value, type, UnitsTypeEnum.kDatabaseLengthUnits);
+            }
+            return (UserParameter)m_parameters.Add(Name, value, units, ParameterTypeEnum.kUserParameter);
+        }
+
+        /// <summary>The number of an expression and its unit (null when it has none); anything else is refused.</summary>
+        internal static double ParseExpression(string expression, out string unit)
+        {
+            Match match = NumberWithUnit.Match(expression ?? "");
+            if (!match.Success)
+            {
+                throw new ArgumentException("The host stand-in takes a number with an optional unit as an expression, not " + expression);
+            }
+            unit = match.Groups[2].Success ? match.Groups[2].Value : null;
+            return double.Parse(match.Groups[1].Value, CultureInfo.InvariantCulture);
+        }
 
         public IEnumerator GetEnumerator() => Items.GetEnumerator();
     }

@@ -10,8 +10,15 @@ namespace Inventor
             Z = z;
         }
 
-        public double X { get; }
-        public double Y { get; }
-        public double Z { get; }
+        public double X { get; private set; }
+        public double Y { get; private set; }
+        public double Z { get; private set; }
+
+        public void ScaleBy(double Scale)
+        {
+            X *= Scale;
+            Y *= Scale;
+            Z *= Scale;
+        }
     }
 }

@@ -10,7 +10,7 @@ namespace Inventor
         int Width { get; set; }
         WindowsSizeEnum WindowState { get; set; }
         void SaveAsBitmapWithOptions(string FileName, int Width, int Height, NameValueMap Options);
-        void Update();
         Camera Camera { get; }
+        void Update();
     }
 }

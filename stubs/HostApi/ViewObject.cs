@@ -30,6 +30,5 @@ namespace Inventor
                 bitmap.Save(FileName, System.Drawing.Imaging.ImageFormat.Png);
             }
         }
-        public Camera Camera => new ViewCameraObject(this);
     }
 }

@@ -4,24 +4,15 @@ namespace Inventor
     using System.Collections;
     using System.Linq;
 
-    public class ViewsObject : Views
+    public partial class ViewsObject : Views
     {
-        private readonly Documents m_documents;
-        // The one document whose view this is, or null for every open document's.
-        private readonly Document m_document;
+        private readonly System.Collections.IEnumerable m_documents;
 
-        internal ViewsObject(Documents documents, Document document = null)
+        internal ViewsObject(System.Collections.IEnumerable documents)
         {
             m_documents = documents;
-            m_document = document;
         }
 
-        public IEnumerator GetEnumerator() => Items.GetEnumerator();
-
-        private System.Collections.Generic.List<View> Items =>
-            (m_document != null ? new[] { m_document } : m_documents.Cast<Document>()).Select(d => (View)new ViewObject(d)).ToList();
-
-        public int Count => Items.Count;
-        public View this[int Index] => Items[Index - 1];
+        public IEnumerator GetEnumerator() => m_documents.Cast<Document>().Select(d => (View)new ViewObject(d)).GetEnumerator();
     }
 }

@@ -5,7 +5,7 @@ namespace Autodesk.iLogic.Core.Automation
     using Inventor;
 
     /// <summary>The event triggers of the documents, as the automation API hands them out.</summary>
-    public class AutomationEventTriggers : EventTriggers
+    public partial class AutomationEventTriggers : EventTriggers
     {
         public RulesOnAllTriggers get_DocumentTriggeredRules(Document doc) => new DocumentTriggers(doc);
 

@@ -19,9 +19,9 @@ namespace Autodesk.iLogic.Core.InventorEvents
         {
             if (events == null)
                 return;
-            events.OnUndo += (Transaction transaction, NameValueMap context, EventTimingEnum timing, out HandlingCodeEnum handling) =>
+            events.OnUndo += (Transaction transaction, NameValueMap context, EventTimingEnum timing, ref HandlingCodeEnum handling) =>
                 Raise(OnUndo, transaction, timing, out handling);
-            events.OnRedo += (Transaction transaction, NameValueMap context, EventTimingEnum timing, out HandlingCodeEnum handling) =>
+            events.OnRedo += (Transaction transaction, NameValueMap context, EventTimingEnum timing, ref HandlingCodeEnum handling) =>
                 Raise(OnRedo, transaction, timing, out handling);
         }
 

@@ -97,6 +97,19 @@ namespace Autodesk.iLogic.CommonUI.UI
 
 
 
+			// Where WPF is missing (mono) its half cannot load: the WinForms colours above stand.
+			try
+			{
+				UpdateWpfColors();
+			}
+			catch (Exception ex) when (ex is TypeLoadException || ex is System.IO.FileNotFoundException)
+			{
+			}
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private static void UpdateWpfColors()
+		{
 			// Only four colours are copied to WPF. The WPF dialog and border colours have their
 			// own fixed getters.
 			WpfThemeColors.ApplicationBackgroundColor = WinFormsToWpfColor(ApplicationBackgroundColor);

@@ -28,7 +28,15 @@ namespace Autodesk.iLogic.RuleEditor
             AmbientAssemblyRepositoryProvider.Repository = new FileBasedAssemblyRepository(asmRepoFolder);
 
             ParameterNameList.Initialize();
-            SyntaxEditorColorScheme.Initialize();
+            try
+            {
+                SyntaxEditorColorScheme.Initialize();
+            }
+            catch (TypeLoadException)
+            {
+                // Where WPF is missing (mono) the colour scheme cannot load, nor can the code editor
+                // open: the rest of the add-in starts without them.
+            }
             // Parameter names are left alone by auto case correction.
             VBAutoCaseCorrector.IsIgnoredName = ParameterNameList.IsInventorParameterName_IgnoreCase;
         }
