@@ -62,6 +62,11 @@ namespace Bluegrams.Application
             }
             foreach (SettingsPropertyValue value in collection)
             {
+                // A setting that has no value of its own (never set, nothing stored) is not written: its default stands.
+                if (value.SerializedValue == null)
+                {
+                    continue;
+                }
                 section.Elements("setting").Where(s => (string)s.Attribute("name") == value.Name).Remove();
                 section.Add(new XElement("setting", new XAttribute("name", value.Name), value.SerializedValue as string ?? ""));
             }

@@ -4,7 +4,7 @@ namespace DevExpress.Utils.Behaviors
     using System.ComponentModel;
     using System.Windows.Forms;
 
-    public class BehaviorManager : Component
+    public class BehaviorManager : Component, System.ComponentModel.ISupportInitialize
     {
         public BehaviorManager()
         {
@@ -21,6 +21,15 @@ namespace DevExpress.Utils.Behaviors
             {
                 behavior.Attach(control);
             }
+        }
+
+        // The designer's initialization brackets: nothing waits for them here.
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
         }
     }
 }

@@ -7,7 +7,7 @@ namespace DevExpress.XtraBars
     using System.Windows.Forms;
     using DevExpress.Utils;
 
-    public class BarManager : Component
+    public class BarManager : Component, System.ComponentModel.ISupportInitialize
     {
         private Control m_form;
 

@@ -10,7 +10,7 @@ namespace DevExpress.XtraEditors
     using DevExpress.XtraEditors.Repository;
     using DevExpress.XtraEditors.ViewInfo;
 
-    public class TextEdit : Control, ISupportLookAndFeel
+    public class TextEdit : Control, ISupportLookAndFeel, System.ComponentModel.ISupportInitialize
     {
         private BorderStyles m_borderStyle;
         private object m_editValue = "";
@@ -169,6 +169,15 @@ namespace DevExpress.XtraEditors
             Rectangle area = Rectangle.Inflate(new Rectangle(Point.Empty, Size), -border, -border);
             area = new Rectangle(area.X + padding.Left, area.Y + padding.Top, area.Width - padding.Horizontal - ButtonsArea.Width, area.Height - padding.Vertical);
             MaskBox.Bounds = area;
+        }
+
+        // The designer's initialization brackets: nothing waits for them here.
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
         }
     }
 }

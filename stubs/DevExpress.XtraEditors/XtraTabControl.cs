@@ -5,7 +5,7 @@ namespace DevExpress.XtraTab
     using DevExpress.LookAndFeel;
     using DevExpress.Utils;
 
-    public class XtraTabControl : TabControl, ISupportLookAndFeel
+    public class XtraTabControl : TabControl, ISupportLookAndFeel, System.ComponentModel.ISupportInitialize
     {
         public XtraTabControl()
         {
@@ -74,6 +74,15 @@ namespace DevExpress.XtraTab
             XtraTabPage page = SelectedTabPage;
             SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(m_previous, page));
             m_previous = page;
+        }
+
+        // The designer's initialization brackets: nothing waits for them here.
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
         }
     }
 }

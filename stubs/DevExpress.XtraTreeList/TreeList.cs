@@ -31,7 +31,7 @@ namespace DevExpress.XtraTreeList
         public object SelectImageList
         {
             get => ImageList;
-            set => ImageList = (ImageList)value;
+            set => ImageList = value as ImageList ?? (value as DevExpress.Utils.ImageCollection)?.ImageList;
         }
 
         public event FocusedNodeChangedEventHandler FocusedNodeChanged;

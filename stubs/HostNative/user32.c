@@ -1,5 +1,7 @@
 // Stand-in for what the programs call of Windows' user32 to keep a window on a screen: MonitorFromPoint gives the one
 // monitor (the X display's screen), GetMonitorInfo its bounds and work area (the screen's size, read from the X server).
+// A window's owner (SetWindowLongPtr/SetWindowLong with GWL_HWNDPARENT) is not kept: mono's windows have no owners on
+// the X server, so the call changes nothing and gives 0, the old value.
 // The user32 calls that mono's own support library answers (FindWindowExW, GetWindowLongA, SendMessageA, SetWindowPos)
 // are passed on to it, as mono would find them there without this library.
 #define _GNU_SOURCE
@@ -84,4 +86,14 @@ int SetWindowPos(void *window, void *after, int x, int y, int width, int height,
 {
     int (*call)(void *, void *, int, int, int, int, unsigned int) = Support("SetWindowPos");
     return call ? call(window, after, x, y, width, height, flags) : 0;
+}
+
+long SetWindowLongPtr(void *window, int index, long value)
+{
+    return 0;
+}
+
+int SetWindowLong(void *window, int index, int value)
+{
+    return 0;
 }

@@ -30,7 +30,7 @@ namespace Autodesk.iLogic.RuleEditor
             ParameterNameList.Initialize();
             try
             {
-                SyntaxEditorColorScheme.Initialize();
+                InitializeColorScheme();
             }
             catch (TypeLoadException)
             {
@@ -40,6 +40,9 @@ namespace Autodesk.iLogic.RuleEditor
             // Parameter names are left alone by auto case correction.
             VBAutoCaseCorrector.IsIgnoredName = ParameterNameList.IsInventorParameterName_IgnoreCase;
         }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void InitializeColorScheme() => SyntaxEditorColorScheme.Initialize();
 
         internal static void OnExit()
         {

@@ -1,0 +1,79 @@
+// The tests' host: the host stand-in's application with the iLogic add-in activated, its external rule folder, and a hand
+// on the dialogs that a command shows (found when shown, looked at, then closed or answered).
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ILogicAddin.Tests
+{
+    using System;
+    using System.IO;
+    using System.Linq;
+    using System.Windows.Forms;
+    using Inventor;
+
+    internal sealed class AddinHost : IDisposable
+    {
+        internal AddinHost(params string[] externalRules)
+        {
+            Folder = Path.Combine(Path.GetTempPath(), "iLogicAddinTests", Guid.NewGuid().ToString("N"));
+            RuleFolder = Path.Combine(Folder, "Rules");
+            Directory.CreateDirectory(RuleFolder);
+            foreach (string rule in externalRules)
+            {
+                int bar = rule.IndexOf('|');
+                System.IO.File.WriteAllText(Path.Combine(RuleFolder, rule.Substring(0, bar)), rule.Substring(bar + 1));
+            }
+            Application.iLogicOptions.ExternalRuleDirectories = new[] { RuleFolder };
+            Server.Activate(new AddInSiteObject(Application), true);
+        }
+
+        internal ApplicationObject Application { get; } = new ApplicationObject();
+        internal iLogic.StandardAddInServer Server { get; } = new iLogic.StandardAddInServer();
+        internal string Folder { get; }
+        internal string RuleFolder { get; }
+
+        internal ButtonDefinitionObject Button(string name) => (ButtonDefinitionObject)Application.CommandManager.ControlDefinitions[name];
+
+        internal void Run(string name) => Button(name).Execute();
+
+        internal string PathOf(string name) => Path.Combine(Folder, name);
+
+        /// <summary>While the action runs, each shown form of type T is looked at (then closed, unless the look closes it).</summary>
+        internal static void WhenShown<T>(Action<T> look, Action action) where T : Form
+        {
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                T form = System.Windows.Forms.Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (form != null)
+                {
+                    timer.Stop();
+                    look(form);
+                    if (!form.IsDisposed && form.Visible)
+                        form.Close();
+                    timer.Start();
+                }
+            };
+            timer.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+        }
+
+        public void Dispose()
+        {
+            Server.Deactivate();
+            try
+            {
+                Directory.Delete(Folder, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+    }
+}
