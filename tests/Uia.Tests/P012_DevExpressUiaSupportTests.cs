@@ -25,6 +25,17 @@ namespace Uia.Tests
         private readonly Form _form = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(50, 50), Size = new Size(400, 300) };
         private readonly List<(object Element, int Id, object Value)> _raised = new List<(object, int, object)>();
 
+        private readonly System.Threading.SynchronizationContext _context = System.Threading.SynchronizationContext.Current;
+        private static readonly UiThreadContext s_ui = new UiThreadContext();
+
+        /// <summary>The UI thread's context: what the providers post to it runs when the thread pumps (PumpUntil).</summary>
+        private sealed class UiThreadContext : System.Threading.SynchronizationContext
+        {
+            public readonly System.Collections.Concurrent.ConcurrentQueue<Action> Posted = new System.Collections.Concurrent.ConcurrentQueue<Action>();
+
+            public override void Post(System.Threading.SendOrPostCallback d, object state) => Posted.Enqueue(() => d(state));
+        }
+
         public P012_DevExpressUiaSupportTests()
         {
             UIA.UiaCoreExports.AutomationEventRaised += OnEvent;
@@ -37,6 +48,7 @@ namespace Uia.Tests
             UIA.UiaCoreExports.PropertyChangedEventRaised -= OnChange;
             UIASupport.IsUIARecordingEnabled = false;
             _form.Dispose();
+            System.Threading.SynchronizationContext.SetSynchronizationContext(_context);
         }
 
         private void OnEvent(UIA.IRawElementProviderSimple p, int id) => _raised.Add((p, id, null));
@@ -48,9 +60,28 @@ namespace Uia.Tests
             _form.Controls.AddRange(controls);
             _form.Show();
             Application.DoEvents();
+            // The providers post their work to the UI thread's context, as on the host's UI thread (xunit's own context
+            // would run it on a worker thread, mono's WinForms one on the thread that first made it; mono installs its
+            // own when controls are made, so the test's is set after them).
+            System.Threading.SynchronizationContext.SetSynchronizationContext(s_ui);
             var root = new FormAccessible(_form);
             UiaObjectAccessor.AddFormAcessible(root);
             return root;
+        }
+
+        /// <summary>Lets the form's message loop run the calls that the providers post, until they are done.</summary>
+        private static void PumpUntil(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(5);
+            do
+            {
+                while (s_ui.Posted.TryDequeue(out Action posted))
+                {
+                    posted();
+                }
+                Application.DoEvents();
+            }
+            while (!done() && DateTime.Now < end);
         }
 
         private static T Pattern<T>(UiaAccessibleObjectBase accessible, int patternId) =>
@@ -86,7 +117,7 @@ namespace Uia.Tests
             // Expanding through the toggle pattern (run after the call returns) adds the children's items.
             var parts = accessible.Children[0];
             Pattern<UIA.IToggleProvider>(parts, 10015).Toggle();
-            Application.DoEvents();
+            PumpUntil(() => tree.Nodes[0].Expanded);
             Assert.True(tree.Nodes[0].Expanded);
             Assert.Equal(UIA.ToggleState.ToggleState_On, Pattern<UIA.IToggleProvider>(parts, 10015).ToggleState);
             var bolt = Find(accessible, "Bolt");
@@ -161,7 +192,7 @@ namespace Uia.Tests
             var toolbar = root.Children.OfType<ToolBarAccessible>().Single();
             var button = Assert.IsType<ToolBarInvokeItemAccessible>(Assert.Single(toolbar.Children));
             Pattern<UIA.IInvokeProvider>(button, 10000).Invoke();
-            Application.DoEvents();
+            PumpUntil(() => clicks > 0);
             Assert.Equal(1, clicks);
             Assert.Equal("Save the file", button.AutomationId.Split('.').Last());
             Assert.Contains(_raised, r => r.Element == ElementProxy.StaticWrap(button) && r.Id == 20009);
