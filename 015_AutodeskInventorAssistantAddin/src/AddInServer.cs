@@ -418,7 +418,7 @@ public partial class AddInServer : global::Inventor.ApplicationAddInServer
         if (_IsReadonlyMode is null)
         {
             // Worked out once; later calls keep the first answer.
-            _IsReadonlyMode = app.SoftwareVersion.ProductEdition == ApplicationEditionEnum.kViewerEdition;
+            _IsReadonlyMode = app.SoftwareVersion.ProductEdition == SoftwareProductEditionEnum.kReadOnlyModeEdition;
         }
     }
     #endregion ApplicationAddInServer Members

@@ -53,5 +53,7 @@ namespace Inventor
         AssetLibrary ActiveMaterialLibrary { get; }
         AssetLibraries AssetLibraries { get; }
         iLogicOptions iLogicOptions { get; }
+        ClientOperationEvents ClientOperationEvents { get; }
+        string ADPSessionId { get; }
     }
 }

@@ -17,5 +17,6 @@ namespace Inventor
         string Caption { get; set; }
         ControlDefinition VisibilityControl { get; }
         void Move(int Left, int Top, int Height, int Width);
+        void Delete();
     }
 }

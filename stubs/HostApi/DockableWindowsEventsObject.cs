@@ -14,11 +14,12 @@ namespace Inventor
             return handlingCode;
         }
 
-        /// <summary>The user hides the window: the handlers are told before it goes.</summary>
+        /// <summary>The user hides the window: the handlers are told before it goes and after.</summary>
         public void Hide(DockableWindow window)
         {
             OnHide?.Invoke(window, EventTimingEnum.kBefore, new NameValueMapObject(), out _);
             window.Visible = false;
+            OnHide?.Invoke(window, EventTimingEnum.kAfter, new NameValueMapObject(), out _);
         }
     }
 }

@@ -6,5 +6,6 @@ namespace Inventor
         kBefore = 1,
         kAfter = 2,
         kAbort = 3,
+        kEventTimingAfter = kAfter,
     }
 }

@@ -7,5 +7,6 @@ namespace Inventor
         string DisplayName { get; }
         int Major { get; }
         int Minor { get; }
+        SoftwareProductEditionEnum ProductEdition { get; }
     }
 }

@@ -16,5 +16,6 @@ namespace Inventor
         /// </summary>
         public int Major => int.Parse(DisplayVersion.Split('.')[0]) - 1996;
         public int Minor => DisplayVersion.Contains(".") ? int.Parse(DisplayVersion.Split('.')[1]) : 0;
+        public SoftwareProductEditionEnum ProductEdition => SoftwareProductEditionEnum.kProfessionalProductEdition;
     }
 }

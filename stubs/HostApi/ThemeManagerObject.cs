@@ -15,7 +15,10 @@ namespace Inventor
             ActiveTheme = m_themes["LightTheme"];
         }
 
-        public Theme ActiveTheme { get; }
+        public Theme ActiveTheme { get; private set; }
+
+        /// <summary>The user picks another theme in the application options.</summary>
+        internal void Activate(string name) => ActiveTheme = m_themes[name];
 
         public Color GetComponentThemeColor(string ComponentName) =>
             ((ThemeObject)ActiveTheme).Colors.TryGetValue(ComponentName, out Color color)

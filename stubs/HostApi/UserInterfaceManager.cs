@@ -12,5 +12,6 @@ namespace Inventor
         CommandBars CommandBars { get; }
         Environments Environments { get; }
         bool SceneRedrawDisabled { get; set; }
+        BalloonTips BalloonTips { get; }
     }
 }

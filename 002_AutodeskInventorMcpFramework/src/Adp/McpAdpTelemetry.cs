@@ -37,6 +37,9 @@ public enum McpCallOrigin
     /// <summary>The public MCP endpoint forwarding a scripted caller's request: the public MCP server.</summary>
     CallerScripted = PublicAgent,
 
+    /// <summary>An extension's transport writing to the add-in's servers for an outside caller: the public MCP server.</summary>
+    ExternalTransport = PublicAgent,
+
     /// <summary>The private MCP server.</summary>
     PrivateAgent = 2,
 

@@ -244,7 +244,7 @@ namespace Autodesk.Inventor.AssistantAddin.Adaptors
 				string? disabledReply = null;
 				// A blocked call is answered with the configured reply and never reaches the
 				// server.
-				if (ExtensionManager.ToolConfigurationService.TryBlockToolsCallRequest(pair.Key, argsString, ref disabledReply))
+				if (ExtensionManager.ToolConfigurationService.TryBlockToolsCallRequest(pair.Key, argsString, out disabledReply))
 				{
 					outResult = JsonValue.FromJsonString(disabledReply);
 					return 0;
@@ -262,7 +262,7 @@ namespace Autodesk.Inventor.AssistantAddin.Adaptors
 						task = McpAdpTelemetry.MeasureToolCall(argsString,
 							(out string? reply) =>
 							{ return customMcp.HandleMessageAsync(AssistantUtil.ExtractId(oneMoreInnerJsonValue), argsString, out reply); },
-							ref completeReply);
+							out completeReply);
 
 						// Blocks the UI message thread until the tool call finishes. completeReply
 						// is filled by the measured call and is read only after this wait.

@@ -59,6 +59,40 @@ namespace Autodesk.Inventor.AssistantAddin.Adaptors
 			public TaskCompletionSource<JsonValue> Completion { get; } = new TaskCompletionSource<JsonValue>(TaskCreationOptions.RunContinuationsAsynchronously);
 		}
 
+		/// <summary>
+		/// Listens to the host's client operations, answered through the given panel.
+		/// </summary>
+		internal static void Subscribe(Application inventorApplication, DockPanel dockPanel)
+		{
+			Unsubscribe();
+			lock (s_lock)
+			{
+				s_inventorApplication = inventorApplication;
+				s_dockPanel = dockPanel;
+				s_clientOperationEvents = inventorApplication.ClientOperationEvents;
+			}
+			s_clientOperationEvents.OnClientOperation += OnClientOperation;
+		}
+
+		/// <summary>
+		/// Stops listening; a query still waiting fires no completion afterwards.
+		/// </summary>
+		internal static void Unsubscribe()
+		{
+			ClientOperationEvents? events;
+			lock (s_lock)
+			{
+				events = s_clientOperationEvents;
+				s_clientOperationEvents = null;
+				s_inventorApplication = null;
+				s_dockPanel = null;
+			}
+			if (events != null)
+			{
+				events.OnClientOperation -= OnClientOperation;
+			}
+		}
+
 		internal static void CompleteFromAiOperation(JsonValue? args)
 		{
 			if (args == null)

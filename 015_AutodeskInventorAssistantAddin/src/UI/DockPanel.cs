@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using System.Windows;
 using Autodesk.ADPDesktopSDK;
 using Autodesk.Inventor.AssistantAddin.Adaptors;
-using Autodesk.Inventor.IPC.Utility;
+using static Autodesk.Inventor.IPC.Utility;
 using Autodesk.Inventor.McpFramework; //LoggerService
 using Autodesk.Inventor.McpFramework.Ext;
 using Autodesk.Inventor.AssistantAddin;
@@ -17,7 +17,7 @@ namespace Autodesk.Inventor.AssistantAddin.UI;
 /// </summary>
 internal class DockPanel
 {
-    private nint _AAHostWndHandle = nint.Zero;
+    private nint _AAHostWndHandle = IntPtr.Zero;
     private global::Inventor.DockableWindow? _DockableWindow = null; // Dockable Window object
 
     public bool Create(global::Inventor.Application invApp)
@@ -100,7 +100,7 @@ internal class DockPanel
             uint height = 0;
             // 350 by 100 device-independent units are converted to pixels; only the width is
             // applied.
-            InterOper.WPFSizeToGDISize(new Size(350, 100), ref width, ref height);
+            InterOper.WPFSizeToGDISize(new Size(350, 100), out width, out height);
             _DockableWindow.Width = (int)width;
             _DockableWindow.Visible = true;
         }

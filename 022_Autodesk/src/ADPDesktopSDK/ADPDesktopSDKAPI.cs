@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 namespace Autodesk.ADPDesktopSDK
 {
     
-    public class ADPDesktopSDKAPI
+    public partial class ADPDesktopSDKAPI
     {
         public const UInt64 ADPSDK_MAJOR_VERSION = 7;
         public const UInt64 ADPSDK_MINOR_VERSION = 0;
@@ -951,7 +951,9 @@ namespace Autodesk.ADPDesktopSDK
             [Description("add")]
             UpdateType_Add,
             [Description("remove")]
-            UpdateType_Remove
+            UpdateType_Remove,
+            [Description("add")]
+            Append = UpdateType_Add,
         }
 
         public static int UpdateMCPServer(JsonValue inParam, UpdateType updateType = UpdateType.UpdateType_Replace)

@@ -10,7 +10,9 @@ namespace Autodesk.Inventor.McpDefinition
         /// Starts at 1, so a default zero value matches neither transport.
         /// </summary>
         ECustom = 1,
-        EHttp
+        EHttp,
+        Custom = ECustom,
+        Http = EHttp,
     }
 
     public class McpDefinition
@@ -71,6 +73,8 @@ namespace Autodesk.Inventor.McpDefinition
             // instance, and one of them may end up discarded along with anything registered on it.
             get { return _x ?? (_x = new McpDefinitions()); }
         }
+
+        public static McpDefinitions Instance => x;
 
         #region declaration
 
