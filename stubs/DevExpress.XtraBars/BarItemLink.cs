@@ -11,6 +11,9 @@ namespace DevExpress.XtraBars
         }
 
         public BarItem Item { get; }
+
+        /// <summary>The item's button on the screen (empty while it is on no shown bar).</summary>
+        public System.Drawing.Rectangle ScreenBounds => Item.Button?.Owner == null ? System.Drawing.Rectangle.Empty : Item.Button.Owner.RectangleToScreen(Item.Button.Bounds);
         public bool BeginGroup { get; set; }
 
         /// <summary>Closes the link's editor: its text becomes the item's value.</summary>

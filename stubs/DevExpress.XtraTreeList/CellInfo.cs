@@ -10,6 +10,14 @@ namespace DevExpress.XtraTreeList.ViewInfo
             Bounds = bounds;
         }
 
+        public CellInfo(DevExpress.XtraTreeList.Columns.TreeListColumn column, Rectangle bounds)
+            : this(bounds)
+        {
+            Column = column;
+        }
+
         public Rectangle Bounds { get; }
+
+        public DevExpress.XtraTreeList.Columns.TreeListColumn Column { get; }
     }
 }

@@ -14,5 +14,6 @@ namespace DevExpress.XtraTreeList
         ColumnEdge,
         RowIndicator,
         RowIndent,
+        ColumnButton,
     }
 }
