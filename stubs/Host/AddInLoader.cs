@@ -23,6 +23,7 @@ namespace Host
                         var addIn = (ApplicationAddInServer)Activator.CreateInstance(type);
                         addIn.Activate(new AddInSiteObject(application), true);
                         addIns.Add(addIn);
+                        (application.ApplicationAddIns as ApplicationAddInsObject)?.Items.Add(new ApplicationAddInObject(addIn));
                         output.WriteLine("activated " + type.FullName + " from " + Path.GetFileName(file));
                     }
                     catch (Exception ex)

@@ -1,4 +1,5 @@
-// Stand-in for the CAD host's API: the add-ins that the host program activated; an unknown class id is refused.
+// Stand-in for the CAD host's API: the add-ins that the host program activated; an unknown class id finds none (null),
+// as its callers check.
 namespace Inventor
 {
     using System;
@@ -15,7 +16,6 @@ namespace Inventor
         public IEnumerator GetEnumerator() => Items.GetEnumerator();
 
         public ApplicationAddIn get_ItemById(string ClientId) =>
-            Items.FirstOrDefault(a => string.Equals(a.ClassIdString, ClientId, StringComparison.OrdinalIgnoreCase))
-            ?? throw new ArgumentException("No add-in " + ClientId);
+            Items.FirstOrDefault(a => string.Equals(a.ClassIdString, ClientId, StringComparison.OrdinalIgnoreCase));
     }
 }

@@ -15,9 +15,9 @@ namespace ILogicExec.Tests
     /// </summary>
     internal sealed class TestAddin : iLogicAddin, CommonSettings
     {
-        internal TestAddin()
+        internal TestAddin(ApplicationObject application = null)
         {
-            Application = new ApplicationObject();
+            Application = application ?? new ApplicationObject();
             Central = new iLogicCentral(this, Application) { CommonSettings = this };
             Api = Central.ExternalApi;
         }

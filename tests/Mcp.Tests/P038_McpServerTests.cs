@@ -11,15 +11,19 @@ namespace Mcp.Tests
 
     // The in-process server as the add-in makes it (Module.CreateMcpServerUsing), its tools called through MCP
     // on documents of the host stand-in.
-    public sealed class InProcessServer : IDisposable
+    public class InProcessServer : IDisposable
     {
         public readonly ICustomMcpAbstraction Server;
         private int m_id;
 
-        public InProcessServer()
+        public InProcessServer() : this(() => Module.CreateMcpServerUsing(new InvTransport()))
+        {
+        }
+
+        protected InProcessServer(Func<ICustomMcpAbstraction> create)
         {
             HostThread.Start();
-            Server = Module.CreateMcpServerUsing(new InvTransport());
+            Server = create();
             Assert.True(Server.Start());
             Call("initialize", new JsonObject { ["protocolVersion"] = "2025-06-18", ["capabilities"] = new JsonObject(), ["clientInfo"] = new JsonObject { ["name"] = "test", ["version"] = "1" } });
             Server.HandleMessageAsync(null, "{\"jsonrpc\":\"2.0\",\"method\":\"notifications/initialized\"}", out _).Wait();

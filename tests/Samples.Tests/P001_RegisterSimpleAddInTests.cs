@@ -31,8 +31,14 @@ namespace Samples.Tests
         private static string HostFinds(string hostFolder)
         {
             var output = new StringWriter();
-            List<ApplicationAddInServer> addIns = AddInLoader.ActivateAll(new ApplicationObject(), hostFolder, output);
+            var application = new ApplicationObject();
+            List<ApplicationAddInServer> addIns = AddInLoader.ActivateAll(application, hostFolder, output);
             addIns.ForEach(a => a.Deactivate());
+            // The host's add-ins list those it activated, by their class id.
+            foreach (ApplicationAddIn addIn in application.ApplicationAddIns)
+            {
+                output.WriteLine("listed " + addIn.ClassIdString);
+            }
             return output.ToString();
         }
 
@@ -64,6 +70,7 @@ namespace Samples.Tests
             }
 
             Assert.Contains("activated Samples.Tests.SampleAddInServer from SimpleAddIn.dll", registered);
+            Assert.Contains("listed {" + typeof(SampleAddInServer).GUID.ToString().ToUpperInvariant() + "}", registered);
             Assert.Contains("no add-ins found", unregistered);
         }
     }

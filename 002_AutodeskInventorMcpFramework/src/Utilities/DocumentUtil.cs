@@ -93,6 +93,14 @@ public static class DocumentUtil
     }
 
     /// <summary>
+    /// The document lookup (<see cref="DocumentScope"/>) under the name 003's tools call: the active document for an
+    /// empty name, else the open document of that path or name (opened when <paramref name="createIfNotOpened"/>), its
+    /// model state or member activated when one is named; null when there is none.
+    /// </summary>
+    public static Inventor.Document FileName2Doc(string fileName, string modelStateName, bool createIfNotOpened) =>
+        new DocumentScope { FilePathOrName = fileName ?? "", ModelStateOrMemberName = modelStateName ?? "", OpenIfClosed = createIfNotOpened }.Resolve(out _, out _);
+
+    /// <summary>
     /// Compares by reference against each visible document. A document that is open but not
     /// visible, such as one loaded only as a reference, returns false.
     /// </summary>

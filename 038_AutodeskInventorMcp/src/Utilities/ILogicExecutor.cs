@@ -347,6 +347,13 @@ internal static class ILogicExecutor
         => BuildRuleNotFoundMessage(ruleName, docName, EnumerateRules(ilogic, doc));
 
     /// <summary>
+    /// The error of a document that 003's tools could not find (as 002's document lookup words it): no active document
+    /// when no path is given, else the path that is not open.
+    /// </summary>
+    public static string BuildDocumentNotFoundMessage(string? filePath) =>
+        string.IsNullOrWhiteSpace(filePath) ? "No active document" : "Document not found: " + filePath;
+
+    /// <summary>
     /// Extracts compile result information from an <see cref="CompileResult"/>.
     /// </summary>
     /// <param name="result">The compile result from CompileRule or CompileExternalRule.</param>

@@ -4,6 +4,8 @@ using Microsoft.Extensions.Logging;
 using Autodesk.Inventor.McpFramework;
 using Path = System.IO.Path;
 using File = System.IO.File;
+using System.Reflection;
+using ResourceDictionary = System.Windows.ResourceDictionary;
 
 namespace Autodesk.Inventor.Mcp.Utilities;
 
@@ -18,6 +20,93 @@ internal static class ILogicToolsUtil
     /// How a rule's source text is changed by an edit.
     /// </summary>
     public enum EditMode { Replace, Prepend, Append, FindReplace }
+
+    /// <summary>
+    /// The transaction name of the MCP tool implemented by <paramref name="method"/> (keyed by its
+    /// McpServerToolAttribute.Name) in <paramref name="txnNames"/>, 003's dictionary, or its "missing_txn_name" entry
+    /// when no method is given.
+    /// </summary>
+    public static string GetToolTxnName(this MethodBase method, ResourceDictionary txnNames)
+    {
+        if (method == null)
+        {
+            return (string)txnNames["missing_txn_name"];
+        }
+
+        string name = method.GetCustomAttribute<ModelContextProtocol.Server.McpServerToolAttribute>()?.Name;
+        return Autodesk.Inventor.McpFramework.Utilities.ToolsUtil.GetToolTxnName(name, txnNames);
+    }
+
+    /// <summary>
+    /// 003's resolution of a rule name: the name joined with one of the configured external rule directories (the
+    /// given one, or the only one configured), with the default extension when it has no rule extension; the file
+    /// need not exist.
+    /// </summary>
+    /// <returns>A tuple with the absolute path (when successful) or an error string (when not).</returns>
+    public static (string? AbsolutePath, string? Error) ResolveExternalRulePath(
+        string ruleName, string? directory, List<string> configuredDirs, string? defaultExtension)
+    {
+        string resolvedDir;
+
+        if (!string.IsNullOrWhiteSpace(directory))
+        {
+            string requestedDir = directory!.Trim();
+            // Relative input resolves against the process working directory, so a relative
+            // directory only matches when it lands on the same full path as a configured entry.
+            string requestedDirFull = Path.GetFullPath(requestedDir);
+            bool dirConfigured = false;
+
+            foreach (var configuredDir in configuredDirs)
+            {
+                if (string.Equals(Path.GetFullPath(configuredDir), requestedDirFull, StringComparison.OrdinalIgnoreCase))
+                {
+                    dirConfigured = true;
+                    break;
+                }
+            }
+
+            if (!dirConfigured)
+            {
+                var dirList = configuredDirs.Count > 0
+                    ? string.Join(", ", configuredDirs)
+                    : "(none configured)";
+                return (null, $"directory must match one of the configured external rule directories: {dirList}");
+            }
+
+            resolvedDir = requestedDir;
+        }
+        else
+        {
+            if (configuredDirs.Count == 0)
+            {
+                return (null, "No external rule directories configured in iLogic settings");
+            }
+            // With several configured directories there is no default, so the caller must choose.
+            if (configuredDirs.Count == 1)
+            {
+                resolvedDir = configuredDirs[0];
+            }
+            else
+            {
+                var dirList = string.Join(", ", configuredDirs);
+                return (null, $"Multiple external rule directories configured. Specify the directory parameter. Configured directories: {dirList}");
+            }
+        }
+
+        var absoluteName = NormalizeExternalFileName(ruleName, defaultExtension, out string? nameError);
+        if (nameError != null)
+        {
+            return (null, nameError);
+        }
+
+        var absolutePath = Path.Combine(resolvedDir, absoluteName!);
+        if (!IsPathWithinDirectory(absolutePath, resolvedDir))
+        {
+            return (null, "rule_name resolves to a path outside the configured external rule directory");
+        }
+
+        return (absolutePath, null);
+    }
 
     /// <summary>
     /// Resolves a <paramref name="ruleName"/> to a full path under configured external directories.

@@ -41,6 +41,7 @@ namespace Autodesk.iLogic.Core
             EventsConnector = new EventsConnector(this);
             ExternalApi = new iLogicAutomation(new Automation.AutomationEngine(this));
             CIP = new ParameterChangeCIP(this);
+            StandardObjectFactory.Creator = doc => new Automation.StandardObjectProvider(doc, this);
         }
 
         public static iLogicCentral Instance { get; private set; }

@@ -32,7 +32,7 @@ namespace Autodesk.iLogic.Core.EventsFireRules
                 var set = Set(false);
                 string name = triggerEvent.ToString();
                 var names = set != null && set.get_NameIsUsed(name) ? NoNameBinarySerializerUtil.ByteArrayToStringList((byte[])set.get_Item(name).Value) : new List<string>();
-                return new TriggerRuleList(this, triggerEvent, names.Select(n => (TriggeredRule)new TriggeredRuleName(n.StartsWith(ExternalPrefix, StringComparison.Ordinal) ? n.Substring(ExternalPrefix.Length) : n, n.StartsWith(ExternalPrefix, StringComparison.Ordinal))));
+                return new TriggerRuleList(Save, triggerEvent, names.Select(n => (TriggeredRule)new TriggeredRuleName(n.StartsWith(ExternalPrefix, StringComparison.Ordinal) ? n.Substring(ExternalPrefix.Length) : n, n.StartsWith(ExternalPrefix, StringComparison.Ordinal))));
             }
             set => Save(triggerEvent, Enumerable.Range(0, value.Count).Select(i => value[i]));
         }

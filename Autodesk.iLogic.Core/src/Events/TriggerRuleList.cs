@@ -6,16 +6,16 @@ namespace Autodesk.iLogic.Core.EventsFireRules
     using Autodesk.iLogic.Interfaces;
 
     /// <summary>
-    /// The rules of one event of a document, in order; each change is written to the document at once.
+    /// The rules of one event of a document (or of the global list), in order; each change is written at once.
     /// </summary>
     public class TriggerRuleList : RulesOnOneTrigger, IEnumerable
     {
-        private readonly DocumentTriggers m_owner;
+        private readonly System.Action<TriggerEvent, IEnumerable<TriggeredRule>> m_save;
         private readonly List<TriggeredRule> m_rules;
 
-        internal TriggerRuleList(DocumentTriggers owner, TriggerEvent triggerEvent, IEnumerable<TriggeredRule> rules)
+        internal TriggerRuleList(System.Action<TriggerEvent, IEnumerable<TriggeredRule>> save, TriggerEvent triggerEvent, IEnumerable<TriggeredRule> rules)
         {
-            m_owner = owner;
+            m_save = save;
             TriggerEvent = triggerEvent;
             m_rules = rules.ToList();
         }
@@ -60,7 +60,7 @@ namespace Autodesk.iLogic.Core.EventsFireRules
         private void Change(System.Action change)
         {
             change();
-            m_owner.Save(TriggerEvent, m_rules);
+            m_save(TriggerEvent, m_rules);
         }
 
         public IEnumerator GetEnumerator() => m_rules.GetEnumerator();

@@ -5,5 +5,7 @@ namespace Autodesk.iLogic.Core.UiBuilderStorage
     /// </summary>
     public interface UiBuilderGlue
     {
+        /// <summary>The form object of rule code for a document (the add-in's iLogicForm).</summary>
+        Autodesk.iLogic.Interfaces.IiLogicForm CreateFormObjectForRuleCode(Inventor.Document doc, Inventor.Application app);
     }
 }

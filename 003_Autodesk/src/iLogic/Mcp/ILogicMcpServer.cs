@@ -6,7 +6,7 @@ using System.Reflection;
 using System.Threading.Tasks;
 
 using Autodesk.Inventor.McpDefinition;
-using Autodesk.iLogic.Mcp.Transport;
+using Autodesk.Inventor.Mcp.Protocol;
 
 namespace Autodesk.iLogic.Mcp
 {

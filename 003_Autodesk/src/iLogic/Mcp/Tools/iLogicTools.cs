@@ -1,5 +1,5 @@
 using Autodesk.iLogic.Interfaces;
-using Autodesk.iLogic.Mcp.Utilities;
+using Autodesk.Inventor.Mcp.Utilities;
 using Autodesk.Inventor.McpFramework;
 using Autodesk.Inventor.McpFramework.Utilities;
 using Microsoft.Extensions.Logging;
@@ -102,7 +102,7 @@ namespace Autodesk.iLogic.Mcp.Tools
         {
             arguments ??= string.Empty;
             description ??= string.Empty;
-            string txnName = ILogicToolsUtil.GetToolTxnName(MethodInfo.GetCurrentMethod()!);
+            string txnName = ILogicToolsUtil.GetToolTxnName(MethodInfo.GetCurrentMethod()!, Module.TxnNames);
 
             // Declared outside the transaction so the outer finally can remove the temp rule file
             // even when the transaction call itself throws. It stays null if the code never
@@ -922,7 +922,7 @@ namespace Autodesk.iLogic.Mcp.Tools
             rule_name = rule_name.Trim();
             arguments ??= string.Empty;
             location = (location ?? "internal").Trim().ToLowerInvariant();
-            string txnName = ILogicToolsUtil.GetToolTxnName(MethodInfo.GetCurrentMethod()!);
+            string txnName = ILogicToolsUtil.GetToolTxnName(MethodInfo.GetCurrentMethod()!, Module.TxnNames);
 
             // The check-only path never runs the rule and never parses arguments, so invalid JSON
             // in arguments is ignored there.
@@ -1303,7 +1303,7 @@ namespace Autodesk.iLogic.Mcp.Tools
                 };
             }
 
-            string txnName = ILogicToolsUtil.GetToolTxnName(MethodInfo.GetCurrentMethod()!);
+            string txnName = ILogicToolsUtil.GetToolTxnName(MethodInfo.GetCurrentMethod()!, Module.TxnNames);
 
             if (location == "external")
             {
@@ -1640,7 +1640,7 @@ namespace Autodesk.iLogic.Mcp.Tools
                 };
             }
 
-            string txnName = ILogicToolsUtil.GetToolTxnName(MethodInfo.GetCurrentMethod()!);
+            string txnName = ILogicToolsUtil.GetToolTxnName(MethodInfo.GetCurrentMethod()!, Module.TxnNames);
 
             if (location == "external")
             {
@@ -2064,7 +2064,7 @@ namespace Autodesk.iLogic.Mcp.Tools
                 });
             }
 
-            string txnName = ILogicToolsUtil.GetToolTxnName(MethodInfo.GetCurrentMethod()!);
+            string txnName = ILogicToolsUtil.GetToolTxnName(MethodInfo.GetCurrentMethod()!, Module.TxnNames);
 
             // Internal rules: use the native iLogic API inside an Inventor transaction.
             return InventorContext.InvokeTransaction<Result<DeleteRuleResult>>(invApp =>
