@@ -40,81 +40,21 @@ internal static class ILogicToolsUtil
     /// <summary>
     /// 003's resolution of a rule name: the name joined with one of the configured external rule directories (the
     /// given one, or the only one configured), with the default extension when it has no rule extension; the file
-    /// need not exist.
+    /// need not exist, and no existing file is looked for.
     /// </summary>
     /// <returns>A tuple with the absolute path (when successful) or an error string (when not).</returns>
     public static (string? AbsolutePath, string? Error) ResolveExternalRulePath(
-        string ruleName, string? directory, List<string> configuredDirs, string? defaultExtension)
-    {
-        string resolvedDir;
-
-        if (!string.IsNullOrWhiteSpace(directory))
-        {
-            string requestedDir = directory!.Trim();
-            // Relative input resolves against the process working directory, so a relative
-            // directory only matches when it lands on the same full path as a configured entry.
-            string requestedDirFull = Path.GetFullPath(requestedDir);
-            bool dirConfigured = false;
-
-            foreach (var configuredDir in configuredDirs)
-            {
-                if (string.Equals(Path.GetFullPath(configuredDir), requestedDirFull, StringComparison.OrdinalIgnoreCase))
-                {
-                    dirConfigured = true;
-                    break;
-                }
-            }
-
-            if (!dirConfigured)
-            {
-                var dirList = configuredDirs.Count > 0
-                    ? string.Join(", ", configuredDirs)
-                    : "(none configured)";
-                return (null, $"directory must match one of the configured external rule directories: {dirList}");
-            }
-
-            resolvedDir = requestedDir;
-        }
-        else
-        {
-            if (configuredDirs.Count == 0)
-            {
-                return (null, "No external rule directories configured in iLogic settings");
-            }
-            // With several configured directories there is no default, so the caller must choose.
-            if (configuredDirs.Count == 1)
-            {
-                resolvedDir = configuredDirs[0];
-            }
-            else
-            {
-                var dirList = string.Join(", ", configuredDirs);
-                return (null, $"Multiple external rule directories configured. Specify the directory parameter. Configured directories: {dirList}");
-            }
-        }
-
-        var absoluteName = NormalizeExternalFileName(ruleName, defaultExtension, out string? nameError);
-        if (nameError != null)
-        {
-            return (null, nameError);
-        }
-
-        var absolutePath = Path.Combine(resolvedDir, absoluteName!);
-        if (!IsPathWithinDirectory(absolutePath, resolvedDir))
-        {
-            return (null, "rule_name resolves to a path outside the configured external rule directory");
-        }
-
-        return (absolutePath, null);
-    }
+        string ruleName, string? directory, List<string> configuredDirs, string? defaultExtension) =>
+        ResolveExternalRulePath(ruleName, directory, configuredDirs, defaultExtension, resolveForCreate: true, searchExisting: false);
 
     /// <summary>
     /// Resolves a <paramref name="ruleName"/> to a full path under configured external directories.
     /// Accepts optional subdirectory prefix (e.g. Samples\ExportIDW). No path traversal allowed.
     /// When <paramref name="resolveForCreate"/> is true and the file is not found, returns a path (new file).
+    /// With <paramref name="searchExisting"/> false no existing file is looked for (003's resolution).
     /// </summary>
     public static (string? FullPath, string? Error) ResolveExternalRulePath(string ruleName, string? directory,
-        List<string> configuredDirs, string? defaultExtension = null, bool resolveForCreate = false)
+        List<string> configuredDirs, string? defaultExtension = null, bool resolveForCreate = false, bool searchExisting = true)
     {
         // An empty or null list fails at once, so the later steps can always index at least one
         // configured directory.
@@ -171,7 +111,7 @@ internal static class ILogicToolsUtil
             searchDirs = configuredDirs;
         }
 
-        (string? foundPath, string? findErr) = FindExternalRuleInConfiguredDirectories(ruleName, searchDirs);
+        (string? foundPath, string? findErr) = searchExisting ? FindExternalRuleInConfiguredDirectories(ruleName, searchDirs) : (null, null);
         if (foundPath != null)
         {
             return (foundPath, null);
