@@ -63,5 +63,6 @@ namespace Inventor
         bool Visible { get; set; }
         bool IsCIPEnabled { get; }
         bool _IsReplayingTranscript { get; }
+        string ADPSessionId { get; }
     }
 }

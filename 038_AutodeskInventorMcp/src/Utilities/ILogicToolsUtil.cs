@@ -4,6 +4,8 @@ using Microsoft.Extensions.Logging;
 using Autodesk.Inventor.McpFramework;
 using Path = System.IO.Path;
 using File = System.IO.File;
+using System.Reflection;
+using ResourceDictionary = System.Windows.ResourceDictionary;
 
 namespace Autodesk.Inventor.Mcp.Utilities;
 
@@ -20,12 +22,39 @@ internal static class ILogicToolsUtil
     public enum EditMode { Replace, Prepend, Append, FindReplace }
 
     /// <summary>
+    /// The transaction name of the MCP tool implemented by <paramref name="method"/> (keyed by its
+    /// McpServerToolAttribute.Name) in <paramref name="txnNames"/>, 003's dictionary, or its "missing_txn_name" entry
+    /// when no method is given.
+    /// </summary>
+    public static string GetToolTxnName(this MethodBase method, ResourceDictionary txnNames)
+    {
+        if (method == null)
+        {
+            return (string)txnNames["missing_txn_name"];
+        }
+
+        string name = method.GetCustomAttribute<ModelContextProtocol.Server.McpServerToolAttribute>()?.Name;
+        return Autodesk.Inventor.McpFramework.Utilities.ToolsUtil.GetToolTxnName(name, txnNames);
+    }
+
+    /// <summary>
+    /// 003's resolution of a rule name: the name joined with one of the configured external rule directories (the
+    /// given one, or the only one configured), with the default extension when it has no rule extension; the file
+    /// need not exist, and no existing file is looked for.
+    /// </summary>
+    /// <returns>A tuple with the absolute path (when successful) or an error string (when not).</returns>
+    public static (string? AbsolutePath, string? Error) ResolveExternalRulePath(
+        string ruleName, string? directory, List<string> configuredDirs, string? defaultExtension) =>
+        ResolveExternalRulePath(ruleName, directory, configuredDirs, defaultExtension, resolveForCreate: true, searchExisting: false);
+
+    /// <summary>
     /// Resolves a <paramref name="ruleName"/> to a full path under configured external directories.
     /// Accepts optional subdirectory prefix (e.g. Samples\ExportIDW). No path traversal allowed.
     /// When <paramref name="resolveForCreate"/> is true and the file is not found, returns a path (new file).
+    /// With <paramref name="searchExisting"/> false no existing file is looked for (003's resolution).
     /// </summary>
     public static (string? FullPath, string? Error) ResolveExternalRulePath(string ruleName, string? directory,
-        List<string> configuredDirs, string? defaultExtension = null, bool resolveForCreate = false)
+        List<string> configuredDirs, string? defaultExtension = null, bool resolveForCreate = false, bool searchExisting = true)
     {
         // An empty or null list fails at once, so the later steps can always index at least one
         // configured directory.
@@ -82,7 +111,7 @@ internal static class ILogicToolsUtil
             searchDirs = configuredDirs;
         }
 
-        (string? foundPath, string? findErr) = FindExternalRuleInConfiguredDirectories(ruleName, searchDirs);
+        (string? foundPath, string? findErr) = searchExisting ? FindExternalRuleInConfiguredDirectories(ruleName, searchDirs) : (null, null);
         if (foundPath != null)
         {
             return (foundPath, null);

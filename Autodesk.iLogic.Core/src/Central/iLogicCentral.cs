@@ -42,6 +42,7 @@ namespace Autodesk.iLogic.Core
             ExternalApi = new iLogicAutomation(new Automation.AutomationEngine(this));
             CIP = new ParameterChangeCIP(this);
             TransactionEventsManager.Connect(app.TransactionManager.TransactionEvents);
+            StandardObjectFactory.Creator = doc => new Automation.StandardObjectProvider(doc, this);
         }
 
         public static iLogicCentral Instance { get; private set; }
