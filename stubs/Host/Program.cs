@@ -12,6 +12,7 @@ namespace Host
         {
             var application = new ApplicationObject { MainFrameHWND = MainFrame.Create() };
             string folder = args.Length > 0 ? args[0] : AppDomain.CurrentDomain.BaseDirectory;
+            HostOptions.Load(application);
             List<ApplicationAddInServer> addIns = AddInLoader.ActivateAll(application, folder, Console.Out);
             IpcTerms.Initialize(Console.Out);
             UiModules.Initialize(folder, Console.Out);
@@ -21,6 +22,7 @@ namespace Host
                 addIn.Deactivate();
                 Console.WriteLine("deactivated " + addIn.GetType().FullName);
             }
+            HostOptions.Save(application);
             return 0;
         }
     }
