@@ -6,5 +6,6 @@ namespace DevExpress.XtraTreeList
         public bool ShowExpandCollapseItems { get; set; } = true;
         public bool EnableColumnMenu { get; set; } = true;
         public bool EnableFooterMenu { get; set; } = true;
+        public bool EnableNodeMenu { get; set; } = true;
     }
 }

@@ -53,7 +53,16 @@ namespace Inventor
         AssetLibrary ActiveMaterialLibrary { get; }
         AssetLibraries AssetLibraries { get; }
         iLogicOptions iLogicOptions { get; }
+        ColorScheme ActiveColorScheme { get; }
         ClientOperationEvents ClientOperationEvents { get; }
+        FileAccessEvents FileAccessEvents { get; }
+        int Left { get; set; }
+        int Top { get; set; }
+        int Width { get; set; }
+        int Height { get; set; }
+        bool Visible { get; set; }
+        bool IsCIPEnabled { get; }
+        bool _IsReplayingTranscript { get; }
         string ADPSessionId { get; }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the CAD host's API: an add-in that the host program activated: its class id is its server class's Guid,
-// its automation object the server's.
+// which is also its client id, its automation object the server's.
 namespace Inventor
 {
     public class ApplicationAddInObject : ApplicationAddIn
@@ -12,6 +12,7 @@ namespace Inventor
         }
 
         public string ClassIdString => "{" + m_server.GetType().GUID.ToString().ToUpperInvariant() + "}";
+        public string ClientId => ClassIdString;
         public bool Activated => true;
         public object Automation => m_server.Automation;
     }

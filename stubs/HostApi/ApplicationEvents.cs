@@ -15,5 +15,6 @@ namespace Inventor
         event ApplicationEventsSink_OnQuitEventHandler OnQuit;
         event ApplicationEventsSink_OnActiveProjectChangedEventHandler OnActiveProjectChanged;
         event ApplicationEventsSink_OnDocumentChangeEventHandler OnDocumentChange;
+        event ApplicationEventsSink_OnActivateViewEventHandler OnActivateView;
     }
 }

@@ -11,5 +11,8 @@ namespace Inventor
         bool Visible { get; }
         ComponentOccurrence OccurrenceOne { get; }
         ComponentOccurrence OccurrenceTwo { get; }
+        object Parent { get; }
+        bool ResultOfiMate { get; }
+        iMateResult iMateResult { get; }
     }
 }

@@ -4,5 +4,6 @@ namespace Inventor
     public interface AssemblyConstraintsEnumerator : System.Collections.IEnumerable
     {
         int Count { get; }
+        [System.Runtime.CompilerServices.IndexerName("Item")] AssemblyConstraint this[int Index] { get; }
     }
 }

@@ -20,6 +20,8 @@ namespace Inventor
 
         public int Count => m_constraints.Count;
 
+        public AssemblyConstraint this[int Index] => m_constraints[Index - 1];
+
         public FlushConstraint AddFlushConstraint(object EntityOne, object EntityTwo, object Offset, object BiasPointOne = null, object BiasPointTwo = null)
         {
             int n = 1;
@@ -36,6 +38,8 @@ namespace Inventor
 
         internal AssemblyConstraintsEnumerator Involving(ComponentOccurrence occurrence) =>
             new AssemblyConstraintsObject(m_definition, m_constraints.Where(c => c.OccurrenceOne == occurrence || c.OccurrenceTwo == occurrence));
+
+        internal ComponentDefinitionObject Definition => m_definition;
 
         internal void Remove(FlushConstraintObject constraint) => m_constraints.Remove(constraint);
 

@@ -14,5 +14,7 @@ namespace Inventor
         SketchSettings SketchSettings { get; }
         DisplaySettings DisplaySettings { get; }
         LightingStyles LightingStyles { get; }
+        DocumentsEnumerator AllReferencedDocuments { get; }
+        bool IsOpenExpress { get; }
     }
 }

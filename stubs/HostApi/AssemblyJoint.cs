@@ -10,5 +10,6 @@ namespace Inventor
         bool Visible { get; }
         ComponentOccurrence OccurrenceOne { get; }
         ComponentOccurrence OccurrenceTwo { get; }
+        AssemblyJointDefinition Definition { get; }
     }
 }

@@ -11,5 +11,7 @@ namespace Inventor
         object NativeObject { get; }
         object Parent { get; }
         bool Expanded { get; set; }
+        bool Visible { get; set; }
+        void Delete();
     }
 }

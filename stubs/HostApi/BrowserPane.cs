@@ -10,5 +10,7 @@ namespace Inventor
         void Update();
         void Refresh();
         void Activate();
+        string InternalName { get; }
+        void Delete();
     }
 }

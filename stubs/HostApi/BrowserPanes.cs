@@ -7,5 +7,6 @@ namespace Inventor
         BrowserNodeDefinition GetNativeBrowserNodeDefinitionWithOptions(object NativeObject, NameValueMap Options);
         BrowserPane ActivePane { get; }
         int Count { get; }
+        BrowserPanesEvents BrowserPanesEvents { get; }
     }
 }

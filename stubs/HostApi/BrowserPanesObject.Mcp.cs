@@ -1,5 +1,4 @@
-// Stand-in for the CAD host's API: how many browser panes a document has and the active one (an assembly's model
-// browser; other documents have none).
+// Stand-in for the CAD host's API: how many browser panes a document has and the active one (its model browser).
 namespace Inventor
 {
     using System.Linq;

@@ -6,5 +6,9 @@ namespace Inventor
         ViewOrientationTypeEnum ViewOrientationType { get; set; }
         void Apply();
         void SaveAsBitmapWithOptions(string FullFileName, int Width, int Height, NameValueMap Options);
+        Point Eye { get; }
+        Point Target { get; }
+        UnitVector UpVector { get; }
+        void GetExtents(out double Width, out double Height);
     }
 }

@@ -3,5 +3,6 @@ namespace Inventor
 {
     public enum CenterlineTypeEnum
     {
+        kCenterlineType2D,
     }
 }

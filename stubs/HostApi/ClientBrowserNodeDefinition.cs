@@ -1,7 +1,7 @@
 // Stand-in for the CAD host's API: a client browser node definition object, with the members that the callers read.
 namespace Inventor
 {
-    public interface ClientBrowserNodeDefinition
+    public interface ClientBrowserNodeDefinition : BrowserNodeDefinition
     {
         string Label { get; }
         int Id { get; }
@@ -9,5 +9,8 @@ namespace Inventor
         string ToolTipText { get; }
         bool IsReferenced { get; }
         bool BuiltIn { get; }
+        AttributeSets AttributeSets { get; }
+        object Parent { get; }
+        void SetLabel(string Label);
     }
 }

@@ -3,6 +3,7 @@ namespace Inventor
 {
     public interface CommandBarList : System.Collections.IEnumerable
     {
+        int Count { get; }
         void Add(CommandBar CommandBar);
     }
 }

@@ -8,6 +8,8 @@ namespace Inventor
     {
         private readonly List<CommandBar> m_bars = new List<CommandBar>();
 
+        public int Count => m_bars.Count;
+
         public void Add(CommandBar CommandBar) => m_bars.Add(CommandBar);
 
         public IEnumerator GetEnumerator() => m_bars.GetEnumerator();

@@ -1,8 +1,9 @@
-// Stand-in for the CAD host's API: the kinds of command bar.
+// Stand-in for the CAD host's API: the kind of a command bar.
 namespace Inventor
 {
     public enum CommandBarTypeEnum
     {
         kRegularCommandBar = 1,
+        kShortCutMenuCommandBar,
     }
 }

@@ -14,5 +14,6 @@ namespace Inventor
             PromptMessageRestrictionsEnum Restrictions, object ExternalObject);
         void ClearPrivateEvents();
         void PostPrivateEvent(PrivateEventTypeEnum EventType, object Data);
+        UserInputEvents UserInputEvents { get; }
     }
 }

@@ -37,5 +37,9 @@ namespace Inventor
         public int PromptMessage(object Message, int MessageType, string DisplayName, int ButtonType,
             PromptMessageRestrictionsEnum Restrictions, object ExternalObject) =>
             PromptMessage(Message, ButtonType, DisplayName, null, Restrictions, null);
+
+        internal ApplicationObject Application { get; set; }
+        public UserInputEventsObject UserInputEvents { get; } = new UserInputEventsObject();
+        UserInputEvents CommandManager.UserInputEvents => UserInputEvents;
     }
 }

@@ -38,5 +38,6 @@ namespace Inventor
         Features AssemblyComponentDefinition.Features => EmptyHostCollection.Instance;
         public OccurrencePatterns OccurrencePatterns => EmptyHostCollection.Instance;
         public AssemblyJoints Joints => EmptyHostCollection.Instance;
+        public ClientGraphicsCollection ClientGraphicsCollection { get; } = new ClientGraphicsCollectionObject();
     }
 }

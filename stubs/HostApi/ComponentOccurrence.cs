@@ -48,5 +48,6 @@ namespace Inventor
         FileDescriptor ReferencedFileDescriptor { get; }
         void Suppress(bool SkipDocumentSave = false);
         void Unsuppress();
+        AssemblyComponentDefinition Parent { get; }
     }
 }

@@ -11,5 +11,6 @@ namespace Inventor
         string LastUpdatedVersion { get; set; }
         void Delete();
         void Execute2(bool Synchronous);
+        ControlDefinitionEvents ControlDefinitionEvents { get; }
     }
 }

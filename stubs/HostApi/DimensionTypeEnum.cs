@@ -3,5 +3,8 @@ namespace Inventor
 {
     public enum DimensionTypeEnum
     {
+        kLinearDimension,
+        kLinearForeshortened,
+        kArcLengthForeshortenedDimension,
     }
 }

@@ -40,5 +40,15 @@ namespace Inventor
         void Save2(bool SaveDependents = true, object DocumentsToSave = null);
         void Update2(bool AcceptErrorsAndContinue = false);
         DocumentInterests DocumentInterests { get; }
+        DocumentsEnumerator AllReferencedDocuments { get; }
+        CommandTypesEnum DisabledCommandTypes { get; set; }
+        bool DisplayNameOverridden { get; }
+        int FileSaveCounter { get; }
+        bool IsModifiable { get; }
+        void Rebuild();
+        DocumentDescriptorsEnumerator ReferencedDocumentDescriptors { get; }
+        SoftwareVersion SoftwareVersionCreated { get; }
+        AttributeManager AttributeManager { get; }
+        DocumentEvents DocumentEvents { get; }
     }
 }

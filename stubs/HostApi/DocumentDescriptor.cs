@@ -7,5 +7,7 @@ namespace Inventor
         object ReferencedDocument { get; }
         bool ReferenceMissing { get; }
         FileDescriptor ReferencedFileDescriptor { get; }
+        bool ReferenceSuppressed { get; }
+        ModelStateTypeEnum ReferencedModelState { get; }
     }
 }

@@ -4,5 +4,6 @@ namespace Inventor
     public enum DocumentLoadStateEnum
     {
         kFullyLoadedDocumentLoadState,
+        kFullyResolvedDocumentLoadState,
     }
 }

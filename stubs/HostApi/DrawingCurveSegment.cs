@@ -7,5 +7,6 @@ namespace Inventor
         Curve2dTypeEnum GeometryType { get; }
         bool HiddenLine { get; }
         bool Visible { get; }
+        DrawingCurve Parent { get; }
     }
 }

@@ -4,5 +4,6 @@ namespace Inventor
     public interface DrawingStandardStyle
     {
         string Name { get; }
+        ObjectDefaultsStyle ActiveObjectDefaults { get; }
     }
 }

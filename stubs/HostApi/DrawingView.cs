@@ -7,5 +7,11 @@ namespace Inventor
         ObjectTypeEnum Type { get; }
         DrawingViewTypeEnum ViewType { get; }
         DocumentDescriptor ReferencedDocumentDescriptor { get; }
+        Sheet Parent { get; }
+        Point2d Center { get; }
+        double Width { get; }
+        double Height { get; }
+        bool IsFlatPatternView { get; }
+        bool IsUpdateComplete { get; }
     }
 }

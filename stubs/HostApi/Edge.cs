@@ -7,5 +7,7 @@ namespace Inventor
         CurveTypeEnum CurveType { get; }
         Faces Faces { get; }
         double Tolerance { get; }
+        SurfaceBody Parent { get; }
+        AttributeSets AttributeSets { get; }
     }
 }

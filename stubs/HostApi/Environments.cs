@@ -3,6 +3,7 @@ namespace Inventor
 {
     public interface Environments : System.Collections.IEnumerable
     {
+        int Count { get; }
         [System.Runtime.CompilerServices.IndexerName("Item")] Environment this[object Index] { get; }
     }
 }

@@ -11,5 +11,7 @@ namespace Inventor
         Edges Edges { get; }
         Vertices Vertices { get; }
         EdgeLoops EdgeLoops { get; }
+        SurfaceBody Parent { get; }
+        AttributeSets AttributeSets { get; }
     }
 }

@@ -5,21 +5,28 @@ namespace Inventor
 
     public class FileDescriptor
     {
-        private readonly ReferencedOLEFileDescriptor m_reference;
+        private readonly System.Func<string> m_fullFileName;
+        private readonly System.Action<string> m_replace;
 
         internal FileDescriptor(ReferencedOLEFileDescriptor reference)
+            : this(() => reference.FullFileName, name => reference.FullFileName = name)
         {
-            m_reference = reference;
         }
 
-        public string FullFileName => m_reference.FullFileName;
+        internal FileDescriptor(System.Func<string> fullFileName, System.Action<string> replace)
+        {
+            m_fullFileName = fullFileName;
+            m_replace = replace;
+        }
+
+        public string FullFileName => m_fullFileName();
 
         // The stand-in does not track whether a reference is resolved.
         public ReferenceStatusEnum ReferenceStatus => ReferenceStatusEnum.kUnknownReferenceStatus;
 
         public void ReplaceReference(string FullFileName)
         {
-            m_reference.FullFileName = Path.GetFullPath(FullFileName);
+            m_replace(Path.GetFullPath(FullFileName));
         }
     }
 }

@@ -12,7 +12,9 @@ namespace Inventor
         FileDialogEvents FileDialogEvents { get; }
         void ShowSave();
         bool CancelError { get; set; }
-        bool MultiSelectEnabled { get; set; }
         void ShowOpen();
+        bool InsertMode { get; set; }
+        bool MultiSelectEnabled { get; set; }
+        NameValueMap OptionValues { get; }
     }
 }

@@ -6,5 +6,6 @@ namespace Inventor
         string DisplayName { get; set; }
         string FullFileName { get; set; }
         string FileName { get; set; }
+        object Document { get; set; }
     }
 }

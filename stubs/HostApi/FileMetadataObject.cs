@@ -7,6 +7,8 @@ namespace Inventor
 
         public string DisplayName { get; set; } = "";
         public string FullFileName { get; set; } = "";
+        /// <summary>The document that the file will hold (null when not given).</summary>
+        public object Document { get; set; }
 
         public string FileName
         {

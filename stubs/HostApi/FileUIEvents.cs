@@ -3,6 +3,7 @@ namespace Inventor
 {
     public interface FileUIEvents
     {
+        event FileUIEventsSink_OnPopulateFileMetadataEventHandler OnPopulateFileMetadata;
         void PopulateFileMetadata(ObjectCollection FileMetadataObjects, string Formulae, NameValueMap Context, out HandlingCodeEnum HandlingCode);
     }
 }

@@ -3,5 +3,6 @@ namespace Inventor
 {
     public interface FlushConstraint : AssemblyConstraint
     {
+        Parameter Offset { get; }
     }
 }

@@ -6,5 +6,6 @@ namespace Inventor
         kUpToDateHealth,
         kInconsistentHealth,
         kInErrorHealth,
+        kDeletedHealth,
     }
 }

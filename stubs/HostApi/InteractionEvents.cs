@@ -18,5 +18,7 @@ namespace Inventor
         bool InteractionDisabled { get; set; }
         void SetCursor(CursorTypeEnum CursorType, object CursorData = null, object HotSpotX = null);
         string Name { get; set; }
+        KeyboardEvents KeyboardEvents { get; }
+        Document TargetDocument { get; }
     }
 }

@@ -12,6 +12,6 @@ namespace Inventor
         ModelStateMemberGenerationStatusEnum GenerateOnSaveStatus { get; set; }
         bool ModelStateDelegationAssociative { get; set; }
         ModelState DelegateModelState { get; set; }
-        object Parent { get; }
+        ComponentDefinition Parent { get; }
     }
 }

@@ -14,7 +14,7 @@ namespace Inventor
             m_owner.Remove(this);
         }
         // The part or assembly definition of the document.
-        public object Parent => m_owner.Definition;
+        public ComponentDefinition Parent => m_owner.Definition;
         public ModelStateMemberGenerationStatusEnum GenerateOnSaveStatus { get; set; }
         public bool ModelStateDelegationAssociative { get; set; }
     }

@@ -3,5 +3,7 @@ namespace Inventor
 {
     public enum MultiUserModeEnum
     {
+        kSingleUserMode,
+        kVaultMode,
     }
 }

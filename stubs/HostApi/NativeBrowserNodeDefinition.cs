@@ -4,5 +4,7 @@ namespace Inventor
     public interface NativeBrowserNodeDefinition : BrowserNodeDefinition
     {
         object NativeObject { get; }
+        stdole.IPictureDisp Icon { get; }
+        stdole.IPictureDisp ExpandedIcon { get; }
     }
 }

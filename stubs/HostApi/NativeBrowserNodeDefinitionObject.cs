@@ -11,6 +11,9 @@ namespace Inventor
 
         public object NativeObject { get; }
         public ObjectTypeEnum Type => ObjectTypeEnum.kNativeBrowserNodeDefinitionObject;
+        // The stand-in draws no icons.
+        public stdole.IPictureDisp Icon => null;
+        public stdole.IPictureDisp ExpandedIcon => null;
         public string Label => NativeObject is ComponentOccurrence occurrence ? occurrence.Name : ((Document)NativeObject).DisplayName;
     }
 }

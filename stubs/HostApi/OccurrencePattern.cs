@@ -9,5 +9,7 @@ namespace Inventor
         OccurrencePatternSuppressionEnum Suppressed { get; }
         bool Visible { get; }
         bool IsPatternElement { get; }
+        ComponentDefinition Parent { get; }
+        OccurrencePatternElements OccurrencePatternElements { get; }
     }
 }

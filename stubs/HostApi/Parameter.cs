@@ -17,12 +17,13 @@ namespace Inventor
         ParameterDisplayFormatEnum DisplayFormat { get; set; }
         ActionTypeEnum DisabledActionTypes { get; set; }
         double ModelValue { get; }
-        object DrivenBy { get; }
         object Parent { get; }
         ObjectsEnumerator Dependents { get; }
         string ToleranceInfo { get; }
         ObjectTypeEnum Type { get; }
         HealthStatusEnum HealthStatus { get; }
         bool InUse { get; }
+        ObjectCollection DrivenBy { get; }
+        double _Value { get; }
     }
 }

@@ -18,14 +18,22 @@ namespace Inventor
         public ObjectsEnumerator Dependents => new ObjectsEnumeratorObject(new object[0]);
         public ActionTypeEnum DisabledActionTypes { get; set; }
         public ParameterDisplayFormatEnum DisplayFormat { get; set; }
-        public object DrivenBy { get; set; }
         public HealthStatusEnum HealthStatus { get; set; }
         public bool InUse { get; set; }
         public double ModelValue { get; set; }
         public ModelValueTypeEnum ModelValueType { get; set; }
-        public object Parent { get; set; }
+        private object m_parent;
+        private ObjectTypeEnum? m_type;
+
+        /// <summary>The document of the parameter's list unless set.</summary>
+        public object Parent { get => m_parent ?? Owner?.Document; set => m_parent = value; }
         public int Precision { get; set; }
         public string ToleranceInfo { get; set; }
-        public ObjectTypeEnum Type { get; set; }
+        /// <summary>A model or a user parameter, by its kind, unless set.</summary>
+        public ObjectTypeEnum Type
+        {
+            get => m_type ?? (ParameterType == ParameterTypeEnum.kModelParameter ? ObjectTypeEnum.kModelParameterObject : ObjectTypeEnum.kUserParameterObject);
+            set => m_type = value;
+        }
     }
 }

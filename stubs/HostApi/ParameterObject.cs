@@ -36,5 +36,9 @@ namespace Inventor
         public bool IsKey { get; set; }
         public bool ExposedAsProperty { get; set; }
         public string Comment { get; set; } = "";
+        // None of the stand-in's parameters is driven by another.
+        public ObjectCollection DrivenBy => new ObjectCollectionObject();
+        /// <summary>The value as a number.</summary>
+        public double _Value => System.Convert.ToDouble(Value, System.Globalization.CultureInfo.InvariantCulture);
     }
 }

@@ -51,6 +51,9 @@ namespace Inventor
         /// <summary>Told of each new value (the document raises the modelling event).</summary>
         internal Action<Parameter> Changed { get; set; }
 
+        /// <summary>The document whose parameters these are.</summary>
+        internal Document Document { get; set; }
+
         internal void OnChanged(Parameter parameter) => Changed?.Invoke(parameter);
 
         internal IEnumerable<XElement> ToXml() =>
@@ -71,5 +74,6 @@ namespace Inventor
         }
 
         public IEnumerator GetEnumerator() => m_parameters.GetEnumerator();
+
     }
 }

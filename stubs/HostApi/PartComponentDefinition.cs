@@ -27,5 +27,6 @@ namespace Inventor
         Sketches3D Sketches3D { get; }
         bool IsContentMember { get; }
         iPartMember iPartMember { get; }
+        ClientGraphicsCollection ClientGraphicsCollection { get; }
     }
 }

@@ -15,5 +15,6 @@ namespace Inventor
         SketchSettings SketchSettings { get; }
         DisplaySettings DisplaySettings { get; }
         LightingStyles LightingStyles { get; }
+        PartEvents PartEvents { get; }
     }
 }

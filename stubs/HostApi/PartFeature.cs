@@ -12,7 +12,8 @@ namespace Inventor
         bool Suppressed { get; }
         bool IsOwnedByFeature { get; }
         bool ConsumeInputs { get; }
-        bool Parent { get; }
         bool Shared { get; }
+        ComponentDefinition Parent { get; }
+        ParametersEnumerator Parameters { get; }
     }
 }

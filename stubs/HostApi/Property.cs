@@ -8,5 +8,6 @@ namespace Inventor
         string DisplayName { get; }
         int PropId { get; }
         void Delete();
+        string Expression { get; }
     }
 }

@@ -7,5 +7,6 @@ namespace Inventor
         PositionalRepresentations PositionalRepresentations { get; }
         DesignViewRepresentation ActiveDesignViewRepresentation { get; }
         DesignViewRepresentations DesignViewRepresentations { get; }
+        LevelOfDetailRepresentation ActiveLevelOfDetailRepresentation { get; }
     }
 }

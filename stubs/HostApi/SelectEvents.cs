@@ -7,7 +7,6 @@ namespace Inventor
         event SelectEventsSink_OnPreSelectEventHandler OnPreSelect;
         event SelectEventsSink_OnSelectEventHandler OnSelect;
         event SelectEventsSink_OnUnSelectEventHandler OnUnSelect;
-        bool SingleSelectEnabled { get; set; }
         ComponentOccurrence RestrictSelectionToOccurrence { get; set; }
         ObjectsEnumerator SelectedEntities { get; }
         void AddSelectionFilter(SelectionFilterEnum Filter);
@@ -15,5 +14,8 @@ namespace Inventor
         void AddToSelectedEntities(object Entity);
         void RemoveFromSelectedEntities(object Entity);
         void ResetSelections();
+        bool SingleSelectEnabled { get; set; }
+        bool MouseMoveEnabled { get; set; }
+        event SelectEventsSink_OnStopPreSelectEventHandler OnStopPreSelect;
     }
 }

@@ -7,5 +7,12 @@ namespace Inventor
         kPartFilter,
         kAssemblyOccurrenceFilter,
         kAssemblyLeafOccurrenceFilter,
+        kDrawingDefaultFilter,
+        kDrawingCurveSegmentFilter,
+        kDrawingDimensionFilter,
+        kDrawingNoteFilter,
+        kDrawingBalloonFilter,
+        kDrawingCenterlineFilter,
+        kDrawingCentermarkFilter,
     }
 }

@@ -35,5 +35,6 @@ namespace Inventor
         Centermarks Centermarks { get; }
         string TextPropertySource { get; }
         ClientViews ClientViews { get; }
+        object Parent { get; }
     }
 }

@@ -9,5 +9,6 @@ namespace Inventor
         ObjectTypeEnum Type { get; }
         bool IsSolid { get; }
         bool Visible { get; }
+        Edges Edges { get; }
     }
 }

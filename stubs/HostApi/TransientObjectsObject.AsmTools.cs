@@ -4,6 +4,5 @@ namespace Inventor
     public partial class TransientObjectsObject
     {
         public FileMetadata CreateFileMetadata(object FullFileName = null) => new FileMetadataObject { FullFileName = FullFileName as string ?? "" };
-        public ObjectCollection CreateObjectCollection(object Collection = null) => new ObjectCollectionObject();
     }
 }

@@ -3,6 +3,6 @@ namespace Inventor
 {
     public partial class ViewObject
     {
-        public Camera Camera => new CameraObject((DocumentObject)Document);
+        public Camera Camera => new CameraObject((DocumentObject)Document, this);
     }
 }

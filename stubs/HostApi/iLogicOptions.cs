@@ -5,6 +5,10 @@ namespace Inventor
     {
         string[] ExternalRuleDirectories { get; set; }
         object ExternalRuleFileNames { get; set; }
-        string ExternalRuleDefaultExtension { get; }
+        string ExternalRuleDefaultExtension { get; set; }
+        string CustomAddInDirectory { get; set; }
+        bool EnableRuleSecurityInspection { get; set; }
+        iLogicEventTriggersFilterEnum EventTriggersFilter { get; set; }
+        iLogicExcelEngineTypeEnum ExcelEngineType { get; set; }
     }
 }

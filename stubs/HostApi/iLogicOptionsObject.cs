@@ -6,6 +6,10 @@ namespace Inventor
     {
         public string[] ExternalRuleDirectories { get; set; } = new string[0];
         public object ExternalRuleFileNames { get; set; } = new string[0];
-        public string ExternalRuleDefaultExtension => ".iLogicVb";
+        public string ExternalRuleDefaultExtension { get; set; } = ".iLogicVb";
+        public string CustomAddInDirectory { get; set; } = "";
+        public bool EnableRuleSecurityInspection { get; set; } = true;
+        public iLogicEventTriggersFilterEnum EventTriggersFilter { get; set; } = iLogicEventTriggersFilterEnum.kiLogicFilterAllowAll;
+        public iLogicExcelEngineTypeEnum ExcelEngineType { get; set; } = iLogicExcelEngineTypeEnum.kExcelEngineSystemType;
     }
 }

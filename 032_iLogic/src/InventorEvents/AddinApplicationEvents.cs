@@ -31,12 +31,44 @@ namespace iLogic.InventorEvents
 
         private Inventor.Document _previousEditDocument;
 
+        internal AddinApplicationEvents(Inventor.Application app)
+        {
+            m_app = app;
+            mobjApplicationEvents = app.ApplicationEvents;
+            mobjAsmEvents = app.AssemblyEvents;
+            m_transactionEvents = Autodesk.iLogic.Core.iLogicCentral.Instance.TransactionEventsManager;
+        }
+
         public void AddHandlers()
         {
+            mobjApplicationEvents.OnApplicationOptionChange += mobjApplicationEvents_OnApplicationOptionChange;
+            mobjApplicationEvents.OnDocumentChange += MobjApplicationEvents_OnDocumentChange;
+            mobjApplicationEvents.OnActivateView += mobjApplicationEvents_OnActivateView;
+            mobjApplicationEvents.OnNewEditObject += mobjApplicationEvents_OnNewEditObject;
+            mobjApplicationEvents.OnSaveDocument += MobjApplicationEvents_OnSaveDocument;
+            mobjAsmEvents.OnLoadStateChange += mobjAsmEvents_OnLoadStateChange;
+            m_transactionEvents.OnBeforeUndoRedo += transactionEvents_OnBeforeUndoRedo;
+            m_transactionEvents.OnUndo += transactionEvents_OnUndoRedo;
+            m_transactionEvents.OnRedo += transactionEvents_OnUndoRedo;
         }
 
         public void RemoveHandlers()
         {
+            mobjApplicationEvents.OnApplicationOptionChange -= mobjApplicationEvents_OnApplicationOptionChange;
+            mobjApplicationEvents.OnDocumentChange -= MobjApplicationEvents_OnDocumentChange;
+            mobjApplicationEvents.OnActivateView -= mobjApplicationEvents_OnActivateView;
+            mobjApplicationEvents.OnNewEditObject -= mobjApplicationEvents_OnNewEditObject;
+            mobjApplicationEvents.OnSaveDocument -= MobjApplicationEvents_OnSaveDocument;
+            mobjAsmEvents.OnLoadStateChange -= mobjAsmEvents_OnLoadStateChange;
+            m_transactionEvents.OnBeforeUndoRedo -= transactionEvents_OnBeforeUndoRedo;
+            m_transactionEvents.OnUndo -= transactionEvents_OnUndoRedo;
+            m_transactionEvents.OnRedo -= transactionEvents_OnUndoRedo;
+        }
+
+        public void Detach()
+        {
+            mobjApplicationEvents = null;
+            mobjAsmEvents = null;
         }
 
         private void transactionEvents_OnBeforeUndoRedo(object sender, int id)
@@ -85,7 +117,7 @@ namespace iLogic.InventorEvents
             }
         }
 
-        private void MobjApplicationEvents_OnDocumentChange(_Document DocumentObject, EventTimingEnum BeforeOrAfter, CommandTypesEnum ReasonsForChange, NameValueMap Context, out HandlingCodeEnum HandlingCode)
+        private void MobjApplicationEvents_OnDocumentChange(_Document DocumentObject, EventTimingEnum BeforeOrAfter, CommandTypesEnum ReasonsForChange, NameValueMap Context, ref HandlingCodeEnum HandlingCode)
         {
             HandlingCode = HandlingCodeEnum.kEventNotHandled;
 
@@ -216,7 +248,7 @@ namespace iLogic.InventorEvents
             StandardAddInServer.Instance.UpdateCommandStates();
         }
 
-        private void mobjAsmEvents_OnLoadStateChange(_AssemblyDocument DocumentObject, DocumentLoadStateEnum NewLoadState, EventTimingEnum BeforeOrAfter, NameValueMap Context, out HandlingCodeEnum HandlingCode)
+        private void mobjAsmEvents_OnLoadStateChange(_AssemblyDocument DocumentObject, DocumentLoadStateEnum NewLoadState, EventTimingEnum BeforeOrAfter, NameValueMap Context, ref HandlingCodeEnum HandlingCode)
         {
             HandlingCode = HandlingCodeEnum.kEventNotHandled;
 

@@ -175,7 +175,7 @@ namespace iLogic.UiBuilderConnect
         }
 
         private void applicationEvents_OnDocumentChange(_Document DocumentObject, EventTimingEnum BeforeOrAfter,
-            CommandTypesEnum ReasonsForChange, NameValueMap Context, out HandlingCodeEnum HandlingCode)
+            CommandTypesEnum ReasonsForChange, NameValueMap Context, ref HandlingCodeEnum HandlingCode)
         {
             // Set handling code to ensure other handlers are called.
             HandlingCode = HandlingCodeEnum.kEventNotHandled;
@@ -197,7 +197,7 @@ namespace iLogic.UiBuilderConnect
         }
 
         private void transactionEvents_OnUndo(Transaction TransactionObject, NameValueMap Context,
-            EventTimingEnum BeforeOrAfter, out HandlingCodeEnum HandlingCode)
+            EventTimingEnum BeforeOrAfter, ref HandlingCodeEnum HandlingCode)
         {
             // Set handling code to ensure other handlers are called.
             HandlingCode = HandlingCodeEnum.kEventNotHandled;
@@ -209,7 +209,7 @@ namespace iLogic.UiBuilderConnect
         }
 
         private void transactionEvents_OnRedo(Transaction TransactionObject, NameValueMap Context,
-            EventTimingEnum BeforeOrAfter, out HandlingCodeEnum HandlingCode)
+            EventTimingEnum BeforeOrAfter, ref HandlingCodeEnum HandlingCode)
         {
             // Set handling code to ensure other handlers are called.
             HandlingCode = HandlingCodeEnum.kEventNotHandled;

@@ -28,10 +28,21 @@ namespace Autodesk.iLogic.RuleEditor
             AmbientAssemblyRepositoryProvider.Repository = new FileBasedAssemblyRepository(asmRepoFolder);
 
             ParameterNameList.Initialize();
-            SyntaxEditorColorScheme.Initialize();
+            try
+            {
+                InitializeColorScheme();
+            }
+            catch (TypeLoadException)
+            {
+                // Where WPF is missing (mono) the colour scheme cannot load, nor can the code editor
+                // open: the rest of the add-in starts without them.
+            }
             // Parameter names are left alone by auto case correction.
             VBAutoCaseCorrector.IsIgnoredName = ParameterNameList.IsInventorParameterName_IgnoreCase;
         }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void InitializeColorScheme() => SyntaxEditorColorScheme.Initialize();
 
         internal static void OnExit()
         {
