@@ -7,5 +7,7 @@ namespace Autodesk.iLogic.Interfaces
     {
         kModalDialog,
         kModelessDialog,
+        /// <summary>As the form's specification says (modal or not): a rule that names no mode.</summary>
+        kDefault,
     }
 }

@@ -14,9 +14,9 @@ namespace Autodesk.iLogic.Interfaces
 
         bool EnablePositionAndSizeSaving { get; set; }
 
-        FormReturnValue Show(string formName, FormMode Mode);
+        FormReturnValue Show(string formName, FormMode Mode = FormMode.kDefault);
 
-        FormReturnValue ShowGlobal(string formName, FormMode Mode);
+        FormReturnValue ShowGlobal(string formName, FormMode Mode = FormMode.kDefault);
 
         void Close(string formName);
 

@@ -1097,6 +1097,7 @@ namespace iLogic
             LogWindow.Instance?.Cleanup();
             LoggerDockableWindow.Release();
             iLogicBrowserDockableWindow.DestroyDockableWindow();
+            IlogicBrowserTreeEditDialog.ReleaseDialog();
         }
 
         // frees the main objects used in the iLogicAddin

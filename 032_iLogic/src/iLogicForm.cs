@@ -51,13 +51,13 @@ namespace iLogic
 
 		public bool EnablePositionAndSizeSaving { get; set; }
 
-		public Autodesk.iLogic.Interfaces.FormReturnValue Show(string formName, Autodesk.iLogic.Interfaces.FormMode Mode)
+		public Autodesk.iLogic.Interfaces.FormReturnValue Show(string formName, Autodesk.iLogic.Interfaces.FormMode Mode = Autodesk.iLogic.Interfaces.FormMode.kDefault)
 		{
 			var storage = new Autodesk.iLogic.Core.UiBuilderStorage.UiAttributeStorage(document);
 			return ShowForm(formName, Mode, storage, "iLogicForm.Show");
 		}
 
-		public Autodesk.iLogic.Interfaces.FormReturnValue ShowGlobal(string formName, Autodesk.iLogic.Interfaces.FormMode Mode)
+		public Autodesk.iLogic.Interfaces.FormReturnValue ShowGlobal(string formName, Autodesk.iLogic.Interfaces.FormMode Mode = Autodesk.iLogic.Interfaces.FormMode.kDefault)
 		{
 			var storage = new Autodesk.iLogic.Core.UiBuilderStorage.UiFileStorage(application);
 			return ShowForm(formName, Mode, storage, "iLogicForm.ShowGlobal");

@@ -5,7 +5,7 @@ namespace DevExpress.XtraEditors.Repository
     using System.Windows.Forms;
     using DevExpress.Utils;
 
-    public class RepositoryItemTextEdit : RepositoryItem
+    public class RepositoryItemTextEdit : RepositoryItem, System.ComponentModel.ISupportInitialize
     {
         private Padding m_maskBoxPadding;
         private string m_nullValuePrompt = "";
@@ -27,5 +27,13 @@ namespace DevExpress.XtraEditors.Repository
         internal void OnChanged() => Changed?.Invoke(this, EventArgs.Empty);
 
         protected override void OnPropertiesChanged() => OnChanged();
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+        }
     }
 }

@@ -28,11 +28,17 @@ namespace Host
         }
 
         /// <summary>The host's file dialog: shows its title, filter and proposed name and takes the file (or several,
-        /// joined by "|") from the next input line; an empty line or "cancel" cancels it.</summary>
+        /// joined by "|") from the next input line; an empty line or "cancel" cancels it; "options" presses its Options button
+        /// (when it has one) and asks again.</summary>
         private string ChooseFile(TextReader input, FileDialogObject dialog)
         {
             m_output.WriteLine("file dialog " + dialog.DialogTitle + " [" + dialog.Filter + "] " + dialog.FileName);
             string answer = (ReadLine(input) ?? "").Trim();
+            if (answer == "options")
+            {
+                m_output.WriteLine(dialog.PressOptions() ? "options pressed" : "the dialog has no options");
+                return ChooseFile(input, dialog);
+            }
             return answer.Length == 0 || answer == "cancel" ? "" : string.Join("|", answer.Split('|').Select(Path.GetFullPath));
         }
 

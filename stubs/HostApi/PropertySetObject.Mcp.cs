@@ -1,5 +1,5 @@
 // Stand-in for the CAD host's API: a property set's internal name (its format id where the stand-in knows it)
-// and display name (without the "Inventor " prefix), and a property by name or position.
+// and display name (without the "Inventor " prefix), and a property by name or position. An unknown name throws as the host does (COMException).
 namespace Inventor
 {
     using System.Linq;
@@ -13,7 +13,7 @@ namespace Inventor
             get
             {
                 PropertyObject property = Index is string name
-                    ? Properties.FirstOrDefault(p => p.Name == name) ?? throw new System.ArgumentException("No property " + name + " in " + Name + ".")
+                    ? Properties.FirstOrDefault(p => p.Name == name) ?? throw new System.Runtime.InteropServices.COMException("No property " + name + " in " + Name + ".")
                     : Properties[System.Convert.ToInt32(Index) - 1];
                 property.Owner = this;
                 return property;

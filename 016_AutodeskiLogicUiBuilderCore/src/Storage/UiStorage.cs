@@ -40,11 +40,10 @@ namespace Autodesk.iLogic.UiBuilderCore.Storage
 			return names;
 		}
 
-		/// <summary>Stores the form as given again, so what saving it changed (its controls' names) is undone.</summary>
+		/// <summary>Drops the window state and customization kept for the form (by its name and id) apart from its
+		/// specification; the storages here keep none apart, so the stored form stays as it is.</summary>
 		public void ResetStateAndCustomization(FormSpecification formSpec)
 		{
-			if (FormSpecificationExists(formSpec.Name))
-				SaveFormSpecification(formSpec);
 		}
 
 		/// <summary>After a rename, the form of the old name goes.</summary>

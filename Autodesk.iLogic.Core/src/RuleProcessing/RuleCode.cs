@@ -11,7 +11,7 @@ namespace iLogic
     /// A rule's text made into the class that the rule compiler builds: its header lines (AddReference, AddVbFile,
     /// AddVbRule, AddResources made comments; Imports and Option kept) stay on top; then the class with the host,
     /// a field for each parameter that the rule names (read before Main, written back after it) and the rule's
-    /// objects (Parameter, ThisDoc, iLogicVb, RuleArguments, SharedVariable, ThisApplication); then the body, as
+    /// objects (Parameter, ThisDoc, iLogicVb, RuleArguments, SharedVariable, ThisApplication, iLogicForm); then the body, as
     /// Main (or as the class's members when it has its own Sub Main, or as whole code when it is straight VB).
     /// </summary>
     internal class RuleCode

@@ -185,6 +185,8 @@ namespace iLogic
         public object iLogicVb => new LowLevelInRule(Document, Central);
         public object RuleArguments { get; private set; } = new Autodesk.iLogic.Core.ForRuleCode.RuleArguments(null);
         public object SharedVariable => Central.SharedVariables;
+        /// <summary>The document's forms (the add-in's iLogicForm; none while the add-in has handed in no forms glue).</summary>
+        public object iLogicForm => new Autodesk.iLogic.Core.Automation.StandardObjectProvider(Document, Central).iLogicForm;
 
         #endregion
 

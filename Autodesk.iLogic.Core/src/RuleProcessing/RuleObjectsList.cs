@@ -6,7 +6,7 @@ namespace iLogic
     public static class RuleObjectsList
     {
         /// <summary>The objects that the rule class reads from its host, each a read-only property.</summary>
-        internal static readonly string[] HostObjects = { "ThisDoc", "iLogicVb", "RuleArguments", "SharedVariable", "ThisApplication" };
+        internal static readonly string[] HostObjects = { "ThisDoc", "iLogicVb", "RuleArguments", "SharedVariable", "ThisApplication", "iLogicForm" };
 
         public static IList<string> GetRuleObjectNames()
         {

@@ -28,7 +28,9 @@ namespace Autodesk.iLogic.Core.UiBuilderStorage
         private AttributeSet FindSet(string formName) =>
             FormSets.FirstOrDefault(s => (string)s.get_Item(NameAttribute).Value == formName);
 
-        public override ICollection<string> FormNames => FormSets.Select(s => (string)s.get_Item(NameAttribute).Value).ToList();
+        /// <summary>The forms, without the launcher page (which only lists them).</summary>
+        public override ICollection<string> FormNames =>
+            FormSets.Select(s => (string)s.get_Item(NameAttribute).Value).Where(n => n != FormSpecification.LauncherUiName).ToList();
         public override bool ContainsForms => FormSets.Any();
         public override bool HaveWriteAccess => true;
         public override bool FormSpecificationExists(string formName) => FindSet(formName) != null;
@@ -37,7 +39,7 @@ namespace Autodesk.iLogic.Core.UiBuilderStorage
         public override FormSpecification LoadFormSpecification(string formName)
         {
             AttributeSet set = FindSet(formName);
-            return set == null ? null : UiFileStorage.FromXml((string)set.get_Item(SpecAttribute).Value);
+            return set != null ? UiFileStorage.FromXml((string)set.get_Item(SpecAttribute).Value) : new FormSpecification(formName);
         }
 
         public override void SaveFormSpecification(FormSpecification formSpec)
@@ -65,9 +67,9 @@ namespace Autodesk.iLogic.Core.UiBuilderStorage
 
         public override void Rename(string oldName, string newName)
         {
-            FormSpecification spec = LoadFormSpecification(oldName);
-            if (spec == null)
+            if (!FormSpecificationExists(oldName))
                 return;
+            FormSpecification spec = LoadFormSpecification(oldName);
             spec.Name = newName;
             AttributeSet set = FindSet(oldName);
             set.get_Item(NameAttribute).Value = newName;

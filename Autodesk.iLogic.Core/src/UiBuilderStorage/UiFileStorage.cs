@@ -28,9 +28,10 @@ namespace Autodesk.iLogic.Core.UiBuilderStorage
 
         private string FileOf(string formName) => Path.Combine(DirectoryName, formName + Extension);
 
+        /// <summary>The forms, without the launcher page (which only lists them).</summary>
         public override ICollection<string> FormNames =>
             Directory.Exists(DirectoryName)
-                ? Directory.GetFiles(DirectoryName, "*" + Extension).Select(Path.GetFileNameWithoutExtension).OrderBy(n => n).ToList()
+                ? Directory.GetFiles(DirectoryName, "*" + Extension).Select(Path.GetFileNameWithoutExtension).Where(n => n != FormSpecification.LauncherUiName).OrderBy(n => n).ToList()
                 : new List<string>();
 
         public override bool ContainsForms => FormNames.Count > 0;
@@ -39,7 +40,7 @@ namespace Autodesk.iLogic.Core.UiBuilderStorage
         public override bool IsReadOnly(string formName) => File.Exists(FileOf(formName)) && new FileInfo(FileOf(formName)).IsReadOnly;
 
         public override FormSpecification LoadFormSpecification(string formName) =>
-            FormSpecificationExists(formName) ? FromXml(File.ReadAllText(FileOf(formName))) : null;
+            FormSpecificationExists(formName) ? FromXml(File.ReadAllText(FileOf(formName))) : new FormSpecification(formName);
 
         /// <summary>Writes the form's file; a new form changes the list of global forms (GlobalFormsEvents).</summary>
         public override void SaveFormSpecification(FormSpecification formSpec)
@@ -65,9 +66,9 @@ namespace Autodesk.iLogic.Core.UiBuilderStorage
 
         public override void Rename(string oldName, string newName)
         {
-            FormSpecification spec = LoadFormSpecification(oldName);
-            if (spec == null)
+            if (!FormSpecificationExists(oldName))
                 return;
+            FormSpecification spec = LoadFormSpecification(oldName);
             spec.Name = newName;
             SaveFormSpecification(spec);
             DeleteFormSpecification(oldName);
