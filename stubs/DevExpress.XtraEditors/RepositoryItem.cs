@@ -4,7 +4,7 @@ namespace DevExpress.XtraEditors.Repository
     using System.ComponentModel;
     using DevExpress.XtraEditors.Controls;
 
-    public class RepositoryItem : Component
+    public class RepositoryItem : Component, ISupportInitialize
     {
         public string Name { get; set; } = "";
         private bool m_readOnly;

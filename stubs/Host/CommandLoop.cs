@@ -111,6 +111,9 @@ namespace Host
                 case "select":
                     Select(argument);
                     break;
+                case "graphics":
+                    Graphics();
+                    break;
                 case "idle":
                     Idle(int.Parse(argument));
                     break;
@@ -165,6 +168,11 @@ namespace Host
             if (m_application.ActiveDocument is AssemblyDocument)
             {
                 SelectOccurrence(argument);
+                return;
+            }
+            if (m_application.ActiveDocument is PartDocument)
+            {
+                SelectFace(argument);
                 return;
             }
             string[] words = argument.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);

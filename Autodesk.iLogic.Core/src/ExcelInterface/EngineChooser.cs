@@ -19,8 +19,22 @@ namespace Autodesk.iLogic.Core.ExcelInterface
     /// </summary>
     public static class EngineChooser
     {
-        /// <summary>The spreadsheet application's COM class is registered.</summary>
-        public static bool ExcelCOMIsAvailable => Type.GetTypeFromProgID("Excel.Application") != null;
+        /// <summary>The spreadsheet application's COM class is registered (where COM activation is missing, as under mono,
+        /// the lookup throws: none is).</summary>
+        public static bool ExcelCOMIsAvailable
+        {
+            get
+            {
+                try
+                {
+                    return Type.GetTypeFromProgID("Excel.Application") != null;
+                }
+                catch (NotImplementedException)
+                {
+                    return false;
+                }
+            }
+        }
 
         /// <summary>The options ask for LibreOffice and its program is found.</summary>
         public static bool LibreCalcRequestedAndAvailable =>
