@@ -7,7 +7,7 @@ namespace ILogicAddin.Tests
     using Inventor;
     using Xunit;
 
-    public class P032_LifecycleAndNameTests
+    public class P032_LifecycleAndNameTests : IDisposable
     {
         private const string Block = "<Document type=\"kPartDocumentObject\"><SurfaceBody name=\"Solid1\" faces=\"6\" edges=\"12\" /></Document>";
 
@@ -115,6 +115,25 @@ namespace ILogicAddin.Tests
                 }, () => host.Run("iLogic.Configuration"));
                 Assert.Equal(new[] { host.RuleFolder, more }, host.Application.iLogicOptions.ExternalRuleDirectories);
                 Assert.Equal(".txt", host.Application.iLogicOptions.ExternalRuleDefaultExtension);
+            }
+        }
+
+        /// <summary>
+        /// The add-in makes its external-rule and global-form buttons once a process, as the host has one application; each
+        /// test's host is another application, so after a test those managers start anew, as in a new host session.
+        /// </summary>
+        public void Dispose()
+        {
+            foreach (string name in new[] { "ExternalRulesButtonManager", "GlobalFormsButtonManager" })
+            {
+                Type type = typeof(iLogic.StandardAddInServer).Assembly.GetType("iLogic.CustomButtonDefinition." + name);
+                const System.Reflection.BindingFlags Hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
+                object manager = type.GetField("_instance", Hidden).GetValue(null);
+                if (manager != null)
+                {
+                    type.GetField("_doneCreate", Hidden).SetValue(manager, false);
+                    ((System.Collections.IDictionary)type.GetField("_buttonDefinitionMap", Hidden).GetValue(manager)).Clear();
+                }
             }
         }
 
