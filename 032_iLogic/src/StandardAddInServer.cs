@@ -168,6 +168,15 @@ namespace iLogic
                 m_ruleSecurityCheckerToken = RuleSecurityCheckerSite.Register(new RuleSecurityCheckerImpl());
 
                 AssistantQueryClient.Instance.Initialize(m_application);
+                try
+                {
+                    m_mcpModule = StartMcpModule(m_application);
+                }
+                catch (TypeLoadException)
+                {
+                    // Where WPF is missing (mono) the MCP server's module cannot load (its titles are WPF
+                    // dictionaries): the rest of the add-in starts without it.
+                }
             }
             catch (Exception ex)
             {
@@ -967,11 +976,31 @@ namespace iLogic
             get { return m_ruleMigrator; }
         }
 
+        // The iLogic MCP server (003) starts and stops with the add-in; kept as an object so that this class
+        // loads where the module's type cannot.
+        private object m_mcpModule;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static object StartMcpModule(Application application)
+        {
+            var module = new Autodesk.iLogic.Mcp.Module();
+            module.Initialize(application);
+            return module;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void StopMcpModule(object module) => ((Autodesk.iLogic.Mcp.Module)module).Uninitialize();
+
         public void Deactivate()
         {
             // Cleared first, so a later Activate is allowed even if any step below throws.
             _isActive = false;
             AssistantQueryClient.Instance.Uninitialize();
+            if (m_mcpModule != null)
+            {
+                StopMcpModule(m_mcpModule);
+                m_mcpModule = null;
+            }
 
             if (m_securityModeSiteToken != null)
             {
