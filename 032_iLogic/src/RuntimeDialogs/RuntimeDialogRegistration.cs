@@ -2,6 +2,7 @@ using System.Collections;
 using System.Windows.Forms;
 
 using Autodesk.iLogic.Interfaces;
+using Autodesk.iLogic.Runtime;
 using Autodesk.iLogic.RuntimeDialogs;
 
 namespace iLogic.RuntimeDialogs

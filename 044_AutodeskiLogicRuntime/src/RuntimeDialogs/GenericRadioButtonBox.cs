@@ -18,7 +18,7 @@ namespace Autodesk.iLogic.RuntimeDialogs
         internal Button OK_Button;
         internal Label Label1;
         internal TextBox TextBox1;
-        internal RadioButton RadioButton1;
+        public RadioButton RadioButton1; // read by 032, which shows this box too
         internal RadioButton RadioButton2;
 
         /// <summary>
