@@ -1075,10 +1075,8 @@ namespace iLogic
             iLogicCentral.Deactivate();
 
             // The COM reference is released last because every step above still uses
-            // m_application. (An application that is no COM object, as the host stand-in's, has
-            // nothing to release.)
-            if (Marshal.IsComObject(m_application))
-                Marshal.ReleaseComObject(m_application);
+            // m_application.
+            Marshal.ReleaseComObject(m_application);
             m_application = null;
 
             // Two full collections with finalizers between them, so objects freed by the first

@@ -19,8 +19,16 @@ namespace Host
             new CommandLoop(application, addIns, Console.Out).Run(Console.In);
             foreach (ApplicationAddInServer addIn in addIns)
             {
-                addIn.Deactivate();
-                Console.WriteLine("deactivated " + addIn.GetType().FullName);
+                try
+                {
+                    addIn.Deactivate();
+                    Console.WriteLine("deactivated " + addIn.GetType().FullName);
+                }
+                catch (Exception ex)
+                {
+                    // The application here is no COM object: an add-in that releases it as one fails at that step.
+                    Console.WriteLine("deactivated " + addIn.GetType().FullName + ", which then failed: " + ex.GetType().Name + ": " + ex.Message);
+                }
             }
             HostOptions.Save(application);
             return 0;

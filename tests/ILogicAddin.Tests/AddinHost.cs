@@ -9,9 +9,12 @@ namespace ILogicAddin.Tests
     using System.Linq;
     using System.Windows.Forms;
     using Inventor;
+    using Xunit;
 
     internal sealed class AddinHost : IDisposable
     {
+        private readonly System.Threading.SynchronizationContext m_context = System.Threading.SynchronizationContext.Current;
+
         internal AddinHost(params string[] externalRules)
         {
             Folder = Path.Combine(Path.GetTempPath(), "iLogicAddinTests", Guid.NewGuid().ToString("N"));
@@ -66,7 +69,11 @@ namespace ILogicAddin.Tests
 
         public void Dispose()
         {
-            Server.Deactivate();
+            // Its last step releases the application as a COM object, which the host stand-in's is not (as Host.exe reports).
+            Assert.Throws<ArgumentException>(() => Server.Deactivate());
+            // The add-in's controls installed WinForms' context on the test's thread, which nothing pumps: the test runner's
+            // own continuations would wait on it for ever.
+            System.Threading.SynchronizationContext.SetSynchronizationContext(m_context);
             try
             {
                 Directory.Delete(Folder, true);
