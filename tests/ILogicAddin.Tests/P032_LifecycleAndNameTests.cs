@@ -18,7 +18,8 @@ namespace ILogicAddin.Tests
             {
                 string settings = Path.Combine(Bluegrams.Application.PortableSettingsProviderBase.SettingsDirectory, "user.config");
                 System.IO.File.Delete(settings);
-                host.Server.Deactivate();
+                // Its last step releases the application as a COM object, which the host stand-in's is not.
+                Assert.Throws<ArgumentException>(() => host.Server.Deactivate());
                 Assert.Contains("name=\"ShowRuleBrowser\"", System.IO.File.ReadAllText(settings));
                 // The host keeps the add-in's buttons: activated again, it takes them back and they run.
                 host.Server.Activate(new AddInSiteObject(host.Application), false);
