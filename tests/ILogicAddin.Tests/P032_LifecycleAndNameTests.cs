@@ -120,15 +120,19 @@ namespace ILogicAddin.Tests
         }
 
         /// <summary>
-        /// The add-in makes its external-rule and global-form buttons once a process, as the host has one application; each
-        /// test's host is another application, so after a test those managers start anew, as in a new host session.
+        /// The add-in makes its rule browser and its external-rule and global-form buttons once a process, as the host has one
+        /// application; each test's host is another application, so after a test they start anew, as in a new host session.
         /// </summary>
         public void Dispose()
         {
+            const System.Reflection.BindingFlags Hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
+            Type browser = typeof(iLogic.StandardAddInServer).Assembly.GetType("iLogic.IlogicBrowserTreeEditDialog");
+            ((Form)browser.GetField("_browserDialog", Hidden).GetValue(null))?.Dispose();
+            browser.GetField("_browserDialog", Hidden).SetValue(null, null);
+            browser.GetField("_dialogIsInWindow", Hidden).SetValue(null, false);
             foreach (string name in new[] { "ExternalRulesButtonManager", "GlobalFormsButtonManager" })
             {
                 Type type = typeof(iLogic.StandardAddInServer).Assembly.GetType("iLogic.CustomButtonDefinition." + name);
-                const System.Reflection.BindingFlags Hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
                 object manager = type.GetField("_instance", Hidden).GetValue(null);
                 if (manager != null)
                 {
