@@ -67,10 +67,22 @@ namespace ILogicAddin.Tests
             }
         }
 
+        /// <summary>Its last step releases the application as a COM object, which the host stand-in's is not (as Host.exe reports).</summary>
+        internal void Deactivate()
+        {
+            if (!m_deactivated)
+            {
+                m_deactivated = true;
+                Assert.Throws<ArgumentException>(() => Server.Deactivate());
+            }
+        }
+
+        private bool m_deactivated;
+
         public void Dispose()
         {
-            // Its last step releases the application as a COM object, which the host stand-in's is not (as Host.exe reports).
-            Assert.Throws<ArgumentException>(() => Server.Deactivate());
+            Deactivate();
+            ForgetTheProcessWideParts();
             // The add-in's controls installed WinForms' context on the test's thread, which nothing pumps: the test runner's
             // own continuations would wait on it for ever.
             System.Threading.SynchronizationContext.SetSynchronizationContext(m_context);
@@ -80,6 +92,29 @@ namespace ILogicAddin.Tests
             }
             catch (IOException)
             {
+            }
+        }
+
+        /// <summary>
+        /// The add-in makes its rule browser and its external-rule and global-form buttons once a process, as the host has one
+        /// application; each test's host is another application, so after a test they start anew, as in a new host session.
+        /// </summary>
+        private static void ForgetTheProcessWideParts()
+        {
+            const System.Reflection.BindingFlags Hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
+            Type browser = typeof(iLogic.StandardAddInServer).Assembly.GetType("iLogic.IlogicBrowserTreeEditDialog");
+            ((Form)browser.GetField("_browserDialog", Hidden).GetValue(null))?.Dispose();
+            browser.GetField("_browserDialog", Hidden).SetValue(null, null);
+            browser.GetField("_dialogIsInWindow", Hidden).SetValue(null, false);
+            foreach (string name in new[] { "ExternalRulesButtonManager", "GlobalFormsButtonManager" })
+            {
+                Type type = typeof(iLogic.StandardAddInServer).Assembly.GetType("iLogic.CustomButtonDefinition." + name);
+                object manager = type.GetField("_instance", Hidden).GetValue(null);
+                if (manager != null)
+                {
+                    type.GetField("_doneCreate", Hidden).SetValue(manager, false);
+                    ((System.Collections.IDictionary)type.GetField("_buttonDefinitionMap", Hidden).GetValue(manager)).Clear();
+                }
             }
         }
     }

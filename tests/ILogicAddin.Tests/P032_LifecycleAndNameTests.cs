@@ -7,25 +7,19 @@ namespace ILogicAddin.Tests
     using Inventor;
     using Xunit;
 
-    public class P032_LifecycleAndNameTests : IDisposable
+    public class P032_LifecycleAndNameTests
     {
         private const string Block = "<Document type=\"kPartDocumentObject\"><SurfaceBody name=\"Solid1\" faces=\"6\" edges=\"12\" /></Document>";
 
         [Fact]
-        public void QuitWritesTheSettingsAndASecondActivationWorks()
+        public void QuitWritesTheSettings()
         {
             using (var host = new AddinHost())
             {
                 string settings = Path.Combine(Bluegrams.Application.PortableSettingsProviderBase.SettingsDirectory, "user.config");
                 System.IO.File.Delete(settings);
-                // Its last step releases the application as a COM object, which the host stand-in's is not.
-                Assert.Throws<ArgumentException>(() => host.Server.Deactivate());
+                host.Deactivate();
                 Assert.Contains("name=\"ShowRuleBrowser\"", System.IO.File.ReadAllText(settings));
-                // The host keeps the add-in's buttons: activated again, it takes them back and they run.
-                host.Server.Activate(new AddInSiteObject(host.Application), false);
-                string[] about = null;
-                AddinHost.WhenShown<Form>(dialog => about = Texts(dialog), () => host.Run("iLogic.About"));
-                Assert.Contains(typeof(iLogic.StandardAddInServer).Assembly.Location, about);
             }
         }
 
@@ -116,29 +110,6 @@ namespace ILogicAddin.Tests
                 }, () => host.Run("iLogic.Configuration"));
                 Assert.Equal(new[] { host.RuleFolder, more }, host.Application.iLogicOptions.ExternalRuleDirectories);
                 Assert.Equal(".txt", host.Application.iLogicOptions.ExternalRuleDefaultExtension);
-            }
-        }
-
-        /// <summary>
-        /// The add-in makes its rule browser and its external-rule and global-form buttons once a process, as the host has one
-        /// application; each test's host is another application, so after a test they start anew, as in a new host session.
-        /// </summary>
-        public void Dispose()
-        {
-            const System.Reflection.BindingFlags Hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
-            Type browser = typeof(iLogic.StandardAddInServer).Assembly.GetType("iLogic.IlogicBrowserTreeEditDialog");
-            ((Form)browser.GetField("_browserDialog", Hidden).GetValue(null))?.Dispose();
-            browser.GetField("_browserDialog", Hidden).SetValue(null, null);
-            browser.GetField("_dialogIsInWindow", Hidden).SetValue(null, false);
-            foreach (string name in new[] { "ExternalRulesButtonManager", "GlobalFormsButtonManager" })
-            {
-                Type type = typeof(iLogic.StandardAddInServer).Assembly.GetType("iLogic.CustomButtonDefinition." + name);
-                object manager = type.GetField("_instance", Hidden).GetValue(null);
-                if (manager != null)
-                {
-                    type.GetField("_doneCreate", Hidden).SetValue(manager, false);
-                    ((System.Collections.IDictionary)type.GetField("_buttonDefinitionMap", Hidden).GetValue(manager)).Clear();
-                }
             }
         }
 

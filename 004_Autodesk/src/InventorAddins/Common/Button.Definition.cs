@@ -1,4 +1,3 @@
-using System.Linq;
 using Inventor;
 using stdole;
 
@@ -15,10 +14,7 @@ public partial class Button
 		IPictureDisp stdIconIPictureDisp, largeIconIPictureDisp;
 		GetPictures(out stdIconIPictureDisp, out largeIconIPictureDisp, ribbonUIEnabled);
 
-		// The host keeps an add-in's button definitions when the add-in is deactivated: activated again in the same
-		// session, the add-in takes its own definition back.
-		m_buttonDefinition = controlDefinitions.OfType<ButtonDefinition>().FirstOrDefault(d => d.InternalName == m_commandFactory.InventorInternalName)
-			?? controlDefinitions.AddButtonDefinition(m_commandFactory.DisplayName,
+		m_buttonDefinition = controlDefinitions.AddButtonDefinition(m_commandFactory.DisplayName,
 			m_commandFactory.InventorInternalName, m_commandFactory.InventorCommandType, clientId,
 			m_commandFactory.Description, m_commandFactory.TooltipText,
 			stdIconIPictureDisp, largeIconIPictureDisp);
