@@ -114,10 +114,6 @@ namespace ILogicAddin.Tests
         [Fact]
         public void RuleBrowserRunsSuppressesAndDeletesARule()
         {
-            // The browser's dialog lives as long as the host's process, which activates the add-in once: as a new process, none yet.
-            Type dialog = typeof(iLogic.StandardAddInServer).Assembly.GetType("iLogic.IlogicBrowserTreeEditDialog");
-            dialog.GetField("_browserDialog", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-            dialog.GetField("_dialogIsInWindow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
             using (var host = new AddinHost())
             {
                 Document doc = NewPart(host, "First|" + Writes("first"));
