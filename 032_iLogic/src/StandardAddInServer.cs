@@ -1124,6 +1124,7 @@ namespace iLogic
             LogWindow.Instance?.Cleanup();
             LoggerDockableWindow.Release();
             iLogicBrowserDockableWindow.DestroyDockableWindow();
+            IlogicBrowserTreeEditDialog.ReleaseDialog();
         }
 
         // frees the main objects used in the iLogicAddin
