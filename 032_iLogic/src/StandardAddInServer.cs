@@ -1124,7 +1124,6 @@ namespace iLogic
             LogWindow.Instance?.Cleanup();
             LoggerDockableWindow.Release();
             iLogicBrowserDockableWindow.DestroyDockableWindow();
-            IlogicBrowserTreeEditDialog.ReleaseDialog();
         }
 
         // frees the main objects used in the iLogicAddin
