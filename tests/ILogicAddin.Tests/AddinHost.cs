@@ -40,20 +40,28 @@ namespace ILogicAddin.Tests
 
         internal string PathOf(string name) => Path.Combine(Folder, name);
 
-        /// <summary>While the action runs, each shown form of type T is looked at (then closed, unless the look closes it).</summary>
-        internal static void WhenShown<T>(Action<T> look, Action action) where T : Form
+        /// <summary>While the action runs, each modal dialog shown is looked at (then closed, unless the look closes it); their titles are returned.</summary>
+        internal static System.Collections.Generic.List<string> WhenShown<T>(Action<T> look, Action action) where T : Form
         {
+            var titles = new System.Collections.Generic.List<string>();
             var timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                T form = System.Windows.Forms.Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                T form = System.Windows.Forms.Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && f.Modal);
                 if (form != null)
                 {
                     timer.Stop();
-                    look(form);
-                    if (!form.IsDisposed && form.Visible)
-                        form.Close();
-                    timer.Start();
+                    titles.Add(form.Text);
+                    try
+                    {
+                        look(form);
+                    }
+                    finally
+                    {
+                        if (!form.IsDisposed && form.Visible)
+                            form.Close();
+                        timer.Start();
+                    }
                 }
             };
             timer.Start();
@@ -65,6 +73,7 @@ namespace ILogicAddin.Tests
             {
                 timer.Dispose();
             }
+            return titles;
         }
 
         /// <summary>Its last step releases the application as a COM object, which the host stand-in's is not (as Host.exe reports).</summary>

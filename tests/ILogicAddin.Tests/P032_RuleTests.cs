@@ -39,49 +39,13 @@ namespace ILogicAddin.Tests
 
         private static void Press(Form form, string text) => ((Button)Find(form, c => c is Button && c.Text.Contains(text))).PerformClick();
 
-        /// <summary>While the action runs, each modal dialog shown is looked at (then closed, unless the look closes it); their titles are returned.</summary>
-        private static List<string> Answer(Action<Form> look, Action action)
-        {
-            var titles = new List<string>();
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                Form form = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Modal);
-                if (form != null)
-                {
-                    timer.Stop();
-                    titles.Add(form.Text);
-                    try
-                    {
-                        look(form);
-                    }
-                    finally
-                    {
-                        if (!form.IsDisposed && form.Visible)
-                            form.Close();
-                        timer.Start();
-                    }
-                }
-            };
-            timer.Start();
-            try
-            {
-                action();
-            }
-            finally
-            {
-                timer.Dispose();
-            }
-            return titles;
-        }
-
         [Fact]
         public void AddRuleMakesTheNamedRuleWhoseEditorCannotOpenAndSaveAndOpenKeepIt()
         {
             using (var host = new AddinHost())
             {
                 Document doc = NewPart(host);
-                List<string> titles = Answer(f =>
+                List<string> titles = AddinHost.WhenShown<Form>(f =>
                 {
                     Control name = Find(f, c => c.Name == "TextGroupName");
                     if (name != null)
@@ -106,7 +70,7 @@ namespace ILogicAddin.Tests
             using (var host = new AddinHost())
             {
                 Document doc = NewPart(host);
-                Answer(f => { }, () => host.Run("iLogic.AddRule"));
+                AddinHost.WhenShown<Form>(f => { }, () => host.Run("iLogic.AddRule"));
                 Assert.Empty(Rules(host, doc));
             }
         }
@@ -140,9 +104,9 @@ namespace ILogicAddin.Tests
                 Assert.False(host.Server.ExternalApi.GetRule(doc, "First").IsActive);
                 Pick("Run Rule");
                 Assert.Equal(new[] { "first" }, Written());
-                Answer(f => Press(f, "Cancel"), () => Pick("Delete"));
+                AddinHost.WhenShown<Form>(f => Press(f, "Cancel"), () => Pick("Delete"));
                 Assert.Equal(new[] { "First" }, Rules(host, doc));
-                Answer(f => Press(f, "OK"), () => Pick("Delete"));
+                AddinHost.WhenShown<Form>(f => Press(f, "OK"), () => Pick("Delete"));
                 Assert.Empty(Rules(host, doc));
             }
         }
@@ -184,10 +148,10 @@ namespace ILogicAddin.Tests
             using (var host = new AddinHost())
             {
                 Document doc = NewPart(host, "A|" + Writes("a"), "B|" + Writes("b"));
-                List<string> asked = Answer(f => Press(f, "Cancel"), () => host.Run("iLogic.DeleteAllRules"));
+                List<string> asked = AddinHost.WhenShown<Form>(f => Press(f, "Cancel"), () => host.Run("iLogic.DeleteAllRules"));
                 Assert.Single(asked);
                 Assert.Equal(new[] { "A", "B" }, Rules(host, doc));
-                Answer(f => Press(f, "OK"), () => host.Run("iLogic.DeleteAllRules"));
+                AddinHost.WhenShown<Form>(f => Press(f, "OK"), () => host.Run("iLogic.DeleteAllRules"));
                 Assert.Empty(Rules(host, doc));
                 Assert.Empty(Written());
             }
@@ -205,7 +169,7 @@ namespace ILogicAddin.Tests
                 onDoc[TriggerEvent.BeforeDocumentSave].Add(triggers.CreateTriggeredRule("Unsafe", false));
                 onDoc[TriggerEvent.AfterDocumentSave].Add(triggers.CreateTriggeredRule("After", false));
                 // The security mode here is high: an unsafe rule is refused (its dialog only tells so).
-                List<string> told = Answer(f => Press(f, "OK"), () => doc.SaveAs(host.PathOf("saved.ipt"), false));
+                List<string> told = AddinHost.WhenShown<Form>(f => Press(f, "OK"), () => doc.SaveAs(host.PathOf("saved.ipt"), false));
                 Assert.Equal(new[] { "Security Alert" }, told);
                 Assert.Equal(new[] { "before", "after" }, Written());
             }
