@@ -20,6 +20,10 @@ public class InvTransport : IDisposable
     {
         LoggerService.Trace(nameof(InvTransport), $"WriteMessageAsync - MessageId: {messageId ?? "null"}");
 
+        // The reply's waiter is registered before the message is written: the server may answer before this thread
+        // waits, and a reply with no waiter is dropped.
+        MessageContext pending = string.IsNullOrEmpty(messageId) ? null : MessageContext.Register(messageId);
+
         // Write the message to the actual transport
         _WriteMessageAsync(jsonMessage, cancellationToken);
 
@@ -29,7 +33,7 @@ public class InvTransport : IDisposable
             LoggerService.Trace(nameof(InvTransport), $"Waiting for synchronous reply - MessageId: {messageId}");
             // Blocks the calling thread until SendMessageAsync delivers a reply with this id or
             // the token is cancelled; there is no separate timeout.
-            jsonReplyMessage = MessageContext.WaitForReply(messageId, cancellationToken);
+            jsonReplyMessage = MessageContext.WaitForReply(pending, cancellationToken);
 
             // Handle timeout or cancellation
             if (jsonReplyMessage == null)
@@ -83,13 +87,19 @@ public class InvTransport : IDisposable
             _MessageReply = null;
         }
 
-        public static string WaitForReply(string messageId, System.Threading.CancellationToken token)
+        public static MessageContext Register(string messageId)
         {
-            using (MessageContext msgCtx = new())
+            MessageContext msgCtx = new();
+            // Registering a duplicate id replaces the earlier waiter, which then never
+            // receives its reply.
+            _PendingMessages[messageId] = msgCtx;
+            return msgCtx;
+        }
+
+        public static string WaitForReply(MessageContext msgCtx, System.Threading.CancellationToken token)
+        {
+            using (msgCtx)
             {
-                // Registering a duplicate id replaces the earlier waiter, which then never
-                // receives its reply.
-                _PendingMessages[messageId] = msgCtx;
                 // After cancellation the entry stays in the table holding a disposed context, so a
                 // late SetReply on it would throw.
                 return msgCtx._WaitForReply(token);
