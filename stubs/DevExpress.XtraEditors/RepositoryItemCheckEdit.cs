@@ -2,10 +2,9 @@
 namespace DevExpress.XtraEditors.Repository
 {
     using System;
-    using System.ComponentModel;
     using System.Windows.Forms;
 
-    public class RepositoryItemCheckEdit : RepositoryItem, ISupportInitialize
+    public class RepositoryItemCheckEdit : RepositoryItem
     {
         private string m_caption = "";
 
@@ -22,14 +21,6 @@ namespace DevExpress.XtraEditors.Repository
 
         public event EventHandler CheckedChanged;
         public event MouseEventHandler MouseDown;
-
-        public void BeginInit()
-        {
-        }
-
-        public void EndInit()
-        {
-        }
 
         /// <summary>The cell's editor was clicked: the value is toggled by its tree list.</summary>
         public void OnClick(object editor, MouseEventArgs e)

@@ -2,11 +2,10 @@
 namespace DevExpress.XtraEditors.Repository
 {
     using System;
-    using System.ComponentModel;
     using DevExpress.Utils;
     using DevExpress.XtraEditors.Controls;
 
-    public class RepositoryItemPictureEdit : RepositoryItem, ISupportInitialize
+    public class RepositoryItemPictureEdit : RepositoryItem
     {
         private PictureSizeMode m_sizeMode;
 
@@ -25,13 +24,5 @@ namespace DevExpress.XtraEditors.Repository
         public string NullText { get; set; } = "";
 
         internal event EventHandler SizeModeChanged;
-
-        public void BeginInit()
-        {
-        }
-
-        public void EndInit()
-        {
-        }
     }
 }

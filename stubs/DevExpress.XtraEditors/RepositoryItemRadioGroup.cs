@@ -1,11 +1,10 @@
 // Stand-in for DevExpress WinForms (DevExpress.XtraEditors): a radio group's settings: its items and their layout.
 namespace DevExpress.XtraEditors.Repository
 {
-    using System.ComponentModel;
     using System.Windows.Forms;
     using DevExpress.XtraEditors.Controls;
 
-    public class RepositoryItemRadioGroup : RepositoryItem, ISupportInitialize
+    public class RepositoryItemRadioGroup : RepositoryItem
     {
         public RadioGroupItemCollection Items { get; } = new RadioGroupItemCollection();
         public int Columns { get; set; }
@@ -17,13 +16,5 @@ namespace DevExpress.XtraEditors.Repository
         public event System.EventHandler SelectedIndexChanged;
 
         internal void OnSelectedIndexChanged(object group) => SelectedIndexChanged?.Invoke(group, System.EventArgs.Empty);
-
-        public void BeginInit()
-        {
-        }
-
-        public void EndInit()
-        {
-        }
     }
 }
