@@ -1,5 +1,3 @@
-using Autodesk.Http;
-using Autodesk.Http.DevPortal;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 
