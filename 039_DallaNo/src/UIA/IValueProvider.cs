@@ -2,13 +2,12 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
-namespace UIA;
+namespace interop.UIAutomationCore;
 
 /// <summary>Exposes a method to set the value of an element.</summary>
 [ComImport]
 [Guid("C7935180-6FB3-4201-B174-7DF73ADBF64A")]
 [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-[TypeIdentifier]
 public interface IValueProvider {
     /// <summary>
     /// COM calls follow vtable order, so SetValue must stay first, then the Value getter, then

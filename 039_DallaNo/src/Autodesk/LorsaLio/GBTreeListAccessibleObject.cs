@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using DallaNo;
+using UIA = interop.UIAutomationCore;
 using Autodesk.InventorBuilder;
 
 namespace Autodesk.LorsaLio
