@@ -125,10 +125,12 @@ namespace Mcp.Tests
             });
             try
             {
-                JsonNode data = m_server.Tool("get_component_state", new JsonObject { ["onlyNonDefaultStates"] = true })["data"];
+                JsonNode data = m_server.Tool("get_component_states", new JsonObject { ["onlyNonDefaultStates"] = true })["data"];
                 Assert.Equal(2, (int)data["totalCount"]);
                 Assert.Equal(1, (int)data["suppressedCount"]);
                 Assert.EndsWith(":2", (string)data["components"].AsArray().Single()["occurrencePath"]);
+                // The filtered list is not what an unfiltered call gets from the cache.
+                Assert.Equal(2, (int)m_server.Tool("get_component_states")["data"]["returnedCount"]);
             }
             finally
             {

@@ -32,7 +32,7 @@ internal class ComponentTools
         return ComponentPlacer.PlaceAtOrigin(filePath, scope, grounded, InvMcpToolsUtil.GetToolTxnName(MethodBase.GetCurrentMethod()));
     }
 
-    [McpServerTool(Name = "get_component_state", ReadOnly = true)]
+    [McpServerTool(Name = "get_component_states", ReadOnly = true)]
     [Description("Returns the occurrences of an assembly with their states (visible, suppressed, grounded, enabled, transparent, excluded, BOM structure) and counts of each.")]
     public static Result<ComponentStateData> GetComponentState(
         [Description("The assembly. If omitted, uses the active document.")] DocumentScope? document = null,
@@ -46,7 +46,8 @@ internal class ComponentTools
             {
                 return new Result<ComponentStateData> { Success = false, Message = doc == null ? error : $"{doc.DisplayName} is not an assembly." };
             }
-            string key = ComponentCache.BuildKey(doc.FullFileName, doc.ModelStateName, includeSubcomponents);
+            // The filter decides which occurrences are cached: a filtered list is kept apart from the full one.
+            string key = ComponentCache.BuildKey(doc.FullFileName, doc.ModelStateName, includeSubcomponents) + (onlyNonDefaultStates ? "|nondefault" : "");
             if (!ComponentCache.TryGet(key, out var data) || data == null)
             {
                 data = new ComponentStateData();
@@ -81,7 +82,7 @@ internal class ComponentTools
     }
 
     [McpServerTool(Name = "set_component_state")]
-    [Description("Changes the state of occurrences of an assembly, each given by its occurrence path (as get_component_state returns it): visible, suppressed, grounded, enabled, transparent. A state left out is not changed.")]
+    [Description("Changes the state of occurrences of an assembly, each given by its occurrence path (as get_component_states returns it): visible, suppressed, grounded, enabled, transparent. A state left out is not changed.")]
     public static Result<SetComponentState> SetComponentState(
         [Description("The occurrence paths to change, e.g. ['SubAsm:1/Bolt:2'].")] List<string> occurrencePaths,
         [Description("The assembly. If omitted, uses the active document.")] DocumentScope? document = null,
