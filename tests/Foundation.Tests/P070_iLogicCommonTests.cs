@@ -8,12 +8,6 @@ namespace Foundation.Tests
 
     public class P070_iLogicCommonTests
     {
-        [Fact]
-        public void GetVersionYear_TakesTheYearFromTheHostVersion()
-        {
-            Assert.Equal("2027", VersionYear.GetVersionYear(new ApplicationObject("2027.2")));
-        }
-
         [Theory]
         [InlineData("2027", "2027")]
         [InlineData("2027.1.3", "2027")]

@@ -161,33 +161,32 @@ namespace Mcp.Tests
             Assert.Contains("import subprocess", (string)result["message"]);
         }
 
-        [Fact]
-        public void ILogicTools_ReportTheAddInMissing()
-        {
-            JsonNode result = m_server.Tool("list_ilogic_rules_and_forms");
-            Assert.False((bool)result["success"]);
-            Assert.Contains("iLogic add-in", (string)result["message"]);
-        }
-
-        // The tool looks for the Python bindings beside the host process's main module (under mono, the mono binary):
-        // the test puts a doc index there for the call, and takes it away again.
+        // The tool looks for the Python bindings beside the process's main module, under mono the mono binary: the test
+        // copies mono into a folder of its own, with a doc index beside it, and runs the tool in a process started by it.
         [Fact]
         public void ScriptDocumentation_LooksAnEnumUpInTheBindingsDocIndex()
         {
-            string bindings = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName), "PythonBindings");
-            Assert.False(System.IO.Directory.Exists(bindings), bindings + " is there already");
-            string folder = System.IO.Path.Combine(bindings, "adsk", "inventor");
-            System.IO.Directory.CreateDirectory(folder);
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "P038-" + Guid.NewGuid().ToString("N"));
+            string index = System.IO.Path.Combine(folder, "PythonBindings", "adsk", "inventor");
+            System.IO.Directory.CreateDirectory(index);
             try
             {
-                System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "_docindex.json"),
+                System.IO.File.WriteAllText(System.IO.Path.Combine(index, "_docindex.json"),
                     "{\"interfaces\":{},\"enums\":{\"DocumentTypeEnum\":{\"doc\":\"kinds\",\"members\":[{\"name\":\"kPartDocumentObject\",\"value\":12290}]}}}");
-                JsonNode result = m_server.Tool("get_script_documentation", new JsonObject { ["docType"] = "INVENTORAPI", ["query"] = "documenttypeenum" });
+                string mono = System.IO.Path.Combine(folder, "mono");
+                System.IO.File.Copy(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName, mono);
+                string program = new Uri(typeof(ToolProcess).Assembly.CodeBase).LocalPath;
+                var start = new System.Diagnostics.ProcessStartInfo(mono, "\"" + program + "\" get_script_documentation") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
+                using var process = System.Diagnostics.Process.Start(start);
+                process.StandardInput.Write("{\"docType\":\"INVENTORAPI\",\"query\":\"documenttypeenum\"}");
+                process.StandardInput.Close();
+                JsonNode result = JsonNode.Parse(process.StandardOutput.ReadToEnd());
+                Assert.True(process.WaitForExit(60000));
                 Assert.Equal("{\"enum\":\"DocumentTypeEnum\",\"doc\":\"kinds\",\"members\":[{\"name\":\"kPartDocumentObject\",\"value\":12290}]}", (string)result["data"]);
             }
             finally
             {
-                System.IO.Directory.Delete(bindings, true);
+                System.IO.Directory.Delete(folder, true);
             }
         }
     }

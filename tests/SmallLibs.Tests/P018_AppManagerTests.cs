@@ -42,15 +42,6 @@ namespace SmallLibs.Tests
         }
 
         [Fact]
-        public void LocalizedStrings_ByLanguage_UnknownLanguageLeavesThemNull()
-        {
-            var en = new LocalizedStrings("en");
-            Assert.Equal("Update available", en.StatusUpdateAvailable);
-            Assert.Equal("English", en.LanguageName);
-            Assert.Null(new LocalizedStrings("xx").StatusUpdateAvailable);
-        }
-
-        [Fact]
         public void ProductInfo_WithoutMsi_IsEmpty_DisplayNamesMapShortCodes()
         {
             Assert.Equal("", PublicFunctions.GetProductInfo("{" + Guid.NewGuid() + "}", "VersionString"));

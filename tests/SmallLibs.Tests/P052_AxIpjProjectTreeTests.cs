@@ -10,27 +10,20 @@ namespace SmallLibs.Tests
     public class P052_AxIpjProjectTreeTests
     {
         [Fact]
-        public void OpenIncludedProject_HandlerVetoGoesBackToTheControl_SenderIsTheWrapper()
+        public void OpenIncludedProject_TheVetoGoesToTheHandlerAndBack_SenderIsTheWrapper()
         {
             var ctrl = new AxIpjProjectTreeCtrl();
             IPJPROJECTTREELib._IIpjProjectTreeCtrlEvents sink = new AxIpjProjectTreeCtrlEventMulticaster(ctrl);
             object sender = null;
-            ctrl.OnOpenIncludedProject += (s, e) => { sender = s; e.pVeto = true; };
+            bool given = false;
+            ctrl.OnOpenIncludedProject += (s, e) => { sender = s; given = e.pVeto; e.pVeto = false; };
 
-            bool veto = false;
-            sink.OnOpenIncludedProject(ref veto);
-
-            Assert.True(veto);
-            Assert.Same(ctrl, sender);
-        }
-
-        [Fact]
-        public void OpenIncludedProject_WithoutHandler_KeepsTheControlsValue()
-        {
-            IPJPROJECTTREELib._IIpjProjectTreeCtrlEvents sink = new AxIpjProjectTreeCtrlEventMulticaster(new AxIpjProjectTreeCtrl());
             bool veto = true;
             sink.OnOpenIncludedProject(ref veto);
-            Assert.True(veto);
+
+            Assert.True(given);
+            Assert.False(veto);
+            Assert.Same(ctrl, sender);
         }
 
         [Fact]

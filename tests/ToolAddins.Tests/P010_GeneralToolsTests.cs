@@ -31,6 +31,13 @@ namespace ToolAddins.Tests
             Registry.ClassesRoot.DeleteSubKeyTree("Word.Application", false);
         }
 
+        // In the run's own registry (OwnRegistry), never the machine's; mono keeps a key's name in lower case.
+        private static void RegisterTheWordProcessor()
+        {
+            Registry.ClassesRoot.CreateSubKey("Word.Application").Close();
+            Assert.True(Directory.Exists(Path.Combine(OwnRegistry.Folder, "ClassesRoot", "word.application")));
+        }
+
         private DrawingDocumentObject OpenDrawing() => (DrawingDocumentObject)m_application.Documents.Open(m_drawing);
 
         private void ClickCheckSpell() =>
@@ -39,7 +46,7 @@ namespace ToolAddins.Tests
         [Fact]
         public void TheSelectedNotesGoThroughTheRegisteredWordProcessorAndStayAsTheyWere()
         {
-            Registry.ClassesRoot.CreateSubKey("Word.Application").Close();
+            RegisterTheWordProcessor();
             DrawingDocumentObject drawing = OpenDrawing();
             drawing.FirstSheet.Notes.ForEach(drawing.SelectSet.Select);
             string[] before = drawing.FirstSheet.Notes.Select(n => n.FormattedText).ToArray();
@@ -55,7 +62,7 @@ namespace ToolAddins.Tests
         [Fact]
         public void WithoutASelectionTheNotePickedAfterwardsIsChecked()
         {
-            Registry.ClassesRoot.CreateSubKey("Word.Application").Close();
+            RegisterTheWordProcessor();
             DrawingDocumentObject drawing = OpenDrawing();
 
             ClickCheckSpell();
