@@ -47,6 +47,33 @@ namespace Ribbon.Tests
         }
 
         [Fact]
+        public void TheHostsCustomizationFolder_IsWhere060KeepsItsSettings_AndAResetLayoutForgetsThePanelsDisplayStates()
+        {
+            try
+            {
+                Autodesk.Inventor.InvAIRLookContent.ModuleInterface.Initialize();
+            }
+            catch (Exception)
+            {
+            }
+            string folder = Path.Combine(Path.GetTempPath(), "ribbon-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            IMessageChannel term = CommTermFactory.Create("InvRibbon", new HostChannel());
+
+            Send(term, "SetUICustomizationFolder", folder);
+            Assert.Equal(Path.Combine(folder, "CommandSettings.xml"), Autodesk.UIModel.AdUIConfig.CommandSettingsFile);
+            Assert.Equal(Path.Combine(folder, "PresetSettings.xml"), Autodesk.UIModel.AdUIConfig.PresetSettingsFile);
+            string states = Path.Combine(folder, "UIDisplayStates.xml");
+            Assert.Equal(states, Autodesk.UIModel.AdUIConfig.UIStatesFile);
+
+            // The term's ResetLayout resets the ribbon of the host's page (WPF) first, then raises the event.
+            File.WriteAllText(states, "<UIDisplayStates />");
+            Autodesk.Inventor.InvAIRLookContent.UIGlobal.fire_UI_ResetLayout();
+            Assert.False(File.Exists(states));
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
         public void RibbonTerm_KeepsCommandVersions_AndTheComparisonVersionTheHostSelects()
         {
             GlobalCommandHandler.Initialize(P062_InvAIRLookResourcesTests.s_handler);
