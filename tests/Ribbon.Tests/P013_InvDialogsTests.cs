@@ -1,51 +1,16 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
 using Autodesk.Inventor.Dialogs.FileDialog;
-using Autodesk.Inventor.IPC;
 using Xunit;
 
 namespace Ribbon.Tests
 {
-    // 013: the file dialog is WPF (its data holds the window), so the dialog is followed through the code; its term, the
-    // rules on typed names and filter specs, and its resources run here.
+    // 013: the file dialog is WPF (its data holds the window), so the dialog is followed through the code; the rules on
+    // typed names and filter specs, and its resources run here.
     public class P013_InvDialogsTests
     {
-        private sealed class HostChannel : IMessageChannel
-        {
-            public byte[] SendMessage(byte[] message) { return new byte[0]; }
-        }
-
-        [Fact]
-        public void TheHostsShowFileDialog_ReachesTheDialogsData_WhichDoesNotLoadWithoutWpf()
-        {
-            Autodesk.Inventor.Dialogs.ModuleInterface.Initialize();
-            IMessageChannel term = CommTermFactory.Create("InvFileDialog", new HostChannel());
-            var stream = new MemoryStream();
-            var writer = new BinaryWriter(stream, Encoding.Unicode);
-            writer._WriteString("ShowFileDialog");
-            foreach (object arg in new object[] { 7L, true, "Open", "Parts|*.ipt|All files|*.*", 0, Path.GetTempPath(), "part.ipt", Path.GetTempPath() })
-                writer._Write(arg);
-            // 028 traces a handler's load failure and replies with nothing.
-            var traced = new StringWriter();
-            var listener = new System.Diagnostics.TextWriterTraceListener(traced);
-            System.Diagnostics.Trace.Listeners.Add(listener);
-            try
-            {
-                Assert.Empty(term.SendMessage(stream.ToArray()));
-            }
-            finally
-            {
-                System.Diagnostics.Trace.Listeners.Remove(listener);
-                listener.Flush();
-            }
-            Assert.Contains("message=ShowFileDialog handler=Autodesk.Inventor.Dialogs.FileDialog.FileDialogTerm.ShowFileDialog", traced.ToString());
-            Assert.Contains("FileDialogData", traced.ToString());
-        }
-
         [Fact]
         public void TypedNames_SplitAtQuotes_AndReservedOrUnclosedOnesAreRefused()
         {

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using Autodesk.UIModel;
 using Xunit;
 
 namespace Ribbon.Tests
@@ -62,6 +63,39 @@ namespace Ribbon.Tests
             Assert.Contains(BuiltResources.Xaml(Part, "/InvAIRLookContent;component/Resources/Menu/AppMenu.xaml").Descendants(), e => (string)e.Attribute("Id") == "AppFileNewCmd");
             Check(uriOf["BalloonResources"], new[] { "AutoSaveBalloonData" });
             Assert.True(unknown.Count == 0, string.Join(", ", unknown));
+        }
+
+        [Fact]
+        public void TheDocumentTabsLookups_AreInItsOwnResources_AndItsMenuHoldsTheRowsThatTheTabBarHandles()
+        {
+            const string uri = "/InvAIRLookContent;component/DocTab.xaml";
+            XDocument tab = BuiltResources.Xaml(Part, uri);
+            var looked = Regex.Matches(File.ReadAllText(Path.Combine(BuiltResources.Root, Part, "src", "DocTab.xaml")), @"\{(?:Static|Dynamic)Resource (\w+)\}").Cast<Match>()
+                .Concat(Regex.Matches(Source("DocTab.xaml.cs"), @"FindResource\(""(\w+)""\)").Cast<Match>()).Select(m => m.Groups[1].Value).Distinct().ToList();
+            Assert.Contains("ContextMenuModel", looked);
+            Assert.Empty(looked.Except(BuiltResources.X(tab, "Key")));
+
+            XElement menu = tab.Descendants().Single(e => e.Attributes().Any(a => a.Name.LocalName == "Key" && a.Value == "ContextMenuModel"));
+            Assert.Equal("UIMContextMenu", menu.Name.LocalName);
+            var handled = Regex.Matches(Source("DocTabBar.xaml.cs"), @"menuItemId == ""(\w+)""").Cast<Match>().Select(m => m.Groups[1].Value).OrderBy(id => id).ToList();
+            Assert.Equal(5, handled.Count);
+            Assert.Equal(handled, menu.Elements().Where(e => e.Name.LocalName == "UIMContextMenuItem").Select(e => (string)e.Attribute("Id")).OrderBy(id => id));
+        }
+
+        [Fact]
+        public void TheFilterToolbarsImages_AreInTheImageAssemblyOfEachTheme()
+        {
+            string module = Source("Module.cs");
+            string resDict = Regex.Match(module, @"ResourceDictionary ToolbarResDict(?:(?!public static)[\s\S])*?LoadResourceDirectionary\(@""([^""]+)""\)").Groups[1].Value;
+            var images = BuiltResources.Xaml(Part, resDict).Root.Elements().Select(e => e.Value).ToList();
+            Assert.Equal(4, images.Count);
+            string folder = Regex.Match(Source("InvToolbarManager.cs"), @"GetThemeImagePath\(\) \+ ""([\w/]+)""").Groups[1].Value;
+            foreach (UIModelColorThemeType theme in new[] { UIModelColorThemeType.DarkTheme, UIModelColorThemeType.LightTheme })
+            {
+                string path = UIMThemeManager.GetThemeImagePath(theme) + folder;
+                HashSet<string> entries = BuiltResources.Entries(BuiltResources.PackUri.Match(path + images[0]).Groups[1].Value);
+                Assert.All(images, image => Assert.Contains(BuiltResources.Entry(path + image), entries));
+            }
         }
 
         [Fact]

@@ -100,6 +100,12 @@ namespace UiModel.Tests
                 foreach (Match m in Regex.Matches(text, @"(?:FindResource\(|Application\.Current\.Resources\[|(?<![.\w])Resources\[|styleName = )""([^""]+)"""))
                     Check(file, m.Groups[1].Value, scope);
             }
+            // The application is 060's App for the modules too: 031's tree lines and 051's hole preview colours.
+            var modules = new[] { "031_AutodeskInventorUIModelBrowser", "051_AutodeskInventorUIModelPropertyP" }.SelectMany(p => Sources(p, "*.cs"))
+                .SelectMany(f => Regex.Matches(File.ReadAllText(f), @"Application\.Current\.Resources\[""([^""]+)""\]").Cast<Match>().Select(m => (f, m.Groups[1].Value))).ToList();
+            Assert.Equal(4, modules.Select(m => m.Item2).Distinct().Count());
+            foreach (var (file, key) in modules)
+                Check(file, key, app);
             foreach (Match m in Regex.Matches(File.ReadAllText(Path.Combine(Src, "uimlistviewgroupstyleselector.cs")), @"styleKey = ""([^""]+)"""))
                 Check("uimlistviewgroupstyleselector.cs", m.Groups[1].Value, Keys("/AdUIModel;component/Theme/ListView.xaml"));
 

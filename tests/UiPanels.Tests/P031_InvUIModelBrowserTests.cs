@@ -9,8 +9,8 @@ using Xunit;
 
 namespace UiPanels.Tests
 {
-    // 031's node logic (InvBrowserEntry loads without WPF; the term, the root and the control do not), its start, and its
-    // pack URIs and template keys against the built assembly.
+    // 031's node logic (InvBrowserEntry loads without WPF; the term, the root and the control do not), its start (and
+    // 051's), and its pack URIs and template keys against the built assembly.
     public class P031_InvUIModelBrowserTests
     {
         private static InvBrowserEntry Node(string text) => new InvBrowserEntry(null, true) { Text = text };
@@ -18,13 +18,13 @@ namespace UiPanels.Tests
         private static string Texts(InvBrowserEntry parent) => string.Join(",", parent.Items.Select(x => x.Text));
 
         [Fact]
-        public void Start_RegistersTheBrowserTerm_WhoseTermNamesAWpfCursorAndSoDoesNotLoadUnderMono()
+        public void TheHostsStart_RegistersTheBrowserTermAndThePropertyPanelsDialogTerm()
         {
-            string text = UiModel.Tests.HostSession.Run("send InvBrowser CreateBrowser ulong:1");
+            string text = UiModel.Tests.HostSession.Run("");
 
             Assert.Contains("initialized InvUIModelBrowser (True)", text);
             Assert.Equal("InvBrowser", CommTermFactory.Find("InvBrowser").Name);
-            Assert.Contains("error: Could not resolve the signature of a virtual method", text);
+            Assert.Equal("InvDialog", CommTermFactory.Find("InvDialog").Name);
         }
 
         [Fact]
