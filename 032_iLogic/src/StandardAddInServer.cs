@@ -124,6 +124,8 @@ namespace iLogic
                 CreateObjectsForiLogicCentral();
 
                 iLogicCentral = new Autodesk.iLogic.Core.iLogicCentral(this, m_application);
+                // The block editor's back end (043) is built with the add-in: new rules may be codeblocks rules.
+                Autodesk.iLogic.Core.RuleStorage.CodeblocksOption.Enabled = true;
 
                 LoggerDockableWindow.Application = m_application;
                 LoggerDockableWindow.ClientId = ClientIdString;

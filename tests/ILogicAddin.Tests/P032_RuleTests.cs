@@ -51,6 +51,8 @@ namespace ILogicAddin.Tests
                     if (name != null)
                     {
                         name.Text = "MyRule";
+                        // The choice of the last rule added is kept: a text rule is chosen.
+                        ((DevExpress.XtraEditors.RadioGroup)Find(f, c => c.Name == "radioGroupRuleType")).SelectedIndex = 0;
                         ((Button)f.AcceptButton).PerformClick();
                     }
                 }, () => host.Run("iLogic.AddRule"));
@@ -61,6 +63,35 @@ namespace ILogicAddin.Tests
                 doc.SaveAs(file, false);
                 doc.Close(true);
                 Assert.Equal(new[] { "MyRule" }, Rules(host, host.Application.Documents.Open(file)));
+            }
+        }
+
+        [Fact]
+        public void AddRuleOfCodeblocksMakesABlocksRuleAndOpensTheBlockEditorWhoseFrameCannotBeMadeHere()
+        {
+            using (var host = new AddinHost())
+            {
+                Document doc = NewPart(host);
+                string told = null;
+                List<string> titles = AddinHost.WhenShown<Form>(f =>
+                {
+                    var type = (DevExpress.XtraEditors.RadioGroup)Find(f, c => c.Name == "radioGroupRuleType");
+                    if (type != null)
+                    {
+                        Assert.True(type.Visible);
+                        Find(f, c => c.Name == "TextGroupName").Text = "Blocks";
+                        type.SelectedIndex = 1;
+                        ((Button)f.AcceptButton).PerformClick();
+                    }
+                    else
+                        told = told ?? Find(f, c => c.Name == "RichTextMoreInfo").Text;
+                }, () => host.Run("iLogic.AddRule"));
+                // The block editor (043) makes its panel's frame with WPF, which mono lacks: the add-in shows that failure, then
+                // the failure of loading the rule into the page that has no browser.
+                Assert.Equal(new[] { "Rule Name", "iLogic", "Add iLogic Rule" }, titles);
+                Assert.Contains("PresentationCore", told);
+                Assert.Contains("CodeblocksWebView.CreateCodeblocksWebView", told);
+                Assert.True(host.Server.ExternalApi.GetRule(doc, "Blocks").IsCodeblocks);
             }
         }
 

@@ -113,6 +113,26 @@ namespace ILogicAddin.Tests
             }
         }
 
+        [Fact]
+        public void AddFormWithAnEmptyNameStaysOpenAndMakesNoForm()
+        {
+            using (var host = new AddinHost())
+            {
+                Document doc = NewPart(host);
+                bool closedByOk = true;
+                AddinHost.WhenShown<Autodesk.iLogic.CommonUI.UI.CommonModalDialog>(form =>
+                {
+                    bool closed = false;
+                    form.FormClosed += (s, e) => closed = true;
+                    Descendants(form).OfType<System.Windows.Forms.TextBox>().Single().Text = "";
+                    Click(form, "m_okButton");
+                    closedByOk = closed;
+                }, () => host.Run("iLogic.AddForm"));
+                Assert.False(closedByOk);
+                Assert.Empty(new UiAttributeStorage(doc).FormNames);
+            }
+        }
+
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control) =>
             control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
     }

@@ -42,14 +42,15 @@ namespace iLogic.MinorDialogs
         private void ProposeName() =>
             m_name.Text = UiStorageCommon.GetAvailableName(Storage.UsedNames(string.Empty), Autodesk.iLogic.Common.Resources.Strings.Form, false);
 
-        protected override void OnOkButton()
+        /// <summary>Checked as the OK button's result closes the dialog, which under mono is before its click's handler.</summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            base.OnOkButton();
-            if (FormName.Length == 0 || Storage.UsedNames(string.Empty).Contains(FormName))
+            if (DialogResult == DialogResult.OK && (FormName.Length == 0 || Storage.UsedNames(string.Empty).Contains(FormName)))
             {
                 m_error.SetError(m_name, StringsA1.PleaseChooseADifferentName);
-                DialogResult = DialogResult.None;
+                e.Cancel = true;
             }
+            base.OnFormClosing(e);
         }
     }
 }

@@ -1,8 +1,8 @@
 namespace Autodesk.iLogic.Core.RuleStorage
 {
     /// <summary>
-    /// Whether new rules may be made as codeblocks rules (the block editor's back end is there); off until that
-    /// back end says it is.
+    /// Whether new rules may be made as codeblocks rules (the block editor's back end is there); the add-in turns it on
+    /// when it starts, as that back end is built with it.
     /// </summary>
     public static class CodeblocksOption
     {
