@@ -1,6 +1,6 @@
 // The tests' host: the host stand-in's application with the iLogic add-in activated, its external rule folder, and a hand
-// on the dialogs that a command shows (found when shown, looked at, then closed or answered).
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+// on the dialogs that a command shows (found when shown, looked at, then closed or answered). The tests of the iLogic core,
+// its forms and the parts that call it link it: they reach the core as the program makes it.
 
 namespace ILogicAddin.Tests
 {
@@ -16,7 +16,13 @@ namespace ILogicAddin.Tests
         private readonly System.Threading.SynchronizationContext m_context = System.Threading.SynchronizationContext.Current;
 
         internal AddinHost(params string[] externalRules)
+            : this(new ApplicationObject(), externalRules)
         {
+        }
+
+        internal AddinHost(ApplicationObject application, params string[] externalRules)
+        {
+            Application = application;
             Folder = Path.Combine(Path.GetTempPath(), "iLogicAddinTests", Guid.NewGuid().ToString("N"));
             RuleFolder = Path.Combine(Folder, "Rules");
             Directory.CreateDirectory(RuleFolder);
@@ -29,8 +35,10 @@ namespace ILogicAddin.Tests
             Server.Activate(new AddInSiteObject(Application), true);
         }
 
-        internal ApplicationObject Application { get; } = new ApplicationObject();
+        internal ApplicationObject Application { get; }
         internal iLogic.StandardAddInServer Server { get; } = new iLogic.StandardAddInServer();
+        internal Autodesk.iLogic.Interfaces.IiLogicAutomation Api => Server.ExternalApi;
+        internal Autodesk.iLogic.Core.iLogicCentral Central => Autodesk.iLogic.Core.iLogicCentral.Instance;
         internal string Folder { get; }
         internal string RuleFolder { get; }
 
@@ -39,6 +47,18 @@ namespace ILogicAddin.Tests
         internal void Run(string name) => Button(name).Execute();
 
         internal string PathOf(string name) => Path.Combine(Folder, name);
+
+        internal PartDocument NewPart(params (string name, double value, string units)[] parameters)
+        {
+            var doc = (PartDocument)Application.Documents.Add(DocumentTypeEnum.kPartDocumentObject);
+            foreach (var (name, value, units) in parameters)
+                doc.Parameters.UserParameters.AddByValue(name, value, units);
+            return doc;
+        }
+
+        /// <summary>The texts of a dialog and of all its controls.</summary>
+        internal static string TextOf(Control control) =>
+            string.Join("\n", new[] { control.Text }.Concat(control.Controls.Cast<Control>().Select(TextOf)));
 
         /// <summary>While the action runs, each modal dialog shown is looked at (then closed, unless the look closes it); their titles are returned.</summary>
         internal static System.Collections.Generic.List<string> WhenShown<T>(Action<T> look, Action action) where T : Form

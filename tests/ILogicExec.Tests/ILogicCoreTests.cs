@@ -4,22 +4,23 @@ namespace ILogicExec.Tests
     using System.Linq;
     using Autodesk.iLogic.Interfaces;
     using iLogic;
+    using ILogicAddin.Tests;
     using Inventor;
     using File = System.IO.File;
     using Xunit;
 
-    /// <summary>The iLogic core's jobs, through the automation API that the add-in hands out (067 around the core's engine).</summary>
+    /// <summary>The iLogic core's jobs, through the automation API that the add-in (032) hands out (067 around the core's engine).</summary>
     public class ILogicCoreTests
     {
         [Fact]
         public void RuleInAPart_SurvivesSaveAndOpen_RunsByNameWithArguments_AndIsDeleted()
         {
-            var addin = new TestAddin();
+            using var addin = new AddinHost();
             var api = addin.Api;
             Document part = addin.NewPart(("Length", 1.0, "mm"));
             api.AddRuleWithoutRunning(part, "Grow", "Length = Length + CDbl(RuleArguments(\"By\"))");
             api.AddRuleWithoutRunning(part, "Twice", "Length = Length * 2");
-            string file = Path.Combine(TestAddin.TempFolder(), "Box.ipt");
+            string file = addin.PathOf("Box.ipt");
             part.SaveAs(file, false);
             part.Close();
 
@@ -40,22 +41,25 @@ namespace ILogicExec.Tests
         [Fact]
         public void RuleWithAnError_TellsItsStatusAndTheUsersLine()
         {
-            var addin = new TestAddin();
+            using var addin = new AddinHost();
             Document part = addin.NewPart(("Length", 1.0, "mm"));
             addin.Api.AddRuleWithoutRunning(part, "Broken", "Length = 2\nLength = Lenght * 2");
 
             var compiled = addin.Api.CompileRule(part, "Broken");
-            int status = addin.Api.RunRule(part, "Broken");
+            int status = 0;
+            string told = null;
+            var titles = AddinHost.WhenShown<System.Windows.Forms.Form>(f => told = AddinHost.TextOf(f), () => status = addin.Api.RunRule(part, "Broken"));
 
             Assert.StartsWith("2: ", compiled.Errors.Cast<string>().Single());
             Assert.Equal(iLogicStatus.CompileError, status);
-            Assert.Contains("Error on line 2 :", addin.Shown.Single());
+            Assert.Single(titles);
+            Assert.Contains("Error on line 2 :", told);
         }
 
         [Fact]
         public void RuleThatUsesAParameter_RunsAgainWhenItChanges_ButNotWhenItIsOff()
         {
-            var addin = new TestAddin();
+            using var addin = new AddinHost();
             Document part = addin.NewPart(("Width", 1.0, "mm"), ("Area", 0.0, "mm"));
             addin.Api.AddRule(part, "Area", "Area = Width * 3");
             addin.Api.AddRule(part, "Copy", "Dim w As Double = Width");
@@ -72,10 +76,7 @@ namespace ILogicExec.Tests
         [Fact]
         public void ExternalRule_RunsFromAFileInTheOptionsFolder()
         {
-            var addin = new TestAddin();
-            string folder = TestAddin.TempFolder();
-            File.WriteAllText(Path.Combine(folder, "Grow.iLogicVb"), "Length = 50\nSharedVariable(\"ran\") = ThisDoc.Document.DisplayName");
-            addin.ExternalRuleDirs.Add(folder);
+            using var addin = new AddinHost("Grow.iLogicVb|Length = 50\nSharedVariable(\"ran\") = ThisDoc.Document.DisplayName");
             Document part = addin.NewPart(("Length", 1.0, "mm"));
 
             Assert.Equal(iLogicStatus.Success, addin.Api.RunExternalRule(part, "Grow"));
@@ -87,12 +88,12 @@ namespace ILogicExec.Tests
         [Fact]
         public void ParametersSavedToXml_LoadIntoAnotherDocument()
         {
-            var addin = new TestAddin();
+            using var addin = new AddinHost();
             Document first = addin.NewPart(("Length", 2.5, "mm"), ("Label", 0.0, "ul"));
             first.Parameters["Label"].Value = "Box";
             first.Parameters["Length"].IsKey = true;
             Document second = addin.NewPart(("Length", 1.0, "mm"));
-            string file = Path.Combine(TestAddin.TempFolder(), "params.xml");
+            string file = addin.PathOf("params.xml");
 
             Assert.Equal(1, addin.Api.ParametersXmlSave(first, file, XmlSaveOption.KeysOnly));
             Assert.Equal(2, addin.Api.ParametersXmlSave(first, file, XmlSaveOption.All));
@@ -104,15 +105,15 @@ namespace ILogicExec.Tests
         [Fact]
         public void RuleTriggeredBySave_RunsOnSave_AsTheFilterAllows()
         {
-            var addin = new TestAddin();
+            using var addin = new AddinHost();
             Document part = addin.NewPart(("Saves", 0.0, "ul"));
             addin.Api.AddRuleWithoutRunning(part, "Count", "Saves = Saves + 1");
             var triggers = addin.Api.EventTriggers;
             triggers.get_DocumentTriggeredRules(part)[TriggerEvent.AfterDocumentSave].Add(triggers.CreateTriggeredRule("Count", false));
-            string file = Path.Combine(TestAddin.TempFolder(), "Counted.ipt");
+            string file = addin.PathOf("Counted.ipt");
 
             part.SaveAs(file, false);
-            addin.RulesOnEventsFilter = Autodesk.iLogic.Core.RulesOnEventsFilter.AllEventsDisabled;
+            addin.Central.CommonSettings.RulesOnEventsFilter = Autodesk.iLogic.Core.RulesOnEventsFilter.AllEventsDisabled;
             part.Save();
 
             Assert.Equal(1.0, (double)part.Parameters["Saves"].Value);

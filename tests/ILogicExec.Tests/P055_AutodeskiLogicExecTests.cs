@@ -5,24 +5,31 @@ namespace ILogicExec.Tests
     using Autodesk.iLogic.Interfaces;
     using iLogic;
     using iLogic.RuleStorage;
+    using ILogicAddin.Tests;
     using Inventor;
     using Xunit;
 
     /// <summary>The rule compiler (055) as the iLogic core calls it: the core's container is its rules host.</summary>
     public class P055_AutodeskiLogicExecTests
     {
-        private static (TestAddin addin, Document doc, RuleEvalErrorList errors, RuleEvalStatus status) Run(string ruleText, params (string, string)[] otherRules)
+        /// <summary>The rule evaluated in a new part, as the add-in's core does; the texts of the dialogs it showed.</summary>
+        private static (string told, Document doc, RuleEvalErrorList errors, RuleEvalStatus status) Run(string ruleText, params (string, string)[] otherRules)
         {
-            var addin = new TestAddin();
-            Document doc = addin.NewPart(("Length", 1.0, "mm"));
-            var list = new DocumentRuleList(doc);
-            foreach (var (name, text) in otherRules)
-                list.AddByName(name, false).RuleText = text;
-            var rule = list.AddByName("Rule0", false);
-            rule.RuleText = ruleText;
-            var errors = new RuleEvalErrorList();
-            var status = new RuleEditAndRun(doc).RuleEvaluate(new RuleEvalContainer(rule, doc, errors));
-            return (addin, doc, errors, status);
+            using (var host = new AddinHost())
+            {
+                Document doc = host.NewPart(("Length", 1.0, "mm"));
+                var list = new DocumentRuleList(doc);
+                foreach (var (name, text) in otherRules)
+                    list.AddByName(name, false).RuleText = text;
+                var rule = list.AddByName("Rule0", false);
+                rule.RuleText = ruleText;
+                var errors = new RuleEvalErrorList();
+                RuleEvalStatus status = default;
+                string told = null;
+                AddinHost.WhenShown<System.Windows.Forms.Form>(f => told += AddinHost.TextOf(f),
+                    () => status = new RuleEditAndRun(doc).RuleEvaluate(new RuleEvalContainer(rule, doc, errors)));
+                return (told, doc, errors, status);
+            }
         }
 
         [Fact]
@@ -37,13 +44,13 @@ namespace ILogicExec.Tests
         [Fact]
         public void SyntaxError_ComesBackOnTheUsersLine()
         {
-            var (addin, doc, errors, status) = Run("Dim a As Integer = 1\na = a + * 2\na = 3");
+            var (told, doc, errors, status) = Run("Dim a As Integer = 1\na = a + * 2\na = 3");
 
             Assert.Equal(iLogicStatus.CompileError, status.status);
             Assert.Equal(2, status.errLineNum);
             Assert.Equal("BC30201", errors.Errors[0].ErrorNumber);
             Assert.Equal(2, AppDomain.CurrentDomain.GetData("ErrorLine"));
-            Assert.Contains("Error on line 2 :", addin.Shown.Single());
+            Assert.Contains("Error on line 2 :", told);
             Assert.Equal(1.0, (double)doc.Parameters["Length"].Value);
         }
 
@@ -60,10 +67,10 @@ namespace ILogicExec.Tests
         [Fact]
         public void MissingReference_IsReportedOnItsDirectiveLine()
         {
-            var (addin, doc, _, status) = Run("AddReference \"NoSuchLibrary.dll\"\nLength = 3");
+            var (told, doc, _, status) = Run("AddReference \"NoSuchLibrary.dll\"\nLength = 3");
 
             Assert.Equal(iLogicStatus.CompileError, status.status);
-            Assert.Contains("Error on line 1 : AddReference \"NoSuchLibrary.dll\"", addin.Shown.Single());
+            Assert.Contains("Error on line 1 : AddReference \"NoSuchLibrary.dll\"", told);
             Assert.Equal(1.0, (double)doc.Parameters["Length"].Value);
         }
     }
