@@ -11,6 +11,7 @@ namespace ILogicExec.Tests
     using Autodesk.iLogic.Interfaces;
     using iLogic;
     using iLogic.InventorEvents;
+    using ILogicAddin.Tests;
     using Inventor;
     using File = System.IO.File;
     using Xunit;
@@ -21,12 +22,9 @@ namespace ILogicExec.Tests
         [Fact]
         public void EventTriggersDialogLists_SaveTheDocumentsAndTheGlobalRules_TheGlobalListIsLockedForOtherSessions()
         {
-            var addin = new TestAddin();
-            string folder = TestAddin.TempFolder();
-            File.WriteAllText(Path.Combine(folder, "Stamp.iLogicVb"), "Stamps = Stamps + 10");
-            addin.ExternalRuleDirs.Add(folder);
+            using var addin = new AddinHost("Stamp.iLogicVb|Stamps = Stamps + 10");
             var manager = addin.Central.GlobalRulesOnEventsManager;
-            manager.FileName = Path.Combine(folder, "Global.xml");
+            manager.FileName = addin.PathOf("Global.xml");
             var otherSession = new GlobalRulesOnEventsManager { FileName = manager.FileName };
             Document part = addin.NewPart(("Stamps", 0.0, "ul"), ("Saves", 0.0, "ul"));
             addin.Api.AddRuleWithoutRunning(part, "Count", "Saves = Saves + 1");
@@ -38,7 +36,7 @@ namespace ILogicExec.Tests
             lists.SaveChanges(manager);
             bool otherMayChange = otherSession.CanModifyRulesMap().HaveWritePermission;
             manager.ApplyRulesMapLock(false);
-            part.SaveAs(Path.Combine(folder, "Stamped.ipt"), false);
+            part.SaveAs(addin.PathOf("Stamped.ipt"), false);
 
             Assert.False(otherMayChange);
             Assert.True(otherSession.CanModifyRulesMap().HaveWritePermission);
@@ -50,12 +48,15 @@ namespace ILogicExec.Tests
         [Fact]
         public void SecurityChecker_AnswersFromTheCompiledCode_UntilTheRuleChanges()
         {
-            var addin = new TestAddin { RuleInspectionEnabled = true, Approve = true };
+            using var addin = new AddinHost();
+            addin.Central.CommonSettings.RuleInspectionEnabled = true;
             Document part = addin.NewPart(("Length", 1.0, "mm"));
             addin.Api.AddRuleWithoutRunning(part, "Native", "Sub Main()\nEnd Sub\nDeclare Function GetTickCount Lib \"kernel32\" () As Integer");
             var checker = new RuleSecurityCheckerImpl();
 
             bool requiredBefore = checker.CheckRule(addin.Api.GetRule(part, "Native")).CompileRequired;
+            // Accepted for its document: it runs without the add-in's alert.
+            AcceptedRules.StoreAcceptedScope(AcceptedScope.File, part, null, null);
             addin.Api.RunRule(part, "Native");
             var afterRun = checker.CheckRule(addin.Api.GetRule(part, "Native"));
             addin.Api.GetRule(part, "Native").Text += "\n' changed";
@@ -69,22 +70,24 @@ namespace ILogicExec.Tests
         [Fact]
         public void UnsafeRuleOfANewDocument_AcceptedForItsTemplate_RunsInTheNextDocumentMadeFromIt()
         {
-            var addin = new TestAddin { RuleInspectionEnabled = true };
-            AcceptedRules.FileName = Path.Combine(TestAddin.TempFolder(), "Accepted.xml");
+            using var addin = new AddinHost();
+            addin.Central.CommonSettings.RuleInspectionEnabled = true;
+            AcceptedRules.FileName = addin.PathOf("Accepted.xml");
             Document template = addin.NewPart(("Length", 1.0, "mm"));
             addin.Api.AddRuleWithoutRunning(template, "Native", "Sub Main()\n  Length = 5\nEnd Sub\nDeclare Function GetTickCount Lib \"kernel32\" () As Integer");
-            string templateFile = Path.Combine(TestAddin.TempFolder(), "Standard.ipt");
+            string templateFile = addin.PathOf("Standard.ipt");
             template.SaveAs(templateFile, false);
 
             Document first = addin.Application.Documents.Add(DocumentTypeEnum.kPartDocumentObject, templateFile);
-            int refused = addin.Api.RunRule(first, "Native");
+            int refused = 0;
+            var alerts = AddinHost.WhenShown<System.Windows.Forms.Form>(f => { }, () => refused = addin.Api.RunRule(first, "Native"));
             Assert.True(NewDocumentManager.TryGetTemplateFileInfo(first.InternalName, out var info));
             AcceptedRules.StoreTemplateFileAcceptance(info);
             Document second = addin.Application.Documents.Add(DocumentTypeEnum.kPartDocumentObject, templateFile);
 
             Assert.Equal(iLogicStatus.Refused, refused);
             Assert.Equal(iLogicStatus.Success, addin.Api.RunRule(second, "Native"));
-            Assert.Single(addin.Asked);
+            Assert.Equal(new[] { "Security Alert" }, alerts);
             Assert.Equal(5.0, (double)addin.Api.get_ParamValue(second, "Length"), 9);
         }
 
@@ -113,7 +116,7 @@ namespace ILogicExec.Tests
         [Fact]
         public void MultiValueList_SetThroughTheApi_MovesAValueThatIsNotInTheListToItsDefault()
         {
-            var addin = new TestAddin();
+            using var addin = new AddinHost();
             Document part = addin.NewPart(("Size", 7.0, "ul"));
             addin.Api.MultiValueSetValueOptions(true, 1);
 
@@ -126,7 +129,7 @@ namespace ILogicExec.Tests
         [Fact]
         public void ReplaceInAllRules_ChangesWholeWordsInTheOtherRules()
         {
-            var addin = new TestAddin();
+            using var addin = new AddinHost();
             Document part = addin.NewPart();
             addin.Api.AddRuleWithoutRunning(part, "Edited", "Width = 1");
             addin.Api.AddRuleWithoutRunning(part, "Other", "Width = Widths + width");

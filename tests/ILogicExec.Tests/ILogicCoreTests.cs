@@ -120,21 +120,25 @@ namespace ILogicExec.Tests
         }
 
         [Fact]
-        public void PInvokeRule_AsksTheAddin_RefusedItDoesNotRun_AcceptedForTheRuleItRuns()
+        public void PInvokeRule_IsRefusedByTheAddinsAlert_AcceptedForItsDocumentItRuns()
         {
-            var addin = new TestAddin { RuleInspectionEnabled = true };
+            using var addin = new AddinHost();
+            addin.Central.CommonSettings.RuleInspectionEnabled = true;
             Document part = addin.NewPart(("Length", 1.0, "mm"));
             addin.Api.AddRuleWithoutRunning(part, "Native", "Sub Main()\n  Length = 5\nEnd Sub\nDeclare Function GetTickCount Lib \"kernel32\" () As Integer");
 
-            int refused = addin.Api.RunRule(part, "Native");
-            var asked = addin.Asked.Single();
-            Autodesk.iLogic.Core.Security.AcceptedRules.StoreAcceptedScope(Autodesk.iLogic.Core.Security.AcceptedScope.Rule, part, asked.Rule, asked.ContentBoundSourceCodeId);
-            int accepted = addin.Api.RunRule(part, "Native");
+            int refused = 0;
+            string told = null;
+            var alerts = AddinHost.WhenShown<System.Windows.Forms.Form>(f => told = AddinHost.TextOf(f), () => refused = addin.Api.RunRule(part, "Native"));
+            Autodesk.iLogic.Core.Security.AcceptedRules.StoreAcceptedScope(Autodesk.iLogic.Core.Security.AcceptedScope.File, part, null, null);
+            int accepted = 0;
+            var alertsAfter = AddinHost.WhenShown<System.Windows.Forms.Form>(f => { }, () => accepted = addin.Api.RunRule(part, "Native"));
 
             Assert.Equal(iLogicStatus.Refused, refused);
-            Assert.Contains(asked.UnsafeItems, i => i.Contains("GetTickCount"));
+            Assert.Equal(new[] { "Security Alert" }, alerts);
+            Assert.Contains("GetTickCount", told);
             Assert.Equal(iLogicStatus.Success, accepted);
-            Assert.Single(addin.Asked);
+            Assert.Empty(alertsAfter);
             Assert.Equal(5.0, (double)addin.Api.get_ParamValue(part, "Length"), 9);
         }
     }
