@@ -76,7 +76,7 @@ namespace DesignCopy.Tests
         [Fact]
         public void DeleteRules_TheCopyKeepsNoRules_TheSourceKeepsThem()
         {
-            var addin = new ILogicExec.Tests.TestAddin();
+            using var addin = new ILogicAddin.Tests.AddinHost();
             Document part = addin.NewPart(("Length", 1.0, "mm"));
             addin.Api.AddRuleWithoutRunning(part, "Grow", "Length = Length * 2");
             part.SaveAs(Path.Combine(m_workspace, "Ruled.ipt"), false);
