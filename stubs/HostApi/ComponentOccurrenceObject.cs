@@ -123,7 +123,7 @@ namespace Inventor
             }
         }
 
-        internal XElement ToXml() => new XElement("Occurrence", new XAttribute("name", Name), new XAttribute("file", File),
+        internal XElement ToXml() => new XElement("Occurrence", new XAttribute("name", Name), new XAttribute("file", Owner.Document.CopyName(File)),
             new XAttribute("grounded", Grounded), new XAttribute("modelState", ActiveModelState),
             new XAttribute("transform", string.Join(" ", Enumerable.Range(0, 16).Select(k => System.Xml.XmlConvert.ToString(Transformation.get_Cell(k / 4 + 1, k % 4 + 1))))));
 

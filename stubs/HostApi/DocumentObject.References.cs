@@ -68,7 +68,8 @@ namespace Inventor
             }
         }
 
-        private string CopyName(string file) =>
+        /// <summary>The name a referenced file has in the copy being written (its own name outside a copy).</summary>
+        internal string CopyName(string file) =>
             m_copyNames != null && m_copyNames.TryGetValue(file, out string copy) ? copy : file;
     }
 }

@@ -72,6 +72,8 @@ namespace Samples.Tests
             XElement assembly = XDocument.Load(Path.Combine(copy, "Valve_Valve.iam")).Root;
             Assert.Equal(new[] { Path.Combine(copy, "Valve_Valve-Shaft.ipt"), Path.Combine(copy, "Valve_Valve-Housing.ipt") },
                 assembly.Elements("Reference").Select(r => (string)r.Attribute("file")));
+            Assert.Equal(new[] { Path.Combine(copy, "Valve_Valve-Shaft.ipt"), Path.Combine(copy, "Valve_Valve-Housing.ipt") },
+                assembly.Descendants("Occurrence").Select(o => (string)o.Attribute("file")));
             Assert.Equal(new[] { Path.Combine(copy, "Valve_Valve-Data.xlsx"), Path.Combine(existing, "Pump-Notes.txt") },
                 assembly.Elements("LinkedFile").Select(l => (string)l.Attribute("file")));
             Assert.Equal(Path.Combine(existing, "Pump-Data.xlsx"),

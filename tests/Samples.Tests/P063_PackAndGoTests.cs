@@ -23,6 +23,8 @@ namespace Samples.Tests
             XElement assembly = XDocument.Load(Path.Combine(package, "Pump.iam")).Root;
             Assert.Equal(new[] { Path.Combine(package, "Pump-Shaft.ipt"), Path.Combine(package, "Pump-Housing.ipt") },
                 assembly.Elements("Reference").Select(r => (string)r.Attribute("file")));
+            Assert.Equal(new[] { Path.Combine(package, "Pump-Shaft.ipt"), Path.Combine(package, "Pump-Housing.ipt") },
+                assembly.Descendants("Occurrence").Select(o => (string)o.Attribute("file")));
             Assert.Equal(Path.Combine(package, "Pump-Data.xlsx"), (string)assembly.Element("LinkedFile").Attribute("file"));
         }
     }
