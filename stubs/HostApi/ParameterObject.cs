@@ -30,7 +30,18 @@ namespace Inventor
         }
         public string Units { get; internal set; } = "mm";
         public ParameterTypeEnum ParameterType { get; internal set; } = ParameterTypeEnum.kUserParameter;
-        public string Expression { get => System.Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture) + " " + Units; set => Value = double.Parse(value.Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture); }
+        /// <summary>The value in its display units (a length is kept in centimetres); a typed unit overrides the parameter's.</summary>
+        public string Expression
+        {
+            get => System.Convert.ToString(UnitsOfMeasureObject.TryGetLengthUnits(Units, out UnitsTypeEnum type)
+                ? new UnitsOfMeasureObject().ConvertUnits(_Value, UnitsTypeEnum.kDatabaseLengthUnits, type) : Value, System.Globalization.CultureInfo.InvariantCulture) + " " + Units;
+            set
+            {
+                double number = UserParametersObject.ParseExpression(value, out string unit);
+                Value = UnitsOfMeasureObject.TryGetLengthUnits(unit ?? Units, out UnitsTypeEnum type)
+                    ? new UnitsOfMeasureObject().ConvertUnits(number, type, UnitsTypeEnum.kDatabaseLengthUnits) : number;
+            }
+        }
         private ExpressionListObject m_expressionList;
         public ExpressionList ExpressionList => m_expressionList ?? (m_expressionList = new ExpressionListObject(this));
         public bool IsKey { get; set; }

@@ -113,6 +113,28 @@ namespace ILogicAddin.Tests
             }
         }
 
+        [Fact]
+        public void FormShownByARuleShowsTheLengthInItsUnitsAndStoresATypedOneSo()
+        {
+            using (var host = new AddinHost())
+            {
+                Document doc = NewPart(host);
+                AddForm(host);
+                host.Server.ExternalApi.AddRuleWithoutRunning(doc, "Show", "iLogicForm.Show(\"Form 1\", Autodesk.iLogic.Interfaces.FormMode.kModalDialog)");
+                string shown = null;
+                AddinHost.WhenShown<Autodesk.iLogic.UiBuilder.DynamicForm>(form =>
+                {
+                    var width = (System.Windows.Forms.TextBox)form.Controls.Find("Width", true).Single();
+                    shown = width.Text;
+                    width.Text = "45 mm";
+                    typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(width, new object[] { new KeyEventArgs(Keys.Enter) });
+                    Click(form, "DoneButton");
+                }, () => host.Server.ExternalApi.RunRule(doc, "Show"));
+                Assert.Equal("20 mm", shown);
+                Assert.Equal(4.5, (double)doc.Parameters["Width"].Value, 6);
+            }
+        }
+
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control) =>
             control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
     }

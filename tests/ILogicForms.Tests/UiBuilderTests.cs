@@ -19,7 +19,7 @@ namespace ILogicForms.Tests
         /// </summary>
         internal static FormSpecification SampleForm(TestConnector connector)
         {
-            connector.Parameters.Add("Length", 20.0);
+            connector.Parameters.Add("Length", 2.0);
             connector.Parameters.Add("Material", "Steel");
             connector.Parameters.Add("Hollow", false);
             connector.ValueLists["Material"] = new[] { "Steel", "Aluminum", "Brass" };
@@ -220,7 +220,7 @@ namespace ILogicForms.Tests
             form.ShowDialog();
 
             Assert.Empty(logBeforeApply);
-            Assert.Equal(new[] { "set Length = 35 mm", "run Resize", "rule sees Length 35" }, connector.Log);
+            Assert.Equal(new[] { "set Length = 35 mm", "run Resize", "rule sees Length 3.5" }, connector.Log);
             Assert.Equal("Steel", connector.Parameters["Material"].Value);
             Assert.Equal(FormResult.Cancel, form.ReturnValue.Result);
         }
