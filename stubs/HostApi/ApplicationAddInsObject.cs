@@ -17,5 +17,8 @@ namespace Inventor
 
         public ApplicationAddIn get_ItemById(string ClientId) =>
             Items.FirstOrDefault(a => string.Equals(a.ClassIdString, ClientId, StringComparison.OrdinalIgnoreCase));
+
+        /// <summary>The indexed property by the name that late-bound rule code calls.</summary>
+        public ApplicationAddIn ItemById(string ClientId) => get_ItemById(ClientId);
     }
 }

@@ -112,6 +112,21 @@ namespace ILogicAddin.Tests
         }
 
         [Fact]
+        public void RuleFindsAnAddInByItsIdAsTheApiNamesTheIndexedProperty()
+        {
+            using (var host = new AddinHost())
+            {
+                var listed = new ApplicationAddInObject(host.Server);
+                ((ApplicationAddInsObject)host.Application.ApplicationAddIns).Items.Add(listed);
+                Document doc = NewPart(host, "Find|System.IO.File.AppendAllText(\"" + Out + "\", ThisApplication.ApplicationAddIns.ItemById(\""
+                    + listed.ClassIdString.ToLowerInvariant() + "\").ClassIdString & vbLf)");
+                List<string> told = AddinHost.WhenShown<Form>(f => { }, () => host.Server.ExternalApi.RunRule(doc, "Find"));
+                Assert.Empty(told);
+                Assert.Equal(new[] { listed.ClassIdString }, Written());
+            }
+        }
+
+        [Fact]
         public void TriggerRunsTheRulesThatUseItsParameter()
         {
             using (var host = new AddinHost())
