@@ -10,16 +10,18 @@ namespace Inventor
     public class FileLocationsObject : FileLocations
     {
         private readonly List<string> m_known = new List<string>();
-        private string m_file = "";
+        /// <summary>The default project's file (in the user's documents; the stand-in never writes it), which has no workspace.</summary>
+        private static readonly string DefaultProjectFile = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "Default.ipj");
+        private string m_file = DefaultProjectFile;
 
-        /// <summary>The active project file; an empty name is the default project, which has no workspace.</summary>
+        /// <summary>The active project file; an empty name is the default project.</summary>
         public string FileLocationsFile
         {
             get => m_file;
             set
             {
-                m_file = string.IsNullOrEmpty(value) ? "" : Path.GetFullPath(value);
-                if (m_file.Length > 0 && !m_known.Contains(m_file, StringComparer.OrdinalIgnoreCase))
+                m_file = string.IsNullOrEmpty(value) ? DefaultProjectFile : Path.GetFullPath(value);
+                if (!string.IsNullOrEmpty(value) && !m_known.Contains(m_file, StringComparer.OrdinalIgnoreCase))
                 {
                     m_known.Add(m_file);
                 }
@@ -49,7 +51,7 @@ namespace Inventor
 
         private List<(string Name, string Path)> Paths(string type)
         {
-            if (m_file.Length == 0 || !System.IO.File.Exists(m_file))
+            if (!System.IO.File.Exists(m_file))
             {
                 return new List<(string, string)>();
             }

@@ -96,5 +96,29 @@ namespace ToolAddins.Tests
             Assert.False(browser.IsDatabaseExist(ref valid));
             Assert.False(valid);
         }
+
+        [Fact]
+        public void WithTheEngineRegisteredHostExeActivatesItsCatalogAndMakesAnAssembly()
+        {
+            // The provider registered in a registry root of the test's own, as on a machine that has the engine.
+            string registry = Path.Combine(Path.GetTempPath(), "P021-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(registry, "ClassesRoot", "microsoft.ace.oledb.16.0"));
+            string host = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(new Uri(typeof(P021_AceInvAddInTests).Assembly.CodeBase).LocalPath), "..", "..", "..", "bin", "Host.exe"));
+            var start = new System.Diagnostics.ProcessStartInfo(host) { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
+            start.EnvironmentVariables["MONO_REGISTRY_PATH"] = registry;
+            string output;
+            using (var process = System.Diagnostics.Process.Start(start))
+            {
+                process.StandardInput.Write("new assembly\nquit\n");
+                process.StandardInput.Close();
+                output = process.StandardOutput.ReadToEnd();
+                Assert.True(process.WaitForExit(60000));
+            }
+            Directory.Delete(registry, true);
+
+            Assert.Contains("activated Autodesk.Electrical.AceInvAddIn.StandardAddInServer", output);
+            Assert.Contains("new Assembly1", output);
+            Assert.DoesNotContain("error:", output);
+        }
     }
 }
