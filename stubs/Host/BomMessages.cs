@@ -1,7 +1,7 @@
 // Stand-in for the CAD host program: its side of the BOM editor (039's IGlobalBOMMessage). The rows of the active assembly's bill of
 // materials come from its occurrences (one row a placed document, its quantity the number of occurrences) and the documents' design
-// tracking properties; the editor's edits go back into them (part number and description into the properties, item numbers and
-// static quantities kept here). Every call is printed (`bom: <call> <arguments>`); the others are answered plainly.
+// tracking properties; the editor's edits go back into them (part number and description into the properties, item numbers (a
+// view's own) and static quantities kept here). Every call is printed (`bom: <call> <arguments>`); the others are answered plainly.
 namespace Host
 {
     using System;
@@ -35,7 +35,7 @@ namespace Host
             m_assembly.ComponentDefinition.Occurrences.Cast<ComponentOccurrence>()
                 .GroupBy(o => (Document)o.Definition.Document).Select(g => (g.Key, g.Count())).ToList();
 
-        private string Item(Document document, int index) => m_items.TryGetValue(document.FullFileName, out string item) ? item : (index + 1).ToString();
+        private string Item(int view, Document document, int index) => m_items.TryGetValue(view + ":" + document.FullFileName, out string item) ? item : (index + 1).ToString();
 
         private string Quantity(Document document, int count) => m_quantities.TryGetValue(document.FullFileName, out string quantity) ? quantity : count.ToString();
 
@@ -46,7 +46,7 @@ namespace Host
         /// are hidden.</summary>
         private List<(Document Document, int Count, string Item)> Rows(int view)
         {
-            var rows = Components().Select((c, i) => (c.Document, c.Count, Item: Item(c.Document, i))).ToList();
+            var rows = Components().Select((c, i) => (c.Document, c.Count, Item: Item(view, c.Document, i))).ToList();
             if (view > 0)
             {
                 rows = rows.OrderBy(r => int.TryParse(r.Item, out int n) ? n : int.MaxValue).ThenBy(r => r.Item, StringComparer.Ordinal).ToList();
@@ -167,7 +167,7 @@ namespace Host
             Document document = RowDocument(nTab, path);
             if (document != null)
             {
-                m_items[document.FullFileName] = val;
+                m_items[nTab + ":" + document.FullFileName] = val;
             }
             return document != null;
         }
@@ -191,7 +191,7 @@ namespace Host
             int step = int.TryParse(increments[0], out int increment) ? increment : 1;
             foreach (int index in rowIndicesArray[0])
             {
-                m_items[rows[index].Document.FullFileName] = next.ToString();
+                m_items[nTab + ":" + rows[index].Document.FullFileName] = next.ToString();
                 next += step;
             }
             FillAll();

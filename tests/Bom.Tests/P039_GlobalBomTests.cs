@@ -126,6 +126,20 @@ namespace Bom.Tests
         }
 
         [Fact]
+        public void An_item_number_set_in_the_structured_view_leaves_parts_only_as_it_was()
+        {
+            Click(0, "Item Order");
+            _structured.OnGridDoubleClick(_structured, At(0, "Item Order"));
+            _structured.ActiveEditor.EditValue = "5";
+            _structured.CloseEditor();
+
+            Assert.Contains("bom: SetDetailId 1 [0] 5", _output.ToString());
+            Assert.Equal(new[] { "pin", "bracket" }, new[] { Cell(0, "Part Number"), Cell(1, "Part Number") });
+            TreeListBlockSelector partsOnly = Trees(_bom)[2];
+            Assert.Equal(new[] { "1", "2" }, new[] { 0, 1 }.Select(row => Convert.ToString(partsOnly.Nodes[row].GetValue(partsOnly.Columns["Item Order"]))));
+        }
+
+        [Fact]
         public void Block_selection_copies_pastes_and_fills_cells()
         {
             Click(0, "Part Number");
