@@ -34,10 +34,10 @@ namespace Inventor
         UserCoordinateSystems AssemblyComponentDefinition.UserCoordinateSystems => UserCoordinateSystems;
         public object Document => FactoryDocument;
         // The stand-in models no features, patterns, constraints or joints.
-        PartFeatures PartComponentDefinition.Features => EmptyHostCollection.Instance;
-        Features AssemblyComponentDefinition.Features => EmptyHostCollection.Instance;
-        public OccurrencePatterns OccurrencePatterns => EmptyHostCollection.Instance;
-        public AssemblyJoints Joints => EmptyHostCollection.Instance;
+        PartFeatures PartComponentDefinition.Features => EmptyCollection.Instance;
+        Features AssemblyComponentDefinition.Features => EmptyCollection.Instance;
+        public OccurrencePatterns OccurrencePatterns => EmptyCollection.Instance;
+        public AssemblyJoints Joints => EmptyCollection.Instance;
         public ClientGraphicsCollection ClientGraphicsCollection { get; } = new ClientGraphicsCollectionObject();
     }
 }

@@ -35,7 +35,7 @@ namespace Inventor
         public bool RequiresUpdate { get; set; }
         // The stand-in's documents are of no subtype (no sheet metal); they have no render styles.
         public string SubType => "";
-        public RenderStyles RenderStyles => EmptyHostCollection.Instance;
+        public RenderStyles RenderStyles => EmptyCollection.Instance;
 
         public void Update()
         {

@@ -1,5 +1,5 @@
 // Stand-in for the CAD host's API: the empty collection that the stand-in hands out for what it does not model
-// (features, sketches, bodies, work planes and axes, drawing annotations, assets...).
+// (features, sketches, bodies, work planes and axes, drawing annotations, assets, materials, render styles, patterns...).
 namespace Inventor
 {
     public sealed class EmptyCollection :
@@ -81,7 +81,11 @@ namespace Inventor
         ChamferNotes,
         LeaderNotes,
         GeneralNotes,
-        DesignProjects
+        DesignProjects,
+        Materials,
+        RenderStyles,
+        OccurrencePatterns,
+        SheetMetalStyles
     {
         public static readonly EmptyCollection Instance = new EmptyCollection();
 

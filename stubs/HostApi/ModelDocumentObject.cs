@@ -11,7 +11,7 @@ namespace Inventor
 
         public ComponentDefinitionObject ComponentDefinition { get; }
         // The stand-in keeps no material library.
-        public Materials Materials => EmptyHostCollection.Instance;
+        public Materials Materials => EmptyCollection.Instance;
         public override string ModelStateName => ComponentDefinition.ModelStates.ActiveModelState.Name;
     }
 }

@@ -44,9 +44,9 @@ namespace Inventor
         public ModelParameters ModelParameters => new ParameterKindView(m_parameters.Where(p => p.ParameterType == ParameterTypeEnum.kModelParameter).ToList<Parameter>());
         public ReferenceParameters ReferenceParameters => new ParameterKindView(m_parameters.Where(p => p.ParameterType == ParameterTypeEnum.kReferenceParameter).ToList<Parameter>());
         // The stand-in keeps no finish parameters and no spreadsheet or derived parameter tables.
-        public FinishParameters FinishParameters => EmptyHostCollection.Instance;
-        public ParameterTables ParameterTables => EmptyHostCollection.Instance;
-        public DerivedParameterTables DerivedParameterTables => EmptyHostCollection.Instance;
+        public FinishParameters FinishParameters => EmptyCollection.Instance;
+        public ParameterTables ParameterTables => EmptyCollection.Instance;
+        public DerivedParameterTables DerivedParameterTables => EmptyCollection.Instance;
 
         /// <summary>Told of each new value (the document raises the modelling event).</summary>
         internal Action<Parameter> Changed { get; set; }
