@@ -27,6 +27,8 @@ namespace Host
         {
             ((CommandManagerObject)m_application.CommandManager).Prompter = (message, buttons, title) => Prompt(input, message, buttons, title);
             m_application.FileChooser = dialog => ChooseFile(input, dialog);
+            // The word processor's proofing dialog takes the corrected text from the next input line (empty: kept).
+            Microsoft.Office.Interop.Word.ApplicationClass.Proofreader = text => ReadLine(input);
             string line;
             while ((line = ReadLine(input)) != null)
             {

@@ -7,5 +7,8 @@ namespace Microsoft.Office.Interop.Word
     {
         /// <summary>The texts that the proofing dialogs of this process were given, in order.</summary>
         public static List<string> ProofedTexts { get; } = new List<string>();
+
+        /// <summary>The user at the proofing dialog: given the text shown, answers the corrected text (null or empty keeps it).</summary>
+        public static System.Func<string, string> Proofreader { get; set; }
     }
 }

@@ -53,6 +53,20 @@ namespace ToolAddins.Tests
         }
 
         [Fact]
+        public void ANoteCorrectedInTheWordProcessorIsWrittenBack()
+        {
+            Registry.ClassesRoot.CreateSubKey("Word.Application").Close();
+            var output = new StringWriter();
+
+            // Host.exe's session: the corrected text answers the first note's proofing, an empty line keeps the second.
+            new Host.CommandLoop(m_application, new System.Collections.Generic.List<ApplicationAddInServer> { m_addIn }, output).Run(new StringReader(
+                "open " + m_drawing + "\nselect notes\nrun GeneralTools:CheckSpell\nThe quick fox\n\nquit\n"));
+
+            Assert.Contains("ran GeneralTools:CheckSpell", output.ToString());
+            Assert.Equal(new[] { "The quick fox<Br/>", "Jumps ovr<Br />the dog" }, ((DrawingDocumentObject)m_application.ActiveDocument).FirstSheet.Notes.Select(n => n.FormattedText));
+        }
+
+        [Fact]
         public void WithoutASelectionTheNotePickedAfterwardsIsChecked()
         {
             Registry.ClassesRoot.CreateSubKey("Word.Application").Close();
