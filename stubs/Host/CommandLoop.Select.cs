@@ -10,6 +10,9 @@ namespace Host
 
     public partial class CommandLoop
     {
+        private TextReader m_pendingInput;
+        private Task<string> m_pendingLine;
+
         /// <summary>
         /// `select Sub:1/Part:1`: the user picks that occurrence of the active assembly (a path goes down through
         /// sub-assemblies): the running command's selection takes it, else the document's select set.
@@ -42,19 +45,31 @@ namespace Host
             return answer.Length == 0 || answer == "cancel" ? "" : string.Join("|", answer.Split('|').Select(Path.GetFullPath));
         }
 
-        /// <summary>The next input line; while it is awaited, the add-ins' open windows take their input.</summary>
-        private static string ReadLine(TextReader input)
+        /// <summary>The next input line; while it is awaited, the add-ins' open windows take their input and the main
+        /// thread the work posted to it. One read is pending at a time: when a window's click raises a prompt while the
+        /// loop waits, the prompt takes the line that the loop's read gets, and the loop then reads the next.</summary>
+        private string ReadLine(TextReader input)
         {
-            if (System.Windows.Forms.Application.OpenForms.Count == 0)
+            if (m_pendingInput != input)
+            {
+                m_pendingInput = input;
+                m_pendingLine = null;
+            }
+            if (m_pendingLine == null && System.Windows.Forms.Application.OpenForms.Count == 0
+                && !(System.Threading.SynchronizationContext.Current is System.Windows.Forms.WindowsFormsSynchronizationContext))
             {
                 return input.ReadLine();
             }
-            Task<string> line = Task.Run(() => input.ReadLine());
-            while (!line.Wait(20))
+            while (true)
             {
-                System.Windows.Forms.Application.DoEvents();
+                Task<string> line = m_pendingLine ?? (m_pendingLine = Task.Run(() => input.ReadLine()));
+                MainFrame.Wait(() => line.IsCompleted, TimeSpan.MaxValue);
+                if (m_pendingLine == line)
+                {
+                    m_pendingLine = null;
+                    return line.Result;
+                }
             }
-            return line.Result;
         }
     }
 }

@@ -129,17 +129,19 @@ namespace Host
         }
 
         /// <summary>`idle <milliseconds>`: the main thread runs its dispatcher for that long, taking the work that a module's
-        /// threads hand to it, as the host's UI thread does between the user's commands.</summary>
+        /// threads hand to it, as the host's UI thread does between the user's commands; its windows' messages and the work
+        /// posted to its WinForms context are taken in between.</summary>
         private static void Idle(int milliseconds)
         {
             var dispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;
-            var frame = new System.Windows.Threading.DispatcherFrame();
-            System.Threading.ThreadPool.QueueUserWorkItem(_ =>
+            DateTime until = DateTime.UtcNow.AddMilliseconds(milliseconds);
+            do
             {
-                System.Threading.Thread.Sleep(milliseconds);
+                var frame = new System.Windows.Threading.DispatcherFrame();
                 dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() => frame.Continue = false));
-            });
-            System.Windows.Threading.Dispatcher.PushFrame(frame);
+                System.Windows.Threading.Dispatcher.PushFrame(frame);
+            }
+            while (!MainFrame.Wait(() => DateTime.UtcNow >= until, TimeSpan.FromMilliseconds(20)));
         }
 
         /// <summary>The host's prompt window: shows the message with its buttons (the MsgBox style's low bits) and

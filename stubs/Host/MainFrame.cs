@@ -1,8 +1,10 @@
 // Stand-in for the CAD host program: its main window (hidden), which add-ins' windows take as their owner by its
-// handle; without a display there is none.
+// handle; without a display there is none. The host's waits take the messages of its thread's windows.
 namespace Host
 {
     using System;
+    using System.Diagnostics;
+    using System.Threading;
     using System.Windows.Forms;
 
     public static class MainFrame
@@ -22,6 +24,28 @@ namespace Host
             {
                 return 0;
             }
+        }
+
+        /// <summary>Waits until done (false when the time runs out first). Where this thread has windows (the main window
+        /// gives it a WinForms context) their messages are taken meanwhile, and with them the work posted to that context,
+        /// such as an awaited call's continuation, as the host's UI thread does.</summary>
+        public static bool Wait(Func<bool> done, TimeSpan timeout)
+        {
+            bool pump = Application.OpenForms.Count > 0 || SynchronizationContext.Current is WindowsFormsSynchronizationContext;
+            var watch = Stopwatch.StartNew();
+            while (!done())
+            {
+                if (watch.Elapsed > timeout)
+                {
+                    return false;
+                }
+                if (pump)
+                {
+                    Application.DoEvents();
+                }
+                Thread.Sleep(20);
+            }
+            return true;
         }
     }
 }

@@ -11,7 +11,6 @@ namespace Host
     using System.Linq;
     using System.Reflection;
     using System.Runtime.ExceptionServices;
-    using System.Threading;
     using Autodesk.Inventor.AppHome;
     using Autodesk.Inventor.WebBrowser;
     using Inventor;
@@ -52,7 +51,7 @@ namespace Host
                 int before = m_browser.Browser.Journal.Count;
                 m_browser.PushString(verb == "login" ? "onLoggedIn" : "onLoggedOut", rest);
                 // The login is told to the page only after the analytics id has come back.
-                if (!SpinWait.SpinUntil(() => m_browser.Browser.Journal.Count > before, TimeSpan.FromSeconds(30)))
+                if (!MainFrame.Wait(() => m_browser.Browser.Journal.Count > before, TimeSpan.FromSeconds(30)))
                 {
                     m_output.WriteLine("the page was told nothing");
                 }

@@ -2,6 +2,7 @@ namespace Commands.Tests
 {
     using System.Collections.Generic;
     using System.IO;
+    using System.IO.Pipes;
     using System.Windows.Forms;
     using Autodesk.InventorAddins.Common;
     using Host;
@@ -35,6 +36,46 @@ namespace Commands.Tests
             Assert.Contains("prompt iLogic: Delete the rule? [yes no]", output.ToString());
             Assert.Contains("answer one of: yes no", output.ToString());
             Assert.Equal(DialogResult.No, AskCommand.Answer);
+        }
+
+        [Fact]
+        public void APromptRaisedByAClickWhileTheLoopAwaitsALine_TakesTheFirstAnswer()
+        {
+            var application = new ApplicationObject();
+            PromptUtil.Application = application;
+            var output = new StringWriter();
+            var pipe = new AnonymousPipeServerStream(PipeDirection.Out);
+            var typed = new StreamWriter(pipe);
+            DialogResult answer = DialogResult.None;
+            using var form = new Form();
+            var ask = new System.Windows.Forms.Button();
+            ask.Click += (sender, e) =>
+            {
+                // The user clicks, then types the answer and ends the session.
+                typed.Write("no\nquit\n");
+                typed.Close();
+                try
+                {
+                    answer = PromptUtil.ShowPrompt("Delete the rule?", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                }
+                catch (System.InvalidOperationException)
+                {
+                }
+            };
+            form.Controls.Add(ask);
+            form.Show();
+            var click = new Timer { Interval = 100 };
+            click.Tick += (sender, e) =>
+            {
+                click.Stop();
+                ask.PerformClick();
+            };
+            click.Start();
+
+            new CommandLoop(application, new List<ApplicationAddInServer>(), output).Run(new StreamReader(new AnonymousPipeClientStream(PipeDirection.In, pipe.ClientSafePipeHandle)));
+
+            Assert.Equal(DialogResult.No, answer);
+            Assert.DoesNotContain("unknown command", output.ToString());
         }
     }
 }

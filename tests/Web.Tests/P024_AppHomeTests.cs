@@ -36,10 +36,10 @@ namespace Web.Tests
         private static string Run(params string[] startPageCommands) =>
             Session("start-page\nstart-page " + string.Join("\nstart-page ", startPageCommands) + "\nquit\n");
 
-        private static string Session(string commands)
+        private static string Session(string commands, ApplicationObject application = null)
         {
             var output = new StringWriter();
-            var loop = new CommandLoop(new ApplicationObject(), new List<ApplicationAddInServer>(), output);
+            var loop = new CommandLoop(application ?? new ApplicationObject(), new List<ApplicationAddInServer>(), output);
             loop.Run(new StringReader(commands));
             return output.ToString();
         }
@@ -87,6 +87,15 @@ namespace Web.Tests
             Assert.Contains("browser: run onLoggedOut(\"\")", output);
             Assert.Contains("browser: run onLoggedIn(\":data.example\")", output);
             Assert.Equal(1, m_identity.RequestCount);
+        }
+
+        [Fact]
+        public void Login_WithTheHostsMainWindow_ContinuesOnTheMainThreadWhileTheHostWaits()
+        {
+            // Host.exe's main window gives the main thread a WinForms context, on which the awaited lookup continues.
+            string output = Session("start-page\nstart-page login Production:tok-1:data.example\nquit\n", new ApplicationObject { MainFrameHWND = MainFrame.Create() });
+
+            Assert.Contains("browser: run onLoggedIn(\"user-1:data.example\")", output);
         }
 
         [Fact]
