@@ -2,6 +2,8 @@
 // monitor (the X display's screen), GetMonitorInfo its bounds and work area (the screen's size, read from the X server).
 // A window's owner (SetWindowLongPtr/SetWindowLong with GWL_HWNDPARENT) is not kept: mono's windows have no owners on
 // the X server, so the call changes nothing and gives 0, the old value.
+// The active window (GetActiveWindow, SetActiveWindow) is the X server's input focus, as mono's windows are X windows:
+// none while the focus is None or PointerRoot (under Xvfb without a window manager mono's windows never take it).
 // The user32 calls that mono's own support library answers (FindWindowExW, GetWindowLongA, SendMessageA, SetWindowPos)
 // are passed on to it, as mono would find them there without this library.
 #define _GNU_SOURCE
@@ -57,6 +59,46 @@ int GetMonitorInfoW(void *monitor, MonitorInfo *info)
 
 int GetMonitorInfoA(void *monitor, MonitorInfo *info) { return GetMonitorInfoW(monitor, info); }
 int GetMonitorInfo(void *monitor, MonitorInfo *info) { return GetMonitorInfoW(monitor, info); }
+
+// The display named by DISPLAY with Xlib's call of that name; NULL when none answers.
+static void *Display(void **x11, const char *name, void **call)
+{
+    *x11 = dlopen("libX11.so.6", RTLD_NOW);
+    void *(*openDisplay)(const char *) = *x11 ? dlsym(*x11, "XOpenDisplay") : NULL;
+    *call = *x11 ? dlsym(*x11, name) : NULL;
+    return openDisplay && *call ? openDisplay(NULL) : NULL;
+}
+
+// The window that has the input focus; NULL for None (0) and PointerRoot (1).
+void *GetActiveWindow(void)
+{
+    void *x11, *call;
+    void *display = Display(&x11, "XGetInputFocus", &call);
+    if (display == NULL)
+    {
+        return NULL;
+    }
+    unsigned long window = 0;
+    int revert;
+    ((int (*)(void *, unsigned long *, int *))call)(display, &window, &revert);
+    ((int (*)(void *))dlsym(x11, "XCloseDisplay"))(display);
+    return window > 1 ? (void *)window : NULL;
+}
+
+// Gives the window the input focus; the window that had it before.
+void *SetActiveWindow(void *window)
+{
+    void *before = GetActiveWindow();
+    void *x11, *call;
+    void *display = window != NULL ? Display(&x11, "XSetInputFocus", &call) : NULL;
+    if (display == NULL)
+    {
+        return NULL;
+    }
+    ((int (*)(void *, unsigned long, int, unsigned long))call)(display, (unsigned long)window, 2 /* RevertToParent */, 0 /* CurrentTime */);
+    ((int (*)(void *))dlsym(x11, "XCloseDisplay"))(display);
+    return before;
+}
 
 static void *Support(const char *name)
 {

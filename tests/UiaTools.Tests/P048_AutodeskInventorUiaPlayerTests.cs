@@ -53,6 +53,17 @@ namespace UiaTools.Tests
         }
 
         [Fact]
+        public void Debugging_a_case_initializes_030s_debugger_on_the_hosts_thread()
+        {
+            Session("send InvUia DebugUIAFile " + Path.Combine(Data, "Sample.uic"));
+
+            // The debugger keeps the host thread's dispatcher and active window (user32's, stubs/HostNative); its window
+            // is WPF's, which mono lacks.
+            Assert.True(Autodesk.Inventor.UiaIDE.ModuleInterface.Debugger.Initialized);
+            Assert.Same(Dispatcher.CurrentDispatcher, Autodesk.Inventor.UiaIDE.ModuleInterface.TargetDispatcher);
+        }
+
+        [Fact]
         public void Recording_flags_key_down_and_sync_events_reach_the_support_library()
         {
             Assert.Contains("reply to OnStartRecording (0 bytes)", Session("send InvUia OnStartRecording"));
