@@ -2,7 +2,7 @@
 // monitor (the X display's screen), GetMonitorInfo its bounds and work area (the screen's size, read from the X server).
 // A window's owner (SetWindowLongPtr/SetWindowLong with GWL_HWNDPARENT) is not kept: mono's windows have no owners on
 // the X server, so the call changes nothing and gives 0, the old value.
-// The active window (GetActiveWindow, SetActiveWindow) is the X server's input focus, as mono's windows are X windows:
+// The active window (GetActiveWindow, SetActiveWindow, SetForegroundWindow) is the X server's input focus, as mono's windows are X windows:
 // none while the focus is None or PointerRoot (under Xvfb without a window manager mono's windows never take it).
 // The user32 calls that mono's own support library answers (FindWindowExW, GetWindowLongA, SendMessageA, SetWindowPos)
 // are passed on to it, as mono would find them there without this library.
@@ -85,6 +85,8 @@ void *GetActiveWindow(void)
     return window > 1 ? (void *)window : NULL;
 }
 
+static int IgnoreError(void *display, void *error) { return 0; }
+
 // Gives the window the input focus; the window that had it before.
 void *SetActiveWindow(void *window)
 {
@@ -95,9 +97,21 @@ void *SetActiveWindow(void *window)
     {
         return NULL;
     }
+    // A window that is not shown can't take the focus (BadMatch): that refusal is not reported as an X error.
+    void *(*setErrorHandler)(void *) = dlsym(x11, "XSetErrorHandler");
+    void *handler = setErrorHandler((void *)IgnoreError);
     ((int (*)(void *, unsigned long, int, unsigned long))call)(display, (unsigned long)window, 2 /* RevertToParent */, 0 /* CurrentTime */);
+    ((int (*)(void *, int))dlsym(x11, "XSync"))(display, 0);
+    setErrorHandler(handler);
     ((int (*)(void *))dlsym(x11, "XCloseDisplay"))(display);
     return before;
+}
+
+// Brings the window to the front: gives it the input focus; nonzero when it has it.
+long SetForegroundWindow(void *window)
+{
+    SetActiveWindow(window);
+    return window != NULL && GetActiveWindow() == window;
 }
 
 static void *Support(const char *name)

@@ -113,6 +113,18 @@ namespace ILogicAddin.Tests
             }
         }
 
+        [Fact]
+        public void DrawingGenerateCodeOpensItsCodeWindowAndAsksForTheEntities()
+        {
+            using (var host = new AddinHost())
+            {
+                host.Application.Documents.Add(DocumentTypeEnum.kDrawingDocumentObject);
+                host.Run("iLogic.DrawingGenerateCode");
+                Assert.Contains(System.Windows.Forms.Application.OpenForms.Cast<Form>(), f => f.GetType().Name == "CodeClipboardDialog");
+                Assert.NotEqual("", host.Application.StatusBarText);
+            }
+        }
+
         private static string[] Texts(Control control) =>
             control.Controls.Cast<Control>().SelectMany(Texts).Prepend(control.Text).ToArray();
 
