@@ -60,14 +60,14 @@ namespace ILogicAddin.Tests
         internal static string TextOf(Control control) =>
             string.Join("\n", new[] { control.Text }.Concat(control.Controls.Cast<Control>().Select(TextOf)));
 
-        /// <summary>While the action runs, each modal dialog shown is looked at (then closed, unless the look closes it); their titles are returned.</summary>
+        /// <summary>While the action runs, each modal dialog shown (the top one) is looked at (then closed, unless the look closes it); their titles are returned.</summary>
         internal static System.Collections.Generic.List<string> WhenShown<T>(Action<T> look, Action action) where T : Form
         {
             var titles = new System.Collections.Generic.List<string>();
             var timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                T form = System.Windows.Forms.Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && f.Modal);
+                T form = System.Windows.Forms.Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && f.Modal);
                 if (form != null)
                 {
                     timer.Stop();

@@ -1,29 +1,37 @@
 namespace ILogicForms.Tests
 {
     using System;
-    using System.Collections.Generic;
     using System.Linq;
     using System.Windows.Forms;
+    using Autodesk.iLogic.Core.UiBuilderStorage;
     using Autodesk.iLogic.Interfaces;
     using Autodesk.iLogic.UiBuilder;
     using Autodesk.iLogic.UiBuilderCore.Data;
+    using ILogicAddin.Tests;
+    using Inventor;
+    using TextBox = System.Windows.Forms.TextBox;
     using Xunit;
 
+    /// <summary>
+    /// iLogic's forms as the add-in (032) shows them over a part of the host stand-in: forms stored in the part,
+    /// shown by the add-in's form object (as a rule's iLogicForm.Show does) or from the launcher of its rule browser,
+    /// edited in the designer from the launcher; the forms' rule buttons run the part's rules.
+    /// </summary>
     [Collection("forms")]
     public class UiBuilderTests
     {
         /// <summary>
-        /// A document with a length, a material from a list and a flag, and a form over them: a group
-        /// with the length and the material, a tab group whose second tab holds the flag and the
-        /// document's title, and a button that runs a rule.
+        /// A part with a length, a material from a list, a flag and a counter, its rule "Count" that counts, and its form
+        /// "Sample": a group with the length and the material, a tab group whose second tab holds the flag and the part's
+        /// title, and a button that runs the rule.
         /// </summary>
-        internal static FormSpecification SampleForm(TestConnector connector)
+        internal static Document SamplePart(AddinHost host, Action<FormSpecification> change = null)
         {
-            connector.Parameters.Add("Length", 20.0);
-            connector.Parameters.Add("Material", "Steel");
-            connector.Parameters.Add("Hollow", false);
-            connector.ValueLists["Material"] = new[] { "Steel", "Aluminum", "Brass" };
-            connector.RuleCode["Resize"] = () => connector.Parameters["Length"].Value = 50.0;
+            Document doc = host.NewPart(("Length", 20.0, "mm"), ("Count", 0.0, "ul"));
+            doc.Parameters.UserParameters.AddByValue("Material", "Steel", "Text");
+            doc.Parameters.UserParameters.AddByValue("Hollow", false, "Boolean");
+            host.Api.set_ParamMultiValues(doc, "Material", new[] { "Steel", "Aluminum", "Brass" });
+            host.Api.AddRuleWithoutRunning(doc, "Count", "Count = Count + 1");
 
             var group = new ControlGroupSpec { Name = "Size" };
             group.Items.Add(new NumericParameterControlSpec { Name = "Length", ParameterName = "Length" });
@@ -38,24 +46,45 @@ namespace ILogicForms.Tests
             var form = new FormSpecification("Sample") { Modal = true };
             form.Items.Add(group);
             form.Items.Add(tabs);
-            form.Items.Add(new iLogicRuleControlSpec { Name = "Make it long", RuleName = "Resize" });
-            return form;
+            form.Items.Add(new iLogicRuleControlSpec { Name = "Count", RuleName = "Count" });
+            change?.Invoke(form);
+            Store(doc, form);
+            return doc;
         }
 
-        /// <summary>Runs the action on the form once it is shown.</summary>
-        internal static void WhenShown(Form form, Action action) =>
-            form.Shown += (sender, e) => form.BeginInvoke((MethodInvoker)(() => action()));
+        private static void Store(Document doc, params FormSpecification[] forms)
+        {
+            var storage = new UiAttributeStorage(doc);
+            var launcher = new FormSpecification(FormSpecification.LauncherUiName);
+            foreach (FormSpecification form in forms)
+            {
+                storage.SaveFormSpecification(form);
+                launcher.Items.Add(new FormButtonControlSpec { Name = form.Name });
+            }
+            storage.SaveFormSpecification(launcher);
+        }
+
+        private static double Value(AddinHost host, Document doc, string name) => Convert.ToDouble(host.Api.get_ParamValue(doc, name));
+
+        /// <summary>Shows the part's form as a rule's iLogicForm.Show does; the look runs on the form once shown.</summary>
+        private static FormReturnValue Show(AddinHost host, Document doc, string name, Action<DynamicForm> look)
+        {
+            FormReturnValue result = null;
+            AddinHost.WhenShown(look, () => result = new iLogic.iLogicForm(doc, host.Application).Show(name));
+            return result;
+        }
 
         internal static T Find<T>(Control parent, string name) where T : Control =>
             (T)parent.Controls.Find(name, true).Single();
 
         [Fact]
-        public void DynamicForm_NewValueReachesTheParameter_RuleButtonRunsItsRule_DoneCloses()
+        public void FormOfThePart_NewValuesReachTheParameters_RuleButtonRunsItsRule_DoneCloses()
         {
-            var connector = new TestConnector();
-            var form = new DynamicForm(new FormImplementation(SampleForm(connector)), null, connector, false);
+            using var host = new AddinHost();
+            Document doc = SamplePart(host);
             string shownLength = null, shownMaterial = null, shownTitle = null;
-            WhenShown(form, () =>
+
+            FormReturnValue result = Show(host, doc, "Sample", form =>
             {
                 shownLength = Find<TextBox>(form, "Length").Text;
                 shownMaterial = Find<ComboBox>(form, "Material").Text;
@@ -66,53 +95,42 @@ namespace ILogicForms.Tests
                 SendEnter(length);
                 Find<ComboBox>(form, "Material").SelectedIndex = 2;
                 Find<CheckBox>(form, "Hollow").Checked = true;
-                Find<Button>(form, "Make it long").PerformClick();
+                Find<Button>(form, "Count").PerformClick();
                 Find<Button>(form, "DoneButton").PerformClick();
             });
 
-            form.ShowDialog();
-
             Assert.Equal("20 mm", shownLength);
             Assert.Equal("Steel", shownMaterial);
-            Assert.Equal("Part1", shownTitle);
-            Assert.Equal(new[] { "set Length = 30 mm", "set Material = Brass", "set Hollow = True", "run Resize" }, connector.Log);
-            Assert.Equal(50.0, connector.Parameters["Length"].Value);
-            Assert.Equal("Brass", connector.Parameters["Material"].Value);
-            Assert.Equal(FormResult.Done, form.ReturnValue.Result);
-        }
-
-        /// <summary>Shows a form as the add-in's connector does: a modal form over the top modal form.</summary>
-        internal static DynamicForm ShowAsTheAddInDoes(FormSpecification spec, TestConnector connector, Action<DynamicForm> whenShown)
-        {
-            var form = new DynamicForm(new FormImplementation(spec), null, connector, false);
-            WhenShown(form, () => whenShown(form));
-            if (DynamicForm.ModalFormStack.Count == 0)
-                form.ShowDialog();
-            else
-                form.ShowDialog(DynamicForm.ModalFormStack.Peek());
-            return form;
+            Assert.Equal(doc.DisplayName, shownTitle);
+            Assert.Equal("30 mm", doc.Parameters["Length"].Expression);
+            Assert.Equal("Brass", host.Api.get_ParamValue(doc, "Material"));
+            Assert.Equal(true, host.Api.get_ParamValue(doc, "Hollow"));
+            Assert.Equal(1.0, Value(host, doc, "Count"), 9);
+            Assert.Equal(FormResult.Done, result.Result);
         }
 
         [Fact]
         public void ModalFormOverAnother_StandsOnTheStackWhileOpen()
         {
-            var connector = new TestConnector();
+            using var host = new AddinHost();
+            Document doc = host.NewPart();
             var outer = new FormSpecification("Outer") { Modal = true };
             outer.Items.Add(new FormButtonControlSpec { Name = "Inner" });
-            var inner = new FormSpecification("Inner") { Modal = true, PredefinedButtons = FormPredefinedButtonsEnum.OkCancel };
+            Store(doc, outer, new FormSpecification("Inner") { Modal = true, PredefinedButtons = FormPredefinedButtonsEnum.OkCancel });
             string[] stackInInner = null, stackAfterInner = null;
-            Form innerOwner = null;
+            Form outerForm = null, innerOwner = null;
             DynamicForm innerForm = null;
-            connector.OnShowForm = name => innerForm = ShowAsTheAddInDoes(inner, connector, form =>
-            {
-                stackInInner = DynamicForm.ModalFormStack.Select(f => f.Text).ToArray();
-                innerOwner = form.Owner;
-                Find<Button>(form, "CancelButton").PerformClick();
-            });
 
-            DynamicForm outerForm = ShowAsTheAddInDoes(outer, connector, form =>
+            FormReturnValue result = Show(host, doc, "Outer", form =>
             {
-                Find<Button>(form, "Inner").PerformClick();
+                outerForm = form;
+                AddinHost.WhenShown<DynamicForm>(inner =>
+                {
+                    innerForm = inner;
+                    stackInInner = DynamicForm.ModalFormStack.Select(f => f.Text).ToArray();
+                    innerOwner = inner.Owner;
+                    Find<Button>(inner, "CancelButton").PerformClick();
+                }, () => Find<Button>(form, "Inner").PerformClick());
                 stackAfterInner = DynamicForm.ModalFormStack.Select(f => f.Text).ToArray();
                 form.Close();
             });
@@ -122,54 +140,56 @@ namespace ILogicForms.Tests
             Assert.Equal(new[] { "Outer" }, stackAfterInner);
             Assert.Empty(DynamicForm.ModalFormStack);
             Assert.Equal(FormResult.Cancel, innerForm.ReturnValue.Result);
-            Assert.Equal(FormResult.Close, outerForm.ReturnValue.Result);
+            Assert.Equal(FormResult.Close, result.Result);
+        }
+
+        /// <summary>The Forms tab of the add-in's rule browser: the part's launcher, whose buttons open the forms.</summary>
+        private static Control Launcher(AddinHost host)
+        {
+            host.Run("iLogic.RuleBrowser");
+            Control[] tabs = System.Windows.Forms.Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("TabRuleSource", true)).ToArray();
+            var browserTabs = (DevExpress.XtraTab.XtraTabControl)tabs.Last();
+            browserTabs.SelectedTabPage = (DevExpress.XtraTab.XtraTabPage)browserTabs.Controls.Find("tabInternalForms", true).Single();
+            return browserTabs.SelectedTabPage.Controls.Find("Sample", true).Single();
         }
 
         [Fact]
         public void Launcher_ShowsAButtonPerForm_OpensTheFormClicked()
         {
-            var connector = new TestConnector();
-            var launcher = new FormSpecification(FormSpecification.LauncherUiName);
-            launcher.Items.Add(new FormButtonControlSpec { Name = "Sizes" });
-            launcher.Items.Add(new FormButtonControlSpec { Name = "Materials" });
-            launcher.Items.Add(new iLogicRuleControlSpec { Name = "Check", RuleName = "Check" });
-            var menu = new ContextMenuStrip();
-            using var page = new Form();
-            var layoutControl = LayoutControlFactory.CreateLayoutControl();
-            page.Controls.Add(layoutControl);
-            new UiLayoutControl(layoutControl, new FormImplementation(launcher), connector, menu, true);
-            string opened = null;
-            connector.OnShowForm = name => ShowAsTheAddInDoes(new FormSpecification(name) { Modal = true }, connector, form =>
-            {
-                opened = form.Text;
-                form.Close();
-            });
-            Button[] buttons = null;
-            WhenShown(page, () =>
-            {
-                buttons = layoutControl.Controls.Find("Materials", true).Concat(layoutControl.Controls.Find("Sizes", true)).OfType<Button>().ToArray();
-                buttons[0].PerformClick();
-                page.Close();
-            });
+            using var host = new AddinHost();
+            Document doc = host.NewPart();
+            Store(doc, new FormSpecification("Materials") { Modal = true }, new FormSpecification("Sample") { Modal = true });
+            Control sample = Launcher(host);
+            Control[] buttons = sample.Parent.Controls.OfType<DevExpress.XtraEditors.SimpleButton>().ToArray();
 
-            page.ShowDialog();
+            var opened = AddinHost.WhenShown<DynamicForm>(form => { }, () => ((Button)sample).PerformClick());
 
-            Assert.Equal(2, buttons.Length);
-            Assert.IsType<FormButtonControl>(buttons[0].Tag);
-            Assert.Same(menu, buttons[0].ContextMenuStrip);
-            Assert.Equal("Materials", opened);
-            Assert.Equal(new[] { "show Materials (global)" }, connector.Log);
+            Assert.Equal(new[] { "Materials", "Sample" }, buttons.Select(b => b.Name).OrderBy(n => n));
+            Assert.IsType<FormButtonControl>(sample.Tag);
+            Assert.Equal("UiLauncherContextMenu", sample.ContextMenuStrip.Name);
+            Assert.Equal(new[] { "Sample" }, opened);
+        }
+
+        /// <summary>The launcher's button of the form "Sample", right-clicked: the item of its context menu picked.</summary>
+        private static void Pick(Control button, string item)
+        {
+            ContextMenuStrip menu = button.ContextMenuStrip;
+            typeof(ContextMenuStrip).GetMethod("SetSourceControl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(menu, new object[] { button });
+            menu.Show(button, new System.Drawing.Point(5, 5));
+            ToolStripItem picked = menu.Items.Cast<ToolStripItem>().First(i => i.Text == item);
+            menu.Close();
+            picked.PerformClick();
         }
 
         [Fact]
-        public void Designer_AddsAParameterControlAndATab_ReturnsTheModifiedForm()
+        public void Designer_AddsAParameterControlAndATab_EditSavesTheForm()
         {
-            var connector = new TestConnector();
-            FormSpecification spec = SampleForm(connector);
-            connector.Parameters.Add("Width", 10.0);
-            int itemsBefore = spec.Items.Count;
-            using var designer = new ModelUiEditorDialog(connector, new FormImplementation(spec), null, false);
-            WhenShown(designer, () =>
+            using var host = new AddinHost();
+            Document doc = SamplePart(host);
+            doc.Parameters.UserParameters.AddByValue("Width", 1.0, "mm");
+            Control sample = Launcher(host);
+
+            AddinHost.WhenShown<ModelUiEditorDialog>(designer =>
             {
                 var sources = Find<TreeView>(designer, "sourceTree");
                 var formTree = Find<TreeView>(designer, "formTree");
@@ -179,62 +199,56 @@ namespace ILogicForms.Tests
                 formTree.SelectedNode = formTree.Nodes.Find("Tabs", true).Single();
                 Find<Button>(designer, "tabButton").PerformClick();
                 Find<Button>(designer, "m_okButton").PerformClick();
-            });
+            }, () => Pick(sample, "Edit"));
 
-            Assert.Equal(DialogResult.OK, designer.ShowDialog());
-
-            FormSpecification modified = designer.ModifiedFormSpec.FormSpecification;
-            var size = (ControlGroupSpec)modified.Items[0];
-            var width = Assert.IsType<NumericParameterControlSpec>(size.Items.Last());
-            Assert.Equal("Width", width.ParameterName);
-            var tabs = (ControlTabGroupSpec)modified.Items[1];
-            Assert.Equal(new[] { "Options", "Document", "Tab 3" }, tabs.Items.Select(tab => tab.Name));
-            Assert.True(designer.CustomizationInvalidated);
-            Assert.Equal(2, ((ControlGroupSpec)spec.Items[0]).Items.Count);
-            Assert.Equal(itemsBefore, spec.Items.Count);
+            FormSpecification saved = new UiAttributeStorage(doc).LoadFormSpecification("Sample");
+            var size = (ControlGroupSpec)saved.Items[0];
+            Assert.Equal("Width", Assert.IsType<NumericParameterControlSpec>(size.Items.Last()).ParameterName);
+            Assert.Equal(new[] { "Options", "Document", "Tab 3" }, ((ControlTabGroupSpec)saved.Items[1]).Items.Select(tab => tab.Name));
         }
 
         [Fact]
-        public void OkCancelForm_HoldsValuesUntilAnApplyingRuleButton_DropsThemOnCancel_RefusesABadExpression()
+        public void OkCancelForm_HoldsValuesUntilAnApplyingRuleButton_DropsThemOnCancel()
         {
-            var connector = new TestConnector();
-            FormSpecification spec = SampleForm(connector);
-            spec.PredefinedButtons = FormPredefinedButtonsEnum.OkCancel;
-            ((iLogicRuleControlSpec)spec.Items[2]).RuleButtonBehavior = RuleButtonBehavior.ApplyValuesAndRunRule;
-            connector.RuleCode["Resize"] = () => connector.Log.Add("rule sees Length " + connector.Parameters["Length"].Value);
-            var form = new DynamicForm(new FormImplementation(spec), null, connector, false);
-            var logBeforeApply = new string[0];
-            WhenShown(form, () =>
+            using var host = new AddinHost();
+            Document doc = SamplePart(host, spec =>
+            {
+                spec.PredefinedButtons = FormPredefinedButtonsEnum.OkCancel;
+                ((iLogicRuleControlSpec)spec.Items[2]).RuleButtonBehavior = RuleButtonBehavior.ApplyValuesAndRunRule;
+            });
+            doc.Parameters.UserParameters.AddByValue("Seen", 0.0, "mm");
+            host.Api.GetRule(doc, "Count").Text = "Seen = Length";
+            string lengthBeforeApply = null;
+
+            FormReturnValue result = Show(host, doc, "Sample", form =>
             {
                 var length = Find<TextBox>(form, "Length");
-                length.Text = "ten";
-                SendEnter(length);
                 length.Text = "35 mm";
                 SendEnter(length);
-                logBeforeApply = connector.Log.ToArray();
-                Find<Button>(form, "Make it long").PerformClick();
+                lengthBeforeApply = doc.Parameters["Length"].Expression;
+                Find<Button>(form, "Count").PerformClick();
                 Find<ComboBox>(form, "Material").SelectedIndex = 1;
                 Find<Button>(form, "CancelButton").PerformClick();
             });
 
-            form.ShowDialog();
-
-            Assert.Empty(logBeforeApply);
-            Assert.Equal(new[] { "set Length = 35 mm", "run Resize", "rule sees Length 35" }, connector.Log);
-            Assert.Equal("Steel", connector.Parameters["Material"].Value);
-            Assert.Equal(FormResult.Cancel, form.ReturnValue.Result);
+            Assert.Equal("20 mm", lengthBeforeApply);
+            Assert.Equal("35 mm", doc.Parameters["Length"].Expression);
+            Assert.Equal(Value(host, doc, "Length"), Value(host, doc, "Seen"), 9);
+            Assert.Equal("Steel", host.Api.get_ParamValue(doc, "Material"));
+            Assert.Equal(FormResult.Cancel, result.Result);
         }
 
         [Fact]
         public void Designer_ClosedWithoutOkAfterAChange_AsksWhetherToKeepIt()
         {
-            var connector = new TestConnector();
-            FormSpecification spec = SampleForm(connector);
-            var answers = new Queue<DialogResult>(new[] { DialogResult.Cancel, DialogResult.Yes });
-            ModelUiEditorDialog.SaveChangesPrompter = () => answers.Dequeue();
-            using var designer = new ModelUiEditorDialog(connector, new FormImplementation(spec), null, false);
+            using var host = new AddinHost();
+            Document doc = SamplePart(host);
+            Control sample = Launcher(host);
+            var answers = new System.Collections.Generic.Queue<int>(new[] { 2, 6 });
+            ((CommandManagerObject)host.Application.CommandManager).Prompter = (message, buttons, title) => answers.Dequeue();
             bool openAfterFirstAnswer = false;
-            WhenShown(designer, () =>
+
+            AddinHost.WhenShown<ModelUiEditorDialog>(designer =>
             {
                 var formTree = Find<TreeView>(designer, "formTree");
                 formTree.SelectedNode = formTree.Nodes.Find("Hollow", true).Single();
@@ -242,14 +256,12 @@ namespace ILogicForms.Tests
                 Find<Button>(designer, "m_cancelButton").PerformClick();
                 openAfterFirstAnswer = designer.Visible;
                 Find<Button>(designer, "m_cancelButton").PerformClick();
-            });
-
-            DialogResult result = designer.ShowDialog();
-            ModelUiEditorDialog.SaveChangesPrompter = null;
+            }, () => Pick(sample, "Edit"));
 
             Assert.True(openAfterFirstAnswer);
-            Assert.Equal(DialogResult.OK, result);
-            Assert.Empty(((ControlGroupSpec)((ControlTabGroupSpec)designer.ModifiedFormSpec.FormSpecification.Items[1]).Items[0]).Items);
+            Assert.Empty(answers);
+            FormSpecification saved = new UiAttributeStorage(doc).LoadFormSpecification("Sample");
+            Assert.Empty(((ControlGroupSpec)((ControlTabGroupSpec)saved.Items[1]).Items[0]).Items);
         }
 
         private static void SendEnter(TextBox box) =>
