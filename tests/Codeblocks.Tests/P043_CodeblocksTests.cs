@@ -15,30 +15,31 @@ namespace Codeblocks.Tests
     using Autodesk.Inventor.WebBrowser;
     using iLogic;
     using iLogic.RuleStorage;
-    using ILogicExec.Tests;
+    using ILogicAddin.Tests;
     using Inventor;
     using Newtonsoft.Json.Linq;
     using Xunit;
 
     /// <summary>
-    /// The one add-in, editor and bridge of the process (043 keeps them in statics): the web app folder is a small
-    /// one of the tests', the run and compile callbacks do what the iLogic add-in hands in. The panel's browser
-    /// frame is a WPF window source, which mono lacks: the fixture puts the browser in place as CreateFrame does
-    /// and loads the app's URL, and the editor goes on from there.
+    /// The one add-in, editor and bridge of the process (043 keeps them in statics): the iLogic add-in (032) activated on
+    /// the host stand-in's application joins 043 as a codeblocks rule is added (Add Rule with Codeblocks chosen), with a
+    /// small web app folder of the tests'. The panel's browser frame is a WPF window source, which mono lacks: the first
+    /// rule's editor stops there, and the fixture puts the browser in place as CreateFrame does and loads the app's URL;
+    /// the editor goes on from there.
     /// </summary>
-    public sealed class CodeblocksFixture
+    public sealed class CodeblocksFixture : IDisposable
     {
+        private readonly System.Threading.SynchronizationContext m_context = System.Threading.SynchronizationContext.Current;
+
         public CodeblocksFixture()
         {
-            WebApp = TestAddin.TempFolder();
+            Host = new AddinHost();
+            WebApp = Host.PathOf("WebApp");
+            Directory.CreateDirectory(WebApp);
             File.WriteAllText(Path.Combine(WebApp, "index.html"), "<html>blocks</html>");
             System.Environment.SetEnvironmentVariable("_ILOGIC_CODEBLOCKS", WebApp);
-            Addin = new TestAddin();
-            iLogic.Utility.PromptUtil.Application = Addin.Application;
-            Autodesk.iLogic.CommonUI.UI.CommonFormProperties.SetInventorDisplayFont(Addin.Application);
-            ((CommandManagerObject)Addin.Application.CommandManager).Prompter = (message, buttons, title) => 6;
-            iLogicAddInConnector.SetObjects(Addin.Application, "{codeblocks-test}", Errors.Add, (doc, rule) => Runs.Add(rule.Name), Compile, () => { }, () => null);
-            iLogicAddInConnector.EnsureInitialization();
+            ((CommandManagerObject)Host.Application.CommandManager).Prompter = (message, buttons, title) => 6;
+            FirstErrors = AddRule(Host.NewPart(), "First").Item2;
 
             var view = CodeblocksWebView.Instance;
             Browser = new InvWebBrowserUserControl { EnableContextMenu = false };
@@ -46,30 +47,41 @@ namespace Codeblocks.Tests
             Browser.RegisterLoadingEventsHandler(view);
             typeof(CodeblocksWebView).GetField("_invBrowser", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, Browser);
             view.LoadCodeblocksUrl();
+            // The add-in's controls installed WinForms' context on this thread, which the tests don't pump.
+            System.Threading.SynchronizationContext.SetSynchronizationContext(m_context);
         }
 
         internal string WebApp { get; }
-        internal TestAddin Addin { get; }
+        internal AddinHost Host { get; }
         internal InvWebBrowserUserControl Browser { get; }
-        internal List<Exception> Errors { get; } = new List<Exception>();
-        internal List<string> Runs { get; } = new List<string>();
+        internal string FirstErrors { get; }
 
-        /// <summary>Errors other than the frame's WPF window source, which mono cannot load.</summary>
-        internal IEnumerable<string> OtherErrors => Errors.Where(e => !e.ToString().Contains("PresentationCore")).Select(e => e.ToString());
-
-        /// <summary>Opens the rule in the editor and plays the page's first query for it.</summary>
-        internal object Edit(Document doc, ILmiRule rule)
+        /// <summary>
+        /// Adds a codeblocks rule to the part through the add-in's Add Rule, which opens it in the block editor; the page's
+        /// first query for it is played. Returns the rule and the texts of the dialogs that the add-in showed after the
+        /// Rule Name dialog.
+        /// </summary>
+        internal (RuleInDocument, string) AddRule(Document doc, string name)
         {
-            new EditorLauncher(doc).EditRule(rule, 0, true);
-            return Browser.CallHandler.OnQueryCall("LoadRule", null);
+            string errors = "";
+            AddinHost.WhenShown<System.Windows.Forms.Form>(form =>
+            {
+                var type = (DevExpress.XtraEditors.RadioGroup)form.Controls.Find("radioGroupRuleType", true).SingleOrDefault();
+                if (type == null)
+                {
+                    errors += AddinHost.TextOf(form);
+                    return;
+                }
+                form.Controls.Find("TextGroupName", true).Single().Text = name;
+                type.SelectedIndex = 1;
+                ((System.Windows.Forms.Button)form.AcceptButton).PerformClick();
+            }, () => Host.Run("iLogic.AddRule"));
+            if (Browser != null)
+                Browser.CallHandler.OnQueryCall("LoadRule", null);
+            return (new DocumentRuleList(doc).GetRuleByName(name), errors);
         }
 
-        // What the add-in's compile callback does: a compile through the core, its status and errors.
-        private static SimplifiedCompileStatus Compile(Document doc, ILmiRule rule)
-        {
-            var errors = new RuleEvalErrorList();
-            return new SimplifiedCompileStatus(new RuleEvalContainer(rule, doc, errors).CompileRule().status, errors);
-        }
+        public void Dispose() => Host.Dispose();
     }
 
     public class P043_CodeblocksTests : IClassFixture<CodeblocksFixture>
@@ -82,87 +94,91 @@ namespace Codeblocks.Tests
         }
 
         [Fact]
-        public void Initialization_ServesTheWebAppOnTheLoopback_AndDisconnectLeavesTheServerButNotTheHandlers()
+        public void AddRuleOfCodeblocks_ServesTheWebAppOnTheLoopback_AndDisconnectLeavesTheServerButNotTheHandlers()
         {
             string url = iLogicAddInConnector.GetAppUrl();
-            var help = (HelpManagerObject)m_fixture.Addin.Application.HelpManager;
-            var windows = (DockableWindowsObject)m_fixture.Addin.Application.UserInterfaceManager.DockableWindows;
-            m_fixture.Edit(m_fixture.Addin.NewPart(), new DocumentRuleList(m_fixture.Addin.NewPart()).AddByName("Any", true));
+            var app = m_fixture.Host.Application;
+            var help = (HelpManagerObject)app.HelpManager;
+            var windows = (DockableWindowsObject)app.UserInterfaceManager.DockableWindows;
             DockableWindow panel = windows.Cast<DockableWindow>().Single(w => w.InternalName == CodeblocksWebView.InternalName);
             var events = (DockableWindowsEventsObject)windows.Events;
             HandlingCodeEnum before = events.Help(panel);
-
-            iLogicAddInConnector.EnsureDisconnect();
-            HandlingCodeEnum after = events.Help(panel);
-            iLogicAddInConnector.EnsureInitialization();
             string page;
             using (var client = new HttpClient())
                 page = client.GetStringAsync(url + "index.html").Result;
 
+            // What the add-in's deactivation does to 043 (an add-in activated again after a deactivation ends this test
+            // process, so the add-in stays active); its next codeblocks rule joins 043 anew.
+            iLogicAddInConnector.EnsureDisconnect();
+            HandlingCodeEnum after = events.Help(panel);
+            m_fixture.AddRule(m_fixture.Host.NewPart(), "Again");
+
+            Assert.Contains("PresentationCore", m_fixture.FirstErrors);
             Assert.Matches(@"^http://localhost:(\d{4,5})/iLogicCodeBlocks/$", url);
-            Assert.True(int.Parse(new Uri(url).Port.ToString()) >= 7502);
+            Assert.True(new Uri(url).Port >= 7502);
             Assert.Equal("<html>blocks</html>", page);
             Assert.Equal(HandlingCodeEnum.kEventCanceled, before);
             Assert.Equal(HandlingCodeEnum.kEventNotHandled, after);
             Assert.Equal(Autodesk.iLogic.Common.iLogicDirectories.HelpPath + "::CODEBLOCKS_OVERVIEW", help.ShownTopics.Last());
+            Assert.Equal(url, iLogicAddInConnector.GetAppUrl());
+            Assert.Equal(HandlingCodeEnum.kEventCanceled, events.Help(panel));
         }
 
         [Fact]
-        public void EditRule_OpensThePanel_AndLoadsTheRule()
+        public void AddRule_OpensThePanel_AndLoadsTheRule()
         {
-            Document part = m_fixture.Addin.NewPart(("Length", 1.0, "mm"));
-            RuleInDocument rule = new DocumentRuleList(part).AddByName("Blocks", true);
+            Document part = m_fixture.Host.NewPart(("Length", 1.0, "mm"));
 
-            object loaded = m_fixture.Edit(part, rule);
+            var (rule, errors) = m_fixture.AddRule(part, "Blocks");
 
-            var panel = m_fixture.Addin.Application.UserInterfaceManager.DockableWindows.Cast<DockableWindowObject>().Single(w => w.InternalName == "CodeblocksInvBrowserView");
+            var panel = m_fixture.Host.Application.UserInterfaceManager.DockableWindows.Cast<DockableWindowObject>().Single(w => w.InternalName == "CodeblocksInvBrowserView");
             var journal = m_fixture.Browser.Journal;
-            Assert.Empty(m_fixture.OtherErrors);
+            Assert.Equal("", errors);
+            Assert.True(rule.IsCodeblocks);
             Assert.True(panel.Visible);
             Assert.Equal("Codeblocks - Blocks", panel.Caption);
-            Assert.Equal("{}", loaded);
             Assert.Contains(journal, l => l.StartsWith("register OtherHostObject Autodesk.iLogic.Codeblocks.Client.OtherHostObject"));
             Assert.Contains(journal, l => l.StartsWith("register call handler Autodesk.iLogic.Codeblocks.Client.CodeblocksHostObject+_JavascriptCallEvents"));
             Assert.Contains(journal, l => l.StartsWith("loaded 200 " + iLogicAddInConnector.GetAppUrl() + "?docType=") && l.Contains("&theme="));
-            Assert.Equal("\"Blocks\"", m_fixture.Browser.CallHandler.OnQueryCall("GetRuleName", null) is string name ? "\"" + name + "\"" : null);
+            Assert.Equal("Blocks", m_fixture.Browser.CallHandler.OnQueryCall("GetRuleName", null));
         }
 
         [Fact]
         public void PageSavesTheGeneratedCodeInOneTransaction_AndRunsTheRule()
         {
-            Document part = m_fixture.Addin.NewPart(("Length", 1.0, "mm"));
-            RuleInDocument rule = new DocumentRuleList(part).AddByName("Grow", true);
-            m_fixture.Edit(part, rule);
+            Document part = m_fixture.Host.NewPart(("Length", 1.0, "mm"));
+            m_fixture.AddRule(part, "Grow");
             var page = m_fixture.Browser.CallHandler;
-            var transactions = (TransactionManagerObject)m_fixture.Addin.Application.TransactionManager;
+            var transactions = (TransactionManagerObject)m_fixture.Host.Application.TransactionManager;
             int committed = transactions.CommittedTransactions.Count;
 
             page.OnCommandCall("UpdateRuleDataCache", "<xml>grow</xml>\u001eLength = 2");
             page.OnCommandCall("SaveRule", null);
             page.OnCommandCall("SaveRule", null);
             page.OnCommandCall("RunRule", null);
-            for (int i = 0; i < 100 && !m_fixture.Runs.Contains("Grow"); i++)
+            for (int i = 0; i < 100 && Convert.ToDouble(m_fixture.Host.Api.get_ParamValue(part, "Length")) != 2; i++)
             {
                 System.Windows.Forms.Application.DoEvents();
                 System.Threading.Thread.Sleep(10);
             }
 
+            RuleInDocument rule = new DocumentRuleList(part).GetRuleByName("Grow");
             Assert.Equal("<xml>grow</xml>", rule.CodeblocksData);
             Assert.Equal("Length = 2", rule.RuleText);
             Assert.Equal("Save Rule", transactions.CommittedTransactions.Single(t => transactions.CommittedTransactions.IndexOf(t) >= committed).DisplayName);
             Assert.Contains("run iLogic.setRuleSavedStatus(true)", m_fixture.Browser.Journal);
-            Assert.Contains("Grow", m_fixture.Runs);
+            Assert.Equal(2.0, Convert.ToDouble(m_fixture.Host.Api.get_ParamValue(part, "Length")), 9);
         }
 
         [Fact]
         public void CompileErrorOfTheRule_ReachesThePageAsJson_InsteadOfTheDialog()
         {
-            Document part = m_fixture.Addin.NewPart(("Length", 1.0, "mm"));
-            RuleInDocument rule = new DocumentRuleList(part).AddByName("Broken", true);
-            m_fixture.Edit(part, rule);
+            Document part = m_fixture.Host.NewPart(("Length", 1.0, "mm"));
+            m_fixture.AddRule(part, "Broken");
             m_fixture.Browser.CallHandler.OnCommandCall("UpdateRuleDataCache", "<xml/>\u001eLength = 2\nLength = Lenght * 2");
 
-            var answer = JObject.Parse((string)m_fixture.Browser.CallHandler.OnQueryCall("CompileRule", null));
+            JObject answer = null;
+            var dialogs = AddinHost.WhenShown<System.Windows.Forms.Form>(f => { }, () => answer = JObject.Parse((string)m_fixture.Browser.CallHandler.OnQueryCall("CompileRule", null)));
 
             string pushed = m_fixture.Browser.Journal.Last(l => l.StartsWith("run iLogic.setCompileResult("));
             Assert.Equal(iLogicStatus.CompileError, (int)answer["Status"]);
@@ -170,19 +186,19 @@ namespace Codeblocks.Tests
             Assert.Equal(2, (int)error["lineNum"]);
             Assert.Contains("Lenght", (string)error["message"]);
             Assert.Contains("\\\"lineNum\\\":2", pushed);
-            Assert.Empty(m_fixture.Addin.Shown);
+            Assert.Empty(dialogs);
         }
 
         [Fact]
         public void ConvertToText_TurnsTheRulesIntoTextRules_InOneTransaction()
         {
-            Document part = m_fixture.Addin.NewPart(("Length", 1.0, "mm"));
+            Document part = m_fixture.Host.NewPart(("Length", 1.0, "mm"));
             var rules = new DocumentRuleList(part);
             RuleInDocument first = rules.AddByName("One", true), second = rules.AddByName("Two", true);
             first.RuleText = "Length = 3";
-            var transactions = (TransactionManagerObject)m_fixture.Addin.Application.TransactionManager;
+            var transactions = (TransactionManagerObject)m_fixture.Host.Application.TransactionManager;
 
-            RuleConverter.ConvertToText(new List<ILmiRule> { first, second }, m_fixture.Addin.Application, part);
+            RuleConverter.ConvertToText(new List<ILmiRule> { first, second }, m_fixture.Host.Application, part);
 
             Assert.False(first.IsCodeblocks || second.IsCodeblocks);
             Assert.Equal("Length = 3", first.RuleText);
@@ -192,9 +208,9 @@ namespace Codeblocks.Tests
         [Fact]
         public void NameListsOfThePage_AnswerForTheActiveAssembly()
         {
-            var app = m_fixture.Addin.Application;
-            string boltFile = Path.Combine(TestAddin.TempFolder(), "Bolt.ipt");
-            m_fixture.Addin.NewPart(("Dia", 5.0, "mm")).SaveAs(boltFile, false);
+            var app = m_fixture.Host.Application;
+            string boltFile = m_fixture.Host.PathOf("Bolt.ipt");
+            m_fixture.Host.NewPart(("Dia", 5.0, "mm")).SaveAs(boltFile, false);
             var assembly = (AssemblyDocument)app.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject);
             assembly.ComponentDefinition.Occurrences.Add(boltFile, app.TransientGeometry.CreateMatrix());
             assembly.Parameters.UserParameters.AddByValue("Width", 2.0, "mm");
