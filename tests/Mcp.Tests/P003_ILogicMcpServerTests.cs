@@ -3,7 +3,6 @@ namespace Mcp.Tests
     using System;
     using System.Linq;
     using System.Reflection;
-    using System.Runtime.InteropServices;
     using System.Text.Json.Nodes;
     using Autodesk.iLogic.Interfaces;
     using Autodesk.Inventor.McpDefinition;
@@ -25,25 +24,16 @@ namespace Mcp.Tests
         }
     }
 
-    // The iLogic add-in as the host lists it once activated, until 032 comes: a server of its class id whose Automation is
-    // 067's automation object around the iLogic core's engine (the core made with the core tests' add-in on the tests'
-    // host application).
-    [Guid("3bdd8d79-2179-4b11-8a5a-257b1c0263ac")]
-    internal sealed class ILogicAddInServer : ApplicationAddInServer
+    // The iLogic add-in (032) activated on the tests' host application, on its main thread, as the host lists it once activated.
+    internal static class ILogicAddIn
     {
-        internal static readonly ILogicAddInServer Instance = new ILogicAddInServer();
-        internal readonly ILogicExec.Tests.TestAddin Addin = InventorContext.Invoke(app => new ILogicExec.Tests.TestAddin((ApplicationObject)app));
-
-        public void Activate(ApplicationAddInSite AddInSiteObject, bool FirstTime) { }
-        public void Deactivate() { }
-        public void ExecuteCommand(int CommandID) { }
-        public object Automation => Addin.Central.ExternalApi;
+        internal static readonly ILogicAddin.Tests.AddinHost Host = InventorContext.Invoke(app => new ILogicAddin.Tests.AddinHost((ApplicationObject)app));
 
         /// <summary>Lists the add-in among the host's add-ins until disposed.</summary>
         internal static IDisposable Listed()
         {
             var addIns = ((ApplicationAddInsObject)HostThread.Application.ApplicationAddIns).Items;
-            var listed = new ApplicationAddInObject(Instance);
+            var listed = new ApplicationAddInObject(Host.Server);
             addIns.Add(listed);
             return new Unlist(() => addIns.Remove(listed));
         }
@@ -105,12 +95,12 @@ namespace Mcp.Tests
         [Fact]
         public void ARuleOfAPart_IsListedAndRead_ByBothServers()
         {
-            using (ILogicAddInServer.Listed())
+            using (ILogicAddIn.Listed())
             {
                 InventorContext.Invoke(app =>
                 {
                     var part = (Document)app.Documents.Add(DocumentTypeEnum.kPartDocumentObject, "", true);
-                    return ILogicAddInServer.Instance.Addin.Api.AddRuleWithoutRunning(part, "Grow", "Parameter(\"d0\") = 2");
+                    return ILogicAddIn.Host.Api.AddRuleWithoutRunning(part, "Grow", "Parameter(\"d0\") = 2");
                 });
                 foreach (InProcessServer server in new[] { m_ilogic, m_inventor })
                 {
@@ -125,7 +115,7 @@ namespace Mcp.Tests
         [Fact]
         public void ExecuteILogicCode_OfTheHostServer_ChangesAParameterOfTheActivePart()
         {
-            using (ILogicAddInServer.Listed())
+            using (ILogicAddIn.Listed())
             {
                 Document part = InventorContext.Invoke(app =>
                 {
@@ -143,15 +133,15 @@ namespace Mcp.Tests
         [Fact]
         public void GlobalEventTriggers_AreTheCoresOneListAsAllDocuments_AndRefuseTheOtherScopes()
         {
-            var central = ILogicAddInServer.Instance.Addin.Central;
-            central.GlobalRulesOnEventsManager.FileName = System.IO.Path.Combine(ILogicExec.Tests.TestAddin.TempFolder(), "GlobalRulesOnEvents.xml");
-            EventTriggers triggers = ILogicAddInServer.Instance.Addin.Api.EventTriggers;
+            var central = ILogicAddIn.Host.Central;
+            central.GlobalRulesOnEventsManager.FileName = ILogicAddIn.Host.PathOf("GlobalRulesOnEvents.xml");
+            EventTriggers triggers = ILogicAddIn.Host.Api.EventTriggers;
             triggers.GlobalEventTriggers[EventTriggerScope.AllDocuments][TriggerEvent.AfterDocumentSave].Add(triggers.CreateTriggeredRule("Stamp", true));
             Assert.Equal(new[] { "Stamp" }, central.GlobalRulesOnEventsManager.GetRules(TriggerEvent.AfterDocumentSave));
             Assert.Throws<NotSupportedException>(() => triggers.GlobalEventTriggers[EventTriggerScope.PartDocuments][TriggerEvent.AfterDocumentSave].Add(triggers.CreateTriggeredRule("Stamp", true)));
             Assert.NotNull(triggers.GetTriggeredRuleValidationFailureForGlobalScope(triggers.CreateTriggeredRule("Grow", false), EventTriggerScope.AllDocuments));
 
-            using (ILogicAddInServer.Listed())
+            using (ILogicAddIn.Listed())
             {
                 JsonArray listings = m_inventor.Tool("get_event_triggers", new JsonObject { ["is_global"] = true })["data"]["listings"].AsArray();
                 Assert.Equal("Stamp", (string)listings.Single(l => (string)l["target"] == "global:AllDocuments")["events"][0]["rules"][0]["ruleName"]);
@@ -164,12 +154,12 @@ namespace Mcp.Tests
         [Fact]
         public void DeleteOfAnExternalRuleFile_IsReportedAsFailed_AndTheFileStays()
         {
-            string file = System.IO.Path.Combine(ILogicExec.Tests.TestAddin.TempFolder(), "Stamp.iLogicVb");
+            string file = ILogicAddIn.Host.PathOf("Stamp.iLogicVb");
             System.IO.File.WriteAllText(file, "x = 1");
             HostThread.Application.iLogicOptions.ExternalRuleDirectories = new[] { System.IO.Path.GetDirectoryName(file) };
             try
             {
-                using (ILogicAddInServer.Listed())
+                using (ILogicAddIn.Listed())
                 {
                     JsonNode result = m_inventor.Tool("delete_ilogic_rule", new JsonObject { ["rule_name"] = "Stamp", ["location"] = "external" });
                     Assert.StartsWith("Failed to move file to the Recycle Bin", (string)result["message"]);
@@ -185,7 +175,7 @@ namespace Mcp.Tests
         [Fact]
         public void ManageExternalRuleDirectories_AddsAndRemovesAFolderOfTheILogicOptions()
         {
-            string folder = ILogicExec.Tests.TestAddin.TempFolder();
+            string folder = System.IO.Directory.CreateDirectory(ILogicAddIn.Host.PathOf("Managed")).FullName;
             foreach (InProcessServer server in new[] { m_ilogic, m_inventor })
             {
                 Assert.True((bool)server.Tool("manage_external_rule_directories", new JsonObject { ["action"] = "add", ["directory"] = folder })["success"]);
