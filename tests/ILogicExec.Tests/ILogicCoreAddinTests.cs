@@ -1,7 +1,5 @@
 namespace ILogicExec.Tests
 {
-    using System.Collections.Generic;
-    using System.IO;
     using System.Linq;
     using Autodesk.iLogic.Core;
     using Autodesk.iLogic.Core.Automation;
@@ -10,10 +8,8 @@ namespace ILogicExec.Tests
     using Autodesk.iLogic.Core.Security;
     using Autodesk.iLogic.Interfaces;
     using iLogic;
-    using iLogic.InventorEvents;
     using ILogicAddin.Tests;
     using Inventor;
-    using File = System.IO.File;
     using Xunit;
 
     /// <summary>The iLogic core as the add-in (032) reaches it beyond the automation API.</summary>
@@ -91,27 +87,32 @@ namespace ILogicExec.Tests
             Assert.Equal(5.0, (double)addin.Api.get_ParamValue(second, "Length"), 9);
         }
 
+        // The add-in's rule migrator (032's BrowserNodeRuleMigration) moves rules from the add-in's own browser pane of old
+        // documents; the host stand-in makes no add-in panes (a document has its model browser alone), so no document here
+        // needs it: only the add-in's handlers are followed.
         [Fact]
-        public void AddinHandlers_AreConnectedWhileADocumentHoldsRules_AndOldDocumentsMigrateWhenTheyOpen()
+        public void AddinHandlers_AreConnectedWhileADocumentHoldsRules()
         {
-            var addin = new TestAddin();
-            var handlers = new Handlers();
-            addin.Central.EventsConnector.ExtraEvents = handlers;
-            addin.DocumentMigrator = new Migrator();
+            using var addin = new AddinHost();
             Document part = addin.NewPart(("Length", 1.0, "mm"));
-            part.AttributeSets.Add("OldRules").Add("Twice", ValueTypeEnum.kStringType, "Length = Length * 2");
-            string file = Path.Combine(TestAddin.TempFolder(), "Old.ipt");
-            part.SaveAs(file, false);
+            addin.Api.AddRuleWithoutRunning(part, "Twice", "Length = Length * 2");
+            part.SaveAs(addin.PathOf("Ruled.ipt"), false);
             part.Close();
+            bool connectedAfterClose = AddinHandlersConnected(addin);
 
-            Document opened = addin.Application.Documents.Open(file);
-            bool connectedWhileOpen = handlers.Connected;
+            Document opened = addin.Application.Documents.Open(addin.PathOf("Ruled.ipt"));
+            bool connectedWhileOpen = AddinHandlersConnected(addin);
             opened.Close();
 
+            Assert.False(connectedAfterClose);
             Assert.True(connectedWhileOpen);
-            Assert.False(handlers.Connected);
-            Assert.Equal(new[] { "Twice" }, addin.Api.get_Rules(addin.Application.Documents.Open(file)).Cast<iLogicRule>().Select(r => r.Name));
+            Assert.False(AddinHandlersConnected(addin));
         }
+
+        /// <summary>Whether the add-in's own handlers (032's application events) hear the host's document saves.</summary>
+        private static bool AddinHandlersConnected(AddinHost addin) =>
+            ((System.Delegate)typeof(ApplicationEventsObject).GetField("OnSaveDocument", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .GetValue(addin.Application.ApplicationEvents))?.GetInvocationList().Any(d => d.Target?.GetType().Name == "AddinApplicationEvents") == true;
 
         [Fact]
         public void MultiValueList_SetThroughTheApi_MovesAValueThatIsNotInTheListToItsDefault()
@@ -140,29 +141,6 @@ namespace ILogicExec.Tests
             Assert.Equal(1, replace.RulesChangedCount);
             Assert.Equal("Width = 1", addin.Api.GetRule(part, "Edited").Text);
             Assert.Equal("Depth = Widths + width", addin.Api.GetRule(part, "Other").Text);
-        }
-
-        private sealed class Handlers : InventorEventsAggregator
-        {
-            internal bool Connected { get; private set; }
-            public void AddHandlers() => Connected = true;
-            public void RemoveHandlers() => Connected = false;
-            public void Detach() => Connected = false;
-        }
-
-        /// <summary>An old format: the rules as plain attributes of the set "OldRules".</summary>
-        private sealed class Migrator : DocumentMigrator
-        {
-            public bool RequiresMigration(Document doc) => doc.AttributeSets.get_NameIsUsed("OldRules");
-
-            public void MigrateDocument(Document document)
-            {
-                var old = document.AttributeSets.get_Item("OldRules");
-                var rules = new iLogic.RuleStorage.DocumentRuleList(document, true);
-                foreach (Attribute attribute in old)
-                    rules.AddByName(attribute.Name, false).RuleText = (string)attribute.Value;
-                old.Delete();
-            }
         }
     }
 }
