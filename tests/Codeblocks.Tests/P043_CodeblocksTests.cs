@@ -1,7 +1,6 @@
 namespace Codeblocks.Tests
 {
     using System;
-    using System.Collections.Generic;
     using System.IO;
     using File = System.IO.File;
     using System.Linq;
@@ -9,7 +8,6 @@ namespace Codeblocks.Tests
     using System.Reflection;
     using Autodesk.iLogic.Codeblocks;
     using Autodesk.iLogic.Codeblocks.Client;
-    using Autodesk.iLogic.Codeblocks.RuleEditor;
     using Autodesk.iLogic.Core.UiBuilderStorage;
     using Autodesk.iLogic.UiBuilderCore.Data;
     using Autodesk.Inventor.WebBrowser;
@@ -190,18 +188,29 @@ namespace Codeblocks.Tests
         }
 
         [Fact]
-        public void ConvertToText_TurnsTheRulesIntoTextRules_InOneTransaction()
+        public void ConvertToTextOfTheRuleBrowser_TurnsTheRulesIntoTextRules_InOneTransaction()
         {
             Document part = m_fixture.Host.NewPart(("Length", 1.0, "mm"));
             var rules = new DocumentRuleList(part);
             RuleInDocument first = rules.AddByName("One", true), second = rules.AddByName("Two", true);
             first.RuleText = "Length = 3";
             var transactions = (TransactionManagerObject)m_fixture.Host.Application.TransactionManager;
+            m_fixture.Host.Run("iLogic.RuleBrowser");
+            var tree = (DevExpress.XtraTreeList.TreeList)System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>()
+                .SelectMany(f => f.Controls.Find("TreeViewInternal", true)).Last();
 
-            RuleConverter.ConvertToText(new List<ILmiRule> { first, second }, m_fixture.Host.Application, part);
+            // The user selects both rules, right-clicks them and picks the item of the browser's context menu.
+            tree.SelectedNode = tree.Nodes[0].Nodes[0];
+            tree.Selection.Add(tree.Nodes[0].Nodes[1]);
+            typeof(System.Windows.Forms.ContextMenuStrip).GetMethod("SetSourceControl", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tree.ContextMenuStrip, new object[] { tree });
+            tree.ContextMenuStrip.Show(tree, new System.Drawing.Point(5, 5));
+            var picked = tree.ContextMenuStrip.Items.Cast<System.Windows.Forms.ToolStripItem>().First(i => i.Text == "Convert to Text Rule");
+            tree.ContextMenuStrip.Close();
+            picked.PerformClick();
 
-            Assert.False(first.IsCodeblocks || second.IsCodeblocks);
-            Assert.Equal("Length = 3", first.RuleText);
+            rules = new DocumentRuleList(part);
+            Assert.False(rules.GetRuleByName("One").IsCodeblocks || rules.GetRuleByName("Two").IsCodeblocks);
+            Assert.Equal("Length = 3", rules.GetRuleByName("One").RuleText);
             Assert.Equal("Convert Rule to Text", transactions.CommittedTransactions.Last().DisplayName);
         }
 
