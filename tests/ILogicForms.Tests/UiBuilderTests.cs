@@ -27,7 +27,7 @@ namespace ILogicForms.Tests
         /// </summary>
         internal static Document SamplePart(AddinHost host, Action<FormSpecification> change = null)
         {
-            Document doc = host.NewPart(("Length", 20.0, "mm"), ("Count", 0.0, "ul"));
+            Document doc = host.NewPart(("Length", 2.0, "mm"), ("Count", 0.0, "ul"));
             doc.Parameters.UserParameters.AddByValue("Material", "Steel", "Text");
             doc.Parameters.UserParameters.AddByValue("Hollow", false, "Boolean");
             host.Api.set_ParamMultiValues(doc, "Material", new[] { "Steel", "Aluminum", "Brass" });
