@@ -35,7 +35,10 @@ namespace Host
             m_assembly.ComponentDefinition.Occurrences.Cast<ComponentOccurrence>()
                 .GroupBy(o => (Document)o.Definition.Document).Select(g => (g.Key, g.Count())).ToList();
 
-        private string Item(int view, Document document, int index) => m_items.TryGetValue(view + ":" + document.FullFileName, out string item) ? item : (index + 1).ToString();
+        /// <summary>An item number is a view's own: kept under the view and the document.</summary>
+        private static string ItemKey(int view, Document document) => view + ":" + document.FullFileName;
+
+        private string Item(int view, Document document, int index) => m_items.TryGetValue(ItemKey(view, document), out string item) ? item : (index + 1).ToString();
 
         private string Quantity(Document document, int count) => m_quantities.TryGetValue(document.FullFileName, out string quantity) ? quantity : count.ToString();
 
@@ -167,7 +170,7 @@ namespace Host
             Document document = RowDocument(nTab, path);
             if (document != null)
             {
-                m_items[nTab + ":" + document.FullFileName] = val;
+                m_items[ItemKey(nTab, document)] = val;
             }
             return document != null;
         }
@@ -191,7 +194,7 @@ namespace Host
             int step = int.TryParse(increments[0], out int increment) ? increment : 1;
             foreach (int index in rowIndicesArray[0])
             {
-                m_items[nTab + ":" + rows[index].Document.FullFileName] = next.ToString();
+                m_items[ItemKey(nTab, rows[index].Document)] = next.ToString();
                 next += step;
             }
             FillAll();

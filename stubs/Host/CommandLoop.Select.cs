@@ -55,8 +55,7 @@ namespace Host
                 m_pendingInput = input;
                 m_pendingLine = null;
             }
-            if (m_pendingLine == null && System.Windows.Forms.Application.OpenForms.Count == 0
-                && !(System.Threading.SynchronizationContext.Current is System.Windows.Forms.WindowsFormsSynchronizationContext))
+            if (m_pendingLine == null && !MainFrame.HasWindows)
             {
                 return input.ReadLine();
             }

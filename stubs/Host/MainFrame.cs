@@ -26,12 +26,16 @@ namespace Host
             }
         }
 
+        /// <summary>Whether this thread has windows whose messages a wait takes: open forms, or the WinForms context that
+        /// the main window gives it.</summary>
+        public static bool HasWindows => Application.OpenForms.Count > 0 || SynchronizationContext.Current is WindowsFormsSynchronizationContext;
+
         /// <summary>Waits until done (false when the time runs out first). Where this thread has windows (the main window
         /// gives it a WinForms context) their messages are taken meanwhile, and with them the work posted to that context,
         /// such as an awaited call's continuation, as the host's UI thread does.</summary>
         public static bool Wait(Func<bool> done, TimeSpan timeout)
         {
-            bool pump = Application.OpenForms.Count > 0 || SynchronizationContext.Current is WindowsFormsSynchronizationContext;
+            bool pump = HasWindows;
             var watch = Stopwatch.StartNew();
             while (!done())
             {

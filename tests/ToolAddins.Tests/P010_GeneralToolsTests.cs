@@ -62,7 +62,7 @@ namespace ToolAddins.Tests
         [Fact]
         public void ANoteCorrectedInTheWordProcessorIsWrittenBack()
         {
-            Registry.ClassesRoot.CreateSubKey("Word.Application").Close();
+            RegisterTheWordProcessor();
             var output = new StringWriter();
 
             // Host.exe's session: the corrected text answers the first note's proofing, an empty line keeps the second.
