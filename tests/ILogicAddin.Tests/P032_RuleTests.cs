@@ -96,13 +96,26 @@ namespace ILogicAddin.Tests
         }
 
         [Fact]
-        public void AddRuleCancelledMakesNoRule()
+        public void AddRuleCancelledByAClickWithAUsedNameClosesAndMakesNoRule()
         {
             using (var host = new AddinHost())
             {
-                Document doc = NewPart(host);
-                AddinHost.WhenShown<Form>(f => { }, () => host.Run("iLogic.AddRule"));
-                Assert.Empty(Rules(host, doc));
+                Document doc = NewPart(host, "First|" + Writes("first"));
+                int shown = 0;
+                List<string> titles = AddinHost.WhenShown<Form>(f =>
+                {
+                    var name = (DevExpress.XtraEditors.TextEdit)Find(f, c => c.Name == "TextGroupName");
+                    name.MaskBox.Focus();
+                    // A name in use; if the click left the dialog open, a free name lets it close.
+                    name.Text = shown++ == 0 ? "First" : "Free";
+                    // The mouse on Cancel: its button down takes the focus from the name box, its button up clicks.
+                    var cancel = (Control)f.CancelButton;
+                    foreach (int message in new[] { 0x201, 0x202 })
+                        typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                            .Invoke(cancel, new object[] { Message.Create(cancel.Handle, message, new IntPtr(message == 0x201 ? 1 : 0), new IntPtr(5 << 16 | 5)) });
+                }, () => host.Run("iLogic.AddRule"));
+                Assert.Equal(new[] { "Rule Name" }, titles);
+                Assert.Equal(new[] { "First" }, Rules(host, doc));
             }
         }
 

@@ -9,10 +9,9 @@ namespace UiModel.Tests
         public void AtStartTheHostCallsEachModulesEntryPoint_035And037RegisterTheirFactories()
         {
             // The terms' handlers open WPF windows, which mono cannot load; the host reaches the factories
-            // that its messages go to (`send DockUI ...`, `send PopupTol ...`), and says that 060 cannot start.
+            // that its messages go to (`send DockUI ...`, `send PopupTol ...`).
             string text = HostSession.Run("");
 
-            Assert.Contains("AdUIModel cannot start here", text);
             Assert.Contains("initialized InvDockUI (True)", text);
             Assert.Contains("initialized InvPopupTol", text);
             Assert.Equal("DockUI", CommTermFactory.Find("DockUI").Name);

@@ -70,7 +70,8 @@ namespace Autodesk.Inventor.UiaIDE.SCRIPT
 
         #region IIDEEventInterface Members
 
-        public bool CanActivateApplicationWindow => true;
+        // The host's thread waits in GetNextScript for the step: no focus call can be sent to it first.
+        public bool CanActivateApplicationWindow => false;
 
         /// <summary>
         /// The debugger holds the execution point: any executable line may take it.

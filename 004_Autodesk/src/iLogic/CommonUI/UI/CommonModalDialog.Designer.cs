@@ -61,6 +61,7 @@ namespace Autodesk.iLogic.CommonUI.UI
             this.m_buttonLayoutPanel.Controls.Add(this.m_secondExtraButton, 2, 0);
             this.m_buttonLayoutPanel.Controls.Add(this.m_okButton, 4, 0);
             this.m_buttonLayoutPanel.Controls.Add(this.m_cancelButton, 5, 0);
+            this.m_buttonLayoutPanel.CausesValidation = false;
             this.m_buttonLayoutPanel.Name = "m_buttonLayoutPanel";
             // 
             // m_helpButton
