@@ -35,12 +35,7 @@ namespace Inventor
         {
             get => System.Convert.ToString(UnitsOfMeasureObject.TryGetLengthUnits(Units, out UnitsTypeEnum type)
                 ? new UnitsOfMeasureObject().ConvertUnits(_Value, UnitsTypeEnum.kDatabaseLengthUnits, type) : Value, System.Globalization.CultureInfo.InvariantCulture) + " " + Units;
-            set
-            {
-                double number = UserParametersObject.ParseExpression(value, out string unit);
-                Value = UnitsOfMeasureObject.TryGetLengthUnits(unit ?? Units, out UnitsTypeEnum type)
-                    ? new UnitsOfMeasureObject().ConvertUnits(number, type, UnitsTypeEnum.kDatabaseLengthUnits) : number;
-            }
+            set => Value = UserParametersObject.ParseValue(value, Units, out _);
         }
         private ExpressionListObject m_expressionList;
         public ExpressionList ExpressionList => m_expressionList ?? (m_expressionList = new ExpressionListObject(this));

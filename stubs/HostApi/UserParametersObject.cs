@@ -32,14 +32,18 @@ namespace Inventor
 
         public UserParameter AddByExpression(string Name, string Expression, object UnitsSpecifier)
         {
-            double value = ParseExpression(Expression, out string unit);
-            string units = unit ?? Convert.ToString(UnitsSpecifier);
-            var length = new UnitsOfMeasureObject();
-            if (UnitsOfMeasureObject.TryGetLengthUnits(units, out UnitsTypeEnum type))
-            {
-                value = length.ConvertUnits(value, type, UnitsTypeEnum.kDatabaseLengthUnits);
-            }
+            double value = ParseValue(Expression, Convert.ToString(UnitsSpecifier), out string units);
             return (UserParameter)m_parameters.Add(Name, value, units, ParameterTypeEnum.kUserParameter);
+        }
+
+        /// <summary>The value of an expression in database units (a length in centimetres), and its units: the expression's
+        /// own unit, else the given ones.</summary>
+        internal static double ParseValue(string expression, string defaultUnits, out string units)
+        {
+            double value = ParseExpression(expression, out string unit);
+            units = unit ?? defaultUnits;
+            return UnitsOfMeasureObject.TryGetLengthUnits(units, out UnitsTypeEnum type)
+                ? new UnitsOfMeasureObject().ConvertUnits(value, type, UnitsTypeEnum.kDatabaseLengthUnits) : value;
         }
 
         /// <summary>The number of an expression and its unit (null when it has none); anything else is refused.</summary>

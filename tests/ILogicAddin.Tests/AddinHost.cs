@@ -56,9 +56,12 @@ namespace ILogicAddin.Tests
             return doc;
         }
 
-        /// <summary>The texts of a dialog and of all its controls.</summary>
-        internal static string TextOf(Control control) =>
-            string.Join("\n", new[] { control.Text }.Concat(control.Controls.Cast<Control>().Select(TextOf)));
+        /// <summary>The texts of a dialog and of all its controls, depth first.</summary>
+        internal static string[] Texts(Control control) =>
+            control.Controls.Cast<Control>().SelectMany(Texts).Prepend(control.Text).ToArray();
+
+        /// <summary>The texts of a dialog and of all its controls, a line each.</summary>
+        internal static string TextOf(Control control) => string.Join("\n", Texts(control));
 
         /// <summary>While the action runs, each modal dialog shown (the top one) is looked at (then closed, unless the look closes it); their titles are returned.</summary>
         internal static System.Collections.Generic.List<string> WhenShown<T>(Action<T> look, Action action) where T : Form

@@ -75,7 +75,7 @@ namespace ILogicAddin.Tests
                 Assert.Null(message);
                 Assert.True(Autodesk.iLogic.Core.iLogicCentral.Instance.CommonSettings.RulesOnEventsEnabled);
                 host.Application.Documents.Add(DocumentTypeEnum.kPartDocumentObject);
-                AddinHost.WhenShown<Form>(box => message = string.Join(" ", Texts(box)), () => host.Run("iLogic.iCopy"));
+                AddinHost.WhenShown<Form>(box => message = string.Join(" ", AddinHost.Texts(box)), () => host.Run("iLogic.iCopy"));
                 Assert.Contains("Close all documents", message);
             }
         }
@@ -86,7 +86,7 @@ namespace ILogicAddin.Tests
             using (var host = new AddinHost())
             {
                 string[] texts = null;
-                AddinHost.WhenShown<Form>(about => texts = Texts(about), () => host.Run("iLogic.About"));
+                AddinHost.WhenShown<Form>(about => texts = AddinHost.Texts(about), () => host.Run("iLogic.About"));
                 Assert.Contains(typeof(iLogic.StandardAddInServer).Assembly.GetName().Version.ToString(), texts);
                 Assert.Contains(typeof(iLogic.StandardAddInServer).Assembly.Location, texts);
             }
@@ -124,9 +124,6 @@ namespace ILogicAddin.Tests
                 Assert.NotEqual("", host.Application.StatusBarText);
             }
         }
-
-        private static string[] Texts(Control control) =>
-            control.Controls.Cast<Control>().SelectMany(Texts).Prepend(control.Text).ToArray();
 
         private static Face[] Faces(PartDocument part) =>
             part.ComponentDefinition.SurfaceBodies.Cast<SurfaceBody>().SelectMany(b => b.Faces.Cast<Face>()).ToArray();
