@@ -12,7 +12,7 @@ public class LoggerService : ILogger
     private readonly string _categoryName;
     private readonly string _logFilePath;
     private readonly LoggerConfiguration _config;
-    private readonly object _lock = new object();
+    private static readonly object _lock = new object();
 
     public LoggerService(string categoryName,
                          LoggerConfiguration config = null)
@@ -110,8 +110,8 @@ public class LoggerService : ILogger
 
     private void WriteToFile(string logEntry)
     {
-        // The lock is per instance, and different categories write to the same file, so writes
-        // from separate loggers are not serialized against each other.
+        // The lock is shared by all instances, because different categories write to the same
+        // file, so writes from separate loggers are serialized against each other.
         lock (_lock)
         {
             try
