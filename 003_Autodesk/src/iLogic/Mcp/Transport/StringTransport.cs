@@ -62,6 +62,10 @@ internal class StringTransport : TransportBase, IStringTransport, IDisposable
         {
             messageId = resp.Id.ToString();
         }
+        else if (message is JsonRpcError err)
+        {
+            messageId = err.Id.ToString();
+        }
 
         return m_InvTransport.SendMessageAsync(messageId, strMessage, cancellationToken);
     }
