@@ -140,8 +140,9 @@ public abstract class Command
 		catch (CommandCanceledException)
 		{
 		}
-		catch (System.Exception)
+		catch (System.Exception ex)
 		{
+			CommandExecutionException = ex;
 		}
 		finally
 		{
