@@ -31,7 +31,7 @@ public static class ExtendTreeListNode
 
         Rectangle newBounds = new Rectangle(left,
             rowBounds.Top,
-            left + rowBounds.Width,
+            rowBounds.Right - left,
             rowBounds.Height);
 
         return newBounds.Contains(pt);
