@@ -370,8 +370,8 @@ namespace QuanoNia
                                 // will have a 'start' and 'end' vertex, which are the same.
                                 var skipVertex = false;
                                 // Only inner vertices are checked against the previous one, within
-                                // 1e-12. xOld and yOld are set only here, so the first inner
-                                // vertex is compared with (0,0), not with vertex 0.
+                                // 1e-12. xOld and yOld start from vertex 0, so the first inner
+                                // vertex is compared with vertex 0.
                                 if (i > 0 && i < vertexDataList.Count - 1)
                                 {
                                     var dx = Math.Abs(x - xOld);
@@ -388,6 +388,8 @@ namespace QuanoNia
                                         var temp00 = vertexData.addVertex(x, y);
                                         polygon.addIndex(temp00);
                                         index0_ = temp00;
+                                        xOld = x;
+                                        yOld = y;
                                     }
                                     else if (i == vertexDataList.Count - 1)
                                     {
@@ -676,7 +678,7 @@ namespace QuanoNia
                                 var temp0_2 = vertexData.addVertex(vertexCoordJ.x, vertexCoordJ.y);
                                 chopPolygon.addLine(temp1_, temp0_2);
                             }
-                            else if (prevLinePosition < 0.0 && curLinePosition > 0.0)
+                            else if (prevLinePosition <= 0.0 && curLinePosition > 0.0)
                             {
                                 var temp1_ = vertexData.addVertex(vertexCoordI.x, vertexCoordI.y);
                                 var temp2_ = vertexData.addVertexIntersection(vertexCoordI, vertexCoordJ, A, B, C);
@@ -694,7 +696,7 @@ namespace QuanoNia
                                         break;
                                 }
                             }
-                            else if (prevLinePosition > 0.0 && curLinePosition < 0.0)
+                            else if (prevLinePosition > 0.0 && curLinePosition <= 0.0)
                             {
                                 var temp1_2 = vertexData.addVertexIntersection(vertexCoordI, vertexCoordJ, A, B, C);
                                 int temp0_ = vertexData.addVertex(vertexCoordJ.x, vertexCoordJ.y);
