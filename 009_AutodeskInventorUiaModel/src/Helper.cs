@@ -19,9 +19,9 @@ namespace Autodesk.Inventor.UiaModel
             // Splitting on brackets and commas leaves empty pieces around the numbers; the loops
             // below skip them.
             var str = mouseValue.Split('[', ',', ']');
-            // Fewer than 10 pieces leaves the message all zero; the scans also assume three
+            // Fewer than 5 pieces leaves the message all zero; the scans also assume three
             // numeric pieces exist.
-            if (str.Length >= 10)
+            if (str.Length >= 5)
             {
                 int index = 0;
                 while (string.IsNullOrEmpty(str[index])) ++index;
