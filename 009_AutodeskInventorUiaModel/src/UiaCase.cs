@@ -29,6 +29,7 @@ namespace Autodesk.Inventor.UiaModel
         public UiaCase(UiaCase theCase)
             : base()
         {
+            AutomationId = Consts.TESTCASE_AUTOMATIONID;
             ProductName = theCase.ProductName;
             BuildInfo = theCase.BuildInfo;
             BuildNumber = theCase.BuildNumber;
