@@ -173,7 +173,7 @@ namespace GeneralTools
 			{
 				// Word sizes are 10 times the drawing's text size. For example, Word size 25 is
 				// written as FontSize='2.5'.
-				text = text + " FontSize='" + (Style.Size / conSizeTime).ToString() + "'";
+				text = text + " FontSize='" + (Style.Size / conSizeTime).ToString(System.Globalization.CultureInfo.InvariantCulture) + "'";
 			}
 			if ((WdUnderline)Style.Underline != 0)
 			{
@@ -283,7 +283,16 @@ namespace GeneralTools
 						}
 						else
 						{
-							strDefaultName = Conversions.ToString(NewLateBinding.LateGet(NewLateBinding.LateGet(selectedObject, null, "Style", new object[0], null, null, null), null, "Font", new object[0], null, null, null));
+							try
+							{
+								strDefaultName = Conversions.ToString(NewLateBinding.LateGet(NewLateBinding.LateGet(selectedObject, null, "Style", new object[0], null, null, null), null, "Font", new object[0], null, null, null));
+							}
+							catch (Exception ex)
+							{
+								ProjectData.SetProjectError(ex);
+								ProjectData.ClearProjectError();
+								continue;
+							}
 						}
 						if (selectedObject is DrawingNote | selectedObject is Inventor.TextBox | selectedObject is GeneralDimension)
 						{
@@ -339,7 +348,7 @@ namespace GeneralTools
 									XmlAttribute xmlAttribute = xmlNode.Attributes["FontSize"];
 									// Converts the drawing's size into Word points. For example,
 									// FontSize='0.35' becomes 3.5.
-									selection.Font.Size = Convert.ToSingle(xmlAttribute.InnerText) * 10f;
+									selection.Font.Size = Convert.ToSingle(xmlAttribute.InnerText, System.Globalization.CultureInfo.InvariantCulture) * 10f;
 								}
 								catch (Exception ex)
 								{
