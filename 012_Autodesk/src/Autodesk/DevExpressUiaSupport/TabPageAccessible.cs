@@ -29,7 +29,10 @@ public class TabPageAccessible : SelectionItemAccessible, IItemContainerProvider
 	{
 		if (base.Owner is TabPage tabPage)
 		{
-			tabPage.Select();
+			if (tabPage.Parent is TabControl tabControl)
+			{
+				tabControl.SelectedTab = tabPage;
+			}
 		}
 		else if (base.Owner is XtraTabPage xtraTabPage)
 		{
