@@ -69,11 +69,14 @@ namespace Autodesk.DevExpressUiaSupport
             foreach (TreeListNode node in nodes)
             {
                 var id = TreeNodeAccessible.GetNodeId(node);
-                // Finding an id that is already registered ends the walk of this whole collection,
-                // so the remaining siblings and their subtrees are not visited in this call.
+                // An id that is already registered gets no new accessible, but the walk still goes
+                // into its expanded subtree and on to the remaining siblings.
                 if (_nodeIdAccesisbleDic.ContainsKey(id))
                 {
-                    return;
+                    if (node.Expanded)
+                    {
+                        CreateTreeListNodeAccessibleChildren(node.Nodes);
+                    }
                 }
                 else
                 {
@@ -91,11 +94,14 @@ namespace Autodesk.DevExpressUiaSupport
             foreach (TreeNode node in nodes)
             {
                 var id = TreeNodeAccessible.GetNodeId(node);
-                // As in the TreeList walk, an id that is already registered ends the walk of this
-                // collection, including any later siblings.
+                // As in the TreeList walk, an id that is already registered gets no new accessible,
+                // but its expanded subtree and any later siblings are still visited.
                 if (_nodeIdAccesisbleDic.ContainsKey(id))
                 {
-                    return;
+                    if (node.IsExpanded)
+                    {
+                        CreateTreeNodeAccessibleChildren(node.Nodes);
+                    }
                 }
                 else
                 {
@@ -193,8 +199,8 @@ namespace Autodesk.DevExpressUiaSupport
         {
             if (e is NodeChangedEventArgs)
             {
-                // A node change rescans from the root. Nodes that are already registered stop the
-                // scan at their level.
+                // A node change rescans from the root. Nodes that are already registered are
+                // skipped.
                 CreateTreeListNodeAccessibleChildren(((TreeList)Owner).Nodes);
             }
         }
@@ -703,11 +709,11 @@ namespace Autodesk.DevExpressUiaSupport
             return base.GetNameCore();
         }
 
-        private CellInfo _GetCell(TreeList treeList, TreeListNode treeNode, int columnVisibleIndex)
+        private CellInfo _GetCell(TreeList treeList, TreeListNode treeNode, int columnAbsoluteIndex)
         {
             foreach (var cell in treeList.ViewInfo.RowsInfo[treeNode].Cells)
             {
-                if (cell.Column.VisibleIndex == columnVisibleIndex)
+                if (cell.Column.AbsoluteIndex == columnAbsoluteIndex)
                 {
                     return cell;
 
@@ -719,8 +725,8 @@ namespace Autodesk.DevExpressUiaSupport
 
         /// <summary>
         /// Input is "column:value". The first field must parse as an int or the call does nothing,
-        /// and it is matched against the column's VisibleIndex. All later fields are concatenated
-        /// without separators, so "1:a:b" stores "ab".
+        /// and it is matched against the column's AbsoluteIndex. All later fields are joined back
+        /// with colons, so "1:a:b" stores "a:b".
         /// </summary>
         private void _TreeListNodeSetValue(string val)
         {
@@ -739,10 +745,14 @@ namespace Autodesk.DevExpressUiaSupport
             treeList.MakeNodeVisible(node);
 
             var cell = _GetCell(treeList, node, hitIndex);
+            if (cell == null)
+            {
+                return;
+            }
             var valuestr = string.Empty;
             for (int i = 1; i < valueList.Length; i++)
             {
-                valuestr += valueList[i];
+                valuestr += (i > 1 ? ":" : string.Empty) + valueList[i];
             }
             treeList.SetRowCellValue(node, cell.Column, valuestr);
         }
