@@ -27,9 +27,9 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
         };
 
         /// <summary>
-        /// Keyed by the resolved upper-cased folder, so repeated typing within one folder reuses
-        /// the first listing task instead of scanning the disk again. Entries are never removed, so
-        /// a later change on disk is not seen through a cached key.
+        /// Keyed by the resolved upper-cased folder and the typed name prefix, so repeating the same
+        /// text reuses the first listing task instead of scanning the disk again. Entries are never
+        /// removed, so a later change on disk is not seen through a cached key.
         /// </summary>
         private Dictionary<string, Task<string[]>> _AutoCompleteTasks;
 
@@ -87,9 +87,10 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
             }
 
             Task<string[]> task;
-            if (_AutoCompleteTasks.ContainsKey(setOfResolve))
+            string cacheKey = setOfResolve + "|" + input.Substring(nLastPathSeparator + 1);
+            if (_AutoCompleteTasks.ContainsKey(cacheKey))
             {
-                task = _AutoCompleteTasks[setOfResolve];
+                task = _AutoCompleteTasks[cacheKey];
             }
             else
             {
@@ -98,7 +99,7 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
                 // UI thread.
                 task = new Task<string[]>(() => { return worker.GetFullList(); });
                 task.Start();
-                _AutoCompleteTasks[setOfResolve] = task;
+                _AutoCompleteTasks[cacheKey] = task;
             }
 
             string[] candidates = new string[] { };
