@@ -445,11 +445,15 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
                         {
                             fullFilePathList.Add(shellLinkItem.TargetFullPath);
                             PathListForHistory.Add(shellLinkItem.LinkFullPath);
+                            if (EPathNameResult.FileDoesNotExist == fileRes)
+                            {
+                                fileRes = EPathNameResult.OK;
+                            }
                         }
                     }
                 }
                 // The link branch above runs even when fileRes failed, so a link target can be
-                // added before that failure is returned.
+                // added before another failure is returned.
                 if (EPathNameResult.OK != fileRes)
                 {
                     return fileRes;
