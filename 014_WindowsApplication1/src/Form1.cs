@@ -580,8 +580,8 @@ namespace WindowsApplication1
 						// Add out now
 						oFileSaveAs.AddFileToSave(referencedDocument, sNewFileName);
 
-						// Delete file if it already exists
-						if ((System.IO.File.Exists(sNewFileName)))
+						// Delete file if it already exists, unless it is the referenced source file itself
+						if ((System.IO.File.Exists(sNewFileName)) && string.Compare(sNewFileName, referencedDocument.FullFileName, true) != 0)
 						{
 							System.IO.File.Delete(sNewFileName);
 						}
