@@ -180,8 +180,12 @@ namespace Autodesk.Inventor.AssistantAddin.Adaptors
 
 				// Blocks synchronously on the Inventor event thread. Because no ready wait is
 				// requested, this returns once newChat has been sent.
+				var contextCountBefore = context.Count;
 				_HandleNewChat(context, false).GetAwaiter().GetResult();
-				handlingCode = HandlingCodeEnum.kEventNotHandled;
+				if (context.Count == contextCountBefore)
+				{
+					handlingCode = HandlingCodeEnum.kEventNotHandled;
+				}
 				return;
 			}
 
