@@ -19,16 +19,15 @@ internal class AssistantTransport : InvTransport
     public Task WriteMessageAsync(string messageId, string JsonMessage, out string? jsonReplyMessage, CancellationToken cancellationToken = default)
     {
         LoggerService.Trace(nameof(AssistantTransport), $"WriteMessageAsync - MessageId: {messageId ?? "null"}");
-        // The base write is started and not awaited, so the wait below can begin before the write
-        // finishes.
+        // The reply's waiter is registered before the message is written, so a reply that comes
+        // back at once finds it. The base write is started and not awaited.
+        MessageContext? pending = string.IsNullOrEmpty(messageId) ? null : MessageContext.Register(messageId);
         base.WriteMessageAsync(JsonMessage, cancellationToken);
 
         if (!string.IsNullOrEmpty(messageId))
         {
             LoggerService.Trace(nameof(AssistantTransport), $"Waiting for synchronous reply - MessageId: {messageId}");
-            // A reply arriving before this call registers the id finds no pending entry and is
-            // dropped, leaving this wait to end only through cancellation.
-            jsonReplyMessage = MessageContext.WaitForReply(messageId, cancellationToken);
+            jsonReplyMessage = MessageContext.WaitForReply(pending!, cancellationToken);
             
             if (jsonReplyMessage is null)
             {
@@ -126,16 +125,22 @@ internal class AssistantTransport : InvTransport
             _MessageReply = null;
         }
         
-        public static string? WaitForReply(string messageId, CancellationToken token)
+        public static MessageContext Register(string messageId)
+        {
+            MessageContext context = new();
+            // The indexer overwrites, so a second wait on the same id replaces the first,
+            // which can then be released only by cancellation.
+            _PendingMessages[messageId] = context;
+            return context;
+        }
+
+        public static string? WaitForReply(MessageContext context, CancellationToken token)
         {
             // The context is disposed when the wait ends; on cancellation its entry stays in
             // _PendingMessages until a reply with that id arrives, and SetReply would then hit the
             // disposed event.
-            using (MessageContext context = new())
+            using (context)
             {
-                // The indexer overwrites, so a second wait on the same id replaces the first,
-                // which can then be released only by cancellation.
-                _PendingMessages[messageId] = context;
                 return context._WaitForReply(token);
             }
         }
