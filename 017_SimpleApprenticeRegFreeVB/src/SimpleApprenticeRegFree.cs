@@ -41,7 +41,15 @@ internal static class Program
             string filePath = Console.ReadLine() ?? "";
 
             // Open the document
-            ApprenticeServerDocument doc = apprenticeServer.Open(filePath);
+            ApprenticeServerDocument? doc;
+            try
+            {
+                doc = apprenticeServer.Open(filePath);
+            }
+            catch (Exception)
+            {
+                doc = null;
+            }
 
             if (doc == null)
             {
