@@ -180,17 +180,17 @@ namespace AppManager
                                     {
                                         case "id":
                                             thisName = xmlReader.ReadElementString();
-                                            break;
+                                            continue;
                                         case "updateStatus":
                                             thisStatus = xmlReader.ReadElementString();
-                                            break;
+                                            continue;
                                         case "updateAvailable":
                                             // Read only to move past it; the value is not used.
                                             xmlReader.ReadElementString();
-                                            break;
+                                            continue;
                                         case "via":
                                             thisUrl = xmlReader.ReadElementString();
-                                            break;
+                                            continue;
                                     }
                                     xmlReader.Read();
                                 }
@@ -395,7 +395,7 @@ namespace AppManager
                         }
                         else
                         {
-                            m_smallIcon = Image.FromStream(IconStream);
+                            m_smallIcon = new Bitmap(Image.FromStream(IconStream));
                             IconStream.Close();
                             // Any other size is stretched to exactly 16x16 without keeping the
                             // aspect ratio; for example, 32x24 becomes 16x16.
@@ -482,7 +482,7 @@ namespace AppManager
                         }
                         else
                         {
-                            m_largeIcon = Image.FromStream(IconStream);
+                            m_largeIcon = new Bitmap(Image.FromStream(IconStream));
                             IconStream.Close();
                             if (m_largeIcon.Size.Height != 64 | m_largeIcon.Size.Width != 64)
                             {
