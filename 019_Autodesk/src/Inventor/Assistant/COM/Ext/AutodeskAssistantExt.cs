@@ -22,7 +22,7 @@ namespace Autodesk.Inventor.Assistant.COM.Ext
             try
             {
                 // Assembly must be loaded in this context ElleLix.dll to share same interfaces
-                string path = Path.Combine(dirPath, AssemblyName);
+                string path = Path.Combine(dirPath, AssemblyName + ".dll");
                 // Loading into the same context as this assembly lets the add-on's
                 // IExtensionAbstraction be the same type, so the cast below can succeed.
                 var loadingContext = AssemblyLoadContext.GetLoadContext(Assembly.GetExecutingAssembly());
