@@ -44,7 +44,7 @@ namespace Autodesk.Inventor.Assistant.COM
         private readonly string _categoryName;
         private readonly string _logFilePath;
         private readonly LoggerConfiguration _config;
-        private readonly object _lock = new object();
+        private static readonly object _lock = new object();
 
         /// <summary>
         /// A null config falls back to defaults, whose MinimumLogLevel is None, so such a logger
@@ -163,8 +163,8 @@ namespace Autodesk.Inventor.Assistant.COM
 
         private void WriteToFile(string logEntry)
         {
-            // One lock per logger instance, so separate categories writing the same file are not
-            // serialised against each other.
+            // One lock shared by all logger instances, so separate categories writing the same file
+            // are serialised against each other.
             lock (_lock)
             {
                 // Append and trim run in one try so any I/O failure drops just this entry.
