@@ -354,7 +354,9 @@ namespace Autodesk.iLogic.iCopy.Controls
             {
                 // Case-insensitive prefix match: the library folder itself and everything under it
                 // are excluded.
-                if (path.StartsWith(library.FullName, StringComparison.OrdinalIgnoreCase))
+                string libraryPath = library.FullName.TrimEnd(System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar);
+                if (path.Equals(libraryPath, StringComparison.OrdinalIgnoreCase)
+                    || path.StartsWith(libraryPath + System.IO.Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
                 {
                     return true;
                 }
