@@ -235,7 +235,8 @@ namespace Autodesk.iLogic.iCopy.Data
         public void ReadXml(XmlReader reader)
         {
             // Entries read here are appended after any already in the list.
-            reader.ReadToDescendant(iCopyInstructions.FileToCopyElementName);  //  <File>
+            if (!reader.ReadToDescendant(iCopyInstructions.FileToCopyElementName))  //  <File>
+                return;
             do
             {
                 var fileToCopy = new FileToCopy();
