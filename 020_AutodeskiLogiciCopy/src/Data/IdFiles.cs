@@ -94,8 +94,8 @@ namespace Autodesk.iLogic.iCopy.Data
                 }
                 else
                 {
-                    var relativeDirectory = new DirectoryInfo(PathUtilities.GetRelativePath(newDirectory.FullName, redirectionDirectory.FullName));
-                    redirection.NewLoc.RelPath = relativeDirectory.Name;
+                    var relativeDirectory = PathUtilities.GetRelativePath(newDirectory.FullName, redirectionDirectory.FullName);
+                    redirection.NewLoc.RelPath = relativeDirectory;
                 }
             }
         }
