@@ -405,12 +405,21 @@ namespace Autodesk.iLogic.iCopy
                     process.StartInfo.CreateNoWindow = true;
                     process.StartInfo.UseShellExecute = false;
                     // Runs synchronously, so each file's redirections are applied before the next
-                    // file is processed. The exit code is read but never checked.
+                    // file is processed. A non-zero exit code stops the run.
                     process.Start();
 
                     // wait for the process to finish.
                     process.WaitForExit();
                     int exitcode = process.ExitCode;
+                    if (exitcode != 0)
+                    {
+                        throw new ProcessorException(
+                            string.Format(
+                                CultureInfo.CurrentCulture,
+                                "WriteRedirectInfo.exe failed for {0} with exit code {1}",
+                                fileName,
+                                exitcode));
+                    }
                 }
             }
             finally
