@@ -145,7 +145,7 @@ namespace Autodesk.Electrical.AceInvAddIn
                     // Relative search paths are resolved against the folder of the project file.
                     if (path.StartsWith(".", StringComparison.Ordinal) && !string.IsNullOrWhiteSpace(projectPath))
                     {
-                        path = projectPath + path.Substring(2);
+                        path = System.IO.Path.GetFullPath(System.IO.Path.Combine(projectPath, path));
                     }
                     if (path[path.Length - 1] != System.IO.Path.DirectorySeparatorChar)
                         path = path + System.IO.Path.DirectorySeparatorChar;
