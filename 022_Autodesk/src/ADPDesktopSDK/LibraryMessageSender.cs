@@ -87,8 +87,12 @@ namespace Autodesk.ADPDesktopSDK
         {
             if(IntPtr.Zero != hLibraryHandle)
             {
-                // Delegates are bound once. After an unload and reload they still reference entry
-                // points from the earlier handle.
+                // Delegates are rebound on every successful load so they reference entry points
+                // from the current handle.
+                mTrackAPI = null;
+                mTrackMicroEvent = null;
+                mTrackEventDuration = null;
+                mAddMetricValue = null;
                 if (null == mTrackAPI)
                 {
                     try
