@@ -184,7 +184,7 @@ namespace Autodesk
                 if (IntPtr.Zero != m_hModule)
                 {
                     IntPtr pFinalizeFuncHandle = NativeMethods.GetProcAddress(m_hModule, GetFuntionName("Finalize"));
-                    CallFinalizeMessage callFinalizeMessage = Marshal.GetDelegateForFunctionPointer<CallFinalizeMessage>(pFinalizeFuncHandle);
+                    CallFinalizeMessage callFinalizeMessage = IntPtr.Zero != pFinalizeFuncHandle ? Marshal.GetDelegateForFunctionPointer<CallFinalizeMessage>(pFinalizeFuncHandle) : null;
 
                     if (null != callFinalizeMessage)
                     {
@@ -236,8 +236,11 @@ namespace Autodesk
                         IntPtr pProcessMessageFuncHandle = NativeMethods.GetProcAddress(m_hModule, GetFuntionName("ProcessMessage"));
                         IntPtr pFreeMessageFuncHandle = NativeMethods.GetProcAddress(m_hModule, GetFuntionName("FreeMessage"));
 
-                        mCallProcessMessage = Marshal.GetDelegateForFunctionPointer<CallProcessMessage>(pProcessMessageFuncHandle);
-                        mCallFreeMessage = Marshal.GetDelegateForFunctionPointer<CallFreeMessage>(pFreeMessageFuncHandle);
+                        if (IntPtr.Zero != pProcessMessageFuncHandle && IntPtr.Zero != pFreeMessageFuncHandle)
+                        {
+                            mCallProcessMessage = Marshal.GetDelegateForFunctionPointer<CallProcessMessage>(pProcessMessageFuncHandle);
+                            mCallFreeMessage = Marshal.GetDelegateForFunctionPointer<CallFreeMessage>(pFreeMessageFuncHandle);
+                        }
 
                         if (IsLoaded())
                         {
