@@ -40,6 +40,7 @@ internal partial class Module1 {
     /// </summary>
     internal static unsafe void SanitizeFileName(C4TemplateBackup* self, ATL.av* str) {
         cyu(str,'?','_');
+        cyu(str,'"','_');
         cyu(str,'\\','_');
         cyu(str,'/','_');
         cyu(str,'<','_');
@@ -567,6 +568,15 @@ internal partial class Module1 {
         }
         return escaped;
     }
+    private static string XPathLiteral(string value) {
+        if (!value.Contains("\"")) {
+            return "\"" + value + "\"";
+        }
+        if (!value.Contains("'")) {
+            return "'" + value + "'";
+        }
+        return "concat(\"" + value.Replace("\"", "\",'\"',\"") + "\")";
+    }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static unsafe bool RemoveCategoryParameterTemplate(C4UpdateTool* self, Connectivity.Library.Common.ContentCenter.Objects.ContentPackage.Package package) {
         if ((object)package== null) {
@@ -643,25 +653,23 @@ internal partial class Module1 {
                 continue;
             }
             System.Xml.XmlElement mappingElement = (System.Xml.XmlElement)mapping;
-            string columnName = EscapeXPathValue(self,mappingElement.GetAttribute("TableColumn"));
-            if (familyXml.SelectSingleNode(string.Format("/Family/FamilyTable/Columns/Column[@ColumnId=\"{0}\"]",columnName)) != null) {
+            string columnName = mappingElement.GetAttribute("TableColumn");
+            if (familyXml.SelectSingleNode(string.Format("/Family/FamilyTable/Columns/Column[@ColumnId={0}]",XPathLiteral(columnName))) != null) {
                 continue;
             }
             // A match on the trimmed name rewrites only the mapping, so it points at the existing
             // column id.
             columnName = columnName.Trim();
-            if (familyXml.SelectSingleNode(string.Format("/Family/FamilyTable/Columns/Column[@ColumnId=\"{0}\"]",columnName)) != null) {
+            if (familyXml.SelectSingleNode(string.Format("/Family/FamilyTable/Columns/Column[@ColumnId={0}]",XPathLiteral(columnName))) != null) {
                 mappingElement.SetAttribute("TableColumn",columnName);
                 changed = true;
             } else {
                 // normalize-space also collapses inner runs of spaces, so a column id with doubled
-                // spaces can match here. The trimmed name is then written to both the mapping and
-                // the column.
-                System.Xml.XmlNode column = familyXml.SelectSingleNode(string.Format("/Family/FamilyTable/Columns/Column[normalize-space(@ColumnId)=\"{0}\"]",columnName));
+                // spaces can match here. The mapping is then pointed at that column's id, which the
+                // rows' cells keep using.
+                System.Xml.XmlNode column = familyXml.SelectSingleNode(string.Format("/Family/FamilyTable/Columns/Column[normalize-space(@ColumnId)={0}]",XPathLiteral(columnName)));
                 if (column != null) {
-                    columnName = columnName.Trim();
-                    mappingElement.SetAttribute("TableColumn",columnName);
-                    ((System.Xml.XmlElement)column).SetAttribute("TableColumn",columnName);
+                    mappingElement.SetAttribute("TableColumn",((System.Xml.XmlElement)column).GetAttribute("ColumnId"));
                     changed = true;
                 } else {
                     // An unmatched mapping also counts as a change, so that it gets removed below.
