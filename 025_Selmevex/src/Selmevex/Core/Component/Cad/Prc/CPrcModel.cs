@@ -303,7 +303,11 @@ namespace Selmevex.Core.Component.Cad.Prc
                         if (CPrcUtil.IsValidAddress(assocItemP.ToPointer()))
                         {
                             ChildEntityKey assocKeyPair = new ChildEntityKey(this.currentComponentOccurrence, assocItemP);
-                            ICadGdtAnnotation assocGdt = pOccurrenceAndMarkupToGdtMap[assocKeyPair];
+                            ICadGdtAnnotation assocGdt;
+                            if (!pOccurrenceAndMarkupToGdtMap.TryGetValue(assocKeyPair, out assocGdt))
+                            {
+                                continue;
+                            }
 
                             associatedDims = null;
                             // Only GD&T messages are inverted this way; dimension-to-dimension
@@ -784,7 +788,8 @@ namespace Selmevex.Core.Component.Cad.Prc
                     Int32 childInstanceId = childInstanceMap[index];
                     childInstanceIds = new List<int>(this.breadcrumbInstanceIds);
                     childInstanceIds.Add(childInstanceId);
-                    prcOccurrenceToInstanceIdsMap.Add(new IntPtr(pOccurrence), childInstanceIds);
+                    if (!prcOccurrenceToInstanceIdsMap.ContainsKey(new IntPtr(pOccurrence)))
+                        prcOccurrenceToInstanceIdsMap.Add(new IntPtr(pOccurrence), childInstanceIds);
 
                     if ((inheritedBehaviour & BehaviourInherit) != 0)
                     {
