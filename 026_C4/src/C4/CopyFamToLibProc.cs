@@ -325,9 +325,9 @@ namespace C4
                 if (!m_AllSelItems.Contains(id))
                     m_AllSelItems.Add(id);
                 if (element.Name == "Category")
-                    m_SelItemIsFam.Add(id, false);
+                    m_SelItemIsFam[id] = false;
                 else if (element.Name == "FamilyReference")
-                    m_SelItemIsFam.Add(id, true);
+                    m_SelItemIsFam[id] = true;
 
                 if (element.Name == "Category")
                     PrepareCatsAndFamsForMove(id);
