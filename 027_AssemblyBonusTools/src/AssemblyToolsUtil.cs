@@ -315,9 +315,9 @@ namespace AssemblyBonusTools
                     if (ParentDocument.ComponentDefinition.IsModelStateMember)
                     {
                         AssemblyDocument FactoryDoc = (AssemblyDocument)ParentDocument.ComponentDefinition.FactoryDocument;
-                        // The single & evaluates both sides, so a null FactoryDoc throws on .Open
-                        // and falls to the catch.
-                        if (FactoryDoc != null & FactoryDoc.Open)
+                        // The && skips the .Open check when FactoryDoc is null, so the replace
+                        // falls back to selectedOcc.
+                        if (FactoryDoc != null && FactoryDoc.Open)
                         {
                             // The factory's matching model state is activated first so the lookup
                             // by name and the replace apply to that state.
