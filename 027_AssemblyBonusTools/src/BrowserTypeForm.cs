@@ -395,8 +395,8 @@ namespace AssemblyBonusTools
         {
             const int WM_GETOBJECT = 0x003D;
             const int OBJID_UIAROOT = -25;
-            // Only the UIA root request gets a provider; base.WndProc still runs for every
-            // message, this one included.
+            // Only the UIA root request gets a provider; base.WndProc runs for every other
+            // message.
             if (m.Msg == WM_GETOBJECT & m.LParam.ToInt64() == OBJID_UIAROOT)
             {
                 // The provider is created on the first request and reused for the life of the
@@ -406,6 +406,7 @@ namespace AssemblyBonusTools
                     m_Provider = new BrowserTypeFormAccessible(this);
                 }
                 m.Result = UiaCoreProviderApi.UiaReturnRawElementProvider(Handle, m.WParam, m.LParam, ElementProxy.StaticWrap(m_Provider));
+                return;
             }
             base.WndProc(ref m);
         }
