@@ -176,14 +176,24 @@ namespace AssemblyBonusTools
         private bool IsFilterComponent(ref ComponentOccurrence oCompOcc)
         {
             bool isFilter;
+            ComponentDefinition oCompDef;
+            try
+            {
+                oCompDef = oCompOcc.Definition;
+            }
+            catch (Exception)
+            {
+                // Occurrences whose definition cannot be read (proxy error) are skipped.
+                return true;
+            }
             // Filter suppressed occurrences.
             if (oCompOcc.Suppressed)
                 isFilter = true;
             // Filter Shrinkwrap occurrences.
-            else if (oCompOcc.Definition.Type == ObjectTypeEnum.kShrinkWrapDefinitionObject)
+            else if (oCompDef.Type == ObjectTypeEnum.kShrinkWrapDefinitionObject)
                 isFilter = true;
             // Filter ContentCenter occurrences.
-            else if (oCompOcc.Definition.Type == ObjectTypeEnum.kContentCenterComponentDefinitionObject)
+            else if (oCompDef.Type == ObjectTypeEnum.kContentCenterComponentDefinitionObject)
                 isFilter = true;
             // Must filter out associatively imported components and inserted i-parts
             else if ((oCompOcc.IsAssociativelyImported | oCompOcc.IsiAssemblyMember))
