@@ -255,7 +255,7 @@ namespace AssemblyBonusTools
 		protected override void ExecuteCommand()
 		{
 			// Suppressed occurrences are rejected before any prompt for a file name.
-			if (m_SelectedOccurrence != null & m_SelectedOccurrence.Suppressed == true)
+			if (m_SelectedOccurrence != null && m_SelectedOccurrence.Suppressed == true)
 			{
 				MessageBox.Show(My.Resources.Resources.IDS_CANTDERIVECOMPO, My.Resources.Resources.IDS_ASMTOOLS, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				StandardAddInServer.InventorApplication.StatusBarText = My.Resources.Resources.IDS_CANTDERIVECOMPO;
