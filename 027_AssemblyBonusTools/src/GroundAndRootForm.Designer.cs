@@ -652,7 +652,7 @@ internal class GroundAndRootForm : ASTBaseForm
       Close();             // esc
     else if (e.KeyCode == Keys.Enter) // enter
     {
-      if (ButtonApply.Enabled)
+      if (ButtonApply.Focused)
       {
         GARApply?.Invoke();
       }
