@@ -152,9 +152,9 @@ namespace AssemblyBonusTools
 					if (1 == iResult) {
 						// save
 						AssemblyDocument oAsmDoc = (AssemblyDocument)oApp.ActiveEditObject;
-						// Save runs only when FullDocumentName is null. The resulting file name is
+						// Save runs only when FullDocumentName is null or empty. The resulting file name is
 						// kept so replay can find the document again.
-						if (oAsmDoc.FullDocumentName == null) {
+						if (string.IsNullOrEmpty(oAsmDoc.FullDocumentName)) {
 							oAsmDoc.Save();
 							// save the info for save Document.
 							// It used it in XML  and used it in Replay.
@@ -208,8 +208,8 @@ namespace AssemblyBonusTools
 			m_LinkLODsForm.Button_HELP.BackgroundImageLayout = ImageLayout.Zoom;
 
 
-			// Reads ActiveDocument, while the other methods read ActiveEditObject.
-			AssemblyDocument oDoc = (AssemblyDocument)StandardAddInServer.InventorApplication.ActiveDocument;
+			// Reads ActiveEditObject, like the other methods.
+			AssemblyDocument oDoc = (AssemblyDocument)StandardAddInServer.InventorApplication.ActiveEditObject;
 
 			// Load LOD images
 			Image image16 = Resources.LinkLevelOfDetail;

@@ -171,7 +171,8 @@ namespace AsmTools.Tests
                 ((ListView)form.Controls.Find("ListView_LinkLODs", true).Single()).Items[1].Selected = true;
                 AsmSession.Click(form, "Button_OK");
             });
-            s.Run("run AsmBonusTools_LinkModelStates\nok");
+            // A saved assembly: an unsaved one is saved first, and the host stand-in saves no unnamed document.
+            s.Run("save {dir}/Top.iam\nrun AsmBonusTools_LinkModelStates\nok");
 
             Assert.Equal("Compressed", s.Assembly.ComponentDefinition.ModelStates.ActiveModelState.Name);
             Assert.Equal(new[] { "Compressed", "Primary" }, s.Assembly.ComponentDefinition.Occurrences.Cast<ComponentOccurrence>().Select(o => o.ActiveModelState));
