@@ -35,7 +35,7 @@ namespace Autodesk.Inventor.IPC
     /// </summary>
     public void Unregister()
     {
-      // Only names in _RegisteredMessageIds are removed; Register here never adds to that list.
+      // Only names in _RegisteredMessageIds are removed; Register adds each name it registers.
       _RegisteredMessageIds.ForEach(x => UnregisterHandler(x));
       _RegisteredMessageIds.Clear();
     }
@@ -116,9 +116,20 @@ namespace Autodesk.Inventor.IPC
     /// <returns></returns>
     private bool _RegisterHandlers(List<KeyValuePair<string, d_MessageHandler>> handlers)
     {
-      // All stops at the first name already taken, so later handlers in the list stay
-      // unregistered.
-      return handlers.All(x => RegisterHandler(x.Key, x.Value));
+      // Every handler is tried; a name already taken does not stop the later ones.
+      bool allRegistered = true;
+      foreach (var x in handlers)
+      {
+        if (RegisterHandler(x.Key, x.Value))
+        {
+          _RegisteredMessageIds.Add(x.Key);
+        }
+        else
+        {
+          allRegistered = false;
+        }
+      }
+      return allRegistered;
     }
   }
 
