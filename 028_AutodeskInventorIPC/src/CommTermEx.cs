@@ -141,7 +141,15 @@ namespace Autodesk.Inventor.IPC
     private bool _RegisterHandlers(List<MethodInfo> handlers)
     {
       // Stops at the first duplicate name, as in CommTerm.
-      return handlers.All(x => RegisterHandler(x.Name, new CommTermExMethodDelegator(this, x).Execute));
+      return handlers.All(x =>
+      {
+        bool registered = RegisterHandler(x.Name, new CommTermExMethodDelegator(this, x).Execute);
+        if (registered)
+        {
+          _RegisteredMessageIds.Add(x.Name);
+        }
+        return registered;
+      });
     }
   }
 
