@@ -60,7 +60,7 @@ namespace Autodesk.Inventor.UiaIDE
         {
             // Disabled until the engine reports back through an interface callback that enables it
             // again.
-            IsEnabled = false;
+            IsEnabled = ModuleInterface.DebuggerEvent == null;
             _FireDebuggerEvent(ev =>
             {
                 ev.Run();
@@ -69,7 +69,7 @@ namespace Autodesk.Inventor.UiaIDE
 
         private void StepInto_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            IsEnabled = false;
+            IsEnabled = ModuleInterface.DebuggerEvent == null;
             _FireDebuggerEvent(ev =>
             {
                 ev.StepInto();
