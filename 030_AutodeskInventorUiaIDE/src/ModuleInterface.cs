@@ -59,7 +59,7 @@ namespace Autodesk.Inventor.UiaIDE
                         // Closing the window terminates the debug session in the engine.
                         _IDEWindow.Closing += (sender, e) =>
                         {
-                            DebuggerEvent.Terminate();
+                            DebuggerEvent?.Terminate();
                         };
                         _IDEWindow.Closed += (sender, e) =>
                         {
