@@ -437,7 +437,7 @@ namespace Autodesk.Inventor.UIModel.Browser
                 }
             }
 
-            if (tab.IsValid)
+            if (null != tab && tab.IsValid)
             {
                 // The reply is the native window handle of the tab host, widened to 64 bits.
                 replies.Write(tab.Hwnd.Handle.ToInt64());
