@@ -31,7 +31,7 @@ internal class RuleWithHeader
         {
             NeedsClassStatement = false;
             NeedsSubStatement = false;
-            MainText = HeaderText;
+            MainText = FullText;
         }
     }
 
