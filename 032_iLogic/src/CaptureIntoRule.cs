@@ -22,7 +22,7 @@ namespace iLogic
         private const int MirrorPatternType = 100711552;
 
         // Occurrence pattern types handled by the pattern capture
-        private static readonly int[] s_capturedPatternTypes = { 100668672, 100669440, 100669696, 100669184, MemberPatternType };
+        private static readonly int[] s_capturedPatternTypes = { 100668672, 100669440, 100669696, 100669184, MemberPatternType, MirrorPatternType };
 
         private readonly Inventor.Document m_doc;
 
