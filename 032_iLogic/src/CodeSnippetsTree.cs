@@ -336,7 +336,7 @@ namespace iLogic
 		{
 		    m_snippets = m_store.Load();
 
-            if (SecondaryStore is not null)
+            if (SecondaryStore is not null && m_snippets is not null)
             {
                 CodeSnippets snippetsFromSecondary = SecondaryStore.Load();
                 // Secondary snippets are added after the primary ones, before the filter runs, so
@@ -455,7 +455,7 @@ namespace iLogic
 			// ...or take the first node in the first open category.
 			foreach (TreeListNode node in m_treeList.Nodes)
 			{
-				if (node.Expanded && node.Nodes.Count != 0)
+				if (activeNode == null && node.Expanded && node.Nodes.Count != 0)
 				{
 					activeNode = node.Nodes[0];
 				}
