@@ -142,10 +142,7 @@ namespace iLogic
 
 		public void ShowEditFavorites()
 		{
-			if (!SupportsIndeterminateChecks)
-			{
-				m_treeList.OptionsView.ShowCheckBoxes = true;
-			}
+			m_treeList.OptionsView.ShowCheckBoxes = true;
 
 			RefreshTree();
 
