@@ -578,7 +578,7 @@ namespace iLogic.Controls
 			// A drop onto a snippet is cancelled and done by hand: same category reorders to the
 			// target's index, another category moves the node there at that index. PostDrop is
 			// called directly so the snippet's category follows its new parent.
-			if (dropHintNode.Level == 1)
+			if (dropHintNode != null && dropHintNode.Level == 1)
 			{
 				e.Cancel = true;
 				if (dropHintNode.ParentNode == e.SourceNode.ParentNode)
