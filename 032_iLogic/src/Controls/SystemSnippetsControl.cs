@@ -156,18 +156,30 @@ namespace iLogic.Controls
             TreeListNode node = snippetsTree.FocusedNode;
             if (node == null) return;
 
-            if (node.Level == 0)
+            if (node.Level == 0 || !(node.Tag is CodeSnippet))
             {
                 //This is a category or subcategory; copy all snippets in this subtree
-                foreach (TreeListNode subnode in node.Nodes)
-                {
-                    m_ruleEditor.AddCustomSnippet((CodeSnippet)subnode.Tag);
-                }
+                AddSnippetsInSubtree(node);
             }
             else
             {
                 //This is a snippet
                 m_ruleEditor.AddCustomSnippet((CodeSnippet)node.Tag);
+            }
+        }
+
+        private void AddSnippetsInSubtree(TreeListNode parent)
+        {
+            foreach (TreeListNode subnode in parent.Nodes)
+            {
+                if (subnode.Tag is CodeSnippet)
+                {
+                    m_ruleEditor.AddCustomSnippet((CodeSnippet)subnode.Tag);
+                }
+                else
+                {
+                    AddSnippetsInSubtree(subnode);
+                }
             }
         }
 
