@@ -49,22 +49,25 @@ internal partial class EditRuleDialog : ThemeableCommonForm
 
         // write all changed rules back to the files
 
+        this.m_ruleFileReadOnly = false;
         foreach (var ruleInfo2 in this.m_rulesList)
         {
+            var declined = false;
             if (ruleInfo2.Rule is LmiRuleInFile && ruleInfo2.RuleChanged &&
                 FileUtility.IsFileReadOnly(((LmiRuleInFile) ruleInfo2.Rule).FileName))
             {
                 // Only rules stored in files, with pending changes, whose file is read-only reach
-                // this dialog; OK from it clears the flag and lets the commit go ahead.
+                // this dialog; OK from it lets the commit go ahead.
                 var result = new ReadOnlyExternalRuleDialog(this, ruleInfo2, this.m_evalCont).ShowDialog();
-                this.m_ruleFileReadOnly = (result != DialogResult.OK);
+                declined = (result != DialogResult.OK);
             }
 
-            // The read-only flag is a field, not a local, so once the user declines a read-only
-            // file it stays set and every later rule in the list is also left uncommitted,
-            // including writable ones.
-            if (!this.m_ruleFileReadOnly)
+            // Declining a read-only file leaves only that rule uncommitted; the field tells the
+            // callers that some rule of this compile was not written.
+            if (!declined)
                 ruleInfo2.CommitChanges();
+            else
+                this.m_ruleFileReadOnly = true;
         }
 
         // compile the rule we're editing
@@ -137,9 +140,9 @@ internal partial class EditRuleDialog : ThemeableCommonForm
     private bool AnyRulesChanged()
     {
         // The cache is refreshed first so the comparison sees what is in the editor now; case
-        // differences alone do not count as a change.
+        // differences alone also count as a change.
         SaveDialogFieldsToRuleCache();
-        return this.m_rulesList.Any(ri => ri.Changed(StringComparison.OrdinalIgnoreCase));
+        return this.m_rulesList.Any(ri => ri.Changed(StringComparison.Ordinal));
     }
 
     private void InitializeContextMenuImages()
