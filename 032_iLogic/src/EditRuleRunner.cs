@@ -56,13 +56,15 @@ namespace iLogic
                                 if (rule != ec.Rule)
                                     rule = ec.Rule; // when the rule is not yet stored to doc, the rule object stays the same (and only the text is changed)
                                 flags = rule.RuleOptions;
-                                // A suppressed rule is never run, so its status stays at the last
-                                // value and the loop can end.
+                                // A suppressed rule is never run, so its status is cleared and the
+                                // loop can end.
                                 if (allowRunAfterEdit && !flags.IsSuppressed && ed.RunRuleAfterClosing)
                                 {
                                     evalStatus = edRun.RuleEvaluate(ec);
                                     Autodesk.iLogic.Core.iLogicCentral.Instance.ClearErrorDisabling();
                                 }
+                                else
+                                    evalStatus = new RuleEvalStatus();
                             }
                             else
                             {
