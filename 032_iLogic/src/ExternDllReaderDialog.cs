@@ -78,10 +78,14 @@ internal class ExternDllReaderDialog : CommonModalDialog
 	{
 		if (!string.IsNullOrEmpty(Filename))
 		{
-			return;
+			TextBoxDllName.Text = Path.GetFileName(Filename);
+			ScanFile();
 		}
-		// The handler ignores both arguments, so null is passed for each.
-		ButtonBrowse_Click(null, null);
+		else
+		{
+			// The handler ignores both arguments, so null is passed for each.
+			ButtonBrowse_Click(null, null);
+		}
 		base.OnShown(e);
 	}
 
