@@ -527,10 +527,10 @@ namespace iLogic
                     // Iterate over the copy and delete rows on the way.
                     foreach (DevExpress.XtraTreeList.Nodes.TreeListNode node in selectedNodes)
                     {
-                        // Stops at the first node that is not a document rule.
+                        // Skips nodes that are not document rules.
                         if (node.Tag is not RuleInDocument ruleInDoc)
                         {
-                            break;
+                            continue;
                         }
 
                         try
