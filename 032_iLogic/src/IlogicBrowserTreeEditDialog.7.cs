@@ -321,7 +321,10 @@ namespace iLogic
                 AddContextMenuItem(StringsA1.ConvertToTextRule, ConvertToTextRule_Click);
             }
 
-            AddContextMenuItem(StringsA1.Delete, DelRule_Click);
+            if (!m_isRuntimeOnly && !Commands.RuleRelatedEnabledChecker.IsModelStateMemberEditInPlace(m_app, m_doc) && Commands.EditRuleCommand.EditRuleInDocumentIsAllowed())
+            {
+                AddContextMenuItem(StringsA1.Delete, DelRule_Click);
+            }
         }
 
         /// <summary>
