@@ -39,13 +39,13 @@ namespace iLogic.InventorEvents
                 //Fire event before component is placed. So we can cancel form if needed.
                 componentStatus = FormOnPlaceStatus.None;
 
-                // Any context entry not named ComponentDefinition stops the scan early and leaves
-                // the status None, so the form can still show.
+                // Any context entry not named ComponentDefinition is skipped, and the scan goes on
+                // to the next entry.
                 if (!((Context == null) || (Context.Count <= 0)))
                 {
                     for (int i = 1; i <= Context.Count; i++)
                     {
-                        if (Context.get_Name(i) != "ComponentDefinition") { return; }
+                        if (Context.get_Name(i) != "ComponentDefinition") { continue; }
                         {
                             var aCompDef = Context.get_Item(i) as ComponentDefinition;
                             if (aCompDef != null)
