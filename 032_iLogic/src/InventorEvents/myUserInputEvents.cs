@@ -309,19 +309,19 @@ namespace iLogic.InventorEvents
 
                 string aName = entityNameStorage.GetEntityName(entityToName);
 
+                //cannot select a named object and an unnamed object
+                if (entitiesToName.Count > 0 && selectionButtonsAdded != string.IsNullOrEmpty(aName))
+                {
+                    entitiesToName.Clear();
+                    break;
+                }
+
                 if (string.IsNullOrEmpty(aName))
                 {
                    if (!selectionButtonsAdded)
                    {
                        selectionButtonsAdded = true;
                    }
-                }
-
-                //cannot select a named object and an unnamed object
-                if (selectionButtonsAdded && entitiesToName.Count > 0)
-                {
-                    entitiesToName.Clear();
-                    break;
                 }
 
                 //stop nameVisibility check
