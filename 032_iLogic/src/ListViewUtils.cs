@@ -50,6 +50,7 @@ public static class ListViewUtils
                 lv.Items[index].SubItems[i].Text = strItemContent;
             }
             lv.Items[index + 1].Selected = true;
+            lv.Items[index].Selected = false;
         }
 
         lv.Refresh();
