@@ -131,6 +131,10 @@ namespace iLogic.ManagedDrawing
             foreach (var uniqueCodeLine in uniqueCodeLines)
             {
                 sb.Append(uniqueCodeLine);
+                if (uniqueCodeLine.Length > 0)
+                {
+                    sb.Append('\n');
+                }
             }
             return sb.ToString();
         }
