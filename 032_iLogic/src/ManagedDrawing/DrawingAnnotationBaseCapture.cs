@@ -362,7 +362,7 @@ namespace iLogic.ManagedDrawing
                 layerVarName = GetVariableName("Layer_" + itemLayer.Name);
                 if (!Contains("Dim " + layerVarName))
                 {
-                    _stringBuilder.AppendLine($"Dim {layerVarName} = ThisDrawing.Document.StylesManager.Layer.Item(\"{itemLayer.Name}\")");
+                    _stringBuilder.AppendLine($"Dim {layerVarName} = ThisDrawing.Document.StylesManager.Layers.Item(\"{itemLayer.Name}\")");
                 }
             }
 
