@@ -144,7 +144,7 @@ namespace iLogic.ManagedDrawing
 
             if (linearDim.IsInspectionDimension)
             {
-                CaptureBool("IsInspectionDimension", dimNativeEntityStr, linearDim.IsInspectionDimension, true);
+                CaptureBool("IsInspectionDimension", dimNativeEntityStr, linearDim.IsInspectionDimension, false);
                 Inventor.InspectionDimensionShapeEnum pShapeType;
                 string pAccCharValue;
                 string pDirectionNote;
@@ -361,7 +361,7 @@ namespace iLogic.ManagedDrawing
             if (dimType != Inventor.DimensionTypeEnum.kLinearDimension)
             {
                 _stringBuilder.AppendLine(CommaSpaceStr);
-                _stringBuilder.Append("dimensionType := " + dimType.ToString());
+                _stringBuilder.Append("dimensionType := DimensionTypeEnum." + dimType.ToString());
             }
 
             if (!string.IsNullOrEmpty(alignmentGeometryVarName))
