@@ -75,7 +75,7 @@ namespace iLogic
                     // valToShow differs, unless an earlier item already matched.
                     if (expr == param.Expression)
                         isEqual = true; //show
-                    else if (cadParam != null && Math.Abs(cadParam.EvaluateInItsOwnUnits(expr, invParams.Document, invParams.Parameters) - (double)valToShow) < 0.0001)
+                    else if (cadParam != null && valToShow is double && Math.Abs(cadParam.EvaluateInItsOwnUnits(expr, invParams.Document, invParams.Parameters) - (double)valToShow) < 0.0001)
                         isEqual = true; //set
                 }
                 if (isEqual)
