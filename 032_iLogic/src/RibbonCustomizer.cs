@@ -261,7 +261,8 @@ internal sealed class RibbonCustomizer(StandardAddInServer iLogicAddIn)
         AddRibbonButton(iLogicPanel, "EventTriggers", ButtonSize.Small);
         AddRibbonButton(iLogicPanel, "Trigger", ButtonSize.Small);
         // Hidden because generally unused - but this is an example of adding a button dedicated to a single rule.
-        AddRibbonButton(iLogicPanel, "FreeILogicMemory", ButtonSize.Small).Visible = false;
+        if (AddRibbonButton(iLogicPanel, "FreeILogicMemory", ButtonSize.Small) is CommandControl freeMemoryControl)
+            freeMemoryControl.Visible = false;
 
         // Display AddForm button in a slideout panel rather than separate line of toolbar
         AddSlideoutButton(iLogicPanel, "AddForm", ButtonSize.Small);
