@@ -535,8 +535,8 @@ namespace iLogic.UiBuilderConnect
 
         /// <summary>
         /// Returns a transaction that may still be open. The caller must End or Abort it, and it
-        /// holds DialogResult OK only when the user accepted the dialog. Errors are swallowed, and
-        /// the caller gets whatever transaction state existed at that point.
+        /// holds DialogResult OK only when the user accepted the dialog. An error is shown, and the
+        /// transaction is aborted and returned with DialogResult Cancel.
         /// </summary>
         private UiSpecTransaction EditForm(FormImplementation temporaryLauncherSpec, string transactionName)
         {
@@ -622,8 +622,15 @@ namespace iLogic.UiBuilderConnect
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                if (trans.DialogResult == DialogResult.OK)
+                {
+                    trans.Abort();
+                    trans.DialogResult = DialogResult.Cancel;
+                }
+                OurMessageBox.Show(ex.Message,
+                    Autodesk.iLogic.Common.Resources.Strings.iLogic, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
