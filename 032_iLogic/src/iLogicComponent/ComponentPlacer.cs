@@ -532,8 +532,9 @@ namespace iLogic.iLogicComponent
                 //
                 if (sourceFileName.StartsWith(m_mainSourceDir, StringComparison.OrdinalIgnoreCase))
                 {
-                    // Each name is checked against the disk and open documents, so it must be
-                    // taken before the next one is generated.
+                    // Each name is checked against the disk, open documents and the names
+                    // gathered so far, apart from this document's own earlier one.
+                    m_outputFileNames.Remove(doc);
                     string outFileName = GetUniqueDestFileName(Path.GetFileName(sourceFileName));
 
                     // But keep the type suffix if vba or ilogic and add to the out name
@@ -758,9 +759,20 @@ namespace iLogic.iLogicComponent
                     }
                     outfn = Path.Combine(m_destDir, Path.GetFileNameWithoutExtension(baseFileName) + m_suffixSeparator + numStr + Path.GetExtension(baseFileName));
                 }
-                while (File.Exists(outfn) || CadDocUtil.FindOpenDocFile(m_app, outfn) != null);
+                while (File.Exists(outfn) || CadDocUtil.FindOpenDocFile(m_app, outfn) != null || IsGatheredName(outfn));
 
                 return outfn;
+            }
+
+            private bool IsGatheredName(string fileName)
+            {
+                foreach (var name in m_outputFileNames.Values)
+                {
+                    string suffix = null;
+                    if (string.Equals(FileUtil.SplitInventorFileName(name, ref suffix), fileName, StringComparison.OrdinalIgnoreCase))
+                        return true;
+                }
+                return false;
             }
         }
     }
