@@ -43,7 +43,6 @@ namespace iLogic
             {
                 int j = ComRcwUtil.RcwRefCount(app);
                 int k = ComRcwUtil.RcwRefCount(parentApp);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(app);
                 var apu = ((Inventor.Document)(app.ActiveDocument)).DisplayName;
                 int x = ComRcwUtil.RcwRefCount(myDoc);
                 int y = ComRcwUtil.RcwRefCount(myDoc);
