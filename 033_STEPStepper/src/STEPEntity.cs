@@ -235,9 +235,9 @@ namespace STEPStepper
             {
                 _0 = parameters[0] as string;
                 _1 = parameters[1] as string;
-                // The third parameter is read with an as-cast to a typed list, so the result
-                // depends on the exact runtime type of the list the parser produced.
-                products = parameters[2] as List<PRODUCT>;
+                // The third parameter is read as a sequence and each element is cast to PRODUCT.
+                // A value that is not a sequence leaves the field null.
+                products = (parameters[2] as IEnumerable<object>)?.Cast<PRODUCT>().ToList();
             }
         }
         [STEPType("PRODUCT_CATEGORY_RELATIONSHIP", typeof(PRODUCT_CATEGORY_RELATIONSHIP))]
