@@ -2,13 +2,14 @@ using Selmevex.Core.Framework;
 using Selmevex.Core.Framework.Utility.Math;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 namespace SceneGraphRenderer
 {
     /// <summary>
-    /// Every value is stored as its ToString() text, so it uses the current culture's number
-    /// formatting. The output is the text of an array literal in write order.
+    /// Every value is stored as its ToString() text; fractional values use invariant formatting, so
+    /// a decimal comma never splits a value. The output is the text of an array literal in write order.
     /// </summary>
     public class JsNumberArrayStringWriter
     {
@@ -24,38 +25,38 @@ namespace SceneGraphRenderer
         }
         public void WriteFloat(float number)
         {
-            numbers.Add(number.ToString());
+            numbers.Add(number.ToString(CultureInfo.InvariantCulture));
         }
         public void WriteDouble(double number)
         {
-            numbers.Add(number.ToString());
+            numbers.Add(number.ToString(CultureInfo.InvariantCulture));
         }
         public void WriteVector2d(Vector2d vector)
         {
-            numbers.Add(vector.X.ToString());
-            numbers.Add(vector.Y.ToString());
+            numbers.Add(vector.X.ToString(CultureInfo.InvariantCulture));
+            numbers.Add(vector.Y.ToString(CultureInfo.InvariantCulture));
         }
         public void WriteVector3d(Vector3d vector)
         {
-            numbers.Add(vector.X.ToString());
-            numbers.Add(vector.Y.ToString());
-            numbers.Add(vector.Z.ToString());
+            numbers.Add(vector.X.ToString(CultureInfo.InvariantCulture));
+            numbers.Add(vector.Y.ToString(CultureInfo.InvariantCulture));
+            numbers.Add(vector.Z.ToString(CultureInfo.InvariantCulture));
         }
         public void WriteColor(Color4f color)
         {
-            numbers.Add(color.R.ToString());
-            numbers.Add(color.G.ToString());
-            numbers.Add(color.B.ToString());
-            numbers.Add(color.A.ToString());
+            numbers.Add(color.R.ToString(CultureInfo.InvariantCulture));
+            numbers.Add(color.G.ToString(CultureInfo.InvariantCulture));
+            numbers.Add(color.B.ToString(CultureInfo.InvariantCulture));
+            numbers.Add(color.A.ToString(CultureInfo.InvariantCulture));
         }
         public void WriteMatrix4x4(Matrix4x4 matrix)
         {
             // Row by row, M11 through M44, giving 16 values. Readers rebuild the matrix in this
             // same order.
-            numbers.Add(matrix.M11.ToString()); numbers.Add(matrix.M12.ToString()); numbers.Add(matrix.M13.ToString()); numbers.Add(matrix.M14.ToString());
-            numbers.Add(matrix.M21.ToString()); numbers.Add(matrix.M22.ToString()); numbers.Add(matrix.M23.ToString()); numbers.Add(matrix.M24.ToString());
-            numbers.Add(matrix.M31.ToString()); numbers.Add(matrix.M32.ToString()); numbers.Add(matrix.M33.ToString()); numbers.Add(matrix.M34.ToString());
-            numbers.Add(matrix.M41.ToString()); numbers.Add(matrix.M42.ToString()); numbers.Add(matrix.M43.ToString()); numbers.Add(matrix.M44.ToString());
+            numbers.Add(matrix.M11.ToString(CultureInfo.InvariantCulture)); numbers.Add(matrix.M12.ToString(CultureInfo.InvariantCulture)); numbers.Add(matrix.M13.ToString(CultureInfo.InvariantCulture)); numbers.Add(matrix.M14.ToString(CultureInfo.InvariantCulture));
+            numbers.Add(matrix.M21.ToString(CultureInfo.InvariantCulture)); numbers.Add(matrix.M22.ToString(CultureInfo.InvariantCulture)); numbers.Add(matrix.M23.ToString(CultureInfo.InvariantCulture)); numbers.Add(matrix.M24.ToString(CultureInfo.InvariantCulture));
+            numbers.Add(matrix.M31.ToString(CultureInfo.InvariantCulture)); numbers.Add(matrix.M32.ToString(CultureInfo.InvariantCulture)); numbers.Add(matrix.M33.ToString(CultureInfo.InvariantCulture)); numbers.Add(matrix.M34.ToString(CultureInfo.InvariantCulture));
+            numbers.Add(matrix.M41.ToString(CultureInfo.InvariantCulture)); numbers.Add(matrix.M42.ToString(CultureInfo.InvariantCulture)); numbers.Add(matrix.M43.ToString(CultureInfo.InvariantCulture)); numbers.Add(matrix.M44.ToString(CultureInfo.InvariantCulture));
         }
         /// <summary>
         /// Collections are prefixed with their count so a reader can tell where the elements stop.
@@ -82,7 +83,7 @@ namespace SceneGraphRenderer
             numbers.Add(array.Length.ToString());
             foreach (double d in array)
             {
-                numbers.Add(d.ToString());
+                numbers.Add(d.ToString(CultureInfo.InvariantCulture));
             }
         }
         public string GetNumberArray()
