@@ -1553,7 +1553,7 @@ namespace SceneGraphRenderer
             AddJsonField(pickParmsObj, "pickOrigin", ToDoubleList(pickOrigin));
             AddJsonField(pickParmsObj, "maxDistance", maxDistance);
 
-            var result = ToIntList(browser.JavascriptQuery("pickObjects", pickParmsObj));
+            var result = ToDoubleList(browser.JavascriptQuery("pickObjects", pickParmsObj));
             // The caller's dictionary is cleared and refilled, so earlier contents are lost even
             // when nothing is hit.
             entityIdToDistance.Clear();
@@ -2209,10 +2209,11 @@ namespace SceneGraphRenderer
             var base64Data = match.Groups["data"].Value;
             var binData = Convert.FromBase64String(base64Data);
             // The stream is disposed after the Bitmap is built. GDI+ expects the source stream to
-            // stay open for the bitmap's lifetime.
+            // stay open for the bitmap's lifetime, so an independent copy is returned.
             using (var stream = new MemoryStream(binData))
+            using (var image = new Bitmap(stream))
             {
-                return new Bitmap(stream);
+                return new Bitmap(image);
             }
         }
 
