@@ -55,9 +55,9 @@ namespace Autodesk.Inventor.InvDockUI
             if (binds == null)
                 return;
 
-            // All() stops at the first binding that reports a click, so at most one message is
+            // Any() stops at the first binding that reports a click, so at most one message is
             // sent per click.
-            binds.All(x =>
+            binds.Any(x =>
             {
                 if (x.Item.Id == cmItem.Id)
                 {
