@@ -232,7 +232,8 @@ public static class PythonScriptChecker
     /// <summary>
     /// Splits normalized source into logical lines, honoring ( [ { depth so an
     /// arg list spanning multiple lines stays together, backslash line
-    /// continuations, and ; as a statement separator.
+    /// continuations, and ; or a top-level : (compound statement header) as a
+    /// statement separator.
     /// </summary>
     private static System.Collections.Generic.IEnumerable<string> SplitLogicalStatements(string normalized)
     {
@@ -257,7 +258,7 @@ public static class PythonScriptChecker
             else if (c == ')' || c == ']' || c == '}')
                 depth = Math.Max(0, depth - 1);
 
-            if (depth == 0 && (c == '\n' || c == ';'))
+            if (depth == 0 && (c == '\n' || c == ';' || c == ':'))
             {
                 if (current.Length > 0)
                 {
