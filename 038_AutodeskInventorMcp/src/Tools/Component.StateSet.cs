@@ -14,14 +14,14 @@ public class SetComponentState
     public int TotalRequested { get; set; }
 
     /// <summary>Number of occurrences successfully modified</summary>
-    [JsonIgnore]
+    [JsonPropertyName("successCount")]
     public int SuccessCount { get; set; }
 
     /// <summary>Number of occurrences that failed</summary>
-    [JsonIgnore]
+    [JsonPropertyName("failureCount")]
     public int FailureCount { get; set; }
 
     /// <summary>Detailed results for each occurrence</summary>
-    [JsonIgnore]
+    [JsonPropertyName("results")]
     public List<ComponentModification> Results { get; set; } = [];
 }
