@@ -1412,9 +1412,9 @@ Options are ignored for non-drawing documents.")]
             // For drawing documents, use the active sheet view; for others, use any view from the document
             // Activate the document to access its views
             DocumentUtil.ActivateDocument(document, out var wasActivated);
-            // If the document had to be activated to reach a view, it is treated like one opened
-            // by this call and is closed without saving on success.
-            wasOpened |= wasActivated; // Track as opened for cleanup if not initially active
+            // If the document had to be activated to reach a view and holds no unsaved edits, it is
+            // treated like one opened by this call and is closed without saving on success.
+            wasOpened |= wasActivated && !document.Dirty; // Track as opened for cleanup if not initially active
 
             var view = DocumentUtil.FindViewForDocument(invApp, document);
             if (view == null)
