@@ -990,7 +990,7 @@ internal sealed class ILogicTools
         var doc = DocumentScope.Resolve(document, out var docError, out _);
 
         // docError! assumes Resolve always supplies a message whenever it returns null.
-        if (doc == null && !res.IsExternal)
+        if (doc == null && (!res.IsExternal || !string.IsNullOrWhiteSpace(document?.FilePathOrName)))
         {
             res.Error = RuleError(ruleName, docError!, checkedOnly);
             return res;
