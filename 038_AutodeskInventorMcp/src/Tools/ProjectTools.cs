@@ -54,11 +54,15 @@ namespace Autodesk.Inventor.Mcp.Tools
                         try {
                             project.Activate(true);
                         }   catch ( Exception ex ) {
-                            // Activation failure is only logged; the call still returns Success
-                            // with the project's info, so callers cannot tell from the result
-                            // whether activation happened.
+                            // Activation failure is logged and returned as a failed Result.
                             var msg = $"Failed to activate project: {ex.Message}";
                             LoggerService.Get("ProjectTools").LogError(ex, msg);
+                            return new Result<ProjectInfo>
+                            {
+                                Success = false,
+                                Message = msg,
+                                Data = null
+                            };
                         }
                     }
 
