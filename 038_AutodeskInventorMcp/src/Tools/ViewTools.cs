@@ -107,9 +107,9 @@ internal sealed class ViewTools
                         };
                 }
 
-                // The camera is taken from the application's active view, not from a view of the
-                // resolved doc. The change applies to whichever window is active.
-                var camera = invApp.ActiveView.Camera;
+                // The camera is taken from the first view of the resolved doc, so the change
+                // applies to that document's window.
+                var camera = doc.Views[1].Camera;
                 camera.ViewOrientationType = orientationType;
                 // Setting ViewOrientationType alone is not enough. Apply() is what pushes the
                 // camera change to the view.
