@@ -18,6 +18,7 @@ namespace Autodesk.Inventor.Mcp.Utilities
         void GetTypeInfo(int iTInfo, int lcid, out IntPtr ppTInfo);
         void GetIDsOfNames(ref Guid riid, [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.LPWStr)] string[] rgszNames, int cNames, int lcid, [MarshalAs(UnmanagedType.LPArray)] int[] rgDispId);
 
-        int Invoke(int dispIdMember, Guid riid, int lcid, int wFlags, ref DISPPARAMS pDispParams, ref object pVarResult, IntPtr pExcepInfo, IntPtr puArgErr);
+        [PreserveSig]
+        int Invoke(int dispIdMember, [MarshalAs(UnmanagedType.LPStruct)] Guid riid, int lcid, int wFlags, ref DISPPARAMS pDispParams, ref object pVarResult, IntPtr pExcepInfo, IntPtr puArgErr);
     }
 }
