@@ -938,7 +938,7 @@ internal static class ILogicExecutor
                     // (e.g. trailing '\' or lowercase) don't break downstream comparisons.
                     string t = s.Trim();
                     // GetFullPath keeps a trailing separator, so "C:\a\" and "C:\a" stay different
-                    // strings; the comparisons later in this file only ignore case.
+                    // strings; most comparisons later in this file only ignore case.
                     try { dirs.Add(Path.GetFullPath(t)); }
                     catch { dirs.Add(t); } // Fall back to the original if it can't be resolved.
                 }
@@ -1043,7 +1043,9 @@ internal static class ILogicExecutor
         {
             // Every entry matching without regard to case is removed, so duplicates are dropped
             // together.
-            if (string.Equals(existing, target, StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(existing.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar),
+                    target.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar),
+                    StringComparison.OrdinalIgnoreCase))
                 removed = true;
             else
                 modified.Add(existing);
