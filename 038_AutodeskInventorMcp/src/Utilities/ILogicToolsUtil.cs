@@ -669,7 +669,12 @@ internal static class ILogicToolsUtil
 
                     idx = nl < 0 ? currentSource.Length : nl + 1;
                 }
-                return currentSource.Substring(0, idx) + bloc + currentSource.Substring(idx);
+                string head = currentSource.Substring(0, idx);
+                if (head.Length > 0 && !head.EndsWith("\n"))
+                {
+                    head += "\n";
+                }
+                return head + bloc + currentSource.Substring(idx);
             }
             case EditMode.Append:
             {
