@@ -534,7 +534,7 @@ namespace Autodesk.Inventor.Mcp.Utilities
         /// Recursively finds component occurrences, including sub-occurrences.
         /// </summary>
         private static void _FindOccurrences(
-            ComponentOccurrences occurrences,
+            IEnumerable occurrences,
             List<Regex> namePatterns,
             DocumentTypeEnum? occDocType,
             List<object> foundObjects)
@@ -570,10 +570,10 @@ namespace Autodesk.Inventor.Mcp.Utilities
                 // A null or empty enumerator ends this branch of the recursion.
                 if (subOccurrences != null && subOccurrences.Count > 0)
                 {
-                    // The enumerator is cast to the collection type so the same recursive method
-                    // can walk any depth. Matches are added parent first, then the parent's whole
+                    // The enumerator is walked by the same recursive helper so any depth is
+                    // reached. Matches are added parent first, then the parent's whole
                     // subtree (depth-first, pre-order).
-                    _FindOccurrences((ComponentOccurrences)subOccurrences, namePatterns, occDocType, foundObjects);
+                    _FindOccurrences(subOccurrences, namePatterns, occDocType, foundObjects);
                 }
             }
         }
@@ -1442,7 +1442,7 @@ namespace Autodesk.Inventor.Mcp.Utilities
         /// Finds faces in assembly occurrences.
         /// </summary>
         private static void _FindFacesInOccurrences(
-            ComponentOccurrences occurrences,
+            IEnumerable occurrences,
             List<Regex> namePatterns,
             List<object> foundObjects)
         {
@@ -1470,7 +1470,7 @@ namespace Autodesk.Inventor.Mcp.Utilities
                     {
                         // Children are searched after the occurrence's own faces. A failure in one
                         // occurrence is logged and its siblings continue.
-                        _FindFacesInOccurrences((ComponentOccurrences)occurrence.SubOccurrences, namePatterns, foundObjects);
+                        _FindFacesInOccurrences(occurrence.SubOccurrences, namePatterns, foundObjects);
                     }
                 }
                 catch (Exception ex)
