@@ -792,7 +792,7 @@ public static class ObjectInfoUtil
             if (asmDoc.ComponentDefinition.IsiAssemblyMember)
             {
                 // For assemblies, the factory document is reached through the factory's Parent and
-                // then its Document. The part branch below casts the factory's Parent directly.
+                // then its Document. The part branch below does the same.
                 var factoryDoc = asmDoc.ComponentDefinition.iAssemblyMember.ParentFactory.Parent.Document as Document;
                 info.Properties["IsiAssemblyMember"] = true;
                 info.Properties["iAssemblyMemberName"] = asmDoc.ComponentDefinition.iAssemblyMember.Row.MemberName;
@@ -832,9 +832,8 @@ public static class ObjectInfoUtil
 
             if (partDoc.ComponentDefinition.IsiPartMember)
             {
-                // The factory document comes from a direct "as" cast, so the next lines assume
-                // that cast succeeded.
-                var factoryDoc = partDoc.ComponentDefinition.iPartMember.ParentFactory.Parent as Document;
+                // The factory's Parent is its component definition; the factory document is its Document.
+                var factoryDoc = ((ComponentDefinition)partDoc.ComponentDefinition.iPartMember.ParentFactory.Parent).Document as Document;
                 info.Properties["IsiPartMember"] = true;
                 info.Properties["iPartMemberName"] = partDoc.ComponentDefinition.iPartMember.Name;
                 info.Properties["iPartFactoryFullPath"] = factoryDoc.FullFileName;
