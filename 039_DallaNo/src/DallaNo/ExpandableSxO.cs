@@ -185,9 +185,10 @@ namespace DallaNo
 
 		public virtual void AutomationSetCellValue(int idxRow, int idxColumn, string value)
 		{
-			// If a lookup below throws, this flag stays true, and later user edits are still
-			// treated as replayed.
+			// The flag is cleared on every exit, including when a lookup below throws.
 			IsUiaReplaying = true;
+			try
+			{
 			DevExpress.XtraTreeList.Nodes.TreeListNode node = FindNodeByID(idxRow);
 
 			if (node == null)
@@ -214,7 +215,11 @@ namespace DallaNo
 			// The value is passed as a string, so conversion to the column's type is left to
 			// SetRowCellValue.
 			SetRowCellValue(node, column, value);
-			IsUiaReplaying = false;
+			}
+			finally
+			{
+				IsUiaReplaying = false;
+			}
 		}
 
 		public virtual void AutomationSetNodeChangeType(int idxRow, string value)
