@@ -563,7 +563,7 @@ namespace DallaNo
     public int SearchComboSelectedIndex
     {
       get { return m_statusComboSearch.SelectedIndex; }
-      set { m_statusComboSearch.SelectedIndex = 0; }
+      set { m_statusComboSearch.SelectedIndex = value; }
     }
   }
 }
