@@ -456,15 +456,15 @@ namespace DallaNo
             TreeListNodes nodes = GetView(tabControl1.SelectedIndex).Nodes;
             int nodesCount = nodes.Count;
 
-            // This pass stops at the first read-only property, but its result is not used, so the
-            // add pass below always runs over every top-level node.
+            // This pass stops at the first read-only property, and then no property is added, so the
+            // add pass below runs only when no read-only property was found.
             for (int i = 0; i < nodesCount; ++i) // check all iproperties
             {
                 TreeListNode node = nodes[i];
 
                 if (checkCustomIPropReadOnlyHelper(node))
                 {
-                    break;
+                    return;
                 }
             }
 
