@@ -1863,7 +1863,7 @@ namespace DallaNo
             int[] visibleWantedNodes = actionBlock.SelectionToSortedVisibleIndexes();
             for (int vi = 0; vi < visibleWantedNodes.Length; vi++)
             {
-                for (int ci = actionBlock.CellStart.Column; ci <= actionBlock.CellEnd.Column; ci++)
+                for (int ci = actionBlock.Left; ci <= actionBlock.Right; ci++)
                 {
                     GridCell cell = new GridCell(visibleWantedNodes[vi], ci);
                     if (FindTextInCell(cell, searchText, bMatchCase))
