@@ -44,6 +44,8 @@ namespace Autodesk.Inventor.Prompter
         private void NewLine()
         {
             EndLine();
+            if (m_text.Length > 0)
+                m_text.AppendLine();
             m_lineStarted = true;
         }
         private void Add(string text)
@@ -78,8 +80,7 @@ namespace Autodesk.Inventor.Prompter
 
         private void EndLine()
         {
-            // LineBreaks go only to the TextBlock. Text gets no newline characters, so paragraphs
-            // run together there.
+            // LineBreaks go only to the TextBlock. Text gets its newline characters from NewLine.
             if (m_lineStarted)
                 m_textBlock?.Inlines.Add(new LineBreak());
             m_lineStarted = false;
@@ -106,9 +107,9 @@ namespace Autodesk.Inventor.Prompter
             else
             {
                 // Add(Hyperlink) touches only the TextBlock, so the link text is appended to Text
-                // here.
-                m_text.Append(a.Value);
+                // here, after Add has started the line.
                 Add(h);
+                m_text.Append(a.Value);
             }
         }
 
@@ -120,9 +121,8 @@ namespace Autodesk.Inventor.Prompter
                 switch (node.NodeType)
                 {
                     case System.Xml.XmlNodeType.Text:
-                        // XText.ToString() gives the XML form, so characters such as & come out
-                        // escaped.
-                        Add(node.ToString());
+                        // XText.Value gives the plain characters, so & comes out as itself.
+                        Add(((XText)node).Value);
                         break;
                     case System.Xml.XmlNodeType.Element:
                         Add(node as XElement);
@@ -138,7 +138,7 @@ namespace Autodesk.Inventor.Prompter
                 switch (node.NodeType)
                 {
                     case System.Xml.XmlNodeType.Text:
-                        Add(node.ToString());
+                        Add(((XText)node).Value);
                         break;
                     case System.Xml.XmlNodeType.Element:
                         Add(node as XElement);
