@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Xml;
 
@@ -73,9 +74,9 @@ namespace AnyCADPropertyMappingTool
                 xd.XmlResolver = null;
                 xd.Load(fileName);
                 XmlNode root = xd.SelectSingleNode(Properties.Resources.PropertiesMapNode);
-                // SelectNodes returns a snapshot list, so removing children while iterating it is
-                // allowed.
-                foreach (XmlNode node in root.SelectNodes(Properties.Resources.PropertyNode))
+                // SelectNodes is evaluated lazily, so the nodes are copied to a list before
+                // removing them.
+                foreach (XmlNode node in root.SelectNodes(Properties.Resources.PropertyNode).Cast<XmlNode>().ToList())
                 {
                     root.RemoveChild(node);
                 }
