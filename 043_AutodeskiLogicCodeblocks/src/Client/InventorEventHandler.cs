@@ -194,13 +194,15 @@ namespace Autodesk.iLogic.Codeblocks.Client
 
         private void OnQuitApplication(EventTimingEnum BeforeOrAfter, NameValueMap Context, out HandlingCodeEnum HandlingCode)
         {
-            // Set first so the close events that follow during shutdown return early.
-            _applicationIsQuitting = true;
+            // Set first so the close events that follow during shutdown return early; an aborted
+            // quit clears it again.
+            bool quitting = BeforeOrAfter != EventTimingEnum.kAbort;
+            _applicationIsQuitting = quitting;
             HandlingCode = HandlingCodeEnum.kEventHandled;
 
             if (CodeblocksWebView.HasInstance)
             {
-                CodeblocksWebView.Instance.GetHostObject().CurrentRuleCache.ApplicationIsClosing = true;
+                CodeblocksWebView.Instance.GetHostObject().CurrentRuleCache.ApplicationIsClosing = quitting;
             }
         }
 
