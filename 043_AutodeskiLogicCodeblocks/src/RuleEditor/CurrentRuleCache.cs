@@ -81,8 +81,8 @@ internal class CurrentRuleCache
     {
         if (_ruleContentsModified)
         {
-            SaveContents();
             _ruleContentsModified = false;
+            SaveContents();
         }
     }
 
@@ -98,8 +98,8 @@ internal class CurrentRuleCache
         {
             if (SavePrompts.ConfirmSaveWithUser(CurrentRule?.Name))
             {
-                SaveContents();
                 _ruleContentsModified = false;
+                SaveContents();
             }
             else
             {
@@ -113,8 +113,8 @@ internal class CurrentRuleCache
     private void SaveContents()
     {
         ILmiRule? currentRule = CurrentRule;
-        // With no current rule there is nothing to save; callers still clear the modified flag
-        // afterwards.
+        // With no current rule there is nothing to save; callers have already cleared the modified
+        // flag.
         if (currentRule == null) { return; }
 
         Application app = iLogicAddInConnector.Application;
@@ -138,6 +138,7 @@ internal class CurrentRuleCache
             // failed save leaves the rule as it was.
             transactionForRuleSave.Abort(); // Inventor won't do this for me
             transactionForRuleSave = null;
+            _ruleContentsModified = true;
             // Skip reporting as this runs outside the RuleVisitor environment.
         }
         // The saved status and the undo record are only set when the transaction completed; after
