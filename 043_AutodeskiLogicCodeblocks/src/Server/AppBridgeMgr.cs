@@ -45,6 +45,10 @@ namespace Autodesk.iLogic.Codeblocks.Server
         internal virtual string GetAppUrl()
         {
             EnsureStarted();
+            if (appBridge == null)
+            {
+                return null;
+            }
             return appBridge.GetAppUrl(APP_ID);
         }
 
@@ -57,6 +61,10 @@ namespace Autodesk.iLogic.Codeblocks.Server
         internal void SendMessage(IMessage message)
         {
             EnsureStarted();
+            if (messageDispatcher == null)
+            {
+                return;
+            }
             messageDispatcher.Send(message);
         }
 
