@@ -866,6 +866,7 @@ namespace Autodesk.InventorAddins.Common
 
             // execute a command
             // N.B. We must execute this method onUI-level
+            bool started = false;
             try
             {
                 // stop active command if it's allowed
@@ -878,29 +879,35 @@ namespace Autodesk.InventorAddins.Common
                 }
 
                 // start a command and do it only if a command start hasn't been canceled
-                if (cmd.Start() && !cmd.IsInteractive)
+                started = cmd.Start();
+                if (started && !cmd.IsInteractive)
                 {
-                    cmd.Execute();
-                    cmd.Terminate();
+                    try
+                    {
+                        cmd.Execute();
+                    }
+                    finally
+                    {
+                        cmd.Terminate();
+                    }
                 }
             }
             catch (FwCmdAbortedException ex)
             {
-                // Only aborted commands show a message; cancellation and every other exception
-                // pass silently.
+                // Aborted and failed commands show a message; cancellation passes silently.
                 MessageBox.Show("Command aborted: " + ex.Message, cmdFactory.DisplayName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             catch (FwCmdCanceledException)
             {
                 // Nothing to do here.
             }
-            catch (System.Runtime.InteropServices.COMException)
+            catch (System.Runtime.InteropServices.COMException ex)
             {
-              // Nothing to do here.
+                MessageBox.Show("Command failed: " + ex.Message, cmdFactory.DisplayName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
-            catch (System.Exception) 
-            { 
-                /*ignored*/ 
+            catch (System.Exception ex)
+            {
+                MessageBox.Show("Command failed: " + ex.Message, cmdFactory.DisplayName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -908,8 +915,9 @@ namespace Autodesk.InventorAddins.Common
                 if (cmd.CommandExecutionException != null)
                     cmd.CommandExecutionException = null;
                 
-                // Cleared on every path, including commands that did not stop the active command.
-                ActiveCommand = null;
+                // Cleared when this command is active, unless it is a started interactive command.
+                if (ActiveCommand == cmd && !(started && cmd.IsInteractive))
+                    ActiveCommand = null;
             }
 
         }
@@ -937,11 +945,19 @@ namespace Autodesk.InventorAddins.Common
                 if (!cmd.Start())
                     ActiveCommand = null;
             }
-        // Ignore these.
-        catch (System.Runtime.InteropServices.COMException)
-            {/*ignored*/}
-            catch (Exception)
-            {/*ignored*/}
+        // Report these and drop the command.
+        catch (System.Runtime.InteropServices.COMException ex)
+            {
+                if (ActiveCommand == cmd)
+                    ActiveCommand = null;
+                MessageBox.Show("Command failed: " + ex.Message, cmdFactory.DisplayName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            catch (Exception ex)
+            {
+                if (ActiveCommand == cmd)
+                    ActiveCommand = null;
+                MessageBox.Show("Command failed: " + ex.Message, cmdFactory.DisplayName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         internal void ShowHelp(string cmdId)
