@@ -228,7 +228,7 @@ namespace Autodesk.InventorAddins.Common
                         }
                     }
                 }
-                catch (Exception ex) when (attempt < _options.MaxRetryAttempts)
+                catch (Exception ex) when (attempt < _options.MaxRetryAttempts && CanRetrySameRequestBody(request))
                 {
                     // Retry on transient errors
                     lastResult = new HttpResult
@@ -532,6 +532,8 @@ namespace Autodesk.InventorAddins.Common
 
             // Disposing the client also disposes the handler and its connection pool.
             var client = new HttpClient(handler, disposeHandler: true);
+            // Each request applies its own timeout from the options.
+            client.Timeout = System.Threading.Timeout.InfiniteTimeSpan;
             return client;
         }
 
