@@ -234,6 +234,8 @@ namespace Autodesk.Inventor.InvAIRLookContent
                     if (appMenuItem.IsSplit)
                     {
                         currItem = _FindRibbonItemInCollection(appMenuItem.Items, strItemId);
+                        if (currItem != null)
+                            break;
                     }
                 }
             }
