@@ -180,15 +180,18 @@ namespace Autodesk.Inventor.InvAIRLookContent
             return TextBox.IsKeyboardFocused;
         }
 
-        // Requires at least one item, which every caller checks. The container for the chosen
-        // index must already be generated, since its Focus is called directly; focusing the item
+        // Requires at least one item, which every caller checks. The chosen item is scrolled into
+        // view so its container is generated before it is focused; focusing the item
         // keeps arrow keys working inside the list.
         private void MoveFocusToListBox(ListBox lb, bool atEnd)
         {
             lb.Focus();
             lb.SelectedIndex = atEnd ? lb.Items.Count - 1 : 0;
+            lb.ScrollIntoView(lb.Items[lb.SelectedIndex]);
+            lb.UpdateLayout();
             var container = lb.ItemContainerGenerator.ContainerFromIndex(lb.SelectedIndex) as ListBoxItem;
-            container.Focus();
+            if (container != null)
+                container.Focus();
         }
 
         // Any arrow or page key goes to the first command, or to the first help item when there
@@ -244,8 +247,8 @@ namespace Autodesk.Inventor.InvAIRLookContent
                 // category.
                 case System.Windows.Input.Key.Enter:
                     {
-                        mPopup.IsOpen = false;
                         Manager.HitCategory(null);
+                        mPopup.IsOpen = false;
                         e.Handled = true;
                         break;
                     }
