@@ -469,6 +469,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
             // forward and from the last tab when moving backward.
             var current = Tabs.SelectedIndex;
             int search = current;
+            int tries = 0;
             do
             {
                 if (bNext)
@@ -488,7 +489,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
                     }
                 }
 
-                if (search == current)
+                if (search == current || ++tries > DocCount)
                 {
                     return;
                 }
@@ -1778,9 +1779,9 @@ namespace Autodesk.Inventor.InvAIRLookContent
             DocItem item = null;
             if (DocTabBar.FindItemData(hItem, out fromHandle, out item) && fromHandle != null && item != null)
             {
-                FrameworkElement fe = Tabs.ItemContainerGenerator.ContainerFromItem(item) as FrameworkElement;
+                FrameworkElement fe = fromHandle.Tabs.ItemContainerGenerator.ContainerFromItem(item) as FrameworkElement;
                 topLeft = fe.PointToScreen(new Point(0, 0));
-                Rect rc = _GetItemBounds(item);
+                Rect rc = fromHandle._GetItemBounds(item);
                 size.Width = rc.Width;
                 size.Height = rc.Height;
                 return true;
