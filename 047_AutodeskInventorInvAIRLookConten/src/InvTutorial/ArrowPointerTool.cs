@@ -183,6 +183,7 @@ namespace Autodesk.Inventor.InvAIRLookContent.InvTutorial
                     // The tab is activated before measuring, so that its element has a real
                     // position on screen.
                     foundTab.IsActive = true;
+                    FlowRibbonControl.CurrentRibbon().UpdateLayout();
                 }
 
                 //remove the tooltips of the current cmdID
