@@ -73,7 +73,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         foreach (string key in QATSources.Keys)
         {
           QuickAccessToolBarSource qat = s_qatSources[key];
-          _ReplaceQatStandardItem(key, qat, QuickAccessStandardCommands.New, m_fileNewItem);
+          _ReplaceQatStandardItem(key, qat, QuickAccessStandardCommands.New, m_fileNewItem.Clone());
 
           if (key == s_currentQatSourceKey)
           {
@@ -331,7 +331,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
       {
         QuickAccessToolBarSource qat = GetQatSource(name);
         // Each ribbon gets its own clone, since one ribbon item cannot sit in several toolbars;
-        // the swap in _ReplaceQatFileNew instead hands the same instance to every source.
+        // the swap in _ReplaceQatFileNew likewise hands each source its own clone.
         _ReplaceQatStandardItem(name, qat, QuickAccessStandardCommands.New, m_fileNewItem.Clone());
         if (name == s_currentQatSourceKey)
         {
