@@ -293,6 +293,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
             bool bMergedTabExist = false;
             // Only a tab that is visible, contextual and merged counts, since only then are its
             // panels drawn on this tab.
+            if (ActiveRibbon != null)
             foreach (RibbonTab t in ActiveRibbon.Tabs)
             {
                 if (t.IsVisible && t.IsContextualTab && t.IsMergedContextualTab)
