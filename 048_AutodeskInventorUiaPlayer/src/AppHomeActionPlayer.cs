@@ -290,7 +290,7 @@ namespace Autodesk.Inventor.UiaPlayer
 
         protected override void _Play(UserActionToggle action)
         {
-            if (action.AutomationId.StartsWith("AppHomeItem"))
+            if (action.AutomationId != null && action.AutomationId.StartsWith("AppHomeItem"))
             {
                 var target = UiaContext.FindRawElementBySingleProperty(Target,
                     UIAutomationClient.UIA_PropertyIds.UIA_ControlTypePropertyId,
