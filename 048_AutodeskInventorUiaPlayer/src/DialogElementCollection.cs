@@ -223,8 +223,8 @@ namespace Autodesk.Inventor.UiaPlayer
             {
                 //Get the total number of tools for a given tooltip control
                 int numTool = WIN32API.SendMessage(hToolTip, 1037, 0, IntPtr.Zero).ToInt32();
-                // Only tooltip controls with more than one tool are read.
-                if (numTool > 1)
+                // Only tooltip controls that hold at least one tool are read.
+                if (numTool > 0)
                 {
                     //get tooltip one by one
                     for (int i = numTool - 1; i >= 0; i--)
