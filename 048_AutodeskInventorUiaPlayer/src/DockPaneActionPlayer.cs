@@ -109,9 +109,9 @@ namespace Autodesk.Inventor.UiaPlayer
             else if (_IsILogicAction( action ))
             {
                 string[] subObjectId = tabbedPaneAutomationId.Split( '|' );
-                // ".x" is tested on the whole id but removed from the part before the pipe, so
+                // ".x" is tested on and removed from the part before the pipe, so
                 // "ilogic.x" becomes "ilogic" while "ilogic|A.x" keeps "ilogic" unchanged.
-                if (tabbedPaneAutomationId.EndsWith(".x"))
+                if (subObjectId[0].EndsWith(".x"))
                 {
                     tabbedPaneAutomationId = subObjectId[0].Substring( 0, subObjectId[0].Length - ".x".Length );
                 }
@@ -336,7 +336,7 @@ namespace Autodesk.Inventor.UiaPlayer
             // a UIA element, so the base player and the search bar path are bypassed.
             if (_IsDragDropAction( action ))
             {
-                Dispatcher.CurrentDispatcher.Invoke( () =>
+                InventorDispatcher.Invoke( () =>
                 {
                     UiaTerm.x.PlayPaneDragDropAction( action.NewValue );
                 });
