@@ -209,6 +209,8 @@ namespace Autodesk.Inventor.UiaPlayer
                                         break;
 
                                     var children = peer.GetChildren();
+                                    if (children == null)
+                                        continue;
                                     int peerIndex = -1;
                                     switch (path.Type)
                                     {
