@@ -117,9 +117,9 @@ namespace Autodesk.Inventor.UiaPlayer
             if (expander != null && !expander.IsExpanded)
             {
                 expander.IsExpanded = true;
-                // Queues the collapse so the panel returns to its recorded layout after the
-                // action.
-                _NextOperationQueue[action] = NEXT_OPERATION_REQ.CollapseParent;
+                // Queues a follow-up expand so the expander stays open while the peer is
+                // searched for again.
+                _NextOperationQueue[action] = NEXT_OPERATION_REQ.ExpandParent;
             }
 
             return false;
