@@ -299,7 +299,11 @@ namespace Autodesk.Inventor.UiaPlayer
                 {
                     value.SetValue(action.NewValue);//Set Value
                 } //end of if block
-            } //end of if block
+            }
+            else
+            {
+                throw new PlayerException($"Failed to find the MiniToolbar item {aid}");
+            } //end of if-else
         } //end of method
 
     }
