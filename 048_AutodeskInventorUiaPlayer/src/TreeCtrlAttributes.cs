@@ -28,7 +28,8 @@ namespace Autodesk.Inventor.UiaPlayer
             while (hItem != IntPtr.Zero)
             {
                 TVITEM item = new TVITEM();
-                item.mask = (int)UIMExplorerWindow.TVITEMFlag.TVIF_TEXT;
+                item.mask = (int)UIMExplorerWindow.TVITEMFlag.TVIF_TEXT | 0x0008/*TVIF_STATE*/;
+                item.stateMask = 0x2;//TVIS_SELECTED
                 item.hItem = hItem;
                 item.pszText = pszText;
                 item.cchTextMax = 512;
@@ -43,8 +44,8 @@ namespace Autodesk.Inventor.UiaPlayer
                     RootItem = currentItem;
                 }
                 visibleItems.Add(currentItem);
-                // Only TVIF_TEXT is in the mask, so the control is not asked to fill in
-                // item.state, and this bit may never be set.
+                // TVIF_STATE is in the mask, so the control fills in the selected bit of
+                // item.state.
                 if ((item.state & 0x2) > 0)//TVIS_SELECTED
                 {
                     selectedItems.Add(currentItem);
