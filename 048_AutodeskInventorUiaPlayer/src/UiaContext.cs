@@ -66,9 +66,19 @@ namespace Autodesk.Inventor.UiaPlayer
         static public UIAutomationClient.IUIAutomationElement FindByAutomationIdAndPatternId(this UIAutomationClient.IUIAutomationElement parent, string automationId, int patternId, UIAutomationClient.TreeScope scope = UIAutomationClient.TreeScope.TreeScope_Children)
         {
             IUIAutomationCondition c0 = UiaContext.Automation.CreatePropertyCondition(UIAutomationClient.UIA_PropertyIds.UIA_AutomationIdPropertyId, automationId);
-            IUIAutomationCondition c1 = UiaContext.Automation.CreatePropertyCondition(UIAutomationClient.UIA_PropertyIds.UIA_IsSelectionItemPatternAvailablePropertyId, true);
-            IUIAutomationElement e = parent.FindFirst(scope, UiaContext.Automation.CreateAndCondition(c0, c1));
-            return e;
+            IUIAutomationElementArray elements = parent.FindAll(scope, c0);
+            if (elements != null)
+            {
+                for (int i = 0; i < elements.Length; i++)
+                {
+                    IUIAutomationElement e = elements.GetElement(i);
+                    if (e != null && e.GetCurrentPattern(patternId) != null)
+                    {
+                        return e;
+                    }
+                }
+            }
+            return null;
         }
         static public UIAutomationClient.IUIAutomationElement FindVisibleByAutomationId(this UIAutomationClient.IUIAutomationElement parent, string automationId, UIAutomationClient.TreeScope scope = UIAutomationClient.TreeScope.TreeScope_Children)
         {
