@@ -786,10 +786,9 @@ namespace Autodesk.Inventor.UiaPlayer
 		{
 			string value = "";
 			UserActionBase action = UiaPlayer.GetNextProgressAction();
-			// The as-cast yields null for any type other than UserActionValue, and reading
-			// NewValue then throws.
-			if (action != null)
-				value = ((action as UserActionValue)).NewValue;
+			// Any type other than UserActionValue leaves the value empty.
+			if (action is UserActionValue valueAction)
+				value = valueAction.NewValue;
 
 			output._WriteString(value);
 		}
