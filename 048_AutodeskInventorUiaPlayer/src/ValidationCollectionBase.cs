@@ -43,10 +43,22 @@ namespace Autodesk.Inventor.UiaPlayer
         {
             // The override maps AttributesItems to the registered element names; a type that was
             // never registered makes Serialize fail.
-            XmlAttributeOverrides attrOverrides = new XmlAttributeOverrides();
-            attrOverrides.Add(typeof(ValidationCollectionBase), "AttributesItems", _XmlAttriOverrideList);
+            string key = collectionType.AssemblyQualifiedName;
+            foreach (XmlElementAttribute element in _XmlAttriOverrideList.XmlElements)
+                key += "|" + element.ElementName + ":" + (element.Type == null ? string.Empty : element.Type.AssemblyQualifiedName);
 
-            XmlSerializer serializer = new XmlSerializer(collectionType, attrOverrides);
+            XmlSerializer serializer;
+            lock (_SerializerCache)
+            {
+                if (!_SerializerCache.TryGetValue(key, out serializer))
+                {
+                    XmlAttributeOverrides attrOverrides = new XmlAttributeOverrides();
+                    attrOverrides.Add(typeof(ValidationCollectionBase), "AttributesItems", _XmlAttriOverrideList);
+
+                    serializer = new XmlSerializer(collectionType, attrOverrides);
+                    _SerializerCache.Add(key, serializer);
+                }
+            }
 
             XmlSerializerNamespaces namespaces = new XmlSerializerNamespaces();
             // An empty prefix and namespace stop the default xsi and xsd declarations from being
@@ -79,5 +91,8 @@ namespace Autodesk.Inventor.UiaPlayer
 
         // Store XmlInclude with type-based attributes for the items in the List.
         protected XmlAttributes _XmlAttriOverrideList = new XmlAttributes();
+
+        // Serializers built with overrides, reused per collection type and registered elements.
+        private static readonly Dictionary<string, XmlSerializer> _SerializerCache = new Dictionary<string, XmlSerializer>();
     }
 }
