@@ -50,8 +50,8 @@ internal class EventProcessor
             // Cached events are drained only after the allowed list is built, so queued events are
             // checked against it rather than re-queued.
             await Task.Run(() => configurationManager.InitializeEngagements(
-                sentimentProvider, productKey, authToken)).
-                ContinueWith((result) => ProcessCachedEvents());
+                sentimentProvider, productKey, authToken));
+            ProcessCachedEvents();
         }
         catch (Exception e)
         {
