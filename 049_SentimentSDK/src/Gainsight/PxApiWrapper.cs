@@ -131,9 +131,10 @@ namespace SentimentSDK.Gainsight
                         pxResponse = new PxIdentityResponse();
                     }
 
-                    // On OK with an empty body pxResponse is still null at this point, so this
-                    // assignment throws NullReferenceException; Initialize catches it.
-                    pxResponse.StatusCode = response.StatusCode;
+                    // On OK with an empty body pxResponse is still null at this point, so it is
+                    // left unset and Identify returns false.
+                    if (pxResponse != null)
+                        pxResponse.StatusCode = response.StatusCode;
                 }
             }
 
