@@ -34,7 +34,7 @@ namespace SentimentSDK
         #endregion // PIMPL
 
         private const string authToe = "<AUTH_TOKEN>";
-        private readonly PxApiWrapper api;
+        private PxApiWrapper api;
         private readonly ConfigService configService;
         private HashSet<string>? eventsList;
         private SurveyInfo? surveyInfo;
@@ -58,8 +58,9 @@ namespace SentimentSDK
             this.UserId = userId;
             this.productInfo = prodInfo;
 
-            // The fetched key is unused; the wrapper keeps the key it was built with.
+            // The wrapper is rebuilt with the fetched key.
             string productKey = await GetKey(productInfo.ProductLine, productInfo.BuildEnv, authToe);
+            api = new PxApiWrapper(productKey);
 
             // Not awaited, so true is returned before identify and session setup finish, and
             // whatever they fail with is not seen here.
