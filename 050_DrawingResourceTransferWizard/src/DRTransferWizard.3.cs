@@ -651,6 +651,10 @@ namespace Drawing_Resource_Transfer_Wizard
             if (skip)
             {
                 log.WriteSaveAndCloseSkipped(TargetFullFileName);
+                if (TargetDrawing != null)
+                {
+                    InvUtil.CloseDrawing(ref TargetDrawing);
+                }
                 SaveAndClose = false;
             }
             else
