@@ -166,7 +166,7 @@ public class WinAPIUtil
                     SelectedFiles.Add(temp);
                     
                     // Marshal.ReadInt16 reads by Shorts
-                    if (Marshal.ReadInt16(cur) == 0) // Double nulls signify end of list.
+                    if (!dlgToReplace.Multiselect || Marshal.ReadInt16(cur) == 0) // Double nulls signify end of list.
                     {
                         break;
                     }
