@@ -2175,7 +2175,7 @@ namespace Autodesk.Inventor.UIModel.PropertyPanel
             return;
          }
 
-         UIMListViewGroupItem group = listControl.GroupItems.First(x => x.Id == groupName);
+         UIMListViewGroupItem group = listControl.GroupItems.FirstOrDefault(x => x.Id == groupName);
          if (group == null)
          {
             BufferService._Write(replies, values);
@@ -2206,7 +2206,7 @@ namespace Autodesk.Inventor.UIModel.PropertyPanel
             return ;
          }
 
-         UIMListViewGroupItem group = listControl.GroupItems.First(x => x.Id == groupName);
+         UIMListViewGroupItem group = listControl.GroupItems.FirstOrDefault(x => x.Id == groupName);
          if (group == null ||
              //Ensure that there are items and that the requested column name is valid.
              group.Items.Count == 0 || columnIndex >= group.Items.Count)
