@@ -315,7 +315,7 @@ namespace Selmevex.Core.Component.Cad.Implementation.AttributeDataConnectors
 				return null;
 
 			// If there was no key specified, or attribute 'name' is bogus, then don't bother trying.
-			if (table.PrimaryKey.Length == 0 || tableOfSetValues.PrimaryKey.Length == 0)
+			if (table == null || tableOfSetValues == null || table.PrimaryKey.Length == 0 || tableOfSetValues.PrimaryKey.Length == 0)
 				return null;
 
 			// Instance is not necessarily a CadDagComponent here.
