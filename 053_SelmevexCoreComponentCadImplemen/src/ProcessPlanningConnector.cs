@@ -106,11 +106,11 @@ namespace Selmevex.Core.Component.Cad.Implementation.AttributeDataConnectors
             GoOnline();
             string filename = Prefs.Filename;
 
-            // .xlsm is rejected here, even though GetDataTable can read it, so the file check and
-            // the loader accept different sets of extensions.
+            // The file check accepts the same set of extensions as GetDataTable.
             if (!File.Exists(filename) ||
                 (!filename.EndsWith(".xls", StringComparison.OrdinalIgnoreCase) &&
                  !filename.EndsWith(".xlsx", StringComparison.OrdinalIgnoreCase) &&
+                 !filename.EndsWith(".xlsm", StringComparison.OrdinalIgnoreCase) &&
                  !filename.EndsWith(".csv", StringComparison.OrdinalIgnoreCase) &&
                  !filename.EndsWith(".xml", StringComparison.OrdinalIgnoreCase)))
             {
