@@ -262,6 +262,7 @@ namespace Selmevex.Core.Component.Cad.Implementation.AttributeDataConnectors
             // InitializeSupportedAttributes reset them.
             if (routings == null || tools == null || parts == null || operationTasks == null)
             {
+                this.GoOffline(long.MaxValue, "Workbook worksheet could not be loaded.");
                 return;
             }
 
