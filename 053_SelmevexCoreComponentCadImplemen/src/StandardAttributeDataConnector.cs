@@ -451,9 +451,11 @@ namespace Selmevex.Core.Component.Cad.Implementation.AttributeDataConnectors
             var dispEntity = nativeAndDynamicObjectContext as ICadDisplayableChild;
             if (dispEntity != null)
             {
-                // Any non-empty value must already be a LineFont. A string name that validation
-                // accepted would fail this cast.
-                dispEntity.VisualRepresentation.OverrideLineFont = (LineFont)value;
+                // Any non-empty value is a LineFont, or a string name that validation accepted,
+                // which is parsed into a LineFont.
+                dispEntity.VisualRepresentation.OverrideLineFont = stringValue != null
+                    ? (LineFont)Enum.Parse(typeof(LineFont), stringValue)
+                    : (LineFont)value;
                 UpdateDisplayableChildInScene(dispEntity);
             }
         }
@@ -994,7 +996,7 @@ namespace Selmevex.Core.Component.Cad.Implementation.AttributeDataConnectors
             }
             // The source import shows the import command's description with the regex matches
             // removed. An entity that was not imported shows an empty string.
-            return proEngineerVersionRegex.Replace(command.Description, "");
+            return proEngineerVersionRegex?.Replace(command.Description, "") ?? command.Description;
         }
 
         private IImportExportCmdArgs GetSourceImportArg(IDynamicObject nativeAndDynamicObjectContext)
