@@ -372,7 +372,8 @@ namespace Selmevex.Core.Component.Cad.Implementation.FormatUtility
                 if (cadPart.HasMultipleColors)
                 {
                     var newPointParts = DivideMeshPartByColors(copyDocument, cadPart);
-                    occurrenceMap.Add(cadPart.Id, newPointParts);
+                    if (newPointParts.Count > 0)
+                        occurrenceMap.Add(cadPart.Id, newPointParts);
                 }
             }
 
