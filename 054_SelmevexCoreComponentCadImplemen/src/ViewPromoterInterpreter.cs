@@ -39,7 +39,7 @@ namespace Selmevex.Core.Component.Cad.Implementation.FormatUtility
                 // Text wrapped in triple braces is a script; any other non-empty text is a regular
                 // expression. An empty setting builds neither, so ShouldViewBePromoted always
                 // returns false.
-                if (viewPromotionSetting.Trim().StartsWith("{{{") && viewPromotionSetting.EndsWith("}}}"))
+                if (viewPromotionSetting.Trim().StartsWith("{{{") && viewPromotionSetting.Trim().EndsWith("}}}"))
                 {
                     // The parser's optimizer gets the same attribute resolvers as the interpreter.
                     // Services this setting has no use for throw if a script reaches them.
