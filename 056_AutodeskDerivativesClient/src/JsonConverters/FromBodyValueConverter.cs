@@ -9,7 +9,7 @@ namespace Autodesk.Derivatives.Client.JsonConverters
 
         public override bool CanConvert(Type objectType)
         {
-            return (objectType == typeof(FromBodyValueConverter));
+            return (objectType == typeof(FromBody));
         }
 
         /// <summary>
