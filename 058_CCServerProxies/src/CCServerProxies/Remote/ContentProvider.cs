@@ -536,13 +536,18 @@ namespace CCServerProxies.Remote
      newFTstring += op;
     }
 
-    if (bit[0] != '"')
+    String term = bit.Trim();
+    newFTstring += bit.Substring(0, bit.Length - bit.TrimStart().Length);
+
+    if (!term.StartsWith(@""""))
      newFTstring += @"""";
 
-    newFTstring += (bit.Trim());
+    newFTstring += term;
 
-    if (bit[bit.Length - 1] != '"')
+    if (!term.EndsWith(@""""))
      newFTstring += @"""";
+
+    newFTstring += bit.TrimStart().Substring(term.Length);
 
     leftIndex = FTstring.IndexOf(bit, leftOffset) + bit.Length;
     // leftOffset moves by the term plus its operator so the next IndexOf starts past the text
