@@ -159,10 +159,10 @@ namespace Selmevex.Core.Component.Cad.Implementation.Formats
             transformMatrix.SetTranslate(textPosition);
             transformMatrix.SetRotations(xVector, yVector);
 
+            success = true;
             Primitives.Primitives strokes = GetStrokeDataForString(text, fontHeight, lineColor, transformMatrix);
 
-            // Strokes are only appended when every character was found, but the success flag can
-            // already be false from an earlier call.
+            // Strokes are only appended when every character of this string was found.
             if (success)
                 primitives.AppendPrimitives(strokes);
 
@@ -187,9 +187,8 @@ namespace Selmevex.Core.Component.Cad.Implementation.Formats
             StrokeData strokeData;
             if(!entityDict.TryGetValue(charCode, out strokeData))
             {
-                // A missing glyph sets success for the whole reader and it is never reset, so one
-                // unknown character makes every later TextToPolylines call on this instance return
-                // false and append nothing.
+                // A missing glyph clears success for the current TextToPolylines call, which then
+                // returns false and appends nothing.
                 success = false;
                 return;
             }
@@ -286,9 +285,9 @@ namespace Selmevex.Core.Component.Cad.Implementation.Formats
 
         private void ReadData(string readLine)
         {
-            // A blank line between entities leaves the previous tag and data unchanged, and
-            // because it does not end with ";" the next line is then treated as a continuation of
-            // that stale entity.
+            // A blank line between entities is skipped, so the next line starts a new entity.
+            if (!unfinishedEntity && String.IsNullOrWhiteSpace(readLine))
+                return;
             if (!unfinishedEntity)
                 ReadNewCurrentEntity(readLine);
             else
