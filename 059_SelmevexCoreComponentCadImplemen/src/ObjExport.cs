@@ -90,7 +90,7 @@ namespace Selmevex.Core.Component.Cad.Implementation.Formats
             {
                 transform.TransformPosition(pos.x, pos.y, pos.z, out double posX, out double posY,
                     out double posZ);
-                objWriter.WriteLine($"v {posX} {posY} {posZ}");
+                objWriter.WriteLine(FormattableString.Invariant($"v {posX} {posY} {posZ}"));
             }
 
             //normal
@@ -98,7 +98,7 @@ namespace Selmevex.Core.Component.Cad.Implementation.Formats
             {
                 transform.TransformNormal(normal.x, normal.y, normal.z, out double normalX, out double normalY,
                     out double normalZ);
-                objWriter.WriteLine($"vn {normalX} {normalY} {normalZ}");
+                objWriter.WriteLine(FormattableString.Invariant($"vn {normalX} {normalY} {normalZ}"));
             }
 
             //edge lines
@@ -173,7 +173,7 @@ namespace Selmevex.Core.Component.Cad.Implementation.Formats
             {
                 transform.TransformPosition(vertex.X, vertex.Y, vertex.Z, out double posX, out double posY,
                     out double posZ);
-                objWriter.WriteLine($"v {posX} {posY} {posZ}");
+                objWriter.WriteLine(FormattableString.Invariant($"v {posX} {posY} {posZ}"));
             }
 
             //normal
@@ -181,7 +181,7 @@ namespace Selmevex.Core.Component.Cad.Implementation.Formats
             {
                 transform.TransformNormal(normal.X, normal.Y, normal.Z, out double normalX, out double normalY,
                     out double normalZ);
-                objWriter.WriteLine($"vn {normalX} {normalY} {normalZ}");
+                objWriter.WriteLine(FormattableString.Invariant($"vn {normalX} {normalY} {normalZ}"));
             }
 
             //primitives
@@ -211,8 +211,19 @@ namespace Selmevex.Core.Component.Cad.Implementation.Formats
                             }
                         }
                         break;
-                    case PrimitiveType.TRIANGLES:
                     case PrimitiveType.TRIANGLES_STRIP:
+                        foreach (IList<int> vertexIndex in primitiveGroup.VertexIndexData)
+                        {
+                            for (int i = 0; i + 2 < vertexIndex.Count; i++)
+                            {
+                                int vertexIndex0 = -primitives.VertexCount + vertexIndex[i];
+                                int vertexIndex1 = -primitives.VertexCount + vertexIndex[i + 1 + i % 2];
+                                int vertexIndex2 = -primitives.VertexCount + vertexIndex[i + 2 - i % 2];
+                                objWriter.WriteLine($"f {vertexIndex0} {vertexIndex1} {vertexIndex2}");
+                            }
+                        }
+                        break;
+                    case PrimitiveType.TRIANGLES:
                         foreach (IList<int> vertexIndex in primitiveGroup.VertexIndexData)
                         {
                             for (int i = 0; i < vertexIndex.Count; i += 3)
@@ -220,7 +231,7 @@ namespace Selmevex.Core.Component.Cad.Implementation.Formats
                                 int vertexIndex0 = -primitives.VertexCount + vertexIndex[i];
                                 int vertexIndex1 = -primitives.VertexCount + vertexIndex[i + 1];
                                 int vertexIndex2 = -primitives.VertexCount + vertexIndex[i + 2];
-                                objWriter.WriteLine($"f {vertexIndex0}// {vertexIndex1}// {vertexIndex2}//");
+                                objWriter.WriteLine($"f {vertexIndex0} {vertexIndex1} {vertexIndex2}");
                             }
                         }
                         break;
@@ -239,9 +250,9 @@ namespace Selmevex.Core.Component.Cad.Implementation.Formats
 
                 mtlWriter.WriteLine("newmtl " + materialKey);
                 mtlWriter.WriteLine("Ka 1 1 1");
-                mtlWriter.WriteLine($"Kd {color.R} {color.G} {color.B}");
+                mtlWriter.WriteLine(FormattableString.Invariant($"Kd {color.R} {color.G} {color.B}"));
                 mtlWriter.WriteLine("Ks 0 0 0");
-                mtlWriter.WriteLine($"d {color.A}");
+                mtlWriter.WriteLine(FormattableString.Invariant($"d {color.A}"));
             }
 
             return materialKey;
