@@ -410,7 +410,7 @@ namespace Selmevex.Core.Component.Cad.Implementation.Formats
         }
         private void ReadData(string readLine)
         {
-            if (readLine.StartsWith("v", StringComparison.InvariantCulture))
+            if (readLine.StartsWith("v ", StringComparison.InvariantCulture) || readLine.StartsWith("v\t", StringComparison.InvariantCulture))
             {
                 if (isPendingPartMesh)
                 {
@@ -479,11 +479,11 @@ namespace Selmevex.Core.Component.Cad.Implementation.Formats
             if (!readLine.StartsWith("f", StringComparison.InvariantCulture))
                 throw new ArgumentException("AddFaceToGroup " + readLine);
             
-            var re = readLine.Substring(2).Trim().TrimEnd().Split(split);
+            var re = readLine.Substring(2).Trim().TrimEnd().Split(split, StringSplitOptions.RemoveEmptyEntries);
             List<int> vertIndices = new List<int>(3);
             foreach (string s in re)
             {
-                vertIndices.Add(Convert.ToInt32(s, CultureInfo.InvariantCulture) - 1);
+                vertIndices.Add(Convert.ToInt32(s.Split('/')[0], CultureInfo.InvariantCulture) - 1);
             }
             List<List<int>> triVertIndices = FanToTriangles(vertIndices);
             foreach (var verts in triVertIndices)
@@ -551,7 +551,7 @@ namespace Selmevex.Core.Component.Cad.Implementation.Formats
 
         void AddPolygonToPendingFaceVerts(ObjGroup group, List<int> vertIndices)
         {
-            if (!isPendingPartMesh)
+            if (!isPendingPartMesh && group.mesh == null)
             {
                 faceVertList.Clear();
             }
@@ -566,11 +566,17 @@ namespace Selmevex.Core.Component.Cad.Implementation.Formats
                 group.mesh.AddFace(face);
                 isPendingPartMesh = true;
             }
+            isPendingPartMesh = true;
             faceVertList.Add(vertIndices);
         }
 
         void BuildPendingPartMeshFromFaceVerts(ObjGroup group)
         {
+            group.mesh.PositionList.Clear();
+            group.mesh.Vertex2PositionMap.Clear();
+            group.mesh.NormalList.Clear();
+            group.mesh.Vertex2NormalMap.Clear();
+            group.mesh.TriStripFaceList.First().StripData.Clear();
             int smallestPositionIndex = FindSmallestFaceVert();
             int faceVertIndex = 0;
             foreach (var vertIndices in faceVertList)
