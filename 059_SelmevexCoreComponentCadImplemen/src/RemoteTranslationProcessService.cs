@@ -54,7 +54,7 @@ namespace Selmevex.Core.Component.Cad.Implementation.Formats
 
         public ImportOptions GetImportOptions(EInteropFormats inFormatType)
         {
-            if (!this.importOptions.TryGetValue(inFormatType, out ImportOptions result))
+            if (this.importOptions == null || !this.importOptions.TryGetValue(inFormatType, out ImportOptions result))
             {
                 return null;
             }
@@ -190,7 +190,10 @@ namespace Selmevex.Core.Component.Cad.Implementation.Formats
                     documentLease.Unregister(sponsor);
                 }
 
-                args = GetTranslationResult();
+                if (args.Success)
+                {
+                    args = GetTranslationResult();
+                }
                 
                 RemotingServices.Disconnect(this);
                 RemotingServices.Disconnect(inDocument);
@@ -314,7 +317,10 @@ namespace Selmevex.Core.Component.Cad.Implementation.Formats
 
                 //Call disconnect on everything we marshaled
                 RemotingServices.Disconnect(inDocument);
-                args = GetTranslationResult();
+                if (args.Success)
+                {
+                    args = GetTranslationResult();
+                }
 
                 RemotingServices.Disconnect(this);
                 RemotingServices.Disconnect(CoreCacheManager.Instance);
