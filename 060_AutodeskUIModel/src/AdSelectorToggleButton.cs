@@ -32,6 +32,14 @@ namespace Autodesk.UIModel
 			return "AdSelectorToggleButton";
 		}
 		
+		public override object GetPattern(System.Windows.Automation.Peers.PatternInterface patternInterface)
+		{
+			if (patternInterface == System.Windows.Automation.Peers.PatternInterface.Invoke) {
+				return this;
+			}
+			return base.GetPattern(patternInterface);
+		}
+		
 		protected override System.Windows.Automation.Peers.AutomationControlType GetAutomationControlTypeCore()
 		{
 			return System.Windows.Automation.Peers.AutomationControlType.Button;
@@ -317,7 +325,7 @@ namespace Autodesk.UIModel
 					// When IsChecked is null both values are null, and
 					// RaiseToggleStatePropertyChangedEvent sends nothing.
 					bool? newValue = (isChecked2 != null) ? new bool?(isChecked2.GetValueOrDefault() == false) : null;
-					toggleButtonAutomationPeer.RaiseToggleStatePropertyChangedEvent(isChecked, newValue);
+					toggleButtonAutomationPeer.RaiseToggleStatePropertyChangedEvent(newValue, isChecked);
 				}
 			}
 			base.OnChecked(e);
@@ -334,7 +342,7 @@ namespace Autodesk.UIModel
 					bool? isChecked = base.IsChecked;
 					bool? isChecked2 = base.IsChecked;
 					bool? newValue = (isChecked2 != null) ? new bool?(isChecked2.GetValueOrDefault() == false) : null;
-					toggleButtonAutomationPeer.RaiseToggleStatePropertyChangedEvent(isChecked, newValue);
+					toggleButtonAutomationPeer.RaiseToggleStatePropertyChangedEvent(newValue, isChecked);
 				}
 			}
 			base.OnUnchecked(e);
