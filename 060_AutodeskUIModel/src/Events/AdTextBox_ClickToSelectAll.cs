@@ -67,9 +67,9 @@ namespace Autodesk.UIModel.Events
                     m_mouseBehavior = MOUSEBEHAVIOR.SELECT_ALL;
                 }
             }
-            else
+            else if (this.EnableSelectAllClick)
             {
-                // A press on an unfocused box always arms select-all, even if focus is arriving in
+                // When enabled, a press on an unfocused box arms select-all, even if focus is arriving in
                 // a way that skips OnGotKeyboardFocus.
                 m_mouseBehavior = MOUSEBEHAVIOR.SELECT_ALL;
                 Select(0, 0);
