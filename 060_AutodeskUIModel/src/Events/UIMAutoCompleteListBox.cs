@@ -22,7 +22,7 @@ namespace Autodesk.UIModel.Events
 
         /// <summary>
         /// Public so that the combo box can forward wheel input while suggestions are open. It
-        /// scrolls by the raw wheel delta, inverted so that wheel-down moves the content up.
+        /// scrolls by the system wheel step in the wheel's direction, so that wheel-down moves the content up.
         /// </summary>
         public void OnPreviewMouseWheel(object sender, System.Windows.Input.MouseWheelEventArgs e)
         {
@@ -31,7 +31,13 @@ namespace Autodesk.UIModel.Events
             var scrollViewer = FindScrollViewer(this);
             if (scrollViewer != null)
             {
-                scrollViewer.ScrollToVerticalOffset(scrollViewer.VerticalOffset - e.Delta);
+                for (int i = 0; i < SystemParameters.WheelScrollLines; i++)
+                {
+                    if (e.Delta > 0)
+                        scrollViewer.LineUp();
+                    else if (e.Delta < 0)
+                        scrollViewer.LineDown();
+                }
                 e.Handled = true;
             }
         }
