@@ -148,11 +148,17 @@ namespace Autodesk.UIModel.FloatingRvec
                 return;
             }
 
+            UIMRvec oldRvec = _Window.Data as UIMRvec;
+            _ParentControl.DataContext = oldRvec;
+            _Window.Detach();
+            DetachFocusPanelListener(oldRvec);
+
             _ParentControl = parentControl;
 
             if (idm != null)
             {
                 _Window.Attach(idm);
+                AttachFocusPanelListener(idm);
             }
 
             parentControl.DataContext = null;
