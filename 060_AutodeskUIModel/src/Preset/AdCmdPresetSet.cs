@@ -788,10 +788,22 @@ namespace Autodesk.UIModel.Preset
                     }
                 }
 
-                // Selection is moved to the default before built-ins are removed below. While
-                // lastUsedIndex is still -1, an empty selection also takes this branch.
+                // Whether selection moves to the default is decided before built-ins are added or
+                // removed below; the default index is looked up after. While lastUsedIndex is
+                // still -1, an empty selection also takes this branch.
                 bool isSelectedPresetBuiltIn = SelectedPresetIndex >= 0 && this[SelectedPresetIndex].IsBuiltIn;
-                if (SelectedPresetIndex == lastUsedIndex || (isSelectedPresetBuiltIn))
+                bool moveSelectionToDefault = SelectedPresetIndex == lastUsedIndex || (isSelectedPresetBuiltIn);
+                AdCmdPreset selectedPreset = this[SelectedPresetIndex];
+
+                foreach (var item in _BuiltInItems)
+                {
+                    if (bShow)
+                        _Items.Add(item);
+                    else
+                        _Items.Remove(item);
+                }
+
+                if (moveSelectionToDefault)
                 {
                     int defaultPresetIndex = this.FindIndexById(DefaultPresetId);
                     // in case that the default preset has been deleted.
@@ -800,13 +812,11 @@ namespace Autodesk.UIModel.Preset
 
                     SelectedPresetIndex = defaultPresetIndex;
                 }
-
-                foreach (var item in _BuiltInItems)
+                else if (selectedPreset != null && FindIndexById(selectedPreset.PresetId) != SelectedPresetIndex)
                 {
-                    if (bShow)
-                        _Items.Add(item);
-                    else
-                        _Items.Remove(item);
+                    // the selected preset stays selected at its new position.
+                    SelectedPresetIndex = FindIndexById(selectedPreset.PresetId);
+                    UpdateSelecteNameThroughDirtyFlag();
                 }
             }
 
