@@ -52,7 +52,7 @@ namespace Autodesk.UIModel.Preset
                     // This id, or no match at all, makes the last used preset stand alone under
                     // the most recently used name. The reference id is reset to it only when no
                     // active built-in preset carries the id.
-                    if (LastReferencePresetId.Equals("A9D066F2-1C7D-4E18-AEED-F7BC21143FA4", StringComparison.CurrentCultureIgnoreCase) ||
+                    if (string.Equals(LastReferencePresetId, "A9D066F2-1C7D-4E18-AEED-F7BC21143FA4", StringComparison.CurrentCultureIgnoreCase) ||
                         matchedPreset == null)
                     {
                         lutPreset.Name = AdCmdPresetSet.MRUPresetName;
