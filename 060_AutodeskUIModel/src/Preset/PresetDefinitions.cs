@@ -198,9 +198,9 @@ namespace Autodesk.UIModel.Preset
                     ICollection<string> targets = new List<string>();
                     foreach (var source in sources)
                     {
-                        // Tolerance values are converted from the current culture to the file
-                        // culture, the opposite direction to the main value.
-                        targets.Add(this.ConvertDecimalFormat(source, CultureInfo.CurrentCulture, _FileCulture));
+                        // Tolerance values are converted from the file culture to the current
+                        // culture, the same direction as the main value.
+                        targets.Add(this.ConvertDecimalFormat(source, _FileCulture, CultureInfo.CurrentCulture));
                     }
 
                     control.ToleranceValues = targets;
@@ -236,7 +236,7 @@ namespace Autodesk.UIModel.Preset
                 ICollection<string> targets = new List<string>();
                 foreach (var source in sources)
                 {
-                   targets.Add(this.ConvertDecimalFormat(source, CultureInfo.CurrentCulture, _FileCulture));
+                   targets.Add(this.ConvertDecimalFormat(source, _FileCulture, CultureInfo.CurrentCulture));
                 }
 
                 return control.ToleranceValues.SequenceEqual(targets);
