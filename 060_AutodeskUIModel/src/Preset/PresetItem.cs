@@ -384,13 +384,9 @@ namespace Autodesk.UIModel.Preset
                     if (CheckValueForRead(v))
                     {
                         ToleranceValues[value.Key] = v;
-                        // The status follows whichever tolerance field is read last, so only the
-                        // final field decides validity.
+                        // A tolerance field that is read marks the item valid; an empty field
+                        // keeps the status of the main value.
                         this.Status = PresetItem.ItemStatus.Valid;
-                    }
-                    else
-                    {
-                        this.Status = PresetItem.ItemStatus.NotLoaded;
                     }
                 }
             }
