@@ -20,11 +20,11 @@ namespace Autodesk.UIModel
             // values[4]: not ParameterRoute in DeferredElements
             if (values.Length != 5)
                 return Visibility.Visible;
-            if (!(bool)values[0])
+            if (!true.Equals(values[0]))
                 return Visibility.Visible;
-            if ((bool)values[1] || (bool)values[2] || (bool)values[3])
+            if (true.Equals(values[1]) || true.Equals(values[2]) || true.Equals(values[3]))
             {
-                if ((bool)values[4])
+                if (true.Equals(values[4]))
                     return Visibility.Visible;
             }
             return Visibility.Collapsed;
