@@ -42,9 +42,12 @@ namespace Autodesk.UIModel.UIMBinding
       
 		protected override void _DoUpdateSource(Autodesk.UIModel.Preset.IPersistDepot source)
 		{
-			// Reading .Value throws InvalidOperationException when the box is indeterminate, so
-			// writing back only works after a definite state has been set.
-			source.SetProperty(SourceProperty, UIMItemBindingUtil.BooleanToString(((UIMCheckBox)Item).IsChecked.Value));
+			// An indeterminate box writes nothing, leaving any earlier "Value" in the record
+			// untouched.
+			if (((UIMCheckBox)Item).IsChecked.HasValue)
+			{
+				source.SetProperty(SourceProperty, UIMItemBindingUtil.BooleanToString(((UIMCheckBox)Item).IsChecked.Value));
+			}
 		}
 	}
 
@@ -626,9 +629,8 @@ namespace Autodesk.UIModel.UIMBinding
 			var xmlData = ParserListViewData(source);
 			// remove the rows which don't exist anymore
 			Collection<UIMListViewItem> itemsToRemove = new Collection<UIMListViewItem>();
-			// Removal is tried only when the record has fewer rows than the list; a same-size
-			// record with different ids goes on to the add step.
-			if (xmlData.Count < lv.Items.Count)
+			// Removal is tried only when the record has no more rows than the list.
+			if (xmlData.Count <= lv.Items.Count)
 			{
 				foreach (UIMListViewItem e in lv.Items)
 				{
@@ -735,9 +737,9 @@ namespace Autodesk.UIModel.UIMBinding
 					if (rowKey != null)
 					{
 						rowKey.SetProperty("rowInterName", lvItem.Id);
-						// The row's IsEnabled is written under "rowReadOnly", which on reading
-						// becomes ReadOnly.
-						rowKey.SetProperty("rowReadOnly", UIMItemBindingUtil.BooleanToString(lvItem.IsEnabled));
+						// The inverse of the row's IsEnabled is written under "rowReadOnly", which
+						// on reading becomes ReadOnly.
+						rowKey.SetProperty("rowReadOnly", UIMItemBindingUtil.BooleanToString(!lvItem.IsEnabled));
 						var rowValuesKey = rowKey.CreateChild("rowValues");
 						for(int ii = 0; ii < count; ++ii)
 						{
