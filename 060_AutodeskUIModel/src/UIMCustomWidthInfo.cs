@@ -78,9 +78,9 @@ namespace Autodesk.UIModel
                 {
                     info.Type = CustomWidthInfo.WidthType.CustomWidth;
                     double width;
-                    // TryParse here uses the current culture, so decimal separators follow the
-                    // running system.
-                    if (double.TryParse(text, out width))
+                    // TryParse here uses the culture passed in, or the current culture when none
+                    // is given.
+                    if (double.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, culture ?? CultureInfo.CurrentCulture, out width))
                     {
                         info.CustomWidth = width;
                     }
