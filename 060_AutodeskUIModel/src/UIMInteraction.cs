@@ -10,13 +10,13 @@ namespace Autodesk.UIModel
     {
         /// <summary>
         /// Registered under the name "Triggers" to match GetTriggers and SetTriggers, which makes
-        /// it usable in XAML as UIMInteraction.Triggers. The default is a single collection created
-        /// at registration.
+        /// it usable in XAML as UIMInteraction.Triggers. The default is null; GetTriggers creates
+        /// a collection for each element on first read.
         /// </summary>
         public static readonly DependencyProperty EventTriggersProperty =
              DependencyProperty.RegisterAttached("Triggers", typeof(TriggerCollection),
              typeof(UIMInteraction),
-             new FrameworkPropertyMetadata(new TriggerCollection()){PropertyChangedCallback=
+             new FrameworkPropertyMetadata(null){PropertyChangedCallback=
              new PropertyChangedCallback(EventTriggersChanged)});
 
         /// <summary>
@@ -24,7 +24,13 @@ namespace Autodesk.UIModel
         /// </summary>
         public static TriggerCollection GetTriggers(UIElement obj)
         {
-            return obj.GetValue(EventTriggersProperty) as TriggerCollection;
+            TriggerCollection triggers = obj.GetValue(EventTriggersProperty) as TriggerCollection;
+            if (triggers == null)
+            {
+                triggers = new TriggerCollection();
+                obj.SetValue(EventTriggersProperty, triggers);
+            }
+            return triggers;
         }
 
         public static void SetTriggers(UIElement obj, TriggerCollection value)
