@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Data;
@@ -66,7 +67,7 @@ namespace Autodesk.UIModel
             List<string> strs = new List<string>();
             if (GridViewColumnResource.Count != 0) {
                 foreach (GridViewColumn col in GridViewColumnResource) {
-                    strs.Add(col.Width.ToString());
+                    strs.Add(col.Width.ToString(CultureInfo.InvariantCulture));
                 }
                 string resStr = String.Join(",", strs.ToArray());
                 depot.SetProperty(ColumnWidthProperty, resStr);
@@ -96,7 +97,7 @@ namespace Autodesk.UIModel
                 // A layout with added or removed columns keeps its defaults.
                 if (strs.Count == GridViewColumnResource.Count) {
                     for (int i = 0; i < GridViewColumnResource.Count; i++) {
-                        GridViewColumnResource[i].Width = Double.Parse(strs[i]);
+                        GridViewColumnResource[i].Width = Double.Parse(strs[i], CultureInfo.InvariantCulture);
                     }
                 }
             }
@@ -476,6 +477,7 @@ namespace Autodesk.UIModel
             if (ActiveCol == col && ActiveItemIndex == row) {
                 return;
             }
+            EndEdit();
             SetActiveRow(row);
             ActiveCol = col;
 
