@@ -83,7 +83,7 @@ namespace Autodesk.UIModel
             var children = base.GetChildrenCore();
             if (children == null)
             {
-                return null;
+                children = new List<AutomationPeer>();
             }
 
             foreach (AutomationPeer peer in children)
@@ -319,6 +319,10 @@ namespace Autodesk.UIModel
                     newItem.Menu.PlacementTarget = this;
                     newItem.Menu.ItemsSource = newItem.ContextMenu.Items;
                     this.ContextMenu = newItem.Menu;
+                }
+                else
+                {
+                    this.ContextMenu = null;
                 }
             }
         }
