@@ -24,6 +24,9 @@ public class UIMListViewGroupExpander : Expander
         if (activateItem == null)
             return;
 
+        if (activateItem.ParentList == null)
+            return;
+
         UIMItem cellItem = UIMListViewUtil.GetClickItem(e, activateItem);
         if (cellItem == null)
             return;
