@@ -510,8 +510,9 @@ namespace Autodesk.UIModel
 		{
 			if (disposing)
 			{
-				// The row disposes its group, although other rows may share that same group.
-				_Group?.Dispose();
+				// The row only releases its reference; the group may be shared by other rows and
+				// stays owned by the list's group collection.
+				_Group = null;
 			}
 
 			base.Dispose(disposing);
