@@ -249,7 +249,7 @@ namespace Autodesk.UIModel
 
             // Scans Items down to DetailStartIndex; if no such cell is visible, the previous last
             // visible index is kept.
-            for (int i = Items.Count - 1; i >= DetailStartIndex; --i)
+            for (int i = Items.Count - 1; i >= DetailStartIndex && i >= 0; --i)
             {
                 if (Items[i].Visibility == Visibility.Visible)
                 {
