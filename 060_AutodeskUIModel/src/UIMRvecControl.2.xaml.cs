@@ -563,7 +563,7 @@ namespace Autodesk.UIModel
                     container.IsSelected = true;
                 }
             }
-            else
+            else if (container != null)
             {
                 container.IsSelected = false;
             }
@@ -626,7 +626,7 @@ namespace Autodesk.UIModel
                     container.IsSelected = true;
                 }
             }
-            else
+            else if (container != null)
             {
                 container.IsSelected = false;
             }
