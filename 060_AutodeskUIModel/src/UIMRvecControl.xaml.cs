@@ -208,6 +208,7 @@ namespace Autodesk.UIModel
             this.IsVisibleChanged += _IsVisibleChanged;
             this.DataContextChanged += _RvecControl_DataContextChanged;
             this.Unloaded += _RvecControl_Unloaded;
+            this.Loaded += _RvecControl_Loaded;
         }
 
         public override void OnApplyTemplate()
@@ -238,9 +239,21 @@ namespace Autodesk.UIModel
 
         private void _RvecControl_Unloaded(Object? sender, RoutedEventArgs e)
         {
-            // Setting DataContext to null raises DataContextChanged, which unhooks the model
-            // events. The item then no longer calls into this control.
-            DataContext = null;
+            // The model events are unhooked, so the item no longer calls into this control.
+            // Loaded hooks them again.
+            if (DataContext is UIMRvec item)
+            {
+                _UnhookItemEvents(item);
+            }
+        }
+
+        private void _RvecControl_Loaded(Object? sender, RoutedEventArgs e)
+        {
+            if (DataContext is UIMRvec item)
+            {
+                _UnhookItemEvents(item);
+                _HookItemEvents(item);
+            }
         }
 
         private void _HookItemEvents(UIMRvec item)
