@@ -102,7 +102,7 @@ namespace Autodesk.UIModel
             double dbValue = defaultValue;
             try
             {
-                dbValue = Convert.ToDouble(param);
+                dbValue = Convert.ToDouble(param, CultureInfo.InvariantCulture);
             }
             catch(FormatException)
             {}
