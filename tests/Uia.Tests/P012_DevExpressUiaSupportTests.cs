@@ -135,6 +135,24 @@ namespace Uia.Tests
         }
 
         [Fact]
+        public void Cell_edit_is_told_and_set_by_the_column_index_past_a_hidden_column()
+        {
+            var tree = new TreeList { Dock = DockStyle.Fill };
+            tree.Columns.Add().Visible = true;
+            tree.Columns.Add().Visible = false;
+            tree.Columns.Add().Visible = true;
+            tree.AppendNode(new object[] { "Bolt", "steel", "5" }, null);
+            Show(tree);
+            var bolt = UiaObjectAccessor.TryGetAccessible(tree.Handle).Children.Single();
+
+            // The edit is told by the column's AbsoluteIndex, as the recorded clicks are, and the told value sets that column.
+            tree.SetRowCellValue(tree.Nodes[0], tree.Columns[2], "7");
+            Assert.Contains(_raised, r => r.Element == ElementProxy.StaticWrap(bolt) && r.Id == 30045 && "2:7".Equals(r.Value));
+            Pattern<UIA.IValueProvider>(bolt, 10002).SetValue("2:1:2");
+            Assert.Equal(("steel", "1:2"), (tree.Nodes[0].GetDisplayText(1), tree.Nodes[0].GetDisplayText(2)));
+        }
+
+        [Fact]
         public void Winform_control_util_gives_the_screen_point_of_a_tree_list_row_or_cell()
         {
             TreeList tree = Tree();
