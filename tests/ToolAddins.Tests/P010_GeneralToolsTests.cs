@@ -60,6 +60,18 @@ namespace ToolAddins.Tests
         }
 
         [Fact]
+        public void ASelectedObjectWithoutTextIsPassedOverAndTheNotesAreStillChecked()
+        {
+            RegisterTheWordProcessor();
+            DrawingDocumentObject drawing = OpenDrawing();
+            drawing.SelectSet.Select(drawing.FirstSheet);
+            drawing.FirstSheet.Notes.ForEach(drawing.SelectSet.Select);
+
+            Assert.Null(MessageBoxes.CloseFirst(ClickCheckSpell));
+            Assert.Equal(new[] { "Teh quick fox\r", "Jumps ovr\rthe dog\r" }, WordApplication.ProofedTexts);
+        }
+
+        [Fact]
         public void ANoteCorrectedInTheWordProcessorIsWrittenBack()
         {
             RegisterTheWordProcessor();
