@@ -219,6 +219,7 @@ namespace UiaTools.Tests
             Assert.True(Helper.DetectMouseButtonDownNotification("[516, 2, 65537],[1, 1, 0]", out _));
             Assert.False(Helper.DetectMouseButtonDownNotification("[514, 0, 65537],[1, 1, 0]", out _));
             Assert.Null(Helper.DetectMouseButtonDownNotification("[512, 0, 65537],[1, 1, 0]", out _));
+            Assert.True(Helper.DetectMouseButtonDownNotification("[513,1,131341]:W", out _));
 
             var key = Helper.ParseKeyboardMessage("[256,65,2752513]:F1", out var none);
             Assert.Equal((256, 65UL, 2752513UL, ModifierKeys.None), (key.message, key.wParam, key.lParam, none));
