@@ -521,8 +521,8 @@ namespace WindowsApplication1
 						sNewFileName = sNewFileName.Substring(0, iPathLength) + txtPrependDesignName.Text + "_" + sNewFileName.Substring(iPathLength, (sNewFileName.Length - (iPathLength)));
 					}
 
-					// Delete file if it already exists
-					if ((System.IO.File.Exists(sNewFileName)))
+					// Delete file if it already exists, unless it is the drawing itself
+					if ((System.IO.File.Exists(sNewFileName)) && string.Compare(sNewFileName, oApprenticeServerDoc.FullFileName, true) != 0)
 					{
 						System.IO.File.Delete(sNewFileName);
 					}
