@@ -319,7 +319,7 @@ namespace Autodesk.iLogic.iCopy.Controls
 		{
 			foreach (FileInfoEx f in AutoCheckedFiles.Keys)
 			{
-				if (f.FullName.StartsWith(directory.FullName,
+				if (f.FullName.StartsWith(directory.FullName.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar,
 					StringComparison.OrdinalIgnoreCase))
 					return true;
 			}
