@@ -101,6 +101,33 @@ namespace SmallLibs.Tests
         }
 
         [Fact]
+        public void UpdateStatus_AReplyWithoutLineBreaks_GivesEachAppItsStatus()
+        {
+            var prefix = "http://127.0.0.1:" + FreePort() + "/";
+            using (var store = new HttpListener())
+            {
+                store.Prefixes.Add(prefix);
+                store.Start();
+                store.BeginGetContext(result =>
+                {
+                    var context = store.EndGetContext(result);
+                    var reply = System.Text.Encoding.UTF8.GetBytes("<Response><Apps><App><id>" + Ns + ":UP</id><updateStatus>Client has current version.</updateStatus>" +
+                        "<updateAvailable>false</updateAvailable><via>https://store.example/app</via></App></Apps></Response>");
+                    context.Response.OutputStream.Write(reply, 0, reply.Length);
+                    context.Response.Close();
+                }, null);
+                var apps = new Apps();
+                var app = Add(apps, "Tool", "{11111111-0000-0000-0000-000000000000}", "UP");
+                Environment.SetEnvironmentVariable("APPMANAGER_STORE_URL", prefix + "apps/v1/updates");
+                try { apps.UpdateStatus(); }
+                finally { Environment.SetEnvironmentVariable("APPMANAGER_STORE_URL", null); }
+
+                Assert.Equal(App.AppStatusEnum.UpToDate, app.Status);
+                Assert.Equal("https://store.example/app", app.StoreUrl);
+            }
+        }
+
+        [Fact]
         public void UpdateStatus_StoreUnreachable_EveryAppCannotConnect()
         {
             var apps = new Apps();
