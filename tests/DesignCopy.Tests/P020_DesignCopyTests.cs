@@ -134,6 +134,36 @@ namespace DesignCopy.Tests
             Assert.Equal(new[] { Path.Combine(m_root, "Copy", "Parts", "A_Plate_2.ipt") }, new DestinationCollisionDetector(instructions).CollidingNames);
         }
 
+        [Fact]
+        public void LibraryFoldersAreLeftOut_ASiblingWhoseNameBeginsTheSameIsNot()
+        {
+            Directory.CreateDirectory(Path.Combine(m_workspace, "Lib"));
+            Directory.CreateDirectory(Path.Combine(m_workspace, "Library Parts"));
+            File.WriteAllText(Path.Combine(m_workspace, "Design.ipj"),
+                "<InventorProject><ProjectPaths><ProjectPath pathtype=\"Workspace\"><Path>.</Path></ProjectPath>" +
+                "<ProjectPath pathtype=\"Library\"><PathName>Standard</PathName><Path>Lib</Path></ProjectPath></ProjectPaths></InventorProject>");
+            using var files = new MultipleFileSelectControl();
+            files.SetActiveProject(m_app.FileLocations);
+
+            Assert.False(files.DefaultDirectoryFilter(new DirectoryInfo(Path.Combine(m_workspace, "Lib"))));
+            Assert.True(files.DefaultDirectoryFilter(new DirectoryInfo(Path.Combine(m_workspace, "Library Parts"))));
+        }
+
+        [Fact]
+        public void Redirections_TheirFoldersAreRelativeToTheCopy()
+        {
+            string copy = Path.Combine(m_root, "Copy");
+            var redirections = new RedirectionsRoot { NewLoc = new FileLoc { FullPath = Path.Combine(copy, "Asm", "Frame.iam") } };
+            foreach (string name in new[] { "Asm/Sub.iam", "Asm/Parts/Nut.ipt", "Parts/Bolt.ipt" })
+            {
+                redirections.DatabaseRedirections.Redirection.Add(new Redirection { NewLoc = new FileLoc { FullPath = Path.Combine(copy, name) } });
+            }
+
+            redirections.MakePathsRelative();
+
+            Assert.Equal(new[] { ".", "Parts", Path.Combine("..", "Parts") }, redirections.DatabaseRedirections.Redirection.Select(r => r.NewLoc.RelPath));
+        }
+
         private void Save(DocumentTypeEnum type, string name, params string[] references)
         {
             var document = (DocumentObject)m_app.Documents.Add(type);
