@@ -140,8 +140,8 @@ namespace Autodesk.Inventor.IPC
     /// <returns></returns>
     private bool _RegisterHandlers(List<MethodInfo> handlers)
     {
-      // Stops at the first duplicate name, as in CommTerm.
-      return handlers.All(x =>
+      // Every handler is tried, as in CommTerm; a name already taken does not stop the later ones.
+      return handlers.Select(x =>
       {
         bool registered = RegisterHandler(x.Name, new CommTermExMethodDelegator(this, x).Execute);
         if (registered)
@@ -149,7 +149,7 @@ namespace Autodesk.Inventor.IPC
           _RegisteredMessageIds.Add(x.Name);
         }
         return registered;
-      });
+      }).ToList().All(x => x);
     }
   }
 
