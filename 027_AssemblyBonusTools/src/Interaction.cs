@@ -301,9 +301,8 @@ internal partial class Interaction
     {
         try
         {
-            // The non-short-circuit & still evaluates Count when the enumerator is null; the
-            // resulting exception falls into the catch and shows the message box.
-            if (JustSelectedEntities != null & JustSelectedEntities.Count > 0)
+            // A null or empty enumerator raises ObjectSelected with null.
+            if (JustSelectedEntities != null && JustSelectedEntities.Count > 0)
             {
                 if (m_SelectionType == SelectionType.SelCompOccurrence)
                 {
