@@ -41,6 +41,18 @@ namespace Foundation.Tests
         }
 
         [Fact]
+        public void ProductCategory_ListsItsProducts()
+        {
+            var step = Read(
+                "#1=PRODUCT('bolt','Bolt','',(#3));",
+                "#2=PRODUCT_RELATED_PRODUCT_CATEGORY('part','',(#1));",
+                "#3=PRODUCT_CONTEXT('',#4,'mechanical');",
+                "#4=APPLICATION_CONTEXT('design');");
+
+            Assert.Same(step.GetById(1), ((PRODUCT_RELATED_PRODUCT_CATEGORY)step.GetById(2)).products.Single());
+        }
+
+        [Fact]
         public void RecordText_SpanningLines_GivesEachValueItsKind()
         {
             var step = Read("#1=MY_RECORD('a, b (c)',$,*,", "  .FOO.,.t.,12,-2.5E-1);");

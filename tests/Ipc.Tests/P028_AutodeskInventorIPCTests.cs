@@ -143,6 +143,18 @@ namespace Ipc.Tests
         }
 
         [Fact]
+        public void Unregister_RemovesTheHandlersThatRegisterAdded()
+        {
+            var named = new NamedTerm(new RecordingChannel());
+            var echo = new EchoTerm(new RecordingChannel());
+            named.Unregister();
+            echo.Unregister();
+
+            Assert.Throws<NotImplementedException>(() => named.InputMessageTransfer.SendMessage(Message("First", 7)));
+            Assert.Throws<NotImplementedException>(() => echo.InputMessageTransfer.SendMessage(Message("Echo", 1, "a")));
+        }
+
+        [Fact]
         public void UnknownName_SetsLastErrorAndThrows_FailingHandlerIsRecorded()
         {
             IMessageChannel input = new EchoTerm(new RecordingChannel()).InputMessageTransfer;

@@ -129,6 +129,25 @@ namespace Publish.Tests
         }
 
         [Fact]
+        public void StringWriterKeepsTheDecimalPointInACommaCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var w = new JsNumberArrayStringWriter();
+                w.WriteDouble(0.5);
+                w.WriteVector3d(new Vector3d(1.5, 2, -0.25));
+                w.WriteDoubleArray(new[] { 2.5 });
+                Assert.Equal("[0.5,1.5,2,-0.25,1,2.5]", w.GetNumberArray());
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void ObjectArrayReaderConvertsLooseValues()
         {
             var values = new List<object> { "12", true, "false", 1, 2.5, "3", 2, "4", 6.0 };
