@@ -156,6 +156,26 @@ namespace ILogicAddin.Tests
         }
 
         [Fact]
+        public void RuleBrowserDeletesEverySelectedRuleWhenTheDocumentIsSelectedToo()
+        {
+            using (var host = new AddinHost())
+            {
+                Document doc = NewPart(host, "First|" + Writes("first"), "Second|" + Writes("second"));
+                host.Run("iLogic.RuleBrowser");
+                var tree = (DevExpress.XtraTreeList.TreeList)System.Windows.Forms.Application.OpenForms.Cast<Form>()
+                    .Select(f => Find(f, c => c.Name == "TreeViewInternal")).Last(c => c != null);
+                // The user clicks the document's node, then adds both rules to the selection (Ctrl+click) and presses Delete.
+                tree.FocusedNode = tree.Nodes[0].Nodes[1];
+                tree.Selection.Clear();
+                foreach (var node in new[] { tree.Nodes[0], tree.Nodes[0].Nodes[0], tree.Nodes[0].Nodes[1] })
+                    tree.Selection.Add(node);
+                AddinHost.WhenShown<Form>(f => Press(f, "OK"), () => typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(tree, new object[] { new KeyEventArgs(Keys.Delete) }));
+                Assert.Empty(Rules(host, doc));
+            }
+        }
+
+        [Fact]
         public void RuleFindsAnAddInByItsIdAsTheApiNamesTheIndexedProperty()
         {
             using (var host = new AddinHost())
