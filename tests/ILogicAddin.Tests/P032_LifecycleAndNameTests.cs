@@ -47,6 +47,24 @@ namespace ILogicAddin.Tests
         }
 
         [Fact]
+        public void MarkingMenuOverTwoUnnamedFacesOffersAssignName()
+        {
+            using (var host = new AddinHost())
+            {
+                string file = host.PathOf("block.ipt");
+                System.IO.File.WriteAllText(file, Block);
+                var part = (PartDocument)host.Application.Documents.Open(file);
+                // The add-in hears the user's input while an open document holds rules.
+                host.Api.AddRuleWithoutRunning(part, "Rule", "Dim x = 1");
+                part.Save();
+                part.Close(true);
+                part = (PartDocument)host.Application.Documents.Open(file);
+                CommandControls menu = ((CommandManagerObject)host.Application.CommandManager).UserInputEvents.LinearMarkingMenu(new ObjectsEnumeratorObject(Faces(part).Take(2)));
+                Assert.Contains("iLogic.AssignName", menu.Cast<CommandControl>().Select(c => c.InternalName));
+            }
+        }
+
+        [Fact]
         public void ShowLabelsAndHideLabelsDrawTheNamesInTheClientGraphics()
         {
             using (var host = new AddinHost())
