@@ -972,12 +972,14 @@ internal static class ILogicExecutor
         try { target = Path.GetFullPath(directory); }
         catch (Exception ex) { error = "Invalid directory path: " + ex.Message; return false; }
 
-        // Idempotent: skip if already present (already resolved → straight comparison, no helper needed).
+        // Idempotent: skip if already present (already resolved; a trailing separator is ignored).
         foreach (var existing in before)
         {
             // Returns success before checking the directory exists, so an entry already listed is
             // accepted even if it is gone from disk.
-            if (string.Equals(existing, target, StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(existing.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar),
+                    target.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar),
+                    StringComparison.OrdinalIgnoreCase))
                 return true;
         }
 
