@@ -161,6 +161,37 @@ namespace Mcp.Tests
             JsonNode result = m_server.Tool("execute_python_script", new JsonObject { ["script"] = "import subprocess\nsubprocess.run(['ls'])" });
             Assert.False((bool)result["success"]);
             Assert.Contains("import subprocess", (string)result["message"]);
+            // An import behind a compound statement's header is found too.
+            result = m_server.Tool("execute_python_script", new JsonObject { ["script"] = "if True: import subprocess" });
+            Assert.False((bool)result["success"]);
+            Assert.Contains("import subprocess", (string)result["message"]);
+        }
+
+        [Fact]
+        public void SetView_TurnsTheNamedDocument_NotTheActiveOne()
+        {
+            Document named = NewPart("Height", 1);
+            Document active = NewPart("Height", 2);
+            Assert.True((bool)m_server.Tool("set_view", new JsonObject { ["viewType"] = "Bottom", ["document"] = new JsonObject { ["filePathOrName"] = named.DisplayName } })["success"]);
+            Assert.Equal(ViewOrientationTypeEnum.kBottomViewOrientation, InventorContext.Invoke(app => ((CameraObject)named.Views[1].Camera).AppliedOrientation));
+            Assert.NotEqual(ViewOrientationTypeEnum.kBottomViewOrientation, InventorContext.Invoke(app => ((CameraObject)active.Views[1].Camera).AppliedOrientation));
+        }
+
+        [Fact]
+        public void ExternalRuleDirectory_GivenWithATrailingSeparator_IsRemoved()
+        {
+            string folder = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "p038-rules-" + Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                Assert.True((bool)m_server.Tool("manage_external_rule_directories", new JsonObject { ["action"] = "add", ["directory"] = folder })["success"]);
+                Assert.Equal("Success", (string)m_server.Tool("manage_external_rule_directories", new JsonObject { ["action"] = "remove", ["directory"] = folder + System.IO.Path.DirectorySeparatorChar })["message"]);
+                Assert.DoesNotContain(folder, HostThread.Application.iLogicOptions.ExternalRuleDirectories);
+            }
+            finally
+            {
+                HostThread.Application.iLogicOptions.ExternalRuleDirectories = new string[0];
+                System.IO.Directory.Delete(folder);
+            }
         }
 
         // The tool looks for the Python bindings beside the process's main module, under mono the mono binary: the test
