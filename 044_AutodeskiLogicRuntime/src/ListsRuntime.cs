@@ -10,6 +10,8 @@ namespace Autodesk.iLogic.Runtime
     /// </summary>
     public static class ListsRuntime
     {
+        private static readonly Random s_rand = new Random();
+
         /// <summary>
         /// Checks that the list is not null and that the 1-based index is in range.
         /// </summary>
@@ -55,10 +57,10 @@ namespace Autodesk.iLogic.Runtime
 
             if(random)
             {
-                var rndNum = new Random();
+                var rndNum = s_rand;
                 // In random mode, index and direction are ignored. Random.Next already returns a
                 // 0-based index, so no decrement follows.
-                index = rndNum.Next(listItems.Count);
+                lock (rndNum) { index = rndNum.Next(listItems.Count); }
             }
             else
             {
@@ -99,8 +101,8 @@ namespace Autodesk.iLogic.Runtime
 
             if(random)
             {
-                var rndNum = new Random();
-                index = rndNum.Next(list.Length);
+                var rndNum = s_rand;
+                lock (rndNum) { index = rndNum.Next(list.Length); }
                 return list[index];
             }
             else
@@ -135,9 +137,9 @@ namespace Autodesk.iLogic.Runtime
 
             if(random)
             {
-                var rndNum = new Random();
+                var rndNum = s_rand;
                 // The range 1..Length+1 lets a random insert also append.
-                index = rndNum.Next(1, list.Length+2);
+                lock (rndNum) { index = rndNum.Next(1, list.Length+2); }
                 direction = RuntimeUtils.Direction.FromStart;
             }
             if (!Enum.IsDefined(typeof(RuntimeUtils.Direction), direction))
@@ -167,8 +169,8 @@ namespace Autodesk.iLogic.Runtime
 
             if(random)
             {
-                var rndNum = new Random();
-                index = rndNum.Next(list.Length);
+                var rndNum = s_rand;
+                lock (rndNum) { index = rndNum.Next(list.Length); }
                 // Writes into the caller's array in place and returns that same array.
                 list[index] = item;
                 return list;
