@@ -55,6 +55,10 @@ namespace Autodesk.iLogic.Codeblocks.Server
         internal virtual string GetAppUrl(string endpoint)
         {
             EnsureStarted();
+            if (appBridge == null)
+            {
+                return null;
+            }
             return appBridge.GetAppUrl(APP_ID, endpoint);
         }
 
