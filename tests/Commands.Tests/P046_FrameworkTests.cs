@@ -21,6 +21,7 @@ namespace Commands.Tests
         {
             ["Hello_DisplayName"] = "Hello",
             ["Hello_Description"] = "Says hello",
+            ["Pick_DisplayName"] = "Pick",
         });
 
         public override void ShowHelp(string cmdId) => Help.Add(cmdId);
@@ -33,6 +34,16 @@ namespace Commands.Tests
         public static int Runs;
 
         protected override void OnExecute() => Runs++;
+    }
+
+    [FwCommandDef("Pick")]
+    public class FwPickCommand : FwCommand
+    {
+        public static int Terminated;
+
+        public FwPickCommand() => IsInteractive = true;
+
+        protected override void OnTerminate() => Terminated++;
     }
 
     public class HelloState : FwCommandStateHelper
@@ -69,6 +80,27 @@ namespace Commands.Tests
             Assert.Equal(1, HelloCommand.Runs);
             Assert.False(button.Enabled);
             Assert.Equal(new[] { "Hello" }, server.Help);
+        }
+
+        [Fact]
+        public void InteractiveFwCommand_StaysActiveUntilTheNextCommandStopsIt()
+        {
+            var application = new ApplicationObject();
+            var server = new TestAddinServer();
+            server.Activate(new AddInSiteObject(application), true);
+            new FwCommandFactory(server.CommandManager, typeof(FwPickCommand), "{client}");
+            new FwCommandFactory(server.CommandManager, typeof(HelloCommand), "{client}");
+            new FwButton(server.CommandManager, "Pick");
+            new FwButton(server.CommandManager, "Hello");
+            FwPickCommand.Terminated = 0;
+
+            ((ButtonDefinitionObject)application.CommandManager.ControlDefinitions["Test.Pick"]).Execute(new NameValueMapObject());
+            Assert.IsType<FwPickCommand>(server.CommandManager.ActiveCommand);
+            ((ButtonDefinitionObject)application.CommandManager.ControlDefinitions["Test.Hello"]).Execute(new NameValueMapObject());
+
+            Assert.Equal(1, FwPickCommand.Terminated);
+            Assert.Null(server.CommandManager.ActiveCommand);
+            server.Deactivate();
         }
 
         [Fact]
