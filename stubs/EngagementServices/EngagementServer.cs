@@ -29,6 +29,9 @@ namespace EngagementServices
         /// <summary>Every configuration request received, as "path query".</summary>
         public List<string> ConfigRequests { get; } = new List<string>();
 
+        /// <summary>When set, identify answers OK with an empty body.</summary>
+        public bool IdentifyWithoutBody { get; set; }
+
         public string BaseUrl { get; }
 
         public EngagementServer(int port)
@@ -94,6 +97,8 @@ namespace EngagementServices
                     switch (q["et"])
                     {
                         case "identify":
+                            if (IdentifyWithoutBody)
+                                return 200;
                             using (var payload = JsonDocument.Parse(q["ep"]))
                             {
                                 var user = payload.RootElement.GetProperty("usf").GetProperty("ide").GetString();

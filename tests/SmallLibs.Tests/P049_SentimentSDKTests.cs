@@ -89,6 +89,19 @@ namespace SmallLibs.Tests
         }
 
         [Fact]
+        public void IdentifyAnsweredWithoutBody_TheSessionStillStartsAndEventsAreSent()
+        {
+            server.IdentifyWithoutBody = true;
+            server.Engagements["INV-1"] = new[] { "COMMON.STARTUP" };
+            var api = Start("INVPROSA", "token");
+            api.OnApplicationStarted(new Dictionary<string, string>());
+
+            WaitFor(() => server.Events.Count > 0);
+
+            Assert.Equal(new[] { "COMMON.STARTUP" }, server.Events.Select(e => e.Split(' ')[1]));
+        }
+
+        [Fact]
         public void UnknownProductLine_NothingIsSentAndNoEngagement()
         {
             var api = Start("NOSUCHLINE", "");
