@@ -144,6 +144,7 @@ namespace Drtw.Tests
             Assert.Contains("Copy Frame A3 to " + holding + ": Failed", log);
             Assert.Contains("Copy ISO Title to " + holding + ": Skipped", log);
             Assert.Contains("Not saved, resources were skipped: " + holding, log);
+            Assert.DoesNotContain(holding, OpenDrawings());
             Assert.Contains("Copy Weld Note to " + fresh + ": OK", log);
             Assert.Equal("Done; some resources were skipped (see the log).", Get<WinForms.Label>("LabelProcessCompleted").Text);
         }
@@ -267,6 +268,10 @@ namespace Drtw.Tests
             return new[] { root }.Concat(root.Nodes.Cast<WinForms.TreeNode>())
                 .Select(n => n.Text + ": " + string.Join(", ", n.Nodes.Cast<WinForms.TreeNode>().Select(c => c.Text)));
         }
+
+        private IEnumerable<string> OpenDrawings() =>
+            ((Inventor.InventorServer)Get<object>("InvUtil").GetType().GetField("InvApp", Member).GetValue(Get<object>("InvUtil")))
+                .Documents.Cast<Inventor.Document>().Select(d => d.FullFileName);
 
         private IEnumerable<string> Targets() =>
             Get<WinForms.ListView>("ListViewTargets").Items.Cast<WinForms.ListViewItem>().Select(i => (string)i.Tag);
