@@ -417,8 +417,8 @@ namespace Selmevex.Core.Component.Cad.Implementation.AttributeDataConnectors
 			try
 			{
 				// The && binds tighter than ||, so this reads as missing file, or an extension
-				// that is neither .xls nor .xlsx.
-				if (!File.Exists(fileName) || !fileName.EndsWith(".xls", StringComparison.OrdinalIgnoreCase) && !fileName.EndsWith(".xlsx", StringComparison.OrdinalIgnoreCase))
+				// that is none of .xls, .xlsx and .xlsm.
+				if (!File.Exists(fileName) || !fileName.EndsWith(".xls", StringComparison.OrdinalIgnoreCase) && !fileName.EndsWith(".xlsx", StringComparison.OrdinalIgnoreCase) && !fileName.EndsWith(".xlsm", StringComparison.OrdinalIgnoreCase))
 				{
 					outputArgs.ErrorMessage = "Workbook file is missing.";
 					GoOfflineAndUseCachedProjectData(existingAttributeRecords, outputArgs.ErrorMessage);

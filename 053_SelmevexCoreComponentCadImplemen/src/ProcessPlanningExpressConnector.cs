@@ -239,10 +239,11 @@ namespace Selmevex.Core.Component.Cad.Implementation.AttributeDataConnectors
             this.GoOnline();
 
             var filePath = this.Prefs.Filename;
-            // Only existing files ending in .xls or .xlsx are accepted, compared
+            // Only existing files ending in .xls, .xlsx or .xlsm are accepted, compared
             // case-insensitively.
             if (!File.Exists(filePath) || (!filePath.EndsWith(".xls", StringComparison.OrdinalIgnoreCase)
-                && !filePath.EndsWith(".xlsx", StringComparison.OrdinalIgnoreCase)))
+                && !filePath.EndsWith(".xlsx", StringComparison.OrdinalIgnoreCase)
+                && !filePath.EndsWith(".xlsm", StringComparison.OrdinalIgnoreCase)))
             {
                 outputArgs.ErrorMessage = "Workbook file is missing.";
                 // long.MaxValue is passed to GoOffline on this path.
