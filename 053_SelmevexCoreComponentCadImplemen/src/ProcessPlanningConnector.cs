@@ -130,6 +130,7 @@ namespace Selmevex.Core.Component.Cad.Implementation.AttributeDataConnectors
                 // it.
                 if (exceldt == null)
                 {
+                    GoOffline(long.MaxValue, outputArgs.ErrorMessage);
                     return;
                 }
 
