@@ -16,6 +16,7 @@ namespace Autodesk.UIModel
             InitializeComponent();
             this.DataContextChanged += _TextControl_DataContextChanged;
             Unloaded += _TextControl_Unloaded;
+            Loaded += _TextControl_Loaded;
         }
 
 
@@ -43,11 +44,21 @@ namespace Autodesk.UIModel
         }
 
         /// <summary>
-        /// Clearing DataContext unhooks the item, so it no longer references this control.
+        /// Unhooks the item, so it no longer references this control; Loaded hooks it again.
         /// </summary>
         private void _TextControl_Unloaded(object sender, RoutedEventArgs e)
         {
-            DataContext = null;
+            if (DataContext is UIMText item)
+                this._UnhookItemEvents(item);
+        }
+
+        private void _TextControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (DataContext is UIMText item)
+            {
+                this._UnhookItemEvents(item);
+                this._HookItemEvents(item);
+            }
         }
 
         private void _HookItemEvents(UIMText item)

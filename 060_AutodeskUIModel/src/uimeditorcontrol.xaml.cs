@@ -51,9 +51,10 @@ namespace Autodesk.UIModel
             // Moves the model subscription from the old model to the new one, so only the current
             // UIMEditor drives this control.
             this.DataContextChanged += _EditorControl_DataContextChanged;
-            // Clearing DataContext raises DataContextChanged, which unhooks ModelEvent. Otherwise
-            // the model's event would keep a reference to the unloaded control.
+            // Unloading unhooks ModelEvent, and loading hooks it again. Otherwise the model's event
+            // would keep a reference to the unloaded control.
             this.Unloaded += _EditorControl_Unloaded;
+            this.Loaded += _EditorControl_Loaded;
         }
 
         public override void OnApplyTemplate()
@@ -80,7 +81,19 @@ namespace Autodesk.UIModel
 
         private void _EditorControl_Unloaded(object sender, RoutedEventArgs e)
         {
-            DataContext = null;
+            if (DataContext is UIMEditor item)
+            {
+                _UnhookFocusEvent(item);
+            }
+        }
+
+        private void _EditorControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (DataContext is UIMEditor item)
+            {
+                _UnhookFocusEvent(item);
+                _HookFocusEvent(item);
+            }
         }
 
         private void _HookFocusEvent(UIMEditor item)
