@@ -97,6 +97,24 @@ namespace UiModel.Tests
         }
 
         [Fact]
+        public void RvecRangeText_ReadsItsDotDecimals_UnderACommaDecimalCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var range = (UIMRvecRange)new UIMRvecRangeConverter().ConvertFrom(null, System.Globalization.CultureInfo.InvariantCulture, "[0.5, 2.5)");
+                Assert.Equal(0.5, range.LowerRange);
+                Assert.Equal(2.5, range.UpperRange);
+                Assert.False(range.UpperInclude);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void SearchTextFilter_MatchesAnyContentIgnoringCase_AndAnEmptyKeyDecidesNothing()
         {
             var content = new SearchableContent { contents = { null, "Fillet Radius" } };
