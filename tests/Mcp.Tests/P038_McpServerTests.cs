@@ -70,6 +70,14 @@ namespace Mcp.Tests
             Assert.Equal(new[] { "upload_file" }, ((CustomMcpBase)m_server.Server).PublicExcludedToolNames.ToArray());
         }
 
+        [Fact]
+        public void UnknownMethod_IsAnsweredWithAnErrorForItsRequest()
+        {
+            JsonNode reply = m_server.Call("no/such/method");
+            Assert.Equal("t-", ((string)reply["id"]).Substring(0, 2));
+            Assert.NotNull(reply["error"]);
+        }
+
         // A part made in the stand-in, active, with one user parameter.
         private static Document NewPart(string parameter, double value) => InventorContext.Invoke(app =>
         {

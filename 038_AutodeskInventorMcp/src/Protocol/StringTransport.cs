@@ -49,6 +49,8 @@ namespace Autodesk.Inventor.Mcp.Protocol
                 requestId = request.Id.ToString();
             else if (message is JsonRpcResponse res)
                 requestId = res.Id.ToString();
+            else if (message is JsonRpcError err)
+                requestId = err.Id.ToString();
 
             return m_InvTransport!.SendMessageAsync(requestId, strMessage, cancellationToken);
         }
