@@ -1059,9 +1059,8 @@ namespace Autodesk.iLogic.Mcp.Tools
             // For external rules, a missing document is fine — external rules may
             // legitimately run with no document. Skip the hard-fail when no filePath.
             Document? doc = DocumentUtil.FileName2Doc(filePath, modelStateName, createIfNotOpened: false);
-            // For external rules a missing document is allowed whether or not a path was given, so
-            // a bad path does not stop an external rule from resolving here.
-            if (doc == null && !r.IsExternal)
+            // A path that gives no document fails external rules too.
+            if (doc == null && (!r.IsExternal || !string.IsNullOrWhiteSpace(filePath)))
             {
                 r.Error = RuleError(ruleName, ILogicExecutor.BuildDocumentNotFoundMessage(filePath), checkedOnly);
                 return r;
