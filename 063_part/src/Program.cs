@@ -38,7 +38,15 @@ class Program
             string strFileName = Console.ReadLine() ?? "";
 
             // A failed open skips packaging and goes straight back to the prompt.
-            ApprenticeServerDocument oDocument = oApprenticeServer.Open(strFileName);
+            ApprenticeServerDocument? oDocument;
+            try
+            {
+                oDocument = oApprenticeServer.Open(strFileName);
+            }
+            catch (Exception)
+            {
+                oDocument = null;
+            }
 
             if (oDocument == null)
             {
