@@ -10,8 +10,6 @@ namespace Autodesk.iLogic.Runtime
     /// </summary>
     public static class ListsRuntime
     {
-        private static readonly Random s_rand = new Random();
-
         /// <summary>
         /// Checks that the list is not null and that the 1-based index is in range.
         /// </summary>
@@ -57,10 +55,9 @@ namespace Autodesk.iLogic.Runtime
 
             if(random)
             {
-                var rndNum = s_rand;
                 // In random mode, index and direction are ignored. Random.Next already returns a
                 // 0-based index, so no decrement follows.
-                lock (rndNum) { index = rndNum.Next(listItems.Count); }
+                index = RuntimeUtils.NextRandom(0, listItems.Count);
             }
             else
             {
@@ -101,8 +98,7 @@ namespace Autodesk.iLogic.Runtime
 
             if(random)
             {
-                var rndNum = s_rand;
-                lock (rndNum) { index = rndNum.Next(list.Length); }
+                index = RuntimeUtils.NextRandom(0, list.Length);
                 return list[index];
             }
             else
@@ -137,9 +133,8 @@ namespace Autodesk.iLogic.Runtime
 
             if(random)
             {
-                var rndNum = s_rand;
                 // The range 1..Length+1 lets a random insert also append.
-                lock (rndNum) { index = rndNum.Next(1, list.Length+2); }
+                index = RuntimeUtils.NextRandom(1, list.Length+2);
                 direction = RuntimeUtils.Direction.FromStart;
             }
             if (!Enum.IsDefined(typeof(RuntimeUtils.Direction), direction))
@@ -169,8 +164,7 @@ namespace Autodesk.iLogic.Runtime
 
             if(random)
             {
-                var rndNum = s_rand;
-                lock (rndNum) { index = rndNum.Next(list.Length); }
+                index = RuntimeUtils.NextRandom(0, list.Length);
                 // Writes into the caller's array in place and returns that same array.
                 list[index] = item;
                 return list;

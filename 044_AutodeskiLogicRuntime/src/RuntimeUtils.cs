@@ -10,6 +10,16 @@ namespace Autodesk.iLogic.Runtime
    /// </summary>
    public static class RuntimeUtils
    {
+      // One generator for the runtime's random picks, so picks made in quick succession differ.
+      private static readonly System.Random s_rand = new System.Random();
+
+      /// <summary>
+      /// A random number from minValue up to, but not including, maxValue.
+      /// </summary>
+      internal static int NextRandom(int minValue, int maxValue)
+      {
+         lock (s_rand) { return s_rand.Next(minValue, maxValue); }
+      }
 
       public static void AddParameterTriggers(IEnumerable<object> triggers)
       {

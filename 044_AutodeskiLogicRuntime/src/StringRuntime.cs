@@ -10,7 +10,6 @@ namespace Autodesk.iLogic.Runtime
    /// </summary>
    public static class StringRuntime
    {
-      private static readonly Random s_rand = new Random();
 
       /// <summary>
       /// Extended version of the Substring method. Takes a string and two indices.
@@ -79,11 +78,9 @@ namespace Autodesk.iLogic.Runtime
          {
             throw new ArgumentNullException(nameof(str));
          }
-         Random rand = s_rand;
          // For an empty string, Next(0) returns 0 and the indexing below throws
          // IndexOutOfRangeException.
-         int num;
-         lock (rand) { num = rand.Next(str.Length); }
+         int num = RuntimeUtils.NextRandom(0, str.Length);
          return str[num].ToString();
       }
 
