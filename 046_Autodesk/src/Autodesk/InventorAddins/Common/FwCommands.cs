@@ -901,10 +901,6 @@ namespace Autodesk.InventorAddins.Common
             {
                 // Nothing to do here.
             }
-            catch (System.Runtime.InteropServices.COMException ex)
-            {
-                MessageBox.Show("Command failed: " + ex.Message, cmdFactory.DisplayName, MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
             catch (System.Exception ex)
             {
                 MessageBox.Show("Command failed: " + ex.Message, cmdFactory.DisplayName, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -945,13 +941,7 @@ namespace Autodesk.InventorAddins.Common
                 if (!cmd.Start())
                     ActiveCommand = null;
             }
-        // Report these and drop the command.
-        catch (System.Runtime.InteropServices.COMException ex)
-            {
-                if (ActiveCommand == cmd)
-                    ActiveCommand = null;
-                MessageBox.Show("Command failed: " + ex.Message, cmdFactory.DisplayName, MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
+        // Report a failure and drop the command.
             catch (Exception ex)
             {
                 if (ActiveCommand == cmd)
