@@ -141,15 +141,19 @@ namespace Autodesk.Inventor.IPC
     private bool _RegisterHandlers(List<MethodInfo> handlers)
     {
       // Every handler is tried, as in CommTerm; a name already taken does not stop the later ones.
-      return handlers.Select(x =>
+      bool allRegistered = true;
+      foreach (var x in handlers)
       {
-        bool registered = RegisterHandler(x.Name, new CommTermExMethodDelegator(this, x).Execute);
-        if (registered)
+        if (RegisterHandler(x.Name, new CommTermExMethodDelegator(this, x).Execute))
         {
           _RegisteredMessageIds.Add(x.Name);
         }
-        return registered;
-      }).ToList().All(x => x);
+        else
+        {
+          allRegistered = false;
+        }
+      }
+      return allRegistered;
     }
   }
 
