@@ -948,6 +948,11 @@ internal static class ILogicExecutor
         return dirs;
     }
 
+    // Resolved directories, compared without regard to case or a trailing separator.
+    private static bool SameDirectory(string a, string b) =>
+        string.Equals(a.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar),
+            b.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar), StringComparison.OrdinalIgnoreCase);
+
     /// <summary>
     /// Adds a directory to the iLogic external rule directories list (idempotent).
     /// </summary>
@@ -977,9 +982,7 @@ internal static class ILogicExecutor
         {
             // Returns success before checking the directory exists, so an entry already listed is
             // accepted even if it is gone from disk.
-            if (string.Equals(existing.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar),
-                    target.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar),
-                    StringComparison.OrdinalIgnoreCase))
+            if (SameDirectory(existing, target))
                 return true;
         }
 
@@ -1045,9 +1048,7 @@ internal static class ILogicExecutor
         {
             // Every entry matching without regard to case is removed, so duplicates are dropped
             // together.
-            if (string.Equals(existing.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar),
-                    target.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar),
-                    StringComparison.OrdinalIgnoreCase))
+            if (SameDirectory(existing, target))
                 removed = true;
             else
                 modified.Add(existing);
