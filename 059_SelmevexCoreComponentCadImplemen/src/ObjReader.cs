@@ -564,7 +564,6 @@ namespace Selmevex.Core.Component.Cad.Implementation.Formats
                 face.HasColorAttribute = true;
                 face.Color = new Color4f(group.color.R, group.color.G, group.color.B, group.color.A);
                 group.mesh.AddFace(face);
-                isPendingPartMesh = true;
             }
             isPendingPartMesh = true;
             faceVertList.Add(vertIndices);
