@@ -164,8 +164,13 @@ namespace Autodesk.LorsaLio
 
         public Array GetRuntimeId()
         {
-            // A null runtime id leaves UIA to derive identity from the host window provider.
-            return null;
+            // A null runtime id leaves UIA to derive identity from the host window provider; that
+            // holds only for the window-hosted root, so every other node appends its own id.
+            if (UiaAccessibleObject.Parent == null && UiaAccessibleObject.Owner != null)
+            {
+                return null;
+            }
+            return new int[] { 3, System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(UiaAccessibleObject) };
         }
 
         public UIA.UiaRect get_BoundingRectangle()
