@@ -1253,8 +1253,9 @@ namespace CCServerProxies.Desktop
             // Convert.FromBase64String throws FormatException if the text is not valid base64.
             // Null and empty input return null before this point.
             using (MemoryStream ms = new MemoryStream(System.Convert.FromBase64String(iconData)))
+            using (System.Drawing.Bitmap decoded = new System.Drawing.Bitmap(ms))
             {
-                return new System.Drawing.Bitmap(ms);
+                return new System.Drawing.Bitmap(decoded);
             }
         }
 
