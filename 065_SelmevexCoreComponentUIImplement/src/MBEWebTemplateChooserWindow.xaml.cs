@@ -18,7 +18,8 @@ namespace Selmevex.Core.Component.UI.Implementation.CommonControls
     /// </summary>
     private void OnMouseDoubleClick(object sender, MouseButtonEventArgs e)
     {
-      okButton.Command.Execute(null);
+      if (okButton.Command.CanExecute(null))
+        okButton.Command.Execute(null);
     }
   }
 }
