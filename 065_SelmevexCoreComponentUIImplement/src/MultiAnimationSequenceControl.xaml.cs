@@ -28,6 +28,12 @@ namespace Selmevex.Core.Component.UI.Implementation.CommonControls
             get { return (ProcessPlanningViewModel)DataContext; }
             set
             {
+                var oldViewModel = DataContext as ProcessPlanningViewModel;
+                if (oldViewModel != null)
+                {
+                    oldViewModel.AnimationSequences.CollectionChanged -= AnimationSequencesCollectionChanged;
+                    oldViewModel.PropertyChanged -= ViewModelPropertyChanged;
+                }
                 DataContext = value;
                 ResetSequenceControls();
                 ViewModel.AnimationSequences.CollectionChanged += AnimationSequencesCollectionChanged;
