@@ -33,8 +33,8 @@ namespace Selmevex.Core.Component.UI.Implementation.CommonControls
         private static void OnPasswordPropertyChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
         {
             var control = (SecurePasswordControl)o;
-            // A null value throws, so the bound source must never set Password to null.
-            var newPwd = ConvertToUnsecureString((SecureString) e.NewValue);
+            // A null value clears the box.
+            var newPwd = e.NewValue == null ? string.Empty : ConvertToUnsecureString((SecureString) e.NewValue);
             // The comparison stops the echo when the change came from typing, which avoids
             // resetting the box and its caret.
             if(control.Pwd.Password != newPwd)
