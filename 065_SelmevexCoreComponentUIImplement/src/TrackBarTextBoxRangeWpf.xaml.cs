@@ -156,9 +156,9 @@ namespace Selmevex.Core.Component.UI.Implementation.CommonControls
             double lowValue = (double)e.NewValue;
             // The value is shown with up to 7 significant digits. The property itself keeps full
             // precision.
-            control.textBoxLowValue.Text = lowValue.ToString("G7", CultureInfo.CurrentUICulture);
+            control.textBoxLowValue.Text = lowValue.ToString("G7", CultureInfo.CurrentCulture);
             // With scaling on, the slider holds the reverse-scaled position, not the value itself.
-            control.trackBarTextBoxRange.SelectionStart = control.HasScale() ? control.ReverseScale(lowValue) : lowValue;
+            control.trackBarTextBoxRange.SelectionStart = control.HasScale() ? control.ReverseScale(lowValue) + control.LowLimit : lowValue;
         }
 
         public double HighValue
@@ -171,8 +171,8 @@ namespace Selmevex.Core.Component.UI.Implementation.CommonControls
         {
             TrackBarTextBoxRangeWpf control = (TrackBarTextBoxRangeWpf)d;
             double highValue = (double)e.NewValue;
-            control.textBoxHighValue.Text = highValue.ToString("G7", CultureInfo.CurrentUICulture);
-            control.trackBarTextBoxRange.SelectionEnd = control.HasScale() ? control.ReverseScale(highValue) : highValue;
+            control.textBoxHighValue.Text = highValue.ToString("G7", CultureInfo.CurrentCulture);
+            control.trackBarTextBoxRange.SelectionEnd = control.HasScale() ? control.ReverseScale(highValue) + control.LowLimit : highValue;
         }
 
         public double TickFrequency
@@ -224,12 +224,12 @@ namespace Selmevex.Core.Component.UI.Implementation.CommonControls
 
         /// <summary>
         /// Maps a slider position onto LowScale..HighScale quadratically. With limits 0..100 and
-        /// scale 0..50, position 50 gives (50/100)² × 50 = 12.5. The position is divided by Range()
-        /// without subtracting LowLimit.
+        /// scale 0..50, position 50 gives (50/100)² × 50 = 12.5. The position is taken relative to
+        /// LowLimit and divided by Range().
         /// </summary>
         private double ApplyScale(double value)
         {
-            double scaledTrackBarValue = value / this.Range();
+            double scaledTrackBarValue = (value - this.LowLimit) / this.Range();
             scaledTrackBarValue *= scaledTrackBarValue;
             return this.LowScale + (scaledTrackBarValue * (this.HighScale - this.LowScale));
         }
