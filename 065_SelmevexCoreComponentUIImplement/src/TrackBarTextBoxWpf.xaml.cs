@@ -105,13 +105,16 @@ namespace Selmevex.Core.Component.UI.Implementation.CommonControls
             TrackBarTextBoxWpf control = (TrackBarTextBoxWpf)d;
             double newValue = (double)e.NewValue;
 
-            // G7 keeps the box short, and it is written in the current UI culture, so the text box
-            // parse has to read the same decimal separator.
-            control.textBox.Text = newValue.ToString("G7", CultureInfo.CurrentUICulture);
+            // G7 keeps the box short, and it is written in the current culture, the one that the
+            // text box parse reads.
+            control.textBox.Text = newValue.ToString("G7", CultureInfo.CurrentCulture);
 
-            // Setting the track bar here raises its edit event; the guard flag is not set on this
-            // path, so the event converts back and writes Value again.
-            control.trackBar.Value = control.RunningPassthrough() ? control.ConvertToTrackBarValue(newValue) : newValue;
+            // Setting the track bar here raises its edit event; the guard flag is set around this
+            // so the event does not convert back and write Value again.
+            bool wasRunning = control.isRunningPropertyChanged;
+            control.isRunningPropertyChanged = true;
+            control.trackBar.Value = control.RunningPassthrough() ? control.LowLimit + control.ConvertToTrackBarValue(newValue) : newValue;
+            control.isRunningPropertyChanged = wasRunning;
         }
 
         public static readonly DependencyProperty TickFrequencyProperty =
@@ -141,11 +144,11 @@ namespace Selmevex.Core.Component.UI.Implementation.CommonControls
         {
             // Squaring the ratio maps track bar positions onto a squared scale. With range 100,
             // position 50 gives ratio 0.25, so LowScale 0 and HighScale 200 give 50.
-            double ratio = value / GetTrackBarRange();
+            double ratio = (value - LowLimit) / GetTrackBarRange();
             ratio *= ratio;
 
-            // The ratio is taken from the raw track bar value, not from value minus LowLimit, so
-            // it assumes LowLimit is 0.
+            // The ratio is taken from value minus LowLimit, so the track bar may start at any
+            // LowLimit.
             return LowScale + ratio * (HighScale - LowScale);
         }
 
