@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -165,13 +166,20 @@ namespace Selmevex.Core.Component.UI.Implementation.CommonControls
         }
         #endregion
 
+        private readonly ConditionalWeakTable<ListBoxItem, object> wiredItems = new ConditionalWeakTable<ListBoxItem, object>();
+
         /// <summary>
-        /// Loaded can fire again when an item is reloaded, which attaches the handlers a second
-        /// time.
+        /// Loaded can fire again when an item is reloaded, so the handlers are attached only once
+        /// per item.
         /// </summary>
         private void ListBoxItem_Loaded(object sender, RoutedEventArgs e)
         {
             var item = (ListBoxItem)sender;
+
+            if (wiredItems.TryGetValue(item, out _))
+                return;
+
+            wiredItems.Add(item, new object());
 
             FindControlsInVisualChildren<DeleteButton>(item, "DeleteButton", (DeleteButton button) =>
             {
