@@ -275,7 +275,15 @@ namespace Autodesk.Inventor.Mcp.IO
                     // notifications.
                     if (response != null)
                     {
-                        _WriteResponse(response);
+                        // Checked under the write lock so a reply only reaches the session whose
+                        // router produced it.
+                        lock (_WriteLock)
+                        {
+                            if (_Router == router)
+                            {
+                                _WriteResponse(response);
+                            }
+                        }
                     }
                 }
                 catch (Exception exception)
