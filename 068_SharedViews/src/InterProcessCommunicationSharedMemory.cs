@@ -14,9 +14,9 @@ namespace SharedViews
         public static extern IntPtr SendMessage(IntPtr hWnd, int Msg, int wParam, IntPtr lParam);
 
         // Import the function to create a file mapping 
-        [DllImport("Kernel32.dll", CharSet = CharSet.Auto, SetLastError = false)]
+        [DllImport("Kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
         public static extern IntPtr CreateFileMapping(
-           int       hFile,
+           IntPtr    hFile,
            IntPtr    lpAttributes,     // always NULL in Win32 implementation
            uint      flProtect,
            uint      dwMaxSizeHi,
@@ -128,7 +128,7 @@ namespace SharedViews
 
             m_SharedMemorySize = sharedMemorySize;
             // Create (or open an existing) a file-mapping object that the operating system pages to the system paging file
-            m_hSharedMemoryFile = CreateFileMapping(INVALID_HANDLE_VALUE, IntPtr.Zero, PAGE_READWRITE, 0, (uint)sharedMemorySize, fileName);
+            m_hSharedMemoryFile = CreateFileMapping(new IntPtr(INVALID_HANDLE_VALUE), IntPtr.Zero, PAGE_READWRITE, 0, (uint)sharedMemorySize, fileName);
 
             if (m_hSharedMemoryFile == IntPtr.Zero)
             {
@@ -137,7 +137,7 @@ namespace SharedViews
                 return 2;
             }
             // Verify whether the file-mapping object already exists
-            if (GetLastError() == ERROR_ALREADY_EXISTS) 
+            if (Marshal.GetLastWin32Error() == ERROR_ALREADY_EXISTS) 
             {
                 // An existing mapping keeps its contents, so a byte another process already wrote
                 // is not cleared below.
