@@ -129,7 +129,7 @@ namespace SharedViews
         public static readonly string UploadedPercentageStringPropertyName = "UploadedPercentageString";
         public static readonly string ErrorCodePropertyName = "ErrorCode";
         public static readonly string ThumbnailFilePropertyName = "ThumbnailFile";
-        public static readonly string UploadedURLPropertyName = "UploadedURL";
+        public static readonly string UploadedURLPropertyName = "UploadURL";
         public static readonly string UploadedShortURLPropertyName = "UploadShortURL";
 
         public SVxUploadingSession()
