@@ -397,9 +397,16 @@ namespace SharedViews
                 //need to set root visual for HwndSource before initialize
                 _invBrowserErrorPage.HwndSource.SizeToContent = SizeToContent.Manual;
 
+                _invBrowserErrorPage.Initialize();
+
                 _invBrowserErrorPage.RegisterDynamicHostObject("SharedViewHostObject", null);
                 hostObject.RegisterWebBrowserCallback();
                 _invBrowserErrorPage.RegisterLoadHandler(this);
+            }
+
+            if (_invBrowserErrorPage == null)
+            {
+                return;
             }
 
             _invBrowserErrorPage.Load(BuildErrorPageUrl(error));
@@ -417,13 +424,11 @@ namespace SharedViews
         {
             if (_collaborationPanel != null) 
             {
-                _invBrowser.Dispose();
+                _invBrowser?.Dispose();
                 _invBrowser = null;
 
+                // CreateFrame attaches the new browser to the panel and loads the panel URL.
                 CreateFrame();
-                _collaborationPanel.AddChild(_invBrowser.HwndSource.Handle);
-                
-                LoadShareViewUrl();
             }
         }
         public void ShowCollaborationWebView()
