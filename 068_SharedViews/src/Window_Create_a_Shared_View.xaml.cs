@@ -668,6 +668,8 @@ namespace SharedViews
         private void Create_a_Shared_View_BackButton__Click(object sender, RoutedEventArgs e)
         {
             Report_To_Autodesk_Or_Back.Visibility = Visibility.Collapsed;
+            Report_To_Autodesk_Or_Back_Buttons.Visibility = Visibility.Collapsed;
+            Main_Share_Buttons.Visibility = Visibility.Visible;
         }
 
         /// <summary>
