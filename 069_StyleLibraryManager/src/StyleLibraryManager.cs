@@ -1692,11 +1692,17 @@ namespace StyleLibraryManager
                     }
                     else
                     {
+                        if (item.MatchStatus != Autodesk.AutodeskInventor.StyleManager.Style.MatchStatusEnum.kMatch)
+                        {
+                            bNoDoNotAsk = false;
+                            StyleLibrary2.ImportStyle(ref item, ref bNoDoNotAsk);
+                        }
+
                         foreach (object deepStylesItem in m_DeepStylesArray)
                         {
-                            _ = (Autodesk.AutodeskInventor.StyleManager.Style)deepStylesItem;
-                            bNoDoNotAsk = true;
-                            StyleLibrary2.ImportStyle(ref item, ref bNoDoNotAsk);
+                            Autodesk.AutodeskInventor.StyleManager.Style deepStyle = (Autodesk.AutodeskInventor.StyleManager.Style)deepStylesItem;
+                            bNoDoNotAsk = false;
+                            StyleLibrary2.ImportStyle(ref deepStyle, ref bNoDoNotAsk);
                         }
                     }
                 }
@@ -1737,11 +1743,17 @@ namespace StyleLibraryManager
                     }
                     else
                     {
+                        if (item.MatchStatus != Autodesk.AutodeskInventor.StyleManager.Style.MatchStatusEnum.kMatch)
+                        {
+                            bNoDoNotAsk = false;
+                            StyleLibrary1.ImportStyle(ref item, ref bNoDoNotAsk);
+                        }
+
                         foreach (object deepStylesItem in m_DeepStylesArray)
                         {
-                            _ = (Autodesk.AutodeskInventor.StyleManager.Style)deepStylesItem;
-                            bNoDoNotAsk = true;
-                            StyleLibrary1.ImportStyle(ref item, ref bNoDoNotAsk);
+                            Autodesk.AutodeskInventor.StyleManager.Style deepStyle = (Autodesk.AutodeskInventor.StyleManager.Style)deepStylesItem;
+                            bNoDoNotAsk = false;
+                            StyleLibrary1.ImportStyle(ref deepStyle, ref bNoDoNotAsk);
                         }
                     }
                 }
