@@ -94,7 +94,11 @@ namespace Autodesk.DriveTranslation.RemoteServices {
             }
             // Copies from the current position of both streams; the caller owns outputStream and
             // decides where writing starts and when to close it.
-            responseStream.CopyTo(outputStream);
+            try {
+                responseStream.CopyTo(outputStream);
+            } finally {
+                responseStream.Dispose();
+            }
             return true;
         }
     }
