@@ -127,18 +127,20 @@ namespace Autodesk.DriveTranslation
                 }
 
                 //wait for complete
+                var waitCts = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
                 var tWaitForTranslationComplete = System.Threading.Tasks.Task.Run(() =>
                 {
-                    return WaitForTranslationComplete(itemUrn.ToString(), outputType, advancedOptionsId, acmNamespace, cancellationToken);
+                    return WaitForTranslationComplete(itemUrn.ToString(), outputType, advancedOptionsId, acmNamespace, waitCts.Token);
                 });
 
                 // The wait is bounded here because the polling loop never ends on its own. On
-                // timeout the background task keeps polling until the token is cancelled, and the
-                // public entry passes CancellationToken.None.
+                // timeout the background task is cancelled as well.
                 if (!tWaitForTranslationComplete.Wait(TimeSpan.FromSeconds(check_status_timeOut), cancellationToken))
                 {
+                    waitCts.Cancel();
                     throw new TranslationException($"Timeout! Translation could not finish within {check_status_timeOut} second.");
                 }
+                waitCts.Dispose();
 
                 var manifest = tWaitForTranslationComplete.Result;
                 // The loop also ends on failed and timeout, so anything but success is an error.
@@ -274,10 +276,11 @@ namespace Autodesk.DriveTranslation
             string acmNamespace,
             CancellationToken cancellationToken)
         {
-            // Polls until a terminal status is seen. Cancellation is checked only inside the
-            // service calls, and the sleep itself cannot be cancelled.
+            // Polls until a terminal status is seen. Cancellation is checked before each poll and
+            // inside the service calls; the sleep itself cannot be cancelled.
             while (true)
             {
+                cancellationToken.ThrowIfCancellationRequested();
                 var manifest = GetTranslationStatus(itemUrn, exportType, optionsId, acmNamespace, cancellationToken);
                 if (manifest?.Status != null)
                 {
