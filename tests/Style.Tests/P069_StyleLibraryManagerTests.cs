@@ -192,6 +192,32 @@ namespace Style.Tests
         }
 
         [Fact]
+        public void CopyWithTwoDependentStyles_OnlyTheOneAnsweredYesReplacesTheTargets()
+        {
+            const string labels = "<Style Name=\"Label\" Height=\"4\" />";
+            const string dim = "<Style Name=\"Dim A\" Units=\"mm\"><Substyle Collection=\"TextStyles\" Name=\"Title\" /><Substyle Collection=\"TextStyles\" Name=\"Label\" /></Style>";
+            string a = Library("A", ("Text Styles.xml", Styles(TextA + labels)), ("Dimension Styles.xml", Styles(dim)));
+            string b = Library("B", ("Text Styles.xml", Styles(TextB + labels.Replace("4", "6"))));
+            Start();
+            Open(1, a);
+            Open(2, b);
+            Collection("DimensionStyles");
+            Select(1, "Dim A");
+            Answer<DeepStylesDialog>(dialog =>
+            {
+                // The answer that a click on the Title row's overwrite cell gives.
+                ListViewItem title = Member<ListView>(dialog, "DeepStylesListView").Items.Cast<ListViewItem>().Single(r => r.Text == "Title");
+                ((StyleControlLibrary.StyleListData)title.Tag).ListAction = DeepStylesDialog.eListActions.eYesAction;
+                Member<Button>(dialog, "DeepStylesOkBtn").PerformClick();
+            });
+            Handler("Copy1To2Button_Click");
+
+            Collection("TextStyles");
+            Filter("MismatchFilterButton");
+            Assert.Equal(new[] { "Label" }, Names(2));
+        }
+
+        [Fact]
         public void CopyWithMissingDependentStyle_BringsItWithoutAsking()
         {
             OpenDimA(null);
