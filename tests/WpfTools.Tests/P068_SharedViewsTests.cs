@@ -74,6 +74,8 @@ namespace WpfTools.Tests
             Assert.Equal("Bracket", Get("Title"));
             Assert.Contains("UploadedPercentageString", changed);
             Assert.Contains("Title", changed);
+            Set("UploadURL", "https://viewer.example/v/1");
+            Assert.Contains("UploadURL", changed);
 
             object manager = managerType.GetProperty("Instance").GetValue(null);
             object Find(string key) => managerType.GetMethod("Find").Invoke(manager, new object[] { key });
