@@ -46,8 +46,9 @@ public partial class AttributeControlWpf : UserControl
         get => this._viewModel;
         set
         {
-            // The handler is never removed, so assigning a second view model leaves the first one
-            // still firing into this control.
+            // Unhooks the old view model first so a replaced one no longer fires into this control.
+            if (this._viewModel != null)
+                this._viewModel.PropertyChanged -= this.ViewModelPropertyChanged;
             this._viewModel = value;
             this._viewModel.PropertyChanged += this.ViewModelPropertyChanged;
 

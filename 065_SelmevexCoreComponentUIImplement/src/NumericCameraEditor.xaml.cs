@@ -15,10 +15,14 @@ namespace Selmevex.Core.Component.UI.Implementation.CommonControls
         public ViewsViewModel ViewModel
         {
             get { return (ViewsViewModel)DataContext; }
-            // Each assignment subscribes again without unsubscribing the earlier view model, and
-            // the value must not be null.
+            // The earlier view model is unsubscribed first; the value must not be null.
             set
             {
+                if (ViewModel != null)
+                {
+                    ViewModel.RendererPropertyChanged -= OnRenderPropertyChanged;
+                    ViewModel.DocumentReplaced -= OnViewModelDocumentReplaced;
+                }
                 DataContext = value;
                 ViewModel.RendererPropertyChanged += OnRenderPropertyChanged;
                 ViewModel.DocumentReplaced += OnViewModelDocumentReplaced;

@@ -132,9 +132,10 @@ namespace Selmevex.Core.Component.UI.Implementation.CommonControls
             }
             set
             {
+                // The list handler moves from a previous view model to this one; null throws.
+                if (DataContext is QueryViewModel previous)
+                    previous.ViewQueries.ListChanged -= OnListChanged;
                 DataContext = value;
-                // The setter wires the rename command and the list handler, but never removes them
-                // from a previous view model, and null throws.
                 value.InvokeRenameViewQueryCommand = new DumbCommand(RenameSelected);
                 value.ViewQueries.ListChanged += OnListChanged;
             }
