@@ -1673,39 +1673,11 @@ namespace StyleLibraryManager
         {
             Cursor.Current = Cursors.WaitCursor;
             // true makes PromptForDeepStyles read list 1's selection. The same variable is then
-            // reused as the ImportStyle flag and as the refresh argument.
+            // reused as the refresh argument.
             bool bNoDoNotAsk = true;
             if (PromptForDeepStyles(ref bNoDoNotAsk) == DialogResult.OK)
             {
-                foreach (Autodesk.AutodeskInventor.StyleManager.Style selectedStyle in Library1ListBox.SelectedItems)
-                {
-                    Autodesk.AutodeskInventor.StyleManager.Style item = selectedStyle;
-                    // With no substyles chosen, only selected styles that are not exact matches
-                    // are imported, with the flag false; exact matches are skipped.
-                    if (m_DeepStylesArray.Count == 0)
-                    {
-                        if (item.MatchStatus != Autodesk.AutodeskInventor.StyleManager.Style.MatchStatusEnum.kMatch)
-                        {
-                            bNoDoNotAsk = false;
-                            StyleLibrary2.ImportStyle(ref item, ref bNoDoNotAsk);
-                        }
-                    }
-                    else
-                    {
-                        if (item.MatchStatus != Autodesk.AutodeskInventor.StyleManager.Style.MatchStatusEnum.kMatch)
-                        {
-                            bNoDoNotAsk = false;
-                            StyleLibrary2.ImportStyle(ref item, ref bNoDoNotAsk);
-                        }
-
-                        foreach (object deepStylesItem in m_DeepStylesArray)
-                        {
-                            Autodesk.AutodeskInventor.StyleManager.Style deepStyle = (Autodesk.AutodeskInventor.StyleManager.Style)deepStylesItem;
-                            bNoDoNotAsk = false;
-                            StyleLibrary2.ImportStyle(ref deepStyle, ref bNoDoNotAsk);
-                        }
-                    }
-                }
+                ImportStyles(Library1ListBox.SelectedItems, StyleLibrary2);
 
                 string styleCollectionName = SelectedStyleCollection.InternalName;
                 StyleLibrary styleLibrary = StyleLibrary1;
@@ -1730,33 +1702,7 @@ namespace StyleLibraryManager
             bool bNoDoNotAsk = false;
             if (PromptForDeepStyles(ref bNoDoNotAsk) == DialogResult.OK)
             {
-                foreach (Autodesk.AutodeskInventor.StyleManager.Style selectedStyle in Library2ListBox.SelectedItems)
-                {
-                    Autodesk.AutodeskInventor.StyleManager.Style item = selectedStyle;
-                    if (m_DeepStylesArray.Count == 0)
-                    {
-                        if (item.MatchStatus != Autodesk.AutodeskInventor.StyleManager.Style.MatchStatusEnum.kMatch)
-                        {
-                            bNoDoNotAsk = false;
-                            StyleLibrary1.ImportStyle(ref item, ref bNoDoNotAsk);
-                        }
-                    }
-                    else
-                    {
-                        if (item.MatchStatus != Autodesk.AutodeskInventor.StyleManager.Style.MatchStatusEnum.kMatch)
-                        {
-                            bNoDoNotAsk = false;
-                            StyleLibrary1.ImportStyle(ref item, ref bNoDoNotAsk);
-                        }
-
-                        foreach (object deepStylesItem in m_DeepStylesArray)
-                        {
-                            Autodesk.AutodeskInventor.StyleManager.Style deepStyle = (Autodesk.AutodeskInventor.StyleManager.Style)deepStylesItem;
-                            bNoDoNotAsk = false;
-                            StyleLibrary1.ImportStyle(ref deepStyle, ref bNoDoNotAsk);
-                        }
-                    }
-                }
+                ImportStyles(Library2ListBox.SelectedItems, StyleLibrary1);
 
                 string styleCollectionName = SelectedStyleCollection.InternalName;
                 StyleLibrary styleLibrary = StyleLibrary1;
@@ -1770,6 +1716,33 @@ namespace StyleLibraryManager
 
             m_DeepStylesArray.Clear();
             Cursor.Current = Cursors.Default;
+        }
+
+        /// <summary>
+        /// Selected styles that are not exact matches are imported with the flag false, so a used
+        /// style that the target holds in another form stays as it is; exact matches are skipped.
+        /// The substyles chosen in the dialog are then imported themselves, which replaces the
+        /// target's own.
+        /// </summary>
+        private void ImportStyles(ListBox.SelectedObjectCollection selectedStyles, StyleLibrary target)
+        {
+            bool bNoDoNotAsk;
+            foreach (Autodesk.AutodeskInventor.StyleManager.Style selectedStyle in selectedStyles)
+            {
+                Autodesk.AutodeskInventor.StyleManager.Style item = selectedStyle;
+                if (item.MatchStatus != Autodesk.AutodeskInventor.StyleManager.Style.MatchStatusEnum.kMatch)
+                {
+                    bNoDoNotAsk = false;
+                    target.ImportStyle(ref item, ref bNoDoNotAsk);
+                }
+            }
+
+            foreach (object deepStylesItem in m_DeepStylesArray)
+            {
+                Autodesk.AutodeskInventor.StyleManager.Style deepStyle = (Autodesk.AutodeskInventor.StyleManager.Style)deepStylesItem;
+                bNoDoNotAsk = false;
+                target.ImportStyle(ref deepStyle, ref bNoDoNotAsk);
+            }
         }
 
         private DialogResult PromptForDeepStyles(ref bool eDirection)
