@@ -275,15 +275,7 @@ namespace Autodesk.Inventor.Mcp.IO
                     // notifications.
                     if (response != null)
                     {
-                        // Checked under the write lock so a reply only reaches the session whose
-                        // router produced it.
-                        lock (_WriteLock)
-                        {
-                            if (_Router == router)
-                            {
-                                _WriteResponse(response);
-                            }
-                        }
+                        _WriteResponse(router, response);
                     }
                 }
                 catch (Exception exception)
@@ -294,15 +286,16 @@ namespace Autodesk.Inventor.Mcp.IO
         }
 
         /// <summary>
-        /// Writes one response line to the peer. A late response is dropped once the session has
-        /// been torn down, which disposes the writer.
+        /// Writes one response line to the peer. A late response is dropped once the session of
+        /// the router that produced it has been torn down, which disposes the writer, so it never
+        /// reaches a newer peer's session.
         /// </summary>
-        private void _WriteResponse(string response)
+        private void _WriteResponse(PublicMcpRouter router, string response)
         {
             // The same lock as _TearDown, so a write never runs against a writer being disposed.
             lock (_WriteLock)
             {
-                if (_Writer == null)
+                if (_Writer == null || _Router != router)
                 {
                     LoggerService.Trace(nameof(IOMcpServer), "Dropping a public MCP reply: the session is already torn down.");
                     return;
