@@ -20,17 +20,17 @@ internal partial class Module1 {
     [FixedAddressValueType]
     internal static int uninitializeStarted;
     [FixedAddressValueType]
-    internal static b.Progress vtablesProgress;
+    internal static CrtImplementationDetails.Progress vtablesProgress;
     [FixedAddressValueType]
-    internal static b.Progress nativeProgress;
+    internal static CrtImplementationDetails.Progress nativeProgress;
     [FixedAddressValueType]
     internal static int moduleInitialized;
     [FixedAddressValueType]
     internal static bool nativeInitializedFromConstructor;
     [FixedAddressValueType]
-    internal static b.Progress perProcessProgress;
+    internal static CrtImplementationDetails.Progress perProcessProgress;
     [FixedAddressValueType]
-    internal static b.Progress perAppDomainProgress;
+    internal static CrtImplementationDetails.Progress perAppDomainProgress;
     [DllImport("KERNEL32.dll", EntryPoint="DecodePointer"), SuppressUnmanagedCodeSecurity, ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success), SecurityCritical]
     public static extern unsafe void *DecodePointer(void *_Ptr);
     [DllImport("KERNEL32.dll", EntryPoint="EncodePointer"), ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success), SuppressUnmanagedCodeSecurity, SecurityCritical]
@@ -2351,19 +2351,19 @@ internal partial class Module1 {
     }
     internal static void ThrowNestedModuleLoadException(System.Exception innerException, System.Exception nestedException)
     {
-        throw new b.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+        throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
     }
     internal static void ThrowModuleLoadException(string errorMessage)
     {
-        throw new b.ModuleLoadException(errorMessage);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
     }
     internal static void ThrowModuleLoadException(string errorMessage, System.Exception innerException)
     {
-        throw new b.ModuleLoadException(errorMessage, innerException);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
     }
     internal static void RegisterModuleUninitializer(System.EventHandler handler)
     {
-        b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+        CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
     }
     /// <summary>
     /// Managed code must not run while the native DllMain reason is 0 or 1 (process detach or
@@ -2414,28 +2414,28 @@ internal partial class Module1 {
     }
     internal static void ResetPerProcessProgress()
     {
-        perProcessProgress = default(b.Progress);
+        perProcessProgress = default(CrtImplementationDetails.Progress);
     }
     internal static void ResetVtablesProgress()
     {
-        vtablesProgress = default(b.Progress);
+        vtablesProgress = default(CrtImplementationDetails.Progress);
     }
     internal static void ResetPerAppDomainProgress()
     {
-        perAppDomainProgress = default(b.Progress);
+        perAppDomainProgress = default(CrtImplementationDetails.Progress);
     }
     internal static void ResetNativeProgress()
     {
-        nativeProgress = default(b.Progress);
+        nativeProgress = default(CrtImplementationDetails.Progress);
     }
     [SecuritySafeCritical]
-    internal unsafe static void InitializeDefaultAppDomain(b.LanguageSupport *languageSupport)
+    internal unsafe static void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport *languageSupport)
     {
         SetErrorMessage((gp *)languageSupport, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         ang();
     }
     [DebuggerStepThrough, SecurityCritical]
-    internal unsafe static void RegisterUninitializer(b.LanguageSupport *languageSupport)
+    internal unsafe static void RegisterUninitializer(CrtImplementationDetails.LanguageSupport *languageSupport)
     {
         SetErrorMessage((gp *)languageSupport, "The C++ module failed to load during registration for the unload events.\n");
         RegisterModuleUninitializer(new System.EventHandler(Module1.DomainUnload));
@@ -2478,7 +2478,7 @@ internal partial class Module1 {
     }
     [SecurityCritical, DebuggerStepThrough]
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-    internal unsafe static void CleanupFailedInitialization(b.LanguageSupport *languageSupport, System.Exception innerException)
+    internal unsafe static void CleanupFailedInitialization(CrtImplementationDetails.LanguageSupport *languageSupport, System.Exception innerException)
     {
         // A failure during cleanup is wrapped together with the original load exception so that
         // neither is lost.
@@ -2497,19 +2497,19 @@ internal partial class Module1 {
         }
     }
     [SecurityCritical]
-    internal unsafe static b.LanguageSupport *ConstructLanguageSupport(b.LanguageSupport *languageSupport)
+    internal unsafe static CrtImplementationDetails.LanguageSupport *ConstructLanguageSupport(CrtImplementationDetails.LanguageSupport *languageSupport)
     {
         AllocateErrorMessage((gp *)languageSupport);
         return languageSupport;
     }
     [SecurityCritical]
-    internal unsafe static void DestructLanguageSupport(b.LanguageSupport *languageSupport)
+    internal unsafe static void DestructLanguageSupport(CrtImplementationDetails.LanguageSupport *languageSupport)
     {
         FreeErrorMessage((gp *)languageSupport);
     }
     [SecurityCritical, DebuggerStepThrough]
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-    internal unsafe static void InitializeLanguageSupport(b.LanguageSupport *languageSupport)
+    internal unsafe static void InitializeLanguageSupport(CrtImplementationDetails.LanguageSupport *languageSupport)
     {
         bool moduleCounted = false;
         System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
@@ -2572,7 +2572,7 @@ internal partial class Module1 {
     [DebuggerStepThrough]
     internal static System.ModuleHandle GetThisModuleHandle()
     {
-        return typeof(b.ThisModule).Module.ModuleHandle;
+        return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
     }
     [DebuggerStepThrough, SecurityCritical]
     internal unsafe static delegate*<void*> ResolveMethodToken(delegate*<void*> methodToken)

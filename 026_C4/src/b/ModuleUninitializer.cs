@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Runtime.ConstrainedExecution;
 
-namespace b
+namespace CrtImplementationDetails
 {
     /// <summary>
     /// A single instance holds the handlers to run when the application domain unloads or the
