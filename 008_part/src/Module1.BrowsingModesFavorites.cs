@@ -354,7 +354,7 @@ internal partial class Module1
 		return hpm(pContext, szItemId);
 	}
 
-	internal unsafe static JALRANIX_CMAPI.BrowsingStructureType hdr(JALRANIX_CMAPI.CContext* pContext)
+	internal unsafe static JALRANIX_CMAPI.BrowsingStructureType GetBrowsingStructureType(JALRANIX_CMAPI.CContext* pContext)
 	{
 		if (pContext == null)
 		{
@@ -404,7 +404,7 @@ internal partial class Module1
 		return hqx(pContext, strSearchId);
 	}
 
-	internal unsafe static int hdv(JALRANIX_CMAPI.CContext* pContext, char* strSearchId, char* newName)
+	internal unsafe static int RenameSavedSearch(JALRANIX_CMAPI.CContext* pContext, char* strSearchId, char* newName)
 	{
 		if (pContext == null)
 		{
@@ -539,7 +539,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U2)]
-	internal unsafe static char hem()
+	internal unsafe static char GetListSeparator()
 	{
 		// The separator held in hei is used when hep accepts it. Otherwise the locale list
 		// separator is used.
@@ -763,7 +763,7 @@ internal partial class Module1
 		{
 			return false;
 		}
-		return hjl(gwh(hfg(pContext)));
+		return IsFavoritesFileReadOnly(gwh(hfg(pContext)));
 	}
 
 	internal unsafe static int him(JALRANIX_CMAPI.CContext* pCtx, ATL.au* strItem)
@@ -794,7 +794,7 @@ internal partial class Module1
 		return hkm(data, brId, res);
 	}
 
-	internal unsafe static CFavoritesData* his(ATL.au* strStoragePath)
+	internal unsafe static CFavoritesData* CreateFavoritesData(ATL.au* strStoragePath)
 	{
 		CFavoritesData* result;
 		// Allocates 224 bytes and constructs them with gvo. If construction throws, the finally
@@ -821,13 +821,13 @@ internal partial class Module1
 			}
 		}
 		// The storage path is set before hiw runs, so hiw sees the resolved favorites folder. The
-		// status returned by hit is not examined here.
-		hit(result, strStoragePath);
+		// status returned by SetFavoritesStoragePath is not examined here.
+		SetFavoritesStoragePath(result, strStoragePath);
 		hiw(result);
 		return result;
 	}
 
-	internal unsafe static int hit(CFavoritesData* l, ATL.au* strStoragePath)
+	internal unsafe static int SetFavoritesStoragePath(CFavoritesData* l, ATL.au* strStoragePath)
 	{
 		// 0xFFFFFFFF (INVALID_FILE_ATTRIBUTES) means the path does not exist or cannot be queried,
 		// so it is rejected as an invalid argument.
@@ -854,7 +854,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool hjl(CFavoritesData* l)
+	internal unsafe static bool IsFavoritesFileReadOnly(CFavoritesData* l)
 	{
 		bool bRetVal = false;
 		// The return is false when the attributes cannot be read, for example when the favorites

@@ -876,10 +876,10 @@ internal partial class Module1
     }
     /// <summary>
     /// Builds a managed ContentQuery from native query data and returns it behind an 8-byte native
-    /// handle that holds a GCHandle; the caller releases it with gtq, which frees the GCHandle
+    /// handle that holds a GCHandle; the caller releases it with DeleteContentQueryHandle, which frees the GCHandle
     /// before deleting the handle.
     /// </summary>
-    internal static unsafe void* gtp(CSearchQueryData* pQuery, ATL.au* strLang)
+    internal static unsafe void* CreateContentQueryHandle(CSearchQueryData* pQuery, ATL.au* strLang)
     {
         List<QueryReturn> returns = new List<QueryReturn>();
         List<QueryConstraint> constraints = new List<QueryConstraint>();
@@ -939,20 +939,20 @@ internal partial class Module1
     /// Frees the GCHandle first and then the native block; reversing the order would read a freed
     /// handle. A null query is ignored.
     /// </summary>
-    internal static unsafe void gtq(void* pQuery)
+    internal static unsafe void DeleteContentQueryHandle(void* pQuery)
     {
         if (pQuery != null)
         {
-            gty((NativeHandleA*)pQuery);
+            FreeContentQueryGCHandle((NativeHandleA*)pQuery);
             delete(pQuery);
         }
     }
     /// <summary>
     /// Reads the GCHandle stored in the handle's first 8 bytes and returns its target; the handle
-    /// must hold a live GCHandle, not the zero written by gty.
+    /// must hold a live GCHandle, not the zero written by FreeContentQueryGCHandle.
     /// </summary>
     [SecuritySafeCritical]
-    internal static unsafe ContentQuery gtx(NativeHandleA* handle)
+    internal static unsafe ContentQuery GetContentQuery(NativeHandleA* handle)
     {
         nint pointer = new IntPtr(*(long*)handle);
         GCHandle gcHandle = (GCHandle)pointer;
@@ -964,7 +964,7 @@ internal partial class Module1
     /// </summary>
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe void gty(NativeHandleA* handle)
+    internal static unsafe void FreeContentQueryGCHandle(NativeHandleA* handle)
     {
         nint pointer = new IntPtr(*(long*)handle);
         GCHandle gcHandle = (GCHandle)pointer;
@@ -1021,7 +1021,7 @@ internal partial class Module1
     /// strStoragePath untouched otherwise.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gvm(CContext* pCtx, ATL.au* strStoragePath)
+    internal static unsafe bool TryGetStoragePath(CContext* pCtx, ATL.au* strStoragePath)
     {
         ContextImpl* context = hfg(pCtx);
         if (context == null)
@@ -1036,7 +1036,7 @@ internal partial class Module1
     /// False both when no context exists and when the browsing structure is not Library.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gvn(CContext* pCtx)
+    internal static unsafe bool IsLibraryBrowsing(CContext* pCtx)
     {
         ContextImpl* context = hfg(pCtx);
         if (context == null)
@@ -1056,11 +1056,11 @@ internal partial class Module1
         gxb(self);
     }
     /// <summary>
-    /// Returns the SecurityContext held by the handle's GCHandle, which is null until gwn sets a
+    /// Returns the SecurityContext held by the handle's GCHandle, which is null until SetSecurityContext sets a
     /// target.
     /// </summary>
     [SecuritySafeCritical]
-    internal static unsafe SecurityContext gwm(NativeHandleB* handle)
+    internal static unsafe SecurityContext GetSecurityContext(NativeHandleB* handle)
     {
         nint pointer = new IntPtr(*(long*)handle);
         GCHandle gcHandle = (GCHandle)pointer;
@@ -1068,12 +1068,12 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Replaces the target of the existing GCHandle in place; the handle must come from gwp and not
-    /// yet be freed by gwo.
+    /// Replaces the target of the existing GCHandle in place; the handle must come from AllocateSecurityContextGCHandle and not
+    /// yet be freed by FreeSecurityContextGCHandle.
     /// </summary>
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe NativeHandleB* gwn(NativeHandleB* handle, SecurityContext t)
+    internal static unsafe NativeHandleB* SetSecurityContext(NativeHandleB* handle, SecurityContext t)
     {
         nint pointer = new IntPtr(*(long*)handle);
         GCHandle gcHandle = (GCHandle)pointer;
@@ -1082,12 +1082,12 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Frees the GCHandle and clears the slot to zero, leaving the handle unusable until gwp runs
+    /// Frees the GCHandle and clears the slot to zero, leaving the handle unusable until AllocateSecurityContextGCHandle runs
     /// again.
     /// </summary>
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void gwo(NativeHandleB* handle)
+    internal static unsafe void FreeSecurityContextGCHandle(NativeHandleB* handle)
     {
         nint pointer = new IntPtr(*(long*)handle);
         GCHandle gcHandle = (GCHandle)pointer;
@@ -1096,12 +1096,12 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Allocates a GCHandle with a null target and stores it, so gwn can later set the target
-    /// without reallocating; gwo must free it.
+    /// Allocates a GCHandle with a null target and stores it, so SetSecurityContext can later set the target
+    /// without reallocating; FreeSecurityContextGCHandle must free it.
     /// </summary>
     [DebuggerStepThrough]
     [SecuritySafeCritical]
-    internal static unsafe NativeHandleB* gwp(NativeHandleB* handle)
+    internal static unsafe NativeHandleB* AllocateSecurityContextGCHandle(NativeHandleB* handle)
     {
         nint pointer = (nint)GCHandle.Alloc((object)null);
         *(long*)handle = (long)pointer;
