@@ -493,11 +493,11 @@ internal partial class Module1
     /// <summary>
     /// gch is not checked for null here, unlike gbk, so colID must name an existing column.
     /// </summary>
-    internal static unsafe DataTypes.ColumnDataType gdl(CEncapFamilyTable* self, char* colID)
+    internal static unsafe DataTypes.ColumnDataType GetColumnDataType(CEncapFamilyTable* self, char* colID)
     {
         return fos(gch(self, colID));
     }
-    internal static unsafe void gdm(CEncapFamilyTable* self, char* colID, DataTypes.ColumnDataType dataType)
+    internal static unsafe void SetColumnDataType(CEncapFamilyTable* self, char* colID, DataTypes.ColumnDataType dataType)
     {
         fot(gch(self, colID), dataType);
     }
@@ -512,7 +512,7 @@ internal partial class Module1
         return foi(gch(self, irk((AtlStringHolder*)strColID)));
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool geh(o.__l2.qc* self, [MarshalAs(UnmanagedType.U2)] char ch)
+    internal static unsafe bool IsValidNameChar(o.__l2.qc* self, [MarshalAs(UnmanagedType.U2)] char ch)
     {
         int isValid;
         switch (ch)
