@@ -41,19 +41,16 @@ namespace Autodesk.Inventor.InvAIRLookResources
 
 		private void OnItemAddedToQuickAccessToolBar(object? sender, RibbonItemAddedToQuickAccessToolBarEventArgs args)
 		{
-			bool flag = args != null && args.Item != null;
-			if (flag)
+			if (args != null && args.Item != null)
 			{
 				// A cookie needs all three ids; items added without a tab or panel source get none
 				// here and fall back to their own Cookie in GetCookieForObject.
-				bool flag2 = args.Panel != null && args.Panel.Source != null && args.Tab != null;
-				if (flag2)
+				if (args.Panel != null && args.Panel.Source != null && args.Tab != null)
 				{
 					string tabId = args.Tab.Id;
 					string panelId = args.Panel.Source.Id;
 					string itemId = args.Item.Id;
-					bool flag3 = !string.IsNullOrEmpty(tabId) && !string.IsNullOrEmpty(panelId) && !string.IsNullOrEmpty(itemId);
-					if (flag3)
+					if (!string.IsNullOrEmpty(tabId) && !string.IsNullOrEmpty(panelId) && !string.IsNullOrEmpty(itemId))
 					{
 						// With tab "T", panel "P" and item "I" this yields "Tab=T/Panel=P/Item=I".
 						// An id that contains "/" or "=" is put in as it stands.
@@ -74,8 +71,7 @@ namespace Autodesk.Inventor.InvAIRLookResources
 			}
 			set
 			{
-				bool flag = mRibbonName == value;
-				if (!flag)
+				if (mRibbonName != value)
 				{
 					mRibbonName = value;
 				}
@@ -96,8 +92,7 @@ namespace Autodesk.Inventor.InvAIRLookResources
 
 		public bool MustCheckForSeparators(string ribbonName)
 		{
-			bool flag = string.IsNullOrEmpty(ribbonName);
-			if (flag)
+			if (string.IsNullOrEmpty(ribbonName))
 			{
 				throw new ArgumentNullException("ribbonName");
 			}
@@ -106,8 +101,7 @@ namespace Autodesk.Inventor.InvAIRLookResources
 
 		public void CheckForSeparators(string ribbonName)
 		{
-			bool flag = string.IsNullOrEmpty(ribbonName);
-			if (flag)
+			if (string.IsNullOrEmpty(ribbonName))
 			{
 				throw new ArgumentNullException("ribbonName");
 			}
@@ -118,8 +112,7 @@ namespace Autodesk.Inventor.InvAIRLookResources
 
 		public void RemoveCheckForSeparators(string ribbonName)
 		{
-			bool flag = string.IsNullOrEmpty(ribbonName);
-			if (flag)
+			if (string.IsNullOrEmpty(ribbonName))
 			{
 				throw new ArgumentNullException("ribbonName");
 			}
@@ -135,14 +128,12 @@ namespace Autodesk.Inventor.InvAIRLookResources
 		/// </summary>
 		public void AddSeparators(QuickAccessToolBarSource qat, string ribbonName)
 		{
-			bool flag = MustCheckForSeparators(ribbonName);
-			if (flag)
+			if (MustCheckForSeparators(ribbonName))
 			{
 				RibbonItemCollection separatorItems = GetSeparators(ribbonName);
 				foreach (RibbonItem item in (Collection<RibbonItem>)(object)qat.Items)
 				{
-					bool flag2 = item is RibbonSeparator && separatorItems.Contains(item) == false;
-					if (flag2)
+					if (item is RibbonSeparator && separatorItems.Contains(item) == false)
 					{
 						separatorItems.Add(item);
 					}
@@ -152,20 +143,17 @@ namespace Autodesk.Inventor.InvAIRLookResources
 
 		public void Remove(string ribbonName, RibbonItem item)
 		{
-			bool flag = item == null;
-			if (flag)
+			if (item == null)
 			{
 				throw new ArgumentNullException("item");
 			}
-			bool flag2 = string.IsNullOrEmpty(ribbonName);
-			if (flag2)
+			if (string.IsNullOrEmpty(ribbonName))
 			{
 				throw new ArgumentNullException("ribbonName");
 			}
 			// Separators go to their own per-ribbon list, never into the item list that cookie
 			// lookup searches.
-			bool flag3 = item is RibbonSeparator;
-			if (flag3)
+			if (item is RibbonSeparator)
 			{
 				Collection<RibbonItem> collection = GetSeparators(ribbonName);
 				collection.Remove(item);
@@ -179,18 +167,15 @@ namespace Autodesk.Inventor.InvAIRLookResources
 
 		public void Add(string ribbonName, RibbonItem item)
 		{
-			bool flag = item == null;
-			if (flag)
+			if (item == null)
 			{
 				throw new ArgumentNullException("item");
 			}
-			bool flag2 = string.IsNullOrEmpty(ribbonName);
-			if (flag2)
+			if (string.IsNullOrEmpty(ribbonName))
 			{
 				throw new ArgumentNullException("ribbonName");
 			}
-			bool flag3 = item is RibbonSeparator;
-			if (flag3)
+			if (item is RibbonSeparator)
 			{
 				Collection<RibbonItem> collection = GetSeparators(ribbonName);
 				collection.Add(item);
@@ -204,8 +189,7 @@ namespace Autodesk.Inventor.InvAIRLookResources
 
 		public void Add(RibbonItem item)
 		{
-			bool flag = string.IsNullOrEmpty(CurrentRibbon);
-			if (flag)
+			if (string.IsNullOrEmpty(CurrentRibbon))
 			{
 				throw new InvalidOperationException("CurrentRibbon is null or empty.");
 			}
@@ -214,18 +198,15 @@ namespace Autodesk.Inventor.InvAIRLookResources
 
 		public void Replace(string ribbonName, RibbonItem oldItem, RibbonItem newItem)
 		{
-			bool flag = oldItem == null;
-			if (flag)
+			if (oldItem == null)
 			{
 				throw new ArgumentNullException("oldItem");
 			}
-			bool flag2 = newItem == null;
-			if (flag2)
+			if (newItem == null)
 			{
 				throw new ArgumentNullException("newItem");
 			}
-			bool flag3 = string.IsNullOrEmpty(ribbonName);
-			if (flag3)
+			if (string.IsNullOrEmpty(ribbonName))
 			{
 				throw new ArgumentNullException("ribbonName");
 			}
@@ -233,8 +214,7 @@ namespace Autodesk.Inventor.InvAIRLookResources
 			// found".
 			Collection<RibbonItem> collection = GetItems(ribbonName);
 			int index = collection.IndexOf(oldItem);
-			bool flag4 = index < 0;
-			if (flag4)
+			if (index < 0)
 			{
 				throw new InvalidOperationException("oldItem not found.");
 			}
@@ -247,9 +227,8 @@ namespace Autodesk.Inventor.InvAIRLookResources
 		/// </summary>
 		public RibbonItemCollection GetItems(string ribbonName)
 		{
-			bool flag = string.IsNullOrEmpty(ribbonName);
 			RibbonItemCollection ribbonItemCollection;
-			if (flag)
+			if (string.IsNullOrEmpty(ribbonName))
 			{
 				ribbonItemCollection = null;
 			}
@@ -257,8 +236,7 @@ namespace Autodesk.Inventor.InvAIRLookResources
 			{
 				RibbonItemCollection ribbonItemCollection2 = null;
 				mItems.TryGetValue(ribbonName, out ribbonItemCollection2);
-				bool flag2 = ribbonItemCollection2 == null;
-				if (flag2)
+				if (ribbonItemCollection2 == null)
 				{
 					ribbonItemCollection2 = new RibbonItemCollection();
 					mItems.Add(ribbonName, ribbonItemCollection2);
@@ -270,9 +248,8 @@ namespace Autodesk.Inventor.InvAIRLookResources
 
 		public RibbonItemCollection GetSeparators(string ribbonName)
 		{
-			bool flag = string.IsNullOrEmpty(ribbonName);
 			RibbonItemCollection ribbonItemCollection;
-			if (flag)
+			if (string.IsNullOrEmpty(ribbonName))
 			{
 				ribbonItemCollection = null;
 			}
@@ -280,8 +257,7 @@ namespace Autodesk.Inventor.InvAIRLookResources
 			{
 				RibbonItemCollection ribbonItemCollection2 = null;
 				mSeparators.TryGetValue(ribbonName, out ribbonItemCollection2);
-				bool flag2 = ribbonItemCollection2 == null;
-				if (flag2)
+				if (ribbonItemCollection2 == null)
 				{
 					ribbonItemCollection2 = new RibbonItemCollection();
 					mSeparators.Add(ribbonName, ribbonItemCollection2);
@@ -298,13 +274,11 @@ namespace Autodesk.Inventor.InvAIRLookResources
 		public object GetObjectFromCookie(string cookie)
 		{
 			RibbonItemCollection items = GetItems(CurrentRibbon);
-			bool flag = items != null;
-			if (flag)
+			if (items != null)
 			{
 				foreach (RibbonItem item in (Collection<RibbonItem>)(object)items)
 				{
-					bool flag2 = item.Cookie == cookie;
-					if (flag2)
+					if (item.Cookie == cookie)
 					{
 						return item;
 					}
@@ -427,15 +401,13 @@ namespace Autodesk.Inventor.InvAIRLookResources
 		/// </summary>
 		private RibbonItem? FindExistingItem(RibbonItemCollection items, string itemId)
 		{
-			bool flag = string.IsNullOrEmpty(itemId) || items == null;
-			if (flag)
+			if (string.IsNullOrEmpty(itemId) || items == null)
 			{
 				return null;
 			}
 			foreach (RibbonItem item in (Collection<RibbonItem>)(object)items)
 			{
-				bool flag2 = item.Id == itemId;
-				if (flag2)
+				if (item.Id == itemId)
 				{
 					return item;
 				}
@@ -480,8 +452,7 @@ namespace Autodesk.Inventor.InvAIRLookResources
 		{
 			foreach (RibbonItem item in (Collection<RibbonItem>)(object)items)
 			{
-				bool flag = item.Id == itemId;
-				if (flag)
+				if (item.Id == itemId)
 				{
 					return item;
 				}
@@ -493,8 +464,7 @@ namespace Autodesk.Inventor.InvAIRLookResources
 					{
 						return expandedItem.ExpandedItem;
 					}
-					bool flag2 = expandedItem.ParentItem != null && expandedItem.ParentItem.Id == itemId;
-					if (flag2)
+					if (expandedItem.ParentItem != null && expandedItem.ParentItem.Id == itemId)
 					{
 						return expandedItem.ParentItem;
 					}
@@ -562,8 +532,7 @@ namespace Autodesk.Inventor.InvAIRLookResources
 				{
 					foreach (RibbonItem candidate in (Collection<RibbonItem>)(object)items)
 					{
-						bool flag = candidate == obj;
-						if (flag)
+						if (candidate == obj)
 						{
 							return candidate.Cookie;
 						}
@@ -584,8 +553,7 @@ namespace Autodesk.Inventor.InvAIRLookResources
 		{
 			foreach (RibbonItemCollection items in mSeparators.Values)
 			{
-				bool flag = ((Collection<RibbonItem>)(object)items).Contains((RibbonItem)(object)separator);
-				if (flag)
+				if (((Collection<RibbonItem>)(object)items).Contains((RibbonItem)(object)separator))
 				{
 					return true;
 				}
