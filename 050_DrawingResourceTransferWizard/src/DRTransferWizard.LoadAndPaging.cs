@@ -275,11 +275,7 @@ namespace Drawing_Resource_Transfer_Wizard
 
                 // All three arguments are always passed, and the template uses only the
                 // placeholders it contains.
-                object o0 = item0 != string.Empty ? (object)item0 : (object)"" ;
-                object o1 = item1 != string.Empty ? (object)item1 : (object)"";
-                object o2 = item2 != string.Empty ? (object)item2 : (object)"";
-
-                result = string.Format(template, o0, o1, o2);
+                result = string.Format(template, item0, item1, item2);
             }
             return result;
         }
