@@ -9,11 +9,10 @@ namespace Autodesk.Inventor.InvAIRLookContent
     {
         #region singleton
         /// <summary>
-        /// One shared instance, reached through x.
+        /// One shared instance, reached through Instance.
         /// </summary>
-        static InvToolbarManager _x = new InvToolbarManager();
-        public static InvToolbarManager x { get { return _x; } }
-        public static InvToolbarManager Instance => x;
+        static InvToolbarManager _instance = new InvToolbarManager();
+        public static InvToolbarManager Instance { get { return _instance; } }
         #endregion
 
         #region Variables
