@@ -18,7 +18,7 @@ namespace Autodesk.Inventor.InvAIRLookResources
     {
         private DispatcherTimer m_Timer;
         private InvInternalCmdHandler m_commandHandler;
-        private static GlobalCommandHandler _x = null;
+        private static GlobalCommandHandler _instance = null;
         private static readonly string s_UndoCommandId = QuickAccessToolBarSource.StandardCommandId(QuickAccessStandardCommands.Undo);
         private static readonly string s_RedoCommandId = QuickAccessToolBarSource.StandardCommandId(QuickAccessStandardCommands.Redo);
 
@@ -45,11 +45,11 @@ namespace Autodesk.Inventor.InvAIRLookResources
         /// </summary>
         public static GlobalCommandHandler Initialize(InvInternalCmdHandler handler)
         {
-            if (_x == null)
+            if (_instance == null)
             {
-                _x = new GlobalCommandHandler(handler);
+                _instance = new GlobalCommandHandler(handler);
             }
-            return _x;
+            return _instance;
         }
         private GlobalCommandHandler(InvInternalCmdHandler commandHandler)
         {
