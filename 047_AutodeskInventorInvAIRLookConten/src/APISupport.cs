@@ -59,7 +59,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         /// <returns>The ID of the tab appearing after the specified tab, or defaultId if not found.</returns>
         private static string FindRestoredTabIdAfter(string ribbonId, string tabId, string defaultId)
         {
-            return InvRibbonPersistMgr.x.FindRestoredTabIdAfter(ribbonId, tabId, defaultId);
+            return InvRibbonPersistMgr.Instance.FindRestoredTabIdAfter(ribbonId, tabId, defaultId);
         }
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         /// <returns>The ID of the tab appearing before the specified tab, or defaultId if not found.</returns>
         private static string FindRestoredTabIdBefore(string ribbonId, string tabId, string defaultId)
         {
-            return InvRibbonPersistMgr.x.FindRestoredTabIdBefore(ribbonId, tabId, defaultId);
+            return InvRibbonPersistMgr.Instance.FindRestoredTabIdBefore(ribbonId, tabId, defaultId);
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         /// <returns>The ID of the panel appearing after the specified panel, or defaultId if not found.</returns>
         private static string FindRestoredPanelIdAfter(string ribbonId, string tabId, string panelId, string defaultId)
         {
-            return InvRibbonPersistMgr.x.FindRestoredPanelIdAfter(ribbonId, tabId, panelId, defaultId);
+            return InvRibbonPersistMgr.Instance.FindRestoredPanelIdAfter(ribbonId, tabId, panelId, defaultId);
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         /// <returns>The ID of the panel appearing before the specified panel, or defaultId if not found.</returns>
         private static string FindRestoredPanelIdBefore(string ribbonId, string tabId, string panelId, string defaultId)
         {
-            return InvRibbonPersistMgr.x.FindRestoredPanelIdBefore(ribbonId, tabId, panelId, defaultId);
+            return InvRibbonPersistMgr.Instance.FindRestoredPanelIdBefore(ribbonId, tabId, panelId, defaultId);
         }
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         /// <param name="tabId">The ID of the tab whose state should be restored.</param>
         private static void RestoreTabState(string ribbonId, string tabId)
         {
-            InvRibbonPersistMgr.x.RestoreTabState(ribbonId, tabId);
+            InvRibbonPersistMgr.Instance.RestoreTabState(ribbonId, tabId);
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         /// <param name="panelId">The ID of the panel whose state should be restored.</param>
         private static void RestorePanelState(string ribbonId, string tabId, string panelId)
         {
-            InvRibbonPersistMgr.x.RestorePanelState(ribbonId, tabId, panelId);
+            InvRibbonPersistMgr.Instance.RestorePanelState(ribbonId, tabId, panelId);
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         /// <param name="cmdId">The ID of the command button within the panel to restore.</param>
         private static void RestoreCommandButtonState(string ribbonId, string tabId, string panelId, string cmdId)
         {
-            InvRibbonPersistMgr.x.RestoreCommandButtonState(ribbonId, tabId, panelId, cmdId);
+            InvRibbonPersistMgr.Instance.RestoreCommandButtonState(ribbonId, tabId, panelId, cmdId);
         }
 
         /// <summary>

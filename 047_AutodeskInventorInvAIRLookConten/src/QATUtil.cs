@@ -321,7 +321,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
       ComponentManager.QuickAccessToolBarLocation = QuickAccessToolBarLocation.Left;
       // Order matters: persisted states and cached sources are cleared before the resources are
       // reset, so the GetQatSource calls below rebuild each toolbar from fresh clones.
-      InvRibbonPersistMgr.x.ClearQATStates();
+      InvRibbonPersistMgr.Instance.ClearQATStates();
       QATSources.Clear();
       QATPersistentSource.Clear();
       Module.ResetQatResources();
@@ -478,11 +478,11 @@ namespace Autodesk.Inventor.InvAIRLookContent
       s_qatPersistentSource.CurrentRibbon = ribbon;
       if (bFromCachedStates)
       {
-        InvRibbonPersistMgr.x.LoadQATFromCachedStates(qat, ribbon, s_qatPersistentSource);
+        InvRibbonPersistMgr.Instance.LoadQATFromCachedStates(qat, ribbon, s_qatPersistentSource);
       }
       else
       {
-        InvRibbonPersistMgr.x.LoadQAT(customizeXml, qat, ribbon, s_qatPersistentSource);
+        InvRibbonPersistMgr.Instance.LoadQAT(customizeXml, qat, ribbon, s_qatPersistentSource);
       }
       // Not in a finally block, so if loading throws, the override and current ribbon stay pointed
       // at the ribbon being loaded.
@@ -666,7 +666,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
             // Reads the property once before copying; the value itself is discarded.
             _ = ComponentManager.QuickAccessToolBar;
             qatSource.CopyFrom(ComponentManager.QuickAccessToolBar);
-            InvRibbonPersistMgr.x.SaveQATState(qatSource, ribbon.Id, s_qatPersistentSource);
+            InvRibbonPersistMgr.Instance.SaveQATState(qatSource, ribbon.Id, s_qatPersistentSource);
           }
           catch (Exception)
           {

@@ -17,8 +17,6 @@ namespace Autodesk.Inventor.InvAIRLookResources
 
         public static InvRibbonPersistMgr Instance { get; } = new InvRibbonPersistMgr();
 
-        public static InvRibbonPersistMgr x => Instance;
-
         /// <summary>Raised when a tab's custom panel was restored.</summary>
         public static event RibbonPersistEventHandler CustomPanelLoaded;
 
