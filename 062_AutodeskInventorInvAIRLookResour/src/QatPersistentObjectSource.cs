@@ -500,7 +500,7 @@ namespace Autodesk.Inventor.InvAIRLookResources
 					continue;
 				}
 				RibbonRowPanel rowPanel = item as RibbonRowPanel;
-				if (!(rowPanel != null) || rowPanel.Items == null)
+				if (rowPanel == null || rowPanel.Items == null)
 				{
 					continue;
 				}
