@@ -31,9 +31,9 @@ namespace DallaNo
             if (UiaCoreProviderApi.UiaClientsAreListening() && (Provider != null))
             {
                 // Raised only when a UI Automation client is listening and a provider exists;
-                // 30045 is passed as the custom event id along with the new text.
+                // the value property's id is passed as the custom event id along with the new text.
                 AutomationElementInfo elementInfo = ElementInfoHelper.GetAutomationElementInfoFromFocus(base.Handle);
-                ElementInfoHelper.RaiseCustomAutomationEvent(Provider, 30045, ((ChangingEventArgs) e).NewValue.ToString(), elementInfo);
+                ElementInfoHelper.RaiseCustomAutomationEvent(Provider, Autodesk.Ipc.Interop.UiaConstants.UiaPropertyId.UIA_ValueValuePropertyId, ((ChangingEventArgs) e).NewValue.ToString(), elementInfo);
             }
         }
 

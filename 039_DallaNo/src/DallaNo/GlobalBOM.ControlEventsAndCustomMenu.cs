@@ -463,7 +463,7 @@ namespace DallaNo
 				string msg = string.Format("MouseClick:{0}:{1}:{2}", e.Button.ToString(), Control.ModifierKeys.ToString(), control.SelectedIndex);
 				AutomationElementInfo elementInfo = ElementInfoHelper.GetAutomationElementInfoFromHandle(control.Handle, this.Handle);
 				//Raise a custom automation event
-				ElementInfoHelper.RaiseCustomAutomationEvent(this.Provider, 30045, msg, elementInfo);
+				ElementInfoHelper.RaiseCustomAutomationEvent(this.Provider, Autodesk.Ipc.Interop.UiaConstants.UiaPropertyId.UIA_ValueValuePropertyId, msg, elementInfo);
 			}
 		}
 
