@@ -48,7 +48,7 @@ public static class InvMcpFramework
     {
         // Registration goes through the shared McpDefinitions instance, so it is visible to every
         // consumer of that instance.
-        McpDefinition.McpDefinitions invApp = McpDefinition.McpDefinitions.x;
+        McpDefinition.McpDefinitions invApp = McpDefinition.McpDefinitions.Instance;
         McpDefinition.McpDefinitionCustomTransport mcpDefinition = new();
         mcpDefinition.Id = serverName;
         mcpDefinition.Name = displayName;
@@ -69,7 +69,7 @@ public static class InvMcpFramework
     public static void RegisterHttpMcpServer(string serverId, string displayName, string url,
                                              bool? needIdToken = null, bool? callbackBeforeExecute = null)
     {
-        McpDefinition.McpDefinitions invApp = McpDefinition.McpDefinitions.x;
+        McpDefinition.McpDefinitions invApp = McpDefinition.McpDefinitions.Instance;
         McpDefinition.McpDefinitionHttpTransport mcpDefinition = new();
         mcpDefinition.Id = serverId;
         mcpDefinition.Name = displayName;
@@ -82,7 +82,7 @@ public static class InvMcpFramework
 
     public static void UnregisterMcpServer(string serverName)
     {
-        McpDefinition.McpDefinitions invApp = McpDefinition.McpDefinitions.x;
+        McpDefinition.McpDefinitions invApp = McpDefinition.McpDefinitions.Instance;
         invApp.RemoveMCPDefinition(serverName);
     }
 }

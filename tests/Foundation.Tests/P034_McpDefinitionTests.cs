@@ -6,10 +6,10 @@ namespace Foundation.Tests
     using Autodesk.Inventor.McpDefinition;
     using Xunit;
 
-    // McpDefinitions.x is one registry for the whole process: every test uses its own Ids.
+    // McpDefinitions.Instance is one registry for the whole process: every test uses its own Ids.
     public class P034_McpDefinitionTests
     {
-        private static readonly McpDefinitions Registry = McpDefinitions.x;
+        private static readonly McpDefinitions Registry = McpDefinitions.Instance;
 
         private static string NewId() => "p034-" + Guid.NewGuid().ToString("N");
 

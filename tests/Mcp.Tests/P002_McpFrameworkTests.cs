@@ -18,12 +18,12 @@ namespace Mcp.Tests
         {
             var server = new EchoServer();
             InvMcpFramework.RegisterMcpServer("p002.echo", "Echo", server, visibleInPublicMcp: true);
-            var definition = (McpDefinitionCustomTransport)McpDefinitions.x.Find("p002.echo");
+            var definition = (McpDefinitionCustomTransport)McpDefinitions.Instance.Find("p002.echo");
             Assert.Same(server, definition.McpServer);
             Assert.True(definition.VisibleInPublicMcp);
 
             InvMcpFramework.UnregisterMcpServer("p002.echo");
-            Assert.Null(McpDefinitions.x.Find("p002.echo"));
+            Assert.Null(McpDefinitions.Instance.Find("p002.echo"));
         }
 
         [Fact]

@@ -33,11 +33,11 @@ namespace Mcp.Tests
             HostThread.Start();
             var added = new List<string>();
             Action<McpDefinition> onAdded = definition => added.Add(definition.Id);
-            McpDefinitions.x.OnMcpDefinitionAdded += onAdded;
+            McpDefinitions.Instance.OnMcpDefinitionAdded += onAdded;
             var addIn = new AddInServer();
             addIn.Activate(new AddInSiteObject(HostThread.Application), true);
             addIn.Deactivate();
-            McpDefinitions.x.OnMcpDefinitionAdded -= onAdded;
+            McpDefinitions.Instance.OnMcpDefinitionAdded -= onAdded;
             Assert.Empty(added);
         }
 

@@ -22,7 +22,7 @@ internal static class AssistantUtil
       [AssistantMessages.MCPSERVERS] = mcpServers
     };
 
-    McpDefinitions.x.ForEach(def =>
+    McpDefinitions.Instance.ForEach(def =>
     {
       switch (def.TransportType)
       {
@@ -99,7 +99,7 @@ internal static class AssistantUtil
 
     bool sentAny = false;
 
-    McpDefinitions.x.ForEach(def =>
+    McpDefinitions.Instance.ForEach(def =>
     {
       if (def is not McpDefinitionCustomTransport mcpDef)
       {

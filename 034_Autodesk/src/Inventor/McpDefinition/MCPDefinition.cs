@@ -65,16 +65,14 @@ namespace Autodesk.Inventor.McpDefinition
 
     public class McpDefinitions
     {
-        private static McpDefinitions _x;
+        private static McpDefinitions _instance;
 
-        public static McpDefinitions x
+        public static McpDefinitions Instance
         {
             // Lazy creation without a lock: two threads racing on first access may each build an
             // instance, and one of them may end up discarded along with anything registered on it.
-            get { return _x ?? (_x = new McpDefinitions()); }
+            get { return _instance ?? (_instance = new McpDefinitions()); }
         }
-
-        public static McpDefinitions Instance => x;
 
         #region declaration
 

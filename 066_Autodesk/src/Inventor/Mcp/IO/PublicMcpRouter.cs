@@ -449,7 +449,7 @@ namespace Autodesk.Inventor.Mcp.IO
         List<ToolSource> _ResolveServers()
         {
             var sources = new List<ToolSource>();
-            McpDefinitions.x.ForEach(def =>
+            McpDefinitions.Instance.ForEach(def =>
             {
                 if (def is McpDefinitionCustomTransport customTransport && customTransport.VisibleInPublicMcp && customTransport.McpServer != null)
                 {
@@ -463,7 +463,7 @@ namespace Autodesk.Inventor.Mcp.IO
         {
             // Looks the server up again by name at call time, so a server unregistered since the
             // surface was built is detected.
-            ICustomMcpAbstraction mcp = McpDefinitions.x.FindCustomMcp(serverName);
+            ICustomMcpAbstraction mcp = McpDefinitions.Instance.FindCustomMcp(serverName);
             if (mcp != null)
             {
                 return new ToolSource(serverName, mcp);
