@@ -13,13 +13,13 @@ namespace Autodesk.Inventor.Mcp.IO
     {
         public bool Initialize(global::Inventor.Application inventorApplication)
         {
-            IOMcpServer.x.Start();
+            IOMcpServer.Instance.Start();
             return true;
         }
         // Call when Inventor asks to unload the extension
         public void Uninitialize()
         {
-            IOMcpServer.x.Stop();
+            IOMcpServer.Instance.Stop();
         }
     }
 
@@ -35,7 +35,7 @@ namespace Autodesk.Inventor.Mcp.IO
         /// from a single caller before any worker thread runs.
         /// </summary>
         private static IOMcpServer _Instance;
-        public static IOMcpServer x
+        public static IOMcpServer Instance
         {
             get
             {
