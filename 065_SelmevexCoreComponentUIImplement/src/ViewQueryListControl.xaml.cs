@@ -15,12 +15,12 @@ namespace Selmevex.Core.Component.UI.Implementation.CommonControls
     public partial class ViewQueryListControl : IQueryListView
     {
         /// <summary>
-        /// _timer scrolls a newly added item into view, and one tick later _timer2 starts the
+        /// _timer scrolls a newly added item into view, and one tick later _renameTimer starts the
         /// rename, so the item's container exists before the TextBox is searched.
         /// </summary>
         private readonly IDispatcherTimer _timer;
-        private readonly IDispatcherTimer _timer2;
-        private int _i;
+        private readonly IDispatcherTimer _renameTimer;
+        private int _addedIndex;
         private QueryListItem _draggedItem;
         /// <summary>
         /// Replaceable factory so tests can substitute a timer that does not depend on the
@@ -31,16 +31,16 @@ namespace Selmevex.Core.Component.UI.Implementation.CommonControls
         public ViewQueryListControl()
         {
             _timer = CreateTimer();
-            _timer2 = CreateTimer();
+            _renameTimer = CreateTimer();
             InitializeComponent();
             KeyDown += OnKeyDown;
             SizeChanged += OnSizeChanged;
             // The 1 ms interval only defers the work to a later dispatcher pass; the real delay
             // depends on the dispatcher.
             _timer.Interval = new TimeSpan(0, 0, 0, 0, 1);
-            _timer2.Interval = new TimeSpan(0, 0, 0, 0, 1);
+            _renameTimer.Interval = new TimeSpan(0, 0, 0, 0, 1);
             _timer.Tick += OnTick;
-            _timer2.Tick += OnTick2;
+            _renameTimer.Tick += OnRenameTick;
         }
 
         private void OnSizeChanged(object sender, SizeChangedEventArgs e)
@@ -58,16 +58,16 @@ namespace Selmevex.Core.Component.UI.Implementation.CommonControls
         private void OnTick(object sender, EventArgs e)
         {
             _timer.Stop();
-            // _i is the index captured in OnListChanged; if the list shrinks before the tick, the
-            // indexer can throw.
-            SaveQueryList.ScrollIntoView(ViewModel.ViewQueries[_i]);
-            _timer2.Start();
+            // _addedIndex is the index captured in OnListChanged; if the list shrinks before the
+            // tick, the indexer can throw.
+            SaveQueryList.ScrollIntoView(ViewModel.ViewQueries[_addedIndex]);
+            _renameTimer.Start();
         }
 
-        private void OnTick2(object sender, EventArgs e)
+        private void OnRenameTick(object sender, EventArgs e)
         {
-            _timer2.Stop();
-            Rename(ViewModel.ViewQueries[_i]);
+            _renameTimer.Stop();
+            Rename(ViewModel.ViewQueries[_addedIndex]);
         }
 
         private void RenameSelected()
@@ -146,7 +146,7 @@ namespace Selmevex.Core.Component.UI.Implementation.CommonControls
             // Items added while query lists are initializing are not put into rename mode.
             if (e.ListChangedType == ListChangedType.ItemAdded && !ViewModel.InitializingQueryLists)
             {
-                _i = e.NewIndex;
+                _addedIndex = e.NewIndex;
                 //Next tick is needed to fix some UI issue
                 _timer.Start();
             }
