@@ -569,21 +569,20 @@ namespace StyleLibraryManager
             public int Compare(object x, object y)
             {
                 int result;
-                string text = string.Empty;
-                string text2 = string.Empty;
-                int num = this.col;
-                for (int i = num; i >= 0; i--)
+                string xKey = string.Empty;
+                string yKey = string.Empty;
+                for (int i = this.col; i >= 0; i--)
                 {
-                    text += ((ListViewItem)x).SubItems[i].Text;
-                    text2 += ((ListViewItem)y).SubItems[i].Text;
+                    xKey += ((ListViewItem)x).SubItems[i].Text;
+                    yKey += ((ListViewItem)y).SubItems[i].Text;
                 }
                 if (this.ascending)
                 {
-                    result = string.Compare(text, text2);
+                    result = string.Compare(xKey, yKey);
                 }
                 else
                 {
-                    result = 0 - string.Compare(text, text2);
+                    result = 0 - string.Compare(xKey, yKey);
                 }
                 return result;
             }
