@@ -1008,8 +1008,8 @@ namespace StyleLibraryManager
             if (nIndex == -1)
             {
                 // With an empty list, Count - 1 is -1 and the loop body never runs.
-                int num = checked(Library1ListBox.Items.Count - 1);
-                for (int i = 0; i <= num; i = checked(i + 1))
+                int lastIndex = checked(Library1ListBox.Items.Count - 1);
+                for (int i = 0; i <= lastIndex; i = checked(i + 1))
                 {
                     if (Library1ListBox.GetSelected(i))
                     {
@@ -1025,8 +1025,8 @@ namespace StyleLibraryManager
             // multi-selection leaves that selection intact.
             if (e.Button == MouseButtons.Right && !Library1ListBox.SelectedIndices.Contains(nIndex))
             {
-                int num2 = checked(Library1ListBox.Items.Count - 1);
-                for (int j = 0; j <= num2; j = checked(j + 1))
+                int lastIndex = checked(Library1ListBox.Items.Count - 1);
+                for (int j = 0; j <= lastIndex; j = checked(j + 1))
                 {
                     if (Library1ListBox.GetSelected(j) && j != nIndex)
                     {
@@ -1061,8 +1061,8 @@ namespace StyleLibraryManager
             int nIndex = Library2ListBox.IndexFromPoint(point);
             if (nIndex == -1)
             {
-                int num = checked(Library2ListBox.Items.Count - 1);
-                for (int i = 0; i <= num; i = checked(i + 1))
+                int lastIndex = checked(Library2ListBox.Items.Count - 1);
+                for (int i = 0; i <= lastIndex; i = checked(i + 1))
                 {
                     if (Library2ListBox.GetSelected(i))
                     {
@@ -1075,8 +1075,8 @@ namespace StyleLibraryManager
 
             if (e.Button == MouseButtons.Right && !Library2ListBox.SelectedIndices.Contains(nIndex))
             {
-                int num2 = checked(Library2ListBox.Items.Count - 1);
-                for (int j = 0; j <= num2; j = checked(j + 1))
+                int lastIndex = checked(Library2ListBox.Items.Count - 1);
+                for (int j = 0; j <= lastIndex; j = checked(j + 1))
                 {
                     if (Library2ListBox.GetSelected(j) && j != nIndex)
                     {
