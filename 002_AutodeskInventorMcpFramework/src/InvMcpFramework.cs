@@ -48,14 +48,14 @@ public static class InvMcpFramework
     {
         // Registration goes through the shared McpDefinitions instance, so it is visible to every
         // consumer of that instance.
-        McpDefinition.McpDefinitions invApp = McpDefinition.McpDefinitions.Instance;
+        McpDefinition.McpDefinitions registry = McpDefinition.McpDefinitions.Instance;
         McpDefinition.McpDefinitionCustomTransport mcpDefinition = new();
         mcpDefinition.Id = serverName;
         mcpDefinition.Name = displayName;
         mcpDefinition.McpServer = mcpServer;
         mcpDefinition.AcceptCallbackFrom = acceptCallbackFrom;
         mcpDefinition.VisibleInPublicMcp = visibleInPublicMcp;
-        invApp.AddMcpDefinition(mcpDefinition);
+        registry.AddMcpDefinition(mcpDefinition);
     }
 
     /// <summary>
@@ -69,7 +69,7 @@ public static class InvMcpFramework
     public static void RegisterHttpMcpServer(string serverId, string displayName, string url,
                                              bool? needIdToken = null, bool? callbackBeforeExecute = null)
     {
-        McpDefinition.McpDefinitions invApp = McpDefinition.McpDefinitions.Instance;
+        McpDefinition.McpDefinitions registry = McpDefinition.McpDefinitions.Instance;
         McpDefinition.McpDefinitionHttpTransport mcpDefinition = new();
         mcpDefinition.Id = serverId;
         mcpDefinition.Name = displayName;
@@ -77,12 +77,12 @@ public static class InvMcpFramework
         // Null leaves the option unset rather than forcing it to false.
         mcpDefinition.NeedIdToken = needIdToken;
         mcpDefinition.CallbackBeforeExecute = callbackBeforeExecute;
-        invApp.AddMcpDefinition(mcpDefinition);
+        registry.AddMcpDefinition(mcpDefinition);
     }
 
     public static void UnregisterMcpServer(string serverName)
     {
-        McpDefinition.McpDefinitions invApp = McpDefinition.McpDefinitions.Instance;
-        invApp.RemoveMCPDefinition(serverName);
+        McpDefinition.McpDefinitions registry = McpDefinition.McpDefinitions.Instance;
+        registry.RemoveMCPDefinition(serverName);
     }
 }
