@@ -153,7 +153,7 @@ namespace iLogic
                     return;
                 }
 
-                if (tag == (object)m_doc)
+                if (tag == m_doc)
                 {
                     if (AddRuleIsAllowed())
                     {

@@ -335,7 +335,7 @@ namespace iLogic
         private void RunRule_Click(object sender, EventArgs e)
         {
             // In the external tree no rule is stored, so the current node is run as a file rule.
-            if (m_curRuleNode is null && (object)m_curControl == (object)TreeViewExternal)
+            if (m_curRuleNode is null && m_curControl == TreeViewExternal)
             {
                 RunExternalRule(m_curTreeNode);
             }
@@ -364,7 +364,7 @@ namespace iLogic
         /// </summary>
         private void RegenRule_Click(object sender, EventArgs e)
         {
-            if (m_curRuleNode is null && (object)m_curControl == (object)TreeViewExternal)
+            if (m_curRuleNode is null && m_curControl == TreeViewExternal)
             {
                 RunExternalRule(m_curTreeNode);
                 return;
@@ -402,11 +402,11 @@ namespace iLogic
         /// </summary>
         private void EditRule_Click(object sender, EventArgs e)
         {
-            if ((object)m_curControl == (object)TreeViewInternal)
+            if (m_curControl == TreeViewInternal)
             {
                 TreeView1_DoubleClick(sender, e);
             }
-            else if ((object)m_curControl == (object)TreeViewExternal)
+            else if (m_curControl == TreeViewExternal)
             {
                 TreeViewExternal_DoubleClick(sender, e);
             }

@@ -289,7 +289,7 @@ internal partial class IlogicBrowserTreeEditDialog : ThemeableCommonForm, INonMo
     private void SetDoc(Document doc)
     {
         // Compares the objects by reference, not by value.
-        if ((object)m_doc != (object)doc)
+        if (m_doc != doc)
         {
             // Switch event connections:
             SwitchDocEvents(doc);
