@@ -42,7 +42,7 @@ namespace ILogicAddin.Tests
                 part.SaveAs(saved, false);
                 part.Close(true);
                 var reopened = (PartDocument)host.Application.Documents.Open(saved);
-                Assert.Same(Faces(reopened)[1], new iLogic.EntityNameStorage.EntityNameListAttributeSet((Document)reopened).GetEntity("TopFace"));
+                Assert.Same(Faces(reopened)[1], new iLogic.EntityNameStorage.EntityNameListAttributeSet(reopened).GetEntity("TopFace"));
             }
         }
 

@@ -13,7 +13,7 @@ namespace ILogicAddin.Tests
     {
         private static Document NewPart(AddinHost host)
         {
-            Document doc = (Document)host.Application.Documents.Add(DocumentTypeEnum.kPartDocumentObject);
+            Document doc = host.Application.Documents.Add(DocumentTypeEnum.kPartDocumentObject);
             doc.Parameters.UserParameters.AddByValue("Width", 2.0, "mm");
             doc.Parameters.UserParameters.AddByValue("Label", "box", "Text").IsKey = true;
             return doc;
@@ -53,7 +53,7 @@ namespace ILogicAddin.Tests
                 Document first = NewPart(host);
                 first.Parameters["Width"].Value = 3.0;
                 iLogic.XML.XmlParametersAuto.XmlSave(first, host.PathOf("all.xml"), Autodesk.iLogic.Interfaces.XmlSaveOption.All);
-                Document second = (Document)host.Application.Documents.Add(DocumentTypeEnum.kPartDocumentObject);
+                Document second = host.Application.Documents.Add(DocumentTypeEnum.kPartDocumentObject);
                 host.Application.FileChooser = dialog => host.PathOf("all.xml");
                 host.Run("iLogic.XmlImport");
                 Assert.Equal(3.0, (double)second.Parameters["Width"].Value, 6);

@@ -99,7 +99,7 @@ namespace Mcp.Tests
             {
                 InventorContext.Invoke(app =>
                 {
-                    var part = (Document)app.Documents.Add(DocumentTypeEnum.kPartDocumentObject, "", true);
+                    var part = app.Documents.Add(DocumentTypeEnum.kPartDocumentObject, "", true);
                     return ILogicAddIn.Host.Api.AddRuleWithoutRunning(part, "Grow", "Parameter(\"d0\") = 2");
                 });
                 foreach (InProcessServer server in new[] { m_ilogic, m_inventor })
@@ -119,7 +119,7 @@ namespace Mcp.Tests
             {
                 Document part = InventorContext.Invoke(app =>
                 {
-                    var doc = (Document)app.Documents.Add(DocumentTypeEnum.kPartDocumentObject, "", true);
+                    var doc = app.Documents.Add(DocumentTypeEnum.kPartDocumentObject, "", true);
                     ((ParametersObject)doc.Parameters).Add("Width", 12.5);
                     return doc;
                 });

@@ -81,7 +81,7 @@ namespace Mcp.Tests
         // A part made in the stand-in, active, with one user parameter.
         private static Document NewPart(string parameter, double value) => InventorContext.Invoke(app =>
         {
-            var part = (Document)app.Documents.Add(DocumentTypeEnum.kPartDocumentObject, "", true);
+            var part = app.Documents.Add(DocumentTypeEnum.kPartDocumentObject, "", true);
             ((ParametersObject)part.Parameters).Add(parameter, value);
             return part;
         });
@@ -124,7 +124,7 @@ namespace Mcp.Tests
             string partFile = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "p038-bolt-" + Guid.NewGuid().ToString("N") + ".ipt");
             InventorContext.Invoke(app =>
             {
-                var bolt = (Document)app.Documents.Add(DocumentTypeEnum.kPartDocumentObject, "", true);
+                var bolt = app.Documents.Add(DocumentTypeEnum.kPartDocumentObject, "", true);
                 bolt.SaveAs(partFile, false);
                 var assembly = (AssemblyDocument)app.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject, "", true);
                 var occurrences = assembly.ComponentDefinition.Occurrences;

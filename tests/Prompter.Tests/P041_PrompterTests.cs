@@ -86,7 +86,7 @@ namespace Prompter.Tests
         public void CustomPrompterIsCreatedAndDeleted()
         {
             // 48 is the warning icon; any enum of that value stands for WPF's MessageBoxImage here.
-            object Create() => Call("Module", "CreatePrompter", "AddIn.Confirm", "Add-in", (Enum)(TypeCode)48, "Replace %s?",
+            object Create() => Call("Module", "CreatePrompter", "AddIn.Confirm", "Add-in", (TypeCode)48, "Replace %s?",
                 "Replace a part", "AddInHelp", PrompterType.MB_OKCANCEL, PrompterDefaultButton.MB_DEFBUTTON2, 0x7777u);
 
             var created = Assert.IsType<InvPrompterDefinitionAPI>(Create());

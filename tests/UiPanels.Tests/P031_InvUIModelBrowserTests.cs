@@ -74,7 +74,7 @@ namespace UiPanels.Tests
             Assert.Equal(3, b.FlatIndex);
             Assert.Equal(new[] { false, true }, a2.LastChildArray);
             Assert.Same(b, a2.NextFlatNode);
-            Assert.Equal(1, (int)a1.NodeDepth);
+            Assert.Equal(1, a1.NodeDepth);
 
             // B's placeholder is a child only when dummies are counted; expanding B shows nothing until the host fills it.
             Assert.Equal(1, b.GetChildrenCount(true));
