@@ -67,7 +67,7 @@ public static class DocumentUtil
 
         try
         {
-            var doc = Find(filePath) ?? (Inventor.Document)OpenFile(InventorContext.InventorApplication, filePath, openVisibleAndActivated);
+            var doc = Find(filePath) ?? OpenFile(InventorContext.InventorApplication, filePath, openVisibleAndActivated);
             if (doc != null)
             {
                 // Activation is needed for a document that was already open, because OpenFile
