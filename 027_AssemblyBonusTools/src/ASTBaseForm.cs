@@ -36,7 +36,7 @@ public class ASTBaseForm : Form
             {
                 // Get active font setting.
                 string FontName = StandardAddInServer.InventorApplication.GeneralOptions.TextAppearance;
-                int FontSize = (int)StandardAddInServer.InventorApplication.GeneralOptions.TextSize;
+                int FontSize = StandardAddInServer.InventorApplication.GeneralOptions.TextSize;
 
                 // Pass font onto form.
                 this.Font = new Font(FontName, FontSize);
