@@ -36,7 +36,7 @@ namespace Codeblocks.Tests
             Directory.CreateDirectory(WebApp);
             File.WriteAllText(Path.Combine(WebApp, "index.html"), "<html>blocks</html>");
             System.Environment.SetEnvironmentVariable("_ILOGIC_CODEBLOCKS", WebApp);
-            ((CommandManagerObject)Host.Application.CommandManager).Prompter = (message, buttons, title) => 6;
+            ((CommandManagerObject)Host.Application.CommandManager).Prompter = (message, buttons, title) => (int)System.Windows.Forms.DialogResult.Yes;
             FirstErrors = AddRule(Host.NewPart(), "First").Item2;
 
             var view = CodeblocksWebView.Instance;

@@ -244,7 +244,7 @@ namespace ILogicForms.Tests
             using var host = new AddinHost();
             Document doc = SamplePart(host);
             Control sample = Launcher(host);
-            var answers = new System.Collections.Generic.Queue<int>(new[] { 2, 6 });
+            var answers = new System.Collections.Generic.Queue<int>(new[] { (int)DialogResult.Cancel, (int)DialogResult.Yes });
             ((CommandManagerObject)host.Application.CommandManager).Prompter = (message, buttons, title) => answers.Dequeue();
             bool openAfterFirstAnswer = false;
 
