@@ -18,11 +18,11 @@ namespace SmallLibs.Tests
 
         private static int FreePort()
         {
-            var port = new TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            var free = ((IPEndPoint)port.LocalEndpoint).Port;
-            port.Stop();
-            return free;
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         private static App Add(Apps apps, string name, string productCode, string upgradeCode, string smallIcon = "", string largeIcon = "")

@@ -23,11 +23,11 @@ namespace SmallLibs.Tests
         public P049_SentimentSDKTests()
         {
             Environment.SetEnvironmentVariable("APPDATA", AppData);
-            var port = new TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            var free = ((IPEndPoint)port.LocalEndpoint).Port;
-            port.Stop();
-            server = new EngagementServer(free);
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            server = new EngagementServer(port);
             Environment.SetEnvironmentVariable("SENTIMENTSDK_ENGAGEMENT_URL", server.EngagementUrl);
             Environment.SetEnvironmentVariable("SENTIMENTSDK_CONFIGURATION_URL", server.ConfigurationUrl);
             server.ProductKeys["INVPROSA/Production"] = "INV";
