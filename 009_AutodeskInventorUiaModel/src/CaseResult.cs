@@ -67,7 +67,7 @@ namespace Autodesk.Inventor.UiaModel
                 result.Serialize(writer);
             }
 
-            SummaryResult.x.Serialize(writer);
+            SummaryResult.Instance.Serialize(writer);
             writer.WriteEndElement();
         }
     }

@@ -16,13 +16,13 @@ namespace Autodesk.Inventor.UiaModel
         /// <summary>
         /// Single shared instance; Reset clears it between cases.
         /// </summary>
-        public static FrameWndLayoutResult x { get; private set; } = new FrameWndLayoutResult();
+        public static FrameWndLayoutResult Instance { get; private set; } = new FrameWndLayoutResult();
 
         public List<XmlResult> Layout = new List<XmlResult>();
 
         public static void Reset()
         {
-            x.Layout.Clear();
+            Instance.Layout.Clear();
         }
 
         public static bool IsEmpty
@@ -30,7 +30,7 @@ namespace Autodesk.Inventor.UiaModel
             get
             {
                 // True when no layout results have been added since the last Reset.
-                return x.Layout.Count == 0;
+                return Instance.Layout.Count == 0;
             }
         }
 

@@ -14,7 +14,7 @@ namespace Autodesk.Inventor.UiaModel
         /// <summary>
         /// Single shared counter instance, written at the end of every CaseResult.
         /// </summary>
-        public static SummaryResult x { get; private set; } = new SummaryResult();
+        public static SummaryResult Instance { get; private set; } = new SummaryResult();
 
         public int CompletedActionCount { get; set; }
 
@@ -25,8 +25,8 @@ namespace Autodesk.Inventor.UiaModel
         /// </summary>
         public static void Reset()
         {
-            x.CompletedActionCount = 0;
-            x.FailedActionCount = 0;
+            Instance.CompletedActionCount = 0;
+            Instance.FailedActionCount = 0;
         }
 
         public override void Serialize(XmlWriter writer)

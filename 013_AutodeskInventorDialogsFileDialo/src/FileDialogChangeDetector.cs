@@ -450,11 +450,11 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
             // empty search.
             if (string.IsNullOrEmpty(_SearchConditionText))
             {
-                FileDialogTerm.x.NavigateTo(_FileDialogUI.FileDialogData.FileDialogInterface, lastDirectoryPIDL);
+                FileDialogTerm.Instance.NavigateTo(_FileDialogUI.FileDialogData.FileDialogInterface, lastDirectoryPIDL);
             }
             else
             {
-                FileDialogTerm.x.SearchConditionTextChanged(_FileDialogUI.FileDialogData.FileDialogInterface, lastDirectoryPIDL, _SearchConditionText);
+                FileDialogTerm.Instance.SearchConditionTextChanged(_FileDialogUI.FileDialogData.FileDialogInterface, lastDirectoryPIDL, _SearchConditionText);
             }
         }
 

@@ -359,7 +359,7 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
 
             // The folder is created in the current directory by the client, through
             // FileDialogTerm.
-            FileDialogTerm.x.NewFolder(DlgData.FileDialogInterface, fileDialog.FileDialogData.CurrentDir);
+            FileDialogTerm.Instance.NewFolder(DlgData.FileDialogInterface, fileDialog.FileDialogData.CurrentDir);
         }
     }
 
@@ -500,7 +500,7 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
             if (!(parameter is FileDialogUI fileDialog)) return;
 
             // Call client.
-            FileDialogTerm.x.ClickedButton(DlgData.FileDialogInterface, 0, 1, out BinaryReader _);
+            FileDialogTerm.Instance.ClickedButton(DlgData.FileDialogInterface, 0, 1, out BinaryReader _);
 
             // Visibility is checked after the client call, because the client may have just turned
             // the project box on.
@@ -558,7 +558,7 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
             }
 
             // Call client.
-            FileDialogTerm.x.ClickedButton(DlgData.FileDialogInterface, 0, 9, out BinaryReader _);
+            FileDialogTerm.Instance.ClickedButton(DlgData.FileDialogInterface, 0, 9, out BinaryReader _);
         }
     }
 
@@ -587,7 +587,7 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
             dialog.Close();
 
             // Call client.
-            FileDialogTerm.x.ClickedButton(dialog.FileDialogData.FileDialogInterface, 2, 0, out BinaryReader _);
+            FileDialogTerm.Instance.ClickedButton(dialog.FileDialogData.FileDialogInterface, 2, 0, out BinaryReader _);
         }
     }
 
@@ -606,7 +606,7 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
         public override void Execute(object parameter)
         {
             // Call client.
-            FileDialogTerm.x.ClickedButton(DlgData.FileDialogInterface, 2, 1, out BinaryReader _);
+            FileDialogTerm.Instance.ClickedButton(DlgData.FileDialogInterface, 2, 1, out BinaryReader _);
         }
     }
 

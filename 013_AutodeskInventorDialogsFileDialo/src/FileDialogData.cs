@@ -188,7 +188,7 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
         {
             using (new DataSetterLock(category, controlId))
             {
-                BinaryReader reply = FileDialogTerm.x.GetControlDataForUI(FileDialogInterface, category, controlId);
+                BinaryReader reply = FileDialogTerm.Instance.GetControlDataForUI(FileDialogInterface, category, controlId);
                 if ((reply?.BaseStream?.Length ?? 0) == 0)
                 {
                     return;

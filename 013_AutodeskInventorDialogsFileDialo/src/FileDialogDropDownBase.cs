@@ -250,11 +250,11 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
             {
                 if (_ValueType == SelectorItemValueType.eInt)
                 {
-                    FileDialogTerm.x.SetControlDataFromUI(Owner.FileDialogInterface, (Int32)_ControlCategory, _ControlId, selectedItem.IntValue);
+                    FileDialogTerm.Instance.SetControlDataFromUI(Owner.FileDialogInterface, (Int32)_ControlCategory, _ControlId, selectedItem.IntValue);
                 }
                 else if (_ValueType == SelectorItemValueType.eString)
                 {
-                    FileDialogTerm.x.SetControlDataFromUI(Owner.FileDialogInterface, (Int32)_ControlCategory, _ControlId, selectedItem.StringValue);
+                    FileDialogTerm.Instance.SetControlDataFromUI(Owner.FileDialogInterface, (Int32)_ControlCategory, _ControlId, selectedItem.StringValue);
                 }
                 _NotifySelectionChange();
             }
@@ -270,7 +270,7 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
             {
                 using (new DataSetterLock(0, 0))
                 {
-                    FileDialogTerm.x.GetProjectsForUI(Owner.FileDialogInterface, out BinaryReader resParam);
+                    FileDialogTerm.Instance.GetProjectsForUI(Owner.FileDialogInterface, out BinaryReader resParam);
                     // An empty or missing reply leaves the current list and selection unchanged.
                     if ((resParam?.BaseStream?.Length ?? 0) == 0) return;
                     GetControlDataForUI(resParam);

@@ -577,7 +577,7 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
                 // if canceled or no dispatcher exists, the path becomes empty.
                 DispatcherMain?.Invoke(delegate ()
                 {
-                    FileDialogTerm.x.ResolveFileExtension(_FileDialogInterface, filePath, out resolvedFullFilePath);
+                    FileDialogTerm.Instance.ResolveFileExtension(_FileDialogInterface, filePath, out resolvedFullFilePath);
                 });
             }
 

@@ -14,7 +14,7 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
         }
 
         /// <summary>The one term, made by the factory on the host's first message.</summary>
-        public static FileDialogTerm x { get; set; }
+        public static FileDialogTerm Instance { get; set; }
 
         /// <summary>
         /// The host opens a file dialog: its handle, open or save, title, filter ("Parts|*.ipt|All files|*.*") and the

@@ -12,11 +12,11 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
 
         public override IMessageChannel Create(IMessageChannel outputTransfer)
         {
-            if (FileDialogTerm.x == null)
+            if (FileDialogTerm.Instance == null)
             {
-                FileDialogTerm.x = new FileDialogTerm(outputTransfer);
+                FileDialogTerm.Instance = new FileDialogTerm(outputTransfer);
             }
-            return FileDialogTerm.x.InputMessageTransfer;
+            return FileDialogTerm.Instance.InputMessageTransfer;
         }
     }
 }

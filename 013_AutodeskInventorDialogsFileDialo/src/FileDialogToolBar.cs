@@ -30,7 +30,7 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
             {
                 return false;
             }
-            FileDialogTerm.x.ClickedButton(_Owner.FileDialogData.FileDialogInterface, (int)FileDialogControlCategory.eExtensionControl, controlId, out System.IO.BinaryReader _);
+            FileDialogTerm.Instance.ClickedButton(_Owner.FileDialogData.FileDialogInterface, (int)FileDialogControlCategory.eExtensionControl, controlId, out System.IO.BinaryReader _);
             return true;
         }
     }

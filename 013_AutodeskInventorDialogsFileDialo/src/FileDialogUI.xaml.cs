@@ -272,7 +272,7 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
 			// is called finally at OnIPCDataChangedEvent(). MessageBox() will disable relevant windows
 			// explictily, including FDUI itself. So the workaround is to move the call by OnRender().
 			//  
-			FileDialogTerm.x.DialogInitialized(FileDialogData.FileDialogInterface);
+			FileDialogTerm.Instance.DialogInitialized(FileDialogData.FileDialogInterface);
 
 			// The handle is zero until the window has a native window. In that case the hook is
 			// simply not added.
@@ -290,9 +290,9 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
 
 		internal int OnFileNameOK()
 		{
-			int bReturnDialog = 0; // C-callback to Inventor host: FileDialogTerm.x.FileNameOK()
+			int bReturnDialog = 0; // C-callback to Inventor host: FileDialogTerm.Instance.FileNameOK()
 			Dictionary<string, string> remap;
-			FileDialogTerm.x.FileNameOK(FileDialogData.FileDialogInterface, FileDialogData.SelectedFiles, out bReturnDialog, out remap);
+			FileDialogTerm.Instance.FileNameOK(FileDialogData.FileDialogInterface, FileDialogData.SelectedFiles, out bReturnDialog, out remap);
 			// A non-zero value from the host keeps the dialog open. Callers set DialogResult only
 			// when this method returns 0.
 			if (0 != bReturnDialog)
@@ -325,7 +325,7 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
 
 		internal void OnFileNameChange()
 		{
-			FileDialogTerm.x.FileNameChange(FileDialogData.FileDialogInterface, FileDialogData.SelectedFiles);
+			FileDialogTerm.Instance.FileNameChange(FileDialogData.FileDialogInterface, FileDialogData.SelectedFiles);
 
 			if (FileDialogData.IsOpenFileDialog)
 			{
@@ -814,7 +814,7 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
 			}
 			else if (e.Key == Key.F1)
 			{
-				FileDialogTerm.x.ClickedButton(FileDialogData.FileDialogInterface, 0, 2, out BinaryReader selResult);
+				FileDialogTerm.Instance.ClickedButton(FileDialogData.FileDialogInterface, 0, 2, out BinaryReader selResult);
 				e.Handled = true;
 			}
 		}

@@ -15,7 +15,7 @@ namespace Autodesk.Inventor.UiaIDE
         {
             InitializeComponent();
             // The list binds to CodeLines of the loaded script.
-            DataContext = Script.x;
+            DataContext = Script.Instance;
         }
 
         internal ICodeParser CodeParser { get; set; }
@@ -28,7 +28,7 @@ namespace Autodesk.Inventor.UiaIDE
         {
             try
             {
-                var line = Script.x.CodeLines[CodeBox.SelectedIndex];
+                var line = Script.Instance.CodeLines[CodeBox.SelectedIndex];
                 if (!CodeParser.CanToggleBreakPoint(line))
                 {
                     return;
@@ -66,7 +66,7 @@ namespace Autodesk.Inventor.UiaIDE
         {
             try
             {
-                CodeLine curLine = CodeParser.SetIP(source, Script.x.CodeLines);
+                CodeLine curLine = CodeParser.SetIP(source, Script.Instance.CodeLines);
                 if (curLine!=null && curLine.IsExecutable)
                 {
                     CodeBox.ScrollIntoView(curLine);
@@ -80,7 +80,7 @@ namespace Autodesk.Inventor.UiaIDE
         {
             try
             {
-                var line = Script.x.MoveIPToFirstExecutable();
+                var line = Script.Instance.MoveIPToFirstExecutable();
                 if (line != null)
                 {
                     CodeBox.ScrollIntoView(line);
@@ -97,7 +97,7 @@ namespace Autodesk.Inventor.UiaIDE
         {
             try
             {
-                CodeParser.SetIP(null, Script.x.CodeLines);
+                CodeParser.SetIP(null, Script.Instance.CodeLines);
             }
             catch { }
         }

@@ -23,7 +23,7 @@ namespace Autodesk.Inventor.UiaIDE
             // The parser is chosen by extension; an unsupported extension shows a message, leaves
             // the parser unset, and the file still loads.
             _Setup(file);
-            Script.x.LoadCodeFile(file);
+            Script.Instance.LoadCodeFile(file);
             Title = file;
         }
 

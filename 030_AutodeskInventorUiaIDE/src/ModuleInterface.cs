@@ -52,7 +52,7 @@ namespace Autodesk.Inventor.UiaIDE
                     {
                         // Must run before LoadFile, because LoadCodeFile clears the collection
                         // created here.
-                        Script.x.Initialize();
+                        Script.Instance.Initialize();
                         _IDEWindow = new MainWindow();
                         _IDEWindow.LoadFile(filePath);
                         _IDEWindow.Show();
@@ -98,20 +98,20 @@ namespace Autodesk.Inventor.UiaIDE
 
             public void ConnectSource(SortedDictionary<int, object> lineInfo)
             {
-                _Access(() => Script.x.ConnectSource(lineInfo));
+                _Access(() => Script.Instance.ConnectSource(lineInfo));
             }
 
             public ICodeLineSetting GetDebuggerSetting(object source)
             {
                 ICodeLineSetting ret = null;
-                _Access(() => ret = Script.x.GetDebuggerSetting(source));
+                _Access(() => ret = Script.Instance.GetDebuggerSetting(source));
                 return ret;
             }
 
             public ICodeLineSetting GetIPSetting()
             {
                 ICodeLineSetting ret = null;
-                _Access(() => ret = Script.x.GetIPSetting());
+                _Access(() => ret = Script.Instance.GetIPSetting());
                 return ret;
             }
 
@@ -142,7 +142,7 @@ namespace Autodesk.Inventor.UiaIDE
             public object GetIP()
             {
                 object ret = null;
-                _Access(() => ret = Script.x.GetIP());
+                _Access(() => ret = Script.Instance.GetIP());
                 return ret;
             }
 
@@ -167,7 +167,7 @@ namespace Autodesk.Inventor.UiaIDE
             {
                 _Access(win =>
                 {
-                    Script.x.SetRuntimeErrorOnLast();
+                    Script.Instance.SetRuntimeErrorOnLast();
                     win.IsEnabled = true;
                 });
             }

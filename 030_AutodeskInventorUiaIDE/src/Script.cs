@@ -12,8 +12,8 @@ namespace Autodesk.Inventor.UiaIDE
     internal class Script
     {
         private ObservableCollection<CodeLine> _CodeLines;
-        private static Script _x = new Script();
-        public static Script x => _x;
+        private static Script _instance = new Script();
+        public static Script Instance => _instance;
 
         public void Initialize()
         {

@@ -71,7 +71,7 @@ namespace Autodesk.Inventor.UiaPlayer
             // IsFailed stops Run with the failing step still current.
             if (ManagedActionPlayer.Failed)
             {
-                PlayContext.x.FailedAction = NextAction;
+                PlayContext.Instance.FailedAction = NextAction;
                 return false;        // Failed
             }
 
@@ -116,7 +116,7 @@ namespace Autodesk.Inventor.UiaPlayer
         /// </summary>
         public bool IsFailed()
         {
-            return PlayContext.x.FailedAction != null;
+            return PlayContext.Instance.FailedAction != null;
         }
 
         /// <summary>
@@ -152,7 +152,7 @@ namespace Autodesk.Inventor.UiaPlayer
             {
                 // The failed action, or null, is passed so the player can tell a normal end from
                 // an aborted one.
-                callstack.Player.EndPlayScopedAction(callstack.Action, PlayContext.x.FailedAction);
+                callstack.Player.EndPlayScopedAction(callstack.Action, PlayContext.Instance.FailedAction);
             }
             return callstack.Action;
         }

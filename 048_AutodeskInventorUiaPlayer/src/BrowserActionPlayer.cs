@@ -148,7 +148,7 @@ namespace Autodesk.Inventor.UiaPlayer
          // GetActiveChildFrame runs on the application's UI thread through the dispatcher.
          IntPtr childFrame = InventorDispatcher.Invoke(() =>
          {
-            return UiaTerm.x.GetActiveChildFrame();
+            return UiaTerm.Instance.GetActiveChildFrame();
          });
 
          if (childFrame != IntPtr.Zero)

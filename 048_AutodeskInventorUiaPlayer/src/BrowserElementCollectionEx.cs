@@ -124,9 +124,9 @@ namespace Autodesk.Inventor.UiaPlayer
             this.IsStrikeThrough = browserEntry.IsStrikeThrough;
             // Icon indexes are mapped to resource ids so that snapshots compare by icon identity
             // rather than by image-list position.
-            this.ImageStaticIndex = UiaTerm.x.GetIconResourceId((int)browserEntry.ImageIndex);
-            this.FirstStateIconStaticIndex = UiaTerm.x.GetIconResourceId((int)browserEntry.FirstStateIconIndex);
-            this.SecondStateIconStaticIndex = UiaTerm.x.GetIconResourceId((int)browserEntry.SecondStateIconIndex);
+            this.ImageStaticIndex = UiaTerm.Instance.GetIconResourceId((int)browserEntry.ImageIndex);
+            this.FirstStateIconStaticIndex = UiaTerm.Instance.GetIconResourceId((int)browserEntry.FirstStateIconIndex);
+            this.SecondStateIconStaticIndex = UiaTerm.Instance.GetIconResourceId((int)browserEntry.SecondStateIconIndex);
         }
         
         [XmlAttribute]

@@ -317,17 +317,17 @@ namespace Autodesk.Inventor.UiaPlayer
         {
             // The HWND queries are marshalled to the application's dispatcher because UiaTerm is
             // accessed on that thread.
-            return InventorDispatcher.Invoke( () => UiaTerm.x.GetModelDockPaneHwnd() );
+            return InventorDispatcher.Invoke( () => UiaTerm.Instance.GetModelDockPaneHwnd() );
         }
 
         private IntPtr _FindDockPaneHwnd( string automationId )
         {
-            return InventorDispatcher.Invoke( () => UiaTerm.x.GetDockPaneHwnd( automationId ) );
+            return InventorDispatcher.Invoke( () => UiaTerm.Instance.GetDockPaneHwnd( automationId ) );
         }
 
         private Boolean _IsTabActive( IntPtr handle, string automationId )
         {
-            return InventorDispatcher.Invoke( () => UiaTerm.x.IsDockPaneTabActive( (ulong)handle, automationId ) );
+            return InventorDispatcher.Invoke( () => UiaTerm.Instance.IsDockPaneTabActive( (ulong)handle, automationId ) );
         }
 
         protected override void _Play( UserActionValue action )
@@ -338,7 +338,7 @@ namespace Autodesk.Inventor.UiaPlayer
             {
                 InventorDispatcher.Invoke( () =>
                 {
-                    UiaTerm.x.PlayPaneDragDropAction( action.NewValue );
+                    UiaTerm.Instance.PlayPaneDragDropAction( action.NewValue );
                 });
 
                 return;

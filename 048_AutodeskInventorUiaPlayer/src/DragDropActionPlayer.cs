@@ -32,7 +32,7 @@ namespace Autodesk.Inventor.UiaPlayer
 
         IntPtr _FindMainFrameHwnd()
         {
-            return InventorDispatcher.Invoke( () => UiaTerm.x.GetActiveFrameHwnd() );
+            return InventorDispatcher.Invoke( () => UiaTerm.Instance.GetActiveFrameHwnd() );
         }
 
         protected override void _Play( UserActionValue action )
@@ -45,11 +45,11 @@ namespace Autodesk.Inventor.UiaPlayer
                 {
                     // Doc tab activation is dispatched to the application thread; other drag-drop
                     // values are played from the current thread.
-                    InventorDispatcher.Invoke( () => UiaTerm.x.PlayFrameDragDropAction( action.NewValue ) );
+                    InventorDispatcher.Invoke( () => UiaTerm.Instance.PlayFrameDragDropAction( action.NewValue ) );
                 }
                 else
                 {
-                    UiaTerm.x.PlayFrameDragDropAction( action.NewValue );
+                    UiaTerm.Instance.PlayFrameDragDropAction( action.NewValue );
                 }
 
 
@@ -69,7 +69,7 @@ namespace Autodesk.Inventor.UiaPlayer
                     {
                         Node = doc,
                     };
-                    FrameWndLayoutResult.x.Layout.Add( xmlResult );
+                    FrameWndLayoutResult.Instance.Layout.Add( xmlResult );
 
                 }
                 catch (Exception)

@@ -60,7 +60,7 @@ namespace Autodesk.Inventor.UiaPlayer
                 return;
             }
 
-            ManagedActionPlayer.Player = UserActionPlayerManager.x.GetPlayer(action.UISource);
+            ManagedActionPlayer.Player = UserActionPlayerManager.Instance.GetPlayer(action.UISource);
             if (ManagedActionPlayer.Player == null)
             {
                 // A missing player is only logged. The null player is still passed on, so the null
@@ -73,11 +73,11 @@ namespace Autodesk.Inventor.UiaPlayer
 
             if (ManagedActionPlayer.Failed)
             {
-                SummaryResult.x.FailedActionCount++;
+                SummaryResult.Instance.FailedActionCount++;
             }
             else
             {
-                SummaryResult.x.CompletedActionCount++;
+                SummaryResult.Instance.CompletedActionCount++;
             } //edn of if block
 
             // A short pause and then an idle wait let the UI settle before the next action begins.

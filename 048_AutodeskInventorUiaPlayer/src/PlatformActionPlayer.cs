@@ -29,7 +29,7 @@ class PlatformActionPlayer : ScopedActionPlayer
                 break;
             case PerformanceMetricsValidation always:
                 // The pattern variable is unused; the case only matches on the type.
-                string performanceMetricsXML = ManagedActionPlayer.ExecuteOnInventorThread(() => UiaTerm.x.DumpPerformanceMetricsResult());
+                string performanceMetricsXML = ManagedActionPlayer.ExecuteOnInventorThread(() => UiaTerm.Instance.DumpPerformanceMetricsResult());
                 CaseResult.Append(new PerformanceMetricsResult
                 {
                     PerformanceMetricsXML = performanceMetricsXML,

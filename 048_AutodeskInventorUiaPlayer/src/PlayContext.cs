@@ -5,12 +5,12 @@ using Autodesk.Inventor.UiaModel;
 namespace Autodesk.Inventor.UiaPlayer;
 
 /// <summary>
-/// Per-run state for the case being played, reached through the static x. Initialize replaces any
+/// Per-run state for the case being played, reached through the static Instance. Initialize replaces any
 /// earlier instance.
 /// </summary>
 class PlayContext
 {
-    static PlayContext _x;
+    static PlayContext _instance;
     int _ImageIndex;
 
     PlayContext(string testCaseFileName)
@@ -18,20 +18,18 @@ class PlayContext
         TestCaseFileName = testCaseFileName;
     }
 
-    public static PlayContext x => _x;
-
-    public static PlayContext Instance => _x;
+    public static PlayContext Instance => _instance;
 
     public static void Initialize(string testCaseFileName)
     {
-        _x = new PlayContext(testCaseFileName);
-        // A load failure throws, which leaves _x set with no case.
-        _x._LoadCase();
+        _instance = new PlayContext(testCaseFileName);
+        // A load failure throws, which leaves _instance set with no case.
+        _instance._LoadCase();
 
-        if (_x.TheCase != null)
+        if (_instance.TheCase != null)
         {
             // Only set when the file deserialized to a UiaCase.
-            Autodesk.UiaSupport.UIASupport.ReplayingCaseBuildNumber = _x.TheCase.BuildNumber;
+            Autodesk.UiaSupport.UIASupport.ReplayingCaseBuildNumber = _instance.TheCase.BuildNumber;
         }
     }
 
@@ -41,11 +39,11 @@ class PlayContext
 
     public static void Uninitialize()
     {
-        if (_x != null)
+        if (_instance != null)
         {
             // Clears the build number too, so later code does not see the previous case's value.
-            _x.TheCase = null;
-            _x = null;
+            _instance.TheCase = null;
+            _instance = null;
             Autodesk.UiaSupport.UIASupport.ReplayingCaseBuildNumber = string.Empty;
         }
     }
@@ -63,7 +61,7 @@ class PlayContext
             // error is wrapped as a load failure.
             TheCase = obj as UiaCase;
             // Case settings are applied on the Inventor dispatcher thread.
-            UiaPlayer.InventorDispatcher.Invoke(() => UiaTerm.x.SetSettings(TheCase.Settings));
+            UiaPlayer.InventorDispatcher.Invoke(() => UiaTerm.Instance.SetSettings(TheCase.Settings));
         }
         catch (System.Exception ex)
         {

@@ -17,21 +17,21 @@ class PlayerBridgeImpl : PlayerBridge
 
     public void StartPerformanceTimer(string timerName)
     {
-        ManagedActionPlayer.ExecuteOnInventorThread(() => UiaTerm.x.StartPerformanceTimer(timerName));
+        ManagedActionPlayer.ExecuteOnInventorThread(() => UiaTerm.Instance.StartPerformanceTimer(timerName));
     }
 
     public void StopPerformanceTimer(string timerName)
     {
-        ManagedActionPlayer.ExecuteOnInventorThread(() => UiaTerm.x.StopPerformanceTimer(timerName));
+        ManagedActionPlayer.ExecuteOnInventorThread(() => UiaTerm.Instance.StopPerformanceTimer(timerName));
     }
 
     public void StartCapacityMeasure(string name)
     {
-        ManagedActionPlayer.ExecuteOnInventorThread(() => UiaTerm.x.StartCapacityMeasure(name));
+        ManagedActionPlayer.ExecuteOnInventorThread(() => UiaTerm.Instance.StartCapacityMeasure(name));
     }
 
     public void StopCapacityMeasure(string name)
     {
-        ManagedActionPlayer.ExecuteOnInventorThread(() => UiaTerm.x.StopCapacityMeasure(name));
+        ManagedActionPlayer.ExecuteOnInventorThread(() => UiaTerm.Instance.StopCapacityMeasure(name));
     }
 }

@@ -380,7 +380,7 @@ namespace Autodesk.Inventor.UiaPlayer
         private AutomationPeer _FindHUDAutomationPeer(UserActionBase action)
         {
             string id = "PropertyPanel_" + action.AutomationId;
-            var elem = Autodesk.UIModel.HUD.HUDController.x.HUDUI;
+            var elem = Autodesk.UIModel.HUD.HUDController.Instance.HUDUI;
 
             var peer = _FindAutomationPeer(_GetAutomationPeerFromUiElement(elem), id);
 

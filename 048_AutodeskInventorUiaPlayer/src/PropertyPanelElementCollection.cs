@@ -334,7 +334,7 @@ namespace Autodesk.Inventor.UiaPlayer
             //Dump the objects in HUD window
             //Note:Do the HUD dump in children
             panel.ForEach(x => AddUIMItemAttributes(x));
-            var hudWindow = HUDController.x.HUDUI as Autodesk.UIModel.UIMWindow.UIMFloatingWindow;
+            var hudWindow = HUDController.Instance.HUDUI as Autodesk.UIModel.UIMWindow.UIMFloatingWindow;
             if (hudWindow != null && hudWindow.Visibility == System.Windows.Visibility.Visible)
             {
                 // HasFocus is set only when keyboard focus lies inside the HUD's focus scope.

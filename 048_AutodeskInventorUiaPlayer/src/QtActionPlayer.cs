@@ -32,7 +32,7 @@ namespace Autodesk.Inventor.UiaPlayer
         protected override void _Play(UserActionInvoke action)
         {
             var handle = this.FindQtControl(action.Name, action.WindowAncestorName);
-            UiaTerm.x.PlayQtAction((ulong)handle, "Invoke", action.Name);
+            UiaTerm.Instance.PlayQtAction((ulong)handle, "Invoke", action.Name);
         }
 
         protected override void _Play(UserActionSelection action)
@@ -40,11 +40,11 @@ namespace Autodesk.Inventor.UiaPlayer
             var handle = this.FindQtControl(action.Name, action.WindowAncestorName);
             if (action.SelectionType == SelectionType.Click)
             {
-                UiaTerm.x.PlayQtAction((ulong)handle, "Select", action.Name);
+                UiaTerm.Instance.PlayQtAction((ulong)handle, "Select", action.Name);
             }
             else
             {
-                UiaTerm.x.PlayQtValueAction((ulong)handle, "Select", action.Name, action.SelectionType.ToString());
+                UiaTerm.Instance.PlayQtValueAction((ulong)handle, "Select", action.Name, action.SelectionType.ToString());
             }
         }
 
@@ -52,7 +52,7 @@ namespace Autodesk.Inventor.UiaPlayer
         {
             var handle = this.FindQtControl(action.Name, action.WindowAncestorName);
             // Null names and values are passed as empty strings.
-            UiaTerm.x.PlayQtValueAction((ulong)handle, "Value", action.Name ?? string.Empty, action.NewValue ?? string.Empty);
+            UiaTerm.Instance.PlayQtValueAction((ulong)handle, "Value", action.Name ?? string.Empty, action.NewValue ?? string.Empty);
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace Autodesk.Inventor.UiaPlayer
             // The dock pane query is made on the Inventor dispatcher.
             IntPtr handle = UiaPlayer.InventorDispatcher.Invoke(() =>
             {
-                return UiaTerm.x.GetDockPaneByNameHwnd(splitId[0]);
+                return UiaTerm.Instance.GetDockPaneByNameHwnd(splitId[0]);
             });
 
             if (handle == IntPtr.Zero)

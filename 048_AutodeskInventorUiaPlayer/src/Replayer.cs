@@ -55,7 +55,7 @@ namespace Autodesk.Inventor.UiaPlayer
             // lookups stay on the calling thread.
             return UiaPlayer.InventorDispatcher.Invoke(() =>
             {
-                return UiaTerm.x.GetActiveSceneViewHwnd();
+                return UiaTerm.Instance.GetActiveSceneViewHwnd();
             }
             );
         }
@@ -68,7 +68,7 @@ namespace Autodesk.Inventor.UiaPlayer
     {
         protected override void _Play(UserActionInvoke action)
         {
-            UiaTerm.x.PlayInvoke(AutomationObjectSource.MarkingMenu, action.AutomationId);
+            UiaTerm.Instance.PlayInvoke(AutomationObjectSource.MarkingMenu, action.AutomationId);
             base._Play(action);
         }
 
@@ -91,7 +91,7 @@ namespace Autodesk.Inventor.UiaPlayer
                 // The validation name "Complete" selects a full dump of the marking menu. Any
                 // other name, including null, selects a partial one.
                 bool markingMenuComplete = action.Name != null && action.Name == "Complete";
-                string resultString = UiaTerm.x.DumpMarkingMenu(markingMenuComplete);
+                string resultString = UiaTerm.Instance.DumpMarkingMenu(markingMenuComplete);
 
                 // An empty dump is treated as a failure rather than stored as an empty result.
                 if (!string.IsNullOrEmpty(resultString))
@@ -215,7 +215,7 @@ namespace Autodesk.Inventor.UiaPlayer
         {
             return UiaPlayer.InventorDispatcher.Invoke(() =>
             {
-                return UiaTerm.x.GetDockPaneHwnd(automationId);
+                return UiaTerm.Instance.GetDockPaneHwnd(automationId);
             }
             );
         }
@@ -247,7 +247,7 @@ namespace Autodesk.Inventor.UiaPlayer
             // failure. A timeout passes without an error.
             DispatcherOperation<bool> dop = UiaPlayer.InventorDispatcher.InvokeAsync(() =>
             {
-                return UiaTerm.x.PlayInvoke(AutomationObjectSource.MiniToolbar, cmd);
+                return UiaTerm.Instance.PlayInvoke(AutomationObjectSource.MiniToolbar, cmd);
             });
 
             if (dop.Wait(TimeSpan.FromSeconds(2)) == DispatcherOperationStatus.Completed && dop.Result == false)

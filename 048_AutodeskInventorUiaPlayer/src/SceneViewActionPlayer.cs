@@ -83,7 +83,7 @@ namespace Autodesk.Inventor.UiaPlayer
                 new Func<IntPtr>(
                     () =>
                     {
-                        return UiaTerm.x.GetActiveSceneViewHwnd();
+                        return UiaTerm.Instance.GetActiveSceneViewHwnd();
                     }
                 )
             );

@@ -324,7 +324,7 @@ namespace Autodesk.Inventor.UiaPlayer
                 new Func<IntPtr>(
                     () =>
                     {
-                        return UiaTerm.x.GetDockPaneByNameHwnd("ilogic.treeeditor");
+                        return UiaTerm.Instance.GetDockPaneByNameHwnd("ilogic.treeeditor");
                     }
                 )
             );
@@ -611,7 +611,7 @@ namespace Autodesk.Inventor.UiaPlayer
         /// </summary>
         static public UIAutomationClient.IUIAutomationElement FindActiveFrame()
         {
-            IntPtr hFrame = UiaTerm.x.GetActiveFrameHwnd();
+            IntPtr hFrame = UiaTerm.Instance.GetActiveFrameHwnd();
             return UiaContext.Automation.ElementFromHandle(hFrame);
         }
     }

@@ -159,8 +159,8 @@ namespace Autodesk.Inventor.UiaPlayer
 			// if player has stopped because of a failed action, clear the tracking of the failed action
 			try
 			{
-				if (PlayContext.x != null && PlayContext.x.FailedAction != null)
-					PlayContext.x.FailedAction = null;
+				if (PlayContext.Instance != null && PlayContext.Instance.FailedAction != null)
+					PlayContext.Instance.FailedAction = null;
 			}
 			catch { }
 
@@ -173,8 +173,8 @@ namespace Autodesk.Inventor.UiaPlayer
 			// if player has stopped because of a failed action, clear the tracking of the failed action
 			try
 			{
-				if (PlayContext.x != null && PlayContext.x.FailedAction != null)
-					PlayContext.x.FailedAction = null;
+				if (PlayContext.Instance != null && PlayContext.Instance.FailedAction != null)
+					PlayContext.Instance.FailedAction = null;
 			}
 			catch { }
 
@@ -187,8 +187,8 @@ namespace Autodesk.Inventor.UiaPlayer
 			// if player has stopped because of a failed action, clear the tracking of the failed action
 			try
 			{
-				if (PlayContext.x != null && PlayContext.x.FailedAction != null)
-					PlayContext.x.FailedAction = null;
+				if (PlayContext.Instance != null && PlayContext.Instance.FailedAction != null)
+					PlayContext.Instance.FailedAction = null;
 			}
 			catch { }
 
@@ -289,10 +289,10 @@ namespace Autodesk.Inventor.UiaPlayer
 					// fresh report.
 					playContextInitialize();
 
-					UiaTerm.x.GetInventorVersions();
-					UiaTerm.x.GetSoftWareReleaseYear();
+					UiaTerm.Instance.GetInventorVersions();
+					UiaTerm.Instance.GetSoftWareReleaseYear();
 
-					UiaCase tc = PlayContext.x.TheCase;
+					UiaCase tc = PlayContext.Instance.TheCase;
 					// With no case, _ACMachine is not replaced. The loop below would then use the
 					// previous machine, or null on the first run.
 					if (tc != null)
@@ -309,7 +309,7 @@ namespace Autodesk.Inventor.UiaPlayer
 					
 					// append frame window layout result to the result after all actions are done 
 					if (!FrameWndLayoutResult.IsEmpty)
-						CaseResult.Append(FrameWndLayoutResult.x);
+						CaseResult.Append(FrameWndLayoutResult.Instance);
 						
 					// output result only if the result output is enabled
 					if (CaseResult.Current.IsEnabled)
@@ -349,7 +349,7 @@ namespace Autodesk.Inventor.UiaPlayer
 					// let _debugger know what line the progress is in, so it could wait for "run to line <line_id>"
 					if (_Debugger != null)
 					{
-						UiaCase tc = PlayContext.x.TheCase;
+						UiaCase tc = PlayContext.Instance.TheCase;
 						if (tc != null)
 						{
 							// Line info is kept so each action can be mapped to its source line in
@@ -429,7 +429,7 @@ namespace Autodesk.Inventor.UiaPlayer
 				{
 					case InstructionEnum.Run: _ACMachine.Run(); break;
 					case InstructionEnum.StepInto: _ACMachine.StepForward(); break;
-					case InstructionEnum.Restart: _ACMachine = new ACMachine(); _ACMachine.Push(PlayContext.x.TheCase);  break;
+					case InstructionEnum.Restart: _ACMachine = new ACMachine(); _ACMachine.Push(PlayContext.Instance.TheCase);  break;
 					case InstructionEnum.Abort: done = true; break;
 				}
 
@@ -448,7 +448,7 @@ namespace Autodesk.Inventor.UiaPlayer
 						if (_Debugger == null)
 							done = true;
 
-						_AccessDebugger(debug => debug.OnError(PlayContext.x.FailedAction));
+						_AccessDebugger(debug => debug.OnError(PlayContext.Instance.FailedAction));
 					}
 				}
 			}
@@ -478,7 +478,7 @@ namespace Autodesk.Inventor.UiaPlayer
 			// move the current Instruction Pointer to the action which user has double clicked
 			public object MoveIPTo(object source)
 			{
-				return PlayContext.x.MoveIPTo(source);
+				return PlayContext.Instance.MoveIPTo(source);
 			}
 
 			public void Run()
@@ -508,7 +508,7 @@ namespace Autodesk.Inventor.UiaPlayer
 		{
 			_InventorDispatcher.InvokeAndWait(new Action(() =>
 			{
-				UiaTerm.x.PlayTranscriptFileStarted();
+				UiaTerm.Instance.PlayTranscriptFileStarted();
 			}));
 
 			// must come after NotifyPlayStart to turn UIA on and provide support for registered
@@ -527,7 +527,7 @@ namespace Autodesk.Inventor.UiaPlayer
 				{
 					_InventorDispatcher.InvokeAndWait(new Action(() =>
 					{
-						UiaTerm.x.PlayTranscriptFileEnded();
+						UiaTerm.Instance.PlayTranscriptFileEnded();
 					}));
 					UIASupport.IsUIAReplayingEnabled = false;
 					_NotifiedPlayEnd = true;
@@ -540,7 +540,7 @@ namespace Autodesk.Inventor.UiaPlayer
 		{
 			// ClearMRUs do reset index of MRU array in AutomationObjectIDProvider
 			// It helps mananging memory, because the index will keep growing in a single player session
-			UiaTerm.x.ClearMRUs();
+			UiaTerm.Instance.ClearMRUs();
 
 			// reset position to invalid so that next time the player has to move the mouse("Mouse not over source control" by default)
 			// Value is int.minValue which is not a value on any monitor
@@ -556,7 +556,7 @@ namespace Autodesk.Inventor.UiaPlayer
 		{
 			// flatten hierarchy in the script file
 			List<UserActionBase> allActions = new List<UserActionBase>();
-			foreach (UserActionBase action in ((UiaCase)PlayContext.x.TheCase).Actions)
+			foreach (UserActionBase action in ((UiaCase)PlayContext.Instance.TheCase).Actions)
 				_FlattenActions(action, allActions);
 
 			// less to next action in the flattened action list
@@ -663,13 +663,11 @@ namespace Autodesk.Inventor.UiaPlayer
 	/// </summary>
 	class UiaTerm : CommTermEx
 	{
-		public static UiaTerm x
+		public static UiaTerm Instance
 		{
 			get;
 			internal set;
 		}
-
-		public static UiaTerm Instance => x;
 
 		public UiaTerm(IMessageChannel outputMessageChannel) : base(outputMessageChannel)
 		{
@@ -693,13 +691,13 @@ namespace Autodesk.Inventor.UiaPlayer
 		[MessageHandlerExAttribute()]
 		void DebugTranscriptFile(string fileName)
 		{
-			ScriptEngine.x.Initialize(fileName);
+			ScriptEngine.Instance.Initialize(fileName);
 		}
 
 		[MessageHandlerExAttribute()]
 		void ReadNextTranscriptLine(BinaryWriter outputs)
 		{
-			var result = ScriptEngine.x.GetNextScript();
+			var result = ScriptEngine.Instance.GetNextScript();
 			var type = result.Item1;
 			var script = result.Item2;
 			var line = result.Item3;
@@ -718,7 +716,7 @@ namespace Autodesk.Inventor.UiaPlayer
 		[MessageHandlerExAttribute()]
 		void TranscriptEngineAbort()
 		{
-			ScriptEngine.x.OnScriptEngineAbortOnLast();
+			ScriptEngine.Instance.OnScriptEngineAbortOnLast();
 		}
 
 		void _StartRecorder()
@@ -999,10 +997,10 @@ namespace Autodesk.Inventor.UiaPlayer
 		/// </summary>
 		public override IMessageChannel Create(IMessageChannel outputTransfer)
 		{
-			if (UiaTerm.x == null)
-				UiaTerm.x = new UiaTerm(outputTransfer);
+			if (UiaTerm.Instance == null)
+				UiaTerm.Instance = new UiaTerm(outputTransfer);
 
-			return UiaTerm.x.InputMessageTransfer;
+			return UiaTerm.Instance.InputMessageTransfer;
 		}
 
 	} // class UiaTermFactory : CommTermFactory

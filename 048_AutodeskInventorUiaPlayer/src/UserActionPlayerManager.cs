@@ -28,23 +28,23 @@ namespace Autodesk.Inventor.UiaPlayer
 	}
 
 	/// <summary>
-	/// Singleton map from source to player, filled by reflection the first time x is used.
+	/// Singleton map from source to player, filled by reflection the first time Instance is used.
 	/// </summary>
 	class UserActionPlayerManager
 	{
 		private Dictionary<AutomationObjectSource, IUserActionPlayer> _Players = new Dictionary<AutomationObjectSource, IUserActionPlayer>();
-		private static UserActionPlayerManager _x = new UserActionPlayerManager();
+		private static UserActionPlayerManager _instance = new UserActionPlayerManager();
 
 		private UserActionPlayerManager()
 		{
 			_RegisterDefaultPlayers();
 		}
 
-		public static UserActionPlayerManager x
+		public static UserActionPlayerManager Instance
 		{
 			get
 			{
-				return _x;
+				return _instance;
 			}
 		}
 

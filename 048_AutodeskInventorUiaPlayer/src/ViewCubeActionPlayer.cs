@@ -51,7 +51,7 @@ namespace Autodesk.Inventor.UiaPlayer
         /// </summary>
         private IUIAutomationElement GetSceneViewUiaElement()
         {
-            IntPtr sceneViewHwnd = UiaPlayer.InventorDispatcher.Invoke(() => UiaTerm.x.GetActiveSceneViewHwnd());
+            IntPtr sceneViewHwnd = UiaPlayer.InventorDispatcher.Invoke(() => UiaTerm.Instance.GetActiveSceneViewHwnd());
 
             if (sceneViewHwnd == IntPtr.Zero)
                 return null;

@@ -92,7 +92,7 @@ namespace Autodesk.Inventor.UiaPlayer
                 return target;
 
             // Retrive WinForm UiaElement by Hwnd
-            IntPtr mainWindow = UiaTerm.x.GetActiveFrameHwnd();
+            IntPtr mainWindow = UiaTerm.Instance.GetActiveFrameHwnd();
             IUIAutomationElement mainWindowElement =
                 UiaContext.Automation.ElementFromHandle(mainWindow);
 

@@ -15,7 +15,7 @@ namespace Autodesk.Inventor.UiaPlayer
         /// </summary>
         protected override IUIAutomationElement _FindTarget(UserActionBase action)
         {
-            IntPtr mainWindow = UiaTerm.x.GetActiveFrameHwnd();
+            IntPtr mainWindow = UiaTerm.Instance.GetActiveFrameHwnd();
             IUIAutomationElement mainWindowElement = UiaContext.Automation.ElementFromHandle(mainWindow);
             return FindWpfPoupUiaElement(action.AutomationId, mainWindowElement);
         }

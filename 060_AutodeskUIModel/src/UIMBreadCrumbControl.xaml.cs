@@ -88,7 +88,7 @@ namespace Autodesk.UIModel
 
             if (null == Owner) { return; }
 
-            CmdPanelUtility.x.HookPanelEvents(Owner);
+            CmdPanelUtility.Helper.HookPanelEvents(Owner);
 
             ADPUtil.PP_RecordBreadcrumbActivate(Owner, (UIMBreadCrumb)data.Parent);
         }

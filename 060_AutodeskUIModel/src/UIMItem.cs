@@ -830,7 +830,7 @@ namespace Autodesk.UIModel
                 if (root != null)
                 {
                     // Panels with no registered preset set are left untouched.
-                    AdCmdPresetSet pset = AdPresetsManager.x.Presets.Find(root.PresetFileName);
+                    AdCmdPresetSet pset = AdPresetsManager.Instance.Presets.Find(root.PresetFileName);
                     if (pset == null)
                         return;
                     AdCmdPreset preset = pset[pset.SelectedPresetIndex];

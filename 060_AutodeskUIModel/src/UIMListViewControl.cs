@@ -363,7 +363,7 @@ namespace Autodesk.UIModel
 
                     // When the floating rvec control is showing this cell, it is reparented after
                     // the sort instead of refocused, and the keyboard focus is kept.
-                    if(FloatingRvecControler.x.GetRvecControl()!=null && FloatingRvecControler.x.GetRvecControl().DataContext == focusedCellItem) {
+                    if(FloatingRvecControler.Instance.GetRvecControl()!=null && FloatingRvecControler.Instance.GetRvecControl().DataContext == focusedCellItem) {
                         _SortRestoreContext.FloatingRvec = true;
                     } else {
                         _SortRestoreContext.FloatingRvec = false;
@@ -389,7 +389,7 @@ namespace Autodesk.UIModel
                         if (_SortRestoreContext.FloatingRvec)
                         {
                             var rvecControl = VisualTreeHelperEx.FindElementByData<UIMRvecControl>(this, _SortRestoreContext.FocusedCellItem);
-                            if(rvecControl!=null) FloatingRvecControler.x.Reparent(rvecControl);
+                            if(rvecControl!=null) FloatingRvecControler.Instance.Reparent(rvecControl);
                         }
                         else
                         {

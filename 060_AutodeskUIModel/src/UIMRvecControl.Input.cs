@@ -124,9 +124,9 @@ namespace Autodesk.UIModel
             if (TextNotFitting() && UIType == EUIType.PropertyPanel)
             {
                 _SelectAll();
-                FloatingRvecControler.x.ShowWindow(this);
+                FloatingRvecControler.Instance.ShowWindow(this);
                 MenuButton menuButton = GetMenuButton();
-                UIMRvecControl floatingControl = FloatingRvecControler.x.GetRvecControl();
+                UIMRvecControl floatingControl = FloatingRvecControler.Instance.GetRvecControl();
                 if (floatingControl != null)
                 {
                     if (menuButton != null)
@@ -151,7 +151,7 @@ namespace Autodesk.UIModel
         {
             // Value changes made while this control is ParentControl are not flagged. The
             // LayoutUpdated check therefore does not reopen the floating window for those edits.
-            if (e.PropertyName == "Value" && DataContext != null && FloatingRvecControler.x.ParentControl != this)
+            if (e.PropertyName == "Value" && DataContext != null && FloatingRvecControler.Instance.ParentControl != this)
             {
                 _bWasTextChanged = true;
             }
@@ -165,7 +165,7 @@ namespace Autodesk.UIModel
             {
                 if (TextNotFitting() && IsKeyboardFocusWithin)
                 {
-                    FloatingRvecControler.x.ShowWindow(this);
+                    FloatingRvecControler.Instance.ShowWindow(this);
                 }
                 _bWasTextChanged = false;
             }
@@ -206,13 +206,13 @@ namespace Autodesk.UIModel
                 // Mouse clicks are handled in OnPreviewMouseDown.
                 if (Keyboard.IsKeyDown(Key.Tab) || Keyboard.IsKeyDown(Key.Up) || Keyboard.IsKeyDown(Key.Down))
                 {
-                    if (FloatingRvecControler.x.OldControl != this && TextNotFitting())
+                    if (FloatingRvecControler.Instance.OldControl != this && TextNotFitting())
                     {
                         if (!keepSelection)
                         {
                             _SelectAll();
                         }
-                        FloatingRvecControler.x.ShowWindow(this);
+                        FloatingRvecControler.Instance.ShowWindow(this);
                         return;
                     }
                 }
@@ -229,7 +229,7 @@ namespace Autodesk.UIModel
             // events from counting as explicit.
             if (editor.ActiveUIType != UIType)
             {
-                if (UIType != EUIType.PropertyPanel || FloatingRvecControler.x.ParentControl != this)
+                if (UIType != EUIType.PropertyPanel || FloatingRvecControler.Instance.ParentControl != this)
                 {
                     editor.EditorSetSelectionLocked(false);
                     if (editor.Text != null)

@@ -296,7 +296,7 @@ namespace Autodesk.UIModel
                     {
                         // In the HUD this Close call runs before the menu check, so it happens
                         // even when the focus request is then ignored.
-                        FloatingRvecControler.x.Close(true, false, false);
+                        FloatingRvecControler.Instance.Close(true, false, false);
                     }
 
                     // Focus requests raised while a dropdown menu is opening are ignored.

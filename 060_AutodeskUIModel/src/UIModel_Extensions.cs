@@ -122,7 +122,7 @@ namespace Autodesk.UIModel
         {
             if(String.IsNullOrEmpty(cmdName) || String.IsNullOrEmpty(menuItemId)) { return false; }
             // Load command settings
-            if (CmdSettingsCoordinator.x.LoadCmdSettings() == false)
+            if (CmdSettingsCoordinator.Instance.LoadCmdSettings() == false)
             {
                 return false;
             }
@@ -132,7 +132,7 @@ namespace Autodesk.UIModel
             // The settings loader fills this detached root element; only its first child is read
             // as the node holding the items.
             XmlElement element = dropDowmSettings.CreateElement("DROPDOWN_ROOT");
-            if (CmdSettingsCoordinator.x.LoadDropdownMenuSettings(cmdName, element) && element.HasChildNodes)
+            if (CmdSettingsCoordinator.Instance.LoadDropdownMenuSettings(cmdName, element) && element.HasChildNodes)
             {
                 // Get root items node
                 if (!(element.ChildNodes[0] is XmlElement rootItemsNode)) { return false; }
@@ -989,11 +989,11 @@ namespace Autodesk.UIModel
         /// </summary>
         public static void InitPresetSet(this UIMCmdPanel panel, string presetId)
         {
-            var presetSet = AdPresetsManager.x.Presets.Find(panel.PresetFileName);
+            var presetSet = AdPresetsManager.Instance.Presets.Find(panel.PresetFileName);
             if (presetSet != null)
             {
                 bool haveToSaveLastSelectedPreset = false;
-                if (AdPresetsManager.x.Forwardable)
+                if (AdPresetsManager.Instance.Forwardable)
                 {
                     // The last used settings is loaded again when Forward is applied, save the transient State preset
                     // before flushing the docSession preset on top of it, otherwise the changes that the user have made
@@ -1006,7 +1006,7 @@ namespace Autodesk.UIModel
                     presetSet.SelectedPresetIndex = presetSet.FindIndexById(presetSet.LastPresetId);
                     haveToSaveLastSelectedPreset = true;
                 }
-                else if (AdPresetsManager.x.AlternativeState)
+                else if (AdPresetsManager.Instance.AlternativeState)
                 {
                     SaveTransientNoPreset(panel);
                     FlushDocSessionPresetToNoPreset(panel);
@@ -1106,15 +1106,15 @@ namespace Autodesk.UIModel
                 }
             }
             // Reseting isAlternative after initializing preset
-            AdPresetsManager.x.AlternativeState = false;
-            AdPresetsManager.x.Forwardable = false;
+            AdPresetsManager.Instance.AlternativeState = false;
+            AdPresetsManager.Instance.Forwardable = false;
         }
 
         // replaces InitPresetSet when using doc preset
         // should be called AFTER all widgets have been added and filled with default values
         public static void InitDocSessionPresets(this UIMCmdPanel panel, ulong hDoc)
         {
-            var presetSet = AdPresetsManager.x.Presets.Find(panel.PresetFileName);
+            var presetSet = AdPresetsManager.Instance.Presets.Find(panel.PresetFileName);
             if (presetSet == null)
             {
                 return;
@@ -1128,30 +1128,30 @@ namespace Autodesk.UIModel
 
             // we know here there's an active document
             // now search for a pool, create one if needed
-            var docSessionPool = AdPresetsManager.x.DocSessionPresets.FindPool(panel.PresetFileName);
+            var docSessionPool = AdPresetsManager.Instance.DocSessionPresets.FindPool(panel.PresetFileName);
             if (docSessionPool == null)
             {
                 docSessionPool = new System.Collections.Generic.Dictionary<ulong, AdCmdPreset>();
-                AdPresetsManager.x.DocSessionPresets.RegisterPool(panel.PresetFileName, docSessionPool);
+                AdPresetsManager.Instance.DocSessionPresets.RegisterPool(panel.PresetFileName, docSessionPool);
             }
 
             // now search for valid entry
-            AdCmdPreset currentDocSessionPreset = AdPresetsManager.x.DocSessionPresets.FindPoolEntry(panel.PresetFileName, hDoc);
+            AdCmdPreset currentDocSessionPreset = AdPresetsManager.Instance.DocSessionPresets.FindPoolEntry(panel.PresetFileName, hDoc);
 
             // hDoc changed or hDoc found, but no presets specified for that doc
             if (currentDocSessionPreset == null && presetSet.DocSessionDefinitions.Count > 0)
             {
                 // create new entry
                 currentDocSessionPreset = new AdCmdPreset(presetSet.DocSessionDefinitions, false);
-                AdPresetsManager.x.DocSessionPresets.RegisterPoolEntry(panel.PresetFileName, hDoc, currentDocSessionPreset);
+                AdPresetsManager.Instance.DocSessionPresets.RegisterPoolEntry(panel.PresetFileName, hDoc, currentDocSessionPreset);
             }
             // The current document is recorded even when no entry exists for it.
-            AdPresetsManager.x.CurrentDoc = hDoc;
+            AdPresetsManager.Instance.CurrentDoc = hDoc;
         }
 
         public static void SetPresetDirtyIgnored(this UIMCmdPanel panel, bool bIgnore)
         {
-            var presetSet = AdPresetsManager.x.Presets.Find(panel.PresetFileName);
+            var presetSet = AdPresetsManager.Instance.Presets.Find(panel.PresetFileName);
             if (presetSet == null)
             {
                 return;
@@ -1162,7 +1162,7 @@ namespace Autodesk.UIModel
 
         public static bool GetPresetDirtyIgnored(this UIMCmdPanel panel)
         {
-            var presetSet = AdPresetsManager.x.Presets.Find(panel.PresetFileName);
+            var presetSet = AdPresetsManager.Instance.Presets.Find(panel.PresetFileName);
 
             if (presetSet == null)
             {
@@ -1174,19 +1174,19 @@ namespace Autodesk.UIModel
 
         public static void SaveDocSessionPreset(this UIMCmdPanel panel)
         {
-            var docSessionPool = AdPresetsManager.x.DocSessionPresets.FindPool(panel.PresetFileName);
+            var docSessionPool = AdPresetsManager.Instance.DocSessionPresets.FindPool(panel.PresetFileName);
 
             if (docSessionPool == null)
             {
                 return;
             }
 
-            if (AdPresetsManager.x.CurrentDoc == 0)
+            if (AdPresetsManager.Instance.CurrentDoc == 0)
             {
                 return;
             }
 
-            AdCmdPreset currentDocSessionPreset = AdPresetsManager.x.DocSessionPresets.FindPoolEntry(panel.PresetFileName, AdPresetsManager.x.CurrentDoc);
+            AdCmdPreset currentDocSessionPreset = AdPresetsManager.Instance.DocSessionPresets.FindPoolEntry(panel.PresetFileName, AdPresetsManager.Instance.CurrentDoc);
 
             if (currentDocSessionPreset == null)
             {
@@ -1197,7 +1197,7 @@ namespace Autodesk.UIModel
             // it, or the flush would be overwritten.
             SaveTransientNoPreset(panel);
 
-            var presetSet = AdPresetsManager.x.Presets.Find(panel.PresetFileName);
+            var presetSet = AdPresetsManager.Instance.Presets.Find(panel.PresetFileName);
 
             if (presetSet == null)
             {
@@ -1218,26 +1218,26 @@ namespace Autodesk.UIModel
 
         public static void FlushDocSessionPresetToNoPreset(this UIMCmdPanel panel)
         {
-            var presetSet = AdPresetsManager.x.Presets.Find(panel.PresetFileName);
+            var presetSet = AdPresetsManager.Instance.Presets.Find(panel.PresetFileName);
 
             if (presetSet == null)
             {
                 return;
             }
 
-            if (AdPresetsManager.x.CurrentDoc == 0)
+            if (AdPresetsManager.Instance.CurrentDoc == 0)
             {
                 return;
             }
 
-            var docSessionPool = AdPresetsManager.x.DocSessionPresets.FindPool(panel.PresetFileName);
+            var docSessionPool = AdPresetsManager.Instance.DocSessionPresets.FindPool(panel.PresetFileName);
 
             if (docSessionPool == null)
             {
                 return;
             }
 
-            AdCmdPreset currentDocSessionPreset = AdPresetsManager.x.DocSessionPresets.FindPoolEntry(panel.PresetFileName, AdPresetsManager.x.CurrentDoc);
+            AdCmdPreset currentDocSessionPreset = AdPresetsManager.Instance.DocSessionPresets.FindPoolEntry(panel.PresetFileName, AdPresetsManager.Instance.CurrentDoc);
 
             if (currentDocSessionPreset == null)
             {
@@ -1264,24 +1264,24 @@ namespace Autodesk.UIModel
         public static void CleanUpDocSessionPresets(this ulong hDoc)
         {
             // Guards against the manager being gone during shutdown.
-            if (AdPresetsManager.x != null)
+            if (AdPresetsManager.Instance != null)
             {
-                AdPresetsManager.x.DocSessionPresets.UnRegisterPoolEntry(hDoc);
+                AdPresetsManager.Instance.DocSessionPresets.UnRegisterPoolEntry(hDoc);
             }
         }
 
         public static void ApplyPresetToProperties(this UIMCmdPanel uiPanel, AdCmdPreset preset)
         {
             // In alternative state the controls are not touched at all.
-            if (AdPresetsManager.x.AlternativeState)
+            if (AdPresetsManager.Instance.AlternativeState)
             {
                 return; // don't apply to the control, no preset widgets in Alternative State
             }
 
-            var presetSet = AdPresetsManager.x.Presets.Find(uiPanel.PresetFileName);
+            var presetSet = AdPresetsManager.Instance.Presets.Find(uiPanel.PresetFileName);
             if (presetSet == null) { return; }
 
-            if (AdPresetsManager.x.Forwardable)
+            if (AdPresetsManager.Instance.Forwardable)
             {
                 // preemptively restore the last used preset
                 var mruIdx = presetSet.FindIndexById("A9D066F2-1C7D-4E18-AEED-F7BC21143FA4");
@@ -1323,7 +1323,7 @@ namespace Autodesk.UIModel
 
         public static bool SaveLastUsedPreset(this UIMCmdPanel uiPanel)
         {
-            var presetSet = AdPresetsManager.x.Presets.Find(uiPanel.PresetFileName);
+            var presetSet = AdPresetsManager.Instance.Presets.Find(uiPanel.PresetFileName);
             if (presetSet == null) { return false; }
 
             // always save last used preset
@@ -1372,7 +1372,7 @@ namespace Autodesk.UIModel
 
         public static void SaveTransientNoPreset(this UIMCmdPanel uiPanel)
         {
-            var presetSet = AdPresetsManager.x.Presets.Find(uiPanel.PresetFileName);
+            var presetSet = AdPresetsManager.Instance.Presets.Find(uiPanel.PresetFileName);
             if (presetSet == null) { return; }
 
             var noPresetIdx = presetSet.FindIndexById("750F72AD-C960-4A64-B60F-623F6301144E");
@@ -1395,7 +1395,7 @@ namespace Autodesk.UIModel
 
         public static void DestroyPresetSet(this UIMCmdPanel uiPanel)
         {
-            var presetSet = AdPresetsManager.x.Presets.Find(uiPanel.PresetFileName);
+            var presetSet = AdPresetsManager.Instance.Presets.Find(uiPanel.PresetFileName);
             if (presetSet == null) { return; }
 
             presetSet.Dispose();
@@ -1403,7 +1403,7 @@ namespace Autodesk.UIModel
 
         public static void DirtyPreset(this UIMCmdPanel uiPanel, bool bDirty = true)
         {
-            var presetSet = AdPresetsManager.x.Presets.Find(uiPanel.PresetFileName);
+            var presetSet = AdPresetsManager.Instance.Presets.Find(uiPanel.PresetFileName);
             if (presetSet == null) { return; }
 
             if (bDirty)
@@ -1418,7 +1418,7 @@ namespace Autodesk.UIModel
 
         public static AdCmdPreset GetCurrentPreset(this UIMCmdPanel uiPanel)
         {
-            var presetSet = AdPresetsManager.x.Presets.Find(uiPanel.PresetFileName);
+            var presetSet = AdPresetsManager.Instance.Presets.Find(uiPanel.PresetFileName);
             if (presetSet == null) { return null; }
 
             return presetSet[presetSet.SelectedPresetIndex];
@@ -1426,7 +1426,7 @@ namespace Autodesk.UIModel
 
         public static void ApplyCurrentPreset(this UIMCmdPanel uiPanel)
         {
-            var presetSet = AdPresetsManager.x.Presets.Find(uiPanel.PresetFileName);
+            var presetSet = AdPresetsManager.Instance.Presets.Find(uiPanel.PresetFileName);
             if (presetSet == null) { return; }
 
             uiPanel.ApplyPresetToProperties(uiPanel.GetCurrentPreset());
@@ -1437,7 +1437,7 @@ namespace Autodesk.UIModel
 
         public static void ApplyPreset(this UIMCmdPanel uiPanel, string presetId, string presetName, bool bForce)
         {
-            var presetSet = AdPresetsManager.x.Presets.Find(uiPanel.PresetFileName);
+            var presetSet = AdPresetsManager.Instance.Presets.Find(uiPanel.PresetFileName);
             if (presetSet != null)
             {
                 var presetIndex = presetSet.FindIndexById(presetId);
@@ -1466,7 +1466,7 @@ namespace Autodesk.UIModel
 
         public static void ApplyDefaultPreset(this UIMCmdPanel uiPanel, bool bForce)
         {
-            var presetSet = AdPresetsManager.x.Presets.Find(uiPanel.PresetFileName);
+            var presetSet = AdPresetsManager.Instance.Presets.Find(uiPanel.PresetFileName);
             if (presetSet != null)
             {
                 // only when one uses a preset, they get saved in the preset file
@@ -1517,7 +1517,7 @@ namespace Autodesk.UIModel
                 return;
             }
 
-            var presetSet = AdPresetsManager.x.Presets.Find(uiPanel.PresetFileName);
+            var presetSet = AdPresetsManager.Instance.Presets.Find(uiPanel.PresetFileName);
             if (presetSet == null)
             {
                 return;
@@ -1537,7 +1537,7 @@ namespace Autodesk.UIModel
 
         public static void PresetsPersistable(this UIMCmdPanel uiPanel)
         {
-            var presetSet = AdPresetsManager.x.Presets.Find(uiPanel.PresetFileName);
+            var presetSet = AdPresetsManager.Instance.Presets.Find(uiPanel.PresetFileName);
             if (presetSet == null)
             {
                 return;

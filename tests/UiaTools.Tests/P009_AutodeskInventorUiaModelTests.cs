@@ -174,8 +174,8 @@ namespace UiaTools.Tests
         public void CaseResultWritesVersionActionResultsDocumentsAndSummaryInOrder()
         {
             CaseResult.Reset();
-            SummaryResult.x.CompletedActionCount = 3;
-            SummaryResult.x.FailedActionCount = 1;
+            SummaryResult.Instance.CompletedActionCount = 3;
+            SummaryResult.Instance.FailedActionCount = 1;
             CaseResult.Current.VersionResult.Inventor = "31.20";
             CaseResult.Current.VersionResult.ShapeManager = "231";
             var element = new UIAElementResult { AutomationId = "OK", Name = "OK", IsEnabled = true, ContentName = "Text" };
@@ -208,7 +208,7 @@ namespace UiaTools.Tests
 
             CaseResult.Reset();
             Assert.Empty(CaseResult.Current.Items);
-            Assert.Equal(0, SummaryResult.x.CompletedActionCount);
+            Assert.Equal(0, SummaryResult.Instance.CompletedActionCount);
         }
 
         [Fact]

@@ -11,7 +11,7 @@ namespace UiaTools.Tests
 
     /// <summary>
     /// The debugger's line model (Script, CodeLine and the two parsers) as its window drives it; the
-    /// window itself (WPF) does not load under mono. One class: Script.x is one per process.
+    /// window itself (WPF) does not load under mono. One class: Script.Instance is one per process.
     /// </summary>
     public class P030_AutodeskInventorUiaIDETests
     {
@@ -38,7 +38,7 @@ namespace UiaTools.Tests
         /// </summary>
         static (object script, IList lines, string[] text) Load(string file)
         {
-            var script = IdeType("Script").GetProperty("x", Any).GetValue(null);
+            var script = IdeType("Script").GetProperty("Instance", Any).GetValue(null);
             Call(script, "Initialize");
             var lines = (IList)Get(script, "CodeLines");
             var text = File.ReadAllLines(Path.Combine(Data, file));

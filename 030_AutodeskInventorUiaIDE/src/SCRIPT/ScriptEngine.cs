@@ -10,8 +10,8 @@ namespace Autodesk.Inventor.UiaIDE.SCRIPT
     /// </summary>
     public class ScriptEngine : IIDEEventInterface
     {
-        private static readonly ScriptEngine _x = new ScriptEngine();
-        public static ScriptEngine x => _x;
+        private static readonly ScriptEngine _instance = new ScriptEngine();
+        public static ScriptEngine Instance => _instance;
 
         // AutoReset: one command from the debugger lets one wait go.
         private readonly AutoResetEvent _instruction = new AutoResetEvent(false);

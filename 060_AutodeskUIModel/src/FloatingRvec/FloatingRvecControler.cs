@@ -22,13 +22,11 @@ namespace Autodesk.UIModel.FloatingRvec
     /// </summary>
     public class FloatingRvecControler
     {
-        static FloatingRvecControler _X = new FloatingRvecControler();
+        static FloatingRvecControler _instance = new FloatingRvecControler();
         FloatingRvecWindow _Window = null;
         UIMRvecControl _ParentControl = null;
         public UIMRvecControl ParentControl { get { return _ParentControl; } }
-        public static FloatingRvecControler Instance => x;
-
-        public static FloatingRvecControler x { get { return _X; } }      
+        public static FloatingRvecControler Instance { get { return _instance; } }      
 
         /// <summary>
         /// The deactivation handler is removed before the window closes, so a later deactivation

@@ -13,19 +13,17 @@ namespace Autodesk.UIModel.HUD
     /// </summary>
     public class HUDController
     {
-        private static HUDController _X;
+        private static HUDController _instance;
         private HUDWindow _Window;
 
         static HUDController()
         {
-            _X = new HUDController();
+            _instance = new HUDController();
         }
 
-        public static HUDController Instance => x;
-
-        public static HUDController x
+        public static HUDController Instance
         {
-            get { return _X; }
+            get { return _instance; }
         }
 
         public ulong WindowHandle

@@ -561,7 +561,7 @@ namespace Autodesk.UIModel.Preset
                 preset.SetAttribute(XML_BUILTIN_UNITS, BuiltInPresetUnits.ToString());
             }
 
-            CmdSettingsCoordinator.x.SavePresetsSettings(commandId, preset);
+            CmdSettingsCoordinator.Instance.SavePresetsSettings(commandId, preset);
         }
 
         private void _SaveUserPresets()
@@ -569,10 +569,10 @@ namespace Autodesk.UIModel.Preset
             if (_PresetXmlDoc == null)
                 return;
 
-            if (!Directory.Exists(AdPresetsManager.x.PresetFolder))
-                Directory.CreateDirectory(AdPresetsManager.x.PresetFolder);
+            if (!Directory.Exists(AdPresetsManager.Instance.PresetFolder))
+                Directory.CreateDirectory(AdPresetsManager.Instance.PresetFolder);
 
-            string fileName = Path.Combine(AdPresetsManager.x.PresetFolder, FileName);
+            string fileName = Path.Combine(AdPresetsManager.Instance.PresetFolder, FileName);
 
             _SavePresets();
 
@@ -831,7 +831,7 @@ namespace Autodesk.UIModel.Preset
             bool persistable = false;
             try
             {
-                FileInfo fileInfo = new FileInfo(Path.Combine(AdPresetsManager.x.PresetFolder, FileName));
+                FileInfo fileInfo = new FileInfo(Path.Combine(AdPresetsManager.Instance.PresetFolder, FileName));
                 // A missing file counts as writable, since saving will create it. Any failure
                 // reading file info counts as not writable.
                 persistable = !fileInfo.Exists || !fileInfo.IsReadOnly;

@@ -123,12 +123,12 @@ namespace Autodesk.UIModel.Preset
                 _Result.PresetSettingsRoot = new XmlDocument();
                 _Result.PresetSettingsRoot.Load(AdUIConfig.PresetSettingsFile);
                 // A settings file read from disk is migrated in place before use.
-                CmdSettingsCoordinator.x.MigratePresetsSettings(_Result.PresetSettingsRoot);
+                CmdSettingsCoordinator.Instance.MigratePresetsSettings(_Result.PresetSettingsRoot);
                 return true;
             }
             var document = new XmlDocument();
             var element = document.CreateElement("PresetSettings");
-            if (CmdSettingsCoordinator.x.LoadAndAppendPresetsSettingsTo(element, commandId))
+            if (CmdSettingsCoordinator.Instance.LoadAndAppendPresetsSettingsTo(element, commandId))
             {
                 document.AppendChild(element);
                 _Result.PresetSettingsRoot = document;
@@ -139,7 +139,7 @@ namespace Autodesk.UIModel.Preset
 
         bool _LoadUserPresetXML(string fileName)
         {
-            var presetPath = Path.Combine(AdPresetsManager.x.PresetFolder, fileName);
+            var presetPath = Path.Combine(AdPresetsManager.Instance.PresetFolder, fileName);
             if (File.Exists(presetPath))
             {
                 _Result.PresetRoot = new XmlDocument(); _Result.PresetRoot.Load(presetPath);

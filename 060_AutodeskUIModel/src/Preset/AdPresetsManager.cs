@@ -6,10 +6,8 @@ namespace Autodesk.UIModel.Preset
 {
     public class AdPresetsManager
     {
-        private static AdPresetsManager _X;
-        public static AdPresetsManager Instance => x;
-
-        public  static AdPresetsManager x { get { return _X; } }
+        private static AdPresetsManager _instance;
+        public  static AdPresetsManager Instance { get { return _instance; } }
 
         /// <summary>
         /// Reloads the presets only on first use or when the folder changes, ignoring case. The two
@@ -17,17 +15,17 @@ namespace Autodesk.UIModel.Preset
         /// </summary>
         public static bool Initialize(string presetFolder, Uri presetsUri)
         {
-            if (_X == null || !string.Equals(_X.PresetFolder, presetFolder, StringComparison.CurrentCultureIgnoreCase))
+            if (_instance == null || !string.Equals(_instance.PresetFolder, presetFolder, StringComparison.CurrentCultureIgnoreCase))
             {
-                if (_X == null)
+                if (_instance == null)
                 {
-                    _X = new AdPresetsManager();
+                    _instance = new AdPresetsManager();
                 }
-                _X.PresetFolder = presetFolder;
-                _X._Initialize(presetsUri);
+                _instance.PresetFolder = presetFolder;
+                _instance._Initialize(presetsUri);
             }
-            _X.Forwardable = false;
-            _X.AlternativeState = false;
+            _instance.Forwardable = false;
+            _instance.AlternativeState = false;
             return true;
         }
 

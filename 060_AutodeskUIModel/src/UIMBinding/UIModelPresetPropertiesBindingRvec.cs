@@ -140,13 +140,13 @@ namespace Autodesk.UIModel.UIMBinding
             ulong hwnd = 0;
             // The window handle comes from the floating controller when it is registered, and from
             // the HUD one otherwise.
-            if (FloatingRvecControler.x.DoRegister == true)
+            if (FloatingRvecControler.Instance.DoRegister == true)
             {
-                hwnd = FloatingRvecControler.x.WindowHandle;
+                hwnd = FloatingRvecControler.Instance.WindowHandle;
             }
             else
             {
-                hwnd = HUDController.x.WindowHandle;
+                hwnd = HUDController.Instance.WindowHandle;
             }
             source.SetProperty("HudHandle", hwnd.ToString());
 			source.SetProperty("IsActive", UIMItemBindingUtil.BooleanToString((Item as UIMRvec).IsActive));

@@ -5,6 +5,6 @@ namespace Autodesk.UIModel.Util
         /// <summary>
         /// Null until some code assigns it, so readers must allow for that.
         /// </summary>
-        public static ICmdPanelHelper x { get; set; }
+        public static ICmdPanelHelper Helper { get; set; }
     }
 }

@@ -16,7 +16,7 @@ namespace Autodesk.UIModel.Util
     public class CmdSettingsCoordinator // Singleton of class
     {
         #region Fields
-        private static CmdSettingsCoordinator _X;
+        private static CmdSettingsCoordinator _instance;
         /// <summary>
         /// Cache for command settings - presets and list of dropdown menu items for a
         /// single command. Properties of menu items and presets are updated when user
@@ -48,18 +48,16 @@ namespace Autodesk.UIModel.Util
         /// The Synchronized getter lets only one thread run it at a time, so the instance is
         /// created once.
         /// </summary>
-        public static CmdSettingsCoordinator Instance => x;
-
-        public static CmdSettingsCoordinator x
+        public static CmdSettingsCoordinator Instance
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
             get
             {
-                if (_X == null)
+                if (_instance == null)
                 {
-                    _X = new CmdSettingsCoordinator();
+                    _instance = new CmdSettingsCoordinator();
                 }
-                return _X;
+                return _instance;
             }
         }
 

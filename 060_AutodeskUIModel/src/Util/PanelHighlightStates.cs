@@ -104,7 +104,7 @@ namespace Autodesk.UIModel.Util
         /// </summary>
         /// <param name="cmdStateFolder">
         /// Folder that maintains panel states in xml. One should use 
-        /// CmdPanelUtility.x.GetUIMCmdStateFolder to retrieve the folder
+        /// CmdPanelUtility.Helper.GetUIMCmdStateFolder to retrieve the folder
         /// </param>
         /// <param name="cmdInternalNames">
         /// InternalNames of all commands that will be managed by singleton
