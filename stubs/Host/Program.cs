@@ -1,5 +1,5 @@
 // Stand-in for the CAD host program: it creates the Application, activates every add-in server found in
-// its own folder (bin/), then takes the typed commands of shared/DESIGN.md on stdin until quit or end of input.
+// its own folder (bin/), then takes the typed commands that README lists on stdin until quit or end of input.
 namespace Host
 {
     using System;
