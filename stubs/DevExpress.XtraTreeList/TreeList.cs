@@ -93,7 +93,7 @@ namespace DevExpress.XtraTreeList
             // Collapsing the focused node's parent moves the focus to it.
             if (SelectedNode != m_focusedNode)
             {
-                SetFocused(SelectedNode as TreeListNode);
+                SetFocused(SelectedNode);
             }
         }
 

@@ -3,6 +3,6 @@ namespace Inventor
 {
     public partial class ComponentOccurrenceObject
     {
-        public AssemblyComponentDefinition Parent => Owner.Definition as AssemblyComponentDefinition;
+        public AssemblyComponentDefinition Parent => Owner.Definition;
     }
 }

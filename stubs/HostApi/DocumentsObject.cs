@@ -61,7 +61,7 @@ namespace Inventor
         }
 
         // The stand-in resolves no references, so the options change nothing; every open document is visible.
-        public _Document OpenWithOptions(string FullDocumentName, NameValueMap Options, bool OpenVisible = true) => (_Document)Open(FullDocumentName, OpenVisible);
+        public _Document OpenWithOptions(string FullDocumentName, NameValueMap Options, bool OpenVisible = true) => Open(FullDocumentName, OpenVisible);
 
         public IEnumerable VisibleDocuments => m_documents;
 

@@ -18,7 +18,7 @@ namespace Inventor
         public ModelStateTableColumns TableColumns => EmptyCollection.Instance;
         public int Count => m_states.Count;
 
-        public ModelStateTableRow this[int Index] => new ModelStateTableRowObject(((ModelState)m_states[Index]).Name, Index);
+        public ModelStateTableRow this[int Index] => new ModelStateTableRowObject(m_states[Index].Name, Index);
 
         public IEnumerator GetEnumerator() =>
             m_states.Cast<ModelState>().Select((s, i) => (ModelStateTableRow)new ModelStateTableRowObject(s.Name, i + 1)).GetEnumerator();

@@ -36,7 +36,7 @@ namespace iLogic.EntityNameStorage
         }
 
         public EntityNameListAttributeSet(Document doc)
-            : this(doc, (Application)null, null)
+            : this(doc, null, null)
         {
         }
 
@@ -47,7 +47,7 @@ namespace iLogic.EntityNameStorage
 
         /// <summary>For a part edited in place in an assembly (its entities are then reached from the assembly).</summary>
         public EntityNameListAttributeSet(Document doc, bool isEditedInPlace)
-            : this(doc, (Application)null, null)
+            : this(doc, null, null)
         {
         }
 
