@@ -21,7 +21,7 @@ namespace Autodesk.iLogic.Core.Automation
         public DllReferenceClassification ClassifyAddReference(Document document, string addReference)
         {
             string path = ExternalRuleFinder.FindNonRuleFile(addReference, document, iLogicCentral.Instance.InventorServerObject) ?? addReference;
-            return (DllReferenceClassification)(int)TrustedAssemblyPolicyApi.ClassifyResolvedPath(path);
+            return TrustedAssemblyPolicyApi.ClassifyResolvedPath(path);
         }
     }
 }

@@ -60,7 +60,7 @@ namespace Autodesk.iLogic.Core.EventsFireRules.Model
         /// every type of document.
         /// </summary>
         public bool ContainsAnyRules(InventorDocumentTypes documentType, InventorEventCode eventCode) =>
-            documentType != InventorDocumentTypes.eUnknownDocumentType && GetRules((TriggerEvent)(int)eventCode).Count > 0;
+            documentType != InventorDocumentTypes.eUnknownDocumentType && GetRules((TriggerEvent)eventCode).Count > 0;
 
         /// <summary>The rules can be changed when the file's folder can be written and no other session holds the lock.</summary>
         public FilePermissionStatus CanModifyRulesMap()
