@@ -254,7 +254,7 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
                 }
                 NofityFileNameChange(fullFilePathList);
             }
-            else if ((int)FileDialogUtil.ParsePathInputs(_FileDialogUI.FileDialogData.FileNameBox.Value, ref fileNameList) == 0)
+            else if (FileDialogUtil.ParsePathInputs(_FileDialogUI.FileDialogData.FileNameBox.Value, ref fileNameList) == 0)
             {
                 var resolver = _FileDialogUI.FileDialogData.PathResolverMgr?.GetResolver(FileDialogPathResolverMgr.ESolverType.FileChangeDetector);
                 // Cancelling the earlier detector resolver prevents a stale result from an older

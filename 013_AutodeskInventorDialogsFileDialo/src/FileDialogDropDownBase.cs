@@ -302,7 +302,7 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
 
             // An item count of zero clears the list. With a value type other than int or string
             // the array slots stay null and _SetContent skips them.
-            UInt32 sz = (UInt32)resParam.ReadUInt32(); // initialize number
+            UInt32 sz = resParam.ReadUInt32(); // initialize number
             var dropdownItem = new FileDialogSelectorItem[sz];
             for (int i = 0; i < sz; ++i)
             {

@@ -100,7 +100,7 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
                 BrowserTreeInfo.LastUsedTreeType = lastUsedTreeType;
             }
 
-            Autodesk.UIModel.UIMItemCollection items = ((Autodesk.UIModel.UIMComplexItem)dlg.FileDialogData.AddressHandler.AddressBox).Items;
+            Autodesk.UIModel.UIMItemCollection items = dlg.FileDialogData.AddressHandler.AddressBox.Items;
             // The count starts at 1 and breaks after the increment goes past _MAX_COUNT, so at
             // most 30 entries are saved.
             int count = 1;

@@ -640,7 +640,7 @@ namespace Autodesk.Inventor.Dialogs.FileDialog
 			else if (FileDialogSearchBarUC.IsKeyboardFocusWithin)
 			{
 				//EXTDP-2000: Avoid the keyboard focus switched to CancelBtn unexpectedly when ESC pressed if search bar is activated.
-				Keyboard.Focus(((Decorator)_ExplorerBrowserHostContainer).Child);
+				Keyboard.Focus(_ExplorerBrowserHostContainer.Child);
 			}
 			else
 			{
