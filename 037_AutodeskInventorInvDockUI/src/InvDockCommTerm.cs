@@ -108,7 +108,7 @@ namespace Autodesk.Inventor.InvDockUI
                 _dicBorders.Remove(hMiniFrame);
 
                 // The handle is cleared before Close so the drag event handler is unhooked.
-                border.SetMiniFrame((ulong)0);
+                border.SetMiniFrame(0);
                 border.Close();
             }
         }
@@ -121,7 +121,7 @@ namespace Autodesk.Inventor.InvDockUI
             {
                 _dicPaneBorder.Remove(hPaneDivider);
 
-                border.SetPaneDivider((ulong)0);
+                border.SetPaneDivider(0);
                 border.Close();
             }            
         }        

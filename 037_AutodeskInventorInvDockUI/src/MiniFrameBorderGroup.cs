@@ -149,7 +149,7 @@ namespace Autodesk.Inventor.InvDockUI
             }
             else
             {
-                _dragHelper.SetMiniFrame((ulong)0);
+                _dragHelper.SetMiniFrame(0);
                 _dragHelper.TargetRectChanged -= OnTargetRectChanged;
             }
             
