@@ -748,7 +748,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
             else
                 strDescription = item.Description;
 
-            iControlType = (int)GetRibbonCommandItemType(item);
+            iControlType = GetRibbonCommandItemType(item);
             RibbonCommandItem theCommandItem = item as RibbonCommandItem;
             // Only checkable command items can report pressed; everything else reports false.
             if (theCommandItem != null && theCommandItem.IsCheckable)

@@ -212,9 +212,9 @@ namespace Autodesk.Inventor.InvAIRLookContent
             button.Orientation = bUseLargeIcon ? System.Windows.Controls.Orientation.Vertical : System.Windows.Controls.Orientation.Horizontal;
           // Only empty images are filled, so images the item already has are kept.
           if (null == item.Image)
-            item.Image = (ImageSource)InvFlowRibbonUtil.Image(strInternalCmdName, false, false);
+            item.Image = InvFlowRibbonUtil.Image(strInternalCmdName, false, false);
           if (null == item.LargeImage)
-            item.LargeImage = (ImageSource)InvFlowRibbonUtil.Image(strInternalCmdName, true, false);
+            item.LargeImage = InvFlowRibbonUtil.Image(strInternalCmdName, true, false);
         }
         else
         {

@@ -69,28 +69,28 @@ namespace Autodesk.Inventor.InvAIRLookContent
             // Each mask bit gates one field, and a field whose bit is clear keeps its value from
             // the previous call, so SetDoc can apply a partial update. Name and Desc are later
             // read through Length, so they must not be null.
-            if ((data.mask & (uint)1) == 1)
+            if ((data.mask & 1) == 1)
                 Name = data.FileName;
 
-            if ((data.mask & (uint)32) == 32)
+            if ((data.mask & 32) == 32)
                 Project = data.Project;
 
-            if ((data.mask & (uint)2) == 2)
+            if ((data.mask & 2) == 2)
                 DisplayName = data.DisplayName;
 
-            if ((data.mask & (uint)4) == 4)
+            if ((data.mask & 4) == 4)
                 Desc = data.FilePath;
 
-            if ((data.mask & (uint)8) == 8)
+            if ((data.mask & 8) == 8)
                 FullPath = data.FullPath;
 
-            if ((data.mask & (uint)16) == 16)
+            if ((data.mask & 16) == 16)
                 LODName = data.LODName;
 
-            if ((data.mask & (uint)64) == 64)
+            if ((data.mask & 64) == 64)
                 m_nWindowIndex = data.WindowIndex;
 
-            if ((data.mask & (uint)512) == (uint)512)
+            if ((data.mask & 512) == 512)
                 m_strTypeName = data.TypeName;
 
             // DocType reads data.TypeName directly, so it is set even when mask bit 512 is clear.
@@ -147,10 +147,10 @@ namespace Autodesk.Inventor.InvAIRLookContent
 
             // These flags are applied on every call, whatever the other mask bits say. Bits 1024
             // and 2048 must be in place before _CalcFileNameAndExt, which reads them.
-            IsIconVisible = (data.mask & (uint)128) != 0;
-            IsMinimized = (data.mask & (uint)256) != 0;
-            m_bUseDisplayNameForTab = (data.mask & (uint)1024) != 0;
-            m_bHideMsLabel = (data.mask & (uint)2048) != 0;
+            IsIconVisible = (data.mask & 128) != 0;
+            IsMinimized = (data.mask & 256) != 0;
+            m_bUseDisplayNameForTab = (data.mask & 1024) != 0;
+            m_bHideMsLabel = (data.mask & 2048) != 0;
 
             _CalcFileNameAndExt();
 

@@ -633,12 +633,12 @@ namespace Autodesk.Inventor.InvAIRLookContent
             // a blocker, are dropped here to avoid re-entering OnActive.
             DocTabRecursiveMessageBlockerInfo key =
               new DocTabRecursiveMessageBlockerInfo(
-                    Handle, active==null?(ulong)0:active.hItem, EDocTabActionCode.ActivateDocItem);
+                    Handle, active==null?0:active.hItem, EDocTabActionCode.ActivateDocItem);
             if (DocTabRecursiveMessageBlocker.ShouldBlockNotification(key))
             {
                 return;
             }
-            using (new DocTabRecursiveMessageBlocker(Handle, active==null?(ulong)0:active.hItem, EDocTabActionCode.ActivateDocItem))
+            using (new DocTabRecursiveMessageBlocker(Handle, active==null?0:active.hItem, EDocTabActionCode.ActivateDocItem))
             {
                 // A plain click captured the mouse in PrepareDrag. When no drag follows, capture
                 // is released here so the list keeps getting normal mouse input.
@@ -647,7 +647,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
                     Mouse.Capture(null);
                 }
 
-                ContentUtil.DocTabTerm.OnActive(Handle, active==null?(ulong)0:active.hItem, deactive==null?(ulong)0:deactive.hItem);
+                ContentUtil.DocTabTerm.OnActive(Handle, active==null?0:active.hItem, deactive==null?0:deactive.hItem);
             }
         }
 

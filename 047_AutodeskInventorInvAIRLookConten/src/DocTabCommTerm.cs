@@ -62,7 +62,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
 		public bool StartDrag(ulong hTab, DocItem docItem) 
 		{
 			// A null item is sent as handle 0.
-			return _SendMessage(nameof(StartDrag), hTab, (ulong)(docItem is null ? 0 : docItem.hItem)).ReadBoolean();
+			return _SendMessage(nameof(StartDrag), hTab, docItem is null ? 0 : docItem.hItem).ReadBoolean();
 		}
 		public void LeftMouseClick(ulong hTab) => _SendMessage(nameof(LeftMouseClick), hTab);
 		public void MouseDoubleClick(ulong hTab) => _SendMessage(nameof(MouseDoubleClick), hTab);

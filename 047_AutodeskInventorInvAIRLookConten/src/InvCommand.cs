@@ -65,7 +65,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         {
             InvCommand cmd = new InvCommand();
             cmd.m_bIsSeparator = true;
-            cmd.m_strDisplayText = Autodesk.Inventor.InvRibbonUIResources.ResourceModules.StringResources["CustomizeDialog_Separator"] as string;
+            cmd.m_strDisplayText = Autodesk.Inventor.InvRibbonUIResources.ResourceModules.StringResources["CustomizeDialog_Separator"];
             cmd.m_nSeparatorId = s_nextSeparatorId++;
             return cmd;
         }

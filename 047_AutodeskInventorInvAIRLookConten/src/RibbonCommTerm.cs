@@ -179,7 +179,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         void GetAvailableComparisonVersions(BinaryWriter replies)
         {
             List<string> listVersions = Autodesk.Inventor.InvAIRLookResources.HighlightNewManager.Instance.GetAvailableComparisonVersions();
-            replies._Write((int)listVersions.Count);
+            replies._Write(listVersions.Count);
             foreach (string strVersion in listVersions)
             {
                 replies._Write(strVersion);
@@ -203,7 +203,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
             var button = Module.Themes["ShowTabsButton"] as Button;
             if (button == null)
             {
-                replies._Write((int)0);
+                replies._Write(0);
                 return;
             }
 

@@ -1619,8 +1619,8 @@ namespace Autodesk.Inventor.InvAIRLookContent
             // Prompt user if exceeds max
             if (lCount > m_nCustomPanelMaxItemCount)
             {
-                string strMessage = (string)ResourceModules.StringResources["Error_75UserCommands"];
-                string strTitle = (string)ResourceModules.StringResources["Error_CustomizeUserCommands"];
+                string strMessage = ResourceModules.StringResources["Error_75UserCommands"];
+                string strTitle = ResourceModules.StringResources["Error_CustomizeUserCommands"];
 
                 MessageBox.Show(strMessage, strTitle, MessageBoxButton.OK, MessageBoxImage.Warning);
             }
