@@ -415,7 +415,7 @@ namespace Autodesk.Inventor.UIModel.PropertyPanel
                                UIMListViewColumnDefinition.SortCallbackEventData sortEventData = lvw.ColumnDefinition.m_SortCallbackEventData;
                                // Synchronous round trip: asks the host to compare Row1 and Row2 in
                                // Column. The Int32 it returns becomes the sort comparison result.
-                               BinaryReader result = InvDialogCommTerm.Current.ExecuteCommand(Handle, (lvw as UIMItem).Id, "ListSortCallback", 3, sortEventData.Column.ToString() + ";" + sortEventData.Row1.ToString() + ";" + sortEventData.Row2.ToString());
+                               BinaryReader result = InvDialogCommTerm.Current.ExecuteCommand(Handle, lvw.Id, "ListSortCallback", 3, sortEventData.Column.ToString() + ";" + sortEventData.Row1.ToString() + ";" + sortEventData.Row2.ToString());
                                sortEventData.CompareResult = result.ReadInt32();
                             }
 

@@ -381,7 +381,7 @@ namespace Autodesk.Inventor.UIModel.PropertyPanel
          HUDController.Instance.CreateHUDWindow();
 
          // Need to supply the panel's window title.  Use the dialog's header as a fallback.
-         BufferService._Write(replies, string.IsNullOrEmpty(uiPanel.Title) ? Utility.GetGenericStringRes()["Properties"] as string : uiPanel.Title);
+         BufferService._Write(replies, string.IsNullOrEmpty(uiPanel.Title) ? Utility.GetGenericStringRes()["Properties"] : uiPanel.Title);
          // When the panel has no header text, the preset file name is sent instead.
          BufferService._Write(replies, uiPanel.Text != null ? uiPanel.Text : presetFileName);
 
@@ -1605,7 +1605,7 @@ namespace Autodesk.Inventor.UIModel.PropertyPanel
             return;
          }
 
-         BufferService._WriteString(replies, (String)stringRes);
+         BufferService._WriteString(replies, stringRes);
       }
 
       [MessageHandlerEx]
