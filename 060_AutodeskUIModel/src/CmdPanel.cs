@@ -593,13 +593,13 @@ namespace Autodesk.UIModel
                     if (button.IsDefault && e.Key == "\r")
                     {
                         //Enter key
-                        panel.fire_NotifyEvent(EUIMNotifyCode.PreCommitByEnter, (button as FrameworkElement).DataContext as UIMItem);
+                        panel.fire_NotifyEvent(EUIMNotifyCode.PreCommitByEnter, button.DataContext as UIMItem);
                     }
                     else
                     if (button.IsCancel && e.Key == "\u001b")
                     {
                         //ESC key
-                        panel.fire_NotifyEvent(EUIMNotifyCode.PreCancelByESC, (button as FrameworkElement).DataContext as UIMItem);
+                        panel.fire_NotifyEvent(EUIMNotifyCode.PreCancelByESC, button.DataContext as UIMItem);
                     }
                 }
             }

@@ -25,7 +25,7 @@ namespace Autodesk.UIModel
             ComboBoxItem comboItem = value as ComboBoxItem;
             if (comboItem != null)
             {
-                AdCmdPreset preset = (comboItem as FrameworkElement).DataContext as AdCmdPreset;
+                AdCmdPreset preset = comboItem.DataContext as AdCmdPreset;
                 if (preset != null)
                 {
                     // The item's data context is the preset, so the owning ComboBox is resolved

@@ -28,7 +28,7 @@ namespace Autodesk.UIModel
                 ClickLabelCommand = new UIMRelayCommand((object parameter) =>
                 {
                     // An indeterminate (null) state stays null instead of being toggled.
-                    checkableItem.IsChecked = checkableItem.IsChecked != null ? !checkableItem.IsChecked.Value : (bool?)null;
+                    checkableItem.IsChecked = checkableItem.IsChecked != null ? !checkableItem.IsChecked.Value : null;
                     _OnButtonClicked(parameter);
                 });
             }

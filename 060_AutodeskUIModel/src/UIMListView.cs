@@ -593,7 +593,7 @@ namespace Autodesk.UIModel
             }
 
             String prevString = null;
-            foreach (UIMListViewItem item in (IEnumerable)ListCollectionView) {
+            foreach (UIMListViewItem item in ListCollectionView) {
                 if (item == null || item.Visibility != Visibility.Visible) {
                     continue;
                 }

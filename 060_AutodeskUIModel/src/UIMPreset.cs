@@ -868,11 +868,11 @@ namespace Autodesk.UIModel
                 return; 
             }
 
-            UIMContextMenuItem menuItem1 = _MenuItemsGroups["NewCommand"][0] as UIMContextMenuItem;
-            UIMContextMenuItem menuItem2 = _MenuItemsGroups["NewCommand"][1] as UIMContextMenuItem;
-            UIMContextMenuItem menuItem3 = _MenuItemsGroups["NewCommand"][2] as UIMContextMenuItem;
-            UIMContextMenuItem menuItem4 = _MenuItemsGroups["NewCommand"][3] as UIMContextMenuItem;
-            UIMContextMenuItem menuItem5 = _MenuItemsGroups["NewCommand"][4] as UIMContextMenuItem;
+            UIMContextMenuItem menuItem1 = _MenuItemsGroups["NewCommand"][0];
+            UIMContextMenuItem menuItem2 = _MenuItemsGroups["NewCommand"][1];
+            UIMContextMenuItem menuItem3 = _MenuItemsGroups["NewCommand"][2];
+            UIMContextMenuItem menuItem4 = _MenuItemsGroups["NewCommand"][3];
+            UIMContextMenuItem menuItem5 = _MenuItemsGroups["NewCommand"][4];
 
             //setup the 2, 3, 4 menu items to enable or disalbe according to the selected preset.
             AdCmdPreset selectedPreset = Presets[Presets.SelectedPresetIndex];

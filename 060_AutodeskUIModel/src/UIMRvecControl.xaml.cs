@@ -192,7 +192,7 @@ namespace Autodesk.UIModel
             {
                 _Popup!.DataContext = null;
                 _Popup!.PlacementTarget = null;
-                DependencyObject? d = _Popup as DependencyObject;
+                DependencyObject? d = _Popup;
                 BindingOperations.ClearAllBindings(d);
             }
 

@@ -98,7 +98,7 @@ namespace Autodesk.UIModel
             // always hidden. In DropdownList, separators are shown only when
             // ShowSeparatorInDropDown is set. In other views, separators pass to the Visibility
             // check like any item. The filter only re-runs on Refresh.
-            CollectionView stContainer = this.GetCollectionView() as CollectionView;
+            CollectionView stContainer = this.GetCollectionView();
             if (null != stContainer && stContainer.CanFilter)
             {
                 stContainer.Filter = x =>
@@ -325,7 +325,7 @@ namespace Autodesk.UIModel
             if (0 != string.Compare(e.PropertyName, UIMItem.VisibilityPropertyName))
                 return;
 
-            CollectionView stContainer = this.GetCollectionView() as CollectionView;
+            CollectionView stContainer = this.GetCollectionView();
             if (null != stContainer)
             {
                 stContainer.Refresh();
@@ -982,7 +982,7 @@ namespace Autodesk.UIModel
             {
                 this.ViewType = (UIMSelectorViewType)Enum.Parse(typeof(UIMSelectorViewType), sznValue);
 
-                CollectionView stContainer = this.GetCollectionView() as CollectionView;
+                CollectionView stContainer = this.GetCollectionView();
                 if (null != stContainer)
                 {
                     stContainer.Refresh();
@@ -1153,7 +1153,7 @@ namespace Autodesk.UIModel
             {
                 SelectedIndex = -1;
             }
-            CollectionView? stContainer = this.GetCollectionView() as CollectionView;
+            CollectionView? stContainer = this.GetCollectionView();
             if (null != stContainer)
             {
                 stContainer.Refresh();

@@ -93,13 +93,13 @@ namespace Autodesk.UIModel
 
         public object OnToolTip
         {
-            get { return (object)GetValue(OnToolTipProperty); }
+            get { return GetValue(OnToolTipProperty); }
             set { SetValue(OnToolTipProperty, value); }
         }
 
         public object OffToolTip
         {
-            get { return (object)GetValue(OffToolTipProperty); }
+            get { return GetValue(OffToolTipProperty); }
             set { SetValue(OffToolTipProperty, value); }
         }
 

@@ -98,7 +98,7 @@ namespace Autodesk.UIModel
         public static bool IsContextMenuItemChecked(this UIMCmdPanel uiPanel, string menuItemId)
         {
             if (uiPanel.DropdownMenuGroup == null) { return false; }
-            var uiMenuItem = ((UIMComplexItem)uiPanel.DropdownMenuGroup).Find(menuItemId) as UIMContextMenuItem;
+            var uiMenuItem = uiPanel.DropdownMenuGroup.Find(menuItemId) as UIMContextMenuItem;
             if (uiMenuItem == null) { return false; }
 
             return uiMenuItem.IsChecked ?? false;
@@ -107,7 +107,7 @@ namespace Autodesk.UIModel
         public static void SetContextMenuItemChecked(this UIMCmdPanel uiPanel, string menuItemId, bool bChecked)
         {
             if (uiPanel.DropdownMenuGroup == null) { return; }
-            var uiMenuItem = ((UIMComplexItem)uiPanel.DropdownMenuGroup).Find(menuItemId) as UIMContextMenuItem;
+            var uiMenuItem = uiPanel.DropdownMenuGroup.Find(menuItemId) as UIMContextMenuItem;
             if (uiMenuItem == null) { return; }
 
             uiMenuItem.IsChecked = bChecked;

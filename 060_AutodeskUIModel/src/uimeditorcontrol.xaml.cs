@@ -427,9 +427,9 @@ namespace Autodesk.UIModel
 
             if (uimEditor.ContextMenu != null && uimEditor.ContextMenu.Items != null)
             {
-                (textBox.ContextMenu as ItemsControl).ItemsSource = null;
-                (textBox.ContextMenu as ItemsControl).Items.Clear();
-                (textBox.ContextMenu as ItemsControl).ItemsSource = uimEditor.ContextMenu.Items;
+                textBox.ContextMenu.ItemsSource = null;
+                textBox.ContextMenu.Items.Clear();
+                textBox.ContextMenu.ItemsSource = uimEditor.ContextMenu.Items;
             }
         }
 

@@ -323,7 +323,7 @@ namespace Autodesk.UIModel.FloatingRvec
                     if (!bForceClose && !control._ShouldApplyFocusSelection && ApplicationIsActivated())
                         return control.IsEditorOpen;
                     
-                    TextBox popupTextBox = (TextBox)_Window.FloatingControl().GetTextBox();
+                    TextBox popupTextBox = _Window.FloatingControl().GetTextBox();
 
                     selBegin = popupTextBox.SelectionStart;
                     selLength = popupTextBox.SelectionLength;
@@ -418,7 +418,7 @@ namespace Autodesk.UIModel.FloatingRvec
         /// </summary>
         private void _Window_Loaded(object sender, RoutedEventArgs e)
         {
-            var txtbox = (TextBox)_Window.FloatingControl().GetTextBox();
+            var txtbox = _Window.FloatingControl().GetTextBox();
             txtbox.PreviewLostKeyboardFocus += _Window_PreviewLostKeyboardFocus;
             txtbox.LostKeyboardFocus += RvecPopUpControler_LostKeyboardFocus;
             txtbox.LostFocus += RvecPopUpControler_LostFocus;

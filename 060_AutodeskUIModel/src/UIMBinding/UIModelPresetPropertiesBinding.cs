@@ -108,7 +108,7 @@ namespace Autodesk.UIModel.UIMBinding
 		{
 			// "Value" is applied unconditionally, so a missing property still reaches the editor
 			// as whatever GetProperty returns for it.
-			UIMEditor e = (UIMEditor)Item as UIMEditor;
+			UIMEditor e = (UIMEditor)Item;
 			string pro = source.GetProperty("Value");
 			e.SetValueWithoutDelay(pro);
 			pro = source.GetProperty("IsEnabled");

@@ -36,7 +36,7 @@ namespace Autodesk.UIModel.Util
         /// </summary>
         private void InputManager_PreProcessInput(object sender, PreProcessInputEventArgs e)
         {
-            if (((System.Windows.RoutedEventArgs)e.StagingItem.Input).RoutedEvent == Keyboard.PreviewGotKeyboardFocusEvent)
+            if (e.StagingItem.Input.RoutedEvent == Keyboard.PreviewGotKeyboardFocusEvent)
             {
                 ((KeyboardFocusChangedEventArgs)e.StagingItem.Input).Handled = true;
             }

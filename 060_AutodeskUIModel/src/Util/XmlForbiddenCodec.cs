@@ -34,7 +34,7 @@ namespace Autodesk.UIModel.Util
                 }
                 else
                 {
-                    yield return new Rune((int)str[i]);
+                    yield return new Rune(str[i]);
                     ++i;
                 }
             }
