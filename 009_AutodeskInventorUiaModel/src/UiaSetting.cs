@@ -99,7 +99,7 @@ namespace Autodesk.Inventor.UiaModel
 
             // Reads the first Option child, then the siblings after it, until a sibling is not an
             // element.
-            var child = (XmlElement)xml["Option"];
+            var child = xml["Option"];
             while (child != null)
             {
                 UiaSettingOption option = new UiaSettingOption(child.GetAttribute("Name"), Int32.Parse(child.GetAttribute("Value")));
@@ -172,7 +172,7 @@ namespace Autodesk.Inventor.UiaModel
             if (root.Name != "UiaSettings")
                 throw new Exception("Bad XML format!");
 
-            var child = (XmlElement)root["UiaSetting"];
+            var child = root["UiaSetting"];
             while (child != null)
             {
                 UiaSetting setting = child.ToSetting();
