@@ -37,7 +37,7 @@ public class ToolBarInvokeItemAccessible : ButtonAccessible
 	public override void Invoke()
 	{
 		// The click runs asynchronously, so the UIA caller is not blocked while the command runs.
-		UiaObjectAccessor.InvokeAsync((Action)delegate
+		UiaObjectAccessor.InvokeAsync(delegate
 		{
 			if (VirtualItem is BarItemLink barItemLink)
 			{

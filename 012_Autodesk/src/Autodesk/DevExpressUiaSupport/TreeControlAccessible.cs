@@ -260,7 +260,7 @@ namespace Autodesk.DevExpressUiaSupport
                 var nodeAccessible = _GetNodeAccessible(added[0]);
                 if (nodeAccessible != null)
                 {
-                    nodeAccessible.RaiseAutomationEvent((int)NativeMethods.UIA_EventIds.UIA_SelectionItem_ElementSelectedEventId);
+                    nodeAccessible.RaiseAutomationEvent(NativeMethods.UIA_EventIds.UIA_SelectionItem_ElementSelectedEventId);
                 }
             }
             else
@@ -272,7 +272,7 @@ namespace Autodesk.DevExpressUiaSupport
                         TreeNodeAccessible nodeAccessible = _GetNodeAccessible(treeListNode);
                         if (nodeAccessible != null)
                         {
-                            nodeAccessible.RaiseAutomationEvent((int)NativeMethods.UIA_EventIds.UIA_SelectionItem_ElementRemovedFromSelectionEventId);
+                            nodeAccessible.RaiseAutomationEvent(NativeMethods.UIA_EventIds.UIA_SelectionItem_ElementRemovedFromSelectionEventId);
                         }
                     }
                 }
@@ -283,7 +283,7 @@ namespace Autodesk.DevExpressUiaSupport
                         TreeNodeAccessible nodeAccessible = _GetNodeAccessible(treeListNode);
                         if (nodeAccessible != null)
                         {
-                            nodeAccessible.RaiseAutomationEvent((int)NativeMethods.UIA_EventIds.UIA_SelectionItem_ElementAddedToSelectionEventId);
+                            nodeAccessible.RaiseAutomationEvent(NativeMethods.UIA_EventIds.UIA_SelectionItem_ElementAddedToSelectionEventId);
                         }
                     }
                 }
