@@ -28,7 +28,7 @@ namespace Autodesk.Inventor.UIModel.Browser
             DependencyProperty.Register("IconSource", typeof(Uri), typeof(InvBrowserActionButton), new PropertyMetadata(null));
 
         public static readonly DependencyProperty AutoHideProperty =
-    DependencyProperty.Register("AutoHide", typeof(bool), typeof(InvBrowserActionButton), new PropertyMetadata((bool)false));
+    DependencyProperty.Register("AutoHide", typeof(bool), typeof(InvBrowserActionButton), new PropertyMetadata(false));
 
         public InvBrowserActionButton()
         {

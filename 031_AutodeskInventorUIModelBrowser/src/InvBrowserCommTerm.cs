@@ -576,7 +576,7 @@ namespace Autodesk.Inventor.UIModel.Browser
             InvBrowserRoot root = InvBrowserRoot.Find(browserId);
             if (null != root)
             {
-                ((UIElement)root.UI).Focus();
+                root.UI.Focus();
             }
         }
 
@@ -1463,10 +1463,10 @@ namespace Autodesk.Inventor.UIModel.Browser
             }
             // When no rectangle is available the reply is all zeros, so the reply always carries
             // four Int32 values.
-            replies.Write((Int32)0);
-            replies.Write((Int32)0);
-            replies.Write((Int32)0);
-            replies.Write((Int32)0);
+            replies.Write(0);
+            replies.Write(0);
+            replies.Write(0);
+            replies.Write(0);
         }
         #endregion
 
@@ -1484,10 +1484,10 @@ namespace Autodesk.Inventor.UIModel.Browser
                 WriteRectByGDISize(replies, topLeft, size);
                 return;
             }
-            replies.Write((Int32)0);
-            replies.Write((Int32)0);
-            replies.Write((Int32)0);
-            replies.Write((Int32)0);
+            replies.Write(0);
+            replies.Write(0);
+            replies.Write(0);
+            replies.Write(0);
         }
         #endregion
 

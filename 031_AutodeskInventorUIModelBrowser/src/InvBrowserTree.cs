@@ -228,7 +228,7 @@ namespace Autodesk.Inventor.UIModel.Browser
             // plain string.
             return
                 Part != BrowserPartEnum.PART_Icon
-                ? (object)tooltip
+                ? tooltip
                 : new BrowserNormalIconToolTip(tooltip);
         }
         protected override System.Windows.Automation.Peers.AutomationPeer OnCreateAutomationPeer()
@@ -1158,7 +1158,7 @@ namespace Autodesk.Inventor.UIModel.Browser
             {
                 _ThawUpdateOperation = UI.Dispatcher.BeginInvoke(
                     DispatcherPriority.ContextIdle,
-                    (Action)(ThawUpdate));
+                    ThawUpdate);
             }
         }
         private void ThawUpdate()

@@ -110,7 +110,7 @@ namespace Autodesk.Inventor.UIModel.Browser
             // A null or empty tab text falls back to the localized default breadcrumb name.
             if (string.IsNullOrEmpty(tabText))
             {
-                tabText = ResourceModules.StringResources["BR_DefaultBreadCrumbName"] as string;
+                tabText = ResourceModules.StringResources["BR_DefaultBreadCrumbName"];
             }
 
             InvTabbedBrowserControl ctrl = null;
