@@ -908,7 +908,7 @@ namespace iLogic
                 partName = CadDocUtil.DisplayNameExt(fDocument);
                 if (m_doDynaParamCompo)
                 {
-                    var varName = ((RuleParamContainer)m_paramsCont).GetComponentForDoc(fDocument);
+                    var varName = m_paramsCont.GetComponentForDoc(fDocument);
                     if (varName != null)
                         partName = varName.Name;
                 }
@@ -1228,7 +1228,7 @@ namespace iLogic
                 // none is found, varPrefix stays empty and the plain document prefix is used.
                 if (occurrencePath == null)
                 {
-                    var foundOcc = ((RuleParamContainer)m_paramsCont).GetComponentForDoc(doc);
+                    var foundOcc = m_paramsCont.GetComponentForDoc(doc);
                     if (foundOcc != null)
                     {
                         // The prefix ends inside an open string literal; the replacement appends

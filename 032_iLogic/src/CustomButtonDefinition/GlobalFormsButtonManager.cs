@@ -139,7 +139,7 @@ namespace iLogic.CustomButtonDefinition
         /// </summary>
         private void OnFormsListChanged(object sender, Core.UiBuilderStorage.FormsListEventArgs e)
         {
-            var formNames = new HashSet<string>(((UiStorage)new Core.UiBuilderStorage.UiFileStorage(StandardAddInServer.Instance.Application)).FormNames, StringComparer.OrdinalIgnoreCase);
+            var formNames = new HashSet<string>(new Core.UiBuilderStorage.UiFileStorage(StandardAddInServer.Instance.Application).FormNames, StringComparer.OrdinalIgnoreCase);
             if (e.DirectoryChanged || !_globalFormsDirectoryWatcher.RaisingEvents)
             {
                 _globalFormsDirectoryWatcher.ResetDirectoryPath();

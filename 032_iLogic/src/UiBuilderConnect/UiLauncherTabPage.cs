@@ -407,7 +407,7 @@ namespace iLogic.UiBuilderConnect
 
         private void RefreshFolder_Click(object sender, EventArgs e)
         {
-            ((InventorConnector)new InventorDocumentConnector(this.tabPageManager.Document, this.tabPageManager.Application)).CloseAllForms();
+            new InventorDocumentConnector(this.tabPageManager.Document, this.tabPageManager.Application).CloseAllForms();
 
             if (!(CreateStorage() is UiFileStorage storage))
             {
