@@ -87,7 +87,7 @@ namespace DallaNo
 
       // The help handler is only taken from a GlobalBOM owner. For any other owner it stays null
       // and the help button does nothing.
-      m_messageHandler = owner is GlobalBOM ? (IGlobalBOMMessage) ((GlobalBOM) owner).bomMessageHandler : null;
+      m_messageHandler = owner is GlobalBOM ? ((GlobalBOM) owner).bomMessageHandler : null;
     }
     
     /// <summary>

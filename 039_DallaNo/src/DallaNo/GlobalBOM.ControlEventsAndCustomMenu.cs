@@ -606,7 +606,7 @@ namespace DallaNo
 				else
 				{
                     m_visibleColumnList.Insert(visiblePosition[i], column);
-                    column.VisibleIndex = (int)visiblePosition[i];
+                    column.VisibleIndex = visiblePosition[i];
 					columnIndex++;
                 }
                 columns.SetValue(column, i);

@@ -683,7 +683,7 @@ namespace DallaNo
 
         public int enableView(int nView, string viewName, int enabled)
         {
-            TabPage Page = (TabPage)tabControl1.TabPages[nView];
+            TabPage Page = tabControl1.TabPages[nView];
 
             Page.Name = viewName + "TabPage";
             Page.Text = viewName;
