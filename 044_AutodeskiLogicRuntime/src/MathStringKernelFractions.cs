@@ -109,7 +109,7 @@ namespace Autodesk.iLogic.Runtime
         private static void GetRoundedParts(double rVal, int index, out long whole, out long numer, out long denom)
         {
             // Calculate denomimator
-            denom = (long)Math.Pow(2.0, (double)index);  // rVal = 0.496 or 0.505 would trigger the round up anyway. 
+            denom = (long)Math.Pow(2.0, index);  // rVal = 0.496 or 0.505 would trigger the round up anyway. 
 
             var rAbsValue = Math.Abs(rVal);
             // Near-zero input gives zero parts, which format as "0".
@@ -141,7 +141,7 @@ namespace Autodesk.iLogic.Runtime
                 return 0;
 
             // Calc scaled value and its integer equivalent
-            var scaled = remain * Math.Pow(2.0, (double)index);
+            var scaled = remain * Math.Pow(2.0, index);
             // Floor gives the lower candidate, and the bias below decides whether to step up.
             var numer = (long)Math.Floor(scaled);
 
@@ -159,7 +159,7 @@ namespace Autodesk.iLogic.Runtime
                 numer++;
 
             // Prevent exceeding the theoretically possible maximum value
-            return Math.Min(numer, (long)Math.Pow(2.0, (double)index));
+            return Math.Min(numer, (long)Math.Pow(2.0, index));
         }
 
         private static void ReduceFraction(ref long numer, ref long denom)
