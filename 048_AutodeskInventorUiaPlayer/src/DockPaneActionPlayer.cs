@@ -36,22 +36,22 @@ namespace Autodesk.Inventor.UiaPlayer
 
             if (_IsSearchBarAction( action ))
             {
-                return _FindSearchBarItem( ((UserActionBase)action).AutomationId, dockPaneRoot );
+                return _FindSearchBarItem( action.AutomationId, dockPaneRoot );
             }
 
             if (_IsDockPaneButton( action ))
             {
-                return _FindDockPaneButton( ((UserActionBase)action).AutomationId, dockPaneRoot );
+                return _FindDockPaneButton( action.AutomationId, dockPaneRoot );
             }
 
             if (_IsSearchBarToolItemAction( action ))
             {
-                return _FindSearchBarToolItem( ((UserActionBase)action).AutomationId, dockPaneRoot );
+                return _FindSearchBarToolItem( action.AutomationId, dockPaneRoot );
             }
 
             if (_IsDragDropAction( action ))
             {
-                return _FindDragDropElement( ((UserActionBase)action).AutomationId, dockPaneRoot );
+                return _FindDragDropElement( action.AutomationId, dockPaneRoot );
             }
 
             if (_IsILogicAction( action ))
@@ -61,10 +61,10 @@ namespace Autodesk.Inventor.UiaPlayer
 
             if (_IsSubObjectAction( action ))
             {
-                return _FindSubElement( ((UserActionBase)action).AutomationId, dockPaneRoot );
+                return _FindSubElement( action.AutomationId, dockPaneRoot );
             }
 
-            return UiaContext.FindByAutomationId( dockPaneRoot, ((UserActionBase)action).AutomationId );
+            return UiaContext.FindByAutomationId( dockPaneRoot, action.AutomationId );
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace Autodesk.Inventor.UiaPlayer
             // The branch order here follows _FindTarget only partly: the search bar editor suffix
             // is checked after the dock pane button suffix, so "Pane.SearchBar.Edit" strips
             // ".SearchBar.Edit", while "Pane.SearchBar.1" strips only the last two characters.
-            string tabbedPaneAutomationId = ((UserActionBase)action).AutomationId;
+            string tabbedPaneAutomationId = action.AutomationId;
             if (_IsDragDropAction( action ))
             {
                 tabbedPaneAutomationId = tabbedPaneAutomationId.Substring( 0, tabbedPaneAutomationId.Length - ".DragDrop".Length );
@@ -149,12 +149,12 @@ namespace Autodesk.Inventor.UiaPlayer
         private UIAutomationClient.IUIAutomationElement _FindILogicElement( UserActionBase action, UIAutomationClient.IUIAutomationElement subRoot )
         {
             UIAutomationClient.IUIAutomationElement element = null;
-            string[] subObjectId = ((UserActionBase)action).AutomationId.Split( '|' );
+            string[] subObjectId = action.AutomationId.Split( '|' );
             // Ids with more than one pipe fall through both branches and return null.
             if (subObjectId.Length == 1)
             {
                 // It is possible the action is on the dock pane button. The dock pane button will not have a pipe (|)
-                element = UiaContext.FindByAutomationId( subRoot, ((UserActionBase)action).AutomationId );
+                element = UiaContext.FindByAutomationId( subRoot, action.AutomationId );
             }
             else if (subObjectId.Length == 2)
             {
@@ -440,27 +440,27 @@ namespace Autodesk.Inventor.UiaPlayer
 
         private bool _IsDockPaneButton( UserActionBase action )
         {
-            return (((UserActionBase)action).AutomationId.EndsWith( ".x" ))
-            || (((UserActionBase)action).AutomationId.EndsWith( ".1" ))
-            || (((UserActionBase)action).AutomationId.EndsWith( ".2" ))
-            || (((UserActionBase)action).AutomationId.EndsWith( ".3" ));
+            return (action.AutomationId.EndsWith( ".x" ))
+            || (action.AutomationId.EndsWith( ".1" ))
+            || (action.AutomationId.EndsWith( ".2" ))
+            || (action.AutomationId.EndsWith( ".3" ));
         }
 
         private bool _IsSearchBarEditor( UserActionBase action )
         {
-            return ((UserActionBase)action).AutomationId.EndsWith( ".SearchBar.Edit" );
+            return action.AutomationId.EndsWith( ".SearchBar.Edit" );
         }
 
         private bool _IsILogicAction( UserActionBase action )
         {
             // This is a case-sensitive substring match, so any id containing "ilogic" anywhere is
             // routed as an iLogic action.
-            return ((UserActionBase)action).AutomationId.Contains( "ilogic" );
+            return action.AutomationId.Contains( "ilogic" );
         }
 
         private bool _IsSearchBarAction( UserActionBase action )
         {
-            if (((UserActionBase)action).AutomationId.Contains( "SearchBar" )) {
+            if (action.AutomationId.Contains( "SearchBar" )) {
                return true;
             }
 
@@ -468,15 +468,15 @@ namespace Autodesk.Inventor.UiaPlayer
         }
         private bool _IsSearchBarToolItemAction( UserActionBase action )
         {
-            if (((UserActionBase)action).AutomationId == "SearchToolBarClearItem")
+            if (action.AutomationId == "SearchToolBarClearItem")
             {
                 return true;
             }
-            else if (((UserActionBase)action).AutomationId == "SearchToolBarUnresolvedItem")
+            else if (action.AutomationId == "SearchToolBarUnresolvedItem")
             {
                 return true;
             }
-            else if (((UserActionBase)action).AutomationId == "SearchToolBarOutOfDateItem")
+            else if (action.AutomationId == "SearchToolBarOutOfDateItem")
             {
                 return true;
             }
@@ -486,12 +486,12 @@ namespace Autodesk.Inventor.UiaPlayer
 
         private bool _IsDragDropAction( UserActionBase action )
         {
-            return ((UserActionBase)action).AutomationId.EndsWith( ".DragDrop" );
+            return action.AutomationId.EndsWith( ".DragDrop" );
         }
 
         private bool _IsSubObjectAction( UserActionBase action )
         {
-            return ((UserActionBase)action).AutomationId.Contains( '|' );
+            return action.AutomationId.Contains( '|' );
         }
     }
 }

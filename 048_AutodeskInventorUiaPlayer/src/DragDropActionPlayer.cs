@@ -37,7 +37,7 @@ namespace Autodesk.Inventor.UiaPlayer
 
         protected override void _Play( UserActionValue action )
         {
-            string elementAppId = ((UserActionBase)action).AutomationId;
+            string elementAppId = action.AutomationId;
             // Only the frame drag-drop accessible id is handled; every other id is ignored.
             if (elementAppId == "FrameWndDragDropAccessible")
             {

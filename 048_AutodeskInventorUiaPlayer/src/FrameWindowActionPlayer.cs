@@ -26,7 +26,7 @@ namespace Autodesk.Inventor.UiaPlayer
             {
                 return null;
             }
-            return UiaContext.FindByAutomationId( parent, ((UserActionBase)action).AutomationId );
+            return UiaContext.FindByAutomationId( parent, action.AutomationId );
         }
     }
 }

@@ -268,7 +268,7 @@ namespace Autodesk.Inventor.UiaPlayer
 
             //DispatcherPriority.ApplicationIdle
             //Operations are processed when the application is idle.
-            _InvDispatcher.Invoke((Action)(() => { }), DispatcherPriority.ApplicationIdle);
+            _InvDispatcher.Invoke(() => { }, DispatcherPriority.ApplicationIdle);
         } //end of method
 
         static void _WaitForRvecValueChange()

@@ -22,7 +22,7 @@ namespace Autodesk.Inventor.UiaPlayer
              int min = range >> 16;
              // Each half is 16 bits, so values outside 0 to 65535 are not shown correctly here.
              // The position, by contrast, is read with the 32-bit UDM_GETPOS32 message.
-             int max = (int)(range & 0xffff);
+             int max = range & 0xffff;
              SpinRange = "[" + min.ToString() + " " + max.ToString() + "]";
              //get the position value
              SpinPos = WIN32API.SendMessage(hWnd, WindowsMessage.UDM_GETPOS32, 0, IntPtr.Zero).ToInt32();

@@ -479,7 +479,7 @@ namespace Autodesk.Inventor.UiaPlayer
             var control = System.Windows.Forms.Control.FromHandle(windowHandle);
             // The WinForms control is queried and moved on the Inventor dispatcher thread, since
             // its handle-owning thread differs from the UIA thread this player runs on.
-            UiaPlayer.InventorDispatcher.Invoke((Action)(() =>
+            UiaPlayer.InventorDispatcher.Invoke(() =>
             {
                 Point boundPt;
                 var tabCtl = control as System.Windows.Forms.TabControl;
@@ -538,7 +538,7 @@ namespace Autodesk.Inventor.UiaPlayer
                 // The point is computed on the dispatcher but the simulated input, including its
                 // sleep, also runs inside this Invoke.
                 _PlayMouseActionEx(action, boundPt);
-            }));
+            });
         }
     }
     #endregion

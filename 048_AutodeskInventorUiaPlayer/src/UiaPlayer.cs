@@ -379,7 +379,7 @@ namespace Autodesk.Inventor.UiaPlayer
 			foreach (XElement el in children)
 			{
 				UserActionBase action = actions[i];
-				IXmlLineInfo lineInfo2 = el as IXmlLineInfo;
+				IXmlLineInfo lineInfo2 = el;
 				if (lineInfo2.HasLineInfo())
 				{
 					// NOTE: only the element line is added to lineInfo, the attribute line is excluded
@@ -556,7 +556,7 @@ namespace Autodesk.Inventor.UiaPlayer
 		{
 			// flatten hierarchy in the script file
 			List<UserActionBase> allActions = new List<UserActionBase>();
-			foreach (UserActionBase action in ((UiaCase)PlayContext.Instance.TheCase).Actions)
+			foreach (UserActionBase action in PlayContext.Instance.TheCase.Actions)
 				_FlattenActions(action, allActions);
 
 			// less to next action in the flattened action list
