@@ -654,7 +654,7 @@ namespace Autodesk.iLogic.Exec.Security
 				var resourceName = "Autodesk.iLogic.Exec.Resources.ReferenceFilterTree.json";
 				using (var resource = assembly.GetManifestResourceStream(resourceName))
 				{
-					deserializedCollection = (ReferenceFilterTree)(serializer.ReadObject(resource) as ReferenceFilterTree);
+					deserializedCollection = serializer.ReadObject(resource) as ReferenceFilterTree;
 				}
 
 				_referenceTree = deserializedCollection;
