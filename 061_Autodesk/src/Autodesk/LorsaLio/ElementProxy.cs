@@ -101,7 +101,7 @@ namespace Autodesk.LorsaLio
                 // Only nodes with a control are tied to a window handle, so UIA can merge in the
                 // host window's own properties; nodes without a control report themselves as host.
                 if (UiaAccessibleObject.Owner != null)                
-                    return UiaCoreProviderApi.UiaHostProviderFromHwnd((IntPtr)UiaAccessibleObject.Owner.Handle);
+                    return UiaCoreProviderApi.UiaHostProviderFromHwnd(UiaAccessibleObject.Owner.Handle);
                 else
                     return this;
             }

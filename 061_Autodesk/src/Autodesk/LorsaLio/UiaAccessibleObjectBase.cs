@@ -355,7 +355,7 @@ namespace Autodesk.LorsaLio
             {
                 // Each node with a control has its window detached, and the stored handle is used
                 // because the control may already be disposed.
-                UiaObjectAccessor.Detach((IntPtr)accessible.OwnerHandle);
+                UiaObjectAccessor.Detach(accessible.OwnerHandle);
             }
 
             if (accessible.Children != null)
