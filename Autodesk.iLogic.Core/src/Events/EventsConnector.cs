@@ -190,7 +190,7 @@ namespace Autodesk.iLogic.Core
             {
                 ILmiRule rule = triggered.IsExternal
                     ? FindExternalRule(triggered.RuleName, doc)
-                    : (ILmiRule)new DocumentRuleList(doc).GetRuleByName(triggered.RuleName);
+                    : new DocumentRuleList(doc).GetRuleByName(triggered.RuleName);
                 Run(runner, rule, doc);
             }
             foreach (string path in m_central.GlobalRulesOnEventsManager.GetRules(triggerEvent))

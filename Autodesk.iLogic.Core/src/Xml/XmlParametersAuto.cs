@@ -44,7 +44,7 @@ namespace iLogic.XML
                 {
                     var type = (ParameterDataType)Enum.Parse(typeof(ParameterDataType), (string)element.Attribute("type"));
                     object value = type == ParameterDataType.kTextDataType ? text
-                        : type == ParameterDataType.kBooleanDataType ? (object)bool.Parse(text)
+                        : type == ParameterDataType.kBooleanDataType ? bool.Parse(text)
                         : double.Parse(text, CultureInfo.InvariantCulture);
                     Parameter parameter = ParamUtil.FindParameter(doc, name);
                     if (parameter == null)
