@@ -95,7 +95,7 @@ namespace Autodesk.iLogic.UiBuilder
 				combo = new ComboBox { DropDownStyle = custom ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList };
 				list = combo;
 			}
-			System.Collections.IList items = combo != null ? (System.Collections.IList)combo.Items : ((ListBox)list).Items;
+			System.Collections.IList items = combo != null ? combo.Items : ((ListBox)list).Items;
 			EventHandler selected = (sender, e) =>
 			{
 				if (list.SelectedIndex >= 0)

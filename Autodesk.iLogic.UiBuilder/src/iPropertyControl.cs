@@ -48,7 +48,7 @@ namespace Autodesk.iLogic.UiBuilder
 					var box = new TextBox();
 					refresh = layout.BindTextBox(box, () => Convert.ToString(read(), CultureInfo.CurrentCulture),
 						text => !numeric || double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out _),
-						text => commit(numeric ? (object)double.Parse(text, NumberStyles.Float, CultureInfo.CurrentCulture) : text));
+						text => commit(numeric ? double.Parse(text, NumberStyles.Float, CultureInfo.CurrentCulture) : text));
 					editor = box;
 					break;
 			}
