@@ -402,7 +402,7 @@ namespace AppManager
                             if (m_smallIcon.Size.Height != 16 | m_smallIcon.Size.Width != 16)
                             {
                                 //resize it
-                                m_smallIcon = ResizeIcon((Image)m_smallIcon, 16, 16);
+                                m_smallIcon = ResizeIcon(m_smallIcon, 16, 16);
                                 if (m_smallIcon == null)
                                 {
                                     //this icon was not good, so use a missing icon
@@ -417,7 +417,7 @@ namespace AppManager
                                 {
                                     // A trial draw, so an image that loads but cannot be drawn
                                     // gets the placeholder.
-                                    if (!ImageIsOk((Image)m_smallIcon))
+                                    if (!ImageIsOk(m_smallIcon))
                                     {
                                         //this icon was not good, so use a missing icon
                                         m_smallIconFilename = "Missing16.png";
@@ -487,7 +487,7 @@ namespace AppManager
                             if (m_largeIcon.Size.Height != 64 | m_largeIcon.Size.Width != 64)
                             {
                                 //resize it
-                                m_largeIcon = ResizeIcon((Image)m_largeIcon, 64, 64);
+                                m_largeIcon = ResizeIcon(m_largeIcon, 64, 64);
                                 if (m_largeIcon == null)
                                 {
                                     //this icon was not good, so use a missing icon
@@ -500,7 +500,7 @@ namespace AppManager
                                 //check that it is good
                                 if (m_largeIcon.Size.Height == 64 & m_largeIcon.Size.Width == 64)
                                 {
-                                    if (!ImageIsOk((Image)m_largeIcon))
+                                    if (!ImageIsOk(m_largeIcon))
                                     {
                                         //this icon was not good, so use a missing icon
                                         m_largeIconFilename = "Missing64.png";
@@ -537,9 +537,9 @@ namespace AppManager
                 Bitmap TargetImage = new Bitmap(Width, Height);
                 Graphics GraphicsForResize = Graphics.FromImage(TargetImage);
                 GraphicsForResize.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-                GraphicsForResize.DrawImage((Image)OriginalImage, new Rectangle(0, 0, Width, Height), 0, 0, OriginalImage.Width, OriginalImage.Height, GraphicsUnit.Pixel);
+                GraphicsForResize.DrawImage(OriginalImage, new Rectangle(0, 0, Width, Height), 0, 0, OriginalImage.Width, OriginalImage.Height, GraphicsUnit.Pixel);
                 GraphicsForResize.Dispose();
-                return (Image)TargetImage;
+                return TargetImage;
             }
             catch (Exception ex)
             {
@@ -557,7 +557,7 @@ namespace AppManager
             {
                 Graphics GraphicsForResize = Graphics.FromImage(new Bitmap(CheckImage.Width, CheckImage.Height));
                 GraphicsForResize.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-                GraphicsForResize.DrawImage((Image)CheckImage, new Rectangle(0, 0, CheckImage.Width, CheckImage.Height), 0, 0, CheckImage.Width, CheckImage.Height, GraphicsUnit.Pixel);
+                GraphicsForResize.DrawImage(CheckImage, new Rectangle(0, 0, CheckImage.Width, CheckImage.Height), 0, 0, CheckImage.Width, CheckImage.Height, GraphicsUnit.Pixel);
                 GraphicsForResize.Dispose();
                 return true;
             }
