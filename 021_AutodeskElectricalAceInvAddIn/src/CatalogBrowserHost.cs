@@ -79,7 +79,7 @@ namespace Autodesk.Electrical.AceInvAddIn
                 m_hostInstance.m_catalogControlForm = new CatalogControlForm(ivApp,
                                                                              m_hostInstance.m_catalogBrowser,
                                                                              insertCompCmd);
-                (m_hostInstance.m_catalogBrowser as DockableWindow).AddChild((IntPtr)m_hostInstance.m_catalogControlForm.Handle);
+                (m_hostInstance.m_catalogBrowser as DockableWindow).AddChild(m_hostInstance.m_catalogControlForm.Handle);
 
                 m_hostInstance.m_persistSettings = ExtAppPersistObjectManager.GetPersistObject<PersistSettings>(StandardAddInServer.CLSIDString,
                                                                                                                      HostSettingsId);
