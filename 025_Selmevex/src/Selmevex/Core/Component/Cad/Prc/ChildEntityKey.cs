@@ -30,13 +30,13 @@ namespace Selmevex.Core.Component.Cad.Prc
         ChildEntityKey childEntityKey = obj as ChildEntityKey;
         byte b;
         if (this.parentOccurrencePtr == childEntityKey.parentOccurrencePtr && this.entityPtr == childEntityKey.entityPtr)
-          b = (byte) 1;
+          b = 1;
         else
-          b = (byte) 0;
-        GC.KeepAlive((object) this);
-        return b != (byte) 0;
+          b = 0;
+        GC.KeepAlive(this);
+        return b != 0;
       }
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return false;
     }
     public override int GetHashCode()
@@ -44,7 +44,7 @@ namespace Selmevex.Core.Component.Cad.Prc
       // XOR is symmetric, so keys with the two pointers swapped hash alike; Equals still tells
       // them apart.
       int num = this.entityPtr.GetHashCode() ^ this.parentOccurrencePtr.GetHashCode();
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return num;
     }
     public IntPtr parentOccurrencePtr;
