@@ -453,7 +453,7 @@ namespace AssemblyBonusTools {
             // The pivot is the middle element, taken by value before any swaps. Comparison is
             // ordinal on upper-cased text, so the result ignores case but not accents or culture.
             // For example, "bolt" sorts before "Nut".
-            Tmp = OccurrenceNames[((int)(Bottom + Top)) / 2];
+            Tmp = OccurrenceNames[(Bottom + Top) / 2];
 
             //'Repeat until the bounds cross and Lo and Hi switch places
             while (Lo <= Hi) {

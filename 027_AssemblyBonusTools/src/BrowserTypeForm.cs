@@ -280,9 +280,9 @@ namespace AssemblyBonusTools
                 // Don't do save position as height will be different since
                 // user changed height after save position was done
                 InitBaseForm(false);
-                cboBrowserType.Items.Add((object)Resources.IDS_FILENAME);
-                cboBrowserType.Items.Add((object)Resources.IDS_PARTNUM);
-                cboBrowserType.Items.Add((object)Resources.IDS_DEFAULT);
+                cboBrowserType.Items.Add(Resources.IDS_FILENAME);
+                cboBrowserType.Items.Add(Resources.IDS_PARTNUM);
+                cboBrowserType.Items.Add(Resources.IDS_DEFAULT);
                 // In a DropDownList, setting Text selects the matching item and raises
                 // SelectedIndexChanged, so the Apply state is set here.
                 cboBrowserType.Text = Resources.IDS_FILENAME;
@@ -423,7 +423,7 @@ namespace AssemblyBonusTools
                 eleInfo.Name = "";
                 // Don't remove. Use this over the Text property
                 eleInfo.AutomationId = button.Name;
-                ElementInfoHelper.RaiseCustomAutomationEvent(m_Provider, UIA_Invoke_InvokedEventId, (string)null, eleInfo);
+                ElementInfoHelper.RaiseCustomAutomationEvent(m_Provider, UIA_Invoke_InvokedEventId, null, eleInfo);
             }
         }
     }

@@ -459,7 +459,7 @@ namespace AssemblyBonusTools
 
                         string workspacePath = InventorApplication.FileLocations.Workspace;
                         // Adding the work space path item to the context menu
-                        ((ToolStrip)m_CreateSubstitutesForm.ctmFileLocation).Items[1].Tag = workspacePath;
+                        m_CreateSubstitutesForm.ctmFileLocation.Items[1].Tag = workspacePath;
 
                         // Loop through the immediate children subassemblies of this document and
                         // find out their full name and file name for displaying and renaming.
@@ -530,7 +530,7 @@ namespace AssemblyBonusTools
                     string fullFileName = InventorApplication.FileManager.GetFullFileName(fileName);
 
                     // test check out status
-                    FileInfo attri = new FileInfo((string)fullFileName);
+                    FileInfo attri = new FileInfo(fullFileName);
 
                     // A read-only source file cannot take the new model state on save; the user
                     // may clear the flag or skip the row.
@@ -545,7 +545,7 @@ namespace AssemblyBonusTools
 
                     // Opened invisibly; the finally block closes it without saving and closes the
                     // new part likewise, since the part was already written by SaveAs.
-                    oActAssyDoc = (AssemblyDocument)InventorApplication.Documents.Open( (string)fileName, false);
+                    oActAssyDoc = (AssemblyDocument)InventorApplication.Documents.Open( fileName, false);
                     oDestPartDoc = (PartDocument)InventorApplication.Documents.Add( DocumentTypeEnum.kPartDocumentObject,
                                                                                    InventorApplication.FileManager.GetTemplateFile( DocumentTypeEnum.kPartDocumentObject, 
                                                                                    SystemOfMeasureEnum.kInternationalSystemOfMeasure, DraftingStandardEnum.kDrafting_ISODraftingStandard),

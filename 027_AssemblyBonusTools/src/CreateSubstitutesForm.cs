@@ -74,7 +74,7 @@ namespace AssemblyBonusTools
             // 
             // dgvSubAssembly
             // 
-            dgvSubAssembly.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right);
+            dgvSubAssembly.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
             dgvSubAssembly.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.Fill;
             dgvCellStyle1.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleCenter;
             dgvCellStyle1.BackColor = System.Drawing.SystemColors.Control;
@@ -151,7 +151,7 @@ namespace AssemblyBonusTools
             // 
             // btnCancel
             // 
-            btnCancel.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
+            btnCancel.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
             btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             btnCancel.Location = new System.Drawing.Point(588, 375);
             btnCancel.Name = "btnCancel";
@@ -162,7 +162,7 @@ namespace AssemblyBonusTools
             // 
             // btnOk
             // 
-            btnOk.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
+            btnOk.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
             btnOk.Location = new System.Drawing.Point(476, 375);
             btnOk.Name = "btnOk";
             btnOk.Size = new System.Drawing.Size(106, 27);
@@ -172,7 +172,7 @@ namespace AssemblyBonusTools
             // 
             // gbNaming
             // 
-            gbNaming.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left);
+            gbNaming.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left;
             gbNaming.Controls.Add(btnRevert);
             gbNaming.Controls.Add(btnApply);
             gbNaming.Controls.Add(txtSuffix);
@@ -248,7 +248,7 @@ namespace AssemblyBonusTools
             // 
             // GroupBox1
             // 
-            GroupBox1.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
+            GroupBox1.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
             GroupBox1.Controls.Add(txtLODName);
             GroupBox1.Location = new System.Drawing.Point(476, 276);
             GroupBox1.Name = "GroupBox1";
@@ -279,7 +279,7 @@ namespace AssemblyBonusTools
             // 
             // btnHelp
             // 
-            btnHelp.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left);
+            btnHelp.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left;
             btnHelp.BackgroundImage = AssemblyBonusTools.My.Resources.Resources.btnHelp_Image;
             btnHelp.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
             btnHelp.Location = new System.Drawing.Point(12, 375);
