@@ -67,7 +67,7 @@ internal static class RecycleBin
         {
             wFunc = FO_DELETE,
             pFrom = path + "\0\0", // double-null terminated
-            fFlags = (ushort)(FOF_SILENT | FOF_NOCONFIRMATION | FOF_ALLOWUNDO | FOF_NOERRORUI)
+            fFlags = FOF_SILENT | FOF_NOCONFIRMATION | FOF_ALLOWUNDO | FOF_NOERRORUI
         };
 
         var result = SHFileOperation(ref fileOp);
