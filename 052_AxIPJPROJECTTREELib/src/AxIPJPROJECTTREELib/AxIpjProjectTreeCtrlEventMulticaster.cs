@@ -25,7 +25,7 @@ namespace AxIPJPROJECTTREELib
 		{
 			_IIpjProjectTreeCtrlEvents_OnOpenIncludedProjectEvent event_arg = new _IIpjProjectTreeCtrlEvents_OnOpenIncludedProjectEvent(pVeto);
 			parent.RaiseOnOnOpenIncludedProject(parent,event_arg);
-			pVeto = (bool)event_arg.pVeto;	
+			pVeto = event_arg.pVeto;	
 		}
 
 
