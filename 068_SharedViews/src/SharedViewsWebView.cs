@@ -175,7 +175,7 @@ namespace SharedViews
                     // Starts under the desktop window. ShowShareViewPanel then adds the handle as
                     // a child of the dockable panel.
                     hwndSourceInitParam.ParentWindow = NativeMethods.GetDesktopWindow();
-                    hwndSourceInitParam.WindowStyle = (int)(NativeMethods.WindowStyles.WS_CHILD | NativeMethods.WindowStyles.WS_VISIBLE);//if this parameter is not 0, that means it's not a IE WebBrowser, which CEF browser needs.
+                    hwndSourceInitParam.WindowStyle = NativeMethods.WindowStyles.WS_CHILD | NativeMethods.WindowStyles.WS_VISIBLE;//if this parameter is not 0, that means it's not a IE WebBrowser, which CEF browser needs.
 
                     _invBrowser.HwndSource = new HwndSource(hwndSourceInitParam);
                     //need to set root visual for HwndSource before initialize
@@ -391,7 +391,7 @@ namespace SharedViews
 
                 HwndSourceParameters hwndSourceInitParam = new HwndSourceParameters("WebBrowser");
                 hwndSourceInitParam.ParentWindow = NativeMethods.GetDesktopWindow();
-                hwndSourceInitParam.WindowStyle = (int)(NativeMethods.WindowStyles.WS_CHILD | NativeMethods.WindowStyles.WS_VISIBLE | NativeMethods.WindowStyles.WS_CLIPSIBLINGS);//if this parameter is not 0, that means it's not a IE WebBrowser, which CEF browser needs.
+                hwndSourceInitParam.WindowStyle = NativeMethods.WindowStyles.WS_CHILD | NativeMethods.WindowStyles.WS_VISIBLE | NativeMethods.WindowStyles.WS_CLIPSIBLINGS;//if this parameter is not 0, that means it's not a IE WebBrowser, which CEF browser needs.
 
                 _invBrowserErrorPage.HwndSource = new HwndSource(hwndSourceInitParam);
                 //need to set root visual for HwndSource before initialize

@@ -71,12 +71,12 @@ namespace SharedViews
         /// </summary>
         public object In
         {
-            get { return (object)GetValue(InProperty); }
+            get { return GetValue(InProperty); }
             set { SetValue(InProperty, value); }
         }
         public object Out
         {
-            get { return (object)GetValue(OutProperty); }
+            get { return GetValue(OutProperty); }
             set { SetValue(OutProperty, value); }
         }
         // Using a DependencyProperty as the backing store for In.  This enables animation, styling, binding, etc...
