@@ -769,7 +769,7 @@ namespace StyleLibraryManager
             get => _selectedStyleCollection;
             set
             {
-                if ((object)value != _selectedStyleCollection)
+                if (value != _selectedStyleCollection)
                 {
                     _selectedStyleCollection = value;
                     string internalName = SelectedStyleCollection.InternalName;
@@ -793,7 +793,7 @@ namespace StyleLibraryManager
             get => _styleLibrary1;
             set
             {
-                if ((object)value != (object)_styleLibrary1)
+                if (value != _styleLibrary1)
                 {
                     _styleLibrary1 = value;
                     // Precondition: SelectedStyleCollection must already be set, because its
@@ -813,7 +813,7 @@ namespace StyleLibraryManager
             get => _styleLibrary2;
             set
             {
-                if ((object)value != (object)_styleLibrary2)
+                if (value != _styleLibrary2)
                 {
                     _styleLibrary2 = value;
                     string internalName = SelectedStyleCollection.InternalName;
@@ -1519,8 +1519,8 @@ namespace StyleLibraryManager
                 // destination, two different libraries, and at least one selected style that is
                 // not an exact match. Example: three styles selected with one shown red enables
                 // the button; three exact matches disable it.
-                Copy1To2Button.Enabled = Library1ListBox.SelectedIndices.Count == 0 || StyleLibrary1.VersionStatus != Autodesk.AutodeskInventor.StyleManager.StyleLibrary.VersionStatusEnum.kCurrentVersion || !StyleLibrary2.EditingAllowed || (object)StyleLibrary1 == StyleLibrary2 ? false : refreshNeeded;
-                Copy2To1Button.Enabled = Library2ListBox.SelectedIndices.Count == 0 || StyleLibrary2.VersionStatus != Autodesk.AutodeskInventor.StyleManager.StyleLibrary.VersionStatusEnum.kCurrentVersion || !StyleLibrary1.EditingAllowed || (object)StyleLibrary2 == StyleLibrary1 ? false : refreshNeeded2;
+                Copy1To2Button.Enabled = Library1ListBox.SelectedIndices.Count == 0 || StyleLibrary1.VersionStatus != Autodesk.AutodeskInventor.StyleManager.StyleLibrary.VersionStatusEnum.kCurrentVersion || !StyleLibrary2.EditingAllowed || StyleLibrary1 == StyleLibrary2 ? false : refreshNeeded;
+                Copy2To1Button.Enabled = Library2ListBox.SelectedIndices.Count == 0 || StyleLibrary2.VersionStatus != Autodesk.AutodeskInventor.StyleManager.StyleLibrary.VersionStatusEnum.kCurrentVersion || !StyleLibrary1.EditingAllowed || StyleLibrary2 == StyleLibrary1 ? false : refreshNeeded2;
                 // Delete and rename both need read-write access and a current-version library.
                 // Rename also needs exactly one selected style, because the rename handlers act on
                 // SelectedItem.
@@ -1620,7 +1620,7 @@ namespace StyleLibraryManager
                     break;
             }
 
-            e.Graphics.DrawString(oStyle.get_Name(0).Text, tempFont, (Brush)brush, new RectangleF(e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height));
+            e.Graphics.DrawString(oStyle.get_Name(0).Text, tempFont, brush, new RectangleF(e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height));
         }
 
         private void OpenLibrary1Button_Click(object sender, EventArgs e)
