@@ -67,7 +67,7 @@ namespace Inventor
             {
                 string text = element.Value;
                 string kind = (string)element.Attribute("kind");
-                object value = kind == "text" ? text : kind == "bool" ? (object)bool.Parse(text) : double.Parse(text, CultureInfo.InvariantCulture);
+                object value = kind == "text" ? text : kind == "bool" ? bool.Parse(text) : double.Parse(text, CultureInfo.InvariantCulture);
                 Add((string)element.Attribute("name"), value, (string)element.Attribute("units"),
                     (ParameterTypeEnum)Enum.Parse(typeof(ParameterTypeEnum), (string)element.Attribute("type")));
             }
