@@ -31,7 +31,7 @@ namespace DallaNo
             if (UiaCoreProviderApi.UiaClientsAreListening() && (Provider != null))
             {
                 // Raised only when a UI Automation client is listening and a provider exists;
-                // the value property's id is passed as the custom event id along with the new text.
+                // The value property's id is passed as the custom event id along with the new text.
                 AutomationElementInfo elementInfo = ElementInfoHelper.GetAutomationElementInfoFromFocus(base.Handle);
                 ElementInfoHelper.RaiseCustomAutomationEvent(Provider, Autodesk.Ipc.Interop.UiaConstants.UiaPropertyId.UIA_ValueValuePropertyId, ((ChangingEventArgs) e).NewValue.ToString(), elementInfo);
             }

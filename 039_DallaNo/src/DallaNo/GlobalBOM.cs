@@ -411,7 +411,7 @@ namespace DallaNo
             this.nodeAppearanceObjects = new System.Collections.Hashtable();
             AddNodeAppearanceObject("bomNormal", false, false, SystemColors.Window, SystemColors.WindowText);
             AddNodeAppearanceObject("bomThumbnail", true, false, SystemColors.Window, SystemColors.WindowText);
-            AddNodeAppearanceObject("bomZeroQty", true, true, System.Drawing.Color.FromArgb((((byte)(245))), (((byte)(245))), (((byte)(245)))), SystemColors.GrayText);
+            AddNodeAppearanceObject("bomZeroQty", true, true, System.Drawing.Color.FromArgb(245, 245, 245), SystemColors.GrayText);
             AddNodeAppearanceObject("bomWarning", true, true, System.Drawing.Color.Yellow, System.Drawing.Color.Black);
             AddNodeAppearanceObject("bomUnitError", true, true, System.Drawing.Color.Red, System.Drawing.Color.Black);
             AddNodeAppearanceObject("bomUnitErrorReadOnly", true, true, System.Drawing.Color.Red, System.Drawing.SystemColors.GrayText);
@@ -446,9 +446,9 @@ namespace DallaNo
         {
             // Three Font objects are shared across all the styles, and each call makes new ones
             // without disposing the fonts set before.
-            System.Drawing.Font fontRegular = new System.Drawing.Font(sFontName, fontSize, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, (0));
-            System.Drawing.Font fontBold = new System.Drawing.Font(sFontName, fontSize, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, (0));
-            System.Drawing.Font fontBoldItalicUnderline = new System.Drawing.Font(sFontName, fontSize, System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Italic | System.Drawing.FontStyle.Underline, System.Drawing.GraphicsUnit.Point, (0));
+            System.Drawing.Font fontRegular = new System.Drawing.Font(sFontName, fontSize, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
+            System.Drawing.Font fontBold = new System.Drawing.Font(sFontName, fontSize, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            System.Drawing.Font fontBoldItalicUnderline = new System.Drawing.Font(sFontName, fontSize, System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Italic | System.Drawing.FontStyle.Underline, System.Drawing.GraphicsUnit.Point, 0);
 
             ((AppearanceObject)this.nodeAppearanceObjects["bomNormal"]).Font = fontRegular;
             ((AppearanceObject)this.nodeAppearanceObjects["bomZeroQty"]).Font = fontRegular;
