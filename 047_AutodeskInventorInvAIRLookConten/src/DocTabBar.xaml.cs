@@ -1375,7 +1375,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
 
         private static void NotifyAppHomeDocTabClickedADPEvent()
         {
-            if (ADPUtility.EnableState == ADPUtility.EnableState)
+            if (ADPEnableState.eEnabled == ADPUtility.EnableState)
             {
                 Dictionary<String, String> attributes = new Dictionary<String, String>{
                 { INV_ANALYTICS_ATTRIBUTE_HOME_ENTRY, INV_ANALYTICS_VALUE_HOME_ENTRY_DOCTAB }
