@@ -237,7 +237,7 @@ namespace Autodesk.Inventor.InvAIRLookContent
         /// </summary>
         /// <param name="strRibbonId">String of RibbonID</param>
         /// <param name="strInternalCmdName">String of internal name of command.</param>
-        /// <param name="strTabId">Outputs String of TabID</param>
+        /// <param name="strTabId">String of TabID to search in, or empty for all tabs; outputs String of TabID</param>
         /// <param name="strPanelId">Outputs String of PanelID</param>
         /// <returns></returns>
         public string FindRibbonCommandButton(string strRibbonId, string strInternalCmdName, ref string strTabId, ref string strPanelId)
@@ -246,49 +246,49 @@ namespace Autodesk.Inventor.InvAIRLookContent
             RibbonTab tab = null;
             RibbonPanel panel = null;
 
-            //search in ribbon panels
-            if (strTabId == null || strTabId.Length <= 0)
+            //search in ribbon panels, only in the given tab when a tab id is given
+            InvFlowRibbonControl pRibbon = GetRibbon(strRibbonId);
+
+            if (pRibbon == null)
+                return null;
+
+            // iterate through tabs of ribbon
+            foreach (RibbonTab t in pRibbon.Tabs)
             {
-                InvFlowRibbonControl pRibbon = GetRibbon(strRibbonId);
+                if (strTabId != null && strTabId.Length > 0 && t.Id != strTabId)
+                    continue;
 
-                if (pRibbon == null)
-                    return null;
+                // tab and panel are kept in outer variables so that, once found, the output
+                // ids describe where the match was.
+                tab = t;
 
-                // iterate through tabs of ribbon
-                foreach (RibbonTab t in pRibbon.Tabs)
+                // iterate through panels of tab
+                if (strPanelId == null || strPanelId.Length <= 0)
                 {
-                    // tab and panel are kept in outer variables so that, once found, the output
-                    // ids describe where the match was.
-                    tab = t;
-
-                    // iterate through panels of tab
-                    if (strPanelId == null || strPanelId.Length <= 0)
+                    foreach (RibbonPanel p in t.Panels)
                     {
-                        foreach (RibbonPanel p in t.Panels)
-                        {
-                            panel = p;
+                        panel = p;
 
-                            if ((item = FindItemByCmdInPanel(strInternalCmdName, p)) != null)
-                                break;
-                        }
+                        if ((item = FindItemByCmdInPanel(strInternalCmdName, p)) != null)
+                            break;
                     }
-                    else
-                    {  // find if panel exists in tab
-                        panel = t.FindPanel(strPanelId);
-
-                        if (panel != null)
-                        {
-                            item = FindItemByCmdInPanel(strInternalCmdName, panel);
-
-                            if (item != null)
-                                break; // found the appropriate item
-                        }
-                    }
-
-                    // skip the loop
-                    if (item != null)
-                        break;
                 }
+                else
+                {  // find if panel exists in tab
+                    panel = t.FindPanel(strPanelId);
+
+                    if (panel != null)
+                    {
+                        item = FindItemByCmdInPanel(strInternalCmdName, panel);
+
+                        if (item != null)
+                            break; // found the appropriate item
+                    }
+                }
+
+                // skip the loop
+                if (item != null)
+                    break;
             }
 
             //search RibbonItem using internal name
