@@ -36,7 +36,6 @@ namespace Autodesk.UIModel.UIMBinding
             UIMItemCollection usedItems = new UIMItemCollection();
 
             bool separatorChecking = false;
-            this.ItemToFilePathDict.Clear();
 
             // Holds the previews of items about to be cleared, so recreated file items get their
             // image at once instead of waiting for the delayed path load.
@@ -55,6 +54,7 @@ namespace Autodesk.UIModel.UIMBinding
                 }
 
                 selector.Items.Clear();
+                this.ItemToFilePathDict.Clear();
             }
 
             bool needRefreshCollection = false;
