@@ -367,11 +367,11 @@ namespace Autodesk.UIModel
         internal void EditorSetTextColor(EditorSetTextColorArgs args)
         {
             // The colours are re-read from the application resources on each call. Selection
-            // opacity is set to 1.0 here, not to the theme value.
+            // opacity goes back to the theme value.
             TextColor = Application.Current.Resources["NormalText"] as SolidColorBrush;
             SelectedTextBackgroundColor = Application.Current.Resources["Active"] as SolidColorBrush;
             SelectedTextForegroundColor = Application.Current.Resources["NormalText"] as SolidColorBrush;
-            SelectionOpacity = 1.0;
+            SelectionOpacity = _DefaultSelectionOpacity;
             Background = Application.Current.Resources["NormalBackground"] as SolidColorBrush;
             ArrowButtonColor = Application.Current.Resources["NormalArrowBackground"] as SolidColorBrush;
         }

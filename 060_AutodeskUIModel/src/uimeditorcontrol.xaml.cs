@@ -157,14 +157,14 @@ namespace Autodesk.UIModel
 
         /// <summary>
         /// Reloads text, selection and background brushes from the current application resources
-        /// and resets the selection opacity to 1.0.
+        /// and resets the selection opacity to the theme's.
         /// </summary>
         internal void EditorSetTextColor(EditorSetTextColorArgs args)
         {
             TextColor = Application.Current.Resources["NormalText"] as SolidColorBrush;
             SelectedTextBackgroundColor = Application.Current.Resources["SelectedTextBackground"] as SolidColorBrush;
             SelectedTextForegroundColor = Application.Current.Resources["NormalText"] as SolidColorBrush;
-            SelectionOpacity = 1.0;
+            SelectionOpacity = _DefaultSelectionOpacity;
             Background = Application.Current.Resources["NormalBackground"] as SolidColorBrush;
         }
 
