@@ -287,7 +287,7 @@ public partial class RuleEditor : UserControl
 
     internal void FormatSelection()
     {
-        ruleEditor1.FormatDocument();
+        ruleEditor1.FormatSelection();
     }
 
     internal void Find(string searchText, bool matchCase, bool wholeWord, bool searchUp, Action notFound)
