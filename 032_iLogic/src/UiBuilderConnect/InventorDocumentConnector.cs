@@ -93,9 +93,9 @@ namespace iLogic.UiBuilderConnect
         public UiStorage EnsureStorageConnection(UiStorage storage)
         {
             UiAttributeStorage bs = storage as UiAttributeStorage;
-            // A storage bound to a different document is replaced by one around this document; a
-            // storage of another type, or one already on this document, passes through unchanged.
-            if (bs != null && !object.ReferenceEquals(bs.Document, Document)
+            // A global storage, or one bound to a different document, is replaced by one around this
+            // document; a storage already on this document passes through unchanged.
+            if ((bs == null || !object.ReferenceEquals(bs.Document, Document))
                 && Document != null)
                 return new UiAttributeStorage(Document);
 
