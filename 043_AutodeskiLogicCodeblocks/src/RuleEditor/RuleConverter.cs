@@ -30,7 +30,7 @@ public class RuleConverter
         if (CodeblocksWebView.HasInstance)
         {
             CodeblocksHostObject hostObject = CodeblocksWebView.Instance.GetHostObject();
-            ILmiRule currentRule = hostObject.CurrentRuleCache.CurrentRule;
+            ILmiRule currentRule = hostObject?.CurrentRuleCache.CurrentRule;
             if (hostObject != null)
             {
                 foreach (ILmiRule rule in codeBlocksRules)
