@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 using Selmevex.Core.Framework.Documents;
 using Selmevex.Core.Framework.Primitives.Mesh;
@@ -77,8 +78,8 @@ namespace Selmevex.Core.Component.Cad.Implementation.AttributeDataConnectors {
                 // When a body for this key already exists under the target variant it is reused
                 // and no new mesh is built.
                 if (!modBody.TryToReuseExistingBody(TargetVariantKey, processKey)) {
-                    // Every face of the body's mesh is painted, whatever faces were passed in.
-                    ApplyColorToBodyFaces(modBody, processKey, TargetVariantKey, color);
+                    // Only the given faces that this body's mesh holds are painted.
+                    ApplyColorToBodyFaces(modBody, faces, processKey, TargetVariantKey, color);
                 }
             }            
             // Runs after all bodies are updated, and observers are notified only once at the end.
@@ -238,10 +239,12 @@ namespace Selmevex.Core.Component.Cad.Implementation.AttributeDataConnectors {
         /// Colors a modifiable body 
         /// </summary>
         /// <param name="modBody">The modifiable body</param>
+        /// <param name="faces">The faces to color</param>
         /// <param name="targetProcessKey">The process key to modify the mesh</param>
         /// <param name="targetToolIndex">The tool index to modify the target body</param>
         /// <param name="color">The color to paint the body with</param>
         private static void ApplyColorToBodyFaces(ICadModifiableBody modBody,
+                                                  IEnumerable<ICadFace> faces,
                                                   string targetProcessKey,
                                                   int targetToolIndex,
                                                   Color4f color) {
@@ -250,7 +253,9 @@ namespace Selmevex.Core.Component.Cad.Implementation.AttributeDataConnectors {
             var targetBody = modBody.GetSourceBody(targetToolIndex).ShallowCopy();
             IPartMesh mesh = targetBody.GetMesh().Copy();
 
-            foreach (var meshFace in mesh.TriStripFaceList) {
+            // Only the mesh faces among the given faces are painted; the others keep their color.
+            foreach (var meshFace in mesh.TriStripFaceList.Where(
+                         m => faces.Any(face => face.FacePid == m.FacePid))) {
                 meshFace.Color = color;
                 meshFace.HasColorAttribute = true;
             }
