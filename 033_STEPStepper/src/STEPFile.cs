@@ -26,10 +26,9 @@ namespace STEPStepper
         //Regex patterns for detecting and the improving the parsing and storing of STEP file types
         static Regex identifierPattern = new Regex(@"#\d+", RegexOptions.Compiled);
         /// <summary>
-        /// This has no escape handling. A doubled quote inside a string ends the match at the first
-        /// inner quote.
+        /// A doubled quote inside a string is the escaped quote and stays inside the match.
         /// </summary>
-        static Regex stringPattern = new Regex(@"'[^']*'", RegexOptions.Compiled);
+        static Regex stringPattern = new Regex(@"'(?:[^']|'')*'", RegexOptions.Compiled);
         /// <summary>
         /// Requires a decimal point. So "12" is left to the integer pattern, while "1.", "-0.5" and
         /// "2.5E-3" match here.
@@ -325,8 +324,8 @@ namespace STEPStepper
                             //Checking if the match was valid, and if it's the exact same index as the read head.
                             if (match.Success && match.Index == readHead)
                             {
-                                // Quotes are removed: "'abc'" is added as "abc".
-                                parameters.Add(match.Value.Substring(1, match.Length - 2));
+                                // Quotes are removed and doubled ones undone: "'it''s'" is added as "it's".
+                                parameters.Add(match.Value.Substring(1, match.Length - 2).Replace("''", "'"));
                             }
                             readHead += match.Length;
                         }

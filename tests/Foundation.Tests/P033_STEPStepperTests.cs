@@ -55,9 +55,9 @@ namespace Foundation.Tests
         [Fact]
         public void RecordText_SpanningLines_GivesEachValueItsKind()
         {
-            var step = Read("#1=MY_RECORD('a, b (c)',$,*,", "  .FOO.,.t.,12,-2.5E-1);");
+            var step = Read("#1=MY_RECORD('a, b (c) isn''t',$,*,", "  .FOO.,.t.,12,-2.5E-1);");
 
-            Assert.Equal(new object[] { "a, b (c)", null, null, STEPEnum.UNKNOWN_STEPENUM_VALUE, STEPEnum.T, 12, -0.25 },
+            Assert.Equal(new object[] { "a, b (c) isn't", null, null, STEPEnum.UNKNOWN_STEPENUM_VALUE, STEPEnum.T, 12, -0.25 },
                 ((UndefinedSTEPEntity)step.GetById(1)).data);
         }
 
