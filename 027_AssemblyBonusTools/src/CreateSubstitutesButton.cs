@@ -207,8 +207,8 @@ namespace AssemblyBonusTools
 
         /// <summary>
         /// Offers the proposed file names to FileUIEvents.PopulateFileMetadata listeners. Returns
-        /// false only when a listener reports the event handled; otherwise copies the possibly
-        /// renamed names back into valuesArray and returns true.
+        /// false only when a listener cancels; when one reports the event handled, copies the
+        /// names it supplied back into valuesArray. Otherwise the proposed names stay.
         /// </summary>
         private bool SendPopulateFileMetaDataEvent(ref ArrayList valuesArray, ref Application InventorApplication)
         {
@@ -245,13 +245,13 @@ namespace AssemblyBonusTools
             eventContext = transObjs.CreateNameValueMap();
             eventContext.Add("CommandName", m_InternalName);
             InventorApplication.FileUIEvents.PopulateFileMetadata(objCol, strFileTypes, eventContext, out handlingCode);
-            // When a handler claims the event, false is returned and RefreshCommand stops the
-            // whole command instead of filling the grid.
-            if (handlingCode == HandlingCodeEnum.kEventHandled)
+            // When a handler cancels, false is returned and RefreshCommand stops the whole
+            // command instead of filling the grid.
+            if (handlingCode == HandlingCodeEnum.kEventNotHandled)
             {
-                result = false;
+                result = true;
             }
-            else // kEventNotHandled
+            else if (handlingCode == HandlingCodeEnum.kEventHandled)
             {
                 // Having these checkboxes checked causes a problem with Check-In files that may
                 // already exist.  Since an event will be already generated, we can simply take

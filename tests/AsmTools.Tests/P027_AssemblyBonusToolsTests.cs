@@ -141,20 +141,48 @@ namespace AsmTools.Tests
             Assert.False(s.Assembly.ComponentDefinition.Occurrences[2].ShowDegreesOfFreedom);
         }
 
+        private static void Cart(AsmSession s)
+        {
+            s.Assemble("Wheel");
+            s.Run("save {dir}/Axle.iam\nnew assembly\nplace {dir}/Axle.iam\nplace {dir}/Wheel.ipt\nsave {dir}/Cart.iam");
+            s.MessageAnswer = "Yes";
+        }
+
         [Fact]
         public void CreateSubstitutes_DerivesAPartForEachSubAssembly_ItsSubstituteStateIsUsedInTheAssembly()
         {
             using var s = new AsmSession();
-            s.Assemble("Wheel");
-            s.Run("save {dir}/Axle.iam\nnew assembly\nplace {dir}/Axle.iam\nplace {dir}/Wheel.ipt\nsave {dir}/Cart.iam");
-            s.MessageAnswer = "Yes";
-            s.Dialogs.Enqueue(form => AsmSession.Click(form, "btnOk"));
+            Cart(s);
+            // The suffix box, ticked at the start, stays ticked when a prefix is added.
+            s.Dialogs.Enqueue(form =>
+            {
+                ((CheckBox)form.Controls.Find("cbPrefix", true).Single()).Checked = true;
+                form.Controls.Find("txtPrefix", true).Single().Text = "S_";
+                AsmSession.Click(form, "btnApply");
+                AsmSession.Click(form, "btnOk");
+            });
             s.Run("run AsmBonusTools_CreateSubstitutes");
 
             Assert.Equal(new[] { "1 substitutes will be created. Continue?" }, s.Messages);
             Assert.Equal("Substitute1", s.Assembly.ComponentDefinition.Occurrences[1].ActiveModelState);
-            Assert.Contains("substitute=\"" + s["Axle_SUB.ipt"] + "\" />", File.ReadAllText(s["Axle.iam"]));
-            Assert.Contains("<Reference file=\"" + s["Axle.iam"] + "\" />", File.ReadAllText(s["Axle_SUB.ipt"]));
+            Assert.Contains("substitute=\"" + s["S_Axle_SUB.ipt"] + "\" />", File.ReadAllText(s["Axle.iam"]));
+            Assert.Contains("<Reference file=\"" + s["Axle.iam"] + "\" />", File.ReadAllText(s["S_Axle_SUB.ipt"]));
+        }
+
+        [Fact]
+        public void CreateSubstitutes_AnAddInThatNamesTheNewFiles_GivesTheSubstituteItsName()
+        {
+            using var s = new AsmSession();
+            Cart(s);
+            s.App.FileUIEvents.OnPopulateFileMetadata += (ObjectCollection files, string formulae, NameValueMap context, out HandlingCodeEnum code) =>
+            {
+                files.Cast<FileMetadata>().Single().FileName = "AX-0001";
+                code = HandlingCodeEnum.kEventHandled;
+            };
+            s.Dialogs.Enqueue(form => AsmSession.Click(form, "btnOk"));
+            s.Run("run AsmBonusTools_CreateSubstitutes");
+
+            Assert.Contains("substitute=\"" + s["AX-0001.ipt"] + "\" />", File.ReadAllText(s["Axle.iam"]));
         }
 
         [Fact]
