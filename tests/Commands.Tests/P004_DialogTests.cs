@@ -85,14 +85,17 @@ namespace Commands.Tests
         }
 
         [Fact]
-        public void OurMessageBox_ShowsYesNoInTheThemesSkin_AndReturnsYes()
+        public void OurMessageBox_ShowsYesNoInTheThemesSkin_AndReturnsYesOrNo()
         {
             // ThemeState.Update, which reads the host's theme, also sets WPF brushes, which mono lacks: the light theme stays.
             Color background = Color.Empty;
             WhenShown<MessageDialog>("OK_button", form => background = form.BackColor);
             DialogResult answer = OurMessageBox.Show("Replace the rule?", "Rules", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            WhenShown<MessageDialog>("Cancel_button", form => { });
+            DialogResult no = OurMessageBox.Show("Replace the rule?", "Rules", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 
             Assert.Equal(DialogResult.Yes, answer);
+            Assert.Equal(DialogResult.No, no);
             Assert.Equal(Color.FromArgb(238, 238, 238).ToArgb(), background.ToArgb());
         }
 

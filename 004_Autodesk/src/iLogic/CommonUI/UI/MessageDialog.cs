@@ -125,10 +125,10 @@ namespace Autodesk.iLogic.CommonUI.UI
             }
             if (MessageButtons == MessageBoxButtons.YesNo)
             {
-                // Only the labels change. Cancel_button keeps DialogResult.Cancel, so "No" returns
-                // Cancel, not No.
+                // Cancel_button becomes "No" and returns No.
                 OK_button.Text = Strings.Yes;
                 Cancel_button.Text = Strings.No;
+                Cancel_button.DialogResult = DialogResult.No;
             }
         }
         /// <summary>
@@ -163,7 +163,7 @@ namespace Autodesk.iLogic.CommonUI.UI
         private void OK_button_Click(object sender, EventArgs e)
         {
             // Yes for YesNo and OK for every other button set. Cancel is set by the designer on
-            // Cancel_button.
+            // Cancel_button, and No by ButtonsInit for YesNo.
             if (MessageButtons == MessageBoxButtons.YesNo)
             {
                 // For yes/no dialog, return yes = 6
