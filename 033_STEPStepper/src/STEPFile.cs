@@ -361,9 +361,8 @@ namespace STEPStepper
                             //This checks if the match was valid, or if it's known to be a real value or not (or not a number at all)
                             if (match.Success && match.Index == readHead)
                             {
-                                // Uses the current culture. With a culture whose decimal separator
-                                // is not '.', this parses differently or throws.
-                                parameters.Add(double.Parse(match.Value));
+                                // The file's '.' is the decimal point whatever the user's culture.
+                                parameters.Add(double.Parse(match.Value, System.Globalization.CultureInfo.InvariantCulture));
                             }
                             else
                             {

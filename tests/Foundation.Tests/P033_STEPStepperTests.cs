@@ -1,5 +1,6 @@
 namespace Foundation.Tests
 {
+    using System.Globalization;
     using System.IO;
     using System.Linq;
     using STEPStepper;
@@ -59,6 +60,21 @@ namespace Foundation.Tests
 
             Assert.Equal(new object[] { "a, b (c) isn't", null, null, STEPEnum.UNKNOWN_STEPENUM_VALUE, STEPEnum.T, 12, -0.25 },
                 ((UndefinedSTEPEntity)step.GetById(1)).data);
+        }
+
+        [Fact]
+        public void RealValues_ReadAlikeUnderACultureWithADecimalComma()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(new object[] { 1.5, -0.25 }, ((UndefinedSTEPEntity)Read("#1=MY_RECORD(1.5,-2.5E-1);").GetById(1)).data);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
