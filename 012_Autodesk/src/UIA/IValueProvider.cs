@@ -12,6 +12,12 @@ namespace UIA;
 [TypeIdentifier]
 public interface IValueProvider
 {
+	/// <summary>
+	/// The string is passed as a wide, null-terminated native string.
+	/// </summary>
+	[MethodImpl(MethodImplOptions.InternalCall)]
+	void SetValue([In][MarshalAs(UnmanagedType.LPWStr)] string val);
+
 	[DispId(1610678273)]
 	string Value
 	{
@@ -29,10 +35,4 @@ public interface IValueProvider
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		get;
 	}
-
-	/// <summary>
-	/// The string is passed as a wide, null-terminated native string.
-	/// </summary>
-	[MethodImpl(MethodImplOptions.InternalCall)]
-	void SetValue([In][MarshalAs(UnmanagedType.LPWStr)] string val);
 }
