@@ -12,6 +12,15 @@ namespace interop.UIAutomationCore;
 [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
 public interface ISelectionItemProvider
 {
+	[MethodImpl(MethodImplOptions.InternalCall)]
+	void Select();
+
+	[MethodImpl(MethodImplOptions.InternalCall)]
+	void AddToSelection();
+
+	[MethodImpl(MethodImplOptions.InternalCall)]
+	void RemoveFromSelection();
+
 	/// <summary>
 	/// Native BOOL: nonzero means selected.
 	/// </summary>
@@ -29,13 +38,4 @@ public interface ISelectionItemProvider
 		[return: MarshalAs(UnmanagedType.Interface)]
 		get;
 	}
-
-	[MethodImpl(MethodImplOptions.InternalCall)]
-	void Select();
-
-	[MethodImpl(MethodImplOptions.InternalCall)]
-	void AddToSelection();
-
-	[MethodImpl(MethodImplOptions.InternalCall)]
-	void RemoveFromSelection();
 }
