@@ -34,11 +34,9 @@ namespace Autodesk.Inventor.UiaPlayer
 
         protected override void _Play(KeyboardAction action)
         {
-            // Key-down messages and every key-up except Escape are skipped; the key is replayed
-            // once as a full press when its up message arrives, while Escape is replayed from its
-            // down message, keeping it from hiding the dialog.
-            if (action.Message == Win32MessageEnum.WM_KEYDOWN ||
-                (action.Message == Win32MessageEnum.WM_KEYUP && action.Key != Win32VirtualKey.VK_ESCAPE))
+            // Key-down messages are skipped: each key, Escape too, is replayed once, as a full press,
+            // from its up message.
+            if (action.Message == Win32MessageEnum.WM_KEYDOWN)
             {//We ignore down message
                 //and we handle escape's up message as a whole so that the dialog won't be hiden due to escape key
                 return;
