@@ -6,6 +6,7 @@ using static Autodesk.Inventor.UiaPlayer.UiaPlayer;
 namespace Autodesk.Inventor.UiaPlayer
 {
     [UISource(AutomationObjectSource.KeyboardInput)]
+    [UISource(AutomationObjectSource.Keyboard)] // the source that every KeyboardAction carries
     class KeyboardActionPlayer : ActionPlayerBase
     {
         public KeyboardActionPlayer()
