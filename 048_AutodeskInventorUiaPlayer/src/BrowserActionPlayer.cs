@@ -168,7 +168,7 @@ namespace Autodesk.Inventor.UiaPlayer
       protected override void _Play(ScopedAction action)
       {
          // A mouse click goes to the entry's text block instead of the whole row. If there is no
-         // text block or no clickable point, nothing happens and the base click is skipped.
+         // text block or no clickable point, it goes on to the base below.
          if (action is MouseClick)
          {
             // try click on the text
@@ -180,12 +180,12 @@ namespace Autodesk.Inventor.UiaPlayer
                if (textElement.GetClickablePoint(out pt) != 0)
                {
                   InputHelper.SynthesizeMouseClick(pt.x, pt.y, ((MouseClick)action).Button.ToWindowsInputMouseButton());
+                  return;
                }
             }
-            return;
          }
 
-         // For Left Button, just raise the default Click event
+         // The base plays no scoped action: it fails it, so a click that was not played is reported.
          base._Play(action);
       }
       
