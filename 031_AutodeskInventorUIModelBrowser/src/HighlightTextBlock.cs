@@ -93,9 +93,8 @@ namespace Autodesk.Inventor.UIModel.Browser
                         }
 
                         tb.Inlines.Add(new Run(name.Substring(h, t - h + 1)) { Background = _HighlightBrush });
+                        tempIndex = t;
                     }
-
-                    tempIndex = t;
 
                     if (tempIndex == nStrLen - 1)
                     {
