@@ -206,7 +206,7 @@ public partial class AddInServer : global::Inventor.ApplicationAddInServer
     void _DockableWindowEvents_OnHelp(global::Inventor.DockableWindow DockableWindow, global::Inventor.NameValueMap Context, out global::Inventor.HandlingCodeEnum handlingCode)
     {
         // Display Help topic.
-        handlingCode = HandlingCodeEnum.kEventHandled;
+        handlingCode = HandlingCodeEnum.kEventNotHandled;
         try
         {
             if (m_inventorApplication != null)
@@ -217,9 +217,9 @@ public partial class AddInServer : global::Inventor.ApplicationAddInServer
                 {
                     _DisplayDockableWindowHelp();
 
-                    // Reported as not handled once this add-in has shown its own help for its
-                    // panel; other windows keep the handled code set above.
-                    handlingCode = HandlingCodeEnum.kEventNotHandled;
+                    // Reported as handled once this add-in has shown its own help for its
+                    // panel; other windows keep the not handled code set above.
+                    handlingCode = HandlingCodeEnum.kEventHandled;
                 }
             }
         }
@@ -241,7 +241,7 @@ public partial class AddInServer : global::Inventor.ApplicationAddInServer
 
     void _DockableWindowEvents_OnHide(global::Inventor.DockableWindow dockableWindow, global::Inventor.EventTimingEnum beforeOrAfter, global::Inventor.NameValueMap context, out global::Inventor.HandlingCodeEnum handlingCode)
     {
-        handlingCode = HandlingCodeEnum.kEventHandled;
+        handlingCode = HandlingCodeEnum.kEventNotHandled;
         try
         {
             // We don't intend to do anything for the kEventTimingBefore
@@ -251,9 +251,9 @@ public partial class AddInServer : global::Inventor.ApplicationAddInServer
             if (string.Equals(dockableWindow.InternalName, "AutodeskAssistantPanel", StringComparison.OrdinalIgnoreCase))
             {
                 PanelCloseBalloonTip.Show(m_inventorApplication);
-                // As with help, the return code switches to not handled only when this panel was
-                // the one hidden.
-                handlingCode = HandlingCodeEnum.kEventNotHandled;
+                // As with help, the return code switches to handled only when this panel was the
+                // one hidden.
+                handlingCode = HandlingCodeEnum.kEventHandled;
             }
         }
         catch (Exception ex)

@@ -67,6 +67,34 @@ namespace Mcp.Tests
         }
 
         [Fact]
+        public void HelpOnThePanel_ShowsItsTopicAsHandled_AndHelpOnAnotherWindowIsLeftToTheHost()
+        {
+            HostThread.Start();
+            ApplicationObject app = HostThread.Application;
+            var addIn = new AddInServer();
+            app.ADPSessionId = "p015-help";
+            try
+            {
+                // Under mono the activation stops at the panel's window (WPF): the window is added and the help hooked
+                // here as the panel's Create and the rest of the activation do.
+                addIn.Activate(new AddInSiteObject(app), true);
+                var windows = (DockableWindowsObject)app.UserInterfaceManager.DockableWindows;
+                DockableWindow panel = windows.Add("F4BF6CE6-4EEC-4452-B66C-523317869690", "AutodeskAssistantPanel", "Assistant");
+                DockableWindow other = windows.Add("p015-other", "P015Other", "Other");
+                typeof(AddInServer).GetMethod("_RegisterContextHelp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(addIn, null);
+                var events = (DockableWindowsEventsObject)windows.Events;
+                Assert.Equal(HandlingCodeEnum.kEventHandled, events.Help(panel));
+                Assert.Contains("AutodeskAssistantHelp::1000", ((HelpManagerObject)app.HelpManager).ShownTopics);
+                Assert.Equal(HandlingCodeEnum.kEventNotHandled, events.Help(other));
+                addIn.Deactivate();
+            }
+            finally
+            {
+                app.ADPSessionId = "";
+            }
+        }
+
+        [Fact]
         public void McpExecute_ReachesTheRegisteredServer_AsWriteMessageDoes_AndAnUnknownServerGetsAnEmptyAnswer()
         {
             HostThread.Start();
