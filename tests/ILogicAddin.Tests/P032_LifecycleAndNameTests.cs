@@ -132,7 +132,7 @@ namespace ILogicAddin.Tests
         }
 
         [Fact]
-        public void DrawingGenerateCodeOpensItsCodeWindowAndAsksForTheEntities()
+        public void DrawingGenerateCodeOpensItsCodeWindowAndAsksForTheEntities_AndTakesHelpOnItsWindowAlone()
         {
             using (var host = new AddinHost())
             {
@@ -140,6 +140,12 @@ namespace ILogicAddin.Tests
                 host.Run("iLogic.DrawingGenerateCode");
                 Assert.Contains(System.Windows.Forms.Application.OpenForms.Cast<Form>(), f => f.GetType().Name == "CodeClipboardDialog");
                 Assert.NotEqual("", host.Application.StatusBarText);
+
+                var windows = (DockableWindowsObject)host.Application.UserInterfaceManager.DockableWindows;
+                var events = (DockableWindowsEventsObject)windows.Events;
+                Assert.Equal(HandlingCodeEnum.kEventHandled, events.Help(windows.Cast<DockableWindow>().Single(w => w.InternalName == "iLogic.CapturedCode")));
+                Assert.EndsWith("::ILOGIC_CAPTURE_DRAWING_STATE.htm", ((HelpManagerObject)host.Application.HelpManager).ShownTopics.Last());
+                Assert.Equal(HandlingCodeEnum.kEventNotHandled, events.Help(windows.Add("p032-other", "P032Other", "Other")));
             }
         }
 

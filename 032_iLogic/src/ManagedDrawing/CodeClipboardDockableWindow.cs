@@ -89,11 +89,11 @@ namespace iLogic.ManagedDrawing
             if (IsOurWindow(dockableWindow))
             {
                 HelpUtility.ShowHelpTopic((dockableWindow.Application as Inv.Application).HelpManager, @"ILOGIC_CAPTURE_DRAWING_STATE.htm", null);
-                handlingCode = Inv.HandlingCodeEnum.kEventNotHandled;
+                handlingCode = Inv.HandlingCodeEnum.kEventHandled;
             }
             else
             {
-                handlingCode = Inv.HandlingCodeEnum.kEventHandled;
+                handlingCode = Inv.HandlingCodeEnum.kEventNotHandled;
             }
         }
 
