@@ -101,6 +101,7 @@ namespace Codeblocks.Tests
             DockableWindow panel = windows.Cast<DockableWindow>().Single(w => w.InternalName == CodeblocksWebView.InternalName);
             var events = (DockableWindowsEventsObject)windows.Events;
             HandlingCodeEnum before = events.Help(panel);
+            HandlingCodeEnum other = events.Help(windows.Add("p043-other", "P043Other", "Other"));
             string page;
             using (var client = new HttpClient())
                 page = client.GetStringAsync(url + "index.html").Result;
@@ -116,6 +117,7 @@ namespace Codeblocks.Tests
             Assert.True(new Uri(url).Port >= 7502);
             Assert.Equal("<html>blocks</html>", page);
             Assert.Equal(HandlingCodeEnum.kEventCanceled, before);
+            Assert.Equal(HandlingCodeEnum.kEventNotHandled, other);
             Assert.Equal(HandlingCodeEnum.kEventNotHandled, after);
             Assert.Equal(Autodesk.iLogic.Common.iLogicDirectories.HelpPath + "::CODEBLOCKS_OVERVIEW", help.ShownTopics.Last());
             Assert.Equal(url, iLogicAddInConnector.GetAppUrl());

@@ -233,7 +233,7 @@ namespace Autodesk.iLogic.Codeblocks.Client
 
         private void DockableWindowEvents_OnHelp(DockableWindow DockableWindow, NameValueMap Context, out HandlingCodeEnum handlingCode)
         {
-            handlingCode = HandlingCodeEnum.kEventHandled;
+            handlingCode = HandlingCodeEnum.kEventNotHandled;
             try
             {
                 if (_inventorApp != null && string.Equals(DockableWindow.InternalName, "CodeblocksInvBrowserView", StringComparison.OrdinalIgnoreCase))
