@@ -75,18 +75,18 @@ namespace SharedViews
 
         private void DockableWindowEvents_OnHelp(DockableWindow DockableWindow, NameValueMap Context, out HandlingCodeEnum handlingCode)
         {
-            handlingCode = HandlingCodeEnum.kEventHandled;
+            handlingCode = HandlingCodeEnum.kEventNotHandled;
             try
             {
                 if (_inventorApp is not null)
                 {
                     // Only for the window named SharedViewsInvBrowserView, in any letter case, is
-                    // help topic 1 opened and kEventNotHandled returned. Every other window gets
-                    // kEventHandled.
+                    // help topic 1 opened and kEventHandled returned. Every other window gets
+                    // kEventNotHandled.
                     if (string.Compare(DockableWindow.InternalName, "SharedViewsInvBrowserView", StringComparison.OrdinalIgnoreCase) == 0)
                     {
                         SharedViewsAddInServer.Instance.LaunchHelp(1);
-                        handlingCode = HandlingCodeEnum.kEventNotHandled;
+                        handlingCode = HandlingCodeEnum.kEventHandled;
                     }
                 }
             }
