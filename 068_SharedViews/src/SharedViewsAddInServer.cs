@@ -161,8 +161,8 @@ namespace SharedViews
 
         /// <summary>
         /// Closes every tracked share window. Each upload is cancelled before its window closes.
-        /// Each pass takes the first entry, and the loop ends once UnregisterShareViewWindow has
-        /// emptied the list.
+        /// Each pass takes the first entry and unregisters it, even when cancelling or closing
+        /// threw, and the loop ends once UnregisterShareViewWindow has emptied the list.
         /// </summary>
         private void terminateShareViewWindows()
         {
@@ -173,9 +173,9 @@ namespace SharedViews
                 {
                     window.CancelUploading();
                     window.CloseWindow();
-                    UnregisterShareViewWindow(window);
                     return true;
                 }, false);
+                UnregisterShareViewWindow(window);
             }
         }
 
