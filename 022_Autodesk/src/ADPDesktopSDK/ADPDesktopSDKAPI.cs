@@ -1505,7 +1505,7 @@ namespace Autodesk.ADPDesktopSDK
         }
 
         // Query insight with input data
-        public static int QueryInsightService(string session_id, JsonValue input, JsonValue outInsight)
+        public static int QueryInsightService(string session_id, JsonValue input, out JsonValue outInsight)
         {
             JsonValue inJson = new JsonValue();
             // The caller's object replaces the fresh one, so "session_id" is written into the
