@@ -116,7 +116,7 @@ namespace Autodesk.ADPDesktopSDK
             return retVal;
         }
 
-        public static int InternalProcessMessage(string inMessageName, JsonValue inOutParam)
+        public static int InternalProcessMessage(string inMessageName, ref JsonValue inOutParam)
         {
             string messageName = inMessageName;
             
@@ -131,7 +131,7 @@ namespace Autodesk.ADPDesktopSDK
                 messageName = messageName.Substring(nIndex + 1);
             }
 
-            return LibraryMessageSenderManager.Instance.ProcessMessageForModule(module, messageName, inOutParam);
+            return LibraryMessageSenderManager.Instance.ProcessMessageForModule(module, messageName, ref inOutParam);
         }
 
         /// <summary>
@@ -359,7 +359,7 @@ namespace Autodesk.ADPDesktopSDK
 
 
             return LibraryMessageSenderManager.Instance.ProcessMessageForModule(calleeModule,
-                "CallbackRegister", inJson);
+                "CallbackRegister", ref inJson);
         }
         #endregion
 

@@ -272,7 +272,7 @@ namespace Autodesk.ADPDesktopSDK
             }
         }
 
-        public int ProcessMessageForModule(string module, string message, JsonValue inOutParam)
+        public int ProcessMessageForModule(string module, string message, ref JsonValue inOutParam)
         {
             LibraryMessageSender sender = GetSender(module);
             if (sender == null)
@@ -280,7 +280,7 @@ namespace Autodesk.ADPDesktopSDK
                 return 2;
             }
             // The same variable serves as input and output, so the reply replaces the caller's
-            // copy only inside this method.
+            // value.
             return sender.ProcessMessage(message, inOutParam, out inOutParam);
         }
         public LibraryMessageSender GetSender(string module)
