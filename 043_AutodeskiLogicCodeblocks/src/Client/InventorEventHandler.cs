@@ -208,8 +208,9 @@ namespace Autodesk.iLogic.Codeblocks.Client
 
         private void DockableWindowEvents_OnHide(DockableWindow dockableWindow, EventTimingEnum beforeOrAfter, NameValueMap Context, out HandlingCodeEnum handlingCode)
         {
-            handlingCode = HandlingCodeEnum.kEventHandled;
-            // Other dockable windows share this event, so only the Codeblocks panel is handled.
+            handlingCode = HandlingCodeEnum.kEventNotHandled;
+            // Other dockable windows share this event, so only the Codeblocks panel is acted on; the
+            // host's own hide processing goes on for every window.
             if (beforeOrAfter == EventTimingEnum.kBefore
                 && string.Equals(dockableWindow.InternalName, "CodeblocksInvBrowserView",
                     StringComparison.OrdinalIgnoreCase))
