@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 
 using Selmevex.Core.Framework.Documents;
 using Selmevex.Core.Framework.Primitives.Mesh;
@@ -253,11 +252,14 @@ namespace Selmevex.Core.Component.Cad.Implementation.AttributeDataConnectors {
             var targetBody = modBody.GetSourceBody(targetToolIndex).ShallowCopy();
             IPartMesh mesh = targetBody.GetMesh().Copy();
 
+            var meshFaceMap = mesh.GetIndexedFaceSnapshot();
+
             // Only the mesh faces among the given faces are painted; the others keep their color.
-            foreach (var meshFace in mesh.TriStripFaceList.Where(
-                         m => faces.Any(face => face.FacePid == m.FacePid))) {
-                meshFace.Color = color;
-                meshFace.HasColorAttribute = true;
+            foreach (ICadFace face in faces) {
+                if (meshFaceMap.TryGetValue(face.FacePid, out ITriStripFace meshFace)) {
+                    meshFace.Color = color;
+                    meshFace.HasColorAttribute = true;
+                }
             }
             targetBody.SetMesh(mesh);
             modBody.UpdateBody(targetBody, targetToolIndex, targetProcessKey);
