@@ -140,7 +140,7 @@ namespace Selmevex.Core.Component.Cad.Implementation.FormatUtility
             }
 
             // Runs over the whole product root, including assemblies that existed before this
-            // import. Lookups on parts that are not in the map throw.
+            // import; only the parts that this import mapped are promoted.
             PromoteWireCurvePartsToSupplementalGeometry(GetProduct().RootAssembly, inImportOptions);
 
             // The imported root is deleted only after all wrappers have been read. Wire kernel
@@ -183,8 +183,10 @@ namespace Selmevex.Core.Component.Cad.Implementation.FormatUtility
                     // changed below.
                     var cadPart = instance.ReferencedPart;
                     
-                    // Throws if the part was not mapped during this import, for example a part
-                    // that was already in the document.
+                    // A part that this import did not map, such as one already in the document,
+                    // is left as it is.
+                    if (!mapAgObj.Contains(cadPart))
+                        continue;
                     var kernelPart = MapLookupKernelPart(cadPart);
                     // A faceless part that is not a wire stays in the tree unchanged.
                     if (kernelPart.IsWire())
