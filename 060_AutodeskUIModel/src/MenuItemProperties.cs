@@ -48,10 +48,17 @@ namespace Autodesk.UIModel
                     {
                         // get key gesture
                         KeyGestureConverter gestureConverter = new KeyGestureConverter();
-                        // ConvertFromString throws on text that is not a valid gesture, such as
-                        // text with no modifier key. Such text aborts the whole hook and leaves
-                        // the bindings partly rebuilt.
-                        KeyGesture keyGesture = gestureConverter.ConvertFromString(contextMenuItem.InputGestureText) as KeyGesture;
+                        // Text that is not a valid gesture, such as a letter with no modifier
+                        // key, binds no hot key; the other items are still bound.
+                        KeyGesture keyGesture;
+                        try
+                        {
+                            keyGesture = gestureConverter.ConvertFromString(contextMenuItem.InputGestureText) as KeyGesture;
+                        }
+                        catch (System.NotSupportedException)
+                        {
+                            continue;
+                        }
                         // The command receives the menu item as its parameter, the same sender
                         // that _MenuItemSelectedCmd expects.
                         InputBinding binding = new InputBinding(item.MenuItemSelectedCmd, keyGesture);
