@@ -482,10 +482,13 @@ namespace GeneralTools
 									if (Operators.CompareString(document.Characters[(int)charIndex].Text, "\r", false) == 0)
 									{
 										// At the first character the override from firstStyle has
-										// not been written yet, so there is nothing to close.
-										if (Operators.CompareString(currentStyle, "", false) != 0 & charIndex > 1L)
+										// not been written yet, so it is dropped without a closing tag.
+										if (Operators.CompareString(currentStyle, "", false) != 0)
 										{
-											formattedText += "</StyleOverride>";
+											if (charIndex > 1L)
+											{
+												formattedText += "</StyleOverride>";
+											}
 											currentStyle = "";
 										}
 										formattedText += "<Br/>";
@@ -542,8 +545,9 @@ namespace GeneralTools
 										formattedText += document.Characters[(int)charIndex].Text;
 									}
 									// Compare each character with the next one. When the
-									// formatting changes, close the open override and start a new
-									// one for the next character.
+									// formatting changes, or a line break or placeholder closed the
+									// override, close the open override and start a new one for the
+									// next character.
 									if (charIndex < document.Characters.Count)
 									{
 										style = (characters = document.Characters[(int)charIndex]).Font;
@@ -551,7 +555,7 @@ namespace GeneralTools
 										bool sameStyle = CheckStyle(ref style, ref nextFont);
 										nextCharacter.Font = nextFont;
 										characters.Font = style;
-										if (!sameStyle)
+										if (!sameStyle | Operators.CompareString(currentStyle, "", false) == 0)
 										{
 											if (Operators.CompareString(currentStyle, "", false) != 0)
 											{
