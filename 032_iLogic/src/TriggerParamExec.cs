@@ -87,12 +87,12 @@ public static class TriggerParamExec
 			}
 			finally
 			{
-				// Runs even when a triggered rule throws, so the current evaluator is always
-				// cleared.
+				// Runs even when the change or a triggered rule throws, so the current evaluator
+				// is always cleared and the command activated above is always ended.
 				triggeredRuleEval.Dispose();
 				iLogicCentral.Instance.CurrentRuleAndTriggered = null;
+				instance.MyUserInputEvts.TerminateCommand();
 			}
-			instance.MyUserInputEvts.TerminateCommand();
 		}
 	}
 }
