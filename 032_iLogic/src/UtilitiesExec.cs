@@ -30,8 +30,8 @@ static class UtilitiesExec
             // Clears the stored per-rule data before the rerun, so the rules start fresh.
             rulesVisitor.VisitRules(clearData);
 
-            // The rule runs are wrapped in an input command, and TerminateCommand ends it. If
-            // running the rules throws, TerminateCommand is skipped here, unlike RunAllRules.
+            // The rule runs are wrapped in an input command, and TerminateCommand in the finally
+            // block ends it, as in RunAllRules, even when running the rules throws.
             iLogicAddin.MyUserInputEvts.ActivateCommand();
             RuleVisitorRunner runRuleVisitor = new(core, null, doc, false);
             // Disabling automatic rule runs stops parameter changes made by the rules from firing
@@ -44,8 +44,8 @@ static class UtilitiesExec
             finally
             {
                 core.AutoRuleRunDisabled = false;
+                iLogicAddin.MyUserInputEvts.TerminateCommand();
             }
-            iLogicAddin.MyUserInputEvts.TerminateCommand();
         }
     }
 
