@@ -457,8 +457,12 @@ namespace Selmevex.Core.Component.Cad.Implementation.Formats
 
             if (readLine.StartsWith("f", StringComparison.InvariantCulture))
             {
-                if (currentGroup != null)
-                    AddFaceToGroup(currentGroup, readLine);
+                if (currentGroup == null)
+                {
+                    currentGroup = CreateNewGroup("default");
+                    groupList.Add(currentGroup);
+                }
+                AddFaceToGroup(currentGroup, readLine);
 
                 return;
             }
