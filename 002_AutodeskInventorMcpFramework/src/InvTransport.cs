@@ -25,19 +25,26 @@ public class InvTransport : IDisposable
         MessageContext pending = string.IsNullOrEmpty(messageId) ? null : MessageContext.Register(messageId);
 
         // Write the message to the actual transport
-        _WriteMessageAsync(jsonMessage, cancellationToken);
+        Task write = _WriteMessageAsync(jsonMessage, cancellationToken);
 
         // If no messageId is required, skip waiting
         if (!string.IsNullOrEmpty(messageId))
         {
             LoggerService.Trace(nameof(InvTransport), $"Waiting for synchronous reply - MessageId: {messageId}");
-            // Blocks the calling thread until SendMessageAsync delivers a reply with this id or
-            // the token is cancelled; there is no separate timeout.
+            // A write that fails ends the wait, since no reply can come for it.
+            write.ContinueWith(_ => MessageContext.SetReply(messageId, null), TaskContinuationOptions.OnlyOnFaulted);
+            // Blocks the calling thread until SendMessageAsync delivers a reply with this id, the
+            // write fails or the token is cancelled; there is no separate timeout.
             jsonReplyMessage = MessageContext.WaitForReply(pending, cancellationToken);
 
-            // Handle timeout or cancellation
+            // Handle a failed write, timeout or cancellation
             if (jsonReplyMessage == null)
             {
+                // The failed write's task is returned, so the caller sees its error.
+                if (write.IsFaulted)
+                {
+                    return write;
+                }
                 LoggerService.Error(nameof(InvTransport), "Timeout waiting for reply message for Id " + messageId);
                 // A null reply here comes from cancellation, which is reported as a
                 // TimeoutException.
@@ -49,7 +56,7 @@ public class InvTransport : IDisposable
 
         LoggerService.Trace(nameof(InvTransport), "Asynchronous message, no reply expected");
         jsonReplyMessage = null;
-        return Task.CompletedTask;
+        return write;
     }
 
     /// <summary>

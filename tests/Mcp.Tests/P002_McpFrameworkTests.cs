@@ -58,6 +58,16 @@ namespace Mcp.Tests
         }
 
         [Fact]
+        public void InvTransport_FailedWrite_EndsTheWaitAndReachesTheCaller()
+        {
+            var transport = new InvTransport { ActualTransport = new FailingTransport() };
+            // The task of the call ends with the write's error instead of waiting for a reply that never comes.
+            Task call = Task.Run(() => transport.WriteMessageAsync("9", "{\"id\":\"9\"}", out _));
+            var error = Assert.Throws<AggregateException>(() => call.Wait(TimeSpan.FromSeconds(10)));
+            Assert.IsType<System.IO.IOException>(error.GetBaseException());
+        }
+
+        [Fact]
         public void InvokeTransaction_CommitsOnSuccess_RollsBackOnAbortAndOnThrow()
         {
             HostThread.Start();
@@ -105,6 +115,16 @@ namespace Mcp.Tests
         {
             app.ActiveDocument.PropertySets.PropertySetExists("Inventor Summary Information", out object set);
             return ((PropertySet)set).Cast<Property>().Single(p => p.Name == "Title");
+        }
+
+        private sealed class FailingTransport : IStringTransport
+        {
+            public async Task WriteMessageAsync(string jsonMessage, CancellationToken cancellationToken = default)
+            {
+                await Task.Delay(50);
+                throw new System.IO.IOException("pipe closed");
+            }
+            public void Dispose() { }
         }
 
         private sealed class WireTransport : IStringTransport
