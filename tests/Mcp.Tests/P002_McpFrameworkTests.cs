@@ -95,6 +95,24 @@ namespace Mcp.Tests
             Assert.Null(manager.CurrentTransaction);
         }
 
+        [Fact]
+        public void DocumentScope_UnknownModelState_FailsTheLookup()
+        {
+            HostThread.Start();
+            InventorContext.Invoke(app =>
+            {
+                var part = (PartDocument)app.Documents.Add(DocumentTypeEnum.kPartDocumentObject, "", true);
+                part.ComponentDefinition.ModelStates.Add("Long");
+                var scope = new Autodesk.Inventor.McpFramework.Utilities.DocumentScope { FilePathOrName = part.DisplayName, ModelStateOrMemberName = "Short" };
+                Assert.Null(scope.Resolve(out string error, out _));
+                Assert.Contains("Short", error);
+
+                scope.ModelStateOrMemberName = "Long";
+                Assert.Same(part, scope.Resolve(out error, out _));
+                Assert.Equal("Long", part.ComponentDefinition.ModelStates.ActiveModelState.Name);
+            });
+        }
+
         // The strings that AssistantResourceManager loads through /AutodeskAssistantRes;component/en-US/Strings.xaml
         // (WPF does not run here: the compiled dictionary is looked up where the pack URI points).
         [Fact]

@@ -66,10 +66,11 @@ public class DocumentScope
                 return null;
             }
         }
-        else if (!string.IsNullOrEmpty(ModelStateOrMemberName))
+        else if (!string.IsNullOrEmpty(ModelStateOrMemberName) && !DocumentUtil.ActivateMember(doc, ModelStateOrMemberName))
         {
             // Only documents that were already open switch member here.
-            DocumentUtil.ActivateMember(doc, ModelStateOrMemberName);
+            errorMessage = "Failed to activate Model State or iMember: " + ModelStateOrMemberName;
+            return null;
         }
 
         return doc;

@@ -78,9 +78,9 @@ public static class DocumentUtil
                 }
                 // The member is applied after activation, so it applies to the document the user
                 // is now looking at.
-                if (!string.IsNullOrEmpty(modelStateOrMemberName))
+                if (!string.IsNullOrEmpty(modelStateOrMemberName) && !ActivateMember(doc, modelStateOrMemberName))
                 {
-                    ActivateMember(doc, modelStateOrMemberName);
+                    return null;
                 }
             }
             return doc;
@@ -232,11 +232,12 @@ public static class DocumentUtil
 
     /// <summary>
     /// Activates (brings into the active state) a specific Model State or iMember of a Part or Assembly document.
+    /// Returns false when that fails.
     /// </summary>
-    public static void ActivateMember(Inventor.Document doc, string modelStateOrMemberName)
+    public static bool ActivateMember(Inventor.Document doc, string modelStateOrMemberName)
     {
-        // Any failure, including an unknown name or an unsupported document, is logged as a
-        // warning and swallowed, so the document opened before this call stays open.
+        // Any failure, including an unknown Model State name, is logged as a warning and reported
+        // by returning false; the document opened before this call stays open.
         try
         {
             if (doc.DocumentType == Inventor.DocumentTypeEnum.kPartDocumentObject)
@@ -297,10 +298,12 @@ public static class DocumentUtil
                     }
                 }
             }
+            return true;
         }
         catch (Exception ex)
         {
             LoggerService.Get("DocumentUtil").LogWarning(ex, "Failed to activate Model State or iMember '{ModelStateOrMember}' for document: {FilePath}", modelStateOrMemberName, doc.FullFileName);
+            return false;
         }
     }
 }
