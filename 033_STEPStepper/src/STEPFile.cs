@@ -63,10 +63,14 @@ namespace STEPStepper
             //THis is a check on the STEP definition table. If not found, a null is returned
             if (definitions.ContainsKey(id))
             {
+                // The number is cached as null before its parameters are resolved, so a reference
+                // back to a record still being built (a reference cycle) resolves to null instead of
+                // recursing without end.
+                entities.Add(id, null);
                 //Because the value is found in the STEP file, and is recorded as valid, it is parsed
                 STEPEntity result = ParseEntity(id, definitions[id]);
                 //The result is then saved to the cache, in case it is called again
-                entities.Add(id, result);
+                entities[id] = result;
                 // The result is cached even when it is null, so a definition that failed to build
                 // is not parsed again.
                 return result;
@@ -207,8 +211,8 @@ namespace STEPStepper
         }
 
         /// <summary>
-        /// GetById may already have added entries while references were resolved. Checking the
-        /// cache avoids a duplicate Add.
+        /// Every record is built through GetById, which also breaks reference cycles. Records that
+        /// were already built while references were resolved are skipped.
         /// </summary>
         void ParseLoaded()
         {
@@ -218,7 +222,7 @@ namespace STEPStepper
             {
                 if (entities.ContainsKey(key) == false)
                 {
-                    entities.Add(key, ParseEntity(key, definitions[key]));
+                    GetById(key);
                 }
             }
         }
@@ -307,9 +311,9 @@ namespace STEPStepper
                             //Checking if the match was valid, and if it's the exact same index as the read head.
                             if (match.Success && match.Index == readHead)
                             {
-                                // Recursing through GetById builds referenced entities first. A
-                                // reference cycle recurses without end, because nothing is cached
-                                // until construction finishes.
+                                // Recursing through GetById builds referenced entities first. In a
+                                // reference cycle, the reference back to the record still being
+                                // built is null.
                                 parameters.Add(GetById(int.Parse(match.Value.Substring(1))));
                             }
                             // On a failed match the length is 0, so readHead does not move and

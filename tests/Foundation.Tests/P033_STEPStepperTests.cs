@@ -97,6 +97,17 @@ namespace Foundation.Tests
         }
 
         [Fact]
+        public void RecordsReferringToEachOther_AreBuiltWithTheBackReferenceNull()
+        {
+            var step = Read("#1=MY_NODE('a',#2);", "#2=MY_NODE('b',#1);", "#3=MY_NODE('c',#3);");
+
+            var first = (UndefinedSTEPEntity)step.GetById(1);
+            Assert.Same(step.GetById(2), first.data[1]);
+            Assert.Equal(new object[] { "b", null }, ((UndefinedSTEPEntity)step.GetById(2)).data);
+            Assert.Equal(new object[] { "c", null }, ((UndefinedSTEPEntity)step.GetById(3)).data);
+        }
+
+        [Fact]
         public void RecordThatCannotBeBuilt_IsNullAndTheRestStillComeBack()
         {
             var step = Read("#1=CARTESIAN_POINT('',(0,0,0));", "#2=VERTEX_POINT('v',#9);");
