@@ -128,11 +128,11 @@ namespace STEPStepper
             {
                 //Appends the new line to the end of the previous lines, on the same command statement
                 string currentLine = previousLine + line;
-                //Checks if the complete statement is in. This will be the go signal
-                if (currentLine.EndsWith(";"))
+                //Checks if the complete statement is in. This will be the go signal. Blanks after the ';' don't count
+                if (currentLine.TrimEnd().EndsWith(";"))
                 {
-                    //Checks whichver batch is being read
-                    if (currentLine.StartsWith("#"))
+                    //Checks whichver batch is being read, whatever blanks come before the '#'
+                    if (currentLine.TrimStart().StartsWith("#"))
                     {
                         //Cache a definition
                         CacheDefinition(removeWhitespace(currentLine));

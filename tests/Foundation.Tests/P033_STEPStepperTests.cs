@@ -63,6 +63,17 @@ namespace Foundation.Tests
         }
 
         [Fact]
+        public void RecordLines_WithBlanksAroundThem_AreEachCached()
+        {
+            var step = Read("#1=MY_RECORD(1);  ", "#2=MY_RECORD(2);\t", "  #3=MY_RECORD(3);", "#4=MY_RECORD(#1,#2,#3);");
+
+            Assert.Equal(new object[] { 1 }, ((UndefinedSTEPEntity)step.GetById(1)).data);
+            Assert.Equal(new object[] { 2 }, ((UndefinedSTEPEntity)step.GetById(2)).data);
+            Assert.Equal(new object[] { 3 }, ((UndefinedSTEPEntity)step.GetById(3)).data);
+            Assert.Equal(new[] { step.GetById(1), step.GetById(2), step.GetById(3) }, ((UndefinedSTEPEntity)step.GetById(4)).data);
+        }
+
+        [Fact]
         public void RealValues_ReadAlikeUnderACultureWithADecimalComma()
         {
             var culture = CultureInfo.CurrentCulture;
