@@ -177,14 +177,14 @@ namespace STEPStepper
                     // because it is never a space.
                     inString = !inString;
                 }
-                //If we're still in a string, or it isn't a blank space 
-                if(inString || character != ' ')
+                //If we're still in a string, or it isn't whitespace (a space or a tab)
+                if(inString || !char.IsWhiteSpace(character))
                 {
                     //Then we save the character into the StringBuilder
                     sb.Append(character);
                 }
             }
-            // Only the space character is removed. Tabs survive outside strings.
+            // Spaces and tabs outside strings are removed alike.
             return sb.ToString();
         }
 

@@ -3,6 +3,7 @@ namespace Foundation.Tests
     using System.Globalization;
     using System.IO;
     using System.Linq;
+    using System.Threading.Tasks;
     using STEPStepper;
     using Xunit;
     using static STEPStepper.STEPEntity;
@@ -71,6 +72,15 @@ namespace Foundation.Tests
             Assert.Equal(new object[] { 2 }, ((UndefinedSTEPEntity)step.GetById(2)).data);
             Assert.Equal(new object[] { 3 }, ((UndefinedSTEPEntity)step.GetById(3)).data);
             Assert.Equal(new[] { step.GetById(1), step.GetById(2), step.GetById(3) }, ((UndefinedSTEPEntity)step.GetById(4)).data);
+        }
+
+        [Fact]
+        public void TabsBetweenValues_AreSkippedLikeSpaces()
+        {
+            var read = Task.Run(() => Read("\t#1=MY_RECORD(1,\t2,", "\t'a\tb');"));
+
+            Assert.True(read.Wait(10000));
+            Assert.Equal(new object[] { 1, 2, "a\tb" }, ((UndefinedSTEPEntity)read.Result.GetById(1)).data);
         }
 
         [Fact]
